@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/Achievement List")]
+public class AchievementList : AbstractScriptableObjectDatabase
+{
+}

@@ -1,0 +1,18 @@
+public class BananaAchievement : AbstractAchievement
+{
+    public static bool exploded;
+
+    public void Explode()
+    {
+        exploded = true;
+        CheckAchievement();
+    }
+
+    public override void CheckAchievement()
+    {
+        if (exploded)
+        {
+            Unlocked = true;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component without behaviour.
+/// </summary>
+public sealed class BaseEquip : MonoBehaviour
+{
+}

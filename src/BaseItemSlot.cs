@@ -1,0 +1,6 @@
+/// <summary>
+/// Slot holding a base item.
+/// </summary>
+public class BaseItemSlot : GenericSlot<BaseItemDefinition>
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component; its presence makes boss key drops remove themselves.
+/// </summary>
+public sealed class Boss : MonoBehaviour
+{
+    
+}

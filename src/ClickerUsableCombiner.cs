@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ClickerUsableCombiner : MonoBehaviour
+{
+    [SerializeField] private ClickerUsable usableToListenTo;
+    GenericEventAtPosition eventAtPosition;
+    
+    private void OnEnable()
+    {
+        eventAtPosition = GetComponent<GenericEventAtPosition>();
+        usableToListenTo.UsedAtPosition += Use;
+    }
+
+    private void OnDisable()
+    {
+        usableToListenTo.UsedAtPosition -= Use;
+    }
+
+    private void Use(Vector3 obj)
+    {
+        eventAtPosition.TriggerEventAtPosition(obj);
+    }
+}

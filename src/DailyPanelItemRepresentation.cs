@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty marker component.
+/// </summary>
+public class DailyPanelItemRepresentation : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Asset list holding the Difficulty entries.
+/// </summary>
+public class DifficultyList : AbstractScriptableObjectDatabase
+{
+}

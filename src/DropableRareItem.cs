@@ -1,0 +1,33 @@
+using System.Linq;
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+public class DropableRareItem : AbstractCurrencyLoot, ISurvivorLootBlock {
+    [SerializeField] private AbstractScriptableObjectList baseEquipables;
+
+    [SerializeField] private Inventory inventory;
+    [SerializeField] private BaseItemDefinition[] forcedItems;
+    public BaseItemDefinition[] ForcedItems => forcedItems;
+
+    #region ISurvivorLootBlock
+    public bool IsBlockedForSurvivors => false;
+    #endregion
+
+    #region Implementation
+
+    protected override void lootImpl() {
+        var rng = RunStateFactory.Instance.RandomItemGenerator;
+        // Forced items replace the whole pool, but items already owned are still removed; if none
+        // remain nothing is added.
+        IEquipable[] eq = forcedItems.Length != 0 ? forcedItems : baseEquipables.Objects<BaseItemDefinition>();
+        eq = eq.Except(inventory.EquipablesInInventory).ToArray();
+        var length = eq.Length;
+        if (length != 0) {
+            IEquipable eqToSpawn = eq[rng.Next(0, length)];
+            inventory.AddToInventory(eqToSpawn, false);
+        }
+
+        lootAnimation(true, null);
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Seen follows Unlocked once the entry has been viewed.
+/// </summary>
+public enum EncyclopediaUnlockState
+{
+	Locked,
+	Unlocked,
+	Seen
+}

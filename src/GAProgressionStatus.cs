@@ -1,0 +1,9 @@
+/// <summary>
+/// Progression stages reported to analytics.
+/// </summary>
+public enum GAProgressionStatus
+{
+	Start,
+	Fail,
+	Complete
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Special building type; its presence stops HouseObjectiveMarker from counting a house.
+/// </summary>
+public class Gym : SpecialBuilding
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Starts the attack animation.
+/// </summary>
+public interface IAttackAnimation
+{
+	void Play();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives access to an owner's buff accounting.
+/// </summary>
+public interface IBuffAccountingProvider
+{
+	IBuffAccounting BuffAccounting { get; }
+}

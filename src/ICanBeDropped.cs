@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether the item may be dropped.
+/// </summary>
+public interface ICanBeDropped
+{
+	bool CanBeDropped { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes the damage type of the source.
+/// </summary>
+public interface IDamageTypable
+{
+	DamageType DamageType { get; }
+}

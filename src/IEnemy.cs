@@ -1,0 +1,7 @@
+/// <summary>
+/// An enemy unit carrying its zombie stats.
+/// </summary>
+public interface IEnemy : IUnit, IDamagable, ICharacterTarget
+{
+	ZombieType TypeStats { get; }
+}

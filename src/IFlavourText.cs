@@ -1,0 +1,7 @@
+/// <summary>
+/// Extra descriptive text.
+/// </summary>
+public interface IFlavourText
+{
+	string FlavourText { get; }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Display data and id for a game event.
+/// </summary>
+public interface IGameEventMeta
+{
+	string EventName { get; }
+
+	string EventDescription { get; }
+
+	string ID { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Set to bypass a filter.
+/// </summary>
+public interface IIgnorableFilter
+{
+	bool IgnoreFilter { get; set; }
+}

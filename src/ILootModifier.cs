@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns a loot amount adjustment.
+/// </summary>
+public interface ILootModifier
+{
+	int ModifyLoot();
+}

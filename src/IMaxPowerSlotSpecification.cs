@@ -1,0 +1,7 @@
+/// <summary>
+/// The slot capacity the power needs.
+/// </summary>
+public interface IMaxPowerSlotSpecification
+{
+	int MaxCapacityOfAssignedPowerSlot { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Controls what is removed when the map cannot be played.
+/// </summary>
+public interface IPlayableMapRequired
+{
+	bool DestroyWholeGameObjectWhenNotPlayable { get; }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adjusts a position before it is validated.
+/// </summary>
+public interface IPositionModifier
+{
+	Vector3 ModifyPositionBeforeValidCheck(Vector3 pos);
+}

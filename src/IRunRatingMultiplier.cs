@@ -1,0 +1,9 @@
+/// <summary>
+/// Value applies the multiplier to the given points.
+/// </summary>
+public interface IRunRatingMultiplier : IRunRatable
+{
+	float BonusMultiplier { get; }
+
+	int Value(int points);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Blocks looting by survivors.
+/// </summary>
+public interface ISurvivorLootBlock
+{
+	bool IsBlockedForSurvivors { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The tier of the mission.
+/// </summary>
+public interface ITieredMission
+{
+	int Tier { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether use is currently locked.
+/// </summary>
+public interface IUsableLock
+{
+	bool IsLocked { get; }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Sirenix.OdinInspector;
+
+public class ItemInventoryUpgradeDailyMod : AbstractUpgradeInventoryDailyMod
+{
+    /// <summary>
+    /// Redraws the item slot panel after the inventory upgrade.
+    /// </summary>
+    protected override void RefreshPanel()
+    {
+        FindObjectOfType<BaseSlotsPanel>().Refresh();
+    }
+}

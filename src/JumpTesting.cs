@@ -1,0 +1,10 @@
+using DG.Tweening;
+using EaseOfUseTween;
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it to an object has no effect.
+/// </summary>
+public sealed class JumpTesting : MonoBehaviour
+{
+}

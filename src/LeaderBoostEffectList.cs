@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Database asset of leader boost effects.
+/// </summary>
+public class LeaderBoostEffectList : AbstractScriptableObjectDatabase
+{
+
+}

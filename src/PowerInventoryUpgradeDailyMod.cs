@@ -1,0 +1,11 @@
+using UnityEngine;
+using Sirenix.OdinInspector;
+
+public class PowerInventoryUpgradeDailyMod : AbstractUpgradeInventoryDailyMod
+{
+    protected override void RefreshPanel()
+    {
+        // Redraws the power slots after the inventory upgrade.
+        FindObjectOfType<SpecialPowerSlotsPanel>().UpdatePowers();
+    }
+}

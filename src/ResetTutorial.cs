@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ResetTutorial : MonoBehaviour
+{
+	private void Start()
+	{
+		// Reset is only offered from the main menu scene.
+		if (FindObjectOfType<MainMenuController>() == null)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+
+	public void TryToResetTutorial()
+	{
+		Popup instance = Popup.Instance;
+		instance.SetText(Loca.Get("interface/reset_tutorial"), "", false);
+		instance.ShowPrompt(delegate
+		{
+			GameObjectSingleton<TutorialManager>.Instance.ResetTutorial();
+		}, 0f);
+	}
+}

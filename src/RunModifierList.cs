@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset database listing run modifiers.
+/// </summary>
+public class RunModifierList : AbstractScriptableObjectDatabase {}

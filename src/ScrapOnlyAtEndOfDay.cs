@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ScrapOnlyAtEndOfDay : AbstractDailyGameModifier, 
+    IChanceSetting
+{
+    private bool isActive = false;
+    
+    private RAGameManager gameManager;
+    [SerializeField] private int baseScrapAmount;
+
+    /// <summary>
+    /// When active, reported destroy chance is 1; otherwise 0.
+    /// </summary>
+    public float DestroyChance => isActive ? 1 : 0;
+
+    public override void ActivateModifier()
+    {
+        isActive = true;
+        gameManager = RAGameManager.FindInstance();
+        gameManager.WaveWon += RecieveScrapReward;
+    }
+
+    private void RecieveScrapReward(int obj)
+    {
+        // Reward scales with the value WaveWon passes; e.g. 4 with base 10 gives 40 scrap.
+        GameBalance.Instance.PartsBalance.AddAmount(obj * baseScrapAmount);
+    }
+
+    public override void DisableModifier()
+    {
+        isActive = false;
+        if (gameManager != null)
+        {
+            gameManager.WaveWon -= RecieveScrapReward;
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SurvivorChainDeath : AbstractDailyGameModifier
+{
+    private SurvivorManager survivorManager;
+    
+    [SerializeField] private BlackListFilter skinFilter;
+    [SerializeField] private CharacterSkinDefinition[] skinsToBlacklist;
+
+    public override void ActivateModifier()
+    {
+        // Blacklisted skins leave the pool while the chain death is active.
+        skinFilter.Add(skinsToBlacklist);
+        
+        survivorManager = GameObjectSingleton<SurvivorManager>.Instance;
+            
+        survivorManager.SurvivorAdded += SubscribeToNewChars;
+        foreach (var c in survivorManager.AliveSurvivorsInTeam)
+        {
+            c.ReceivedDamage += killAllSurvivors;
+        }
+    }
+
+    public override void DisableModifier()
+    {
+        skinFilter.Remove(skinsToBlacklist);
+        
+        survivorManager.SurvivorAdded -= SubscribeToNewChars;
+        foreach (var c in survivorManager.AliveSurvivorsInTeam)
+        {
+            c.ReceivedDamage -= killAllSurvivors;
+        }
+    }
+
+    private void killAllSurvivors(IDamagable arg1, Damage arg2)
+    {
+        // Only a death sets off the chain; ordinary hits are ignored.
+        if (!arg1.IsCompletelyDamaged) return;
+        foreach (var c in survivorManager.AliveSurvivorsInTeam)
+        {
+            // 9999 starvation damage is meant to finish anyone; already dead survivors are
+            // skipped, and their own death events run this handler again, which that check stops
+            // short.
+            if (!c.IsCompletelyDamaged) c.DealDamage(new Damage()
+            {
+                damage = 9999,
+                damageType = DamageType.Starvation,
+            });
+        }
+    }
+    
+    private void SubscribeToNewChars(CharacterBehaviour obj)
+    {
+        obj.ReceivedDamage += killAllSurvivors;
+    }
+}

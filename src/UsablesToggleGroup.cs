@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UsablesToggleGroup : MonoBehaviour
+{
+	[SerializeField] private ToggleGroup myToggleGroup;
+
+	public ToggleGroup GetToggleGroup()
+	{
+		// Falls back to the ToggleGroup on this object and caches it on first call.
+		return myToggleGroup ?? (myToggleGroup = GetComponent<ToggleGroup>());
+	}
+}

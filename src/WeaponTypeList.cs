@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/Weapon Type List")]
+public class WeaponTypeList : AbstractScriptableObjectDatabase
+{
+}

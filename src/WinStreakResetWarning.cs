@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class WinStreakResetWarning : MonoBehaviour
+{
+	[SerializeField]
+	private RunPersistencyManager persistency;
+
+	private void Start()
+	{
+		WinsTracker instance = GameObjectSingleton<WinsTracker>.Instance;
+		persistency.IsThereRunToContinue();
+		// The warning shows only when there is a streak and a run that can be continued.
+		base.gameObject.SetActive(instance.CurrentWonGamesStreak > 0 && persistency.IsThereRunToContinue());
+	}
+}
