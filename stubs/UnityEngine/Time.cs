@@ -1,0 +1,76 @@
+// Unity engine stand-in: the engine clock, advanced only by EngineLoop (working replacement).
+using System;
+
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        private static float scaledDelta;
+        private static float unscaledDelta;
+
+        public static float time { get; private set; }
+
+        public static float unscaledTime { get; private set; }
+
+        public static float realtimeSinceStartup => unscaledTime;
+
+        public static double realtimeSinceStartupAsDouble => unscaledTime;
+
+        public static float timeSinceLevelLoad => time - levelLoadTime;
+
+        internal static float levelLoadTime;
+
+        public static float deltaTime => EngineLoop.InFixedStep ? fixedDeltaTime : scaledDelta;
+
+        public static float unscaledDeltaTime => unscaledDelta;
+
+        public static float smoothDeltaTime => scaledDelta;
+
+        public static float fixedTime { get; private set; }
+
+        public static float fixedUnscaledTime => fixedTime;
+
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+
+        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
+
+        public static float maximumDeltaTime { get; set; } = 1f / 3f;
+
+        public static float timeScale { get; set; } = 1f;
+
+        public static int frameCount { get; private set; }
+
+        public static bool inFixedTimeStep => EngineLoop.InFixedStep;
+
+        internal static void BeginFrame(float dt)
+        {
+            frameCount++;
+            unscaledDelta = dt;
+            unscaledTime += dt;
+            scaledDelta = Math.Min(dt, maximumDeltaTime) * timeScale;
+            time += scaledDelta;
+        }
+
+        internal static bool NextFixedStep()
+        {
+            if (fixedDeltaTime <= 0f || fixedTime + fixedDeltaTime > time + 1e-6f)
+            {
+                return false;
+            }
+            fixedTime += fixedDeltaTime;
+            return true;
+        }
+
+        internal static void Reset()
+        {
+            time = 0f;
+            unscaledTime = 0f;
+            fixedTime = 0f;
+            scaledDelta = 0f;
+            unscaledDelta = 0f;
+            frameCount = 0;
+            timeScale = 1f;
+            levelLoadTime = 0f;
+        }
+    }
+}
