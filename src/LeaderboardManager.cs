@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PS.Steam;
 using PS.Social;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PS.Social;
-using SteamForPlaysocialBackend;
 using DG.Tweening;
 
 /// <summary>

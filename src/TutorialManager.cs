@@ -1,6 +1,5 @@
 using System;
 using PS.SaveX;
-using PS.SaveX.Base;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

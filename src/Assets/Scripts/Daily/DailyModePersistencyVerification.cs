@@ -1,5 +1,4 @@
 using System;
-using PS.SaveX.Extensions;
 using RogueArchitect.Runs;
 using RogueArchitect.Save;
 

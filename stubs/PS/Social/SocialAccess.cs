@@ -1,0 +1,64 @@
+// PS.Social stand-in: the game-facing access to leaderboards and achievements, over SocialPlatformFactory.Instance (plain stand-in).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Range = UnityEngine.SocialPlatforms.Range;
+
+namespace PS.Social
+{
+    public partial class SocialAccess
+    {
+        private static SocialAccess instance;
+
+        static SocialAccess()
+        {
+            EngineLoop.ResetHooks += () => instance = null;
+        }
+
+        public static SocialAccess Instance
+        {
+            get
+            {
+                return instance ?? (instance = new SocialAccess());
+            }
+        }
+
+        // Platform ids of the game's achievement ids; an id not listed maps to itself.
+        public Dictionary<string, string> AchievementIdMap { get; } = new Dictionary<string, string>();
+
+        public string LastShownLeaderboard { get; private set; }
+
+        public int AchievementsShown { get; private set; }
+
+        public string MapAchievement(string achievementId)
+        {
+            return achievementId != null && AchievementIdMap.TryGetValue(achievementId, out var mapped) ? mapped : achievementId;
+        }
+
+        public void UnlockAchievement(string achievementId)
+        {
+            SocialPlatformFactory.Instance.UnlockAchievement(MapAchievement(achievementId));
+        }
+
+        public void ShowAchievements()
+        {
+            AchievementsShown++;
+        }
+
+        public void ShowLeaderboard(string leaderboardId)
+        {
+            LastShownLeaderboard = leaderboardId;
+        }
+
+        public void ReportScore(long score, string leaderboardId, Action<bool> callback)
+        {
+            SocialPlatformFactory.Instance.ReportScore(score, leaderboardId, callback);
+        }
+
+        public void LoadScores(string leaderboardId, UserScope userScope, TimeScope timeScope, Range range, Action<bool, ILeaderboard> callback)
+        {
+            SocialPlatformFactory.Instance.LoadScores(leaderboardId, userScope, timeScope, range, callback);
+        }
+    }
+}

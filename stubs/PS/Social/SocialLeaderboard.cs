@@ -1,0 +1,43 @@
+// PS.Social stand-in: a leaderboard query answered from the in-memory social platform (plain stand-in).
+using System;
+using UnityEngine.SocialPlatforms;
+using Range = UnityEngine.SocialPlatforms.Range;
+
+namespace PS.Social
+{
+    public partial class SocialLeaderboard : ILeaderboard
+    {
+        private string[] userFilter;
+
+        public bool loading { get; private set; }
+
+        public string id { get; set; }
+
+        public UserScope userScope { get; set; } = UserScope.Global;
+
+        public Range range { get; set; } = new Range(1, 10);
+
+        public TimeScope timeScope { get; set; } = TimeScope.AllTime;
+
+        public IScore localUserScore { get; set; }
+
+        public uint maxRange { get; set; }
+
+        public IScore[] scores { get; set; } = new IScore[0];
+
+        public string title { get; set; }
+
+        public void SetUserFilter(string[] userIDs)
+        {
+            userFilter = userIDs;
+        }
+
+        public void LoadScores(Action<bool> callback)
+        {
+            loading = true;
+            SocialPlatformFactory.Instance.Fill(this, userFilter);
+            loading = false;
+            callback?.Invoke(true);
+        }
+    }
+}

@@ -1,0 +1,155 @@
+// PS.Social stand-in: the social platform in use, an in-memory one that keeps reported scores and unlocked achievements, local user signed in (plain stand-in).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Range = UnityEngine.SocialPlatforms.Range;
+
+namespace PS.Social
+{
+    public partial class SocialPlatformFactory
+    {
+        private static SocialPlatformFactory instance;
+
+        private readonly Dictionary<string, SocialUserProfile> users = new Dictionary<string, SocialUserProfile>();
+        private readonly Dictionary<string, Dictionary<string, SocialScore>> bestScores = new Dictionary<string, Dictionary<string, SocialScore>>();
+        private readonly List<SocialScore> reportedScores = new List<SocialScore>();
+        private readonly Dictionary<string, DateTime> unlockedAchievements = new Dictionary<string, DateTime>();
+        private readonly List<string> achievementDefinitions = new List<string>();
+
+        static SocialPlatformFactory()
+        {
+            EngineLoop.ResetHooks += () => instance = null;
+        }
+
+        public SocialPlatformFactory()
+        {
+            localUser = new SocialLocalUser("local", "Player");
+            users[localUser.id] = (SocialLocalUser)localUser;
+        }
+
+        public static SocialPlatformFactory Instance
+        {
+            get
+            {
+                return instance ?? (instance = new SocialPlatformFactory());
+            }
+            set
+            {
+                instance = value;
+            }
+        }
+
+        public ILocalUser localUser { get; }
+
+        public IReadOnlyList<IScore> ReportedScores => reportedScores;
+
+        public IEnumerable<string> UnlockedAchievements => unlockedAchievements.Keys;
+
+        public void AddUser(string id, string userName)
+        {
+            users[id] = new SocialUserProfile(id, userName);
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            ReportScoreFor(localUser.id, score, board);
+            callback?.Invoke(true);
+        }
+
+        // Enters a score for any user, e.g. another player on the board.
+        public void ReportScoreFor(string userId, long score, string board)
+        {
+            var entry = new SocialScore(board, userId, score, DateTime.UtcNow);
+            reportedScores.Add(entry);
+            if (!bestScores.TryGetValue(board, out var perUser))
+            {
+                perUser = new Dictionary<string, SocialScore>();
+                bestScores[board] = perUser;
+            }
+            if (!perUser.TryGetValue(userId, out var best) || best.value < score)
+            {
+                perUser[userId] = entry;
+            }
+        }
+
+        public void LoadScores(string board, UserScope userScope, TimeScope timeScope, Range range, Action<bool, ILeaderboard> callback)
+        {
+            var leaderboard = new SocialLeaderboard { id = board, userScope = userScope, timeScope = timeScope, range = range, title = board };
+            Fill(leaderboard, null);
+            callback?.Invoke(true, leaderboard);
+        }
+
+        public void LoadScores(string board, Action<IScore[]> callback)
+        {
+            var leaderboard = new SocialLeaderboard { id = board, range = new Range(1, int.MaxValue) };
+            Fill(leaderboard, null);
+            callback?.Invoke(leaderboard.scores);
+        }
+
+        internal void Fill(SocialLeaderboard leaderboard, string[] userFilter)
+        {
+            IEnumerable<SocialScore> entries = bestScores.TryGetValue(leaderboard.id ?? "", out var perUser) ? perUser.Values : Enumerable.Empty<SocialScore>();
+            if (leaderboard.userScope == UserScope.FriendsOnly)
+            {
+                var friendIds = new HashSet<string>(localUser.friends.Select(f => f.id)) { localUser.id };
+                entries = entries.Where(e => friendIds.Contains(e.userID));
+            }
+            if (userFilter != null)
+            {
+                entries = entries.Where(e => userFilter.Contains(e.userID));
+            }
+            DateTime now = DateTime.UtcNow;
+            if (leaderboard.timeScope == TimeScope.Today)
+            {
+                entries = entries.Where(e => e.date >= now.Date);
+            }
+            else if (leaderboard.timeScope == TimeScope.Week)
+            {
+                entries = entries.Where(e => e.date >= now.AddDays(-7));
+            }
+            var ranked = entries.OrderByDescending(e => e.value).ThenBy(e => e.date)
+                .Select((e, i) => new SocialScore(e.leaderboardID, e.userID, e.value, e.date) { rank = i + 1 })
+                .ToArray();
+            int from = Math.Max(1, leaderboard.range.from);
+            int count = Math.Max(0, leaderboard.range.count);
+            leaderboard.scores = ranked.Skip(from - 1).Take(count).Cast<IScore>().ToArray();
+            leaderboard.localUserScore = ranked.FirstOrDefault(e => e.userID == localUser.id);
+            leaderboard.maxRange = (uint)ranked.Length;
+        }
+
+        public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback)
+        {
+            var found = userIds.Distinct().Where(id => id != null && users.ContainsKey(id)).Select(id => (IUserProfile)users[id]).ToArray();
+            callback?.Invoke(found);
+        }
+
+        public void UnlockAchievement(string achievementId)
+        {
+            if (!unlockedAchievements.ContainsKey(achievementId))
+            {
+                unlockedAchievements[achievementId] = DateTime.UtcNow;
+            }
+        }
+
+        public bool IsAchievementUnlocked(string achievementId)
+        {
+            return unlockedAchievements.ContainsKey(achievementId);
+        }
+
+        public void SetAchievements(string[] achievementIds)
+        {
+            achievementDefinitions.Clear();
+            achievementDefinitions.AddRange(achievementIds);
+        }
+
+        public void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            var ids = achievementDefinitions.Union(unlockedAchievements.Keys);
+            var achievements = ids.Select(id => (IAchievement)new SocialAchievement(id, unlockedAchievements.ContainsKey(id),
+                unlockedAchievements.TryGetValue(id, out var date) ? date : default(DateTime))).ToArray();
+            callback?.Invoke(achievements);
+        }
+    }
+}

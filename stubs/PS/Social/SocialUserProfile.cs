@@ -1,0 +1,25 @@
+// PS.Social stand-in: a user known to the in-memory social platform (plain stand-in).
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace PS.Social
+{
+    public partial class SocialUserProfile : IUserProfile
+    {
+        public SocialUserProfile(string id, string userName)
+        {
+            this.id = id;
+            this.userName = userName;
+        }
+
+        public string userName { get; set; }
+
+        public string id { get; set; }
+
+        public bool isFriend { get; set; }
+
+        public UserState state { get; set; } = UserState.Online;
+
+        public Texture2D image { get; set; }
+    }
+}
