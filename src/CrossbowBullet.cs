@@ -1,4 +1,5 @@
 using DG.Tweening;
+using Evrivik;
 using UnityEngine;
 
 public class CrossbowBullet: AbstractBullet, IShootable, IDamageTypable

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using ExtensionMethods;
 using UnityEngine;
 
 public class DestroyOnOverlap : MonoBehaviour

@@ -50,7 +50,7 @@ public class ES3SaveFile : IPlayerPrefs
                 cache = cache.Substring(_cryptIndicator.Length);
 
                 // crypted data
-                cache = decrypt(cache, "");
+                cache = decrypt(cache, _cryptPW);
             }
 
             var defaultEncoding = new UnicodeEncoding();

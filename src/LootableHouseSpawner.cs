@@ -3,6 +3,7 @@ using RandomNumberGeneration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ExtensionMethods;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Random = RandomNumberGeneration.Random;

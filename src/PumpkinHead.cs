@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
+using Evrivik;
 using UnityEngine;
+using Utility;
 
 public class PumpkinHead : MonoBehaviour
 {

@@ -8,9 +8,6 @@ namespace PS.SaveX
 {
     public static partial class Helper
     {
-        // Used when a caller passes no password; the game's ES3SaveFile decrypts with "" what it encrypted with this key.
-        public static string DefaultPassword { get; set; } = "SAVE_ENCRYPTION_KEY";
-
         private const int SaltSize = 16;
         private const int IvSize = 16;
         private const int KeySize = 32;
@@ -58,8 +55,7 @@ namespace PS.SaveX
 
         private static byte[] DeriveKey(string password, byte[] salt)
         {
-            string effective = string.IsNullOrEmpty(password) ? DefaultPassword : password;
-            return Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(effective ?? string.Empty), salt, Iterations, HashAlgorithmName.SHA256, KeySize);
+            return Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(password ?? string.Empty), salt, Iterations, HashAlgorithmName.SHA256, KeySize);
         }
     }
 }
