@@ -1,0 +1,7 @@
+// Rewired stand-in: Rewired.Utils.IInternalRefresh, a marker interface (plain stand-in).
+namespace Rewired.Utils
+{
+    public interface IInternalRefresh
+    {
+    }
+}
