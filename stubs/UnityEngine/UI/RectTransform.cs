@@ -1,7 +1,262 @@
-// Unity engine stand-in: RectTransform (skeleton; its owner fills in the called members).
+// Unity engine stand-in: RectTransform, anchors, pivot and size over the Transform's local position (working replacement; layout groups do not move children).
+using System;
+
 namespace UnityEngine
 {
     public partial class RectTransform : Transform
     {
+        public enum Axis
+        {
+            Horizontal = 0,
+            Vertical = 1
+        }
+
+        public enum Edge
+        {
+            Left = 0,
+            Right = 1,
+            Top = 2,
+            Bottom = 3
+        }
+
+        private Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
+        private Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
+        private Vector2 sizeDeltaValue = new Vector2(100f, 100f);
+        private Vector2 pivotValue = new Vector2(0.5f, 0.5f);
+
+        protected RectTransform()
+        {
+        }
+
+        internal override void CopyFrom(Transform other)
+        {
+            base.CopyFrom(other);
+            if (other is RectTransform r)
+            {
+                anchorMinValue = r.anchorMinValue;
+                anchorMaxValue = r.anchorMaxValue;
+                sizeDeltaValue = r.sizeDeltaValue;
+                pivotValue = r.pivotValue;
+            }
+        }
+
+        private Rect ParentRect
+        {
+            get
+            {
+                var p = parent as RectTransform;
+                return p != null ? p.rect : new Rect(0f, 0f, 0f, 0f);
+            }
+        }
+
+        private Vector2 AnchorReference
+        {
+            get
+            {
+                var pr = ParentRect;
+                var a = new Vector2(Mathf.LerpUnclamped(anchorMinValue.x, anchorMaxValue.x, pivotValue.x), Mathf.LerpUnclamped(anchorMinValue.y, anchorMaxValue.y, pivotValue.y));
+                return new Vector2(pr.x + a.x * pr.width, pr.y + a.y * pr.height);
+            }
+        }
+
+        public Vector2 anchoredPosition
+        {
+            get
+            {
+                var lp = localPosition;
+                return new Vector2(lp.x, lp.y) - AnchorReference;
+            }
+            set
+            {
+                var r = AnchorReference;
+                localPosition = new Vector3(r.x + value.x, r.y + value.y, localPosition.z);
+            }
+        }
+
+        public Vector3 anchoredPosition3D
+        {
+            get
+            {
+                var a = anchoredPosition;
+                return new Vector3(a.x, a.y, localPosition.z);
+            }
+            set
+            {
+                var r = AnchorReference;
+                localPosition = new Vector3(r.x + value.x, r.y + value.y, value.z);
+            }
+        }
+
+        public Vector2 anchorMin
+        {
+            get
+            {
+                return anchorMinValue;
+            }
+            set
+            {
+                var a = anchoredPosition;
+                anchorMinValue = value;
+                anchoredPosition = a;
+            }
+        }
+
+        public Vector2 anchorMax
+        {
+            get
+            {
+                return anchorMaxValue;
+            }
+            set
+            {
+                var a = anchoredPosition;
+                anchorMaxValue = value;
+                anchoredPosition = a;
+            }
+        }
+
+        public Vector2 pivot
+        {
+            get
+            {
+                return pivotValue;
+            }
+            set
+            {
+                var a = anchoredPosition;
+                pivotValue = value;
+                anchoredPosition = a;
+            }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get
+            {
+                return sizeDeltaValue;
+            }
+            set
+            {
+                sizeDeltaValue = value;
+                hasChanged = true;
+            }
+        }
+
+        public Vector2 offsetMin
+        {
+            get
+            {
+                return anchoredPosition - Vector2.Scale(sizeDeltaValue, pivotValue);
+            }
+            set
+            {
+                var offset = value - offsetMin;
+                sizeDelta -= offset;
+                anchoredPosition += Vector2.Scale(offset, Vector2.one - pivotValue);
+            }
+        }
+
+        public Vector2 offsetMax
+        {
+            get
+            {
+                return anchoredPosition + Vector2.Scale(sizeDeltaValue, Vector2.one - pivotValue);
+            }
+            set
+            {
+                var offset = value - offsetMax;
+                sizeDelta += offset;
+                anchoredPosition += Vector2.Scale(offset, pivotValue);
+            }
+        }
+
+        public Rect rect
+        {
+            get
+            {
+                var pr = ParentRect;
+                var size = sizeDeltaValue + Vector2.Scale(anchorMaxValue - anchorMinValue, new Vector2(pr.width, pr.height));
+                return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
+            }
+        }
+
+        public void GetLocalCorners(Vector3[] fourCornersArray)
+        {
+            if (fourCornersArray == null || fourCornersArray.Length < 4)
+            {
+                Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements.");
+                return;
+            }
+            var r = rect;
+            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
+            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
+            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
+            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
+        }
+
+        public void GetWorldCorners(Vector3[] fourCornersArray)
+        {
+            if (fourCornersArray == null || fourCornersArray.Length < 4)
+            {
+                Debug.LogError("Calling GetWorldCorners with an array that is null or has less than 4 elements.");
+                return;
+            }
+            GetLocalCorners(fourCornersArray);
+            for (int i = 0; i < 4; i++)
+            {
+                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
+            }
+        }
+
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            var pr = ParentRect;
+            int i = (int)axis;
+            var sd = sizeDeltaValue;
+            float parentSize = i == 0 ? pr.width : pr.height;
+            float span = i == 0 ? anchorMaxValue.x - anchorMinValue.x : anchorMaxValue.y - anchorMinValue.y;
+            if (i == 0)
+            {
+                sd.x = size - parentSize * span;
+            }
+            else
+            {
+                sd.y = size - parentSize * span;
+            }
+            sizeDelta = sd;
+        }
+
+        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+        {
+            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
+            bool end = edge == Edge.Top || edge == Edge.Right;
+            float anchorValue = end ? 1f : 0f;
+            var a = anchoredPosition;
+            var min = anchorMinValue;
+            var max = anchorMaxValue;
+            var sd = sizeDeltaValue;
+            if (axis == 0)
+            {
+                min.x = anchorValue;
+                max.x = anchorValue;
+                sd.x = size;
+                a.x = end ? -inset - size * (1f - pivotValue.x) : inset + size * pivotValue.x;
+            }
+            else
+            {
+                min.y = anchorValue;
+                max.y = anchorValue;
+                sd.y = size;
+                a.y = end ? -inset - size * (1f - pivotValue.y) : inset + size * pivotValue.y;
+            }
+            anchorMinValue = min;
+            anchorMaxValue = max;
+            sizeDelta = sd;
+            anchoredPosition = a;
+        }
+
+        public void ForceUpdateRectTransforms()
+        {
+        }
     }
 }

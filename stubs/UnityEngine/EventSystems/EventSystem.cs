@@ -1,0 +1,170 @@
+// Unity engine stand-in: EventSystem, which tracks the selected object and sends select/deselect events (working replacement; input modules are left out, the host drives the events).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public partial class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> systems = new List<EventSystem>();
+
+        [SerializeField] private GameObject m_FirstSelected;
+        [SerializeField] private bool m_sendNavigationEvents = true;
+        [SerializeField] private int m_DragThreshold = 10;
+
+        [NonSerialized] private GameObject m_CurrentSelected;
+        [NonSerialized] private bool m_SelectionGuard;
+        [NonSerialized] private GameObject pointerOver;
+
+        static EventSystem()
+        {
+            EngineLoop.ResetHooks += () => systems.Clear();
+        }
+
+        protected EventSystem()
+        {
+        }
+
+        public static EventSystem current
+        {
+            get
+            {
+                return systems.Count > 0 ? systems[0] : null;
+            }
+            set
+            {
+                int index = systems.IndexOf(value);
+                if (index > 0)
+                {
+                    systems.RemoveAt(index);
+                    systems.Insert(0, value);
+                }
+            }
+        }
+
+        public bool sendNavigationEvents
+        {
+            get
+            {
+                return m_sendNavigationEvents;
+            }
+            set
+            {
+                m_sendNavigationEvents = value;
+            }
+        }
+
+        public int pixelDragThreshold
+        {
+            get
+            {
+                return m_DragThreshold;
+            }
+            set
+            {
+                m_DragThreshold = value;
+            }
+        }
+
+        public GameObject firstSelectedGameObject
+        {
+            get
+            {
+                return m_FirstSelected;
+            }
+            set
+            {
+                m_FirstSelected = value;
+            }
+        }
+
+        public GameObject currentSelectedGameObject => m_CurrentSelected;
+
+        public GameObject lastSelectedGameObject => null;
+
+        public bool alreadySelecting => m_SelectionGuard;
+
+        public bool isFocused => true;
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            SetSelectedGameObject(selected, new BaseEventData(this));
+        }
+
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (m_SelectionGuard)
+            {
+                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
+                return;
+            }
+            m_SelectionGuard = true;
+            try
+            {
+                if (ReferenceEquals(selected, m_CurrentSelected) || (selected == null && m_CurrentSelected == null))
+                {
+                    return;
+                }
+                if (m_CurrentSelected != null)
+                {
+                    ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
+                }
+                m_CurrentSelected = selected;
+                if (selected != null)
+                {
+                    ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
+                }
+            }
+            finally
+            {
+                m_SelectionGuard = false;
+            }
+        }
+
+        public bool IsPointerOverGameObject()
+        {
+            return pointerOver != null && pointerOver.activeInHierarchy;
+        }
+
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            return IsPointerOverGameObject();
+        }
+
+        public GameObject HostPointerOver
+        {
+            get
+            {
+                return pointerOver;
+            }
+            set
+            {
+                pointerOver = value;
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!systems.Contains(this))
+            {
+                systems.Add(this);
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            systems.Remove(this);
+            base.OnDisable();
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            if (m_FirstSelected != null && m_CurrentSelected == null)
+            {
+                SetSelectedGameObject(m_FirstSelected);
+            }
+        }
+    }
+}
