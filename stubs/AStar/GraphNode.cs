@@ -1,0 +1,93 @@
+// A* Pathfinding Project stand-in: GraphNode and GridNode, the nodes of a graph (working replacement).
+using System;
+using UnityEngine;
+
+namespace Pathfinding
+{
+    public abstract partial class GraphNode
+    {
+        public Int3 position;
+
+        public bool Walkable { get; set; } = true;
+
+        public uint Area { get; set; }
+
+        public uint Tag { get; set; }
+
+        public uint Penalty { get; set; }
+
+        public uint GraphIndex { get; internal set; }
+
+        public int NodeIndex { get; internal set; }
+
+        public bool Destroyed { get; internal set; }
+
+        public NavGraph Graph { get; internal set; }
+
+        public abstract void GetConnections(Action<GraphNode> action);
+
+        public virtual bool ContainsConnection(GraphNode node)
+        {
+            bool found = false;
+            GetConnections(n => found |= n == node);
+            return found;
+        }
+
+        public virtual Vector3 RandomPointOnSurface()
+        {
+            return (Vector3)position;
+        }
+
+        public virtual Vector3 ClosestPointOnNode(Vector3 p)
+        {
+            return (Vector3)position;
+        }
+
+        public virtual float SurfaceArea()
+        {
+            return 0f;
+        }
+    }
+
+    public partial class GridNode : GraphNode
+    {
+        internal GridGraph gridGraph;
+
+        public int XCoordinateInGrid { get; internal set; }
+
+        public int ZCoordinateInGrid { get; internal set; }
+
+        public int NodeInGridIndex => ZCoordinateInGrid * gridGraph.scannedWidth + XCoordinateInGrid;
+
+        public override void GetConnections(Action<GraphNode> action)
+        {
+            if (gridGraph == null || !Walkable)
+            {
+                return;
+            }
+            foreach (var n in gridGraph.Neighbours(this))
+            {
+                action(n);
+            }
+        }
+
+        public override Vector3 RandomPointOnSurface()
+        {
+            float half = gridGraph.scannedNodeSize * 0.5f;
+            var c = (Vector3)position;
+            return new Vector3(c.x + UnityEngine.Random.Range(-half, half), c.y + UnityEngine.Random.Range(-half, half), c.z);
+        }
+
+        public override Vector3 ClosestPointOnNode(Vector3 p)
+        {
+            float half = gridGraph.scannedNodeSize * 0.5f;
+            var c = (Vector3)position;
+            return new Vector3(Mathf.Clamp(p.x, c.x - half, c.x + half), Mathf.Clamp(p.y, c.y - half, c.y + half), c.z);
+        }
+
+        public override float SurfaceArea()
+        {
+            return gridGraph.scannedNodeSize * gridGraph.scannedNodeSize;
+        }
+    }
+}

@@ -1,0 +1,133 @@
+// Unity engine stand-in: ContactFilter2D, the filter of the 2D queries (working replacement).
+namespace UnityEngine
+{
+    public partial struct ContactFilter2D
+    {
+        public const float NormalAngleUpperLimit = 359.9999f;
+
+        public bool useTriggers;
+        public bool useLayerMask;
+        public bool useDepth;
+        public bool useOutsideDepth;
+        public bool useNormalAngle;
+        public bool useOutsideNormalAngle;
+        public LayerMask layerMask;
+        public float minDepth;
+        public float maxDepth;
+        public float minNormalAngle;
+        public float maxNormalAngle;
+
+        public bool isFiltering => !useTriggers || useLayerMask || useDepth || useNormalAngle;
+
+        public ContactFilter2D NoFilter()
+        {
+            useTriggers = true;
+            useLayerMask = false;
+            layerMask = Physics2D.AllLayers;
+            useDepth = false;
+            useOutsideDepth = false;
+            minDepth = float.NegativeInfinity;
+            maxDepth = float.PositiveInfinity;
+            useNormalAngle = false;
+            useOutsideNormalAngle = false;
+            minNormalAngle = 0f;
+            maxNormalAngle = NormalAngleUpperLimit;
+            return this;
+        }
+
+        public void SetLayerMask(LayerMask layerMask)
+        {
+            this.layerMask = layerMask;
+            useLayerMask = true;
+        }
+
+        public void ClearLayerMask()
+        {
+            useLayerMask = false;
+        }
+
+        public void SetDepth(float minDepth, float maxDepth)
+        {
+            this.minDepth = minDepth;
+            this.maxDepth = maxDepth;
+            useDepth = true;
+        }
+
+        public void ClearDepth()
+        {
+            useDepth = false;
+        }
+
+        public void SetNormalAngle(float minNormalAngle, float maxNormalAngle)
+        {
+            this.minNormalAngle = minNormalAngle;
+            this.maxNormalAngle = maxNormalAngle;
+            useNormalAngle = true;
+        }
+
+        public void ClearNormalAngle()
+        {
+            useNormalAngle = false;
+        }
+
+        public bool IsFilteringTrigger(Collider2D collider)
+        {
+            return !useTriggers && collider.isTrigger;
+        }
+
+        public bool IsFilteringLayerMask(GameObject obj)
+        {
+            return useLayerMask && (layerMask.value & (1 << obj.layer)) == 0;
+        }
+
+        public bool IsFilteringDepth(GameObject obj)
+        {
+            if (!useDepth)
+            {
+                return false;
+            }
+            float lo = Mathf.Min(minDepth, maxDepth);
+            float hi = Mathf.Max(minDepth, maxDepth);
+            float z = obj.transform.position.z;
+            bool inside = z >= lo && z <= hi;
+            return useOutsideDepth ? inside : !inside;
+        }
+
+        public bool IsFilteringNormalAngle(Vector2 normal)
+        {
+            if (!useNormalAngle)
+            {
+                return false;
+            }
+            float angle = Mathf.Atan2(normal.y, normal.x) * Mathf.Rad2Deg;
+            angle = (angle % 360f + 360f) % 360f;
+            float lo = minNormalAngle;
+            float hi = maxNormalAngle;
+            bool inside = lo <= hi ? angle >= lo && angle <= hi : angle >= lo || angle <= hi;
+            return useOutsideNormalAngle ? inside : !inside;
+        }
+
+        public bool IsFilteringNormalAngle(float angle)
+        {
+            var rad = angle * Mathf.Deg2Rad;
+            return IsFilteringNormalAngle(new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)));
+        }
+
+        internal bool Accepts(Collider2D collider)
+        {
+            return !IsFilteringTrigger(collider) && !IsFilteringLayerMask(collider.gameObject) && !IsFilteringDepth(collider.gameObject);
+        }
+
+        internal static ContactFilter2D Legacy(int layerMask, float minDepth, float maxDepth)
+        {
+            var f = new ContactFilter2D().NoFilter();
+            f.useTriggers = Physics2D.queriesHitTriggers;
+            f.SetLayerMask(layerMask);
+            if (!float.IsNegativeInfinity(minDepth) || !float.IsPositiveInfinity(maxDepth))
+            {
+                f.SetDepth(minDepth, maxDepth);
+            }
+            return f;
+        }
+    }
+}
