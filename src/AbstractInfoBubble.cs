@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using BLINK.RPGBuilder.UGUI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using ModestTree;
 using UnityEngine;
 
 public class AddFirstPassTileEvent : AbstractGameEvent

@@ -1,6 +1,5 @@
 using System.Linq;
 using DG.Tweening;
-using ModestTree;
 using RandomNumberGeneration;
 using UnityEngine;
 

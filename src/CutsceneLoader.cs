@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Rewired.Utils.Classes.Data;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

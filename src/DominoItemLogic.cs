@@ -2,7 +2,6 @@ using System;
 
 using DG.Tweening;
 
-using Pathfinding.Examples;
 
 using RandomNumberGeneration;
 

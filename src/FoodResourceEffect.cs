@@ -5,9 +5,7 @@ using System.Linq;
 
 using DG.Tweening;
 
-using NodeCanvas.Tasks.Actions;
 
-using Pathfinding.Examples;
 
 using RandomNumberGeneration;
 

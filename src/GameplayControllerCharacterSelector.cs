@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using TeamUtility.IO;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using TeamUtility.IO;
 using System;
 using System.Collections;
 using UnityEngine;

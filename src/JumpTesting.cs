@@ -1,5 +1,4 @@
 using DG.Tweening;
-using EaseOfUseTween;
 using UnityEngine;
 
 /// <summary>

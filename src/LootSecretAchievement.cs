@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameplayEvents;
 /// <summary>
 /// Unlocks on the first secret looted during a gameplay session.
 /// </summary>

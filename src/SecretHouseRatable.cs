@@ -1,4 +1,3 @@
-using TargetProvider;
 using UnityEngine;
 
 [CreateAssetMenu]

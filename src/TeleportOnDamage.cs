@@ -1,4 +1,3 @@
-using Game.Data;
 using Pathfinding;
 using PS.Ads;
 using PS.Games.RA.Game.RandomNumberGeneration;

@@ -1,12 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using FastCollections;
-using FastCollections.Unsafe;
-using FastSpriteAnimating;
-using Poly2Mesh;
 using Sirenix.OdinInspector;
-using Sirenix.Utilities;
 using Unity.Entities;
 using Unity.Mathematics;
 using Unity.Transforms;

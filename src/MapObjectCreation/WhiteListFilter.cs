@@ -1,7 +1,5 @@
 using System.Linq;
-using DataStructures.PseudoGeneric;
 using MapObjectCreation;
-using ModestTree;
 using UnityEngine;
 
 namespace MapObjectCreation
