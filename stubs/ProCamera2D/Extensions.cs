@@ -1,0 +1,91 @@
+// ProCamera2D stand-in: shake, pan-and-zoom and numeric-boundary extensions that keep their settings (plain stand-in).
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Com.LuisPedroFonseca.ProCamera2D
+{
+    public partial class ProCamera2DShake : MonoBehaviour
+    {
+        private static ProCamera2DShake instance;
+
+        public readonly List<string> ShakesPlayed = new List<string>();
+
+        public static ProCamera2DShake Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = FindObjectOfType<ProCamera2DShake>();
+                }
+                return instance;
+            }
+        }
+
+        public static bool Exists => Instance != null;
+
+        public bool IsShaking { get; private set; }
+
+        public string ConstantShakePreset { get; private set; }
+
+        private void Awake()
+        {
+            instance = this;
+        }
+
+        public void Shake(string presetName)
+        {
+            ShakesPlayed.Add(presetName);
+            IsShaking = true;
+        }
+
+        public void Shake(int presetIndex)
+        {
+            Shake(presetIndex.ToString());
+        }
+
+        public void ShakeOnce(float duration = 0.5f, Vector2 strength = default, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default, float smoothness = 0.1f, bool ignoreTimeScale = false)
+        {
+            Shake("ShakeOnce");
+        }
+
+        public void StopShaking()
+        {
+            IsShaking = false;
+        }
+
+        public void ConstantShake(string presetName)
+        {
+            ConstantShakePreset = presetName;
+        }
+
+        public void StopConstantShaking(float duration = 0.3f)
+        {
+            ConstantShakePreset = null;
+        }
+    }
+
+    public partial class ProCamera2DPanAndZoom : MonoBehaviour
+    {
+        public bool AllowPan = true;
+        public bool AllowZoom = true;
+        public float MaxZoomInAmount = 2f;
+        public float MaxZoomOutAmount = 2f;
+        public float DragPanSpeedMultiplier = 1f;
+        public Vector2 EdgesPanSpeed = new Vector2(2f, 2f);
+        public float ControllerZoomFactor = 1f;
+    }
+
+    public partial class ProCamera2DNumericBoundaries : MonoBehaviour
+    {
+        public bool UseNumericBoundaries = true;
+        public bool UseTopBoundary;
+        public float TopBoundary = 10f;
+        public bool UseBottomBoundary;
+        public float BottomBoundary = -10f;
+        public bool UseLeftBoundary;
+        public float LeftBoundary = -10f;
+        public bool UseRightBoundary;
+        public float RightBoundary = 10f;
+    }
+}
