@@ -1,4 +1,4 @@
-// Unity engine stand-in: the mesh and 3D collider types that Easy Save 2 registers (plain stand-in).
+// Unity engine stand-in: the mesh types that Easy Save 2 registers (plain stand-in).
 namespace UnityEngine
 {
     public partial struct BoneWeight
@@ -18,22 +18,6 @@ namespace UnityEngine
     }
 
     public partial class SkinnedMeshRenderer : Renderer
-    {
-    }
-
-    public partial class BoxCollider : Component
-    {
-    }
-
-    public partial class CapsuleCollider : Component
-    {
-    }
-
-    public partial class MeshCollider : Component
-    {
-    }
-
-    public partial class SphereCollider : Component
     {
     }
 }
