@@ -32,6 +32,11 @@ namespace DG.Tweening
         public static float defaultEaseOvershootOrAmplitude = 1.70158f;
         public static float defaultEasePeriod;
 
+        static DOTween()
+        {
+            TweenManager.EnsureHooked();
+        }
+
         private sealed class Init_ : IDOTweenInit
         {
             public IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity)

@@ -17,6 +17,7 @@ namespace DG.Tweening
         }
 
         internal readonly List<Item> items = new List<Item>();
+        private List<Item> ordered;
         internal float lastTweenInsertTime;
         private float lastPos = -1f;
 
@@ -39,12 +40,14 @@ namespace DG.Tweening
                 t.loops = 1;
             }
             items.Add(new Item { time = atTime, tween = t });
+            ordered = null;
             duration = Math.Max(duration, atTime + t.SpanInSequence);
         }
 
         internal void AddCallback(float atTime, TweenCallback callback)
         {
             items.Add(new Item { time = atTime, callback = callback });
+            ordered = null;
             duration = Math.Max(duration, atTime);
         }
 
@@ -56,6 +59,7 @@ namespace DG.Tweening
             }
             lastTweenInsertTime += amount;
             duration += amount;
+            ordered = null;
         }
 
         internal override void ApplyLoop(int loopIndex, float local, bool silent)
@@ -89,11 +93,22 @@ namespace DG.Tweening
 
         private void Drive(float from, float to, bool silent)
         {
+            if (ordered == null)
+            {
+                ordered = new List<Item>(this.items);
+                var index = new Dictionary<Item, int>();
+                for (int i = 0; i < this.items.Count; i++)
+                {
+                    index[this.items[i]] = i;
+                }
+                ordered.Sort((x, y) => x.time != y.time ? x.time.CompareTo(y.time) : index[x].CompareTo(index[y]));
+            }
+            var list = ordered;
             if (to >= from)
             {
-                for (int i = 0; i < items.Count && active; i++)
+                for (int i = 0; i < list.Count && active; i++)
                 {
-                    var item = items[i];
+                    var item = list[i];
                     if (item.callback != null)
                     {
                         if (!silent && from < item.time && item.time <= to)
@@ -112,9 +127,9 @@ namespace DG.Tweening
             }
             else
             {
-                for (int i = items.Count - 1; i >= 0 && active; i--)
+                for (int i = list.Count - 1; i >= 0 && active; i--)
                 {
-                    var item = items[i];
+                    var item = list[i];
                     if (item.callback != null)
                     {
                         if (!silent && to <= item.time && item.time < from)

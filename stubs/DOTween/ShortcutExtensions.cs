@@ -21,6 +21,24 @@ namespace DG.Tweening
             return t;
         }
 
+        private static Tweener BlendableColor(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+        {
+            Color done = new Color(0f, 0f, 0f, 0f);
+            TweenerCore<Color, Color, ColorOptions> t = null;
+            t = DOTween.To(() => done, x =>
+            {
+                setter(getter() + (x - done));
+                done = x;
+            }, endValue, duration);
+            t.customStartup = () =>
+            {
+                t.startValue = done;
+                t.endValue = endValue - getter();
+                t.changeValue = t.endValue - t.startValue;
+            };
+            return t;
+        }
+
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             var t = DOTween.To(() => target.position, x => target.position = x, endValue, duration);

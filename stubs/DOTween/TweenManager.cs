@@ -33,13 +33,18 @@ namespace DG.Tweening.Core
             t.easePeriod = DOTween.defaultEasePeriod;
         }
 
-        private static void EnsureTicker()
+        internal static void EnsureHooked()
         {
             if (!hooked)
             {
                 hooked = true;
                 EngineLoop.ResetHooks += OnReset;
             }
+        }
+
+        private static void EnsureTicker()
+        {
+            EnsureHooked();
             if (!registered)
             {
                 registered = true;
