@@ -1,7 +1,620 @@
-// Unity engine stand-in: Animator (skeleton; its owner fills in the called members).
+// Unity engine stand-in: Animator, its parameters, triggers and played states stored and reported back; no animation is evaluated (plain stand-in).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
 namespace UnityEngine
 {
+    public enum AnimatorUpdateMode
+    {
+        Normal = 0,
+        AnimatePhysics = 1,
+        UnscaledTime = 2
+    }
+
+    public enum AnimatorCullingMode
+    {
+        AlwaysAnimate = 0,
+        CullUpdateTransforms = 1,
+        CullCompletely = 2
+    }
+
+    public enum AnimatorControllerParameterType
+    {
+        Float = 1,
+        Int = 3,
+        Bool = 4,
+        Trigger = 9
+    }
+
+    public partial class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+
+        public int nameHash => Animator.StringToHash(name);
+
+        public AnimatorControllerParameterType type { get; set; }
+
+        public float defaultFloat { get; set; }
+
+        public int defaultInt { get; set; }
+
+        public bool defaultBool { get; set; }
+    }
+
+    public partial struct AnimatorStateInfo
+    {
+        internal int fullPath;
+        internal int shortName;
+        internal float normalized;
+        internal float stateLength;
+        internal float stateSpeed;
+        internal bool looping;
+        internal int tag;
+
+        public int fullPathHash => fullPath;
+
+        public int shortNameHash => shortName;
+
+        public int nameHash => fullPath;
+
+        public float normalizedTime => normalized;
+
+        public float length => stateLength;
+
+        public float speed => stateSpeed;
+
+        public float speedMultiplier => 1f;
+
+        public int tagHash => tag;
+
+        public bool loop => looping;
+
+        public bool IsName(string name)
+        {
+            int hash = Animator.StringToHash(name);
+            return hash == fullPath || hash == shortName;
+        }
+
+        public bool IsTag(string tag)
+        {
+            return Animator.StringToHash(tag) == this.tag;
+        }
+    }
+
+    public partial struct AnimatorClipInfo
+    {
+        internal AnimationClip clipValue;
+        internal float weightValue;
+
+        public AnimationClip clip => clipValue;
+
+        public float weight => weightValue;
+    }
+
     public partial class Animator : Behaviour
     {
+        private static readonly uint[] crcTable = BuildTable();
+        private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        private readonly HashSet<int> triggers = new HashSet<int>();
+        private readonly Dictionary<int, string> names = new Dictionary<int, string>();
+        private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+
+        public readonly List<string> firedTriggers = new List<string>();
+
+        public readonly List<string> playedStates = new List<string>();
+
+        [SerializeField] private RuntimeAnimatorController controller;
+        [SerializeField] private float animatorSpeed = 1f;
+        [SerializeField] private AnimatorUpdateMode animatorUpdateMode;
+        [SerializeField] private AnimatorCullingMode animatorCullingMode;
+        [SerializeField] private bool animatorApplyRootMotion;
+        [SerializeField] private bool keepStateOnDisable;
+        private int currentState;
+        private float stateStartTime;
+        private float stateNormalizedOffset;
+
+        public int rebindCount { get; private set; }
+
+        private static uint[] BuildTable()
+        {
+            var table = new uint[256];
+            for (uint i = 0; i < 256; i++)
+            {
+                uint c = i;
+                for (int k = 0; k < 8; k++)
+                {
+                    c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                }
+                table[i] = c;
+            }
+            return table;
+        }
+
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            }
+            return unchecked((int)(crc ^ 0xFFFFFFFFu));
+        }
+
+        private int Hash(string name)
+        {
+            int id = StringToHash(name);
+            names[id] = name;
+            return id;
+        }
+
+        private string NameOf(int id)
+        {
+            return names.TryGetValue(id, out var n) ? n : id.ToString();
+        }
+
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get
+            {
+                return controller;
+            }
+            set
+            {
+                controller = value;
+                Rebind();
+            }
+        }
+
+        public bool isInitialized => controller != null && gameObject != null && gameObject.activeInHierarchy;
+
+        public bool hasBoundPlayables => controller != null;
+
+        public float speed
+        {
+            get
+            {
+                return animatorSpeed;
+            }
+            set
+            {
+                animatorSpeed = value;
+            }
+        }
+
+        public AnimatorUpdateMode updateMode
+        {
+            get
+            {
+                return animatorUpdateMode;
+            }
+            set
+            {
+                animatorUpdateMode = value;
+            }
+        }
+
+        public AnimatorCullingMode cullingMode
+        {
+            get
+            {
+                return animatorCullingMode;
+            }
+            set
+            {
+                animatorCullingMode = value;
+            }
+        }
+
+        public bool applyRootMotion
+        {
+            get
+            {
+                return animatorApplyRootMotion;
+            }
+            set
+            {
+                animatorApplyRootMotion = value;
+            }
+        }
+
+        public bool keepAnimatorControllerStateOnDisable
+        {
+            get
+            {
+                return keepStateOnDisable;
+            }
+            set
+            {
+                keepStateOnDisable = value;
+            }
+        }
+
+        public int layerCount => 1;
+
+        public AnimatorControllerParameter[] parameters => controller != null ? controller.parameters.ToArray() : new AnimatorControllerParameter[0];
+
+        public int parameterCount => parameters.Length;
+
+        public void SetTrigger(string name)
+        {
+            SetTrigger(Hash(name));
+        }
+
+        public void SetTrigger(int id)
+        {
+            triggers.Add(id);
+            firedTriggers.Add(NameOf(id));
+        }
+
+        public void ResetTrigger(string name)
+        {
+            ResetTrigger(Hash(name));
+        }
+
+        public void ResetTrigger(int id)
+        {
+            triggers.Remove(id);
+        }
+
+        public bool GetTrigger(string name)
+        {
+            return triggers.Contains(StringToHash(name));
+        }
+
+        public bool GetTrigger(int id)
+        {
+            return triggers.Contains(id);
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            SetBool(Hash(name), value);
+        }
+
+        public void SetBool(int id, bool value)
+        {
+            bools[id] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            return GetBool(StringToHash(name));
+        }
+
+        public bool GetBool(int id)
+        {
+            if (bools.TryGetValue(id, out var v))
+            {
+                return v;
+            }
+            var p = DefaultParameter(id);
+            return p != null && p.defaultBool;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            SetFloat(Hash(name), value);
+        }
+
+        public void SetFloat(string name, float value, float dampTime, float deltaTime)
+        {
+            SetFloat(Hash(name), value);
+        }
+
+        public void SetFloat(int id, float value)
+        {
+            floats[id] = value;
+        }
+
+        public void SetFloat(int id, float value, float dampTime, float deltaTime)
+        {
+            floats[id] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            return GetFloat(StringToHash(name));
+        }
+
+        public float GetFloat(int id)
+        {
+            if (floats.TryGetValue(id, out var v))
+            {
+                return v;
+            }
+            return DefaultParameter(id)?.defaultFloat ?? 0f;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            SetInteger(Hash(name), value);
+        }
+
+        public void SetInteger(int id, int value)
+        {
+            ints[id] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            return GetInteger(StringToHash(name));
+        }
+
+        public int GetInteger(int id)
+        {
+            if (ints.TryGetValue(id, out var v))
+            {
+                return v;
+            }
+            return DefaultParameter(id)?.defaultInt ?? 0;
+        }
+
+        private AnimatorControllerParameter DefaultParameter(int id)
+        {
+            return controller?.parameters.FirstOrDefault(p => p.nameHash == id);
+        }
+
+        public bool IsParameterControlledByCurve(string name)
+        {
+            return false;
+        }
+
+        public bool IsParameterControlledByCurve(int id)
+        {
+            return false;
+        }
+
+        public void Play(string stateName)
+        {
+            Play(stateName, -1, float.NegativeInfinity);
+        }
+
+        public void Play(string stateName, int layer)
+        {
+            Play(stateName, layer, float.NegativeInfinity);
+        }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            Play(Hash(stateName), layer, normalizedTime);
+        }
+
+        public void Play(int stateNameHash)
+        {
+            Play(stateNameHash, -1, float.NegativeInfinity);
+        }
+
+        public void Play(int stateNameHash, int layer)
+        {
+            Play(stateNameHash, layer, float.NegativeInfinity);
+        }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            currentState = stateNameHash;
+            stateStartTime = CurrentTime;
+            stateNormalizedOffset = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
+            playedStates.Add(NameOf(stateNameHash));
+        }
+
+        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0f)
+        {
+            Play(stateName, layer, 0f);
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration)
+        {
+            Play(stateName);
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer)
+        {
+            Play(stateName, layer);
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
+        {
+            Play(stateName, layer, normalizedTimeOffset);
+        }
+
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration)
+        {
+            Play(stateHashName);
+        }
+
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration)
+        {
+            Play(stateName);
+        }
+
+        public bool HasState(int layerIndex, int stateID)
+        {
+            return true;
+        }
+
+        public string currentStateName => currentState == 0 ? null : NameOf(currentState);
+
+        private float CurrentTime => animatorUpdateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
+
+        private AnimationClip CurrentClip()
+        {
+            var clips = controller?.animationClips;
+            if (clips == null || clips.Length == 0)
+            {
+                return null;
+            }
+            string stateName = currentStateName;
+            return clips.FirstOrDefault(c => c != null && c.name == stateName) ?? clips[0];
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            var clip = CurrentClip();
+            float length = clip != null && clip.length > 0f ? clip.length : 1f;
+            return new AnimatorStateInfo
+            {
+                fullPath = currentState,
+                shortName = currentState,
+                stateLength = length,
+                stateSpeed = animatorSpeed,
+                looping = clip != null && clip.isLooping,
+                normalized = stateNormalizedOffset + (CurrentTime - stateStartTime) * animatorSpeed / length
+            };
+        }
+
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
+        {
+            return default;
+        }
+
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            var clip = CurrentClip();
+            return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clipValue = clip, weightValue = 1f } };
+        }
+
+        public int GetCurrentAnimatorClipInfoCount(int layerIndex)
+        {
+            return GetCurrentAnimatorClipInfo(layerIndex).Length;
+        }
+
+        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex)
+        {
+            return new AnimatorClipInfo[0];
+        }
+
+        public float GetLayerWeight(int layerIndex)
+        {
+            return layerWeights.TryGetValue(layerIndex, out var w) ? w : (layerIndex == 0 ? 1f : 0f);
+        }
+
+        public void SetLayerWeight(int layerIndex, float weight)
+        {
+            layerWeights[layerIndex] = weight;
+        }
+
+        public int GetLayerIndex(string layerName)
+        {
+            return layerName == "Base Layer" ? 0 : -1;
+        }
+
+        public string GetLayerName(int layerIndex)
+        {
+            return layerIndex == 0 ? "Base Layer" : null;
+        }
+
+        public void Rebind()
+        {
+            rebindCount++;
+            floats.Clear();
+            ints.Clear();
+            bools.Clear();
+            triggers.Clear();
+            currentState = 0;
+            stateStartTime = CurrentTime;
+            stateNormalizedOffset = 0f;
+        }
+
+        public void Update(float deltaTime)
+        {
+            stateStartTime -= deltaTime;
+        }
+
+        public void StopPlayback()
+        {
+        }
+
+        public void StartPlayback()
+        {
+        }
+    }
+
+    public partial class RuntimeAnimatorController : Object
+    {
+        [SerializeField] private AnimationClip[] clips = new AnimationClip[0];
+        [SerializeField] private List<AnimatorControllerParameter> controllerParameters = new List<AnimatorControllerParameter>();
+
+        public AnimationClip[] animationClips
+        {
+            get
+            {
+                return clips;
+            }
+            set
+            {
+                clips = value ?? new AnimationClip[0];
+            }
+        }
+
+        public List<AnimatorControllerParameter> parameters => controllerParameters;
+    }
+
+    public partial class AnimationClip : Object
+    {
+        [SerializeField] private float clipLength = 1f;
+        [SerializeField] private float clipFrameRate = 60f;
+        [SerializeField] private WrapMode clipWrapMode;
+        [SerializeField] private bool clipLooping;
+
+        public float length
+        {
+            get
+            {
+                return clipLength;
+            }
+            set
+            {
+                clipLength = value;
+            }
+        }
+
+        public float frameRate
+        {
+            get
+            {
+                return clipFrameRate;
+            }
+            set
+            {
+                clipFrameRate = value;
+            }
+        }
+
+        public WrapMode wrapMode
+        {
+            get
+            {
+                return clipWrapMode;
+            }
+            set
+            {
+                clipWrapMode = value;
+            }
+        }
+
+        public bool isLooping
+        {
+            get
+            {
+                return clipLooping || clipWrapMode == WrapMode.Loop;
+            }
+            set
+            {
+                clipLooping = value;
+            }
+        }
+
+        public bool legacy { get; set; }
+
+        public bool empty => false;
     }
 }

@@ -1,7 +1,110 @@
-// Unity engine stand-in: Texture (skeleton; its owner fills in the called members).
+// Unity engine stand-in: Texture and its settings; nothing is drawn (plain stand-in).
 namespace UnityEngine
 {
+    public enum FilterMode
+    {
+        Point = 0,
+        Bilinear = 1,
+        Trilinear = 2
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
+        Mirror = 2,
+        MirrorOnce = 3
+    }
+
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        ARGB4444 = 2,
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5,
+        RGB565 = 7,
+        R16 = 9,
+        DXT1 = 10,
+        DXT5 = 12,
+        RGBA4444 = 13,
+        BGRA32 = 14,
+        RHalf = 15,
+        RGHalf = 16,
+        RGBAHalf = 17,
+        RFloat = 18,
+        RGFloat = 19,
+        RGBAFloat = 20
+    }
+
     public partial class Texture : Object
     {
+        [SerializeField] private int textureWidth;
+        [SerializeField] private int textureHeight;
+        [SerializeField] private FilterMode textureFilterMode = FilterMode.Bilinear;
+        [SerializeField] private TextureWrapMode textureWrapMode = TextureWrapMode.Repeat;
+        [SerializeField] private int textureAnisoLevel = 1;
+
+        public virtual int width
+        {
+            get
+            {
+                return textureWidth;
+            }
+            set
+            {
+                textureWidth = value;
+            }
+        }
+
+        public virtual int height
+        {
+            get
+            {
+                return textureHeight;
+            }
+            set
+            {
+                textureHeight = value;
+            }
+        }
+
+        public FilterMode filterMode
+        {
+            get
+            {
+                return textureFilterMode;
+            }
+            set
+            {
+                textureFilterMode = value;
+            }
+        }
+
+        public TextureWrapMode wrapMode
+        {
+            get
+            {
+                return textureWrapMode;
+            }
+            set
+            {
+                textureWrapMode = value;
+            }
+        }
+
+        public int anisoLevel
+        {
+            get
+            {
+                return textureAnisoLevel;
+            }
+            set
+            {
+                textureAnisoLevel = value;
+            }
+        }
+
+        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
     }
 }

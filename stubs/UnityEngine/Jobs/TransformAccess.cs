@@ -1,0 +1,142 @@
+// Unity engine stand-in: UnityEngine.Jobs transform access for jobs that run at once on the calling thread (plain stand-in).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Jobs
+{
+    public partial struct TransformAccess
+    {
+        private readonly Transform target;
+
+        internal TransformAccess(Transform target)
+        {
+            this.target = target;
+        }
+
+        public bool isValid => target != null;
+
+        public Vector3 position
+        {
+            get => target.position;
+            set => target.position = value;
+        }
+
+        public Quaternion rotation
+        {
+            get => target.rotation;
+            set => target.rotation = value;
+        }
+
+        public Vector3 localPosition
+        {
+            get => target.localPosition;
+            set => target.localPosition = value;
+        }
+
+        public Quaternion localRotation
+        {
+            get => target.localRotation;
+            set => target.localRotation = value;
+        }
+
+        public Vector3 localScale
+        {
+            get => target.localScale;
+            set => target.localScale = value;
+        }
+
+        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(target.position, target.rotation, target.lossyScale);
+
+        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+    }
+
+    public partial struct TransformAccessArray : IDisposable
+    {
+        private List<Transform> transforms;
+        private int capacityValue;
+
+        public TransformAccessArray(Transform[] transforms) : this(transforms, -1)
+        {
+        }
+
+        public TransformAccessArray(Transform[] transforms, int desiredJobCount)
+        {
+            this.transforms = new List<Transform>(transforms ?? new Transform[0]);
+            capacityValue = this.transforms.Count;
+        }
+
+        public TransformAccessArray(int capacity) : this(capacity, -1)
+        {
+        }
+
+        public TransformAccessArray(int capacity, int desiredJobCount)
+        {
+            transforms = new List<Transform>(Math.Max(0, capacity));
+            capacityValue = Math.Max(0, capacity);
+        }
+
+        public bool isCreated => transforms != null;
+
+        public int length => transforms?.Count ?? 0;
+
+        public int capacity
+        {
+            get => Math.Max(capacityValue, length);
+            set => capacityValue = value;
+        }
+
+        public Transform this[int index]
+        {
+            get => transforms[index];
+            set => transforms[index] = value;
+        }
+
+        public void Add(Transform transform)
+        {
+            transforms.Add(transform);
+        }
+
+        public void RemoveAtSwapBack(int index)
+        {
+            int last = transforms.Count - 1;
+            transforms[index] = transforms[last];
+            transforms.RemoveAt(last);
+        }
+
+        public void SetTransforms(Transform[] transforms)
+        {
+            this.transforms = new List<Transform>(transforms ?? new Transform[0]);
+        }
+
+        public static void Allocate(int capacity, int desiredJobCount, out TransformAccessArray array)
+        {
+            array = new TransformAccessArray(capacity, desiredJobCount);
+        }
+
+        public void Dispose()
+        {
+            transforms = null;
+        }
+
+        internal TransformAccess Access(int index)
+        {
+            return new TransformAccess(transforms[index]);
+        }
+    }
+
+    public interface IJobParallelForTransform
+    {
+        void Execute(int index, TransformAccess transform);
+    }
+
+    public static partial class IJobParallelForTransformExtensions
+    {
+        public static void RunReadOnly<T>(this T jobData, TransformAccessArray transforms) where T : struct, IJobParallelForTransform
+        {
+            for (int i = 0; i < transforms.length; i++)
+            {
+                jobData.Execute(i, transforms.Access(i));
+            }
+        }
+    }
+}

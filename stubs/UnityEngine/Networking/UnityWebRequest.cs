@@ -1,0 +1,427 @@
+// Unity engine stand-in: UnityWebRequest, a real HTTP request made with HttpClient and finished on the engine loop (working replacement).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public partial class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress = 0,
+            Success = 1,
+            ConnectionError = 2,
+            ProtocolError = 3,
+            DataProcessingError = 4
+        }
+
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbHEAD = "HEAD";
+        public const string kHttpVerbPOST = "POST";
+        public const string kHttpVerbPUT = "PUT";
+        public const string kHttpVerbCREATE = "CREATE";
+        public const string kHttpVerbDELETE = "DELETE";
+
+        private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
+        private static readonly List<UnityWebRequest> pending = new List<UnityWebRequest>();
+        private static bool tickerAdded;
+
+        private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private Task<Outcome> task;
+        private CancellationTokenSource cancel;
+        private UnityWebRequestAsyncOperation operation;
+        private bool sent;
+        private bool disposed;
+
+        private sealed class Outcome
+        {
+            public long Code;
+            public byte[] Body;
+            public string Error;
+            public Result Result;
+            public Dictionary<string, string> Headers;
+        }
+
+        public UnityWebRequest() : this(null, kHttpVerbGET)
+        {
+        }
+
+        public UnityWebRequest(string url) : this(url, kHttpVerbGET)
+        {
+        }
+
+        public UnityWebRequest(string url, string method) : this(url, method, null, null)
+        {
+        }
+
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        {
+            this.url = url;
+            this.method = method ?? kHttpVerbGET;
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+        }
+
+        public UnityWebRequest(Uri uri) : this(uri?.ToString())
+        {
+        }
+
+        public string url { get; set; }
+
+        public Uri uri
+        {
+            get
+            {
+                return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u : null;
+            }
+            set
+            {
+                url = value?.ToString();
+            }
+        }
+
+        public string method { get; set; }
+
+        public int timeout { get; set; }
+
+        public int redirectLimit { get; set; } = 32;
+
+        public bool chunkedTransfer { get; set; }
+
+        public bool useHttpContinue { get; set; } = true;
+
+        public DownloadHandler downloadHandler { get; set; }
+
+        public UploadHandler uploadHandler { get; set; }
+
+        public CertificateHandler certificateHandler { get; set; }
+
+        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+
+        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+
+        public bool disposeCertificateHandlerOnDispose { get; set; } = true;
+
+        public long responseCode { get; private set; }
+
+        public string error { get; private set; }
+
+        public Result result { get; private set; } = Result.InProgress;
+
+        public bool isNetworkError => result == Result.ConnectionError;
+
+        public bool isHttpError => result == Result.ProtocolError;
+
+        public bool isModifiable => !sent;
+
+        public bool isDone
+        {
+            get
+            {
+                Poll();
+                return sent && result != Result.InProgress;
+            }
+        }
+
+        public float downloadProgress => isDone ? 1f : (sent ? 0.5f : -1f);
+
+        public float uploadProgress => sent ? (isDone ? 1f : 0.5f) : -1f;
+
+        public ulong downloadedBytes => (ulong)(downloadHandler?.data?.Length ?? 0);
+
+        public ulong uploadedBytes => sent ? (ulong)(uploadHandler?.data?.Length ?? 0) : 0UL;
+
+        public void SetRequestHeader(string name, string value)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new ArgumentException("Cannot set a Request Header with a null or empty name");
+            }
+            requestHeaders[name] = value;
+        }
+
+        public string GetRequestHeader(string name)
+        {
+            return requestHeaders.TryGetValue(name, out var v) ? v : null;
+        }
+
+        public string GetResponseHeader(string name)
+        {
+            return responseHeaders.TryGetValue(name, out var v) ? v : null;
+        }
+
+        public Dictionary<string, string> GetResponseHeaders()
+        {
+            return result == Result.InProgress ? null : new Dictionary<string, string>(responseHeaders);
+        }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (disposed)
+            {
+                throw new InvalidOperationException("The UnityWebRequest has been disposed");
+            }
+            if (sent)
+            {
+                throw new InvalidOperationException("UnityWebRequest has already been sent; its fields can no longer be modified");
+            }
+            sent = true;
+            operation = new UnityWebRequestAsyncOperation(this);
+            cancel = new CancellationTokenSource();
+            if (timeout > 0)
+            {
+                cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+            }
+            task = Run(BuildMessage(), cancel.Token);
+            if (!tickerAdded)
+            {
+                tickerAdded = true;
+                EngineLoop.AddTicker(PollAll, TickPhase.Update);
+            }
+            pending.Add(this);
+            return operation;
+        }
+
+        public UnityWebRequestAsyncOperation Send()
+        {
+            return SendWebRequest();
+        }
+
+        private HttpRequestMessage BuildMessage()
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out var target) || (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps))
+            {
+                return null;
+            }
+            var message = new HttpRequestMessage(new HttpMethod(method), target);
+            byte[] body = uploadHandler?.data;
+            if (body != null)
+            {
+                var content = new ByteArrayContent(body);
+                string contentType = GetRequestHeader("Content-Type") ?? uploadHandler.contentType;
+                if (!string.IsNullOrEmpty(contentType))
+                {
+                    content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                }
+                message.Content = content;
+            }
+            foreach (var pair in requestHeaders)
+            {
+                if (string.Equals(pair.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
+                {
+                    continue;
+                }
+                if (!message.Headers.TryAddWithoutValidation(pair.Key, pair.Value) && message.Content != null)
+                {
+                    message.Content.Headers.TryAddWithoutValidation(pair.Key, pair.Value);
+                }
+            }
+            return message;
+        }
+
+        private static async Task<Outcome> Run(HttpRequestMessage message, CancellationToken token)
+        {
+            if (message == null)
+            {
+                return new Outcome { Result = Result.ConnectionError, Error = "Cannot resolve destination host", Headers = new Dictionary<string, string>() };
+            }
+            try
+            {
+                using (message)
+                using (var response = await client.SendAsync(message, HttpCompletionOption.ResponseContentRead, token).ConfigureAwait(false))
+                {
+                    var body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
+                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                    foreach (var h in response.Headers.Concat(response.Content.Headers))
+                    {
+                        headers[h.Key] = string.Join(", ", h.Value);
+                    }
+                    int code = (int)response.StatusCode;
+                    var outcome = new Outcome { Code = code, Body = body, Headers = headers, Result = Result.Success };
+                    if (code >= 400)
+                    {
+                        outcome.Result = Result.ProtocolError;
+                        outcome.Error = $"HTTP/1.1 {code} {response.ReasonPhrase}";
+                    }
+                    return outcome;
+                }
+            }
+            catch (OperationCanceledException)
+            {
+                return new Outcome { Result = Result.ConnectionError, Error = "Request timeout", Headers = new Dictionary<string, string>() };
+            }
+            catch (HttpRequestException e)
+            {
+                return new Outcome { Result = Result.ConnectionError, Error = "Cannot connect to destination host: " + e.Message, Headers = new Dictionary<string, string>() };
+            }
+        }
+
+        private static void PollAll()
+        {
+            foreach (var request in pending.ToArray())
+            {
+                request.Poll();
+            }
+        }
+
+        private void Poll()
+        {
+            if (task == null || result != Result.InProgress || !task.IsCompleted)
+            {
+                return;
+            }
+            pending.Remove(this);
+            Outcome outcome = task.Status == TaskStatus.RanToCompletion
+                ? task.Result
+                : new Outcome { Result = Result.ConnectionError, Error = task.Exception?.GetBaseException().Message ?? "Request aborted", Headers = new Dictionary<string, string>() };
+            responseCode = outcome.Code;
+            responseHeaders = outcome.Headers;
+            error = outcome.Error;
+            if (outcome.Body != null && downloadHandler != null)
+            {
+                downloadHandler.ReceiveData(outcome.Body);
+            }
+            downloadHandler?.Complete();
+            result = outcome.Result;
+            operation?.Finish();
+        }
+
+        public void Abort()
+        {
+            if (sent && result == Result.InProgress)
+            {
+                cancel?.Cancel();
+                pending.Remove(this);
+                result = Result.ConnectionError;
+                error = "Request aborted";
+                operation?.Finish();
+            }
+        }
+
+        public void Dispose()
+        {
+            if (disposed)
+            {
+                return;
+            }
+            disposed = true;
+            if (sent && result == Result.InProgress)
+            {
+                cancel?.Cancel();
+                pending.Remove(this);
+            }
+            if (disposeDownloadHandlerOnDispose)
+            {
+                downloadHandler?.Dispose();
+            }
+            if (disposeUploadHandlerOnDispose)
+            {
+                uploadHandler?.Dispose();
+            }
+            cancel?.Dispose();
+        }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+        }
+
+        public static UnityWebRequest Get(Uri uri)
+        {
+            return Get(uri.ToString());
+        }
+
+        public static UnityWebRequest Delete(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbDELETE);
+        }
+
+        public static UnityWebRequest Head(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbHEAD);
+        }
+
+        public static UnityWebRequest Put(string uri, byte[] bodyData)
+        {
+            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData) { contentType = "application/octet-stream" });
+        }
+
+        public static UnityWebRequest Put(string uri, string bodyData)
+        {
+            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
+        }
+
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            var bytes = Encoding.UTF8.GetBytes(EscapeURL(postData ?? ""));
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(bytes) { contentType = "application/x-www-form-urlencoded" });
+        }
+
+        public static UnityWebRequest Post(string uri, string postData, string contentType)
+        {
+            var bytes = Encoding.UTF8.GetBytes(postData ?? "");
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(bytes) { contentType = contentType });
+        }
+
+        public static UnityWebRequest Post(string uri, WWWForm formData)
+        {
+            var request = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data));
+            foreach (var header in formData.headers)
+            {
+                request.SetRequestHeader(header.Key, header.Value);
+            }
+            return request;
+        }
+
+        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
+        {
+            var form = new WWWForm();
+            foreach (var pair in formFields)
+            {
+                form.AddField(pair.Key, pair.Value);
+            }
+            return Post(uri, form);
+        }
+
+        public static string EscapeURL(string s)
+        {
+            return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+");
+        }
+
+        public static string UnEscapeURL(string s)
+        {
+            return s == null ? null : Uri.UnescapeDataString(s.Replace("+", " "));
+        }
+    }
+
+    public partial class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        {
+            webRequest = request;
+        }
+
+        public UnityWebRequest webRequest { get; }
+
+        public override float progress => webRequest.isDone ? 1f : 0.5f;
+    }
+
+    public partial class CertificateHandler : IDisposable
+    {
+        protected virtual bool ValidateCertificate(byte[] certificateData)
+        {
+            return true;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
