@@ -1,5 +1,4 @@
 // DOTween stand-in: shortcuts for media targets (SpriteRenderer, LineRenderer, Material, Camera, AudioSource) (working replacement).
-#if DOTWEEN_MEDIA
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -70,4 +69,3 @@ namespace DG.Tweening
         }
     }
 }
-#endif

@@ -1,5 +1,4 @@
 // DOTween stand-in: shortcuts for TextMesh Pro text (DOText, DOFade, DOColor) (working replacement).
-#if DOTWEEN_TMP
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using TMPro;
@@ -25,4 +24,3 @@ namespace DG.Tweening
         }
     }
 }
-#endif

@@ -1,5 +1,4 @@
 // DOTween stand-in: shortcuts for UI targets (Graphic, Image, CanvasGroup, RectTransform, ScrollRect) (working replacement).
-#if DOTWEEN_UI
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -107,4 +106,3 @@ namespace DG.Tweening
         }
     }
 }
-#endif

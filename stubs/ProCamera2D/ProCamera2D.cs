@@ -1,7 +1,6 @@
 // ProCamera2D stand-in: a camera controller that follows the average of its targets (plain stand-in).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
@@ -351,7 +350,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             return aspect > 0f ? aspect : 16f / 9f;
         }
 
-        // Camera belongs to the rendering stand-in; its size is read and written by name so this file builds without it.
         private float? GetCameraFloat(string name)
         {
             var cam = GetComponent<Camera>();
@@ -359,32 +357,15 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             {
                 return null;
             }
-            var property = typeof(Camera).GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-            if (property != null && property.PropertyType == typeof(float) && property.CanRead)
-            {
-                return (float)property.GetValue(cam);
-            }
-            var field = typeof(Camera).GetField(name, BindingFlags.Instance | BindingFlags.Public);
-            return field != null && field.FieldType == typeof(float) ? (float)field.GetValue(cam) : (float?)null;
+            return name == "aspect" ? cam.aspect : cam.orthographicSize;
         }
 
         private void SetCameraFloat(string name, float value)
         {
             var cam = GetComponent<Camera>();
-            if (cam == null)
+            if (cam != null)
             {
-                return;
-            }
-            var property = typeof(Camera).GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-            if (property != null && property.PropertyType == typeof(float) && property.CanWrite)
-            {
-                property.SetValue(cam, value);
-                return;
-            }
-            var field = typeof(Camera).GetField(name, BindingFlags.Instance | BindingFlags.Public);
-            if (field != null && field.FieldType == typeof(float))
-            {
-                field.SetValue(cam, value);
+                cam.orthographicSize = value;
             }
         }
     }

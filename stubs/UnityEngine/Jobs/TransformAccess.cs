@@ -1,6 +1,7 @@
 // Unity engine stand-in: UnityEngine.Jobs transform access for jobs that run at once on the calling thread (plain stand-in).
 using System;
 using System.Collections.Generic;
+using Unity.Jobs;
 
 namespace UnityEngine.Jobs
 {
@@ -131,6 +132,13 @@ namespace UnityEngine.Jobs
 
     public static partial class IJobParallelForTransformExtensions
     {
+        public static JobHandle Schedule<T>(this T jobData, TransformAccessArray transforms, JobHandle dependsOn = default) where T : struct, IJobParallelForTransform
+        {
+            dependsOn.Complete();
+            jobData.RunReadOnly(transforms);
+            return default;
+        }
+
         public static void RunReadOnly<T>(this T jobData, TransformAccessArray transforms) where T : struct, IJobParallelForTransform
         {
             for (int i = 0; i < transforms.length; i++)

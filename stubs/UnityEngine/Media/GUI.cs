@@ -19,6 +19,7 @@ namespace UnityEngine
             if (other != null)
             {
                 fontSize = other.fontSize;
+                alignment = other.alignment;
                 wordWrap = other.wordWrap;
                 richText = other.richText;
                 font = other.font;
@@ -30,6 +31,8 @@ namespace UnityEngine
         public string name { get; set; } = "";
 
         public int fontSize { get; set; }
+
+        public TextAnchor alignment { get; set; }
 
         public bool wordWrap { get; set; }
 
