@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
+using RogueArchitect.Save;
 
 public class DailyModeController : GameObjectSingleton<DailyModeController>
 {

@@ -4,6 +4,7 @@ using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using RogueArchitect.Save;
 
 /// <summary>
 /// Shows a daily date in the current localization culture's short date format.

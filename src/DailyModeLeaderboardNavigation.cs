@@ -1,5 +1,6 @@
 using I2.Loc;
 using UnityEngine;
+using RogueArchitect.Save;
 
 
 /// <summary>

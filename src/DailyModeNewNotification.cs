@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using RogueArchitect.Save;
 
 /// <summary>
 /// Badge that flags a daily challenge the player has not opened yet. It stays hidden until

@@ -4,6 +4,7 @@ using TMPro;
 
 using UnityEngine;
 using UnityEngine.UI;
+using RogueArchitect.Save;
 
 /// <summary>
 /// Inventory panel that shows the daily challenge's contents, the connection and version state, and

@@ -2,6 +2,7 @@ using RandomNumberGeneration;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using RogueArchitect.Save;
 
 public class DailyModeRerollButton : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System;
 using TMPro;
 
 using UnityEngine;
+using RogueArchitect.Save;
 
 /// <summary>
 /// Shows the hours and minutes left in the daily challenge, but only while the UTC date matches the

@@ -1,3 +1,4 @@
+using RogueArchitect.Save;
 /// <summary>
 /// A daily modifier that edits the daily information directly when it is generated.
 /// </summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using Random = RandomNumberGeneration.Random;
+using Assets.Scripts.Daily;
 
 
 public class IncreasedWeaponModsMod : AbstractDailyGameModifier

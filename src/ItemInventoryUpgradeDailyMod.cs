@@ -1,5 +1,6 @@
 using UnityEngine;
 using Sirenix.OdinInspector;
+using Assets.Scripts.Daily;
 
 public class ItemInventoryUpgradeDailyMod : AbstractUpgradeInventoryDailyMod
 {

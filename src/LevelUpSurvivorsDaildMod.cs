@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using Assets.Scripts.Daily;
 
 public class LevelUpSurvivorsDaildMod : AbstractDailyGameModifier
 {

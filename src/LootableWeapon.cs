@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using MapObjectCreation;
 
 
 public class LootableWeapon : AbstractCurrencyLoot, ISurvivorLootBlock

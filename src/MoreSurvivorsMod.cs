@@ -1,4 +1,6 @@
 using UnityEngine;
+using Assets.Scripts.Daily;
+using RogueArchitect.Save;
 
 public class MoreSurvivorsMod : AbstractExtraStartingThingsDailyMod, 
     IDailyGameModifier,

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Assets.Scripts.Daily;
 
 public class NotAvailableForDailyMod : AbstractAvailabilityChecker
 {

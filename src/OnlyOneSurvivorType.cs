@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Assets.Scripts.Daily;
+using RogueArchitect.Save;
+using MapObjectCreation;
 
 public class OnlyOneSurvivorType : AbstractDailyGameModifier , IDailyGenerationModifier
 {

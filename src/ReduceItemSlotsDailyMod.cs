@@ -1,6 +1,7 @@
 using DG.Tweening;
 using Sirenix.OdinInspector;
 using UnityEngine;
+using Assets.Scripts.Daily;
 
 public class ReduceItemSlotsDailyMod : AbstractDailyGameModifier
 {

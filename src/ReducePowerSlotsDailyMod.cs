@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
+using Assets.Scripts.Daily;
 
 public class ReducePowerSlotsDailyMod : AbstractDailyGameModifier
 {

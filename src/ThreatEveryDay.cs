@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Daily;
 
 public class ThreatEveryDay : AbstractDailyGameModifier
 {

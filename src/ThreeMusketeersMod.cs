@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using DG.Tweening;
+using Assets.Scripts.Daily;
+using RogueArchitect.Save;
+using MapObjectCreation;
 
 public class ThreeMusketeersMod : AbstractDailyGameModifier, IDailyGenerationModifier
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Random = RandomNumberGeneration.Random;
+using Assets.Scripts.Daily;
 
 public class WeaponModPoolModifier : AbstractDailyGameModifier
 {

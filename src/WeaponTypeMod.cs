@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Assets.Scripts.Daily;
+using RogueArchitect.Save;
+using MapObjectCreation;
 
 /// <summary>
 /// Daily modifier that narrows weapon drops to one randomly chosen spec, either a fixed weapon list
