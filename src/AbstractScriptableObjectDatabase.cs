@@ -1,5 +1,4 @@
 using System.Linq;
-using Rewired.Utils;
 using UnityEngine;
 
 /// <summary>

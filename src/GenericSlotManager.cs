@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Rewired.Utils;
 using UnityEngine;
 
 /// <summary>
