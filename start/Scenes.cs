@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Start
 {
     // The scenes the code loads by name, each built as its scene file would hold it.
-    public static class Scenes
+    public static partial class Scenes
     {
         public static void Register()
         {
@@ -13,10 +17,76 @@ namespace Start
 
         public static void BuildMainMenu()
         {
+            Camera();
+            var canvas = Canvas();
+            Settings(canvas);
         }
 
         public static void BuildGame()
         {
+            Camera();
+            var canvas = Canvas();
+            Settings(canvas);
+        }
+
+        public static GameObject Camera()
+        {
+            var go = new GameObject("Main Camera", typeof(Camera));
+            go.tag = "MainCamera";
+            go.transform.position = new Vector3(0f, 0f, -10f);
+            go.AddComponent<AdjustCamZoomFromAspectRatio>();
+            return go;
+        }
+
+        public static RectTransform Canvas()
+        {
+            var go = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+            go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+            new GameObject("EventSystem", typeof(EventSystem));
+            return (RectTransform)go.transform;
+        }
+
+        public static RectTransform UI(string name, Transform parent, Vector2 size)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            var rect = (RectTransform)go.transform;
+            rect.SetParent(parent, false);
+            rect.sizeDelta = size;
+            return rect;
+        }
+
+        // Language-dependent fonts and line spacing, and the settings window that grows with its sections.
+        private static void Settings(RectTransform canvas)
+        {
+            var window = UI("Settings Window", canvas, new Vector2(800f, 0f));
+            var sections = new[] { UI("Audio", window, new Vector2(800f, 300f)), UI("Display", window, new Vector2(800f, 400f)) };
+            window.gameObject.AddComponent<ScalingSettingsWindow>()
+                .Set("refRectTransforms", sections)
+                .Set("additionalSize", 120f);
+
+            var title = UI("Title", window, new Vector2(800f, 100f)).gameObject.AddComponent<TextMeshProUGUI>();
+            title.lineSpacing = 0f;
+            title.gameObject.AddComponent<AdjustLineSpacingForLanguage>()
+                .Set("targetLanguages", PlainFontLanguages)
+                .Set("targetLineSpacing", 20);
+
+            var font = Font("Pixel Font");
+            font.fallbackFontAssetTable = new List<TMP_FontAsset> { Font("Pixel Fallback"), Font("Plain Fallback") };
+            new GameObject("Fonts").AddComponent<FontAdjuster>()
+                .Set("settings", new[]
+                {
+                    new FontAdjuster.FontSwapSetting { sourceFont = font, pixelFallbackFont = font.fallbackFontAssetTable[0], plainFallbackFont = font.fallbackFontAssetTable[1] }
+                })
+                .Set("plainFontLanguages", PlainFontLanguages);
+        }
+
+        public static readonly string[] PlainFontLanguages = { "Japanese", "Korean", "Chinese" };
+
+        private static TMP_FontAsset Font(string name)
+        {
+            var font = ScriptableObject.CreateInstance<TMP_FontAsset>();
+            font.name = name;
+            return font;
         }
     }
 }

@@ -14,6 +14,7 @@ namespace UnityEngine
         private bool activeSelfValue = true;
         internal bool dontDestroyOnLoad;
         internal bool isPrefabAsset;
+        internal bool loading;
         internal int sceneHandle;
 
         public GameObject() : this("New Game Object")
@@ -29,6 +30,7 @@ namespace UnityEngine
             this.name = name;
             sceneHandle = SceneManager.ActiveSceneHandle;
             isPrefabAsset = EngineLoop.BuildingPrefab;
+            loading = SceneManager.Loading;
             var transformType = components.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
             var t = (Transform)Activator.CreateInstance(transformType, true);
             t.gameObjectRef = this;
@@ -74,7 +76,8 @@ namespace UnityEngine
         {
             get
             {
-                return !transform.root.gameObject.isPrefabAsset;
+                var root = transform.root.gameObject;
+                return !root.isPrefabAsset && !root.loading;
             }
         }
 

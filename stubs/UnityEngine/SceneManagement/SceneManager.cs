@@ -70,6 +70,8 @@ namespace UnityEngine.SceneManagement
 
         internal static int ActiveSceneHandle { get; private set; }
 
+        internal static bool Loading { get; private set; }
+
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static event UnityAction<Scene> sceneUnloaded;
@@ -246,7 +248,29 @@ namespace UnityEngine.SceneManagement
             int previous = ActiveSceneHandle;
             ActiveSceneHandle = newHandle;
             Time.levelLoadTime = Time.time;
-            builder();
+            // As a scene file is read whole before any Awake, the built objects wake once the builder is done.
+            Loading = true;
+            try
+            {
+                builder();
+            }
+            finally
+            {
+                Loading = false;
+            }
+            var built = new HashSet<GameObject>(GameObject.AllLive.Where(g => g.loading));
+            foreach (var go in built)
+            {
+                go.loading = false;
+            }
+            foreach (var go in built.ToList())
+            {
+                var parent = go.transform.parent;
+                if ((parent == null || !built.Contains(parent.gameObject)) && go.IsLive && !go.isDestroyed)
+                {
+                    Lifecycle.Activate(go);
+                }
+            }
             if (mode == LoadSceneMode.Additive && previous != 0 && loaded.ContainsKey(previous))
             {
                 ActiveSceneHandle = previous;
