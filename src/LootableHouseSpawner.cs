@@ -79,7 +79,7 @@ public class LootableHouseSpawner : MonoBehaviour
         // if tutorial is active only use sites with a marker!
         if (GameObjectSingleton<TutorialManager>.Instance.Active)
         {
-            houseSpawnPoints = houseSpawnPoints.Where(t => t.GetComponentInParent<CompositePrefab>().transform.ContainsMarker()).ToList();
+            houseSpawnPoints = houseSpawnPoints.Where(t => TutorialHouseSpawnMarker.ContainsMarker(t.GetComponentInParent<CompositePrefab>().transform, false)).ToList();
         }
 
         // FinishedSpawning is raised even when nothing spawns, so listeners are never left
