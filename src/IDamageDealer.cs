@@ -1,0 +1,6 @@
+/// <summary>
+/// Anything that can be named as the source of a Damage.
+/// </summary>
+public interface IDamageDealer
+{
+}

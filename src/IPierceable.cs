@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a damagable that bullets pass through instead of stopping at.
+/// </summary>
+public interface IPierceable
+{
+}
