@@ -27,7 +27,7 @@ public class SurvivorHPModifier : MonoBehaviour
             {
                 // Completely damaged characters are skipped each tick.
                 if (c.IsCompletelyDamaged == false)
-                    c.Character.Stats.ApplyDamage(amount);
+                    c.Character.Stats.ApplyDamage(amount, null);
             }
 
             yield return new WaitForSeconds(intervall);

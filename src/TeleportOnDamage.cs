@@ -1,6 +1,5 @@
 using Pathfinding;
 using PS.Ads;
-using PS.Games.RA.Game.RandomNumberGeneration;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,0 +1,36 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Shows the level-up label above a survivor: it rises, shrinks away and goes back to the pool.
+/// </summary>
+public class LevelUpWorldSpaceFeedback : GameObjectSingleton<LevelUpWorldSpaceFeedback>
+{
+    [SerializeField] private GameObject feedbackPrefab;
+    [SerializeField] private Vector3 offset = new Vector3(0f, 1f, 0f);
+    [SerializeField] private float riseHeight = 1.5f;
+    [SerializeField] private float duration = 1.2f;
+
+    protected override bool dontDestroyOnLoad => false;
+
+    public void ShowEmission(Vector3 position)
+    {
+        if (feedbackPrefab == null)
+        {
+            return;
+        }
+
+        var start = position + offset;
+        var pool = GameObjectSingleton<DDPoolFactory>.Instance.Pool;
+        var instance = pool.RequestInstance(feedbackPrefab.transform, t =>
+        {
+            t.SetPositionAndRotation(start, Quaternion.identity);
+            t.localScale = feedbackPrefab.transform.localScale;
+        });
+
+        instance.DOKill();
+        instance.DOMoveY(start.y + riseHeight, duration).SetEase(Ease.OutCubic);
+        instance.DOScale(Vector3.zero, duration * 0.3f).SetDelay(duration * 0.7f).SetEase(Ease.InBack)
+            .OnComplete(() => pool.ReturnInstance(instance));
+    }
+}
