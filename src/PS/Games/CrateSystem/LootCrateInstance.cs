@@ -2,6 +2,7 @@
 using System;
 using System.Linq;
 using PS.Games.CrateSystem.LootCrateType;
+using PS.Games.RA.Game.RewardSystem;
 
 namespace PS.Games.CrateSystem
 {
@@ -31,6 +32,17 @@ namespace PS.Games.CrateSystem
                 }
             }
             return candidates[candidates.Length - 1];
+        }
+
+        // Draws the crate's reward bundle; a crate without possible rewards gives an empty bundle.
+        public RewardBundle Open()
+        {
+            var picked = PickReward(new Random(UnityEngine.Random.Range(0, int.MaxValue)));
+            if (picked == null || picked.BundleDefinition == null)
+            {
+                return new RewardBundle(new Reward[0]);
+            }
+            return RewardBundle.CreateFromDefintion(picked.BundleDefinition);
         }
     }
 }

@@ -7,5 +7,7 @@ namespace PS.Games.CrateSystem.LootCrateType
     public partial class WeightedRewardBundleDefinition
     {
         public int Weight = 1;
+
+        public RewardBundleDefinition BundleDefinition;
     }
 }
