@@ -1,4 +1,4 @@
-using RandomNumberGeneration;
+using Random = RandomNumberGeneration.Random;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,6 +7,8 @@ using DG.Tweening;
 using PS.Social;
 
 using UnityEngine;
+using Assets.Scripts.Daily;
+using RogueArchitect.Save;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 

@@ -73,7 +73,7 @@ public class DefeatSpecificZombieAchievement : AbstractZombieKillAchievement
                 {
                     // Example: IdSuffix "runner" reads and writes the stat "killCountFor_runner";
                     // two requirements sharing a suffix share one counter.
-                    currentAmount = RunRatingStatsFactory.Instance.LoadStat<int>("killCountFor_"+IdSuffix, 0);
+                    currentAmount = RunRatingStatsFactory.Instance.LoadStat("killCountFor_"+IdSuffix, 0);
                 }
                 return currentAmount;
             } 

@@ -5,5 +5,7 @@ public enum EncyclopediaUnlockState
 {
 	Locked,
 	Unlocked,
-	Seen
+	Seen,
+	Unseen = Locked,
+	Hidden = Locked
 }

@@ -56,7 +56,7 @@ public class EquipTeamWithRarityAchievement : AbstractAchievement
         // Drops old weapon handlers first so re-entering Ingame does not subscribe the same
         // character twice.
         ForgetAllSurvivors();
-        if (state == GUIState.Ingame)
+        if (state == GUIState.Game)
         {
             survivorsWithTargetRarity.Clear();
             survivors = survivorManager.AliveSurvivorsInTeam.Select((t) => t.Character).ToList();

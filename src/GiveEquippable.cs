@@ -92,7 +92,7 @@ public class GiveEquippable : GenericEventMission, ILockableMission
                     var instance = new InventoryWeapon(select, level);
                     item.inventory.AddToInventory(instance);
                     // The new weapon is repaired only after it is added to the inventory.
-                    instance.Repair();
+                    instance.Repair(true);
                     GameObjectSingleton<GameBalanceTempToPermTransition>.Instance.ForceCacheItem(instance);
                 }
                 else if (allPoosibleitems[0] is BaseItemDefinition)

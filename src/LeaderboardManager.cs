@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Assets.Scripts.Daily;
+using RogueArchitect.Save;
 using PS.Social;
 
 /// <summary>

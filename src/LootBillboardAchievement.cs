@@ -25,7 +25,7 @@ public class LootBillboardAchievement : AbstractAchievement
             {
                 // Example: suffix "main" uses key "lootedBillboards_main"; instances with the same
                 // suffix share progress.
-                currentAmount = RunRatingStatsFactory.Instance.LoadStat<int>("lootedBillboards_" + persistencySuffix, 0);
+                currentAmount = RunRatingStatsFactory.Instance.LoadStat("lootedBillboards_" + persistencySuffix, 0);
             }
             return currentAmount;
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Daily;
 using RogueArchitect.Save;
+using RogueArchitect.Runs;
 
 public class MoreSurvivorsMod : AbstractExtraStartingThingsDailyMod, 
     IDailyGameModifier,

@@ -10,7 +10,7 @@ public class NetworkChecker : GameObjectSingleton<NetworkChecker>
     /// The connection is never checked, so the callback always runs and FailAction is never
     /// invoked.
     /// </summary>
-    public void DoWithNetworkConnection(Action CallbackAction, Action FailAction, bool showErrorOnFail)
+    public void DoWithNetworkConnection(Action CallbackAction, Action FailAction = null, bool showErrorOnFail = false, bool needsToastLoading = false)
     {
         if (CallbackAction != null)
         {

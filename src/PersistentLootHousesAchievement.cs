@@ -18,7 +18,7 @@ public class PersistentLootHousesAchievement : AbstractGameplayAchievement
             if (housesLooted == -1)
             {
                 // Example: suffix "city" uses key "housesLooted_city".
-                housesLooted = RunRatingStatsFactory.Instance.LoadStat<int>("housesLooted_" + persistencySuffix, 0);
+                housesLooted = RunRatingStatsFactory.Instance.LoadStat("housesLooted_" + persistencySuffix, 0);
             }
             return housesLooted;
         }

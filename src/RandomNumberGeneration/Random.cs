@@ -19,5 +19,21 @@ namespace RandomNumberGeneration
         public Random(long seed) : this(unchecked((int)seed))
         {
         }
+
+        /// <summary>
+        /// Declared here too, so that int arguments still pick it beside the float overload.
+        /// </summary>
+        public new int Next(int minValue, int maxValue)
+        {
+            return base.Next(minValue, maxValue);
+        }
+
+        /// <summary>
+        /// A float in [minValue, maxValue).
+        /// </summary>
+        public float Next(float minValue, float maxValue)
+        {
+            return minValue + (float)NextDouble() * (maxValue - minValue);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using RogueArchitect.Runs;
 using UnityEngine;
 
 namespace RogueArchitect.Save

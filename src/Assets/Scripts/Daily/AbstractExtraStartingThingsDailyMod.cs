@@ -1,4 +1,3 @@
-using RogueArchitect.Runs;
 using RogueArchitect.Save;
 using UnityEngine;
 

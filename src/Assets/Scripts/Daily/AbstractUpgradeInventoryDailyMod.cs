@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using RogueArchitect.Runs;
 using UnityEngine;
 using Object = System.Object;
 

@@ -1,5 +1,4 @@
 using System;
-using RogueArchitect.Runs;
 using RogueArchitect.Save;
 
 namespace Assets.Scripts.Daily

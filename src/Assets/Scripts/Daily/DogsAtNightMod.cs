@@ -1,5 +1,4 @@
 using System.Linq;
-using RogueArchitect.Runs;
 
 namespace Assets.Scripts.Daily
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using RogueArchitect.Runs;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,3 @@
-using RogueArchitect.Runs;
 using UnityEngine;
 
 namespace Assets.Scripts.Daily.Modifiers
