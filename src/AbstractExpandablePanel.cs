@@ -32,8 +32,9 @@ public abstract class AbstractExpandablePanel : MonoBehaviour
     [SerializeField]
     private VariableSound closeSound;
 
-    public void SetPanelExpanded(bool expand, bool instant = false, Action callback = null)
+    public void SetPanelExpanded(bool expanded, bool instant = false, Action onCompleteAnimation = null)
     {
+        bool expand = expanded; Action callback = onCompleteAnimation;
         // Previous state is kept so sounds play only on a real change.
         var lastExpandState = isExpanded;
         isExpanded = expand;

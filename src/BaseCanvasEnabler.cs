@@ -145,7 +145,7 @@ public class BaseCanvasEnabler : MonoBehaviour
     else
     {
       //If on base
-      if (oldState == GUIState.Game && state == GUIState.OnBase)
+      if (oldState == GUIState.Game && state == GUIState.Base)
       {
         waitingForZoomIn = true;
       }
@@ -155,7 +155,7 @@ public class BaseCanvasEnabler : MonoBehaviour
       }
       else
       {
-        if (oldState == GUIState.Game && state == GUIState.OnBase)
+        if (oldState == GUIState.Game && state == GUIState.Base)
         {
           SetAllVisible(false);
           waitingForTruckToArriveAtBase = true;
@@ -176,7 +176,7 @@ public class BaseCanvasEnabler : MonoBehaviour
     mainCanvasGroup.blocksRaycasts = visible;
     // In SetAllVisible the start buttons stay active even while hidden, and the canvas group alpha
     // and raycast blocking do the hiding; FadeToVisible turns them off instead.
-    if (guiStateManager.CurrentState == GUIState.OnBase)
+    if (guiStateManager.CurrentState == GUIState.Base)
     {
       startButtonsPanel.SetActive(true);
       controllerNavigation.SetActive(visible);
@@ -192,7 +192,7 @@ public class BaseCanvasEnabler : MonoBehaviour
     mainCanvasGroup.blocksRaycasts = visible;
     // SetUpdate(true) uses unscaled time, so the fade still finishes while the game is paused.
     mainCanvasGroup.DOFade(alpha, 0.25f).SetUpdate(true);
-    if (guiStateManager.CurrentState == GUIState.OnBase)
+    if (guiStateManager.CurrentState == GUIState.Base)
     {
       startButtonsPanel.SetActive(visible);
       controllerNavigation.SetActive(visible);

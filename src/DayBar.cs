@@ -43,7 +43,7 @@ public class DayBar : AbstractHalfCircleBar {
     }
 
     private void OnStateChange(GUIState state) {
-        if (state == GUIState.BASE_DEFAULT) {
+        if (state == GUIState.Base) {
             // The jump is delayed so it animates only after the base screen is shown.
             DOVirtual.DelayedCall(updateDelayAfterBase, () => {
                 JumpToIndex(recentWaveCompleted);

@@ -46,7 +46,7 @@ public class StartButton : MonoBehaviour
     private bool allowedToPress
     {
         // Pressing counts only on the Loading screen and only while the truck is at base.
-        get { return guiStateManager.CurrentState == GUIState.Loading && TruckIsInBase; }
+        get { return guiStateManager.CurrentState == GUIState.Base && TruckIsInBase; }
     }
 
     void OnLeavingBase()
@@ -79,7 +79,7 @@ public class StartButton : MonoBehaviour
 
     private void OnStateChange(GUIState state)
     {
-        SetHidden(state != GUIState.Loading);
+        SetHidden(state != GUIState.Base);
     }
 
     public void HandleFirstWaveStart()

@@ -234,7 +234,7 @@ public class ZoomToBase : MonoBehaviour
 	/// Pan and zoom stay off after this; the caller has to call RestorePanning or switch setting to
 	/// get them back.
 	/// </summary>
-	public void ZoomToAndLock(Transform target, Action zoomFinishedCallback)
+	public void ZoomToAndLock(Transform target, Action zoomFinishedCallback = null)
 	{
 		// With no camera target there is nothing to move, but the callback still runs so the
 		// caller is not left waiting.

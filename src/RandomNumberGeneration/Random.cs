@@ -19,5 +19,13 @@ namespace RandomNumberGeneration
         public Random(long seed) : this(unchecked((int)seed))
         {
         }
+
+        /// <summary>
+        /// A float from minValue (inclusive) to maxValue (exclusive).
+        /// </summary>
+        public float Next(float minValue, float maxValue)
+        {
+            return minValue + (float)NextDouble() * (maxValue - minValue);
+        }
     }
 }

@@ -1,0 +1,12 @@
+/// <summary>
+/// Stages of the scripted first run, in the order they are played.
+/// </summary>
+public enum TutorialState
+{
+    Initial,
+    FirstBase,
+    FirstMap,
+    SecondBase,
+    SecondMap,
+    BusBreakdown
+}
