@@ -43,7 +43,7 @@ public class InitialRunSpecializationItemProvider : MonoBehaviour
 		}
 		else {
 			if (runSpec.randomPower) {
-				var possiblePower = RandomEquipableProvider.RandomObject(runSpec.possiblePowers, rng);
+				var possiblePower = RandomEquipableProvider.RandomObject<SpecialPowerDefinition>(runSpec.possiblePowers, rng);
 				equipables = new[] {possiblePower};
 			}
 			else if (!GameObjectSingleton<TutorialManager>.Instance.Active)
@@ -66,7 +66,7 @@ public class InitialRunSpecializationItemProvider : MonoBehaviour
 		else
 		{
 			if (runSpec.randomItem) {
-				baseItems = new [] { RandomEquipableProvider.RandomObject(runSpec.possibleItems, rng)};
+				baseItems = new [] { RandomEquipableProvider.RandomObject<BaseItemDefinition>(runSpec.possibleItems, rng)};
 			}
 			else
 			if (!GameObjectSingleton<TutorialManager>.Instance.Active)

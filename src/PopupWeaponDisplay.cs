@@ -292,7 +292,7 @@ public class PopupWeaponDisplay : MonoBehaviour
 
         // Multiplication binds first, so this is the pellet count plus the buff sum, e.g. 5
         // pellets + 2 gives 7, truncated to an int.
-        return (int)(shotgunCheck.NumberOfBullets + 1 * weapon.BuffAccounting.ReadBuffSum(WeaponBuffs.BulletModifierCount));
+        return (int)(shotgunCheck.NumberOfBullets + 1 * weapon.BuffAccounting.ReadBuffSum((int)WeaponBuffs.BulletModifierCount));
     }
 
     #region Modifications - Creating and removing

@@ -125,7 +125,7 @@ public class WeaponInventoryPanel : AbstractGridInventoryPanel
 	/// <inherited />
 	public override void PopulateWithItems()
 	{
-		IEquipable[] curentPage = pages[pageIndex];
+		List<IEquipable> curentPage = pages[pageIndex];
 
 		foreach (var item in curentPage)
 		{

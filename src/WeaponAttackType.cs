@@ -1,0 +1,8 @@
+/// <summary>
+/// How a weapon attacks.
+/// </summary>
+public enum WeaponAttackType
+{
+    Ranged,
+    Melee
+}
