@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using PS.Games.RA.Game.RandomNumberGeneration;
 using UnityEngine;
 
 /// <summary>
