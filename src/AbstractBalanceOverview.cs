@@ -17,6 +17,11 @@ public abstract class AbstractBalanceOverview : MonoBehaviour
 
     protected abstract long tempCurrency { get; }
 
+    /// <summary>
+    /// Whether the carried amount shows beside the banked one.
+    /// </summary>
+    public static bool ShowTempParts { get; set; } = true;
+
     public long DisplayedAmount { get; private set; }
 
     public long DisplayedTemporaryAmount { get; private set; }
@@ -67,7 +72,7 @@ public abstract class AbstractBalanceOverview : MonoBehaviour
 
         if (temporaryAmountObject != null)
         {
-            temporaryAmountObject.SetActive(DisplayedTemporaryAmount > 0);
+            temporaryAmountObject.SetActive(ShowTempParts && DisplayedTemporaryAmount > 0);
         }
     }
 }

@@ -10,6 +10,7 @@ public abstract class AbstractCharacterSkill : ScriptableObject
     [SerializeField] private string skillName;
     [SerializeField] private float skillBaseValue;
     [SerializeField] private float skillPerLevelValue;
+    [SerializeField] private string skillDescription;
 
     /// <summary>
     /// Falls back to the asset name when no id is set.
@@ -21,6 +22,22 @@ public abstract class AbstractCharacterSkill : ScriptableObject
     public float SkillBaseValue => skillBaseValue;
 
     public float SkillPerLevelValue => skillPerLevelValue;
+
+    /// <summary>
+    /// The skill's description with its value at the level filled in.
+    /// </summary>
+    public string GetDynamicDescription(int level)
+    {
+        return string.Format(Loca.Get(skillDescription), SkillBaseValue + SkillPerLevelValue * level);
+    }
+
+    /// <summary>
+    /// How the value grows with the level, or nothing for a skill that does not grow.
+    /// </summary>
+    public string AddCalculation()
+    {
+        return SkillPerLevelValue == 0f ? string.Empty : string.Format(Loca.Get("survivor_skills/per_level"), SkillPerLevelValue);
+    }
 
     public abstract void EnableSkill(CharacterBehaviour character);
 

@@ -169,6 +169,14 @@ public abstract class AbstractInventoryPanel : AbstractExpandablePanel
     }
 
     /// <summary>
+    /// Highlights the icon at the index whatever input is in use.
+    /// </summary>
+    public void ForceHighlightItem(int index)
+    {
+        DefferedTryHighlightItem(index, true);
+    }
+
+    /// <summary>
     /// Selects the icon at the index a moment later, once layout and navigation are set up. Only
     /// for controller users and while the panel may take the focus, unless forceBypass is set.
     /// </summary>

@@ -42,7 +42,7 @@ public abstract class AbstractUpgrader : MonoBehaviour
     protected void HandleUpgradePressed()
     {
         // Upgrades are blocked while any other GUI state such as a popup is active.
-        if (guiStateManager.CurrentState != GUIState.Normal) return;
+        if (guiStateManager.CurrentState != GUIState.Base) return;
         if (!allowedToUpgrade) return;
         
         TryUpgrade();

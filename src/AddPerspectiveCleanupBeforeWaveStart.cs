@@ -1,5 +1,6 @@
 using System.Linq;
 using DG.Tweening;
+using Evrivik;
 using UnityEngine;
 
 public class AddPerspectiveCleanupBeforeWaveStart : MonoBehaviour

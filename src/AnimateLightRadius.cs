@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 
 /// <summary>
-/// Lets a 2D light's outer radius flash between its own size and a factor of it.
+/// Lets a 2D light's outer radius flash between a minimum and a maximum distance.
 /// </summary>
 [RequireComponent(typeof(Light2D))]
 public class AnimateLightRadius : MonoBehaviour
@@ -12,24 +12,46 @@ public class AnimateLightRadius : MonoBehaviour
     private bool autoStart = true;
 
     [SerializeField]
-    private float radiusFactor = 1.2f;
+    private float cycleDuration = 1f;
 
     [SerializeField]
-    private float duration = 0.5f;
+    private float minOuterDistance = -1f;
+
+    [SerializeField]
+    private float maxOuterDistance = -1f;
 
     private Light2D light2D;
-    private float baseRadius;
     private Tween flash;
 
     public bool AutoStart => autoStart;
 
+    public float CycleDuration
+    {
+        get => cycleDuration;
+        set => cycleDuration = value;
+    }
+
+    public float MinOuterDistance
+    {
+        get => minOuterDistance;
+        set => minOuterDistance = value;
+    }
+
     private void Awake()
     {
         light2D = GetComponent<Light2D>();
+        if (minOuterDistance < 0f)
+        {
+            minOuterDistance = light2D.pointLightOuterRadius;
+        }
+        if (maxOuterDistance < 0f)
+        {
+            maxOuterDistance = minOuterDistance * 1.2f;
+        }
     }
 
     /// <summary>
-    /// Starts the flash; a flash already running keeps going.
+    /// Starts the flash, one cycle going out to the maximum and back; a flash already running keeps going.
     /// </summary>
     public void StartFlash()
     {
@@ -37,8 +59,8 @@ public class AnimateLightRadius : MonoBehaviour
         {
             return;
         }
-        baseRadius = light2D.pointLightOuterRadius;
-        flash = DOTween.To(() => light2D.pointLightOuterRadius, x => light2D.pointLightOuterRadius = x, baseRadius * radiusFactor, duration)
+        light2D.pointLightOuterRadius = minOuterDistance;
+        flash = DOTween.To(() => light2D.pointLightOuterRadius, x => light2D.pointLightOuterRadius = x, maxOuterDistance, cycleDuration * 0.5f)
             .SetLoops(-1, LoopType.Yoyo)
             .SetTarget(this);
     }
@@ -51,6 +73,6 @@ public class AnimateLightRadius : MonoBehaviour
         }
         flash.Kill();
         flash = null;
-        light2D.pointLightOuterRadius = baseRadius;
+        light2D.pointLightOuterRadius = minOuterDistance;
     }
 }

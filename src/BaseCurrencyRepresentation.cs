@@ -36,7 +36,7 @@ public class BaseCurrencyRepresentation : MonoBehaviour
     // Handlers are removed before each state change, so a balance listener is only live while on
     // the base and is never added twice.
     CleanUpListeners();
-    if (state == GUIState.OnBase)
+    if (state == GUIState.Base)
     {
 
       switch (currencyType)

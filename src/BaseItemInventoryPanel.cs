@@ -63,7 +63,7 @@ public class BaseItemInventoryPanel : AbstractGridInventoryPanel
     private void OnStateChange(GUIState state)
     {
         // Any state other than Normal closes the picker.
-        if (state !=  GUIState.Normal)
+        if (state !=  GUIState.Base)
             ClosePanel(false);
     }
 

@@ -87,7 +87,7 @@ public class EncyclopediaInfoBubble : AbstractInfoBubble
         this.cachetTargetPoint = tran;
     }
 
-    public void SetCachedForcedLock(int lockLevel)
+    public void SetCachedForcedLock(int lockLevel = 1)
     {
         this.cachedForceLockedlevel = lockLevel;
     }

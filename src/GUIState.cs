@@ -6,5 +6,6 @@ public enum GUIState
 	Base,
 	MissionSelect,
 	GoingToGame,
-	Game
+	Game,
+	PauseMenu
 }

@@ -4,4 +4,5 @@
 public interface IEnemy : IUnit, IDamagable, ICharacterTarget
 {
 	ZombieType TypeStats { get; }
+	new UnityEngine.Vector3 Position { get; }
 }

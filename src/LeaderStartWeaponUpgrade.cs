@@ -29,7 +29,7 @@ public class LeaderStartWeaponUpgrade : AbstractCharacterBoostEffect {
             }
         }
 
-        InventoryWeapon newWeapon = new InventoryWeapon(weapon);
+        InventoryWeapon newWeapon = new InventoryWeapon(weapon, 1);
         weaponInventory.AddToInventory(newWeapon, true);
 
         newWeapon.Repair(true);

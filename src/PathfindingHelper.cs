@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class PathfindingHelper
 {
-    public static Vector3 ClosestPosition(Vector3 pos)
+    public static Vector3 ClosestPosition(this Vector3 pos)
     {
         // Returns the input unchanged when no graph is active or no node is found. Otherwise it
         // returns a random point on the nearest node.

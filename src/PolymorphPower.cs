@@ -99,7 +99,7 @@ public class PolymorphPower : MonoBehaviour
             GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(zombie.transform);
             DOVirtual.DelayedCall(0.1f, () =>
             {
-                SpawnPrefabsInRadius.SpawnSinglePrefabPooled(spawnPoint, replacement);
+                SpawnPrefabsInRadius.SpawnSinglePrefabPooled(spawnPoint, replacement, 0f);
             }, false);
         });
     }

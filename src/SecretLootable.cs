@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using MapGeneration;
+using Evrivik;
 using UnityEngine;
 using UnityEngine.Events;
 using Random = UnityEngine.Random;

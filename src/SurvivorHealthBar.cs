@@ -13,7 +13,7 @@ public class SurvivorHealthBar : MonoBehaviour
     /// forcedState shows in the inspector only while forceState is ticked.
     /// </summary>
     [ShowIf("forceState", true)]
-    [SerializeField] private SurvivorHealthBarMode forcedState = SurvivorHealthBarMode.health;
+    [SerializeField] private SurvivorHealthBarMode forcedState = SurvivorHealthBarMode.health_compact;
     [SerializeField] private float smallHeight = 4;
     [SerializeField] private float largeHeight = 10;
 

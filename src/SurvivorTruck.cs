@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using DG.Tweening;
 using UnityEngine;
@@ -39,6 +40,7 @@ public class SurvivorTruck : MonoBehaviour
     public event Action<Vector3> OnStartedDriving;
     public event Action<Vector3> OnAppearedOnMap;
     public event Action OnStartedUnloadingCharacters;
+    public event Action<CharacterBehaviour> OnCharacterShown;
     public event Action OnLeavingMap;
     public event Action OnArrivedAtBase;
 
@@ -154,6 +156,10 @@ public class SurvivorTruck : MonoBehaviour
             cooldownMarker.Show();
         }
         OnStartedUnloadingCharacters?.Invoke();
+        foreach (var survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.ToList())
+        {
+            OnCharacterShown?.Invoke(survivor);
+        }
     }
 
     private void DriveTo(Vector3 target, Action onArrived)
