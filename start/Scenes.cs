@@ -17,17 +17,45 @@ namespace Start
 
         public static void BuildMainMenu()
         {
-            Camera();
+            var camera = Camera();
             var canvas = Canvas();
             Settings(canvas);
+            MainMenu(camera, canvas);
+            MainMenuCredits(camera, canvas);
+            MainMenuAudio(camera, canvas);
         }
 
         public static void BuildGame()
         {
-            Camera();
+            var camera = Camera();
             var canvas = Canvas();
             Settings(canvas);
+            GameRun(camera, canvas);
+            GameUiKit(camera, canvas);
+            GameAudio(camera, canvas);
+            GameRendering(camera, canvas);
+            GameCamera(camera, canvas);
+            GameInfra(camera, canvas);
         }
+
+        // Each job's part of a scene is built in its own file.
+        static partial void MainMenu(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuCredits(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
+
+        static partial void GameRun(GameObject camera, RectTransform canvas);
+
+        static partial void GameUiKit(GameObject camera, RectTransform canvas);
+
+        static partial void GameAudio(GameObject camera, RectTransform canvas);
+
+        static partial void GameRendering(GameObject camera, RectTransform canvas);
+
+        static partial void GameCamera(GameObject camera, RectTransform canvas);
+
+        static partial void GameInfra(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -248,6 +248,7 @@ namespace UnityEngine
         {
             triggers.Add(id);
             firedTriggers.Add(NameOf(id));
+            RaiseClipEvents(id, true);
         }
 
         public void ResetTrigger(string name)
@@ -278,6 +279,7 @@ namespace UnityEngine
         public void SetBool(int id, bool value)
         {
             bools[id] = value;
+            RaiseClipEvents(id, value);
         }
 
         public bool GetBool(string name)
@@ -337,6 +339,7 @@ namespace UnityEngine
         public void SetInteger(int id, int value)
         {
             ints[id] = value;
+            RaiseClipEvents(id, value);
         }
 
         public int GetInteger(string name)
