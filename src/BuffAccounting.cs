@@ -8,6 +8,16 @@ using UnityEngine;
 /// </summary>
 public class BuffAccounting : IBuffAccounting
 {
+    /// <summary>
+    /// Buff numbers by name, as ints for AddBuff and the readers.
+    /// </summary>
+    public static class BuffType
+    {
+        public const int HealDroneSpeed = (int) global::BuffType.HealDroneSpeed;
+        public const int DroneHealAmount = (int) global::BuffType.DroneHealAmount;
+        public const int AllDamage = (int) global::BuffType.DamageFactorSum;
+    }
+
     private class Buff
     {
         /// <summary>

@@ -1,15 +1,16 @@
 /// <summary>
-/// Buff types read by weapons, from the weapon's own buffs or from its wielder's.
+/// Buff types read by weapons, from the weapon's own buffs (the numbers the weapon mods write as
+/// WeaponBuffs) or from its wielder's.
 /// </summary>
 public static class BuffIdentifier
 {
-    public const int WeaponBonusDamage = 320;
-    public const int WeaponBonusRange = 321;
-    public const int WeaponBonusAttackSpeed = 322;
-    public const int WeaponBonusAmmoInClip = 323;
-    public const int WeaponBonusReloadDuration = 324;
-    public const int WeaponBonusAccuracy = 325;
-    public const int NightTimeBonusWeaponDamage = 326;
+    public const int WeaponBonusDamage = (int) WeaponBuffs.Damage;
+    public const int WeaponBonusRange = (int) WeaponBuffs.Range;
+    public const int WeaponBonusAttackSpeed = (int) WeaponBuffs.AttackSpeed;
+    public const int WeaponBonusAmmoInClip = (int) WeaponBuffs.AmmoInClip;
+    public const int WeaponBonusReloadDuration = (int) WeaponBuffs.ReloadDuration;
+    public const int WeaponBonusAccuracy = (int) WeaponBuffs.Accuracy;
+    public const int NightTimeBonusWeaponDamage = (int) WeaponBuffs.NightTimeDamage;
     public const int GunSlingerSpecial = 327;
     public const int CharacterWeaponBonusAttackSpeed = (int) BuffType.AttackSpeedFactor;
     public const int CharacterRangedAttackSpeed = (int) BuffType.RangedSpeedFactor;

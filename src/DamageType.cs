@@ -11,5 +11,7 @@ public enum DamageType
 	MissedBus,
 	Explosive,
 	Ice,
-	Lightning
+	Lightning,
+	Bullet,
+	normal = Normal
 }

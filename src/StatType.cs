@@ -1,5 +1,5 @@
 /// <summary>
-/// Value 1 is skipped: Health is 0 and Strength is 2.
+/// Health is 0, Shield 1 and Strength 2.
 /// </summary>
 public enum StatType
 {
@@ -7,5 +7,6 @@ public enum StatType
 	Strength = 2,
 	Perception,
 	Luck,
-	Agility
+	Agility,
+	Shield = 1
 }

@@ -1,10 +1,11 @@
 /// <summary>
 /// Buff kinds kept in a weapon's (and, for Punch, its wielder's) buff accounting, keyed by their
-/// number. Starts at 1, so the default value 0 names no buff.
+/// number. They start at 101, above the character BuffType numbers, so Punch read from the
+/// wielder's accounting meets no character buff.
 /// </summary>
 public enum WeaponBuffs
 {
-    Damage = 1,
+    Damage = 101,
     Range,
     AttackSpeed,
     AmmoInClip,
@@ -16,5 +17,13 @@ public enum WeaponBuffs
     ExplosionRadius,
     AttackRadiusStart,
     Punch,
-    ImprovementCosts
+    ImprovementCosts,
+    DeadlyCrit,
+    BonusDmgLowLifeTarget,
+    BonusDmgMulti,
+    NonStupidEnemyBonusDmg,
+    CrossbowFire,
+    CrossbowFreeze,
+    CrossbowLightning,
+    CrossbowGas
 }
