@@ -1,8 +1,10 @@
+using Com.LuisPedroFonseca.ProCamera2D;
 using Rewired;
 using UnityEngine;
 
 /// <summary>
-/// Pans this camera target with the player's camera axes, in unscaled time.
+/// Pans this camera target with the player's camera axes, in unscaled time, while the camera's pan
+/// and zoom allows panning.
 /// </summary>
 public class InputAxisCameraMovement : MonoBehaviour
 {
@@ -15,6 +17,9 @@ public class InputAxisCameraMovement : MonoBehaviour
     [SerializeField]
     private float speed = 10f;
 
+    [SerializeField]
+    private ProCamera2DPanAndZoom panAndZoom;
+
     public float Speed
     {
         get => speed;
@@ -23,7 +28,7 @@ public class InputAxisCameraMovement : MonoBehaviour
 
     private void Update()
     {
-        if (!ReInput.isReady)
+        if (!ReInput.isReady || (panAndZoom != null && !panAndZoom.AllowPan))
         {
             return;
         }
