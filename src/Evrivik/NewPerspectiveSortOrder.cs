@@ -13,6 +13,7 @@ namespace Evrivik
     /// order to the entity's renderer. Only entities on screen are sorted, plus those that still have
     /// ForceUpdatePSO tries left (-1: always).
     /// </summary>
+    [UpdateAfter(typeof(InScreenTaggingSystem))]
     [UpdateInGroup(typeof(PresentationSystemGroup))]
     public class NewPerspectiveSortOrder : JobComponentSystem
     {
