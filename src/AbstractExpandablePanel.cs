@@ -50,7 +50,7 @@ public abstract class AbstractExpandablePanel : MonoBehaviour
             if(openSound != null)
                 GameObjectSingleton<SoundSpawner>.Instance.PlaySound(openSound);
         }
-        else if(lastExpandState && closeSound != null)
+        else if(!expand && lastExpandState && closeSound != null)
         {
             GameObjectSingleton<SoundSpawner>.Instance.PlaySound(closeSound);
         }

@@ -46,7 +46,7 @@ public class BaseItemInfoBubble : AbstractInfoBubble
     {
         base.Start();
         guiStateManager = GameObjectSingleton<GUIStateManager>.Instance;
-        merchantPanel = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MerchantShop>().Panel;
+        merchantPanel = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MerchantShop>()?.Panel;
         upgradeCostModifierProvider = FindObjectOfType<UpgradeCostModifierProvider>();
     }
 

@@ -1,12 +1,11 @@
 using System;
-using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The one modal prompt of a scene: a title, a text and a confirm and a cancel button. Confirming
+/// The one modal prompt of a scene: a title, a text, a cost if any and a confirm and a cancel button. Confirming
 /// runs the callback given to ShowPrompt, cancelling the custom cancel action if one was set; both
 /// close the prompt. Without a confirm text only the cancel (close) button shows.
 /// </summary>
@@ -30,10 +29,13 @@ public class Popup : AbstractExpandablePanelWithBackground
     private Button cancelButton;
     [SerializeField]
     private TextMeshProUGUI cancelField;
+    [SerializeField]
+    private GameObject costObject;
+    [SerializeField]
+    private TextMeshProUGUI costField;
 
     private Action confirmCallback;
     private Action customCancelAction;
-    private Tween showTween;
 
     public bool PromptIsVisible => IsExpanded;
 
@@ -41,6 +43,7 @@ public class Popup : AbstractExpandablePanelWithBackground
     public string Description { get; private set; }
     public string ConfirmText { get; private set; }
     public string CancelText { get; private set; }
+    public float Cost { get; private set; }
 
     private void Awake()
     {
@@ -110,18 +113,22 @@ public class Popup : AbstractExpandablePanelWithBackground
         customCancelAction = cancelAction;
     }
 
-    public void ShowPrompt(Action onConfirm = null, float delay = 0f)
+    /// <summary>
+    /// A cost above zero is shown with the prompt, e.g. the scrap an unlock or upgrade takes.
+    /// </summary>
+    public void ShowPrompt(Action onConfirm = null, float cost = 0f)
     {
         confirmCallback = onConfirm;
-        showTween?.Kill();
-        if (delay > 0f)
+        Cost = cost;
+        if (costField != null)
         {
-            showTween = DOVirtual.DelayedCall(delay, Open, true);
+            costField.text = Mathf.RoundToInt(cost).ToString();
         }
-        else
+        if (costObject != null)
         {
-            Open();
+            costObject.SetActive(cost > 0f);
         }
+        Open();
     }
 
     private void Open()
@@ -158,7 +165,6 @@ public class Popup : AbstractExpandablePanelWithBackground
 
     private void Close()
     {
-        showTween?.Kill();
         confirmCallback = null;
         customCancelAction = null;
         if (EventSystem.current != null)
