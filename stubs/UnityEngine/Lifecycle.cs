@@ -76,6 +76,7 @@ namespace UnityEngine
             var mb = c as MonoBehaviour;
             if (mb == null)
             {
+                (c as Playables.PlayableDirector)?.PlayOnAwake();
                 return;
             }
             if (!mb.awoken)

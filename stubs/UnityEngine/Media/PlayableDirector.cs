@@ -182,6 +182,21 @@ namespace UnityEngine.Playables
             Play(playableAsset);
         }
 
+        private bool awoken;
+
+        // As the engine does when the director wakes with playOnAwake set.
+        internal void PlayOnAwake()
+        {
+            if (!awoken && gameObject.IsLive)
+            {
+                awoken = true;
+                if (directorPlayOnAwake && asset != null)
+                {
+                    Play();
+                }
+            }
+        }
+
         public void Pause()
         {
             if (playState != PlayState.Playing)

@@ -1,0 +1,181 @@
+using PS.SaveX;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MenuTests : EngineTest
+    {
+        private const string RunKey = "runState";
+
+        [Fact]
+        public void NewRunFromTheMenuLoadsGameThroughTheTransitionAndClearsTheSavedRun()
+        {
+            SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+            ((ES3SaveFile)SaveFactory.SaveFile).ES.Save("runSpecializationProgress_survivor", new Leveling(2, 0));
+            SaveRun();
+            SaveFactory.CryptedSaveFile.SetInt("currentStreakWins", 3);
+            Load("Main Menu");
+            Assert.True(ContinueButton().activeSelf);
+
+            Start.Scenes.ClickNewRun();
+
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
+            Assert.False(TransitionManager.Instance.VisibleLoading);
+            Assert.False(PauseManager.Instance.DisabledPausing);
+            Assert.False(SavedFile().ES.KeyExists(RunKey));
+            Assert.Equal(0, SaveFactory.CryptedSaveFile.GetInt("currentStreakWins"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void FirstNewRunPlaysTheIntroCutsceneAndStartsTheTutorial()
+        {
+            Load("Main Menu");
+
+            Start.Scenes.ClickNewRun();
+
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
+            Assert.False(TransitionManager.Instance.VisibleLoading);
+            Assert.True(TutorialManager.Instance.Active);
+            Assert.Equal(1, SaveFactory.CryptedSaveFile.GetInt("introCutscenePlayed"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void ContinueShowsOnlyWithASavedRunAndLoadsIt()
+        {
+            Load("Main Menu");
+            Assert.False(ContinueButton().activeSelf);
+            EngineLoop.Run(0.2f);
+
+            SaveRun();
+            Load("Main Menu");
+            Assert.True(ContinueButton().activeSelf);
+            Assert.Equal(4, RunStateFactory.Instance.CurrentDay);
+            Assert.Equal(12f, GameBalance.Instance.FoodBalance.Amount);
+
+            ContinueButton().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.Run(0.1f);
+            Assert.True(TransitionManager.Instance.VisibleLoading);
+            Assert.False(PauseManager.Instance.TogglePause());
+            EngineLoop.RunUntil(() => !TransitionManager.Instance.VisibleLoading, 10f);
+
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
+            Assert.Equal(4, RunStateFactory.Instance.CurrentDay);
+            Assert.True(SavedFile().ES.KeyExists(RunKey));
+            Assert.True(PauseManager.Instance.TogglePause());
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void BackToMenuWhilePausedReturnsToTheMenuAndResumesTime()
+        {
+            SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+            SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
+            Load("Main Menu");
+            Start.Scenes.ClickNewRun();
+            var button = new GameObject("Back To Menu").AddComponent<BackToMenuButton>();
+            int presses = 0;
+            button.WasPressed += () => presses++;
+            PauseManager.Instance.SetPaused(true);
+
+            button.OnPressed();
+            button.OnPressed();
+            EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main Menu" && !TransitionManager.Instance.VisibleLoading, 10f);
+
+            Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
+            Assert.False(TransitionManager.Instance.VisibleLoading);
+            Assert.Equal(1, presses);
+            Assert.False(PauseManager.Instance.Paused);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void ALoadingBubbleRunsBehindTheCoverThenUncoversTheScreen()
+        {
+            Load("Main Menu");
+            var transition = TransitionManager.Instance;
+            var animator = (Animator)Start.Fields.Get(transition, "animator");
+            var calls = new System.Collections.Generic.List<string>();
+            PauseManager.Instance.SetPaused(true);
+            transition.SetLoadingBubble(() => calls.Add("covered " + PauseManager.Instance.Paused), () => calls.Add("finished " + animator.GetInteger("visibility")));
+
+            transition.RegisterActionForLoadingScreen(done => { calls.Add("action"); done(); });
+            EngineLoop.RunUntil(() => animator.GetInteger("visibility") == 2, 10f);
+
+            Assert.Equal(new[] { "covered False", "action", "finished 0" }, calls);
+            Assert.False(transition.VisibleLoading);
+            Assert.False(PauseManager.Instance.DisabledPausing);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void PauseStopsScaledTimeAndResumesTheRequestedSlowdown()
+        {
+            Load("Main Menu");
+            var pause = PauseManager.Instance;
+            var slowdown = TimeScaleManager.Instance;
+            var fixedStep = Time.fixedDeltaTime;
+            slowdown.SetTimeScaleRequest(this, 0.5f);
+            Assert.Equal(0.5f, Time.timeScale);
+            Assert.Equal(fixedStep * 0.5f, Time.fixedDeltaTime, 5);
+
+            var requester = new object();
+            pause.SetPaused(true);
+            pause.RequestPause(requester);
+            slowdown.SetTimeScaleRequest(slowdown, 0.2f);
+            float time = Time.time;
+            EngineLoop.Run(1f);
+            Assert.Equal(time, Time.time);
+
+            pause.SetPaused(false);
+            Assert.Equal(0f, Time.timeScale);
+            pause.RemovePauseRequest(requester);
+            Assert.Equal(0.2f, Time.timeScale);
+
+            slowdown.RemoveTimeScaleRequest(this);
+            slowdown.RemoveTimeScaleRequest(slowdown);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(fixedStep, Time.fixedDeltaTime, 5);
+        }
+
+        [Fact]
+        public void PauseButtonIsRefusedWhileAPanelBlocksIt()
+        {
+            Load("Main Menu");
+            var pause = PauseManager.Instance;
+            pause.TemporaryPauseBlockers++;
+            Assert.False(pause.TogglePause());
+            Assert.Equal(1f, Time.timeScale);
+
+            pause.TemporaryPauseBlockers--;
+            Assert.True(pause.TogglePause());
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(pause.TogglePause());
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        private static void SaveRun()
+        {
+            var file = (ES3SaveFile)SaveFactory.SaveFile;
+            var state = new RunState(7) { CurrentDay = 4, FoodAmount = 12, SpecializationId = "survivor", DifficultyId = "easy" };
+            state.AddCharacter(new Character(new CharacterStats(5, 1, 1, 1, 1), new CharacterRepresentation()));
+            file.ES.Save(RunKey, state);
+            file.Save();
+        }
+
+        private static GameObject ContinueButton()
+        {
+            return (GameObject)Start.Fields.Get(Find<MainMenuController>(), "continueButton");
+        }
+
+        private static ES3SaveFile SavedFile()
+        {
+            return new ES3SaveFile(SaveFactory.SaveFileName);
+        }
+    }
+}
