@@ -5,19 +5,14 @@ using UnityEngine;
 
 /// <summary>
 /// Sends the truck with the squad from the base to the new map when a wave is prepared, and brings
-/// it back at the end of the day. The map change happens behind the loading screen; the wave starts
-/// once the map is done and the truck has appeared on it.
+/// it back at the end of the day. The map of the selected mission is generated behind the loading
+/// screen; the wave starts once it stands and the truck has appeared on it.
 /// </summary>
 public class SurvivorTruckDispatcher : MonoBehaviour
 {
-    [SerializeField]
-    private float mapWaitTimeout = 10f;
-
     private RAGameManager gameManager;
     private SurvivorTruck truck;
     private MapGenerationCoordinator mapGenerator;
-
-    private int mapDoneFrame = -1;
 
     public bool IsDispatching { get; private set; }
     public bool IsReturning { get; private set; }
@@ -36,10 +31,6 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         }
         truck = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
         mapGenerator = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MapGenerationCoordinator>();
-        if (mapGenerator != null)
-        {
-            mapGenerator.MapDoneLoading += OnMapDoneLoading;
-        }
     }
 
     private void OnDestroy()
@@ -48,15 +39,6 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         {
             gameManager.BeginPrepareWave -= OnBeginPrepareWave;
         }
-        if (mapGenerator != null)
-        {
-            mapGenerator.MapDoneLoading -= OnMapDoneLoading;
-        }
-    }
-
-    private void OnMapDoneLoading()
-    {
-        mapDoneFrame = Time.frameCount;
     }
 
     private void OnBeginPrepareWave(int waveNumber)
@@ -65,10 +47,10 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         {
             return;
         }
-        StartCoroutine(Dispatch(waveNumber, Time.frameCount));
+        StartCoroutine(Dispatch(waveNumber));
     }
 
-    private IEnumerator Dispatch(int waveNumber, int prepareFrame)
+    private IEnumerator Dispatch(int waveNumber)
     {
         IsDispatching = true;
         OnStartedDispatching?.Invoke();
@@ -83,7 +65,7 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         bool arrived = false;
         GameObjectSingleton<TransitionManager>.Instance.RegisterActionForLoadingScreen(done =>
         {
-            StartCoroutine(WaitForMap(prepareFrame, () =>
+            Action onMapReady = () =>
             {
                 gameManager.StartWave(waveNumber);
                 Transform entryPoint = mapGenerator != null ? mapGenerator.SurvivorSpawnPoint : null;
@@ -93,27 +75,20 @@ public class SurvivorTruckDispatcher : MonoBehaviour
                 }
                 arrived = true;
                 done();
-            }));
+            };
+            if (mapGenerator != null)
+            {
+                mapGenerator.GenerateMap(onMapReady);
+            }
+            else
+            {
+                onMapReady();
+            }
         });
         yield return new WaitUntil(() => arrived);
 
         IsDispatching = false;
         OnFinishedDispatching?.Invoke();
-    }
-
-    /// <summary>
-    /// Waits until the map generator reports a map done since the wave was prepared (or for the
-    /// time-out, when there is no generator to wait for).
-    /// </summary>
-    private IEnumerator WaitForMap(int prepareFrame, Action onMapReady)
-    {
-        float waited = 0f;
-        while (mapGenerator != null && mapDoneFrame < prepareFrame && waited < mapWaitTimeout)
-        {
-            waited += Time.unscaledDeltaTime;
-            yield return null;
-        }
-        onMapReady();
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public bool isStatic { get; set; }
 
-        public Scene scene => SceneManager.SceneFromHandle(transform.root.gameObject.dontDestroyOnLoad ? -1 : transform.root.gameObject.sceneHandle);
+        public Scene scene => SceneManager.SceneFromHandle(transform.root.gameObject.isPrefabAsset ? 0 : transform.root.gameObject.dontDestroyOnLoad ? -1 : transform.root.gameObject.sceneHandle);
 
         public bool activeSelf => activeSelfValue;
 

@@ -280,6 +280,9 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
             loaded.Clear();
             pending.Clear();
             ActiveSceneHandle = 0;

@@ -1,0 +1,349 @@
+using System.Linq;
+using MapGeneration;
+using Com.LuisPedroFonseca.ProCamera2D;
+using Pathfinding;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // The run of the Game scene: the game manager with its data assets, the squad, the truck
+        // between the base gate and the map, the GUI state with the start and back-to-truck
+        // buttons, the day timer display, the night mode, and the map the truck drives to.
+        static partial void GameRun(GameObject camera, RectTransform canvas)
+        {
+            if (LayerMask.NameToLayer("EnemyUnit") < 0)
+            {
+                LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "EnemyUnit");
+            }
+            var pieces = ScriptableObject.CreateInstance<MapPieceManager>();
+            var rocket = ScriptableObject.CreateInstance<RocketManager>();
+            var missions = RunMissions(pieces, rocket);
+            var skins = RunDatabase<AvailableCharacterSkins>(RunSkin("survivor_a"), RunSkin("survivor_b"));
+            var runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>()
+                .Set("_skins", skins)
+                .Set("difficultyList", RunDatabase<DifficultyList>())
+                .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
+                .Set("subPersisterProviders", new ScriptableObject[0])
+                .Set("mapPieceManager", pieces)
+                .Set("rocketManager", rocket);
+            var saves = ScriptableObject.CreateInstance<SaveGameManager>()
+                .Set("versionCode", 110)
+                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency });
+            var rater = ScriptableObject.CreateInstance<RunRater>()
+                .Set("multiplierList", RunDatabase<RunMultiplierList>())
+                .Set("ratableList", RunDatabase<RunRatableList>());
+
+            var game = new GameObject("Game Manager");
+            game.AddComponent<RAGameManager>()
+                .Set("missionManager", missions)
+                .Set("saveGameManager", saves)
+                .Set("runPersistency", runPersistency)
+                .Set("runRater", rater)
+                .Set("timeUntilNight", 60f)
+                .Set("nightWaveTickInterval", 5f);
+            var finalWave = game.AddComponent<FinalWaveController>().Set("mapPieceManager", pieces);
+            game.AddComponent<GameWinTrigger>().Set("finalWaveController", finalWave);
+            game.AddComponent<LightManager>();
+            game.AddComponent<ExtraMissionManager>();
+            game.AddComponent<GUIStateManager>();
+            game.AddComponent<BackToTruckManager>();
+            game.AddComponent<SpecialPowerSlotManager>();
+            game.AddComponent<GameBalanceTempToPermTransition>().Set("inventories", new Inventory[0]);
+
+            var truck = RunTruck();
+            var weapons = ScriptableObject.CreateInstance<Inventory>();
+            RunSquad(saves, skins, weapons);
+            RunMap();
+            if (Object.FindObjectOfType<TransitionManager>(true) == null)
+            {
+                RunTransition(canvas);
+            }
+            if (Object.FindObjectOfType<DailyModeController>(true) == null)
+            {
+                new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer());
+            }
+
+            var gate = new GameObject("Base Gate");
+            gate.AddComponent<GateController>()
+                .Set("gate", new GameObject("Gate Door").transform)
+                .Set("closedTarget", RunPoint("Gate Closed", gate.transform, new Vector3(0f, 20f, 0f)))
+                .Set("openTarget", RunPoint("Gate Open", gate.transform, new Vector3(2f, 20f, 0f)))
+                .Set("tweenDuration", 1f)
+                .Set("closeDelayOnArrriveAtBase", 0.5f);
+
+            var nightMode = game.AddComponent<NightMode>()
+                .Set("duration", 1f)
+                .Set("gameBalanceTempToPermTransition", game.GetComponent<GameBalanceTempToPermTransition>())
+                .Set("nightSpriteAnimators", new Animator[0])
+                .Set("truck", truck);
+            RunOnLoaded(() =>
+            {
+                nightMode.Set("cam", Object.FindObjectOfType<ZoomToBase>() ?? RunCamera(camera));
+                RunLog(truck);
+            });
+
+            RunStartButton(canvas, weapons);
+            RunBackToTruckButton(canvas, missions);
+            RunTimeDisplay(canvas);
+        }
+
+        // What the player does in the base to start the next wave: the start button, then the
+        // first mission offered.
+        public static void ClickStartWave()
+        {
+            var start = Object.FindObjectOfType<StartButton>();
+            start.GetActiveButton()?.onClick.Invoke();
+            if (GUIStateManager.Instance.CurrentState != GUIState.MissionSelect)
+            {
+                return;
+            }
+            var gameManager = RAGameManager.FindInstance();
+            gameManager.StartSpecificMission(gameManager.GetAvailableMissions()[0]);
+            GUIStateManager.Instance.ChangeState(GUIState.GoingToGame);
+        }
+
+        // What the player does on the map to end the wave: waits for the back-to-truck button's
+        // engine cooldown and clicks it.
+        public static void ClickBackToTruck()
+        {
+            var button = Object.FindObjectOfType<BackToTruckButton>(true);
+            var group = button.GetComponent<CanvasGroup>();
+            EngineLoop.RunUntil(() => group.interactable, 120f);
+            button.GetComponent<Button>().onClick.Invoke();
+        }
+
+        // The run's course in the log: preparation, day, night and its ticks, the end of the wave,
+        // and the truck's trips.
+        private static void RunLog(SurvivorTruck truck)
+        {
+            var game = RAGameManager.FindInstance();
+            var ticks = 0;
+            game.BeginPrepareWave += wave => Debug.Log($"Wave {wave} prepared, run saved");
+            game.WaveStarted += wave =>
+            {
+                ticks = 0;
+                Debug.Log($"Wave {wave} started: day {wave}, night in {game.TimeUntilNight:F0} s");
+            };
+            game.DangerTimeStarted += () => Debug.Log($"Night of wave {game.WaveInfo.WaveNumber}: the danger rises");
+            game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
+            game.WaveWon += wave => Debug.Log($"Wave {wave} won: the squad is back in the truck");
+            game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");
+            truck.OnLeavingBase += () => Debug.Log("Truck leaves the base");
+            truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");
+            truck.OnArrivedAtBase += () => Debug.Log("Truck is back in the base");
+            GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
+        }
+
+        private static MissionSelectionManager RunMissions(MapPieceManager pieces, RocketManager rocket)
+        {
+            var loot = ScriptableObject.CreateInstance<LootLevelProgression>().Set("weightsForProgression", new[]
+            {
+                new LootLevelWeightForProgression
+                {
+                    forProgression = 0f,
+                    weightedLootLevels = new[] { new WeightedLootLevel { lootlevel = MapLootNiveu.NORMAL, Weight = 1 } }
+                }
+            });
+            var expedition = ScriptableObject.CreateInstance<MapMissionGenerator>()
+                .Set("missionId", "expedition")
+                .Set("nameKey", "mission_expedition")
+                .Set("potentialPictures", new[] { RunBlankSprite() })
+                .Set("unsupportedMapSizes", new MapSize[0])
+                .Set("lootLevelProgression", loot)
+                .Set("minLootNiveu", MapLootNiveu.LOWEST)
+                .Set("maxLootNiveu", MapLootNiveu.EXTRAORDINARY)
+                .Set("minThreatLevel", MapThreatLevel.BABY)
+                .Set("maxThreatLevel", MapThreatLevel.INSANE);
+            return ScriptableObject.CreateInstance<MissionSelectionManager>()
+                .Set("defaultMissionGenerators", new[] { expedition })
+                .Set("regularMissionGenerators", new MapMissionGenerator[0])
+                .Set("eventMissionGenerators", new GenericEventMissionGenerator[0])
+                .Set("firstTutorialMissionGenerators", new[] { expedition })
+                .Set("secondTutorialMissionGenerators", new[] { expedition })
+                .Set("mapPieceManager", pieces)
+                .Set("rocketManager", rocket);
+        }
+
+        private static SurvivorTruck RunTruck()
+        {
+            var go = new GameObject("Survivor Truck");
+            go.transform.position = new Vector3(0f, 24f, 0f);
+            var truck = go.AddComponent<SurvivorTruck>()
+                .Set("baseParkingPoint", RunPoint("Truck Parking", null, go.transform.position))
+                .Set("baseGatePoint", RunPoint("Truck Gate", null, new Vector3(0f, 20f, 0f)))
+                .Set("driveDuration", 1f);
+            new GameObject("Truck Dispatcher").AddComponent<SurvivorTruckDispatcher>();
+            return truck;
+        }
+
+        private static void RunSquad(SaveGameManager saves, AvailableCharacterSkins skins, Inventory weapons)
+        {
+            var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
+            var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
+                .Set("characterPrefab", survivor)
+                .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
+            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
+            var pistolType = ScriptableObject.CreateInstance<WeaponTypeSpecification>()
+                .Set("weaponType", pistol)
+                .Set("availableEffectModifiers", new WeaponModifierDefinition[0])
+                .Set("availableStatModifiers", new WeaponModifierDefinition[0])
+                .Set("forcedModifiers", new WeaponModifierDefinition[0]);
+            new GameObject("Initial Survivor Spawner").AddComponent<InitialSurvivorSpawner>()
+                .Set("availableSkins", skins)
+                .Set("initialSurvivorCount", 2)
+                .Set("saveGameManager", saves)
+                .Set("startingWeaponList", RunDatabase<WeaponTypeList>(pistolType))
+                .Set("survivorManager", manager)
+                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
+                .Set("weaponInventory", weapons)
+                .Set("skinUnlockPersistency", ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>());
+        }
+
+        // The map the truck drives to: one road tile in every direction fills the grid.
+        private static void RunMap()
+        {
+            var tile = EngineLoop.NewPrefab("Road Crossing", typeof(TilePrefab)).GetComponent<TilePrefab>();
+            tile.Connections = new[] { Direction.Up, Direction.Down, Direction.Left, Direction.Right }
+                .Select(d => new ConnectionSpecification(ConnectionType.Road, d)).ToList();
+            tile.joiners = new System.Collections.Generic.List<TileJoiner>();
+            var settings = ScriptableObject.CreateInstance<TileMapGenSetting>();
+            settings.TileSize = new Vector2(10f, 10f);
+            settings.tileBank.Add(new TileMapGenSetting.TileBank { Tiles = { tile } });
+
+            var map = new GameObject("Map Generation");
+            var generator = new GameObject("Tile Map").AddComponent<global::TileMapGenerator>();
+            generator.Settings = settings;
+            map.AddComponent<MapGenerationCoordinator>().Set("tileMapGenerator", generator);
+
+            var astar = new GameObject("A*").AddComponent<AstarPath>();
+            astar.gameObject.AddComponent<GraphUpdateManager>();
+            var grid = astar.data.AddGraph<GridGraph>();
+            grid.width = grid.depth = 10;
+            grid.nodeSize = 1f;
+        }
+
+        private static void RunTransition(RectTransform canvas)
+        {
+            var go = new GameObject("Transition", typeof(RectTransform));
+            go.transform.SetParent(canvas, false);
+            var animator = go.AddComponent<Animator>();
+            animator.AddAnimationEvent("visibility", 0, 0.5f, "ScreenFinishedHiding");
+            animator.AddAnimationEvent("visibility", 0, 0.5f, "BubbleFinishedHiding");
+            animator.AddAnimationEvent("visibility", 1, 0.5f, "BubbleFinishedShowing");
+            go.AddComponent<TransitionManager>()
+                .Set("animator", animator)
+                .Set("bubbleClosedTime", 0.5f)
+                .Set("minStandardLoadTime", 0.5f)
+                .Set("minBubbleFocusTime", 1f);
+        }
+
+        private static void RunStartButton(RectTransform canvas, Inventory weapons)
+        {
+            var panel = UI("Start Panel", canvas, new Vector2(300f, 100f));
+            var content = UI("Content", panel, new Vector2(300f, 100f));
+            var button = content.gameObject.AddComponent<Button>();
+            var start = panel.gameObject.AddComponent<StartButton>()
+                .Set("Content", content.gameObject)
+                .Set("startButtons", new[] { button });
+            panel.gameObject.AddComponent<UnequippedWarning>()
+                .Set("specialPowerInventory", ScriptableObject.CreateInstance<Inventory>())
+                .Set("baseItemInventory", ScriptableObject.CreateInstance<Inventory>())
+                .Set("baseItemSlotManager", ScriptableObject.CreateInstance<BaseItemSlotManager>())
+                .Set("weaponInventory", weapons);
+            button.onClick.AddListener(start.HandleFirstWaveStart);
+        }
+
+        private static void RunBackToTruckButton(RectTransform canvas, MissionSelectionManager missions)
+        {
+            var go = UI("Back To Truck", canvas, new Vector2(200f, 80f)).gameObject;
+            var button = go.AddComponent<Button>();
+            var text = UI("Text", go.transform, new Vector2(200f, 80f)).gameObject.AddComponent<TextMeshProUGUI>();
+            var back = go.AddComponent<BackToTruckButton>()
+                .Set("missionManager", missions)
+                .Set("button", button)
+                .Set("canvasGroup", go.AddComponent<CanvasGroup>())
+                .Set("displayText", text)
+                .Set("showCooldown", true);
+            button.onClick.AddListener(back.HandlePressFromSelf);
+        }
+
+        private static void RunTimeDisplay(RectTransform canvas)
+        {
+            var panel = UI("Game Time", canvas, new Vector2(200f, 100f));
+            var bar = UI("Sun Moon Bar", panel, new Vector2(50f, 50f)).gameObject.AddComponent<SunMoonBar>()
+                .Set("minXPos", 40f)
+                .Set("tweenDuration", 0.5f);
+            panel.gameObject.AddComponent<GameTimeDisplay>()
+                .Set("waveTime", UI("Time", panel, new Vector2(200f, 50f)).gameObject.AddComponent<TextMeshProUGUI>())
+                .Set("sunMoonBar", bar)
+                .Set("daytimeColor", Color.white)
+                .Set("nighttimeColor", Color.red);
+        }
+
+        private static CharacterSkinDefinition RunSkin(string id)
+        {
+            var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>()
+                .Set("id", id)
+                .Set("skinName", id)
+                .Set("characterSkin", RunBlankSprite())
+                .Set("firstNames", new[] { "Alex" })
+                .Set("lastNames", new[] { "Miller" });
+            skin.name = id;
+            return skin;
+        }
+
+        private static T RunDatabase<T>(params ScriptableObject[] entries) where T : AbstractScriptableObjectDatabase
+        {
+            return ScriptableObject.CreateInstance<T>().Set("objects", entries);
+        }
+
+        private static Transform RunPoint(string name, Transform parent, Vector3 position)
+        {
+            var point = new GameObject(name).transform;
+            point.SetParent(parent, false);
+            point.position = position;
+            return point;
+        }
+
+        // A reference to an object another part of the scene builds, set once the scene is loaded.
+        private static void RunOnLoaded(System.Action wire)
+        {
+            UnityEngine.Events.UnityAction<Scene, LoadSceneMode> handler = null;
+            handler = (scene, mode) =>
+            {
+                SceneManager.sceneLoaded -= handler;
+                wire();
+            };
+            SceneManager.sceneLoaded += handler;
+        }
+
+        // The camera's base and map presets, for a scene that has no camera part of its own.
+        private static ZoomToBase RunCamera(GameObject camera)
+        {
+            new GameObject("Base Camera Target").AddComponent<BaseCameraTarget>();
+            var keeper = new GameObject("Camera Target").AddComponent<KeepTargetPointOnMap>();
+            camera.AddComponent<ProCamera2DPanAndZoom>();
+            var proCam = camera.AddComponent<ProCamera2D>();
+            proCam.CameraTargets.Add(new CameraTarget { TargetTransform = keeper.transform });
+            var view = new CamSetting { camZoom = 6f, maxZoomin = 1f, maxZoomout = 1f };
+            return camera.AddComponent<ZoomToBase>()
+                .Set("cam", camera.GetComponent<Camera>())
+                .Set("camera2D", proCam)
+                .Set("baseCam", view)
+                .Set("busDrivingCam", view)
+                .Set("rocketCam", view)
+                .Set("defeatCam", view)
+                .Set("targetPointKeeper", keeper);
+        }
+
+        private static Sprite RunBlankSprite()
+        {
+            return Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), new Vector2(0.5f, 0.5f), 16f);
+        }
+    }
+}
