@@ -1,4 +1,4 @@
-using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,12 +8,22 @@ namespace Start
     {
         public static int Main(string[] args)
         {
-            float seconds = args.Length > 0 && float.TryParse(args[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var s) ? s : 5f;
+            float seconds = args.Length > 0 && float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var s) ? s : 90f;
             Scenes.Register();
             SceneManager.LoadScene("Main Menu");
             Debug.Log($"Loaded scene '{SceneManager.GetActiveScene().name}'");
-            EngineLoop.Run(seconds);
-            Debug.Log($"Ran {Time.frameCount} frames, {Time.time:F1} s of game time");
+            EngineLoop.Run(1f);
+
+            // A returning player who declines the tutorial starts a new run and plays its first day.
+            GameObjectSingleton<TutorialManager>.Instance.SetTutorialAsSkipped();
+            Scenes.ClickNewRun();
+            Debug.Log($"Loaded scene '{SceneManager.GetActiveScene().name}'");
+            Scenes.ClickStartWave();
+            EngineLoop.Run(seconds * 0.8f);
+            Scenes.ClickBackToTruck();
+            EngineLoop.Run(seconds * 0.2f);
+
+            Debug.Log($"Ran {Time.frameCount} frames, {Time.time:F1} s of game time, {EngineLoop.Errors.Count} errors");
             return 0;
         }
     }

@@ -87,6 +87,8 @@ namespace Game.Tests
         {
             Load("Game");
             var go = new GameObject("Crate", typeof(SpriteRenderer));
+            var inView = (Vector2)Camera.main.transform.position;
+            go.transform.position = inView;
             var visible = go.AddComponent<IsVisible>();
             EngineLoop.Step(EngineLoop.FrameTime);
             Assert.True(visible.Visible);
@@ -95,7 +97,7 @@ namespace Game.Tests
             EngineLoop.Step(EngineLoop.FrameTime);
             Assert.False(visible.Visible);
 
-            go.transform.position = Vector3.zero;
+            go.transform.position = inView;
             visible.enabled = false;
             EngineLoop.Step(EngineLoop.FrameTime);
             Assert.False(visible.Visible);

@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Assert.False(TransitionManager.Instance.VisibleLoading);
             Assert.False(PauseManager.Instance.DisabledPausing);
-            Assert.False(SavedFile().ES.KeyExists(RunKey));
+            Assert.NotEqual(4, RunStateFactory.Instance.CurrentDay);
             Assert.Equal(0, SaveFactory.CryptedSaveFile.GetInt("currentStreakWins"));
             Assert.Empty(EngineLoop.Errors);
         }

@@ -10,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void SpritesLowerOnScreenAreDrawnInFrontAndALinkedChildFollowsItsParent()
         {
-            AudioTests.LoadGame();
+            LoadGameLookingAtTheSprites();
             EngineLoop.Step(EngineLoop.FrameTime);
             var tree = Sprite("Tree");
             var rock = Sprite("Rock");
@@ -33,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void OffScreenSpritesKeepTheirOrderUntilAForcedUpdate()
         {
-            AudioTests.LoadGame();
+            LoadGameLookingAtTheSprites();
             EngineLoop.Run(10.1f);
             var rock = Sprite("Rock");
             var tree = Sprite("Tree");
@@ -56,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void LinkingToAnotherRendererSortsRelativeToItUntilUnlinked()
         {
-            AudioTests.LoadGame();
+            LoadGameLookingAtTheSprites();
             var rock = Sprite("Rock");
             var fence = Sprite("Fence");
             var order = rock.GetComponent<PerspectiveSortOrder>();
@@ -75,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void DisabledSpriteIsNotSortedAndResumesWhenEnabled()
         {
-            AudioTests.LoadGame();
+            LoadGameLookingAtTheSprites();
             var tree = Sprite("Tree");
             var order = tree.GetComponent<PerspectiveSortOrder>();
 
@@ -93,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void VisibilityFlagFollowsTheCameraView()
         {
-            AudioTests.LoadGame();
+            LoadGameLookingAtTheSprites();
             var visible = Find<IsVisible>();
             EngineLoop.Step(EngineLoop.FrameTime);
             Assert.True(visible.Visible);
@@ -106,6 +106,15 @@ namespace Game.Tests
         private static SpriteRenderer Sprite(string name)
         {
             return Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == name);
+        }
+
+        // The game camera opens on the base; the sorted sprites stand around the origin.
+        private static void LoadGameLookingAtTheSprites()
+        {
+            AudioTests.LoadGame();
+            UnityEngine.Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>().enabled = false;
+            UnityEngine.Object.FindObjectOfType<UnscaledCameraTick>().enabled = false;
+            Camera.main.transform.position = new Vector3(0f, 0f, -10f);
         }
     }
 }

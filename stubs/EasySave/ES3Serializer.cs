@@ -140,18 +140,57 @@ namespace ES3Types
         }
     }
 
-    // Scene and asset references have no stable identity in a save file here: they are written as null.
+    // Asset references (ScriptableObjects) are written by type and name and read back as the live asset of that
+    // type and name, as the asset reference manager would; scene objects have no stable identity here and are written as null.
     internal sealed class UnityObjectConverter<T> : JsonConverter<T> where T : UnityEngine.Object
     {
         public override T Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
-            reader.Skip();
+            if (reader.TokenType != JsonTokenType.StartObject)
+            {
+                reader.Skip();
+                return null;
+            }
+            string typeName = null;
+            string assetName = null;
+            while (reader.Read() && reader.TokenType != JsonTokenType.EndObject)
+            {
+                string property = reader.GetString();
+                reader.Read();
+                if (property == "type")
+                {
+                    typeName = reader.GetString();
+                }
+                else if (property == "asset")
+                {
+                    assetName = reader.GetString();
+                }
+                else
+                {
+                    reader.Skip();
+                }
+            }
+            foreach (var asset in ScriptableObject.Live)
+            {
+                if (asset is T match && !asset.isDestroyed && asset.name == assetName && asset.GetType().FullName == typeName)
+                {
+                    return match;
+                }
+            }
             return null;
         }
 
         public override void Write(Utf8JsonWriter writer, T value, JsonSerializerOptions options)
         {
-            writer.WriteNullValue();
+            if (!(value is ScriptableObject) || value == null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            writer.WriteStartObject();
+            writer.WriteString("type", value.GetType().FullName);
+            writer.WriteString("asset", value.name);
+            writer.WriteEndObject();
         }
     }
 
