@@ -17,7 +17,6 @@ namespace Start
             var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
             tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
 
-            MenuTransition();
             new GameObject("Pause").AddComponent<PauseManager>();
 
             var easy = MenuAsset<Difficulty>("Easy").Set("difficultyId", "easy").Set("enemyDMGMultiplier", 1f).Set("enemyHealthMultiplier", 1f);
@@ -90,19 +89,6 @@ namespace Start
         private static void MenuClick(string button)
         {
             GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-        }
-
-        // The screen cover: its clips report back through the animation events.
-        private static void MenuTransition()
-        {
-            var manager = new GameObject("Transition Manager").AddComponent<TransitionManager>();
-            var screen = UI("Transition Screen", manager.transform, new Vector2(1920f, 1080f)).gameObject;
-            var animator = screen.AddComponent<Animator>();
-            screen.AddComponent<TransitionManagerAnimationEvents>();
-            animator.AddAnimationEvent("visibility", 0, 0.5f, "ScreenFinishedHiding");
-            animator.AddAnimationEvent("visibility", 0, 0.5f, "BubbleFinishedHiding");
-            animator.AddAnimationEvent("visibility", 1, 0.5f, "BubbleFinishedShowing");
-            manager.Set("animator", animator).Set("bubbleClosedTime", 0.5f).Set("minStandardLoadTime", 0.5f).Set("minBubbleFocusTime", 1f);
         }
 
         private static RunPersistencyManager MenuRunPersistency(DifficultyList difficulties, RunSpecializationList specializations)

@@ -59,10 +59,6 @@ namespace Start
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             RunSquad(saves, skins, weapons);
             RunMap();
-            if (Object.FindObjectOfType<TransitionManager>(true) == null)
-            {
-                RunTransition(canvas);
-            }
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
             {
                 new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer());
@@ -225,21 +221,6 @@ namespace Start
             var grid = astar.data.AddGraph<GridGraph>();
             grid.width = grid.depth = 10;
             grid.nodeSize = 1f;
-        }
-
-        private static void RunTransition(RectTransform canvas)
-        {
-            var go = new GameObject("Transition", typeof(RectTransform));
-            go.transform.SetParent(canvas, false);
-            var animator = go.AddComponent<Animator>();
-            animator.AddAnimationEvent("visibility", 0, 0.5f, "ScreenFinishedHiding");
-            animator.AddAnimationEvent("visibility", 0, 0.5f, "BubbleFinishedHiding");
-            animator.AddAnimationEvent("visibility", 1, 0.5f, "BubbleFinishedShowing");
-            go.AddComponent<TransitionManager>()
-                .Set("animator", animator)
-                .Set("bubbleClosedTime", 0.5f)
-                .Set("minStandardLoadTime", 0.5f)
-                .Set("minBubbleFocusTime", 1f);
         }
 
         private static void RunStartButton(RectTransform canvas, Inventory weapons)

@@ -26,10 +26,6 @@ namespace Start
             inventory.AddToInventory(BaseItem("medkit"), true);
             inventory.AddToInventory(BaseItem("sandbags"), true);
 
-            // The input the panels read is blocked while the transition's loading screen shows.
-            var transition = new GameObject("Transition Manager", typeof(Animator));
-            transition.AddComponent<TransitionManager>().Set("animator", transition.GetComponent<Animator>());
-
             new GameObject("Upgrade Button").AddComponent<EquipableItemUpgrader>().Set("upgradeSound", Sound("Upgrade"));
             new GameObject("Slot Unlocker").AddComponent<BaseSlotUnlocker>()
                 .Set("baseItemSlotManager", slots)

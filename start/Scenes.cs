@@ -19,6 +19,7 @@ namespace Start
         {
             var camera = Camera();
             var canvas = Canvas();
+            Transition();
             Settings(canvas);
             MainMenu(camera, canvas);
             MainMenuCredits(camera, canvas);
@@ -29,6 +30,7 @@ namespace Start
         {
             var camera = Camera();
             var canvas = Canvas();
+            Transition();
             Settings(canvas);
             GameRun(camera, canvas);
             GameUiKit(camera, canvas);
@@ -72,6 +74,23 @@ namespace Start
             go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
             new GameObject("EventSystem", typeof(EventSystem));
             return (RectTransform)go.transform;
+        }
+
+        // The screen cover, kept across scenes: its clips report back through the animation events.
+        public static void Transition()
+        {
+            if (UnityEngine.Object.FindObjectOfType<TransitionManager>(true) != null)
+            {
+                return;
+            }
+            var manager = new GameObject("Transition Manager").AddComponent<TransitionManager>();
+            var screen = UI("Transition Screen", manager.transform, new Vector2(1920f, 1080f)).gameObject;
+            var animator = screen.AddComponent<Animator>();
+            screen.AddComponent<TransitionManagerAnimationEvents>();
+            animator.AddAnimationEvent("visibility", 0, 0.5f, "ScreenFinishedHiding");
+            animator.AddAnimationEvent("visibility", 0, 0.5f, "BubbleFinishedHiding");
+            animator.AddAnimationEvent("visibility", 1, 0.5f, "BubbleFinishedShowing");
+            manager.Set("animator", animator).Set("bubbleClosedTime", 0.5f).Set("minStandardLoadTime", 0.5f).Set("minBubbleFocusTime", 1f);
         }
 
         public static RectTransform UI(string name, Transform parent, Vector2 size)
