@@ -221,11 +221,15 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.AllLive.ToList())
+            // Objects made while others are torn down (a singleton looked up in OnDisable) go too.
+            for (int pass = 0; pass < 10 && GameObject.AllLive.Count > 0; pass++)
             {
-                if (go.transform.parent == null)
+                foreach (var go in GameObject.AllLive.ToList())
                 {
-                    go.DestroyNow();
+                    if (go.transform.parent == null)
+                    {
+                        go.DestroyNow();
+                    }
                 }
             }
             GameObject.AllLive.Clear();
