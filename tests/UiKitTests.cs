@@ -13,7 +13,7 @@ namespace Game.Tests
         [Fact]
         public void PickerOpensAndClosesWithItsTweenAndSoundsAndShowsTheBubbleOfTheHighlightedItem()
         {
-            Load("Game");
+            LoadGameWithoutAmbience();
             EngineLoop.Run(0.5f);
             var slot = Find<BaseSlotsPanel>().SpawnedItems[0];
             var picker = Find<BaseItemInventoryPanel>();
@@ -203,7 +203,7 @@ namespace Game.Tests
 
         private static BaseItemInventoryPanel OpenPicker(int foundItems = 0)
         {
-            Load("Game");
+            LoadGameWithoutAmbience();
             var picker = Find<BaseItemInventoryPanel>();
             var inventory = (Inventory)Start.Fields.Get(picker, "inventory");
             for (int i = 0; i < foundItems; i++)
@@ -252,6 +252,16 @@ namespace Game.Tests
         private static void Click(AbstractSelectableIcon icon)
         {
             ExecuteEvents.Execute(icon.MyButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        // The birds of the scene's ambience call at random times; only the kit's own sounds are counted here.
+        private static void LoadGameWithoutAmbience()
+        {
+            Load("Game");
+            foreach (var player in UnityEngine.Object.FindObjectsOfType<AmbientSoundPlayer>())
+            {
+                player.gameObject.SetActive(false);
+            }
         }
     }
 }
