@@ -177,18 +177,31 @@ namespace Start
             return truck;
         }
 
-        private static void RunSquad(SaveGameManager saves, AvailableCharacterSkins skins, Inventory weapons)
+        // A project asset: saves refer to it by name, so every scene finds the one that exists.
+        public static WeaponTypeSpecification Pistol()
         {
-            var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
-            var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
-                .Set("characterPrefab", survivor)
-                .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
+            var existing = Object.FindObjectsOfType<WeaponTypeSpecification>().FirstOrDefault(w => w.name == "Pistol");
+            if (existing != null)
+            {
+                return existing;
+            }
             var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
             var pistolType = ScriptableObject.CreateInstance<WeaponTypeSpecification>()
                 .Set("weaponType", pistol)
                 .Set("availableEffectModifiers", new WeaponModifierDefinition[0])
                 .Set("availableStatModifiers", new WeaponModifierDefinition[0])
                 .Set("forcedModifiers", new WeaponModifierDefinition[0]);
+            pistolType.name = "Pistol";
+            return pistolType;
+        }
+
+        private static void RunSquad(SaveGameManager saves, AvailableCharacterSkins skins, Inventory weapons)
+        {
+            var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
+            var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
+                .Set("characterPrefab", survivor)
+                .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
+            var pistolType = Pistol();
             new GameObject("Initial Survivor Spawner").AddComponent<InitialSurvivorSpawner>()
                 .Set("availableSkins", skins)
                 .Set("initialSurvivorCount", 2)

@@ -20,6 +20,7 @@ namespace Start
             var camera = Camera();
             var canvas = Canvas();
             Transition();
+            Pistol();
             Settings(canvas);
             MainMenu(camera, canvas);
             MainMenuCredits(camera, canvas);
