@@ -73,7 +73,7 @@ namespace Start
                 }
                 else if (difficulty != null && difficulty.IsExpanded)
                 {
-                    difficulty.GetComponentInChildren<DifficultySelector>().MyButton.onClick.Invoke();
+                    Click(difficulty.GetComponentInChildren<DifficultySelector>().MyButton);
                 }
                 else if (meta != null && meta.IsExpanded)
                 {
@@ -88,7 +88,7 @@ namespace Start
 
         private static void MenuClick(string button)
         {
-            GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+            Click(GameObject.Find(button));
         }
 
         private static RunPersistencyManager MenuRunPersistency(DifficultyList difficulties, RunSpecializationList specializations)

@@ -93,7 +93,11 @@ namespace Start
         public static void ClickStartWave()
         {
             var start = Object.FindObjectOfType<StartButton>();
-            start.GetActiveButton()?.onClick.Invoke();
+            var button = start.GetActiveButton();
+            if (button != null)
+            {
+                Click(button);
+            }
             if (GUIStateManager.Instance.CurrentState != GUIState.MissionSelect)
             {
                 return;
@@ -110,7 +114,7 @@ namespace Start
             var button = Object.FindObjectOfType<BackToTruckButton>(true);
             var group = button.GetComponent<CanvasGroup>();
             EngineLoop.RunUntil(() => group.interactable, 120f);
-            button.GetComponent<Button>().onClick.Invoke();
+            Click(button);
         }
 
         // The run's course in the log: preparation, day, night and its ticks, the end of the wave,

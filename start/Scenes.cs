@@ -94,6 +94,22 @@ namespace Start
             manager.Set("animator", animator).Set("bubbleClosedTime", 0.5f).Set("minStandardLoadTime", 0.5f).Set("minBubbleFocusTime", 1f);
         }
 
+        // A pointer click on a UI object as the EventSystem sends it: the pointer enters, presses,
+        // releases and clicks; an inactive or non-interactable button refuses it.
+        public static void Click(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerEnter = target };
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        public static void Click(Component target)
+        {
+            Click(target.gameObject);
+        }
+
         public static RectTransform UI(string name, Transform parent, Vector2 size)
         {
             var go = new GameObject(name, typeof(RectTransform));

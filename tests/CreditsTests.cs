@@ -34,7 +34,7 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             Assert.False(skip.gameObject.activeSelf);
 
-            open.onClick.Invoke();
+            Start.Scenes.Click(open);
             EngineLoop.Run(1f);
             Assert.True(menu.IsExpanded);
             Assert.False(open.gameObject.activeSelf);
@@ -46,7 +46,7 @@ namespace Game.Tests
             EngineLoop.Run(3f);
             Assert.Equal(credits[1].PersonName, ShownName);
 
-            skip.onClick.Invoke();
+            Start.Scenes.Click(skip);
             EngineLoop.Run(1f);
             Assert.False(menu.IsExpanded);
             Assert.False(menu.transform.Find("Panel").gameObject.activeSelf);

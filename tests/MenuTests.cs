@@ -56,7 +56,7 @@ namespace Game.Tests
             Assert.Equal(4, RunStateFactory.Instance.CurrentDay);
             Assert.Equal(12f, GameBalance.Instance.FoodBalance.Amount);
 
-            ContinueButton().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Start.Scenes.Click(ContinueButton());
             EngineLoop.Run(0.1f);
             Assert.True(TransitionManager.Instance.VisibleLoading);
             Assert.False(PauseManager.Instance.TogglePause());

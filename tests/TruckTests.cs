@@ -67,7 +67,7 @@ namespace Game.Tests
             EngineLoop.Run(10f);
             Assert.True(button.gameObject.activeSelf);
             Assert.False(group.interactable);
-            button.GetComponent<Button>().onClick.Invoke();
+            Start.Scenes.Click(button);
             EngineLoop.Run(5f);
             Assert.True(RAGameManager.FindInstance().WaveInfo.IsWaveRunning);
 
@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.True(group.interactable);
             var won = 0;
             RAGameManager.FindInstance().WaveWon += w => won++;
-            button.GetComponent<Button>().onClick.Invoke();
+            Start.Scenes.Click(button);
             EngineLoop.Run(2f);
             Assert.Equal(0, won);
             EngineLoop.Run(2f);

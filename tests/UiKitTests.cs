@@ -38,7 +38,7 @@ namespace Game.Tests
             Assert.Equal(item.BaseItem.Name.ToUpper(), ((TextMeshProUGUI)Start.Fields.Get(bubble, "nameField")).text);
 
             AudioSource.AllPlayed.Clear();
-            picker.CancelButton.onClick.Invoke();
+            Scenes.Click(picker.CancelButton);
             EngineLoop.Run(0.1f);
             Assert.True(Moving(picker.transform.localScale.x));
             EngineLoop.Run(0.5f);
@@ -189,9 +189,9 @@ namespace Game.Tests
             Press(RewiredButtonKey.PageRight);
             Assert.Equal("1/2", pageNumber.text);
 
-            (confirm ? confirmButton : cancelButton).onClick.Invoke();
-            confirmButton.onClick.Invoke();
-            cancelButton.onClick.Invoke();
+            Scenes.Click(confirm ? confirmButton : cancelButton);
+            Scenes.Click(confirmButton);
+            Scenes.Click(cancelButton);
             EngineLoop.Run(0.5f);
             Assert.Equal(confirm ? 1 : 0, confirmed);
             Assert.Equal(confirm ? 0 : 1, cancelled);
