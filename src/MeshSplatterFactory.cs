@@ -1,4 +1,3 @@
-// Splatter System stand-in: the scene object that hands out the mesh splatter manager, found by GameObjectSingleton (plain stand-in).
 using SplatterSystem;
 using UnityEngine;
 
