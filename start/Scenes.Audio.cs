@@ -31,7 +31,9 @@ namespace Start
             var campfire = new GameObject("Campfire", typeof(Animator));
             Source(campfire, null, false);
             campfire.AddComponent<AudioOnAnimation>().Set("SoundToPlay", Clip("Fire Crackle", 0.5f));
-            campfire.GetComponent<Animator>().AddAnimationEvent("Burning", true, 0.25f, "PlaySound");
+            var burning = new AnimationClip { name = "Campfire Burning", length = 1f, isLooping = true };
+            burning.AddEvent(new AnimationEvent { time = 0.25f, functionName = "PlaySound" });
+            campfire.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { burning } };
         }
 
         private static AudioClip Clip(string name, float seconds)

@@ -110,44 +110,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnimationEventPlaysItsClipOverTheObjectsSource()
+        public void TheCampfiresBurningClipPlaysItsCrackleOverTheObjectsSourceEachLoop()
         {
             LoadGame();
             var campfire = Find<AudioOnAnimation>();
-            campfire.GetComponent<Animator>().SetBool("Burning", true);
-            EngineLoop.Run(0.3f);
-
             var source = campfire.GetComponent<AudioSource>();
+            EngineLoop.Run(0.3f);
             Assert.Equal("Fire Crackle", source.lastPlayed.name);
             Assert.Equal(1, source.oneShotCount);
+
+            EngineLoop.Run(1f);
+            Assert.Equal(2, source.oneShotCount);
         }
 
-        // The Game scene with a game manager; one is set up here when the scene holds none yet.
         internal static RAGameManager LoadGame()
         {
             SceneManager.LoadScene("Game");
-            var manager = Object.FindObjectOfType<RAGameManager>(true);
-            if (manager == null)
-            {
-                if (LayerMask.NameToLayer("EnemyUnit") < 0)
-                {
-                    LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "EnemyUnit");
-                }
-                var go = new GameObject("Game Manager");
-                go.SetActive(false);
-                manager = go.AddComponent<RAGameManager>();
-                manager.TimeUntilNight = 60f;
-                var rater = ScriptableObject.CreateInstance<RunRater>()
-                    .Set("multiplierList", ScriptableObject.CreateInstance<RunMultiplierList>().Set("objects", new ScriptableObject[0]))
-                    .Set("ratableList", ScriptableObject.CreateInstance<RunRatableList>().Set("objects", new ScriptableObject[0]));
-                manager.Set("missionManager", ScriptableObject.CreateInstance<MissionSelectionManager>())
-                    .Set("saveGameManager", ScriptableObject.CreateInstance<SaveGameManager>().Set("subPersisterProviders", new ScriptableObject[0]))
-                    .Set("runPersistency", ScriptableObject.CreateInstance<RunPersistencyManager>())
-                    .Set("runRater", rater);
-                go.SetActive(true);
-            }
             EngineLoop.Step(EngineLoop.FrameTime);
-            return manager;
+            return Object.FindObjectOfType<RAGameManager>(true);
         }
 
         private static VariableSound Sound(int maxInstances, bool canRestart)

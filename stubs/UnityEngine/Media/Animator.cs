@@ -402,6 +402,7 @@ namespace UnityEngine
             stateStartTime = CurrentTime;
             stateNormalizedOffset = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
             playedStates.Add(NameOf(stateNameHash));
+            clipEventTime = float.NaN;
         }
 
         public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0f)
@@ -525,6 +526,8 @@ namespace UnityEngine
             currentState = 0;
             stateStartTime = CurrentTime;
             stateNormalizedOffset = 0f;
+            clipEventTime = float.NaN;
+            PlayClipEvents();
         }
 
         public void Update(float deltaTime)
