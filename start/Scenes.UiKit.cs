@@ -8,7 +8,8 @@ namespace Start
     public static partial class Scenes
     {
         // The base's item slots and the picker that equips an item into a slot, with its info
-        // bubble, new-item badge, upgrader and slot unlocker, and the scene's modal prompt.
+        // bubble, new-item badge, upgrader and slot unlocker, and the scene's modal prompt; the
+        // open picker blocks the pause button.
         static partial void GameUiKit(GameObject camera, RectTransform canvas)
         {
             var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
@@ -82,6 +83,7 @@ namespace Start
                 .Set("ribbonObject", UI("Ribbon", picker, Vector2.zero).gameObject)
                 .Set("newItemBadge", badge);
             pickerCancel.onClick.AddListener(() => panel.ClosePanel());
+            picker.gameObject.AddComponent<DisablePauseButtonWhilePanelOpen>();
 
             var popup = UI("Popup", canvas, new Vector2(1920f, 1080f));
             var popupWindow = UI("Window", popup, new Vector2(500f, 300f));

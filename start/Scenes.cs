@@ -39,6 +39,7 @@ namespace Start
             GameRendering(camera, canvas);
             GameCamera(camera, canvas);
             GameInfra(camera, canvas);
+            GamePause(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -59,6 +60,8 @@ namespace Start
         static partial void GameCamera(GameObject camera, RectTransform canvas);
 
         static partial void GameInfra(GameObject camera, RectTransform canvas);
+
+        static partial void GamePause(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -71,19 +71,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackToMenuWhilePausedReturnsToTheMenuAndResumesTime()
+        public void BackToMenuFromThePauseMenuAsksDuringAWaveThenReturnsToTheMenuAndResumesTime()
         {
             SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
             SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
             Load("Main Menu");
             Start.Scenes.ClickNewRun();
-            var button = new GameObject("Back To Menu").AddComponent<BackToMenuButton>();
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && !TransitionManager.Instance.VisibleLoading, 30f);
+            var button = Find<BackToMenuButton>();
             int presses = 0;
             button.WasPressed += () => presses++;
-            PauseManager.Instance.SetPaused(true);
 
-            button.OnPressed();
-            button.OnPressed();
+            UiKitTests.Press(RewiredButtonKey.Menu);
+            Assert.True(Find<PauseMenu>().IsExpanded);
+            Assert.Equal(0f, Time.timeScale);
+            Start.Scenes.Click(button);
+            EngineLoop.Run(0.3f);
+            Assert.True(Popup.Instance.PromptIsVisible);
+            Assert.Equal(0, presses);
+
+            Start.Scenes.Click((Component)Start.Fields.Get(Popup.Instance, "confirmButton"));
+            Start.Scenes.Click(button);
             EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main Menu" && !TransitionManager.Instance.VisibleLoading, 10f);
 
             Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
@@ -144,18 +153,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseButtonIsRefusedWhileAPanelBlocksIt()
+        public void PauseButtonIsRefusedWhileAPanelIsOpenAndInTheFrameItCloses()
         {
-            Load("Main Menu");
-            var pause = PauseManager.Instance;
-            pause.TemporaryPauseBlockers++;
-            Assert.False(pause.TogglePause());
+            var picker = UiKitTests.OpenPicker();
+            var pauseMenu = Find<PauseMenu>();
+            UiKitTests.Press(RewiredButtonKey.Menu);
+            Assert.False(pauseMenu.IsExpanded);
             Assert.Equal(1f, Time.timeScale);
 
-            pause.TemporaryPauseBlockers--;
-            Assert.True(pause.TogglePause());
+            Start.Scenes.Click(picker.CancelButton);
+            UiKitTests.Press(RewiredButtonKey.Menu);
+            Assert.False(pauseMenu.IsExpanded);
+            UiKitTests.Press(RewiredButtonKey.Menu);
+            Assert.True(pauseMenu.IsExpanded);
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(pause.TogglePause());
+            UiKitTests.Press(RewiredButtonKey.Menu);
+            Assert.False(pauseMenu.IsExpanded);
             Assert.Equal(1f, Time.timeScale);
         }
 

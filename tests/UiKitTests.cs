@@ -18,8 +18,7 @@ namespace Game.Tests
             var slot = Find<BaseSlotsPanel>().SpawnedItems[0];
             var picker = Find<BaseItemInventoryPanel>();
             AudioSource.AllPlayed.Clear();
-            Hover(slot);
-            Click(slot);
+            Scenes.Click(slot.MyButton);
             EngineLoop.Run(0.1f);
             Assert.True(picker.IsExpanded);
             Assert.Equal(new[] { Clip(picker, "openSound") }, AudioSource.AllPlayed);
@@ -201,7 +200,7 @@ namespace Game.Tests
             Assert.Equal("2/2", pageNumber.text);
         }
 
-        private static BaseItemInventoryPanel OpenPicker(int foundItems = 0)
+        internal static BaseItemInventoryPanel OpenPicker(int foundItems = 0)
         {
             LoadGameWithoutAmbience();
             var picker = Find<BaseItemInventoryPanel>();
@@ -213,14 +212,13 @@ namespace Game.Tests
             }
             EngineLoop.Run(0.5f);
             var slot = Find<BaseSlotsPanel>().SpawnedItems[0];
-            Hover(slot);
-            Click(slot);
+            Scenes.Click(slot.MyButton);
             EngineLoop.Run(0.5f);
             Assert.Empty(EngineLoop.Errors);
             return picker;
         }
 
-        private static void Press(RewiredButtonKey button)
+        internal static void Press(RewiredButtonKey button)
         {
             var player = Rewired.ReInput.players.GetPlayer(0);
             player.SetButton(RewiredActionIdHelper.ConvertToId(button), true);
@@ -249,12 +247,7 @@ namespace Game.Tests
             ExecuteEvents.Execute(icon.MyButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
         }
 
-        private static void Click(AbstractSelectableIcon icon)
-        {
-            ExecuteEvents.Execute(icon.MyButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
-        // The birds of the scene's ambience call at random times; only the kit's own sounds are counted here.
+        // The birds of the scene's ambience and the campfire sound on their own; only the kit's own sounds are counted here.
         private static void LoadGameWithoutAmbience()
         {
             Load("Game");
@@ -262,6 +255,7 @@ namespace Game.Tests
             {
                 player.gameObject.SetActive(false);
             }
+            Find<AudioOnAnimation>().gameObject.SetActive(false);
         }
     }
 }

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // The Game scene's pause menu, opened and closed with the menu button, and its back-to-menu
+        // button, which asks first when leaving a wave in progress.
+        static partial void GamePause(GameObject camera, RectTransform canvas)
+        {
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var menu = MenuPanel<PauseMenu>("Pause Menu", canvas, tween);
+            var button = MenuButton(menu.transform.Find("Panel"), "Back To Menu");
+            button.onClick.AddListener(button.gameObject.AddComponent<BackToMenuButton>().Set("usePrompts", true).OnPressed);
+        }
+    }
+}
