@@ -155,7 +155,8 @@ namespace UnityEngine
                 foreach (var mb in batch)
                 {
                     mb.startQueued = false;
-                    if (mb.started || mb.isDestroyed)
+                    // As in Unity, a behaviour destroyed before its first frame (a singleton's duplicate) never starts.
+                    if (mb.started || mb.isDestroyed || mb.destroyQueued || mb.gameObject.destroyQueued)
                     {
                         continue;
                     }
