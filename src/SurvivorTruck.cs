@@ -57,11 +57,12 @@ public class SurvivorTruck : MonoBehaviour
     }
 
     /// <summary>
-    /// Drives from the parking place out through the gate.
+    /// The squad gets in and the truck drives from the parking place out through the gate.
     /// </summary>
     public void LeaveBase(Action onLeft)
     {
         IsInBase = false;
+        LoadCharacters();
         OnLeavingBase?.Invoke();
         Vector3 target = baseGatePoint != null ? baseGatePoint.position : transform.position;
         DriveTo(target, onLeft);
@@ -88,7 +89,7 @@ public class SurvivorTruck : MonoBehaviour
     }
 
     /// <summary>
-    /// The squad got back in: the day is won, after which the night sends the truck home.
+    /// The squad gets back in: the day is won, after which the night sends the truck home.
     /// </summary>
     public void RecallSurvivors(bool instant = false)
     {
@@ -98,6 +99,7 @@ public class SurvivorTruck : MonoBehaviour
         {
             return;
         }
+        LoadCharacters();
         if (instant)
         {
             driveTween?.Kill();
@@ -158,7 +160,17 @@ public class SurvivorTruck : MonoBehaviour
         OnStartedUnloadingCharacters?.Invoke();
         foreach (var survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.ToList())
         {
+            survivor.transform.position = transform.position + (Vector3)UnityEngine.Random.insideUnitCircle;
+            survivor.Show();
             OnCharacterShown?.Invoke(survivor);
+        }
+    }
+
+    private void LoadCharacters()
+    {
+        foreach (var survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
+        {
+            survivor.Hide();
         }
     }
 

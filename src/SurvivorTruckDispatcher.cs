@@ -13,6 +13,7 @@ public class SurvivorTruckDispatcher : MonoBehaviour
     private RAGameManager gameManager;
     private SurvivorTruck truck;
     private MapGenerationCoordinator mapGenerator;
+    private ZoomToBase cam;
 
     public bool IsDispatching { get; private set; }
     public bool IsReturning { get; private set; }
@@ -31,6 +32,7 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         }
         truck = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
         mapGenerator = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MapGenerationCoordinator>();
+        cam = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<ZoomToBase>();
     }
 
     private void OnDestroy()
@@ -67,11 +69,13 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         {
             Action onMapReady = () =>
             {
+                cam?.LockToMap();
                 gameManager.StartWave(waveNumber);
                 Transform entryPoint = mapGenerator != null ? mapGenerator.SurvivorSpawnPoint : null;
                 if (truck != null)
                 {
-                    truck.AppearOnMap(entryPoint);
+                    // The map view stays locked while the truck drives in, and is free to pan once the squad is out.
+                    truck.AppearOnMap(entryPoint, () => cam?.SetFreeMap());
                 }
                 arrived = true;
                 done();
@@ -105,6 +109,7 @@ public class SurvivorTruckDispatcher : MonoBehaviour
         GameObjectSingleton<TransitionManager>.Instance.RegisterActionForLoadingScreen(done =>
         {
             onCompleteShrinking?.Invoke();
+            cam?.LockToBase();
             Action finish = () =>
             {
                 IsReturning = false;

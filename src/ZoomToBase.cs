@@ -40,6 +40,8 @@ public class ZoomToBase : MonoBehaviour
 	private LoadingBubbleBus loadingBubbleBus;
 	private RocketWorldFocusPoint rocketWorldFocusPoint;
 
+	private RAGameManager gameManager;
+
 	private bool needsToRestorePanSettings;
 	private bool cachedAllowZoom;
 	private bool cachedAllowPan;
@@ -75,6 +77,32 @@ public class ZoomToBase : MonoBehaviour
 		originalYSmoothing = camera2D.VerticalFollowSmoothness;
 
 		LockToBase();
+
+		gameManager = RAGameManager.FindInstance();
+		if (gameManager != null)
+		{
+			gameManager.GameFinished += OnGameFinished;
+		}
+	}
+
+	/// <summary>
+	/// The game's end: the defeat view, the rocket flying off when it was launched (it leaves in
+	/// the GoingToGame state), else the bus driving away.
+	/// </summary>
+	private void OnGameFinished(bool won)
+	{
+		if (!won)
+		{
+			LockToDefeat();
+		}
+		else if (GameObjectSingleton<GUIStateManager>.Instance.CurrentState == GUIState.GoingToGame)
+		{
+			LockToRocketship();
+		}
+		else
+		{
+			LockToDrivingBus();
+		}
 	}
 
 	private void FindDefeatObject()
@@ -103,6 +131,10 @@ public class ZoomToBase : MonoBehaviour
 		if (mapGen != null)
 		{
 			mapGen.MapResized -= MapResized;
+		}
+		if (gameManager != null)
+		{
+			gameManager.GameFinished -= OnGameFinished;
 		}
 	}
 	/// <summary>

@@ -6,8 +6,9 @@ namespace Start
 {
     public static partial class Scenes
     {
-        // The game camera: presets for base and map, panning with the camera axes scaled by zoom,
-        // and a target point kept on the map; it ticks in unscaled time.
+        // The game camera: presets for base, defeat and map (opening on the truck's entry point),
+        // panning with the camera axes scaled by zoom, and a target point kept on the map; it ticks
+        // in unscaled time.
         static partial void GameCamera(GameObject camera, RectTransform canvas)
         {
             var cam = camera.GetComponent<Camera>();
@@ -19,12 +20,9 @@ namespace Start
                 aspectZoom.enabled = false;
             }
 
-            if (Object.FindObjectOfType<MapGenerationCoordinator>(true) == null)
-            {
-                new GameObject("Map Generation").AddComponent<MapGenerationCoordinator>();
-            }
             var baseTarget = new GameObject("Base Camera Target").AddComponent<BaseCameraTarget>();
             baseTarget.transform.position = new Vector3(0f, 30f, 0f);
+            new GameObject("Defeat Focus Point").AddComponent<DefeatFocusPoint>().transform.position = new Vector3(-40f, 30f, 0f);
 
             var target = new GameObject("Camera Target");
             var keeper = target.AddComponent<KeepTargetPointOnMap>();
@@ -53,7 +51,7 @@ namespace Start
                 .Set("axisInput", axisInput);
 
             var fixedView = new CamSetting { camZoom = 6f, maxZoomin = 1f, maxZoomout = 1f };
-            camera.AddComponent<ZoomToBase>()
+            var zoom = camera.AddComponent<ZoomToBase>()
                 .Set("cam", cam)
                 .Set("camera2D", proCam)
                 .Set("relativeMapPadding", 0.5f)
@@ -62,6 +60,7 @@ namespace Start
                 .Set("rocketCam", fixedView)
                 .Set("defeatCam", fixedView)
                 .Set("targetPointKeeper", keeper);
+            RunOnLoaded(() => zoom.Set("mapLockedCam", new CamSetting { cameraTarget = Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnPoint }));
         }
     }
 }

@@ -1,4 +1,3 @@
-using Evrivik;
 using Unity.Entities;
 using UnityEngine;
 
@@ -6,7 +5,8 @@ namespace Start
 {
     public static partial class Scenes
     {
-        // The Game scene's perspective-sorted sprites, the pixel effect on the camera and the DOTS world that sorts them.
+        // The DOTS world that sorts the Game scene's sprites (the survivor prefab carries its sorting
+        // components), the base fence sorted once from its height, and the pixel effect on the camera.
         static partial void GameRendering(GameObject camera, RectTransform canvas)
         {
             var world = World.DefaultGameObjectInjectionWorld;
@@ -17,27 +17,10 @@ namespace Start
 
             camera.AddComponent<PixelBoy>();
 
-            var tree = SortedSprite("Tree", null, new Vector3(-3f, 2f, 0f));
-            tree.gameObject.AddComponent<IsVisible>();
-            SortedSprite("Rock", null, new Vector3(2f, -1.5f, 0f));
-            var survivor = SortedSprite("Survivor", null, new Vector3(0.5f, 0.25f, 0f));
-            SortedSprite("Weapon", survivor.transform, new Vector3(0.8f, 0.1f, 0f))
-                .Set("autoLinkToParent", true)
-                .Set("linkToAdd", 1);
-
             var fence = new GameObject("Fence").AddComponent<SpriteRenderer>();
             fence.sprite = BlankSprite();
-            fence.transform.position = new Vector3(0f, -3.2f, 0f);
+            fence.transform.position = new Vector3(0f, 20.5f, 0f);
             fence.gameObject.AddComponent<AdjustLayerFromYPosition>();
-        }
-
-        private static PerspectiveSortOrder SortedSprite(string name, Transform parent, Vector3 position)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.position = position;
-            go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-            return go.AddComponent<PerspectiveSortOrder>();
         }
 
         private static Sprite BlankSprite()

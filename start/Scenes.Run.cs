@@ -80,7 +80,7 @@ namespace Start
             RunOnLoaded(() =>
             {
                 nightMode.Set("cam", Object.FindObjectOfType<ZoomToBase>() ?? RunCamera(camera));
-                RunLog(truck);
+                RunLog(truck, camera);
             });
 
             RunStartButton(canvas, weapons);
@@ -118,8 +118,8 @@ namespace Start
         }
 
         // The run's course in the log: preparation, day, night and its ticks, the end of the wave,
-        // and the truck's trips.
-        private static void RunLog(SurvivorTruck truck)
+        // and the truck's trips with the squad and the camera.
+        private static void RunLog(SurvivorTruck truck, GameObject camera)
         {
             var game = RAGameManager.FindInstance();
             var ticks = 0;
@@ -131,11 +131,20 @@ namespace Start
             };
             game.DangerTimeStarted += () => Debug.Log($"Night of wave {game.WaveInfo.WaveNumber}: the danger rises");
             game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
-            game.WaveWon += wave => Debug.Log($"Wave {wave} won: the squad is back in the truck");
+            var squad = SurvivorManager.Instance;
+            game.WaveWon += wave => Debug.Log($"Wave {wave} won: {squad.AliveSurvivorsInTeam.Count(s => !s.IsVisible)} of {squad.AliveSurvivorsInTeam.Length} survivors are back in the truck");
             game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");
             truck.OnLeavingBase += () => Debug.Log("Truck leaves the base");
             truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");
             truck.OnArrivedAtBase += () => Debug.Log("Truck is back in the base");
+            truck.OnStartedUnloadingCharacters += () => Debug.Log($"Camera follows the truck {(truck.IsOnMap ? "to the map" : "back to the base")}: camera at {(Vector2)camera.transform.position}, truck at {(Vector2)truck.transform.position}");
+            truck.OnCharacterShown += survivor =>
+            {
+                if (survivor == squad.AliveSurvivorsInTeam.Last())
+                {
+                    Debug.Log($"{squad.AliveSurvivorsInTeam.Count(s => s.IsVisible)} survivors get out of the truck {(truck.IsOnMap ? "on the map" : "in the base")} around {(Vector2)truck.transform.position}");
+                }
+            };
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
         }
 
@@ -201,7 +210,7 @@ namespace Start
 
         private static void RunSquad(SaveGameManager saves, AvailableCharacterSkins skins, Inventory weapons)
         {
-            var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
+            var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder), typeof(IsVisible), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
                 .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
