@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using Com.LuisPedroFonseca.ProCamera2D;
 using MapGeneration;
 using Rewired;
@@ -10,24 +8,27 @@ namespace Game.Tests
 {
     public class CameraTests : EngineTest
     {
-        private static readonly Bounds Map = new Bounds(new Vector3(20f, -10f, 0f), new Vector3(40f, 20f, 0f));
-
         public CameraTests()
         {
             ReInput.ResetDevices();
         }
 
-        private static ZoomToBase LoadGame()
+        // The run's first wave, once the truck has let the squad out on the map.
+        internal static ZoomToBase OnTheMap()
         {
-            Load("Game");
-            var coordinator = Find<MapGenerationCoordinator>();
-            var resized = (Action<Bounds>)typeof(MapGenerationCoordinator)
-                .GetField("MapResized", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(coordinator);
-            resized.Invoke(Map);
+            var game = WaveTests.StartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
+            Assert.True(game.WaveInfo.IsWaveRunning && truck.IsOnMap);
             return Find<ZoomToBase>();
         }
 
         private static Transform Target => Find<KeepTargetPointOnMap>().transform;
+
+        private static Bounds Map => Find<MapGenerationCoordinator>().MapBounds;
+
+        // A point near the map's left edge, away from where the truck comes in.
+        private static Vector2 Aside => new Vector2(Map.min.x + 2f, Map.center.y);
 
         private static void Pan(float x, float y)
         {
@@ -37,57 +38,75 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PanningOnTheFreeMapMovesTheCameraAndStopsAtTheMapEdge()
+        public void TheCameraFollowsTheTruckToTheMapPansThereDuringTheWaveAndComesBackToTheBase()
         {
-            var zoom = LoadGame();
+            Load("Game");
             var camera = Camera.main;
-            zoom.SetFreeMap();
-            EngineLoop.Step(EngineLoop.FrameTime);
-            Assert.Equal(new Vector2(0f, 0f), (Vector2)Target.position);
-
-            Pan(1f, 0f);
+            var panAndZoom = camera.GetComponent<ProCamera2DPanAndZoom>();
+            var basePoint = Find<BaseCameraTarget>().transform.position;
+            var truck = Find<SurvivorTruck>();
+            Assert.Equal(6f, camera.orthographicSize);
+            Pan(1f, 1f);
             EngineLoop.Run(0.5f);
-            Assert.InRange(Target.position.x, 4.5f, 5.5f);
-            Pan(0f, 1f);
-            EngineLoop.Run(1f);
-            Pan(0f, 0f);
-            EngineLoop.Run(1f);
+            Assert.Equal((Vector2)basePoint, (Vector2)camera.transform.position);
 
-            Assert.Equal(0f, Target.position.y);
-            Assert.InRange(camera.transform.position.x, Target.position.x - 0.05f, Target.position.x + 0.05f);
-            Assert.InRange(camera.transform.position.y, -0.05f, 0.05f);
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => truck.IsOnMap, 30f);
+            var entry = Find<MapGenerationCoordinator>().SurvivorSpawnPoint.position;
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.Equal(10f, camera.orthographicSize);
+            Assert.Equal((Vector2)entry, (Vector2)camera.transform.position);
+            Assert.False(panAndZoom.AllowPan);
+
+            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
+            Assert.True(panAndZoom.AllowPan && panAndZoom.AllowZoom);
+            EngineLoop.Run(0.5f);
+            Assert.True(Target.position.x > entry.x + 4f);
+
+            Pan(0f, 0f);
+            Start.Scenes.ClickBackToTruck();
+            EngineLoop.RunUntil(() => !RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 10f);
+            var truckOnMap = truck.transform.position;
+            EngineLoop.Run(0.5f);
+            Assert.Equal((Vector2)truckOnMap, (Vector2)Target.position);
+            Assert.False(panAndZoom.AllowPan);
+
+            EngineLoop.RunUntil(() => truck.IsInBase, 30f);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.Equal(6f, camera.orthographicSize);
+            Assert.Equal((Vector2)basePoint, (Vector2)camera.transform.position);
+            Assert.False(panAndZoom.AllowPan);
             Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
-        public void PresetsSwitchBetweenTheFixedBaseAndThePannableMap()
+        public void PanningStopsAtTheMapEdge()
         {
-            var zoom = LoadGame();
-            var camera = Camera.main;
-            var panAndZoom = camera.GetComponent<ProCamera2DPanAndZoom>();
-            var basePoint = Find<BaseCameraTarget>().transform.position;
-            Assert.Equal(6f, camera.orthographicSize);
-            Assert.False(panAndZoom.AllowPan);
-            Pan(1f, 1f);
-            EngineLoop.Run(0.5f);
-            Assert.Equal(basePoint, Target.position);
-            Assert.Equal((Vector2)basePoint, (Vector2)camera.transform.position);
+            OnTheMap();
+            Pan(0f, 1f);
+            EngineLoop.Run(2f);
+            Pan(0f, 0f);
+            EngineLoop.Run(1f);
 
-            zoom.LockToMap();
-            EngineLoop.Run(0.5f);
-            Assert.Equal(10f, camera.orthographicSize);
-            Assert.Equal(new Vector2(0f, 0f), (Vector2)Target.position);
-            Assert.False(panAndZoom.AllowPan);
+            Assert.Equal(Map.max.y, Target.position.y);
+            Assert.InRange(Camera.main.transform.position.y, Map.max.y - 0.05f, Map.max.y + 0.05f);
+        }
 
-            zoom.SetFreeMap();
-            Assert.True(panAndZoom.AllowPan && panAndZoom.AllowZoom);
-            EngineLoop.Run(0.5f);
-            Assert.True(Target.position.x > 4f);
+        [Fact]
+        public void LosingTheGameTurnsTheCameraToTheDefeatView()
+        {
+            OnTheMap();
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.DealDamage(new Damage { damage = 10000f });
+            }
+            EngineLoop.Run(1f);
 
-            zoom.LockToBase();
-            EngineLoop.Run(0.5f);
-            Assert.Equal(6f, camera.orthographicSize);
-            Assert.Equal((Vector2)basePoint, (Vector2)camera.transform.position);
+            var defeat = Find<DefeatFocusPoint>();
+            Assert.True(defeat.gameObject.activeSelf);
+            Assert.Equal((Vector2)defeat.transform.position, (Vector2)Camera.main.transform.position);
+            Assert.Equal(6f, Camera.main.orthographicSize);
+            Assert.False(Camera.main.GetComponent<ProCamera2DPanAndZoom>().AllowPan);
         }
 
         [Theory]
@@ -96,36 +115,40 @@ namespace Game.Tests
         [InlineData(20f, 15f)]
         public void PanSpeedFollowsTheZoomBetweenMinAndMax(float orthoSize, float speed)
         {
-            LoadGame().SetFreeMap();
+            OnTheMap();
+            var start = Target.position.x;
             Camera.main.GetComponent<ProCamera2D>().UpdateScreenSize(orthoSize);
             EngineLoop.Step(EngineLoop.FrameTime);
 
             Assert.Equal(speed, Find<InputAxisCameraMovement>().Speed, 3);
             Assert.Equal(speed * 1.5f, Camera.main.GetComponent<ProCamera2DPanAndZoom>().EdgesPanSpeed.x, 3);
-            Pan(-1f, -1f);
-            EngineLoop.Run(0.5f);
-            Assert.Equal(-speed * 0.5f, Target.position.y, 1);
+            Pan(-1f, 0f);
+            EngineLoop.Run(0.2f);
+            Assert.Equal(start - speed * 0.2f, Target.position.x, 1);
         }
 
         [Fact]
         public void MapSettingsTakeThePaddedMapBoundsAndTheOpeningZoom()
         {
-            var zoom = LoadGame();
+            var zoom = OnTheMap();
             var map = zoom.MapFreeCam;
-            Assert.Equal(new[] { 1.5f, -21.5f, -1.5f, 41.5f }, new[] { map.topBound, map.bottomBound, map.leftBound, map.rightBound });
+            Assert.Equal(new[] { Map.max.y + 1.5f, Map.min.y - 1.5f, Map.min.x - 1.5f, Map.max.x + 1.5f },
+                new[] { map.topBound, map.bottomBound, map.leftBound, map.rightBound });
             Assert.Equal(map.topBound, zoom.MapLockedCam.topBound);
             Assert.Equal(10f, map.camZoom);
             Assert.Equal(2f, map.maxZoomin);
         }
 
         [Fact]
-        public void SwitchingSnapsTheCameraUnsmoothedThenRestoresSmoothing()
+        public void SwitchingToTheMapSnapsTheCameraUnsmoothedThenRestoresSmoothing()
         {
-            var zoom = LoadGame();
+            Load("Game");
             var proCam = Camera.main.GetComponent<ProCamera2D>();
-            zoom.LockToMap();
+            var truck = Find<SurvivorTruck>();
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => truck.IsOnMap, 30f);
             EngineLoop.Step(EngineLoop.FrameTime);
-            Assert.Equal(Vector2.zero, (Vector2)proCam.transform.position);
+            Assert.Equal((Vector2)Find<MapGenerationCoordinator>().SurvivorSpawnPoint.position, (Vector2)proCam.transform.position);
             Assert.Equal(0f, proCam.HorizontalFollowSmoothness);
 
             EngineLoop.Run(0.2f);
@@ -136,50 +159,46 @@ namespace Game.Tests
         [Fact]
         public void TemporaryZoomPansWhilePausedThenGivesPanningBack()
         {
-            var zoom = LoadGame();
+            var zoom = OnTheMap();
             var panAndZoom = Camera.main.GetComponent<ProCamera2DPanAndZoom>();
-            zoom.SetFreeMap();
+            var start = Target.position.x;
             Time.timeScale = 0f;
-            zoom.TemporaryZoomTo(new Vector3(12f, -8f, 0f));
+            zoom.TemporaryZoomTo(Aside);
             Assert.False(panAndZoom.AllowPan);
             Pan(1f, 0f);
             EngineLoop.Run(0.1f);
-            Assert.InRange(Target.position.x, 0.1f, 11.9f);
+            Assert.InRange(Target.position.x, Aside.x + 0.1f, start - 0.1f);
 
             Pan(0f, 0f);
             EngineLoop.Run(0.3f);
-            Assert.Equal(new Vector2(12f, -8f), (Vector2)Target.position);
+            Assert.Equal(Aside, (Vector2)Target.position);
             Assert.True(panAndZoom.AllowPan);
             Pan(1f, 0f);
-            EngineLoop.Run(0.5f);
-            Assert.InRange(Target.position.x, 16.5f, 17.5f);
-            Pan(0f, 0f);
-            EngineLoop.Run(1f);
-            Assert.InRange(Camera.main.transform.position.x, Target.position.x - 0.1f, Target.position.x + 0.1f);
+            EngineLoop.Run(0.2f);
+            Assert.InRange(Target.position.x, Aside.x + 1.5f, Aside.x + 2.5f);
         }
 
         [Fact]
         public void ZoomToAndLockKeepsPanningOffUntilRestored()
         {
-            var zoom = LoadGame();
+            var zoom = OnTheMap();
             var panAndZoom = Camera.main.GetComponent<ProCamera2DPanAndZoom>();
-            zoom.SetFreeMap();
             var done = false;
             var point = new GameObject("Point").transform;
-            point.position = new Vector3(30f, -15f, 0f);
+            point.position = Aside;
             zoom.ZoomToAndLock(point, () => done = true);
             EngineLoop.Run(0.5f);
 
             Assert.True(done);
-            Assert.Equal(new Vector2(30f, -15f), (Vector2)Target.position);
+            Assert.Equal(Aside, (Vector2)Target.position);
             Assert.False(panAndZoom.AllowPan || panAndZoom.AllowZoom);
             Pan(1f, 0f);
             EngineLoop.Run(0.2f);
-            Assert.Equal(30f, Target.position.x);
+            Assert.Equal(Aside.x, Target.position.x);
 
             zoom.RestorePanning();
             EngineLoop.Run(0.2f);
-            Assert.True(Target.position.x > 31f);
+            Assert.True(Target.position.x > Aside.x + 1f);
         }
     }
 }

@@ -8,113 +8,101 @@ namespace Game.Tests
     public class RenderingTests : EngineTest
     {
         [Fact]
-        public void SpritesLowerOnScreenAreDrawnInFrontAndALinkedChildFollowsItsParent()
+        public void TheLowerSurvivorIsDrawnInFrontInTheBaseAndOnTheMap()
         {
-            LoadGameLookingAtTheSprites();
+            Load("Game");
+            var fence = Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "Fence");
+            var (a, b) = Squad();
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(a.transform.position.y), a.sortingOrder);
+            Assert.True(fence.sortingOrder > a.sortingOrder);
+
+            var truck = Object.FindObjectOfType<SurvivorTruck>();
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => truck.IsOnMap && !truck.IsDriving, 30f);
             EngineLoop.Step(EngineLoop.FrameTime);
-            var tree = Sprite("Tree");
-            var rock = Sprite("Rock");
-            var survivor = Sprite("Survivor");
-            var weapon = Sprite("Weapon");
+            var lower = a.transform.position.y < b.transform.position.y ? a : b;
+            var upper = lower == a ? b : a;
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(lower.transform.position.y), lower.sortingOrder);
+            Assert.True(lower.sortingOrder > upper.sortingOrder);
 
-            Assert.True(rock.sortingOrder > survivor.sortingOrder);
-            Assert.True(survivor.sortingOrder > tree.sortingOrder);
-            Assert.True(Sprite("Fence").sortingOrder > rock.sortingOrder);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(0.25f), survivor.sortingOrder);
-            Assert.Equal(survivor.sortingOrder + 1, weapon.sortingOrder);
-
-            survivor.transform.position = new Vector3(0.5f, -2.5f, 0f);
+            upper.transform.position = lower.transform.position + Vector3.down;
             EngineLoop.Run(0.1f);
-            Assert.True(survivor.sortingOrder > rock.sortingOrder);
-            Assert.Equal(survivor.sortingOrder + 1, weapon.sortingOrder);
+            Assert.True(upper.sortingOrder > lower.sortingOrder);
             Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
-        public void OffScreenSpritesKeepTheirOrderUntilAForcedUpdate()
+        public void OffScreenSurvivorsKeepTheirOrderUntilAForcedUpdate()
         {
-            LoadGameLookingAtTheSprites();
-            EngineLoop.Run(10.1f);
-            var rock = Sprite("Rock");
-            var tree = Sprite("Tree");
+            CameraTests.OnTheMap();
+            EngineLoop.Run(10f);
+            var (a, _) = Squad();
+            var onScreen = a.transform.position;
 
-            tree.transform.position = new Vector3(-3f, 1f, 0f);
-            rock.transform.position = new Vector3(500f, -1f, 0f);
+            a.transform.position = onScreen + new Vector3(500f, -1f, 0f);
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(1f), tree.sortingOrder);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(-1.5f), rock.sortingOrder);
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(onScreen.y), a.sortingOrder);
 
-            rock.GetComponent<PerspectiveSortOrder>().ForceUpdate(1);
+            a.GetComponent<PerspectiveSortOrder>().ForceUpdate(1);
             EngineLoop.Step(EngineLoop.FrameTime);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(-1f), rock.sortingOrder);
-
-            rock.transform.position = new Vector3(500f, -2f, 0f);
-            EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(-1f), rock.sortingOrder);
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(a.transform.position.y), a.sortingOrder);
         }
 
         [Fact]
-        public void LinkingToAnotherRendererSortsRelativeToItUntilUnlinked()
+        public void ALinkedSurvivorSortsRelativeToItsLinkUntilUnlinked()
         {
-            LoadGameLookingAtTheSprites();
-            var rock = Sprite("Rock");
-            var fence = Sprite("Fence");
-            var order = rock.GetComponent<PerspectiveSortOrder>();
+            CameraTests.OnTheMap();
+            var (a, b) = Squad();
+            var order = a.GetComponent<PerspectiveSortOrder>();
 
-            order.LinkTo = fence;
+            order.LinkTo = b;
             order.LinkToAdd = -2;
             EngineLoop.Run(0.2f);
-            Assert.NotNull(fence.GetComponent<PerspectiveSortOrder>());
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(-3.2f) - 2, rock.sortingOrder);
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(b.transform.position.y) - 2, a.sortingOrder);
 
             order.LinkTo = null;
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(-1.5f), rock.sortingOrder);
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(a.transform.position.y), a.sortingOrder);
         }
 
         [Fact]
-        public void DisabledSpriteIsNotSortedAndResumesWhenEnabled()
+        public void ADisabledSortOrderIsNotUpdatedAndResumesWhenEnabled()
         {
-            LoadGameLookingAtTheSprites();
-            var tree = Sprite("Tree");
-            var order = tree.GetComponent<PerspectiveSortOrder>();
+            CameraTests.OnTheMap();
+            var (a, _) = Squad();
+            var order = a.GetComponent<PerspectiveSortOrder>();
+            var before = a.sortingOrder;
 
             order.enabled = false;
-            tree.transform.position = new Vector3(-3f, -4f, 0f);
+            a.transform.position += Vector3.down;
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(2f), tree.sortingOrder);
+            Assert.Equal(before, a.sortingOrder);
 
             order.enabled = true;
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(-4f), tree.sortingOrder);
+            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(a.transform.position.y), a.sortingOrder);
             Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
-        public void VisibilityFlagFollowsTheCameraView()
+        public void SurvivorsAreSeenOnTheMapAndNotOnceBackInTheTruck()
         {
-            LoadGameLookingAtTheSprites();
-            var visible = Find<IsVisible>();
+            CameraTests.OnTheMap();
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
             EngineLoop.Step(EngineLoop.FrameTime);
-            Assert.True(visible.Visible);
+            Assert.All(squad, s => Assert.True(s.GetComponent<IsVisible>().Visible && s.RendererVisible));
 
-            visible.transform.position = new Vector3(0f, 300f, 0f);
+            Start.Scenes.ClickBackToTruck();
+            EngineLoop.RunUntil(() => !RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 10f);
             EngineLoop.Step(EngineLoop.FrameTime);
-            Assert.False(visible.Visible);
+            Assert.All(squad, s => Assert.False(s.GetComponent<IsVisible>().Visible || s.RendererVisible));
         }
 
-        private static SpriteRenderer Sprite(string name)
+        // The two survivors of the run's squad, by their sprites.
+        private static (SpriteRenderer, SpriteRenderer) Squad()
         {
-            return Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == name);
-        }
-
-        // The game camera opens on the base; the sorted sprites stand around the origin.
-        private static void LoadGameLookingAtTheSprites()
-        {
-            AudioTests.LoadGame();
-            UnityEngine.Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>().enabled = false;
-            UnityEngine.Object.FindObjectOfType<UnscaledCameraTick>().enabled = false;
-            Camera.main.transform.position = new Vector3(0f, 0f, -10f);
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            return (squad[0].GetComponent<SpriteRenderer>(), squad[1].GetComponent<SpriteRenderer>());
         }
     }
 }

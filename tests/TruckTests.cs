@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,20 +9,25 @@ namespace Game.Tests
     public class TruckTests : EngineTest
     {
         [Fact]
-        public void StartButtonSendsTheTruckToTheMapAndBackToTruckBringsTheSquadHome()
+        public void StartButtonSendsTheSquadByTruckToTheMapAndBackToTruckBringsItHome()
         {
             Load("Game");
             var truck = Find<SurvivorTruck>();
             var parking = truck.transform.position;
             var gate = (Transform)Start.Fields.Get(Find<GateController>(), "gate");
             var openGate = (Transform)Start.Fields.Get(Find<GateController>(), "openTarget");
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
             var states = new List<GUIState>();
             GUIStateManager.Instance.OnStateChange += states.Add;
+            var aboardAtWin = -1;
+            RAGameManager.FindInstance().WaveWon += w => aboardAtWin = squad.Count(s => !s.IsVisible);
             Assert.Equal(GUIState.Base, GUIStateManager.Instance.CurrentState);
             Assert.True(truck.IsInBase);
+            Assert.All(squad, s => Assert.True(s.IsVisible));
 
             Start.Scenes.ClickStartWave();
             Assert.False(truck.IsInBase);
+            Assert.All(squad, s => Assert.False(s.IsVisible));
             Assert.False(Find<StartButton>().transform.Find("Content").gameObject.activeSelf);
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
             Assert.Equal(new[] { GUIState.MissionSelect, GUIState.GoingToGame, GUIState.Game }, states);
@@ -29,31 +35,34 @@ namespace Game.Tests
             Assert.Equal(openGate.position, gate.position);
             var entry = Find<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnPoint.position;
             Assert.Equal(entry + Vector3.up * truck.MapMoveDistance, truck.transform.position);
+            Assert.All(squad, s => Assert.True(s.IsVisible && Vector2.Distance(s.transform.position, truck.transform.position) <= 1f));
 
             WaveTests.ReturnByTruck();
+            Assert.Equal(squad.Length, aboardAtWin);
             Assert.Equal(GUIState.Base, states[states.Count - 1]);
             Assert.Equal(parking, truck.transform.position);
             Assert.False(truck.IsOnMap);
+            Assert.All(squad, s => Assert.True(s.IsVisible && Vector2.Distance(s.transform.position, parking) <= 1f));
             Assert.True(Find<StartButton>().transform.Find("Content").gameObject.activeSelf);
             EngineLoop.Run(2f);
             Assert.NotEqual(openGate.position, gate.position);
             Assert.Empty(EngineLoop.Errors);
         }
 
-        [Theory]
-        [InlineData(GUIState.Game, true)]
-        [InlineData(GUIState.Base, false)]
-        public void TheStartButtonOnlyWorksInTheBaseWithTheTruckHome(GUIState state, bool truckHome)
+        [Fact]
+        public void TheStartButtonWaitsForTheTruckToParkInTheBase()
         {
-            Load("Game");
-            var start = Find<StartButton>();
-            GUIStateManager.Instance.ChangeState(state);
-            start.TruckIsInBase = truckHome;
+            WaveTests.StartWave();
+            var truck = Find<SurvivorTruck>();
+            Start.Scenes.ClickBackToTruck();
+            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Base, 30f);
+            Assert.True(truck.IsDriving);
 
-            start.HandleFirstWaveStart();
-            EngineLoop.Run(1f);
-            Assert.Equal(state, GUIStateManager.Instance.CurrentState);
-            Assert.True(Find<SurvivorTruck>().IsInBase);
+            Start.Scenes.Click(Find<StartButton>().GetActiveButton());
+            Assert.Equal(GUIState.Base, GUIStateManager.Instance.CurrentState);
+            EngineLoop.RunUntil(() => truck.IsInBase, 10f);
+            Start.Scenes.Click(Find<StartButton>().GetActiveButton());
+            Assert.Equal(GUIState.MissionSelect, GUIStateManager.Instance.CurrentState);
         }
 
         [Fact]
