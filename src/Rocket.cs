@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A bullet that explodes where it hits, or where it runs out of range, damaging everything within
-/// ExplosionRadius.
+/// ExplosionRadius, grown by the weapon's explosion-radius buff.
 /// </summary>
 public class Rocket : AbstractBullet, IShootable, IDamageTypable
 {
@@ -47,7 +47,8 @@ public class Rocket : AbstractBullet, IShootable, IDamageTypable
         if (isShot && explosionPrefab != null)
         {
             var explosion = Instantiate(explosionPrefab, myTransform.position, Quaternion.identity);
-            explosion.Explode(explosionRadius, (int) damage.damage, damage.dealer, damage);
+            var radius = explosionRadius * (1f + (WeaponBuffAccounting?.ReadBuffSum(BuffType.ExplosionRadius) ?? 0f));
+            explosion.Explode(radius, (int) damage.damage, damage.dealer, damage);
         }
 
         base.destroy();

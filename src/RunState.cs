@@ -9,36 +9,9 @@ using Random = RandomNumberGeneration.Random;
 /// </summary>
 public class RunState
 {
-    private const int weaponSeedOffset = 104729;
     private const int powerSeedOffset = 224737;
     private const int itemSeedOffset = 350377;
     private const int daySeedStep = 7919;
-
-    /// <summary>
-    /// Random generators per rarity, so that the weapons of one rarity do not depend on how many of
-    /// another were rolled.
-    /// </summary>
-    public class RarityRandomGenerator
-    {
-        private readonly int seed;
-        private readonly Dictionary<int, Random> generators = new Dictionary<int, Random>();
-
-        public RarityRandomGenerator(int seed)
-        {
-            this.seed = seed;
-        }
-
-        public Random GetRandomForRarity(Rarity rarity)
-        {
-            int index = rarity != null ? rarity.Index : -1;
-            if (!generators.TryGetValue(index, out Random random))
-            {
-                random = new Random(unchecked(seed + (index + 1) * daySeedStep));
-                generators.Add(index, random);
-            }
-            return random;
-        }
-    }
 
     public int Seed { get; set; }
 
@@ -66,7 +39,7 @@ public class RunState
     [NonSerialized]
     private Random randomGeneratorForRun;
     [NonSerialized]
-    private RarityRandomGenerator randomWeaponGenerator;
+    private WeaponGeneratorState randomWeaponGenerator;
     [NonSerialized]
     private Random randomPowerGenerator;
     [NonSerialized]
@@ -76,7 +49,7 @@ public class RunState
     /// Seeded with the run seed, so Seed plus an offset gives each system its own stable sequence.
     /// </summary>
     public Random RandomGeneratorForRun => randomGeneratorForRun;
-    public RarityRandomGenerator RandomWeaponGenerator => randomWeaponGenerator;
+    public WeaponGeneratorState RandomWeaponGenerator => randomWeaponGenerator;
     public Random RandomPowerGenerator => randomPowerGenerator;
     public Random RandomItemGenerator => randomItemGenerator;
 
@@ -120,14 +93,16 @@ public class RunState
     }
 
     /// <summary>
-    /// Rebuilds the generators from the seed (after loading or a seed change). The loot generators
-    /// also follow the day, so a continued run rolls the same loot for the same day.
+    /// Rebuilds the generators from the seed (after loading or a seed change). The item and power
+    /// generators also follow the day, so a continued run rolls the same loot for the same day;
+    /// weapons follow the selected mission's seed.
     /// </summary>
     public void PropagateRandomGenStates()
     {
         randomGeneratorForRun = new Random(Seed);
         int daySeed = unchecked(Seed + CurrentDay * daySeedStep);
-        randomWeaponGenerator = new RarityRandomGenerator(unchecked(daySeed + weaponSeedOffset));
+        randomWeaponGenerator?.Cleanup();
+        randomWeaponGenerator = new WeaponGeneratorState();
         randomPowerGenerator = new Random(unchecked(daySeed + powerSeedOffset));
         randomItemGenerator = new Random(unchecked(daySeed + itemSeedOffset));
     }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A shell that splits into NumberOfBullets pellets fanned out over the spread angle, each
-/// carrying the full damage of the shot.
+/// A shell that splits into NumberOfBullets pellets, plus the weapon's pellet-count buff, fanned out
+/// over the spread angle, each carrying the full damage of the shot.
 /// </summary>
 public class ShotgunBullet : AbstractBullet, IShootable, IDamageTypable
 {
@@ -29,11 +29,13 @@ public class ShotgunBullet : AbstractBullet, IShootable, IDamageTypable
             var pool = GameObjectSingleton<DDPoolFactory>.Instance.Pool;
             var myPos = myTransform.position;
             var myRot = myTransform.rotation;
+            // Counted as the pellet-count stat bar shows it: 5 pellets + 2 gives 7.
+            var pellets = (int) (numberOfBullets + (WeaponBuffAccounting?.ReadBuffSum(BuffType.ByPelletCountAdd) ?? 0f));
 
-            for (var i = 0; i < numberOfBullets; i++)
+            for (var i = 0; i < pellets; i++)
             {
                 // Pellets are spread evenly over the angle, with a little jitter each.
-                var t = numberOfBullets > 1 ? i / (float) (numberOfBullets - 1) : 0.5f;
+                var t = pellets > 1 ? i / (float) (pellets - 1) : 0.5f;
                 var angle = Mathf.Lerp(-spreadAngle * 0.5f, spreadAngle * 0.5f, t) + Random.Range(-2f, 2f);
                 var pelletDir = Quaternion.Euler(0f, 0f, angle) * dir;
 

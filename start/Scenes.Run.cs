@@ -28,7 +28,7 @@ namespace Start
                 .Set("_skins", skins)
                 .Set("difficultyList", RunDatabase<DifficultyList>())
                 .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
-                .Set("subPersisterProviders", new ScriptableObject[0])
+                .Set("subPersisterProviders", new ScriptableObject[] { WeaponSave() })
                 .Set("mapPieceManager", pieces)
                 .Set("rocketManager", rocket);
             var saves = ScriptableObject.CreateInstance<SaveGameManager>()
@@ -56,7 +56,7 @@ namespace Start
             game.AddComponent<GameBalanceTempToPermTransition>().Set("inventories", new Inventory[0]);
 
             var truck = RunTruck();
-            var weapons = ScriptableObject.CreateInstance<Inventory>();
+            var weapons = WeaponInventory();
             RunSquad(saves, skins, weapons);
             RunMap();
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
@@ -189,13 +189,15 @@ namespace Start
             {
                 return existing;
             }
-            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
+            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
             var pistolType = ScriptableObject.CreateInstance<WeaponTypeSpecification>()
                 .Set("weaponType", pistol)
+                .Set("rarity", WeaponRarity("Common"))
                 .Set("availableEffectModifiers", new WeaponModifierDefinition[0])
                 .Set("availableStatModifiers", new WeaponModifierDefinition[0])
                 .Set("forcedModifiers", new WeaponModifierDefinition[0]);
             pistolType.name = "Pistol";
+            pistolType.__SetGUID("pistol");
             return pistolType;
         }
 

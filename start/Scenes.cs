@@ -21,6 +21,7 @@ namespace Start
             var canvas = Canvas();
             Transition();
             Pistol();
+            WeaponTypes();
             Settings(canvas);
             MainMenu(camera, canvas);
             MainMenuCredits(camera, canvas);
@@ -35,6 +36,7 @@ namespace Start
             Settings(canvas);
             GameRun(camera, canvas);
             GameUiKit(camera, canvas);
+            GameWeapons(camera, canvas);
             GameAudio(camera, canvas);
             GameRendering(camera, canvas);
             GameCamera(camera, canvas);
@@ -51,6 +53,8 @@ namespace Start
         static partial void GameRun(GameObject camera, RectTransform canvas);
 
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
+
+        static partial void GameWeapons(GameObject camera, RectTransform canvas);
 
         static partial void GameAudio(GameObject camera, RectTransform canvas);
 

@@ -1,0 +1,455 @@
+using System.Linq;
+using DG.Tweening;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // Weapons in the base: the survivors' portraits open the weapon inventory (equip, repair,
+        // sell) with the weapon bubble and its stat bars; the rarity bonus mods of weapon
+        // generation; and the workshop, where custom weapons get mod cards.
+        static partial void GameWeapons(GameObject camera, RectTransform canvas)
+        {
+            var inventory = WeaponInventory();
+            var types = WeaponTypes();
+
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = 0.3f;
+            tween.ExpandingEase = Ease.OutBack;
+            tween.ShrinkingDuration = 0.2f;
+            tween.ShrinkingEase = Ease.InBack;
+
+            var root = UI("Weapons", canvas, new Vector2(1920f, 1080f));
+            var scrapper = WeaponPart<WeaponScrapper>("Weapon Scrapper", root).Set("weaponInventory", inventory);
+            var repairer = WeaponPart<WeaponRepairer>("Weapon Repairer", root);
+            WeaponPart<BonusWeaponModifier>("Bonus Weapon Mods", root)
+                .Set("bonusModArray", new[] { "Common", "Uncommon", "Rare" }.Select(r => new BonusModsForRarity { Rarity = WeaponRarity(r), BonusMods = 1 }).ToArray())
+                .Set("commonRarity", WeaponRarity("Common"))
+                .Set("uncommonRarity", WeaponRarity("Uncommon"))
+                .Set("rareRarity", WeaponRarity("Rare"));
+            WeaponPart<LeaderManager>("Leader Manager", root).Set("filteredBuffList", RunDatabase<LeaderBoostEffectList>());
+            WeaponPart<SurvivorUpgrader>("Survivor Upgrader", root);
+
+            // The vending machine's panel, closed: the weapon bubble asks whether a shop is open.
+            var shop = UI("Merchant Panel", root, new Vector2(600f, 800f));
+            var merchant = shop.gameObject.AddComponent<MerchantPanel>()
+                .Set("tweenSetting", tween)
+                .Set("canvasGroup", shop.gameObject.AddComponent<CanvasGroup>())
+                .Set("content", UI("Stock", shop, Vector2.zero))
+                .Set("pointer", WeaponPointer("Merchant Pointer", shop));
+            WeaponPart<MerchantShop>("Merchant Shop", root).Set("panel", merchant).Set("weaponInventory", inventory);
+
+            var comparison = WeaponBubble<WeaponComparisonBubble>("Weapon Comparison Bubble", root, tween);
+            var bubble = WeaponBubble<CharacterInfoBubble>("Character Info Bubble", root, tween);
+            bubble.Set("flipRoot", (RectTransform)bubble.transform)
+                .Set("comparisonBubble", comparison)
+                .Set("comparisonPivot", UI("Comparison Pivot", bubble.transform, Vector2.zero));
+
+            var badgeIcon = UI("New Weapon Badge", root, new Vector2(24f, 24f)).gameObject;
+            var badge = badgeIcon.AddComponent<NewItemBadge>().Set("inventory", inventory).Set("badge", badgeIcon);
+            var panelRect = UI("Weapon Inventory Panel", root, new Vector2(400f, 600f));
+            var sellButtons = UI("Sell Buttons", panelRect, Vector2.zero);
+            var sell = Button("Sell", sellButtons);
+            var sellAll = Button("Sell Broken", sellButtons);
+            var pages = UI("Page Buttons", panelRect, Vector2.zero);
+            var panel = panelRect.gameObject.AddComponent<WeaponInventoryPanel>()
+                .Set("tweenSetting", tween)
+                .Set("itemPrefab", WeaponCell())
+                .Set("content", UI("Weapons", panelRect, Vector2.zero))
+                .Set("cancelButton", Button("Cancel", panelRect))
+                .Set("collums", 2)
+                .Set("maxRows", 3)
+                .Set("navigationButtons", pages.gameObject)
+                .Set("pageNumberDisplay", Text("Page Number", panelRect))
+                .Set("inventory", inventory)
+                .Set("sellButtonContainer", sellButtons.gameObject)
+                .Set("ribbonObject", UI("Ribbon", panelRect, Vector2.zero).gameObject)
+                .Set("newItemBadge", badge)
+                .Set("sellAllButtons", new[] { sell, sellAll });
+            panel.CancelButton.onClick.AddListener(() => panel.ClosePanel());
+            Button("Next Page", pages).onClick.AddListener(panel.NextPage);
+            Button("Previous Page", pages).onClick.AddListener(panel.PreviousPage);
+            sell.onClick.AddListener(scrapper.ScrapItem);
+            sellAll.onClick.AddListener(scrapper.ScrapAllBrokenWeapons);
+            scrapper.Set("weaponInventoryPanel", panel);
+            repairer.Set("weaponInventoryPanel", panel);
+
+            var portraits = UI("Character Panel", root, new Vector2(600f, 120f));
+            portraits.gameObject.AddComponent<CharacterPanel>()
+                .Set("tweenSetting", tween)
+                .Set("itemPrefab", WeaponPortrait(inventory))
+                .Set("content", UI("Portraits", portraits, Vector2.zero));
+
+            Workshop(root, tween, inventory, types);
+        }
+
+        // The workshop, opened from its button in the base: one slot per custom weapon, built for
+        // tools and given a mod card per tier; the rooms page is the rooms' part.
+        private static void Workshop(RectTransform root, PanelTweenSetting tween, Inventory inventory, WeaponTypeList types)
+        {
+            var cardsRect = UI("Workshop Mod Cards Panel", root, new Vector2(1200f, 600f));
+            var cardsContent = UI("Cards", cardsRect, Vector2.zero);
+            var cards = cardsRect.gameObject.AddComponent<WorkshopModCardsPanel>()
+                .Set("tweenSetting", tween)
+                .Set("canvasGroup", cardsRect.gameObject.AddComponent<CanvasGroup>())
+                .Set("pointer", WeaponPointer("Mod Card Pointer", cardsRect))
+                .Set("layout", cardsContent.gameObject.AddComponent<HorizontalLayoutGroup>())
+                .Set("itemPrefab", WeaponModCardPrefab())
+                .Set("content", cardsContent)
+                .Set("initialCardDelay", 0.1f)
+                .Set("delayPerCard", 0.05f);
+
+            var rect = UI("Workshop Panel", root, new Vector2(1200f, 800f));
+            var weaponsPage = UI("Weapons Page", rect, Vector2.zero);
+            var roomsPage = UI("Rooms Page", rect, Vector2.zero);
+            var slots = types.Objects<CustomWeaponDefinition>().Select((type, i) => WorkshopSlot(weaponsPage, type, inventory, i)).ToArray();
+            var weaponsTab = UI("Weapons Tab", rect, new Vector2(100f, 40f)).gameObject.AddComponent<Toggle>();
+            var roomsTab = UI("Rooms Tab", rect, new Vector2(100f, 40f)).gameObject.AddComponent<Toggle>();
+            weaponsTab.isOn = true;
+            var workshop = rect.gameObject.AddComponent<WorkshopPanel>()
+                .Set("tweenSetting", tween)
+                .Set("canvasGroup", rect.gameObject.AddComponent<CanvasGroup>())
+                .Set("cancelButton", Button("Close", rect))
+                .Set("modCardsPanel", cards)
+                .Set("weaponContainer", weaponsPage.gameObject.AddComponent<CanvasGroup>())
+                .Set("roomsContainer", roomsPage.gameObject.AddComponent<CanvasGroup>())
+                .Set("pointer", WeaponPointer("Workshop Pointer", rect))
+                .Set("firstSlot", slots[0])
+                .Set("weaponToggleGlyph", WeaponGlyph(weaponsTab.transform))
+                .Set("roomToggleGlyph", WeaponGlyph(roomsTab.transform))
+                .Set("roomControllerFunctionality", UI("Room Controls", roomsPage, Vector2.zero).gameObject);
+            workshop.CancelButton.onClick.AddListener(workshop.HandleCancelButton);
+            weaponsTab.onValueChanged.AddListener(workshop.UpdateWeaponsToggle);
+            roomsTab.onValueChanged.AddListener(workshop.UpdateRoomsToggle);
+            WeaponPart<CustomWeaponManager>("Custom Weapon Manager", root)
+                .Set("slots", slots)
+                .Set("weaponInventory", inventory)
+                .Set("customRarity", WeaponRarity("Custom"));
+
+            var open = Button("Workshop Button", root);
+            open.onClick.AddListener(workshop.OpenPanel);
+            UI("New Badge", open.transform, new Vector2(24f, 24f)).gameObject.AddComponent<WorkshopNewBadge>()
+                .Set("ratable", ScriptableObject.CreateInstance<FoundOneToolRatable>());
+        }
+
+        // The weapon inventory: a project asset that the run's objects and the weapon panels share.
+        public static Inventory WeaponInventory()
+        {
+            return WeaponAsset("Weapon Inventory", () => ScriptableObject.CreateInstance<Inventory>());
+        }
+
+        // The weapon inventory's part of the run's save, in both scenes' run persistency.
+        public static WeaponInventoryPersistency WeaponSave()
+        {
+            return WeaponAsset("Weapon Inventory Persistency", () => ScriptableObject.CreateInstance<WeaponInventoryPersistency>()
+                .Set("weaponInventory", WeaponInventory())
+                .Set("weaponTypeList", WeaponTypes())
+                .Set("weaponModList", WeaponMods()));
+        }
+
+        // The weapon types with their rarities and mod pools: project assets, as saves name them.
+        public static WeaponTypeList WeaponTypes()
+        {
+            return WeaponAsset("Weapon Types", () =>
+            {
+                var mods = WeaponMods().Objects<AbstractWeaponModFactory>();
+                AbstractWeaponModFactory[] Mods(params string[] names) => names.Select(n => mods.First(m => m.name == n)).ToArray();
+                var pellet = EngineLoop.NewPrefab("Pellet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Bullet));
+                var shell = EngineLoop.NewPrefab("Shotgun Shell", typeof(ShotgunBullet));
+                shell.GetComponent<ShotgunBullet>().Set("pelletPrefab", pellet.transform);
+                var blast = EngineLoop.NewPrefab("Rocket Blast", typeof(Explodable));
+                var rocket = EngineLoop.NewPrefab("Rocket", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Rocket));
+                rocket.GetComponent<Rocket>().Set("explosionPrefab", blast.GetComponent<Explodable>());
+
+                var shotgun = WeaponType<WeaponTypeSpecification>("Shotgun", "shotgun", "Uncommon", 1, Mods("Damage", "Pellets"), Mods(),
+                    new BaseWeaponStats { _damage = 6f, _range = 4f, _attacksPerSeconds = 0.8f, _ammoInClip = 4f, _reloadDuration = 2f, _bulletSpeed = 15f, _precision = 60f }, shell);
+                var launcher = WeaponType<WeaponTypeSpecification>("Rocket Launcher", "rocket_launcher", "Rare", 2, Mods("Damage", "Blast Radius", "Reload"), Mods(),
+                    new BaseWeaponStats { _damage = 30f, _range = 7f, _attacksPerSeconds = 0.4f, _ammoInClip = 1f, _reloadDuration = 3f, _bulletSpeed = 10f, _precision = 80f }, rocket);
+                var rifle = WeaponType<CustomWeaponDefinition>("Workshop Rifle", "workshop_rifle", "Custom", 0, Mods(), Mods(),
+                    new BaseWeaponStats { _damage = 8f, _range = 6f, _attacksPerSeconds = 2f, _ammoInClip = 12f, _reloadDuration = 1.5f, _bulletSpeed = 20f, _precision = 80f }, pellet);
+                var scatter = WeaponType<CustomWeaponDefinition>("Workshop Shotgun", "workshop_shotgun", "Custom", 0, Mods(), Mods(),
+                    new BaseWeaponStats { _damage = 5f, _range = 4f, _attacksPerSeconds = 1f, _ammoInClip = 6f, _reloadDuration = 2f, _bulletSpeed = 15f, _precision = 60f }, shell);
+                foreach (var custom in new[] { (CustomWeaponDefinition)rifle, (CustomWeaponDefinition)scatter })
+                {
+                    custom.Tier1Modifier = WeaponModPool(Mods("Damage", "Reload", "Multishot"));
+                    custom.Tier2Modifier = WeaponModPool(Mods("Piercing", "Heal On Kill", "Damage"));
+                    custom.Tier3Modifier = WeaponModPool(Mods("Damage", "Pellets", "Reload"));
+                    custom.Tier4Modifier = WeaponModPool(Mods("Multishot", "Piercing"));
+                    custom.Tier5Modifier = WeaponModPool(Mods("Heal On Kill", "Damage"));
+                }
+                return RunDatabase<WeaponTypeList>(Pistol(), shotgun, launcher, rifle, scatter);
+            });
+        }
+
+        // The mod factories, found by their GUIDs when a saved weapon is read.
+        private static WeaponModList WeaponMods()
+        {
+            return WeaponAsset("Weapon Mods", () => RunDatabase<WeaponModList>(
+                WeaponStatMod("Damage", "damage", "percent", WeaponBuffs.Damage, 0.1f, 0.3f),
+                WeaponStatMod("Pellets", "pellets", "whole", WeaponBuffs.BulletModifierCount, 1f, 3f),
+                WeaponStatMod("Blast Radius", "blast_radius", "percent", WeaponBuffs.ExplosionRadius, 0.2f, 0.5f),
+                WeaponStatMod("Reload", "reload", "percent", WeaponBuffs.ReloadDuration, 0.1f, 0.3f),
+                WeaponMod<PiercingBulletModFactory>("Piercing", "piercing", "percent", "chance", 0.2f, 0.4f),
+                WeaponMod<MultiShotWeaponModFactory>("Multishot", "multishot", "whole", "amount", 2f, 2f).Set("maxAngle", 15f),
+                WeaponMod<HealOnKillEffectModFactory>("Heal On Kill", "heal_on_kill", "whole", "amount", 2f, 5f)));
+        }
+
+        public static Rarity WeaponRarity(string name)
+        {
+            return WeaponAsset(name, () =>
+            {
+                var index = System.Array.IndexOf(new[] { "Common", "Uncommon", "Rare", "Custom" }, name);
+                return ScriptableObject.CreateInstance<Rarity>()
+                    .Set("index", index)
+                    .Set("rarityName", name)
+                    .Set("rarityColor", new[] { Color.white, Color.green, Color.blue, new Color(1f, 0.5f, 0f) }[index])
+                    .Set("rarityIcon", RunBlankSprite())
+                    .Set("relativeChance", new[] { 10f, 5f, 2f, 0f }[index])
+                    .Set("lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0])
+                    .Set("basePrice", 20f * (index + 1))
+                    .Set("weaponWorthMultiplier", index + 1f);
+            });
+        }
+
+        private static T WeaponAsset<T>(string name, System.Func<T> create) where T : ScriptableObject
+        {
+            var asset = Object.FindObjectsOfType<T>().FirstOrDefault(a => a.name == name) ?? create();
+            asset.name = name;
+            return asset;
+        }
+
+        private static T WeaponType<T>(string name, string id, string rarity, int mods, AbstractWeaponModFactory[] statMods, AbstractWeaponModFactory[] effectMods, BaseWeaponStats stats, GameObject bullet) where T : WeaponTypeSpecification
+        {
+            var information = ScriptableObject.CreateInstance<WeaponInformation>()
+                .Set("id", id)
+                .Set("description", id + "_description")
+                .Set("baseStats", stats)
+                .Set("bulletPrefab", bullet)
+                .Set("weaponIcon", RunBlankSprite());
+            var type = ScriptableObject.CreateInstance<T>()
+                .Set("weaponType", information)
+                .Set("rarity", WeaponRarity(rarity))
+                .Set("numOfModifiers", mods)
+                .Set("availableStatModifiers", WeaponModPool(statMods))
+                .Set("availableEffectModifiers", WeaponModPool(effectMods))
+                .Set("forcedModifiers", new WeaponModifierDefinition[0]);
+            type.name = name;
+            type.__SetGUID(id);
+            return type;
+        }
+
+        private static WeaponModifierDefinition[] WeaponModPool(AbstractWeaponModFactory[] factories)
+        {
+            return factories.Select(f => new WeaponModifierDefinition { modFactory = f }).ToArray();
+        }
+
+        private static WeaponStatsModifierFactory WeaponStatMod(string name, string key, string format, WeaponBuffs buff, float min, float max)
+        {
+            return WeaponMod<WeaponStatsModifierFactory>(name, key, format, "amount", min, max).Set("buff", buff);
+        }
+
+        private static T WeaponMod<T>(string name, string key, string format, string parameter, float min, float max) where T : AbstractWeaponModFactory
+        {
+            var mod = ScriptableObject.CreateInstance<T>()
+                .Set("icon", RunBlankSprite())
+                .Set("isEffectMod", typeof(T) != typeof(WeaponStatsModifierFactory))
+                .Set("nameKey", "weapon_mods/" + key)
+                .Set("descriptionKey", "weapon_mods/" + key + "_description")
+                .Set("numberFormatKey", "weapon_mods/" + format)
+                .Set("modParameters", new[] { new WeaponModParameter { name = parameter, minValue = min, maxValue = max } });
+            mod.name = name;
+            mod.__SetGUID(key);
+            return mod;
+        }
+
+        private static T WeaponPart<T>(string name, Transform parent) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        private static Image WeaponImage(string name, Transform parent)
+        {
+            return UI(name, parent, new Vector2(64f, 64f)).gameObject.AddComponent<Image>();
+        }
+
+        private static MissionPointer WeaponPointer(string name, Transform parent)
+        {
+            return UI(name, parent, new Vector2(32f, 32f)).gameObject.AddComponent<MissionPointer>().Set("offset", new Vector3(0f, 60f, 0f));
+        }
+
+        private static GlyphDisplay WeaponGlyph(Transform parent)
+        {
+            var glyph = UI("Glyph", parent, new Vector2(24f, 24f));
+            return glyph.gameObject.AddComponent<GlyphDisplay>().Set("glyphObject", glyph.gameObject);
+        }
+
+        // A weapon bubble: the weapon's name, picture, rarity, damage, level, mods and stat bars.
+        private static T WeaponBubble<T>(string name, Transform parent, PanelTweenSetting tween) where T : AbstractInfoBubble
+        {
+            var rect = UI(name, parent, new Vector2(320f, 420f));
+            rect.gameObject.AddComponent<CanvasGroup>();
+            var equipped = UI("Equipped", rect, Vector2.zero);
+            var flavour = UI("Flavour", equipped, Vector2.zero);
+            var mods = UI("Mods", equipped, Vector2.zero);
+            rect.gameObject.AddComponent<PopupWeaponDisplay>()
+                .Set("equippedPanel", equipped.gameObject)
+                .Set("notEquippedPanel", UI("Not Equipped", rect, Vector2.zero).gameObject)
+                .Set("weaponNameField", Text("Name", equipped))
+                .Set("weaponImageField", WeaponImage("Weapon", equipped))
+                .Set("flavourTextObject", flavour.gameObject)
+                .Set("flavourTextField", Text("Flavour Text", flavour))
+                .Set("weaponDamagePerSecond", Text("Damage", equipped))
+                .Set("bulletMultiplier", Text("Bullets", equipped))
+                .Set("weaponLevelField", Text("Level", equipped))
+                .Set("rarityIconFieldField", WeaponImage("Rarity", equipped))
+                .Set("repairButton", UI("Repair", equipped, Vector2.zero).gameObject)
+                .Set("repairCost", Text("Repair Cost", equipped))
+                .Set("repairMessage", UI("Repair Message", equipped, Vector2.zero).gameObject)
+                .Set("modificationsObject", mods.gameObject)
+                .Set("modificationsContent", UI("Mod Lines", mods, Vector2.zero))
+                .Set("modificationPrefab", EngineLoop.NewPrefab("Weapon Mod Line", typeof(RectTransform), typeof(TextMeshProUGUI)))
+                .Set("modificationNumberColor", Color.yellow)
+                .Set("bonusModificationTextColor", Color.cyan)
+                .Set("bonusModificationNumberColor", Color.cyan)
+                .Set("modTypesToIgnore", new WeaponBuffs[0])
+                .Set("sellObject", UI("Sell", equipped, Vector2.zero).gameObject)
+                .Set("brokenBadge", UI("Broken", equipped, Vector2.zero).gameObject)
+                .Set("swapButton", UI("Swap", rect, Vector2.zero).gameObject)
+                .Set("purchaseButton", UI("Purchase", equipped, Vector2.zero).gameObject)
+                .Set("healButton", UI("Heal", equipped, Vector2.zero).gameObject)
+                .Set("baseStatsSpacer", UI("Spacer", equipped, Vector2.zero).gameObject);
+            var bars = UI("Stat Bars", equipped, Vector2.zero);
+            WeaponStatBar<RangeStatBar>(bars, 10f);
+            WeaponStatBar<AttackSpeedStatBar>(bars, 5f);
+            WeaponStatBar<ClipSizeStatBar>(bars, 30f);
+            WeaponStatBar<ReloadStatBar>(bars, 2f);
+            WeaponStatBar<PelletCountStatBar>(bars, 12f);
+            WeaponStatBar<ExplosionRadiusStatBar>(bars, 5f);
+            WeaponStatBar<AttackRadiusStartBar>(bars, 3f);
+            WeaponStatBar<BlockChanceStatBar>(bars, 50f);
+            return rect.gameObject.AddComponent<T>().Set("tweenSetting", tween);
+        }
+
+        private static void WeaponStatBar<T>(Transform parent, float max) where T : AbstractWeaponstatBar
+        {
+            var bar = UI(typeof(T).Name, parent, new Vector2(200f, 20f));
+            bar.gameObject.AddComponent<T>()
+                .Set("curve", AnimationCurve.Linear(0f, 0f, 1f, 1f))
+                .Set("barFill", UI("Fill", bar, new Vector2(200f, 20f)))
+                .Set("textField", Text("Value", bar))
+                .Set("maxValue", max);
+        }
+
+        // A cell of the weapon inventory grid.
+        private static InventoryWeaponRepresentation WeaponCell()
+        {
+            var root = (RectTransform)EngineLoop.NewPrefab("Inventory Weapon", typeof(RectTransform)).transform;
+            root.sizeDelta = new Vector2(120f, 120f);
+            Button("Button", root);
+            return root.gameObject.AddComponent<InventoryWeaponRepresentation>()
+                .Set("weaponImageField", WeaponImage("Weapon", root))
+                .Set("rarityIconField", WeaponImage("Rarity", root))
+                .Set("levelField", Text("Level", root))
+                .Set("brokenObject", UI("Broken", root, Vector2.zero).gameObject)
+                .Set("emptyObject", UI("Empty", root, Vector2.zero).gameObject)
+                .Set("highlightObject", UI("Highlight", root, Vector2.zero).gameObject)
+                .Set("newObject", UI("New", root, Vector2.zero).gameObject);
+        }
+
+        // A survivor's portrait with the weapon it holds.
+        private static CharacterPortrait WeaponPortrait(Inventory weapons)
+        {
+            var root = (RectTransform)EngineLoop.NewPrefab("Character Portrait", typeof(RectTransform)).transform;
+            root.sizeDelta = new Vector2(100f, 120f);
+            Button("Button", root);
+            var weapon = UI("Weapon", root, new Vector2(60f, 60f));
+            var portrait = root.gameObject.AddComponent<CharacterPortrait>()
+                .Set("characterField", WeaponImage("Character", root))
+                .Set("gameplayButton", Button("Zoom", root).gameObject)
+                .Set("characterBubblePivot", UI("Character Bubble Pivot", root, Vector2.zero))
+                .Set("characterExpObject", UI("Experience", root, Vector2.zero).gameObject)
+                .Set("characterExpBar", WeaponImage("Experience Bar", root))
+                .Set("HealthImageField", WeaponImage("Health", root))
+                .Set("DeadOverlay", UI("Dead", root, Vector2.zero).gameObject)
+                .Set("healthThresholdGroup", ScriptableObject.CreateInstance<HealthThresholdGroup>().Set("healthColors", new[]
+                {
+                    new HealthColorThreshhold { percentage = 0.5f, color = Color.green },
+                    new HealthColorThreshhold { percentage = 0f, color = Color.red }
+                }))
+                .Set("deadColor", Color.gray)
+                .Set("healedIcon", WeaponImage("Healed", root))
+                .Set("characterLevelBadge", WeaponImage("Level Badge", root))
+                .Set("characterLevelText", Text("Level", root))
+                .Set("characterOverLevelText", Text("Over Level", root))
+                .Set("badgesList", ScriptableObject.CreateInstance<CharacterBadgesList>())
+                .Set("weaponInventory", weapons)
+                .Set("weaponImageField", WeaponImage("Weapon Image", weapon))
+                .Set("weaponBackgroundField", weapon.gameObject.AddComponent<Image>())
+                .Set("weaponCanvasGroup", weapon.gameObject.AddComponent<CanvasGroup>())
+                .Set("weaponBubblePivot", UI("Weapon Bubble Pivot", root, Vector2.zero))
+                .Set("noWeaponBackgroundSprite", new Sprite())
+                .Set("rarityIconFieldField", WeaponImage("Weapon Rarity", weapon))
+                .Set("weaponShowDuration", 0.2f);
+            portrait.bubbleAnchorPoint = UI("Bubble Anchor", root, Vector2.zero);
+            return portrait;
+        }
+
+        // A workshop slot: its custom weapon, the build / add-mod button and the level button.
+        private static CustomWeaponSlot WorkshopSlot(Transform page, CustomWeaponDefinition type, Inventory weapons, int index)
+        {
+            var root = UI(type.name, page, new Vector2(300f, 400f));
+            Button("Slot", root);
+            var build = Button("Build Button", root);
+            var level = Button("Level Button", root);
+            return root.gameObject.AddComponent<CustomWeaponSlot>()
+                .Set("slotType", type)
+                .Set("inventory", weapons)
+                .Set("weaponImage", WeaponImage("Weapon", root))
+                .Set("slotButton", build)
+                .Set("slotButtonGlyph", WeaponGlyph(build.transform))
+                .Set("slotButtonText", Text("Build Text", build.transform))
+                .Set("slotCostContainer", UI("Build Cost", build.transform, Vector2.zero).gameObject)
+                .Set("slotCostText", Text("Build Cost Text", build.transform))
+                .Set("levelButton", level)
+                .Set("levelButtonGlyph", WeaponGlyph(level.transform))
+                .Set("levelButtonCost", Text("Level Cost", level.transform))
+                .Set("nameText", Text("Name", root))
+                .Set("descriptionText", Text("Description", root))
+                .Set("levelText", Text("Level", root))
+                .Set("tierTextContainer", UI("Tier", root, Vector2.zero).gameObject)
+                .Set("tierText", Text("Tier Text", root))
+                .Set("seedOffset", index)
+                .Set("weaponBubblePivotLeft", UI("Bubble Left", root, Vector2.zero))
+                .Set("weaponBubblePivotRight", UI("Bubble Right", root, Vector2.zero))
+                .Set("flipWeaponBubble", index > 0)
+                .Set("hammerAnimator", UI("Hammer", root, Vector2.zero).gameObject.AddComponent<Animator>());
+        }
+
+        private static WeaponModCard WeaponModCardPrefab()
+        {
+            var root = (RectTransform)EngineLoop.NewPrefab("Weapon Mod Card", typeof(RectTransform)).transform;
+            root.sizeDelta = new Vector2(250f, 350f);
+            Button("Button", root);
+            var card = UI("Card", root, new Vector2(250f, 350f));
+            UI("Card Start", root, Vector2.zero).localPosition = new Vector3(0f, -400f, 0f);
+            return root.gameObject.AddComponent<WeaponModCard>()
+                .Set("tweenTransform", card)
+                .Set("tweenStartPosition", root.Find("Card Start"))
+                .Set("maxOffsetReference", UI("Card Offset", root, Vector2.zero))
+                .Set("canvasGroup", card.gameObject.AddComponent<CanvasGroup>())
+                .Set("cardPositionDuration", 0.3f)
+                .Set("cardPositionEase", Ease.OutBack)
+                .Set("cardAlphaDuration", 0.2f)
+                .Set("cardAlphaEase", Ease.Linear)
+                .Set("missionTitleField", Text("Title", card))
+                .Set("missionImageField", WeaponImage("Picture", card))
+                .Set("descriptionField", Text("Description", card))
+                .Set("backgroundField", WeaponImage("Background", card));
+        }
+    }
+}
