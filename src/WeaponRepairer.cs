@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,13 +6,6 @@ using UnityEngine;
 public class WeaponRepairer : MonoBehaviour
 {
     [SerializeField] private WeaponInventoryPanel weaponInventoryPanel;
-
-    public event Action<InventoryWeapon> WeaponRepaired;
-
-    public bool CanAfford(InventoryWeapon weapon)
-    {
-        return GameBalance.Instance.SufficientFunds(CostFor(weapon));
-    }
 
     /// <summary>
     /// Does nothing for a missing or already repaired weapon, or when the parts do not suffice.
@@ -35,7 +27,6 @@ public class WeaponRepairer : MonoBehaviour
         GameBalance.Instance.ReduceAmount(cost);
         weapon.Repair(false);
         representation.ApplyWeapon(weapon);
-        WeaponRepaired?.Invoke(weapon);
 
         if (weaponInventoryPanel != null && weaponInventoryPanel.IsExpanded)
         {

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 
@@ -12,10 +11,6 @@ public class WeaponScrapper : MonoBehaviour
     [SerializeField] private WeaponInventoryPanel weaponInventoryPanel;
 
     private InventoryWeapon currentItem;
-
-    public InventoryWeapon CurrentItem => currentItem;
-
-    public event Action<InventoryWeapon, int> WeaponScrapped;
 
     /// <summary>
     /// Equipped weapons and weapons no longer in the inventory cannot be sold.
@@ -73,7 +68,6 @@ public class WeaponScrapper : MonoBehaviour
         int value = Mathf.RoundToInt(weapon.CurrentSellValue);
         weaponInventory.RemoveFromInventory(weapon);
         GameBalance.Instance.PartsBalance.AddAmount(value);
-        WeaponScrapped?.Invoke(weapon, value);
     }
 
     private void RefreshPanel()

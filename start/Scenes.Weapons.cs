@@ -158,10 +158,12 @@ namespace Start
                 var mods = WeaponMods().Objects<AbstractWeaponModFactory>();
                 AbstractWeaponModFactory[] Mods(params string[] names) => names.Select(n => mods.First(m => m.name == n)).ToArray();
                 var pellet = EngineLoop.NewPrefab("Pellet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Bullet));
+                pellet.layer = WeaponBulletLayer();
                 var shell = EngineLoop.NewPrefab("Shotgun Shell", typeof(ShotgunBullet));
                 shell.GetComponent<ShotgunBullet>().Set("pelletPrefab", pellet.transform);
                 var blast = EngineLoop.NewPrefab("Rocket Blast", typeof(Explodable));
                 var rocket = EngineLoop.NewPrefab("Rocket", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Rocket));
+                rocket.layer = WeaponBulletLayer();
                 rocket.GetComponent<Rocket>().Set("explosionPrefab", blast.GetComponent<Explodable>());
 
                 var shotgun = WeaponType<WeaponTypeSpecification>("Shotgun", "shotgun", "Uncommon", 1, Mods("Damage", "Pellets"), Mods(),
@@ -182,6 +184,18 @@ namespace Start
                 }
                 return RunDatabase<WeaponTypeList>(Pistol(), shotgun, launcher, rifle, scatter);
             });
+        }
+
+        // Bullets fly on their own layer, which does not collide with itself (the project's collision matrix).
+        private static int WeaponBulletLayer()
+        {
+            if (LayerMask.NameToLayer("Bullet") < 0)
+            {
+                LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "Bullet");
+            }
+            var layer = LayerMask.NameToLayer("Bullet");
+            Physics2D.IgnoreLayerCollision(layer, layer);
+            return layer;
         }
 
         // The mod factories, found by their GUIDs when a saved weapon is read.

@@ -28,6 +28,7 @@ namespace ES3Types
             };
             options.Converters.Add(new UnityObjectConverterFactory());
             options.Converters.Add(new FieldObjectConverterFactory());
+            options.Converters.Add(new PolymorphicConverterFactory());
             return options;
         }
 
