@@ -36,8 +36,7 @@ namespace Game.Tests
             var portrait = (CharacterPortrait)Find<CharacterPanel>().SpawnedItems[0];
             Assert.Same(found, portrait.EquippedWeapon);
 
-            Scenes.Click(portrait.MyButton.gameObject);
-            EngineLoop.Run(0.6f);
+            Hover(portrait);
             var bubble = Find<CharacterInfoBubble>();
             Assert.True(bubble.IsExpanded);
             var display = bubble.GetComponent<PopupWeaponDisplay>();
