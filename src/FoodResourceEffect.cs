@@ -108,8 +108,8 @@ public class FoodResourceEffect : MonoBehaviour
 
     private void OnStateChange(GUIState state)
     {
-        // Pausing mid-game refreshes the starvation forecast.
-        if (oldState == GUIState.Game && state == GUIState.PauseMenu)
+        // Coming back from the map to the base works out who can be fed before the truck arrives.
+        if (oldState == GUIState.Game && state == GUIState.Base)
         {
             CalculateSurvivors();
         }

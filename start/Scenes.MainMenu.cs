@@ -98,7 +98,7 @@ namespace Start
                 .Set("_skins", MenuAsset<AvailableCharacterSkins>("Skins").Set("objects", new ScriptableObject[] { skin }))
                 .Set("difficultyList", difficulties).Set("runSpecializationList", specializations)
                 .Set("mapPieceManager", MenuAsset<MapPieceManager>("Map Pieces")).Set("rocketManager", MenuAsset<RocketManager>("Rocket"))
-                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<DayTrackingPersistency>("Day Tracking"), MenuAsset<RunRatingStatsPersistency>("Rating Stats") });
+                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<DayTrackingPersistency>("Day Tracking"), MenuAsset<RunRatingStatsPersistency>("Rating Stats"), RoomSave() });
         }
 
         private static void MenuDailyMode(DifficultyList difficulties)

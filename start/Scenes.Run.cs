@@ -28,7 +28,7 @@ namespace Start
                 .Set("_skins", skins)
                 .Set("difficultyList", RunDatabase<DifficultyList>())
                 .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
-                .Set("subPersisterProviders", new ScriptableObject[0])
+                .Set("subPersisterProviders", new ScriptableObject[] { RoomSave() })
                 .Set("mapPieceManager", pieces)
                 .Set("rocketManager", rocket);
             var saves = ScriptableObject.CreateInstance<SaveGameManager>()
@@ -137,6 +137,7 @@ namespace Start
             truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");
             truck.OnArrivedAtBase += () => Debug.Log("Truck is back in the base");
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
+            Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += starved => Debug.Log($"Squad fed{(starved ? ", a survivor starved" : "")}: {GameBalance.Instance.FoodBalance.Amount} food left");
         }
 
         private static MissionSelectionManager RunMissions(MapPieceManager pieces, RocketManager rocket)

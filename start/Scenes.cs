@@ -35,6 +35,8 @@ namespace Start
             Settings(canvas);
             GameRun(camera, canvas);
             GameUiKit(camera, canvas);
+            GameEconomy(camera, canvas);
+            GameBase(camera, canvas);
             GameAudio(camera, canvas);
             GameRendering(camera, canvas);
             GameCamera(camera, canvas);
@@ -51,6 +53,10 @@ namespace Start
         static partial void GameRun(GameObject camera, RectTransform canvas);
 
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
+
+        static partial void GameEconomy(GameObject camera, RectTransform canvas);
+
+        static partial void GameBase(GameObject camera, RectTransform canvas);
 
         static partial void GameAudio(GameObject camera, RectTransform canvas);
 
