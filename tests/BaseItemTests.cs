@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BaseItemTests : EngineTest
+    {
+        [Fact]
+        public void SandbagsInASlotProtectTheSurvivorsTheirUpgradeAddsToItAndTakingThemOutEndsBoth()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            GameBalance.Instance.PartsBalance.AddAmount(60);
+            Pick(0, "sandbags");
+            Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0.25f, Resistance(s)));
+
+            ExecuteEvents.Execute(Slots().SpawnedItems[0].MyButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            Press(RewiredButtonKey.UpgradeBaseItem);
+            Assert.True(Popup.Instance.PromptIsVisible);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, "confirmButton"));
+            EngineLoop.Run(0.5f);
+            Assert.Equal(10f, GameBalance.Instance.PartsBalance.Amount);
+            Assert.True(((GameObject)Start.Fields.Get(Slots().SpawnedItems[0], "upgradeObject")).activeSelf);
+            Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0.5f, Resistance(s)));
+
+            Pick(0, null);
+            Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0f, Resistance(s)));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Theory]
+        [InlineData(30f, false)]
+        [InlineData(40f, true)]
+        public void TheNextSlotUnlocksOnlyForItsPartsCost(float parts, bool unlocks)
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            GameBalance.Instance.PartsBalance.AddAmount(parts);
+            Start.Scenes.Click(Slots().SpawnedItems[1].MyButton);
+            EngineLoop.Run(0.5f);
+            Assert.Equal(unlocks ? "Unlock item slot" : "Not enough parts", Popup.Instance.Title);
+            Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, "confirmButton"));
+            EngineLoop.Run(0.5f);
+            Assert.Equal(unlocks ? 0f : parts, GameBalance.Instance.PartsBalance.Amount);
+            Assert.Equal(unlocks ? 2 : 1, Slots().SpawnedItems.Cast<BaseSlotPortrait>().Count(p => p.Slot.IsUnlocked));
+        }
+
+        // Picks the item with the given id, or the empty cell for null, for the given slot.
+        private static void Pick(int slot, string item)
+        {
+            Start.Scenes.Click(Slots().SpawnedItems[slot].MyButton);
+            EngineLoop.Run(0.5f);
+            var picker = Find<BaseItemInventoryPanel>();
+            Start.Scenes.Click(picker.SpawnedItems.Cast<BaseItemRepresentation>().First(i => i.BaseItem?.Id == item).MyButton);
+            EngineLoop.Run(0.5f);
+        }
+
+        private static BaseSlotsPanel Slots()
+        {
+            return Find<BaseSlotsPanel>();
+        }
+
+        private static float Resistance(CharacterBehaviour survivor)
+        {
+            return survivor.BuffAccounting.ReadBuffSum(BuffType.DamageResistance);
+        }
+
+        private static void Press(RewiredButtonKey button)
+        {
+            var player = Rewired.ReInput.players.GetPlayer(0);
+            player.SetButton(RewiredActionIdHelper.ConvertToId(button), true);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            player.SetButton(RewiredActionIdHelper.ConvertToId(button), false);
+            EngineLoop.Step(EngineLoop.FrameTime);
+        }
+    }
+}
