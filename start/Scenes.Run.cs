@@ -28,7 +28,7 @@ namespace Start
                 .Set("_skins", skins)
                 .Set("difficultyList", RunDatabase<DifficultyList>())
                 .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
-                .Set("subPersisterProviders", new ScriptableObject[] { WeaponSave() })
+                .Set("subPersisterProviders", new ScriptableObject[] { WeaponSave(), RoomSave() })
                 .Set("mapPieceManager", pieces)
                 .Set("rocketManager", rocket);
             var saves = ScriptableObject.CreateInstance<SaveGameManager>()
@@ -146,6 +146,7 @@ namespace Start
                 }
             };
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
+            Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += starved => Debug.Log($"Squad fed{(starved ? ", a survivor starved" : "")}: {GameBalance.Instance.FoodBalance.Amount} food left");
         }
 
         private static MissionSelectionManager RunMissions(MapPieceManager pieces, RocketManager rocket)

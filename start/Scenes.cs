@@ -37,6 +37,8 @@ namespace Start
             GameRun(camera, canvas);
             GameUiKit(camera, canvas);
             GameWeapons(camera, canvas);
+            GameEconomy(camera, canvas);
+            GameBase(camera, canvas);
             GameAudio(camera, canvas);
             GameRendering(camera, canvas);
             GameCamera(camera, canvas);
@@ -56,6 +58,9 @@ namespace Start
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
 
         static partial void GameWeapons(GameObject camera, RectTransform canvas);
+        static partial void GameEconomy(GameObject camera, RectTransform canvas);
+
+        static partial void GameBase(GameObject camera, RectTransform canvas);
 
         static partial void GameAudio(GameObject camera, RectTransform canvas);
 

@@ -51,7 +51,7 @@ namespace Game.Tests
             Assert.False(Find<WorkshopModCardsPanel>().IsExpanded);
             Assert.DoesNotContain(inventory.EquipablesInInventory, w => ((InventoryWeapon)w).BuildInformation.WeaponType == slot.SlotType);
             Assert.True(Popup.Instance.PromptIsVisible);
-            Assert.Equal("Not enough resources", WeaponTests.Text(Popup.Instance, "titleField"));
+            Assert.Equal("Not enough parts, food or tools", WeaponTests.Text(Popup.Instance, "titleField"));
         }
 
         [Fact]
