@@ -189,7 +189,7 @@ public class MissionSelectionManager : ScriptableObject {
 		if (myTutorialManager.Active)
 		{
 			//doesn't need to be checked for every generator
-			if(myTutorialManager.currentState == TutorialState.Initial || myTutorialManager.currentState == TutorialState.FirstMap)
+			if(myTutorialManager.currentState == TutorialState.FirstBase || myTutorialManager.currentState == TutorialState.FirstMap)
 			{
 				missionGenerators.AddRange(firstTutorialMissionGenerators);
 				return missionGenerators;

@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PS.Games.CrateSystem.LootCrateType;
 using UnityEngine;
 
 /// <summary>
 /// Offers night missions after each won wave, lets the player assign survivors to the selected one
 /// and sends them away. The sent survivors are away for the mission's days; when they return the
 /// mission succeeds with a chance given by their levels against its difficulty, and on success
-/// they gain experience.
+/// they gain experience and bring back one of its reward bundles.
 /// </summary>
 public class NightMissionSender : MonoBehaviour
 {
@@ -206,8 +207,10 @@ public class NightMissionSender : MonoBehaviour
             foreach (var character in mission.AssignedCharacters.Where(c => c != null && !c.IsCompletelyDamaged))
             {
                 var experience = Mathf.RoundToInt(character.Character.Stats.RequiredExperienceForNextLevel * mission.PercentageXP);
-                character.Rank.RewardXP(experience);
+                if (experience > 0)
+                    character.Rank.RewardXP(experience);
             }
+            drawReward(mission)?.Redeem();
         }
 
         runningMissions.Remove(mission);
@@ -226,6 +229,24 @@ public class NightMissionSender : MonoBehaviour
         if (SelectedMission != null && !runningMissions.Contains(SelectedMission))
             SelectedMission.AssignedCharacters.Clear();
         SelectedMission = null;
+    }
+
+    /// <summary>
+    /// One of the mission's reward bundles, each as likely as its weight; null when it has none.
+    /// </summary>
+    private static RewardBundle drawReward(NightMission mission)
+    {
+        var rewards = (mission.PossibleRewardCombinations ?? new WeightedRewardBundleDefinition[0])
+            .Where(r => r != null && r.Weight > 0 && r.BundleDefinition != null)
+            .ToArray();
+        var roll = UnityEngine.Random.Range(0, rewards.Sum(r => r.Weight));
+        foreach (var reward in rewards)
+        {
+            roll -= reward.Weight;
+            if (roll < 0)
+                return RewardBundle.CreateFromDefintion(reward.BundleDefinition);
+        }
+        return null;
     }
 
     private static NightMission drawWeighted(List<NightMission> candidates)

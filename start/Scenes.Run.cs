@@ -22,7 +22,8 @@ namespace Start
             }
             var pieces = ScriptableObject.CreateInstance<MapPieceManager>();
             var rocket = ScriptableObject.CreateInstance<RocketManager>();
-            var missions = RunMissions(pieces, rocket);
+            var weapons = ScriptableObject.CreateInstance<Inventory>();
+            var missions = Missions(pieces, rocket, weapons);
             var skins = RunDatabase<AvailableCharacterSkins>(RunSkin("survivor_a"), RunSkin("survivor_b"));
             var runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>()
                 .Set("_skins", skins)
@@ -56,7 +57,6 @@ namespace Start
             game.AddComponent<GameBalanceTempToPermTransition>().Set("inventories", new Inventory[0]);
 
             var truck = RunTruck();
-            var weapons = ScriptableObject.CreateInstance<Inventory>();
             RunSquad(saves, skins, weapons);
             RunMap();
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
@@ -89,7 +89,7 @@ namespace Start
         }
 
         // What the player does in the base to start the next wave: the start button, then the
-        // first mission offered.
+        // first mission card.
         public static void ClickStartWave()
         {
             var start = Object.FindObjectOfType<StartButton>();
@@ -102,9 +102,7 @@ namespace Start
             {
                 return;
             }
-            var gameManager = RAGameManager.FindInstance();
-            gameManager.StartSpecificMission(gameManager.GetAvailableMissions()[0]);
-            GUIStateManager.Instance.ChangeState(GUIState.GoingToGame);
+            ClickMission(0);
         }
 
         // What the player does on the map to end the wave: waits for the back-to-truck button's
@@ -123,6 +121,7 @@ namespace Start
         {
             var game = RAGameManager.FindInstance();
             var ticks = 0;
+            game.OnMissionSelected += () => Debug.Log($"Mission card chosen: {game.MissionManager.SelectedMission.Name}");
             game.BeginPrepareWave += wave => Debug.Log($"Wave {wave} prepared, run saved");
             game.WaveStarted += wave =>
             {
@@ -137,36 +136,6 @@ namespace Start
             truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");
             truck.OnArrivedAtBase += () => Debug.Log("Truck is back in the base");
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
-        }
-
-        private static MissionSelectionManager RunMissions(MapPieceManager pieces, RocketManager rocket)
-        {
-            var loot = ScriptableObject.CreateInstance<LootLevelProgression>().Set("weightsForProgression", new[]
-            {
-                new LootLevelWeightForProgression
-                {
-                    forProgression = 0f,
-                    weightedLootLevels = new[] { new WeightedLootLevel { lootlevel = MapLootNiveu.NORMAL, Weight = 1 } }
-                }
-            });
-            var expedition = ScriptableObject.CreateInstance<MapMissionGenerator>()
-                .Set("missionId", "expedition")
-                .Set("nameKey", "mission_expedition")
-                .Set("potentialPictures", new[] { RunBlankSprite() })
-                .Set("unsupportedMapSizes", new MapSize[0])
-                .Set("lootLevelProgression", loot)
-                .Set("minLootNiveu", MapLootNiveu.LOWEST)
-                .Set("maxLootNiveu", MapLootNiveu.EXTRAORDINARY)
-                .Set("minThreatLevel", MapThreatLevel.BABY)
-                .Set("maxThreatLevel", MapThreatLevel.INSANE);
-            return ScriptableObject.CreateInstance<MissionSelectionManager>()
-                .Set("defaultMissionGenerators", new[] { expedition })
-                .Set("regularMissionGenerators", new MapMissionGenerator[0])
-                .Set("eventMissionGenerators", new GenericEventMissionGenerator[0])
-                .Set("firstTutorialMissionGenerators", new[] { expedition })
-                .Set("secondTutorialMissionGenerators", new[] { expedition })
-                .Set("mapPieceManager", pieces)
-                .Set("rocketManager", rocket);
         }
 
         private static SurvivorTruck RunTruck()
@@ -202,6 +171,7 @@ namespace Start
         private static void RunSquad(SaveGameManager saves, AvailableCharacterSkins skins, Inventory weapons)
         {
             var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
+            new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(survivor.transform, false);
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
                 .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
@@ -231,7 +201,7 @@ namespace Start
             var map = new GameObject("Map Generation");
             var generator = new GameObject("Tile Map").AddComponent<global::TileMapGenerator>();
             generator.Settings = settings;
-            map.AddComponent<MapGenerationCoordinator>().Set("tileMapGenerator", generator);
+            map.AddComponent<MapGenerationCoordinator>().Set("tileMapGenerator", generator).Set("mapAdjuster", map.AddComponent<AdjustMapToMission>());
 
             var astar = new GameObject("A*").AddComponent<AstarPath>();
             astar.gameObject.AddComponent<GraphUpdateManager>();

@@ -34,6 +34,9 @@ namespace Start
             Transition();
             Settings(canvas);
             GameRun(camera, canvas);
+            GameMissions(camera, canvas);
+            GameNightMissions(camera, canvas);
+            GameObjectives(camera, canvas);
             GameUiKit(camera, canvas);
             GameAudio(camera, canvas);
             GameRendering(camera, canvas);
@@ -49,6 +52,12 @@ namespace Start
         static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
+
+        static partial void GameMissions(GameObject camera, RectTransform canvas);
+
+        static partial void GameNightMissions(GameObject camera, RectTransform canvas);
+
+        static partial void GameObjectives(GameObject camera, RectTransform canvas);
 
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
 
