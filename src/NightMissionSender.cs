@@ -67,7 +67,8 @@ public class NightMissionSender : MonoBehaviour
     }
 
     /// <summary>
-    /// The summed levels of the assigned survivors against the mission's difficulty, at most 1.
+    /// The assigned survivors' summed levels (a new survivor counts 1) against the mission's
+    /// difficulty, at most 1.
     /// </summary>
     public float SuccessProbability => SelectedMission == null ? 0f : successProbability(SelectedMission);
 
@@ -220,7 +221,7 @@ public class NightMissionSender : MonoBehaviour
 
     private float successProbability(NightMission mission)
     {
-        var levels = mission.AssignedCharacters.Where(c => c != null).Sum(c => c.Character.Stats.Level);
+        var levels = mission.AssignedCharacters.Where(c => c != null).Sum(c => c.Character.Stats.Level + 1);
         return Mathf.Clamp01((float)levels / Mathf.Max(1, mission.Difficulty));
     }
 

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Start;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ObjectiveTests : EngineTest
+    {
+        [Fact]
+        public void TheTutorialsFirstMissionShowsItsObjectivesForTheDay()
+        {
+            Load("Main Menu");
+            Start.Scenes.ClickNewRun();
+            var game = RAGameManager.FindInstance();
+            Assert.Equal(2, MissionTests.OpenMissionCards().Length);
+            Start.Scenes.ClickMission(0);
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            Assert.Equal(TutorialState.FirstMap, TutorialManager.Instance.currentState);
+
+            var panel = Find<TutorialObjectivePanel>();
+            Assert.Equal("Objectives", panel.Title);
+            var entry = Entries(Find<CompactObjectiveStatusUI>().transform).Single();
+            Assert.Equal("Use 1 special power during this mission", Text(entry, "Description"));
+            Assert.Equal("0%", Text(entry, "Progress Text"));
+            Assert.False(entry.transform.Find("Completed").gameObject.activeSelf);
+
+            Start.Scenes.Click(panel.transform.Find("Show All"));
+            var overview = Find<ObjectiveOverViewUI>();
+            Assert.True(overview.Visible);
+            Assert.Single(Entries(overview.transform));
+            Assert.False(overview.transform.Find("Window/Skip").gameObject.activeSelf);
+            Start.Scenes.Click(overview.transform.Find("Window/Close"));
+            Assert.False(overview.transform.Find("Window").gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void APowerObjectiveCountsEachUseAgainstItsRaisedTargetReportsCompletionOnceAndEndsWithTheDay()
+        {
+            Load("Game");
+            var game = RAGameManager.FindInstance();
+            var system = Find<MissionBasedObjectiveSysten>();
+            var objectives = TutorialObjectives();
+            var objective = (AbstractObjectiveDefinition)objectives.Objectives[0];
+            var usable = PowerInSlot();
+            var completed = new List<ObjectiveSlot>();
+            var allCompleted = 0;
+            system.ObjectiveCompleted += completed.Add;
+            system.AllObjectivesCompleted += () => allCompleted++;
+
+            system.SetupObjectivesForDay(objectives);
+            system.IncreaseTargetForDynamicObjective(objective);
+            Assert.Empty(system.CurrentObjectives);
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            var entry = Entries(Find<CompactObjectiveStatusUI>().transform).Single();
+            Assert.Equal(2, objective.Quantity);
+
+            Use(usable);
+            Assert.Equal("50%", Text(entry, "Progress Text"));
+            Assert.Empty(completed);
+            Use(usable);
+            Use(usable);
+            Assert.Equal("100%", Text(entry, "Progress Text"));
+            Assert.True(entry.transform.Find("Completed").gameObject.activeSelf);
+            Assert.Single(completed);
+            Assert.Equal(1, allCompleted);
+
+            WaveTests.ReturnByTruck();
+            Assert.Empty(system.CurrentObjectives);
+            Assert.False(entry.gameObject.activeSelf);
+        }
+
+        // The tutorial missions' objective list, as the mission asset holds it.
+        private static ObjectiveList TutorialObjectives()
+        {
+            var generators = (MapMissionGenerator[])Start.Fields.Get(RAGameManager.FindInstance().MissionManager, "firstTutorialMissionGenerators");
+            return (ObjectiveList)Start.Fields.Get(Start.Fields.Get(generators[0], "beforeStartModifier"), "Objectives");
+        }
+
+        // A power that needs one energy, equipped in a power slot of the base.
+        private static AutoUsable PowerInSlot()
+        {
+            var energy = ScriptableObject.CreateInstance<EnergyType>();
+            var power = ScriptableObject.CreateInstance<SpecialPowerDefinition>();
+            var usable = new GameObject("Airstrike").AddComponent<AutoUsable>()
+                .Set("tokenTypeAsset", power)
+                .Set("tokenType", power)
+                .Set("eventOnActivate", new Vector3UnityEvent());
+            var slot = new GameObject("Power Slot").AddComponent<SpecialPowerSlotProxy>().Set("energyType", energy);
+            EngineLoop.Run(0.1f);
+            slot.Slot.Equip(power);
+            return usable;
+        }
+
+        private static void Use(AutoUsable usable)
+        {
+            ((EnergyType)Start.Fields.Get(Object.FindObjectOfType<SpecialPowerSlotProxy>(), "energyType")).AddTokens(1);
+            usable.Selected();
+            EngineLoop.Run(0.1f);
+        }
+
+        private static ObjectiveProgressUIInstance[] Entries(Transform parent)
+        {
+            EngineLoop.Run(0.1f);
+            return parent.GetComponentsInChildren<ObjectiveProgressUIInstance>(true).Where(e => e != null).ToArray();
+        }
+
+        private static string Text(Component entry, string child)
+        {
+            return entry.transform.Find(child).GetComponent<TextMeshProUGUI>().text;
+        }
+    }
+}
