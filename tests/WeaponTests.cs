@@ -107,6 +107,7 @@ namespace Game.Tests
             var mods = found.BuildInformation.ModSpecifications.Select(m => (m.ModFactory, m.ModInputs[0].value)).ToArray();
             Assert.Equal(2, mods.Length);
             Scenes.ClickStartWave();
+            EngineLoop.Run(1f);
 
             Load("Game");
             EngineLoop.Run(1f);
