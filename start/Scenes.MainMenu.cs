@@ -25,9 +25,8 @@ namespace Start
             var specialization = MenuAsset<RunSpecialization>("Survivor").Set("specializationId", "survivor")
                 .Set("initials", new ScriptableObject[0]).Set("unlockables", new ScriptableObject[0]).Set("signatures", new ScriptableObject[0]);
             var specializations = MenuAsset<RunSpecializationList>("Specializations").Set("objects", new ScriptableObject[] { specialization });
-            var persistency = MenuRunPersistency(difficulties, specializations);
-            var saves = MenuAsset<SaveGameManager>("Save Game Manager").Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<RunSpecializationPersistency>("Specialization Progress").Set("runSpecializations", specializations), persistency });
+            var saves = SaveGame();
+            var persistency = RunPersistency();
 
             MenuDailyMode(difficulties);
             new GameObject("Run Specialization").AddComponent<RunSpecializationSelection>().Set("runSpecialization", specialization);
@@ -89,29 +88,6 @@ namespace Start
         private static void MenuClick(string button)
         {
             Click(GameObject.Find(button));
-        }
-
-        private static RunPersistencyManager MenuRunPersistency(DifficultyList difficulties, RunSpecializationList specializations)
-        {
-            var skin = MenuAsset<CharacterSkinDefinition>("Survivor Skin");
-            return MenuAsset<RunPersistencyManager>("Run Persistency")
-                .Set("_skins", MenuAsset<AvailableCharacterSkins>("Skins").Set("objects", new ScriptableObject[] { skin }))
-                .Set("difficultyList", difficulties).Set("runSpecializationList", specializations)
-                .Set("mapPieceManager", MenuAsset<MapPieceManager>("Map Pieces")).Set("rocketManager", MenuAsset<RocketManager>("Rocket"))
-                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<DayTrackingPersistency>("Day Tracking"), MenuAsset<RunRatingStatsPersistency>("Rating Stats") });
-        }
-
-        private static void MenuDailyMode(DifficultyList difficulties)
-        {
-            new GameObject("Daily Mode").AddComponent<DailyModeController>()
-                .Set("difficultyList", difficulties)
-                .Set("signatureFilters", new RunSpecializationSignatureFilter[0])
-                .Set("unlockedFilters", new ScriptableObject[0])
-                .Set("itemBlacklist", MenuAsset<BlackListFilter>("Item Blacklist"))
-                .Set("powerBlacklist", MenuAsset<BlackListFilter>("Power Blacklist"))
-                .Set("skinBlacklist", MenuAsset<BlackListFilter>("Skin Blacklist"))
-                .Set("rarityFiltersToReset", new WeaponRarityFilter[0])
-                .Set("connectionTimeout", new TimeoutTimer());
         }
 
         private static DifficultySelector MenuSelector(DifficultyUI ui, Difficulty difficulty, int level, RunSpecializationList specializations)
@@ -180,9 +156,7 @@ namespace Start
 
         private static T MenuAsset<T>(string name) where T : ScriptableObject
         {
-            var asset = ScriptableObject.CreateInstance<T>();
-            asset.name = name;
-            return asset;
+            return ProjectAsset<T>(name);
         }
 
         // The intro cutscene: a timeline whose end hands the run start back to the menu.

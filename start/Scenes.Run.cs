@@ -20,20 +20,12 @@ namespace Start
             {
                 LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "EnemyUnit");
             }
-            var pieces = ScriptableObject.CreateInstance<MapPieceManager>();
-            var rocket = ScriptableObject.CreateInstance<RocketManager>();
+            var saves = SaveGame();
+            var runPersistency = RunPersistency();
+            var pieces = ProjectAsset<MapPieceManager>("Map Pieces");
+            var rocket = ProjectAsset<RocketManager>("Rocket");
             var missions = RunMissions(pieces, rocket);
-            var skins = RunDatabase<AvailableCharacterSkins>(RunSkin("survivor_a"), RunSkin("survivor_b"));
-            var runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>()
-                .Set("_skins", skins)
-                .Set("difficultyList", RunDatabase<DifficultyList>())
-                .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
-                .Set("subPersisterProviders", new ScriptableObject[0])
-                .Set("mapPieceManager", pieces)
-                .Set("rocketManager", rocket);
-            var saves = ScriptableObject.CreateInstance<SaveGameManager>()
-                .Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency });
+            var skins = runPersistency.Skins;
             var rater = ScriptableObject.CreateInstance<RunRater>()
                 .Set("multiplierList", RunDatabase<RunMultiplierList>())
                 .Set("ratableList", RunDatabase<RunRatableList>());
@@ -56,7 +48,7 @@ namespace Start
             game.AddComponent<GameBalanceTempToPermTransition>().Set("inventories", new Inventory[0]);
 
             var truck = RunTruck();
-            var weapons = ScriptableObject.CreateInstance<Inventory>();
+            var weapons = ProjectAsset<Inventory>("Weapon Inventory");
             RunSquad(saves, skins, weapons);
             RunMap();
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
@@ -194,7 +186,8 @@ namespace Start
                 .Set("weaponType", pistol)
                 .Set("availableEffectModifiers", new WeaponModifierDefinition[0])
                 .Set("availableStatModifiers", new WeaponModifierDefinition[0])
-                .Set("forcedModifiers", new WeaponModifierDefinition[0]);
+                .Set("forcedModifiers", new WeaponModifierDefinition[0])
+                .Set("guid", "pistol");
             pistolType.name = "Pistol";
             return pistolType;
         }
@@ -214,7 +207,7 @@ namespace Start
                 .Set("survivorManager", manager)
                 .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
                 .Set("weaponInventory", weapons)
-                .Set("skinUnlockPersistency", ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>());
+                .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
         }
 
         // The map the truck drives to: one road tile in every direction fills the grid.

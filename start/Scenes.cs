@@ -25,6 +25,8 @@ namespace Start
             MainMenu(camera, canvas);
             MainMenuCredits(camera, canvas);
             MainMenuAudio(camera, canvas);
+            MainMenuLeaderboard(camera, canvas);
+            MainMenuDaily(camera, canvas);
         }
 
         public static void BuildGame()
@@ -39,6 +41,8 @@ namespace Start
             GameRendering(camera, canvas);
             GameCamera(camera, canvas);
             GameInfra(camera, canvas);
+            GameLeaderboard(camera, canvas);
+            GameDaily(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -59,6 +63,14 @@ namespace Start
         static partial void GameCamera(GameObject camera, RectTransform canvas);
 
         static partial void GameInfra(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuLeaderboard(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuDaily(GameObject camera, RectTransform canvas);
+
+        static partial void GameLeaderboard(GameObject camera, RectTransform canvas);
+
+        static partial void GameDaily(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

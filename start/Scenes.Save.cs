@@ -1,0 +1,70 @@
+using System.Linq;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // A project asset: the one of its type and name that exists, else a new one made by build.
+        // Scenes do not rebuild assets, so every asset a save names is found in every scene.
+        public static T ProjectAsset<T>(string name, System.Action<T> build = null) where T : ScriptableObject
+        {
+            var existing = Object.FindObjectsOfType<T>().FirstOrDefault(a => a.name == name);
+            if (existing != null)
+            {
+                return existing;
+            }
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.name = name;
+            build?.Invoke(asset);
+            return asset;
+        }
+
+        // The save, one asset for every scene: the version stamp and the permanent progress
+        // (specializations, encyclopedia, skins), then the run with its weapons, day history and
+        // rating stats, whose keys a new run clears.
+        public static SaveGameManager SaveGame()
+        {
+            return ProjectAsset<SaveGameManager>("Save Game Manager", saves =>
+            {
+                var specializations = ProjectAsset<RunSpecializationList>("Specializations", SaveDatabase);
+                var weaponInventory = ProjectAsset<Inventory>("Weapon Inventory");
+                var weapons = ProjectAsset<WeaponInventoryPersistency>("Weapon Inventory Persistency")
+                    .Set("weaponInventory", weaponInventory)
+                    .Set("weaponTypeList", ProjectAsset<WeaponTypeList>("Weapon Types", l => l.Set("objects", new ScriptableObject[] { Pistol() })))
+                    .Set("weaponModList", ProjectAsset<WeaponModList>("Weapon Mods", SaveDatabase));
+                var run = ProjectAsset<RunPersistencyManager>("Run Persistency");
+                var dayTracking = ProjectAsset<DayTrackingPersistency>("Day Tracking")
+                    .Set("itemLookup", ProjectAsset<BaseItemList>("Base Items", SaveDatabase))
+                    .Set("powerLookup", ProjectAsset<SpecialPowerList>("Special Powers", SaveDatabase))
+                    .Set("persistencyManager", run)
+                    .Set("weaponInventory", weaponInventory)
+                    .Set("weaponPersistency", weapons);
+                run.Set("_skins", ProjectAsset<AvailableCharacterSkins>("Skins", s => s.Set("objects", new ScriptableObject[] { RunSkin("survivor_a"), RunSkin("survivor_b") })))
+                    .Set("difficultyList", ProjectAsset<DifficultyList>("Difficulties", SaveDatabase))
+                    .Set("runSpecializationList", specializations)
+                    .Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"))
+                    .Set("rocketManager", ProjectAsset<RocketManager>("Rocket"))
+                    .Set("subPersisterProviders", new ScriptableObject[] { dayTracking, ProjectAsset<RunRatingStatsPersistency>("Rating Stats"), weapons });
+                saves.Set("versionCode", 110).Set("subPersisterProviders", new ScriptableObject[]
+                {
+                    ProjectAsset<RunSpecializationPersistency>("Specialization Progress").Set("runSpecializations", specializations),
+                    ProjectAsset<EncyclopediaPersistency>("Encyclopedia Progress"),
+                    ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"),
+                    run
+                });
+            });
+        }
+
+        public static RunPersistencyManager RunPersistency()
+        {
+            SaveGame();
+            return ProjectAsset<RunPersistencyManager>("Run Persistency");
+        }
+
+        private static void SaveDatabase(AbstractScriptableObjectDatabase database)
+        {
+            database.Set("objects", new ScriptableObject[0]);
+        }
+    }
+}
