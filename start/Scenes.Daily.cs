@@ -29,7 +29,9 @@ namespace Start
         // difficulties and daily modifiers.
         private static void MenuDailyMode(DifficultyList difficulties)
         {
-            DailyModeFields(new GameObject("Daily Mode").AddComponent<DailyModeController>(), difficulties);
+            var daily = DailyModeFields(new GameObject("Daily Mode").AddComponent<DailyModeController>(), difficulties);
+            daily.DailyInformationReceived += day => Debug.Log($"Daily challenge of {day.StartTime:yyyy-MM-dd} from {DailySeedServer.Url}: seed {day.seed}, "
+                + $"modifiers {string.Join(", ", day.DailyModifiers.Select(m => m.Id))}, {day.StartSkins.Length} survivors, difficulty {day.difficulty.DifficultyId}");
         }
 
         private static DailyModeController DailyModeFields(DailyModeController daily, DifficultyList difficulties)

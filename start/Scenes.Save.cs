@@ -56,6 +56,19 @@ namespace Start
             });
         }
 
+        // In the start's log: the saved run the menu offers to continue after a restart.
+        static partial void MainMenuSave(GameObject camera, RectTransform canvas)
+        {
+            RunOnLoaded(() =>
+            {
+                if (RunPersistency().IsThereRunToContinue())
+                {
+                    var run = RunStateFactory.Instance;
+                    Debug.Log($"Saved run loaded: day {run.CurrentDay}, {run.Characters.Length} survivors, {run.FoodAmount} food, seed {run.Seed}; Continue is offered");
+                }
+            });
+        }
+
         public static RunPersistencyManager RunPersistency()
         {
             SaveGame();

@@ -27,6 +27,7 @@ namespace Start
             MainMenuAudio(camera, canvas);
             MainMenuLeaderboard(camera, canvas);
             MainMenuDaily(camera, canvas);
+            MainMenuSave(camera, canvas);
         }
 
         public static void BuildGame()
@@ -67,6 +68,8 @@ namespace Start
         static partial void MainMenuLeaderboard(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuDaily(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuSave(GameObject camera, RectTransform canvas);
 
         static partial void GameLeaderboard(GameObject camera, RectTransform canvas);
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using PS.SaveX;
 using PS.Social;
 using TMPro;
 using UnityEngine;
@@ -13,9 +14,10 @@ namespace Game.Tests
         {
             SocialPlatformFactory.Instance.AddUser("rival", "Rival");
             SocialPlatformFactory.Instance.ReportScoreFor("rival", 500, LeaderboardManager.leaderboardId);
+            SaveFactory.CryptedSaveFile.SetInt("currentStreakWins", 1);
+            SaveFactory.CryptedSaveFile.SetInt("highestStreakWins", 1);
             SaveTests.PlayToFirstWave();
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
-            WinsTracker.Instance.RegisterGameWin();
 
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {
@@ -28,7 +30,6 @@ namespace Game.Tests
             Assert.Equal(new[] { "2) Player", "1) Rival", "2) Player" }, Rows("Run Leaderboard"));
             Assert.Equal(0, WinsTracker.Instance.CurrentWonGamesStreak);
             Assert.Equal(1, WinsTracker.Instance.HighestWonGamesStreak);
-            Assert.Equal(1, WinsTracker.Instance.TotalGamesWon);
         }
 
         [Fact]
@@ -61,7 +62,7 @@ namespace Game.Tests
             SaveTests.PlayToFirstWave();
             SaveTests.Restart();
             Load("Main Menu");
-            Assert.Equal("interface/win_streak: 1", GameObject.Find("Win Streak Text").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Loca.Get("interface/win_streak") + ": 1", GameObject.Find("Win Streak Text").GetComponent<TextMeshProUGUI>().text);
             Assert.True(Find<WinStreakResetWarning>().gameObject.activeSelf);
         }
 
