@@ -20,21 +20,13 @@ namespace Start
             {
                 LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "EnemyUnit");
             }
-            var pieces = ScriptableObject.CreateInstance<MapPieceManager>();
-            var rocket = ScriptableObject.CreateInstance<RocketManager>();
+            var saves = SaveGame();
+            var runPersistency = RunPersistency();
+            var pieces = ProjectAsset<MapPieceManager>("Map Pieces");
+            var rocket = ProjectAsset<RocketManager>("Rocket");
             var weapons = WeaponInventory();
             var missions = Missions(pieces, rocket, weapons);
-            var skins = RunDatabase<AvailableCharacterSkins>(RunSkin("survivor_a"), RunSkin("survivor_b"));
-            var runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>()
-                .Set("_skins", skins)
-                .Set("difficultyList", RunDatabase<DifficultyList>())
-                .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
-                .Set("subPersisterProviders", new ScriptableObject[] { WeaponSave(), RoomSave() })
-                .Set("mapPieceManager", pieces)
-                .Set("rocketManager", rocket);
-            var saves = ScriptableObject.CreateInstance<SaveGameManager>()
-                .Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency });
+            var skins = runPersistency.Skins;
             var rater = ScriptableObject.CreateInstance<RunRater>()
                 .Set("multiplierList", RunDatabase<RunMultiplierList>())
                 .Set("ratableList", RunDatabase<RunRatableList>());
@@ -174,7 +166,8 @@ namespace Start
                 .Set("rarity", WeaponRarity("Common"))
                 .Set("availableEffectModifiers", new WeaponModifierDefinition[0])
                 .Set("availableStatModifiers", new WeaponModifierDefinition[0])
-                .Set("forcedModifiers", new WeaponModifierDefinition[0]);
+                .Set("forcedModifiers", new WeaponModifierDefinition[0])
+                .Set("guid", "pistol");
             pistolType.name = "Pistol";
             pistolType.__SetGUID("pistol");
             return pistolType;
@@ -196,7 +189,7 @@ namespace Start
                 .Set("survivorManager", manager)
                 .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
                 .Set("weaponInventory", weapons)
-                .Set("skinUnlockPersistency", ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>());
+                .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
         }
 
         // The map the truck drives to: one road tile in every direction fills the grid.

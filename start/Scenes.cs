@@ -26,6 +26,9 @@ namespace Start
             MainMenu(camera, canvas);
             MainMenuCredits(camera, canvas);
             MainMenuAudio(camera, canvas);
+            MainMenuLeaderboard(camera, canvas);
+            MainMenuDaily(camera, canvas);
+            MainMenuSave(camera, canvas);
         }
 
         public static void BuildGame()
@@ -47,6 +50,8 @@ namespace Start
             GameCamera(camera, canvas);
             GameInfra(camera, canvas);
             GamePause(camera, canvas);
+            GameLeaderboard(camera, canvas);
+            GameDaily(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -80,6 +85,15 @@ namespace Start
         static partial void GameInfra(GameObject camera, RectTransform canvas);
 
         static partial void GamePause(GameObject camera, RectTransform canvas);
+        static partial void MainMenuLeaderboard(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuDaily(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuSave(GameObject camera, RectTransform canvas);
+
+        static partial void GameLeaderboard(GameObject camera, RectTransform canvas);
+
+        static partial void GameDaily(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {
