@@ -19,15 +19,14 @@ namespace Start
 
             new GameObject("Pause").AddComponent<PauseManager>();
 
-            var easy = MenuAsset<Difficulty>("Easy").Set("difficultyId", "easy").Set("enemyDMGMultiplier", 1f).Set("enemyHealthMultiplier", 1f);
-            var hard = MenuAsset<Difficulty>("Hard").Set("difficultyId", "hard").Set("enemyDMGMultiplier", 2f).Set("enemyHealthMultiplier", 2f);
-            var difficulties = MenuAsset<DifficultyList>("Difficulties").Set("objects", new ScriptableObject[] { easy, hard });
-            var specialization = MenuAsset<RunSpecialization>("Survivor").Set("specializationId", "survivor")
-                .Set("initials", new ScriptableObject[0]).Set("unlockables", new ScriptableObject[0]).Set("signatures", new ScriptableObject[0]);
-            var specializations = MenuAsset<RunSpecializationList>("Specializations").Set("objects", new ScriptableObject[] { specialization });
+            var difficulties = Difficulties();
+            var easy = difficulties.Objects<Difficulty>()[0];
+            var hard = difficulties.Objects<Difficulty>()[1];
+            var specializations = Specializations();
+            var specialization = specializations.Objects<RunSpecialization>()[0];
             var persistency = MenuRunPersistency(difficulties, specializations);
             var saves = MenuAsset<SaveGameManager>("Save Game Manager").Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<RunSpecializationPersistency>("Specialization Progress").Set("runSpecializations", specializations), persistency });
+                .Set("subPersisterProviders", new ScriptableObject[] { SpecializationProgress(), persistency });
 
             MenuDailyMode(difficulties);
             new GameObject("Run Specialization").AddComponent<RunSpecializationSelection>().Set("runSpecialization", specialization);
@@ -46,7 +45,6 @@ namespace Start
             var hardSelector = MenuSelector(difficultyUi, hard, 2, specializations);
             difficultyUi.Set("mustBeUnlockedToShow", hardSelector).Set("pointer", pointer);
 
-            MenuMetaTree(canvas, tween, persistency, specializations);
             MenuPanel<Popup>("Popup", canvas, tween);
 
             controller.Set("saveGameManager", saves).Set("persistency", persistency)
@@ -94,17 +92,18 @@ namespace Start
         private static RunPersistencyManager MenuRunPersistency(DifficultyList difficulties, RunSpecializationList specializations)
         {
             var skin = MenuAsset<CharacterSkinDefinition>("Survivor Skin");
-            return MenuAsset<RunPersistencyManager>("Run Persistency")
+            var persistency = MenuAsset<RunPersistencyManager>("Run Persistency")
                 .Set("_skins", MenuAsset<AvailableCharacterSkins>("Skins").Set("objects", new ScriptableObject[] { skin }))
                 .Set("difficultyList", difficulties).Set("runSpecializationList", specializations)
-                .Set("mapPieceManager", MenuAsset<MapPieceManager>("Map Pieces")).Set("rocketManager", MenuAsset<RocketManager>("Rocket"))
-                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<DayTrackingPersistency>("Day Tracking"), MenuAsset<RunRatingStatsPersistency>("Rating Stats") });
+                .Set("mapPieceManager", MenuAsset<MapPieceManager>("Map Pieces")).Set("rocketManager", MenuAsset<RocketManager>("Rocket"));
+            return persistency.Set("subPersisterProviders", new ScriptableObject[] { DayTracking(persistency, null), MenuAsset<RunRatingStatsPersistency>("Rating Stats") });
         }
 
         private static void MenuDailyMode(DifficultyList difficulties)
         {
             new GameObject("Daily Mode").AddComponent<DailyModeController>()
                 .Set("difficultyList", difficulties)
+                .Set("dailyModifierList", MenuAsset<RunModifierList>("Daily Modifiers").Set("objects", new ScriptableObject[0]))
                 .Set("signatureFilters", new RunSpecializationSignatureFilter[0])
                 .Set("unlockedFilters", new ScriptableObject[0])
                 .Set("itemBlacklist", MenuAsset<BlackListFilter>("Item Blacklist"))
@@ -124,40 +123,6 @@ namespace Start
                 .Set("pointPivot", UI("Pivot", button.transform, Vector2.one));
             button.onClick.AddListener(selector.selectDifficulty);
             return selector;
-        }
-
-        // The specialization tree opened before a run starts; its confirm button starts the run.
-        private static void MenuMetaTree(RectTransform canvas, PanelTweenSetting tween, RunPersistencyManager persistency, RunSpecializationList specializations)
-        {
-            var bubble = UI("Info Bubble", canvas, Vector2.one).gameObject;
-            bubble.AddComponent<CanvasGroup>();
-            bubble.AddComponent<EncyclopediaInfoBubble>().Set("tweenSetting", tween);
-
-            var tree = UI("Meta Tree", canvas, new Vector2(1600f, 900f));
-            tree.gameObject.AddComponent<CanvasGroup>();
-            var meta = tree.gameObject.AddComponent<MetaTreePanel>();
-            var unlocks = UI("Meta Unlocks", canvas, new Vector2(1600f, 900f)).gameObject;
-            unlocks.AddComponent<CanvasGroup>();
-            var unlocksPanel = unlocks.AddComponent<MetaUnlocksPanel>().Set("metaTreePanel", meta).Set("tweenSetting", tween).Set("canvasGroup", unlocks.GetComponent<CanvasGroup>());
-
-            var toggle = EngineLoop.NewPrefab("Path Toggle");
-            toggle.AddComponent<Toggle>();
-            var togglePrefab = toggle.AddComponent<MetaTreePathToggle>().Set("myToggle", toggle.GetComponent<Toggle>());
-            var view = UI("View", tree, Vector2.one).gameObject.AddComponent<CanvasGroup>();
-            var confirm = MenuButton(tree, "Confirm");
-            confirm.onClick.AddListener(meta.HandleConfirmButton);
-            meta.Set("tweenSetting", tween).Set("canvasGroup", tree.GetComponent<CanvasGroup>())
-                .Set("unlocksPanel", unlocksPanel).Set("viewCanvasGroup", view)
-                .Set("scrollRect", UI("Scroll", tree, Vector2.one).gameObject.AddComponent<ScrollRect>())
-                .Set("content", UI("Nodes", tree, Vector2.one))
-                .Set("chaosDescriptionObject", UI("Chaos", tree, Vector2.one).gameObject)
-                .Set("nextUnlockPreview", UI("Next Unlock", tree, Vector2.one).gameObject.AddComponent<MetaTreeNode>())
-                .Set("persistency", persistency).Set("runSpecializationList", specializations)
-                .Set("toggleGroup", UI("Toggles", tree, Vector2.one).gameObject.AddComponent<ToggleGroup>())
-                .Set("togglePrefab", togglePrefab).Set("toggleContainer", tree.Find("Toggles"))
-                .Set("specColorBar", UI("Color Bar", tree, Vector2.one).gameObject.AddComponent<Image>())
-                .Set("confirmButton", confirm.gameObject).Set("cancelButton", MenuButton(tree, "Cancel").gameObject)
-                .Set("changePagesContainer", UI("Pages", tree, Vector2.one).gameObject);
         }
 
         private static T MenuPanel<T>(string name, RectTransform canvas, PanelTweenSetting tween) where T : AbstractExpandablePanelWithBackground

@@ -26,17 +26,15 @@ namespace Start
             var skins = RunDatabase<AvailableCharacterSkins>(RunSkin("survivor_a"), RunSkin("survivor_b"));
             var runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>()
                 .Set("_skins", skins)
-                .Set("difficultyList", RunDatabase<DifficultyList>())
-                .Set("runSpecializationList", RunDatabase<RunSpecializationList>())
+                .Set("difficultyList", Difficulties())
+                .Set("runSpecializationList", Specializations())
                 .Set("subPersisterProviders", new ScriptableObject[0])
                 .Set("mapPieceManager", pieces)
                 .Set("rocketManager", rocket);
             var saves = ScriptableObject.CreateInstance<SaveGameManager>()
                 .Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency });
-            var rater = ScriptableObject.CreateInstance<RunRater>()
-                .Set("multiplierList", RunDatabase<RunMultiplierList>())
-                .Set("ratableList", RunDatabase<RunRatableList>());
+                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency, SpecializationProgress() });
+            var rater = RunRater();
 
             var game = new GameObject("Game Manager");
             game.AddComponent<RAGameManager>()
@@ -58,10 +56,12 @@ namespace Start
             var truck = RunTruck();
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             RunSquad(saves, skins, weapons);
+            RunRecap(canvas, missions, runPersistency, saves, rater, weapons);
             RunMap();
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
             {
-                new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer());
+                new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer())
+                    .Set("dailyModifierList", RunDatabase<RunModifierList>());
             }
 
             var gate = new GameObject("Base Gate");

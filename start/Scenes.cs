@@ -23,6 +23,8 @@ namespace Start
             Pistol();
             Settings(canvas);
             MainMenu(camera, canvas);
+            MainMenuRunMods(camera, canvas);
+            MainMenuMeta(camera, canvas);
             MainMenuCredits(camera, canvas);
             MainMenuAudio(camera, canvas);
         }
@@ -34,6 +36,7 @@ namespace Start
             Transition();
             Settings(canvas);
             GameRun(camera, canvas);
+            GameRunMods(camera, canvas);
             GameUiKit(camera, canvas);
             GameAudio(camera, canvas);
             GameRendering(camera, canvas);
@@ -44,11 +47,17 @@ namespace Start
         // Each job's part of a scene is built in its own file.
         static partial void MainMenu(GameObject camera, RectTransform canvas);
 
+        static partial void MainMenuRunMods(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuMeta(GameObject camera, RectTransform canvas);
+
         static partial void MainMenuCredits(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
+
+        static partial void GameRunMods(GameObject camera, RectTransform canvas);
 
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
 
