@@ -132,6 +132,7 @@ namespace Start
             game.DangerTimeStarted += () => Debug.Log($"Night of wave {game.WaveInfo.WaveNumber}: the danger rises");
             game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
             game.WaveWon += wave => Debug.Log($"Wave {wave} won: the squad is back in the truck");
+            game.WaveWon += wave => Debug.Log($"Rating after wave {wave}: {((RunRater)Fields.Get(game, "runRater")).PointsScore} points");
             game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");
             truck.OnLeavingBase += () => Debug.Log("Truck leaves the base");
             truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");

@@ -80,9 +80,10 @@ namespace Start
 
         public static RectTransform Canvas()
         {
+            // The event system is up before the panels that select or deselect on waking.
+            new GameObject("EventSystem", typeof(EventSystem));
             var go = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
             go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
-            new GameObject("EventSystem", typeof(EventSystem));
             return (RectTransform)go.transform;
         }
 
