@@ -155,10 +155,8 @@ namespace Start
             var daily = DailyModeController.Instance;
             if (daily.DailyModifierList == null)
             {
-                DailyModeFields(daily, ProjectAsset<DifficultyList>("Difficulties", SaveDatabase));
+                DailyModeFields(daily, Difficulties());
             }
-            new GameObject("Run Modifiers").AddComponent<RunModifierManager>().Set("challengeModModifierList",
-                ProjectAsset<BlackListFilter>("Challenge Modifiers", f => f.Set("input", ProjectAsset<RunModifierList>("Challenge Modifier List", SaveDatabase))));
             var display = UI("Daily Modifiers", canvas, new Vector2(400f, 100f));
             display.gameObject.AddComponent<CurrentDailyModsDisplay>().Set("container", UI("Modifiers", display, Vector2.one)).Set("prefab", DailyModifierIcon());
         }

@@ -27,9 +27,7 @@ namespace Start
             var weapons = WeaponInventory();
             var missions = Missions(pieces, rocket, weapons);
             var skins = runPersistency.Skins;
-            var rater = ScriptableObject.CreateInstance<RunRater>()
-                .Set("multiplierList", RunDatabase<RunMultiplierList>())
-                .Set("ratableList", RunDatabase<RunRatableList>());
+            var rater = RunRater();
 
             var game = new GameObject("Game Manager");
             game.AddComponent<RAGameManager>()
@@ -50,10 +48,12 @@ namespace Start
 
             var truck = RunTruck();
             RunSquad(saves, skins, weapons);
+            RunRecap(canvas, missions, runPersistency, saves, rater, weapons);
             RunMap();
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
             {
-                new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer());
+                new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer())
+                    .Set("dailyModifierList", RunDatabase<RunModifierList>());
             }
 
             var gate = new GameObject("Base Gate");
@@ -124,6 +124,7 @@ namespace Start
             game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
             var squad = SurvivorManager.Instance;
             game.WaveWon += wave => Debug.Log($"Wave {wave} won: {squad.AliveSurvivorsInTeam.Count(s => !s.IsVisible)} of {squad.AliveSurvivorsInTeam.Length} survivors are back in the truck");
+            game.WaveWon += wave => Debug.Log($"Rating after wave {wave}: {((RunRater)Fields.Get(game, "runRater")).PointsScore} points");
             game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");
             truck.OnLeavingBase += () => Debug.Log("Truck leaves the base");
             truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");

@@ -27,7 +27,7 @@ namespace Start
         {
             return ProjectAsset<SaveGameManager>("Save Game Manager", saves =>
             {
-                var specializations = ProjectAsset<RunSpecializationList>("Specializations", SaveDatabase);
+                var specializations = Specializations();
                 var weaponInventory = WeaponInventory();
                 var weapons = WeaponSave();
                 var run = ProjectAsset<RunPersistencyManager>("Run Persistency");
@@ -38,14 +38,14 @@ namespace Start
                     .Set("weaponInventory", weaponInventory)
                     .Set("weaponPersistency", weapons);
                 run.Set("_skins", ProjectAsset<AvailableCharacterSkins>("Skins", s => s.Set("objects", new ScriptableObject[] { RunSkin("survivor_a"), RunSkin("survivor_b") })))
-                    .Set("difficultyList", ProjectAsset<DifficultyList>("Difficulties", SaveDatabase))
+                    .Set("difficultyList", Difficulties())
                     .Set("runSpecializationList", specializations)
                     .Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"))
                     .Set("rocketManager", ProjectAsset<RocketManager>("Rocket"))
                     .Set("subPersisterProviders", new ScriptableObject[] { dayTracking, ProjectAsset<RunRatingStatsPersistency>("Rating Stats"), weapons, RoomSave() });
                 saves.Set("versionCode", 110).Set("subPersisterProviders", new ScriptableObject[]
                 {
-                    ProjectAsset<RunSpecializationPersistency>("Specialization Progress").Set("runSpecializations", specializations),
+                    SpecializationProgress(),
                     ProjectAsset<EncyclopediaPersistency>("Encyclopedia Progress"),
                     ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"),
                     run

@@ -24,6 +24,8 @@ namespace Start
             WeaponTypes();
             Settings(canvas);
             MainMenu(camera, canvas);
+            MainMenuRunMods(camera, canvas);
+            MainMenuMeta(camera, canvas);
             MainMenuCredits(camera, canvas);
             MainMenuAudio(camera, canvas);
             MainMenuLeaderboard(camera, canvas);
@@ -41,6 +43,7 @@ namespace Start
             GameMissions(camera, canvas);
             GameNightMissions(camera, canvas);
             GameObjectives(camera, canvas);
+            GameRunMods(camera, canvas);
             GameUiKit(camera, canvas);
             GameWeapons(camera, canvas);
             GameEconomy(camera, canvas);
@@ -57,6 +60,10 @@ namespace Start
         // Each job's part of a scene is built in its own file.
         static partial void MainMenu(GameObject camera, RectTransform canvas);
 
+        static partial void MainMenuRunMods(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuMeta(GameObject camera, RectTransform canvas);
+
         static partial void MainMenuCredits(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
@@ -68,6 +75,8 @@ namespace Start
         static partial void GameNightMissions(GameObject camera, RectTransform canvas);
 
         static partial void GameObjectives(GameObject camera, RectTransform canvas);
+
+        static partial void GameRunMods(GameObject camera, RectTransform canvas);
 
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
 
@@ -106,9 +115,10 @@ namespace Start
 
         public static RectTransform Canvas()
         {
+            // The event system is up before the panels that select or deselect on waking.
+            new GameObject("EventSystem", typeof(EventSystem));
             var go = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
             go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
-            new GameObject("EventSystem", typeof(EventSystem));
             return (RectTransform)go.transform;
         }
 

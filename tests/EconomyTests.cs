@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Equal(("11", "+0", false), Shown<FoodBalanceOverview>());
             Assert.Equal(("1", "+0", false), Shown<ToolBalanceOverview>());
             Assert.Equal(2, SurvivorManager.Instance.AliveSurvivorsInTeam.Length);
-            Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.True(s.GetComponentInChildren<EmoteController>().IsDisplaying));
+            Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.NotNull(((SpriteRenderer)Start.Fields.Get(s.GetComponentInChildren<EmoteController>(), "emoteRenderer")).sprite));
             var saved = WaveTests.SavedRun();
             Assert.Equal(12, (int)saved["Parts"]);
             Assert.Equal(11, (int)saved["FoodAmount"]);

@@ -79,7 +79,7 @@ namespace Game.Tests
             Start.Scenes.ClickNewRun();
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && !TransitionManager.Instance.VisibleLoading, 30f);
-            var button = Find<BackToMenuButton>();
+            var button = Find<PauseMenu>().GetComponentInChildren<BackToMenuButton>(true);
             int presses = 0;
             button.WasPressed += () => presses++;
 

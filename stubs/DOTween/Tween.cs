@@ -96,9 +96,22 @@ namespace DG.Tweening
             return EaseCurves.Evaluate(easeType, t, easeOvershootOrAmplitude, easePeriod);
         }
 
+        // In safe mode an error inside a callback is taken care of and reported as a warning.
         internal static void Fire(TweenCallback callback)
         {
-            callback?.Invoke();
+            if (!DOTween.useSafeMode)
+            {
+                callback?.Invoke();
+                return;
+            }
+            try
+            {
+                callback?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("An error inside a tween callback was taken care of: " + e);
+            }
         }
 
         internal void UpdateTop(float dt)
