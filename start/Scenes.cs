@@ -25,6 +25,7 @@ namespace Start
             MainMenu(camera, canvas);
             MainMenuCredits(camera, canvas);
             MainMenuAudio(camera, canvas);
+            MainMenuTutorial(camera, canvas);
         }
 
         public static void BuildGame()
@@ -39,6 +40,7 @@ namespace Start
             GameRendering(camera, canvas);
             GameCamera(camera, canvas);
             GameInfra(camera, canvas);
+            GameTutorial(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -47,6 +49,8 @@ namespace Start
         static partial void MainMenuCredits(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuTutorial(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
 
@@ -59,6 +63,8 @@ namespace Start
         static partial void GameCamera(GameObject camera, RectTransform canvas);
 
         static partial void GameInfra(GameObject camera, RectTransform canvas);
+
+        static partial void GameTutorial(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -1,0 +1,143 @@
+using System.Linq;
+using Com.LuisPedroFonseca.ProCamera2D;
+using PS.SaveX;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TutorialTests : EngineTest
+    {
+        [Fact]
+        public void ANewPlayersFirstRunPlaysTheBaseHintsThenTheFirstTutorialDay()
+        {
+            Load("Main Menu");
+            Start.Scenes.ClickNewRun();
+            var tutorial = TutorialManager.Instance;
+            Assert.True(tutorial.Active);
+            Assert.Equal(TutorialState.FirstBase, tutorial.currentState);
+
+            Hint("tutorials/walkthrough_base1_welcome");
+            Hint("tutorials/walkthrough_base1_welcome2");
+            Hint("tutorials/walkthrough_base1_end_goal");
+            Hint("tutorials/walkthrough_base1_day_counter");
+            Hint("tutorials/walkthrough_base1_threat_counter");
+            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_base1_food_bar", 10f);
+
+            Start.Scenes.ClickStartWave();
+            var game = RAGameManager.FindInstance();
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            Assert.Equal("tutorial_first", game.MissionManager.SelectedMission.MissionId);
+            Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
+            Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.True(((BuffAccounting)s.BuffAccounting).HasBuff(BuffID.NeverTires)));
+            Assert.Equal(3600f, ((TimeBasedWaveProgress)game.DayProgress).StandardDayLength);
+
+            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_game1_camera", 30f);
+            Assert.Equal(0f, Time.timeScale);
+            Hint("tutorials/walkthrough_game1_camera");
+            var target = Find<TargetArea>();
+            Assert.True(target.GetComponent<RemoveFog>().enabled);
+            EngineLoop.Run(1f);
+            Assert.Equal((Vector2)target.transform.position, (Vector2)Find<ProCamera2D>().CameraTargets[0].TargetTransform.position);
+            Hint("tutorials/walkthrough_game1_movement");
+            EngineLoop.Run(1f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(Find<TeacherBubble>().IsExpanded);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Theory]
+        [InlineData(false, "tutorial_first")]
+        [InlineData(true, "expedition")]
+        public void TheFirstBaseOffersTheTutorialMissionUnlessTheTutorialWasSkipped(bool skip, string offered)
+        {
+            Load("Main Menu");
+            if (skip)
+            {
+                TutorialManager.Instance.SetTutorialAsSkipped();
+            }
+            Start.Scenes.ClickNewRun();
+
+            var missions = RAGameManager.FindInstance().GetAvailableMissions();
+            Assert.NotEmpty(missions);
+            Assert.All(missions, m => Assert.Equal(offered, m.MissionId));
+            Assert.Equal(skip ? 1 : 0, SaveFactory.SaveFile.GetInt(TutorialManager.SkippedKey));
+        }
+
+        [Fact]
+        public void LosingTheSquadInTheBusBreakdownFinishesTheTutorialAndSavesIt()
+        {
+            Load("Main Menu");
+            Start.Scenes.ClickNewRun();
+            Start.Scenes.ClickStartWave();
+            var game = RAGameManager.FindInstance();
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            // The second tutorial day ends in the breakdown stage.
+            TutorialManager.Instance.currentState = TutorialState.BusBreakdown;
+
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.DealDamage(new Damage { damage = 10000f, damageType = DamageType.Unblockable });
+            }
+            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_end_survivors_died", 60f);
+
+            Assert.True(TutorialManager.IsTutorialComplete);
+            Assert.False(TutorialManager.Instance.Active);
+            Assert.Equal(0, SaveFactory.SaveFile.GetInt(TutorialManager.SkippedKey));
+            Assert.Equal(0f, Time.timeScale);
+            Hint("tutorials/walkthrough_end_survivors_died");
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void TheTutorialIndexListsThePagesAndAPagesButtonShowsItUntilRead()
+        {
+            Load("Main Menu");
+            Start.Scenes.Click(GameObject.Find("Tutorials"));
+            EngineLoop.Run(1f);
+            var entries = Object.FindObjectsOfType<TutorialIndexBubble>();
+            Assert.Equal(2, entries.Length);
+            var texts = entries[0].GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
+            Assert.Equal(new[] { "TUTORIALS/PAGE_BASE_ITEMS", "TUTORIALS/PAGE_ITEM_UPGRADES", "TUTORIALS/PAGE_BASE_ITEMS_TITLE" }, texts);
+            Assert.Single(entries[0].GetComponentsInChildren<GifPlayer>());
+
+            Start.Scenes.ClickNewRun();
+            var button = GameObject.Find("Base Items Tutorial");
+            var bubble = Find<TutorialInfoBubble>();
+            Start.Scenes.Click(button);
+            EngineLoop.Run(1f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("1/2", bubble.transform.Find("Page Number").GetComponent<TextMeshProUGUI>().text);
+            Start.Scenes.Click(GameObject.Find("Next"));
+            EngineLoop.Run(1f);
+            Assert.Equal("TUTORIALS/PAGE_ITEM_UPGRADES", bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+            Start.Scenes.Click(GameObject.Find("Next"));
+            EngineLoop.Run(1f);
+
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(button.activeSelf);
+            Assert.Equal(1, SaveFactory.SaveFile.GetInt("Tutorial Base Items"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        // What the teacher says: the text of its open speech bubble.
+        private static string Said()
+        {
+            var bubble = Object.FindObjectsOfType<TeacherSpeechBubble>().FirstOrDefault(b => b.IsExpanded);
+            return bubble == null ? null : bubble.GetComponentInChildren<TextMeshProUGUI>().text;
+        }
+
+        // Waits until the teacher has said the hint, then clicks it away.
+        private static void Hint(string key)
+        {
+            EngineLoop.RunUntil(() => Said() == key, 30f);
+            Assert.Equal(key, Said());
+            EngineLoop.Run(0.1f);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(EngineLoop.FrameTime);
+        }
+    }
+}
