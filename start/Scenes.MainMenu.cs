@@ -27,7 +27,7 @@ namespace Start
             var specializations = MenuAsset<RunSpecializationList>("Specializations").Set("objects", new ScriptableObject[] { specialization });
             var persistency = MenuRunPersistency(difficulties, specializations);
             var saves = MenuAsset<SaveGameManager>("Save Game Manager").Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<RunSpecializationPersistency>("Specialization Progress").Set("runSpecializations", specializations), persistency });
+                .Set("subPersisterProviders", new ScriptableObject[] { MenuAsset<RunSpecializationPersistency>("Specialization Progress").Set("runSpecializations", specializations), persistency, Encyclopedia() });
 
             MenuDailyMode(difficulties);
             new GameObject("Run Specialization").AddComponent<RunSpecializationSelection>().Set("runSpecialization", specialization);

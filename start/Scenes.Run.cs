@@ -33,7 +33,7 @@ namespace Start
                 .Set("rocketManager", rocket);
             var saves = ScriptableObject.CreateInstance<SaveGameManager>()
                 .Set("versionCode", 110)
-                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency });
+                .Set("subPersisterProviders", new ScriptableObject[] { runPersistency, Encyclopedia() });
             var rater = ScriptableObject.CreateInstance<RunRater>()
                 .Set("multiplierList", RunDatabase<RunMultiplierList>())
                 .Set("ratableList", RunDatabase<RunRatableList>());
@@ -137,6 +137,7 @@ namespace Start
             truck.OnAppearedOnMap += position => Debug.Log("Truck arrives on the map");
             truck.OnArrivedAtBase += () => Debug.Log("Truck is back in the base");
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
+            Encyclopedia().OnUnlockStateChanged += (entry, state) => Debug.Log($"Encyclopedia: {entry.Name} {state}");
         }
 
         private static MissionSelectionManager RunMissions(MapPieceManager pieces, RocketManager rocket)

@@ -26,6 +26,7 @@ namespace Start
             MainMenuCredits(camera, canvas);
             MainMenuAudio(camera, canvas);
             MainMenuTutorial(camera, canvas);
+            MainMenuEncyclopedia(camera, canvas);
         }
 
         public static void BuildGame()
@@ -41,6 +42,7 @@ namespace Start
             GameCamera(camera, canvas);
             GameInfra(camera, canvas);
             GameTutorial(camera, canvas);
+            GameAchievements(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -51,6 +53,8 @@ namespace Start
         static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuTutorial(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuEncyclopedia(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
 
@@ -65,6 +69,8 @@ namespace Start
         static partial void GameInfra(GameObject camera, RectTransform canvas);
 
         static partial void GameTutorial(GameObject camera, RectTransform canvas);
+
+        static partial void GameAchievements(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

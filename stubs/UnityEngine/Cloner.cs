@@ -192,6 +192,17 @@ namespace UnityEngine
                 return map.TryGetValue(o, out var mapped) ? mapped : o;
             }
             var t = value.GetType();
+            // An event's listeners are copied; one set on an object inside the copied hierarchy calls the copy, as a persistent listener would.
+            if (value is Events.UnityEventBase unityEvent)
+            {
+                var copiedEvent = (Events.UnityEventBase)Activator.CreateInstance(t);
+                foreach (var call in unityEvent.Listeners)
+                {
+                    copiedEvent.Listeners.Add(call.Target is Object target && map.TryGetValue(target, out var copiedTarget)
+                        ? Delegate.CreateDelegate(call.GetType(), copiedTarget, call.Method) : call);
+                }
+                return copiedEvent;
+            }
             if (t.IsPrimitive || t.IsEnum || value is string || shallow || typeof(Delegate).IsAssignableFrom(t))
             {
                 return value;

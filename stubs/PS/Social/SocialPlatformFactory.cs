@@ -131,6 +131,8 @@ namespace PS.Social
             {
                 unlockedAchievements[achievementId] = DateTime.UtcNow;
             }
+            // The platform in use is the one Unity's social API reports from.
+            UnityEngine.Social.ReportProgress(achievementId, 100.0, null);
         }
 
         public bool IsAchievementUnlocked(string achievementId)

@@ -21,7 +21,7 @@ namespace UnityEngine.UI
         public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
 
-        [NonSerialized] public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleEvent onValueChanged = new ToggleEvent();
 
         [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
