@@ -140,7 +140,7 @@ namespace Start
             unlocks.AddComponent<CanvasGroup>();
             var unlocksPanel = unlocks.AddComponent<MetaUnlocksPanel>().Set("metaTreePanel", meta).Set("tweenSetting", tween).Set("canvasGroup", unlocks.GetComponent<CanvasGroup>());
 
-            var toggle = EngineLoop.NewPrefab("Path Toggle");
+            var toggle = EngineLoop.NewPrefab("Path Toggle", typeof(RectTransform));
             toggle.AddComponent<Toggle>();
             var togglePrefab = toggle.AddComponent<MetaTreePathToggle>().Set("myToggle", toggle.GetComponent<Toggle>());
             var view = UI("View", tree, Vector2.one).gameObject.AddComponent<CanvasGroup>();

@@ -235,6 +235,9 @@ namespace Start
             return mission;
         }
 
+        // The kinds of the tutorial days' objectives (walking to the target area, looting the first
+        // house, finding a map piece) are not among the game's objectives; objectives to use a
+        // special power stand in for them.
         private static ObjectiveList TutorialObjectives(params string[] ids)
         {
             var objectives = new AbstractObjectiveDefinition[ids.Length];

@@ -84,6 +84,7 @@ namespace Game.Tests
 
             Assert.True(TutorialManager.IsTutorialComplete);
             Assert.False(TutorialManager.Instance.Active);
+            Assert.True(PS.Social.SocialPlatformFactory.Instance.IsAchievementUnlocked("achievements.finish_tutorial"));
             Assert.Equal(0, SaveFactory.SaveFile.GetInt(TutorialManager.SkippedKey));
             Assert.Equal(0f, Time.timeScale);
             Hint("tutorials/walkthrough_end_survivors_died");
@@ -119,6 +120,23 @@ namespace Game.Tests
             Assert.False(button.activeSelf);
             Assert.Equal(1, SaveFactory.SaveFile.GetInt("Tutorial Base Items"));
             Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void AfterTheTutorialTheSpecializationChoiceGetsTheTeachersHintsUntilTheyAreDone()
+        {
+            SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+            Load("Main Menu");
+            Start.Scenes.Click(GameObject.Find("New Run"));
+            EngineLoop.RunUntil(() => Find<MetaTreePanel>().IsExpanded, 10f);
+
+            Hint("tutorials/walkthrough_specialization_start");
+            Hint("tutorials/walkthrough_specialization_end");
+            EngineLoop.Run(1f);
+            Assert.True(TutorialManager.IsSpecTutorialComplete);
+            Assert.False(Find<TeacherBubble>().IsExpanded);
+            // The tree's snap to its first node, which the completion starts, belongs to the meta job.
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Tutorial") || e.StackTrace.Contains("Teacher"));
         }
 
         // What the teacher says: the text of its open speech bubble.
