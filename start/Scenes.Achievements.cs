@@ -11,7 +11,7 @@ namespace Start
             var persistency = Encyclopedia();
             var achievements = Achievements().Objects<AchievementData>();
             var watcher = new GameObject("Achievements");
-            watcher.AddComponent<SurviveNightTimeAchievement>().Set("persistency", persistency).Set("data", achievements[0]).Set("timeNeeded", 10f);
+            watcher.AddComponent<SurviveNightTimeAchievement>().Set("persistency", persistency).Set("data", achievements[0]).Set("timeNeeded", 5f);
             watcher.AddComponent<FinishTutorialAchievement>().Set("persistency", persistency).Set("data", achievements[1]);
             watcher.AddComponent<StockpileFoodAchievement>().Set("persistency", persistency).Set("data", achievements[2]).Set("amountNeeded", 50);
         }

@@ -13,11 +13,11 @@ namespace Game.Tests
         {
             var game = WaveTests.StartWave();
             var night = Start.Scenes.Achievements().Objects<AchievementData>()[0];
-            EngineLoop.Run(60f + 5f);
-            Assert.True(game.IsNight());
+            EngineLoop.RunUntil(game.IsNight, 90f);
+            EngineLoop.Run(3f);
             Assert.False(SocialPlatformFactory.Instance.IsAchievementUnlocked("achievements.survive_night"));
 
-            EngineLoop.Run(6f);
+            EngineLoop.Run(3f);
             Assert.True(SocialPlatformFactory.Instance.IsAchievementUnlocked("achievements.survive_night"));
             Assert.Equal(EncyclopediaUnlockState.Unlocked, Start.Scenes.Encyclopedia().GetUnlockedState(night));
 
