@@ -53,7 +53,7 @@ namespace Start
             var bubble = UI("Info Bubble", canvas, new Vector2(400f, 300f));
             bubble.gameObject.AddComponent<CanvasGroup>();
             bubble.gameObject.AddComponent<EncyclopediaInfoBubble>().Set("tweenSetting", tween)
-                .Set("persistency", MenuAsset<EncyclopediaPersistency>("Encyclopedia"))
+                .Set("persistency", Encyclopedia())
                 .Set("skinPersistency", MenuAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"))
                 .Set("TitleField", MetaText("Title", bubble)).Set("DescriptionField", MetaText("Description", bubble))
                 .Set("bossZombieText", UI("Boss", bubble, Vector2.one).gameObject).Set("legendaryText", UI("Legendary", bubble, Vector2.one).gameObject)

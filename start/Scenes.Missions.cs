@@ -118,36 +118,12 @@ namespace Start
                 EventMission<WeaponUpgraderEventGenerator>("weapon_upgrade", 3).Set("inventory", weapons).Set("possibleMods", new WeaponStatsModifierFactory[0])
             };
 
-            var objectives = TutorialObjectives();
             return ScriptableObject.CreateInstance<MissionSelectionManager>()
                 .Set("defaultMissionGenerators", new[] { expedition })
                 .Set("regularMissionGenerators", new MapMissionGenerator[0])
                 .Set("eventMissionGenerators", eventMissions)
-                .Set("firstTutorialMissionGenerators", new[] { TutorialMission(loot, TutorialState.FirstMap, objectives) })
-                .Set("secondTutorialMissionGenerators", new[] { TutorialMission(loot, TutorialState.SecondMap, objectives) })
                 .Set("mapPieceManager", pieces)
                 .Set("rocketManager", rocket);
-        }
-
-        // A tutorial day's mission: a small map and the day's objectives, set by its adjuster.
-        private static MapMissionGenerator TutorialMission(LootLevelProgression loot, TutorialState state, ObjectiveList objectives)
-        {
-            var adjuster = ScriptableObject.CreateInstance<TutorialMissionAdjuster>()
-                .Set("missionSize", new Vector2Int(3, 3))
-                .Set("Objectives", objectives)
-                .Set("forcedState", state);
-            return ScriptableObject.CreateInstance<MapMissionGenerator>()
-                .Set("missionId", "tutorial_" + state)
-                .Set("nameKey", "mission/expedition_title")
-                .Set("potentialPictures", new[] { RunBlankSprite() })
-                .Set("unsupportedMapSizes", new MapSize[0])
-                .Set("lootLevelProgression", loot)
-                .Set("beforeStartModifier", adjuster)
-                .Set("rareChance", 0f)
-                .Set("minLootNiveu", MapLootNiveu.NORMAL)
-                .Set("maxLootNiveu", MapLootNiveu.NORMAL)
-                .Set("minThreatLevel", MapThreatLevel.BABY)
-                .Set("maxThreatLevel", MapThreatLevel.BABY);
         }
 
         private static T EventMission<T>(string id, int tier, AbstractAvailabilityChecker availability = null) where T : GenericEventMissionGenerator

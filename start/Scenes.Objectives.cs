@@ -37,17 +37,6 @@ namespace Start
             Button("Show All", panel).onClick.AddListener(compact.ShowFullOverview);
         }
 
-        // The objectives of the tutorial's mission days: using the special power on the map.
-        private static ObjectiveList TutorialObjectives()
-        {
-            var usePower = ScriptableObject.CreateInstance<UseSpecialPowerObjetive>()
-                .Set("id", "use_special_power")
-                .Set("descriptionKey", "objectives/use_special_power")
-                .Set("quantity", 1);
-            usePower.name = "use_special_power";
-            return ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", new AbstractObjectiveDefinition[] { usePower });
-        }
-
         // One entry of an objective list: description, progress bar and text, completed mark.
         private static ObjectiveProgressUIInstance ObjectiveEntryPrefab()
         {

@@ -139,6 +139,7 @@ namespace Start
             };
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
             Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += starved => Debug.Log($"Squad fed{(starved ? ", a survivor starved" : "")}: {GameBalance.Instance.FoodBalance.Amount} food left");
+            Encyclopedia().OnUnlockStateChanged += (entry, state) => Debug.Log($"Encyclopedia: {entry.Name} {state}");
         }
 
         private static SurvivorTruck RunTruck()

@@ -46,7 +46,7 @@ namespace Start
                 saves.Set("versionCode", 110).Set("subPersisterProviders", new ScriptableObject[]
                 {
                     SpecializationProgress(),
-                    ProjectAsset<EncyclopediaPersistency>("Encyclopedia Progress"),
+                    Encyclopedia(),
                     ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"),
                     run
                 });

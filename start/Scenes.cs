@@ -31,6 +31,8 @@ namespace Start
             MainMenuLeaderboard(camera, canvas);
             MainMenuDaily(camera, canvas);
             MainMenuSave(camera, canvas);
+            MainMenuTutorial(camera, canvas);
+            MainMenuEncyclopedia(camera, canvas);
         }
 
         public static void BuildGame()
@@ -55,6 +57,8 @@ namespace Start
             GamePause(camera, canvas);
             GameLeaderboard(camera, canvas);
             GameDaily(camera, canvas);
+            GameTutorial(camera, canvas);
+            GameAchievements(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -67,6 +71,10 @@ namespace Start
         static partial void MainMenuCredits(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuAudio(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuTutorial(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuEncyclopedia(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
 
@@ -103,6 +111,9 @@ namespace Start
         static partial void GameLeaderboard(GameObject camera, RectTransform canvas);
 
         static partial void GameDaily(GameObject camera, RectTransform canvas);
+        static partial void GameTutorial(GameObject camera, RectTransform canvas);
+
+        static partial void GameAchievements(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

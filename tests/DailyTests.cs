@@ -141,7 +141,7 @@ namespace Game.Tests
         }
 
         // The seed request goes over the loopback, so frames run until its answer is in.
-        private static DailyModeInformation AwaitDay()
+        internal static DailyModeInformation AwaitDay()
         {
             var daily = DailyModeController.Instance;
             var before = daily.CurrentDailyModeInformation;
@@ -154,13 +154,13 @@ namespace Game.Tests
             return daily.CurrentDailyModeInformation;
         }
 
-        private static void OpenPanel()
+        internal static void OpenPanel()
         {
             Start.Scenes.Click(GameObject.Find("Daily Challenge"));
             EngineLoop.Run(1f);
         }
 
-        private static void StartDailyRun()
+        internal static void StartDailyRun()
         {
             Start.Scenes.Click(GameObject.Find("Start Daily"));
             EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" && !TransitionManager.Instance.VisibleLoading, 10f);

@@ -1,3 +1,4 @@
+using PS.SaveX;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
@@ -23,7 +24,9 @@ namespace Game.Tests
 
             var panel = Find<TutorialObjectivePanel>();
             Assert.Equal("Objectives", panel.Title);
-            var entry = Entries(Find<CompactObjectiveStatusUI>().transform).Single();
+            var entries = Entries(Find<CompactObjectiveStatusUI>().transform);
+            Assert.Equal(2, entries.Length);
+            var entry = entries[0];
             Assert.Equal("Use 1 special power during this mission", Text(entry, "Description"));
             Assert.Equal("0%", Text(entry, "Progress Text"));
             Assert.False(entry.transform.Find("Completed").gameObject.activeSelf);
@@ -31,7 +34,7 @@ namespace Game.Tests
             Start.Scenes.Click(panel.transform.Find("Show All"));
             var overview = Find<ObjectiveOverViewUI>();
             Assert.True(overview.Visible);
-            Assert.Single(Entries(overview.transform));
+            Assert.Equal(2, Entries(overview.transform).Length);
             Assert.False(overview.transform.Find("Window/Skip").gameObject.activeSelf);
             Start.Scenes.Click(overview.transform.Find("Window/Close"));
             Assert.False(overview.transform.Find("Window").gameObject.activeSelf);
@@ -41,11 +44,12 @@ namespace Game.Tests
         [Fact]
         public void APowerObjectiveCountsEachUseAgainstItsRaisedTargetReportsCompletionOnceAndEndsWithTheDay()
         {
+            SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
             Load("Game");
             var game = RAGameManager.FindInstance();
             var system = Find<MissionBasedObjectiveSysten>();
-            var objectives = TutorialObjectives();
-            var objective = (AbstractObjectiveDefinition)objectives.Objectives[0];
+            var objective = (AbstractObjectiveDefinition)TutorialObjectives().Objectives[0];
+            var objectives = ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", new[] { objective });
             var usable = PowerInSlot();
             var completed = new List<ObjectiveSlot>();
             var allCompleted = 0;
