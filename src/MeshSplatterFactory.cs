@@ -1,8 +1,10 @@
 using SplatterSystem;
 using UnityEngine;
 
-public partial class MeshSplatterFactory : MonoBehaviour
+public partial class MeshSplatterFactory : GameObjectSingleton<MeshSplatterFactory>
 {
+    protected override bool dontDestroyOnLoad => false;
+
     [SerializeField] private MeshSplatterManager meshSplatterManager;
 
     public MeshSplatterManager MeshSplatterManager

@@ -45,7 +45,7 @@ public LayerMask EffectLayerMask
     }
 }
 
-public bool IsActive { get; set; }
+public bool IsActive { get; set; } = true;
 
 protected virtual void OnEnable()
 {

@@ -85,7 +85,7 @@ namespace Start
                 .Set("eventProbability", 0.3f)
                 .Set("steps", new[]
                 {
-                    new GameEventProgression.ProgressionStep { fromProgress = 0f, events = new AbstractGameEvent[] { MissionEvent<BaseAttackEvent>("base_attack"), Airstrikes(1, 1.5f) } },
+                    new GameEventProgression.ProgressionStep { fromProgress = 0f, events = new AbstractGameEvent[] { MissionEvent<BaseAttackEvent>("base_attack"), Airstrikes(1, 1.5f), ZombieBoss() } },
                     new GameEventProgression.ProgressionStep { fromProgress = 0.5f, events = new AbstractGameEvent[] { Airstrikes(2, 2f) } }
                 });
             var expedition = ScriptableObject.CreateInstance<MapMissionGenerator>()

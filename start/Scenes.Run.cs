@@ -140,6 +140,7 @@ namespace Start
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
             Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += starved => Debug.Log($"Squad fed{(starved ? ", a survivor starved" : "")}: {GameBalance.Instance.FoodBalance.Amount} food left");
             Encyclopedia().OnUnlockStateChanged += (entry, state) => Debug.Log($"Encyclopedia: {entry.Name} {state}");
+            KillObserver.Instance.DestroyedDamagable += (zombie, dealer) => Debug.Log($"{(zombie as IEnemy)?.TypeStats.Name} killed by {(dealer as CharacterBehaviour)?.Character.Name ?? "the map"} at {(Vector2)zombie.Position}");
         }
 
         private static SurvivorTruck RunTruck()
@@ -162,7 +163,8 @@ namespace Start
             {
                 return existing;
             }
-            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
+            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f, _reloadDuration = 1.5f, _bulletSpeed = 12f, _precision = 70f })
+                .Set("bulletPrefab", CombatBullet("Pistol Bullet"));
             var pistolType = ScriptableObject.CreateInstance<WeaponTypeSpecification>()
                 .Set("weaponType", pistol)
                 .Set("rarity", WeaponRarity("Common"))
@@ -179,6 +181,7 @@ namespace Start
         {
             var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder), typeof(IsVisible), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
             new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(survivor.transform, false);
+            CombatSurvivor(survivor);
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
                 .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });

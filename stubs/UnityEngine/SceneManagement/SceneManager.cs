@@ -212,7 +212,8 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var go in GameObject.AllLive.ToList())
             {
-                if (go.transform.parent == null && !go.dontDestroyOnLoad && go.sceneHandle == handle && !go.isDestroyed)
+                // Prefabs are assets: they outlive the scene whose builder made them.
+                if (go.transform.parent == null && !go.dontDestroyOnLoad && !go.isPrefabAsset && go.sceneHandle == handle && !go.isDestroyed)
                 {
                     go.DestroyNow();
                 }

@@ -124,8 +124,10 @@ namespace UnityEngine
             set
             {
                 var a = anchoredPosition;
+                var kept = AnchoredDescendants();
                 pivotValue = value;
                 anchoredPosition = a;
+                Reanchor(kept);
             }
         }
 
@@ -137,8 +139,34 @@ namespace UnityEngine
             }
             set
             {
+                var kept = AnchoredDescendants();
                 sizeDeltaValue = value;
                 hasChanged = true;
+                Reanchor(kept);
+            }
+        }
+
+        // As in Unity, the children keep their anchored positions when this rect changes, so they
+        // move with their anchors.
+        private System.Collections.Generic.List<(RectTransform, Vector2)> AnchoredDescendants()
+        {
+            var kept = new System.Collections.Generic.List<(RectTransform, Vector2)>();
+            for (int i = 0; i < childCount; i++)
+            {
+                if (GetChild(i) is RectTransform child)
+                {
+                    kept.Add((child, child.anchoredPosition));
+                    kept.AddRange(child.AnchoredDescendants());
+                }
+            }
+            return kept;
+        }
+
+        private static void Reanchor(System.Collections.Generic.List<(RectTransform, Vector2)> kept)
+        {
+            foreach (var (child, position) in kept)
+            {
+                child.anchoredPosition = position;
             }
         }
 

@@ -1,0 +1,211 @@
+using System.Linq;
+using MapGeneration;
+using Pathfinding;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // The zombies of the Game scene: the threat manager, the kill and spawn observers, the
+        // normal spawner with its day, night and final wave progressions and the initial zombies,
+        // the special spawner of the types the threat has unlocked, the spawn points at the corners
+        // of the playable map, the boss event, and the threat pop-up with the new types.
+        static partial void GameZombies(GameObject camera, RectTransform canvas)
+        {
+            var zombies = new GameObject("Zombies");
+            zombies.AddComponent<ZombieThreatManager>();
+            zombies.AddComponent<KillObserver>();
+            zombies.AddComponent<EnemySpawnObserver>();
+
+            var walker = Zombie("walker");
+            var runner = Zombie("runner");
+            var gasZombie = Zombie("gas_zombie");
+            ZombieBoss();
+            var available = zombies.AddComponent<AvailableZombieManager>()
+                .Set("zombiesForTiers", new[]
+                {
+                    new AvailableZombieManager.ZombieTierEntry { requiredThreatIteration = 0, zombieTier = ZombieTier("Tier 1", runner, gasZombie) },
+                    new AvailableZombieManager.ZombieTierEntry { requiredThreatIteration = 2, zombieTier = ZombieTier("Tier 2", gasZombie) }
+                })
+                .Set("amountForIterations", 1);
+
+            // The playable area follows the generated map; the spawn points sit at its corners.
+            var area = (RectTransform)new GameObject("Playable Area", typeof(RectTransform)).transform;
+            area.pivot = Vector2.zero;
+            var points = new[] { Vector2.zero, Vector2.right, Vector2.up, Vector2.one }.Select(corner =>
+            {
+                var point = (RectTransform)new GameObject("Zombie Spawn", typeof(RectTransform)).transform;
+                point.SetParent(area, false);
+                point.anchorMin = point.anchorMax = corner;
+                point.anchoredPosition = Vector2.Scale(Vector2.one - corner * 2f, new Vector2(3f, 3f));
+                return (Transform)point;
+            }).ToArray();
+            RunOnLoaded(() =>
+            {
+                if (Fields.Get(MapGenerationCoordinator.Instance, "playableArea") == null)
+                {
+                    MapGenerationCoordinator.Instance.Set("playableArea", area);
+                }
+                // The pathfinding graph is fitted to each new map.
+                var astar = Object.FindObjectOfType<AstarPath>();
+                if (astar.GetComponent<AStarGraphResizer>() == null)
+                {
+                    astar.gameObject.AddComponent<AStarGraphResizer>();
+                }
+            });
+
+            var progression = ScriptableObject.CreateInstance<ZombieProgressions>();
+            progression.ProgressionDefinition = new[]
+            {
+                ZombieStage(0, new ZombieSpawn { ZombieType = walker, SpawnWeight = 3 }),
+                ZombieStage(1, new ZombieSpawn { ZombieType = runner, SpawnWeight = 1 })
+            };
+            progression.NightProgressionDefinition = new[] { ZombieStage(0, new ZombieSpawn { ZombieType = runner, SpawnWeight = 2 }, new ZombieSpawn { ZombieType = walker, SpawnWeight = 1 }) };
+            progression.FinalWaveProgressionDefinition = new[] { ZombieStage(0, new ZombieSpawn { ZombieType = runner, SpawnWeight = 1 }) };
+            var normal = new GameObject("Normal Zombie Spawner").AddComponent<ProgressBasedZombieSpawner>()
+                .Set("zombieProgression", progression)
+                .Set("spawnPoints", points)
+                .Set("amount", 2)
+                .Set("maxEnemies", 12)
+                .Set("minSpawnFrequency", 6f)
+                .Set("maxSpawnFrequency", 14f);
+            normal.gameObject.AddComponent<InitialZombieSpawner>()
+                .Set("spawner", normal)
+                .Set("map", area)
+                .Set("numberOfZombies", 4)
+                .Set("freeRadiusAroundTruckSpawn", 8f);
+            new GameObject("Special Zombie Spawner").AddComponent<ProgressBasedZombieSpawner>()
+                .Set("zombieProgression", progression)
+                .Set("availableZombies", available)
+                .Set("spawnPoints", points)
+                .Set("amount", 1)
+                .Set("maxEnemies", 2)
+                .Set("minSpawnFrequency", 20f)
+                .Set("maxSpawnFrequency", 30f);
+
+            ZombieThreatBubble();
+        }
+
+        // A zombie type with its stats, looks, gore and prefab: a project asset, as the
+        // encyclopedia lists the types.
+        public static ZombieType Zombie(string id)
+        {
+            var type = ProjectAsset<ZombieType>(id);
+            if (type.LeveledPrefabs.Length > 0)
+            {
+                return type;
+            }
+            var stats = new System.Collections.Generic.Dictionary<string, float[]>
+            {
+                // health, speed, melee range, damage, attacks per second
+                ["walker"] = new[] { 20f, 1f, 0.8f, 2f, 1f },
+                ["runner"] = new[] { 12f, 2f, 0.8f, 1f, 1.5f },
+                ["gas_zombie"] = new[] { 25f, 0.8f, 0.8f, 2f, 1f },
+                ["butcher"] = new[] { 150f, 0.9f, 1f, 5f, 0.8f }
+            }[id];
+            type.Set("id", id).Set("zombieName", "zombies/" + id).Set("description", "zombies/" + id + "_description").Set("icon", RunBlankSprite())
+                .Set("maxHealth", stats[0]).Set("movementSpeed", stats[1]).Set("meleeRange", stats[2]).Set("damage", stats[3]).Set("attacksPerSecond", stats[4])
+                .Set("gorePreset", ZombieGore());
+            var prefab = EngineLoop.NewPrefab(id, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs),
+                id == "butcher" ? typeof(ZombieBoss) : typeof(StupidEnemy), typeof(DamageRepresentation), typeof(FlashOnDamage));
+            prefab.layer = CombatLayer("EnemyUnit");
+            prefab.GetComponent<CircleCollider2D>().radius = 0.4f;
+            prefab.GetComponent<SpriteRenderer>().sprite = type.Icon;
+            prefab.GetComponent<FlashOnDamage>().Set("spriteRenderer", prefab.GetComponent<SpriteRenderer>());
+            prefab.GetComponent<DamageRepresentation>().Set("_pixelExplosion", ZombieGore().PixelExplosion);
+            prefab.GetComponent<StupidEnemy>().Set("typeStats", type);
+            if (id == "gas_zombie")
+            {
+                var cloud = EngineLoop.NewPrefab("Gas Cloud", typeof(DestroyAfterDuration), typeof(ApplyPoisonWhileActive));
+                cloud.GetComponent<DestroyAfterDuration>().Set("duration", -1f);
+                cloud.GetComponent<ApplyPoisonWhileActive>().Set("effectLayerMask", (LayerMask)(1 << CombatLayer("PlayerUnit"))).Set("effectInterval", 0.5f).Set("effectRadius", 1.5f);
+                prefab.AddComponent<ZombieGasSpawner>()
+                    .Set("gasCloudPrefab", cloud.GetComponent<ApplyPoisonWhileActive>())
+                    .Set("projectilePrefab", EngineLoop.NewPrefab("Gas Projectile", typeof(SpriteRenderer)))
+                    .Set("gasDuration", 3f).Set("range", 6f).Set("spawnFrequency", 6f).Set("damagePerSecond", 4f).Set("interval", 0.5f);
+            }
+            if (id == "butcher")
+            {
+                prefab.AddComponent<Boss>();
+                prefab.AddComponent<ForceMucicWhileAlive>();
+            }
+            type.Set("leveledPrefabs", new[] { prefab.GetComponent<StupidEnemy>() });
+            return type;
+        }
+
+        // The boss and the mission event that brings it: it comes out at a spawn point when the
+        // wave of its mission starts.
+        public static GenericSpawnEvent ZombieBoss()
+        {
+            var boss = Zombie("butcher").LeveledPrefabs[0].transform;
+            return ProjectAsset<GenericSpawnEvent>("Boss Event", e => e.Set("_id", "boss").Set("_eventName", "events/boss").Set("_eventDescription", "events/boss_description")
+                .Set("possibleSpawns", new[] { boss }).Set("spawnRadius", 1f));
+        }
+
+        private static ZombieProgressions.ZombieProgressionDefinition ZombieStage(int iteration, params ZombieSpawn[] spawns)
+        {
+            return new ZombieProgressions.ZombieProgressionDefinition { RequiredThreatIteration = iteration, WeightedZombies = spawns };
+        }
+
+        private static TieredAvailableZombies ZombieTier(string name, params ZombieType[] types)
+        {
+            return ProjectAsset<TieredAvailableZombies>(name, t => t.Set("availableZombies", types.Select(z => new ZombieSpawn { ZombieType = z, SpawnWeight = 1 }).ToArray()));
+        }
+
+        // How zombies come apart: the corpse left behind and the pixels a hit zombie bleeds and a
+        // killed one bursts into.
+        private static DeathGorePreset ZombieGore()
+        {
+            return ProjectAsset<DeathGorePreset>("Zombie Gore", gore =>
+            {
+                var blood = EngineLoop.NewPrefab("Zombie Blood", typeof(PixelExplosion)).GetComponent<PixelExplosion>();
+                blood.possibleColors = new[] { Color.red, new Color(0.5f, 0f, 0f) };
+                blood.amountInPixels = 8f;
+                blood.pixelPrefab = EngineLoop.NewPrefab("Blood Pixel", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+                gore.Set("corpseSprites", new[] { RunBlankSprite() }).Set("pixelExplosion", blood);
+            });
+        }
+
+        // The pop-up when the threat rises: old and new level with the level markers, the zombie
+        // types the new threat brings with the first one's description, and the continue button.
+        // It has a canvas of its own after the game manager, so it wakes once the run is loaded.
+        private static void ZombieThreatBubble()
+        {
+            var canvas = new GameObject("Threat Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+            canvas.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+            var tween = ProjectAsset<PanelTweenSetting>("Panel Tween", t => t.ExpandingDuration = t.ShrinkingDuration = 0.2f);
+            var background = UI("Threat Background", canvas, new Vector2(1920f, 1080f)).gameObject.AddComponent<CanvasGroup>();
+            var root = UI("Zombie Threat Bubble", background.transform, new Vector2(600f, 400f));
+            root.gameObject.AddComponent<CanvasGroup>();
+            var display = UI("Threat Display", root, new Vector2(300f, 60f)).gameObject.AddComponent<ZombieThreatDisplay>();
+            display.Set("levelField", Text("Level", display.transform))
+                .Set("levelMarkers", Enumerable.Range(0, 5).Select(i => UI("Marker " + i, display.transform, new Vector2(20f, 20f)).gameObject.AddComponent<Image>()).ToArray());
+            var descriptionRect = UI("New Zombie Description", root, new Vector2(300f, 120f));
+            descriptionRect.gameObject.AddComponent<CanvasGroup>();
+            var description = descriptionRect.gameObject.AddComponent<NewZombieDescriptionInfoBubble>()
+                .Set("tweenSetting", tween).Set("description", Text("Description", descriptionRect));
+            var news = UI("New Zombies", root, new Vector2(500f, 100f));
+            var icons = UI("Icons", news, new Vector2(400f, 64f));
+            var icon = UI("Icon", icons, new Vector2(64f, 64f)).gameObject.AddComponent<Image>();
+            icon.gameObject.SetActive(false);
+            var notification = root.gameObject.AddComponent<ZombieProgressionNotification>()
+                .Set("root", news.gameObject).Set("iconContainer", icons).Set("iconPrefab", icon)
+                .Set("namesField", Text("Names", news)).Set("descriptionBubble", description);
+            var continueButton = Button("Continue", root);
+            var continueText = UI("Continue Text", root, new Vector2(200f, 40f)).gameObject.AddComponent<CanvasGroup>();
+            var bubble = root.gameObject.AddComponent<ZombieStrengthenInfoBubble>()
+                .Set("tweenSetting", tween)
+                .Set("bubbleStayDuration", 3f)
+                .Set("backgroundPanel", background).Set("backgroundFadeDuration", 0.3f)
+                .Set("animator", root.gameObject.AddComponent<Animator>()).Set("initialDelay", 0.5f).Set("animationDelay", 0.2f)
+                .Set("newLevelField", Text("New Level", root)).Set("oldLevelField", Text("Old Level", root))
+                .Set("increasedObject", UI("Increased", root, Vector2.one).gameObject).Set("decreasedObject", UI("Decreased", root, Vector2.one).gameObject)
+                .Set("clickableButton", continueButton.gameObject).Set("clickableDelay", 1f)
+                .Set("continueText", continueText).Set("continueTextFadeDuration", 0.3f)
+                .Set("threatDisplay", display).Set("zombieNotification", notification);
+            continueButton.onClick.AddListener(bubble.Dismiss);
+        }
+    }
+}
