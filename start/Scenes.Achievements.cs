@@ -14,6 +14,10 @@ namespace Start
             watcher.AddComponent<SurviveNightTimeAchievement>().Set("persistency", persistency).Set("data", achievements[0]).Set("timeNeeded", 5f);
             watcher.AddComponent<FinishTutorialAchievement>().Set("persistency", persistency).Set("data", achievements[1]);
             watcher.AddComponent<StockpileFoodAchievement>().Set("persistency", persistency).Set("data", achievements[2]).Set("amountNeeded", 50);
+            watcher.AddComponent<DefeatSpecificZombieAchievement>().Set("persistency", persistency).Set("data", achievements[3]).Set("requirements", new[]
+            {
+                new DefeatSpecificZombieAchievement.ZombieKillRequirement { IdSuffix = "walker", targetTypes = new[] { Zombie("walker") }, TargetAmount = 10 }
+            });
         }
 
         // The game's achievements, a project asset: the encyclopedia lists them by id.
@@ -26,7 +30,7 @@ namespace Start
             }
             var list = ScriptableObject.CreateInstance<AchievementList>().Set("objects", new ScriptableObject[]
             {
-                Achievement("survive_night"), Achievement("finish_tutorial"), Achievement("stockpile_food")
+                Achievement("survive_night"), Achievement("finish_tutorial"), Achievement("stockpile_food"), Achievement("kill_walkers")
             });
             list.name = "Achievements";
             return list;

@@ -88,6 +88,15 @@ namespace Start
             ZombieThreatBubble();
         }
 
+        // What the player does when the threat pop-up has paused the game: waits for its continue
+        // button and clicks it.
+        public static void DismissThreatBubble()
+        {
+            var button = (GameObject)Fields.Get(Object.FindObjectOfType<ZombieStrengthenInfoBubble>(true), "clickableButton");
+            EngineLoop.RunUntil(() => button.activeInHierarchy, 10f);
+            Click(button);
+        }
+
         // A zombie type with its stats, looks, gore and prefab: a project asset, as the
         // encyclopedia lists the types.
         public static ZombieType Zombie(string id)
@@ -106,6 +115,7 @@ namespace Start
                 ["butcher"] = new[] { 150f, 0.9f, 1f, 5f, 0.8f }
             }[id];
             type.Set("id", id).Set("zombieName", "zombies/" + id).Set("description", "zombies/" + id + "_description").Set("icon", RunBlankSprite())
+                .Set("rarity", id == "butcher" ? ProjectAsset<Rarity>("Boss") : null)
                 .Set("maxHealth", stats[0]).Set("movementSpeed", stats[1]).Set("meleeRange", stats[2]).Set("damage", stats[3]).Set("attacksPerSecond", stats[4])
                 .Set("gorePreset", ZombieGore());
             var prefab = EngineLoop.NewPrefab(id, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs),

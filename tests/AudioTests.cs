@@ -77,8 +77,8 @@ namespace Game.Tests
             Assert.True(crickets.isPlaying);
             Assert.Equal(0.1f, crickets.volume, 3);
 
-            gameManager.StartWave(1);
-            EngineLoop.Step(EngineLoop.FrameTime);
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => gameManager.WaveInfo.IsWaveRunning, 30f);
             Assert.False(crickets.isPlaying);
 
             gameManager.WinWave();

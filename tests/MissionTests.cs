@@ -95,8 +95,8 @@ namespace Game.Tests
             Load("Game");
             var game = RAGameManager.FindInstance();
             var events = (GameEventProgression)Start.Fields.Get(game.MissionManager.DefaultMissionGenerators[0], "gameEventProgression");
-            Assert.Equal(new[] { "base_attack", "airstrike_1" }, events.AvailableEvents(0f, 3, 3).Select(e => e.ID));
-            Assert.Equal(new[] { "base_attack", "airstrike_2" }, events.AvailableEvents(0.6f, 3, 3).Select(e => e.ID));
+            Assert.Equal(new[] { "base_attack", "airstrike_1", "boss" }, events.AvailableEvents(0f, 3, 3).Select(e => e.ID));
+            Assert.Equal(new[] { "base_attack", "boss", "airstrike_2" }, events.AvailableEvents(0.6f, 3, 3).Select(e => e.ID));
             var targets = Find<BaseAttackUnitSpecifier>().Attackables;
             var card = OpenMissionCards()[0];
             ((MapMission)card.Mission).PickedModifierEvent = events.AvailableEvents(0f, 3, 3)[0];

@@ -37,6 +37,13 @@ namespace Game.Tests
             CameraTests.OnTheMap();
             EngineLoop.Run(10f);
             var (a, _) = Squad();
+            // The survivor holds still in view instead of going after the zombies.
+            var survivor = a.GetComponent<CharacterBehaviour>();
+            survivor.AutonomousLocks.Add(this);
+            survivor.ForceTarget(null);
+            survivor.Stay();
+            a.transform.position = (Vector2)Camera.main.transform.position;
+            EngineLoop.Run(0.2f);
             var onScreen = a.transform.position;
 
             a.transform.position = onScreen + new Vector3(500f, -1f, 0f);

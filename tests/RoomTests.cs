@@ -87,8 +87,11 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             Assert.Equal("Watchtower", SlotName(0));
             ZombieThreatManager.Instance.ZombieThreatLevel = 10;
+            Start.Scenes.DismissThreatBubble();
             PlayDay();
             Assert.Equal(5, ZombieThreatManager.Instance.ZombieThreatLevel);
+            Start.Scenes.DismissThreatBubble();
+            EngineLoop.Run(1f);
             Assert.Equal("2", Find<RoomDayCounter>().GetComponentInChildren<TextMeshProUGUI>().text);
             Assert.Equal(0, SavedRoomDays());
             Assert.Empty(EngineLoop.Errors);

@@ -60,6 +60,11 @@ namespace Game.Tests
             var times = new List<float>();
             game.NightDifficultyIncrease += () => times.Add(Time.time);
             Start.Scenes.ClickStartWave();
+            // The night's zombies would overrun the squad before the last ticks.
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.BuffAccounting.AddBuff(this, BuffType.Invincible, 1f);
+            }
 
             EngineLoop.RunUntil(() => times.Count >= tick, 300f);
             Assert.InRange(times[tick - 1] - times[tick - 2], interval - 0.05f, interval + 0.05f);
