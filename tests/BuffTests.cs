@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BuffTests : EngineTest
+    {
+        [Fact]
+        public void AGasCloudPulsesPoisonOnTheSurvivorInsideAndEachHitStopsItForAMoment()
+        {
+            CombatTests.ZombieBeside(Start.Scenes.Zombie("gas_zombie"), 4f);
+            var poison = new List<(CharacterBehaviour survivor, float time, float speed, float distance)>();
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                CombatTests.HoldStill(survivor);
+                survivor.ReceivedDamage += (s, damage) =>
+                {
+                    if (damage.damageType == DamageType.Poison)
+                    {
+                        var cloud = Object.FindObjectOfType<ApplyPoisonWhileActive>();
+                        poison.Add((survivor, Time.time, survivor.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor),
+                            Vector2.Distance(cloud.transform.position, survivor.Position) - cloud.EffectRadius - survivor.GetComponent<CircleCollider2D>().radius));
+                    }
+                };
+            }
+
+            EngineLoop.RunUntil(() => poison.Count > 0 && poison.Count(p => p.survivor == poison[0].survivor) >= 2, 15f);
+            var poisoned = poison[0].survivor;
+            var ticks = poison.Where(p => p.survivor == poisoned).Select(p => p.time).ToArray();
+            Assert.InRange(ticks[1] - ticks[0], 0.45f, 0.55f);
+            Assert.All(poison, p => Assert.True(p.distance <= 0f));
+            Assert.Equal(0f, poison[0].speed);
+            EngineLoop.Run(0.3f);
+            Assert.Equal(1f, poisoned.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor));
+            EngineLoop.Run(4f);
+            Assert.Null(Object.FindObjectOfType<ApplyPoisonWhileActive>());
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void EachProviderHoldsOneValuePerBuffAndReadsSumAndProductOverAll()
+        {
+            var buffs = new BuffAccounting();
+            object first = new object(), second = new object();
+            Assert.Equal(0f, buffs.ReadBuffSum((int)BuffType.SpeedFactor));
+            Assert.Equal(1f, buffs.ReadBuffProduct((int)BuffType.SpeedFactor));
+
+            buffs.AddBuff(first, (int)BuffType.SpeedFactor, 2f);
+            buffs.AddBuff(first, (int)BuffType.SpeedFactor, 0.5f);
+            buffs.AddBuff(second, (int)BuffType.SpeedFactor, 3f);
+            Assert.Equal(3.5f, buffs.ReadBuffSum((int)BuffType.SpeedFactor));
+            Assert.Equal(1.5f, buffs.ReadBuffProduct((int)BuffType.SpeedFactor));
+
+            buffs.RemoveBuff(second, (int)BuffType.SpeedFactor);
+            Assert.Equal(0.5f, buffs.ReadBuffProduct((int)BuffType.SpeedFactor));
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CombatTests : EngineTest
+    {
+        [Fact]
+        public void ASurvivorsBulletFliesToAZombieAndHitsItWithKnockbackAndAFlashUntilItIsKilled()
+        {
+            var (survivor, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 3.5f);
+            HoldStill(SurvivorManager.Instance.AliveSurvivorsInTeam[1]);
+            var shots = new List<float>();
+            survivor.GetComponent<AttackExecuter>().AfterAttack += damage => shots.Add(Time.time);
+            var hits = new List<(Damage damage, float time, Vector3 position, float health)>();
+            zombie.ReceivedDamage += (z, damage) => hits.Add((damage, Time.time, zombie.Position, zombie.CurrentHealth));
+            var killer = new List<IDamageDealer>();
+            KillObserver.Instance.DestroyedDamagable += (z, dealer) => { if (z == (IDamagable)zombie) killer.Add(dealer); };
+
+            EngineLoop.RunUntil(() => hits.Count > 0, 5f);
+            var (hit, time, position, health) = hits[0];
+            Assert.Contains(hit.dealer, SurvivorManager.Instance.AliveSurvivorsInTeam);
+            Assert.True(time > shots[0]);
+            Assert.Equal(zombie.MaxHealth - hit.damage, health);
+            EngineLoop.Run(0.05f);
+            Assert.NotEqual(Color.white, zombie.GetComponent<SpriteRenderer>().color);
+            EngineLoop.Run(0.05f);
+            Assert.InRange(Vector2.Dot(zombie.Position - position, hit.direction.normalized), 0.05f, 0.3f);
+
+            EngineLoop.RunUntil(() => killer.Count > 0, 30f);
+            Assert.Contains(killer[0], SurvivorManager.Instance.AliveSurvivorsInTeam);
+            Assert.False(zombie.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void AZombieInMeleeRangeHitsItsSurvivorAtItsAttackRate()
+        {
+            var (_, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 0.5f);
+            var hits = new List<Damage>();
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.ReceivedDamage += (s, damage) => hits.Add(damage);
+            }
+            EngineLoop.Run(1.5f);
+
+            var bites = hits.Where(h => h.dealer == (IDamageDealer)zombie).ToArray();
+            Assert.InRange(bites.Length, 1, 2);
+            Assert.All(bites, h => Assert.Equal(zombie.TypeStats.Damage, h.damage));
+        }
+
+        [Fact]
+        public void ARocketBlastsTheZombiesInItsRadiusButNotTheSquad()
+        {
+            var (survivor, near) = ZombieBeside(Start.Scenes.Zombie("walker"), 1f);
+            var far = Start.Scenes.Zombie("walker").LeveledPrefabs[0];
+            far = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(far.transform).GetComponent<StupidEnemy>();
+            far.transform.position = survivor.Position + new Vector3(-6f, 0f, 0f);
+            var launcher = Start.Scenes.WeaponTypes().Objects<WeaponTypeSpecification>().Single(w => w.name == "Rocket Launcher");
+            var rocket = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(launcher.WeaponInformation.BulletPrefab.transform, out IShootable shootable);
+            rocket.position = survivor.Position + new Vector3(0.5f, 0f, 0f);
+
+            shootable.ShootBullet(new Collider2D[0], Vector3.right, 10f, new Damage { damage = 30f, dealer = survivor }, 7f);
+            EngineLoop.Run(0.3f);
+
+            Assert.True(near.IsCompletelyDamaged);
+            Assert.Equal(far.MaxHealth, far.CurrentHealth);
+            Assert.Equal(survivor.Character.Stats.MaxHealth, survivor.Character.Stats.CurrentHealth);
+        }
+
+        [Fact]
+        public void AnInvincibleZombieShrugsOffBulletsButNotUnblockableDamageAndAVulnerableOneTakesMore()
+        {
+            var (_, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 8f);
+            var provider = new object();
+            zombie.BuffAccounting.AddBuff(provider, EnemyBuffHandler.BuffTypes.INVINCIBLE, 1f);
+            zombie.DealDamage(new Damage { damage = 10f, damageType = DamageType.Bullet });
+            Assert.Equal(zombie.MaxHealth, zombie.CurrentHealth);
+            zombie.DealDamage(new Damage { damage = 10f, damageType = DamageType.Unblockable });
+            Assert.Equal(zombie.MaxHealth - 10f, zombie.CurrentHealth);
+
+            zombie.BuffAccounting.RemoveBuff(provider, EnemyBuffHandler.BuffTypes.INVINCIBLE);
+            zombie.BuffAccounting.AddBuff(provider, BuffType.VulnerabilitySum, 0.5f);
+            zombie.DealDamage(new Damage { damage = 10f });
+            Assert.Equal(zombie.MaxHealth - 25f, zombie.CurrentHealth);
+        }
+
+        // The survivor stops and goes after nothing, as if the player held it.
+        internal static void HoldStill(CharacterBehaviour survivor)
+        {
+            survivor.AutonomousLocks.Add(survivor);
+            survivor.ForceTarget(null);
+            survivor.Stay();
+        }
+
+        // A zombie of the type, from the scene's pool, at the distance to the right of the first
+        // survivor once the squad is out on the map.
+        internal static (CharacterBehaviour, StupidEnemy) ZombieBeside(ZombieType type, float distance)
+        {
+            CameraTests.OnTheMap();
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            EngineLoop.RunUntil(() => squad.All(s => s.IsVisible), 10f);
+            var survivor = squad[0];
+            var zombie = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(type.LeveledPrefabs[0].transform).GetComponent<StupidEnemy>();
+            zombie.transform.position = survivor.Position + new Vector3(distance, 0f, 0f);
+            return (survivor, zombie);
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ZombieTests : EngineTest
+    {
+        [Fact]
+        public void ZombiesComeAtDayAndStrongerAtNightAndTheSquadsKillsAreReported()
+        {
+            Load("Game");
+            var game = RAGameManager.FindInstance();
+            game.TimeUntilNight = 20f;
+            var spawned = new List<IDamagable>();
+            EnemySpawnObserver.Instance.SpawnedDamagable += spawned.Add;
+            var kills = new List<IDamageDealer>();
+            KillObserver.Instance.DestroyedDamagable += (zombie, dealer) => kills.Add(dealer);
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => game.IsNight(), 60f);
+
+            Assert.NotEmpty(spawned);
+            Assert.All(spawned.OfType<StupidEnemy>(), z => Assert.NotNull(z.TypeStats));
+            Assert.Contains(kills, dealer => SurvivorManager.Instance.AliveSurvivorsInTeam.Contains(dealer));
+            EngineLoop.Run(25f);
+            Assert.Contains(KillObserver.Instance.AllStupidEnemies, z => z.Level > 1);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TheSpawnerNeverHasMoreZombiesAliveThanItsCapAndAWonWaveClearsThem()
+        {
+            WaveTests.StartWave();
+            var spawner = Object.FindObjectsOfType<ProgressBasedZombieSpawner>().Single(s => s.name.Contains("Normal"));
+            var zombies = spawner.SpawnZombies(100).ToArray();
+            Assert.NotEmpty(zombies);
+            Assert.Empty(spawner.SpawnZombies(1));
+            zombies[0].GetComponent<StupidEnemy>().DealDamage(new Damage { damage = 1000f });
+            Assert.Single(spawner.SpawnZombies(5));
+
+            WaveTests.ReturnByTruck();
+            Assert.Empty(KillObserver.Instance.AllStupidEnemies);
+            Assert.Empty(Object.FindObjectsOfType<StupidEnemy>());
+        }
+
+        [Fact]
+        public void TheThreatRisesBeforeEveryFifthWaveWithAPopUpOfTheNewZombieTypeThatPausesUntilContinued()
+        {
+            var game = WaveTests.StartWave();
+            var available = Find<AvailableZombieManager>();
+            var first = available.SelectedZombieTypes.Single().ZombieType;
+            game.WaveInfo.WaveNumber = 4;
+            WaveTests.ReturnByTruck();
+            EngineLoop.Run(1f);
+
+            Assert.Equal(5, ZombieThreatManager.Instance.ZombieThreatLevel);
+            Assert.True(PauseManager.Instance.Paused);
+            var bubble = Find<ZombieStrengthenInfoBubble>();
+            Assert.Equal("1", Text(bubble, "Old Level"));
+            Assert.Equal("6", Text(bubble, "New Level"));
+            var added = available.NewestZombieTypes.Single().ZombieType;
+            Assert.NotEqual(first, added);
+            Assert.Equal(added.Name, Text(bubble, "Names"));
+            Assert.Equal(new[] { Color.red, Color.gray }, bubble.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.name.StartsWith("Marker")).Take(2).Select(i => i.color));
+
+            Start.Scenes.DismissThreatBubble();
+            EngineLoop.Run(1f);
+            Assert.False(PauseManager.Instance.Paused);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TheBossComesAtASpawnPointWhenItsMissionsWaveStartsAndItsKillIsRated()
+        {
+            Load("Game");
+            var game = RAGameManager.FindInstance();
+            Start.Scenes.Click(Find<StartButton>().GetActiveButton());
+            var panel = Find<MissionsPanel>();
+            EngineLoop.RunUntil(() => panel.SpawnedItems.Count > 0 && panel.GetComponent<CanvasGroup>().interactable, 10f);
+            var card = (MissionCard)panel.SpawnedItems[0];
+            ((MapMission)card.Mission).PickedModifierEvent = Start.Scenes.ZombieBoss();
+            Start.Scenes.Click(card.MyButton);
+            Assert.Null(Find<ZombieBoss>());
+
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            var boss = Find<ZombieBoss>();
+            var spawns = Find<ProgressBasedZombieSpawner>().SpawnPoints;
+            Assert.Contains(spawns, p => Vector2.Distance(p.position, boss.Position) < 3f);
+            Assert.Equal(1 + ZombieThreatManager.Instance.ZombieThreatLevel, boss.Level);
+            EngineLoop.RunUntil(() => boss.IsCompletelyDamaged, 60f);
+            var rating = (RunRater)Start.Fields.Get(game, "runRater");
+            Assert.Contains(rating.OrderedRatables, r => r is KillRatingPoints k && k.Count == 1);
+        }
+
+        private static string Text(Component root, string name)
+        {
+            return root.GetComponentsInChildren<TextMeshProUGUI>(true).Single(t => t.name == name).text;
+        }
+    }
+}
