@@ -162,7 +162,7 @@ namespace Start
                 var shell = EngineLoop.NewPrefab("Shotgun Shell", typeof(ShotgunBullet));
                 shell.GetComponent<ShotgunBullet>().Set("pelletPrefab", pellet.transform);
                 var blast = EngineLoop.NewPrefab("Rocket Blast", typeof(Explodable), typeof(TriggerExplosionShake));
-                blast.GetComponent<Explodable>().Set("targetLayers", (LayerMask)(1 << CombatLayer("EnemyUnit")));
+                blast.GetComponent<Explodable>().Set("targetLayers", (LayerMask)(1 << CombatLayer("EnemyUnit") | 1));
                 var rocket = EngineLoop.NewPrefab("Rocket", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Rocket));
                 rocket.layer = WeaponBulletLayer();
                 rocket.GetComponent<Rocket>().Set("explosionPrefab", blast.GetComponent<Explodable>());
