@@ -33,6 +33,7 @@ namespace Start
             MainMenuSave(camera, canvas);
             MainMenuTutorial(camera, canvas);
             MainMenuEncyclopedia(camera, canvas);
+            MainMenuTwitch(camera, canvas);
         }
 
         public static void BuildGame()
@@ -59,6 +60,9 @@ namespace Start
             GameDaily(camera, canvas);
             GameTutorial(camera, canvas);
             GameAchievements(camera, canvas);
+            GameMonetize(camera, canvas);
+            GameTwitch(camera, canvas);
+            GameController(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -114,6 +118,14 @@ namespace Start
         static partial void GameTutorial(GameObject camera, RectTransform canvas);
 
         static partial void GameAchievements(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuTwitch(GameObject camera, RectTransform canvas);
+
+        static partial void GameMonetize(GameObject camera, RectTransform canvas);
+
+        static partial void GameTwitch(GameObject camera, RectTransform canvas);
+
+        static partial void GameController(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -1,26 +1,23 @@
-// The crate system's crate on screen: shows one LootCrateInstance and tracks its opening animation state (working replacement).
-using System;
+// The crate system's crate on screen: shows one LootCrateInstance and plays its open animation on its Animator (working replacement).
 using UnityEngine;
 
 namespace PS.Games.CrateSystem
 {
     public partial class LootCrateInstanceRepresentation : MonoBehaviour
     {
+        [SerializeField] private string openState = "Open";
+        [SerializeField] private string idleState = "Idle";
+
         public LootCrateInstance InstanceToRepresent { get; set; }
-
-        public bool IsPlayingOpenAnimation { get; private set; }
-
-        public event Action OpenAnimationStarted;
 
         public void PlayOpenAnimation()
         {
-            IsPlayingOpenAnimation = true;
-            OpenAnimationStarted?.Invoke();
+            GetComponent<Animator>().Play(openState);
         }
 
         public void StopAnimations()
         {
-            IsPlayingOpenAnimation = false;
+            GetComponent<Animator>().Play(idleState);
         }
     }
 }

@@ -1,0 +1,83 @@
+using PS.Games.CrateSystem;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // The base's rewards: the reward redeemer and its display, the TV (rewarded ad) buttons for
+        // parts, the in-app rewarder's bundles, the prestige level with its price, and the crate
+        // manager with the count of unopened crates and the crate opening window.
+        static partial void GameMonetize(GameObject camera, RectTransform canvas)
+        {
+            var display = UI("Reward Display", canvas, new Vector2(300f, 120f));
+            var displayRoot = UI("Reward", display, new Vector2(300f, 120f)).gameObject;
+            displayRoot.SetActive(false);
+            display.gameObject.AddComponent<RewardDisplayManager>()
+                .Set("displayRoot", displayRoot)
+                .Set("rewardIcon", UI("Icon", displayRoot.transform, new Vector2(64f, 64f)).gameObject.AddComponent<Image>())
+                .Set("amountField", Text("Amount", displayRoot.transform))
+                .Set("durationPerReward", 1.5f);
+            new GameObject("Reward Redeemer").AddComponent<RewardRedeemerController>();
+
+            var parts = ScriptableObject.CreateInstance<PartsRewardType>().Set("icon", RunBlankSprite());
+            parts.name = "Parts Reward";
+            var tv = new GameObject("TV Watcher");
+            tv.AddComponent<PartsAndScrapTvWatcher>()
+                .Set("partsRewardType", parts)
+                .Set("tvWatcher", tv.AddComponent<TVWatcher>());
+            TvButton<WaveBasedTVWatcherButton>("Wave TV Button", canvas);
+            var cooldown = ScriptableObject.CreateInstance<ScriptableDuration>().Set("durationInSeconds", 600L);
+            TvButton<TimeBasedWatcherButton>("Timed TV Button", canvas, button => button
+                .Set("buttonId", "timed")
+                .Set("timeSpan", cooldown)
+                .Set("coolDownTime", UI("Cooldown", button.transform, new Vector2(100f, 30f)).gameObject.AddComponent<UnityEngine.UI.Text>())
+                .Set("additionalObjectsToActivateWhenAvailable", new[] { UI("Available", button.transform, Vector2.zero).gameObject }));
+
+            new GameObject("In App Rewarder").AddComponent<InAppRewarder>()
+                .Set("partRewards", new[] { Bundle("Parts Tier 1", parts, 100), Bundle("Parts Tier 2", parts, 500) })
+                .Set("crowbarRewards", new[] { Bundle("Crowbar Tier 1", parts, 50) })
+                .Set("scavengerReward", Bundle("Scavenger Pack", parts, 250))
+                .Set("skinReward", Bundle("Skin Bag", parts, 20));
+
+            new GameObject("Prestige").AddComponent<PrestigeManager>().Set("basePartPriceForPrestige", 1000L);
+            var price = UI("Prestige Price", canvas, new Vector2(200f, 30f)).gameObject;
+            price.AddComponent<PrestigePrice>().Set("prestigePrice", price.AddComponent<UnityEngine.UI.Text>());
+
+            var crates = new GameObject("Loot Crate Manager").AddComponent<LootCrateManager>();
+            var count = UI("Crate Count", canvas, new Vector2(200f, 40f)).gameObject;
+            count.AddComponent<CrateCountDisplay>().Set("text", count.AddComponent<UnityEngine.UI.Text>());
+            var window = UI("Crate Open Window", canvas, new Vector2(800f, 600f));
+            window.gameObject.AddComponent<CanvasGroup>();
+            window.gameObject.AddComponent<CrateOpenWindow>()
+                .Set("button", Button("Open", window))
+                .Set("targetTransform", UI("Crate", window, new Vector2(300f, 300f)))
+                .Set("crateManager", crates);
+        }
+
+        // A TV button: its screen holds the button, the amount and the parts and scrap icons.
+        private static void TvButton<T>(string name, RectTransform canvas, System.Action<T> setup = null) where T : AbstractTvWatcherButton
+        {
+            var root = UI(name, canvas, new Vector2(160f, 80f)).gameObject;
+            root.SetActive(false);
+            var screen = UI("Screen", root.transform, new Vector2(160f, 80f));
+            screen.gameObject.AddComponent<Button>();
+            var button = root.AddComponent<T>()
+                .Set("amountText", UI("Amount", screen, new Vector2(80f, 30f)).gameObject.AddComponent<UnityEngine.UI.Text>())
+                .Set("representationToActivate", screen.gameObject)
+                .Set("partsIcon", UI("Parts", screen, new Vector2(32f, 32f)).gameObject.AddComponent<Image>())
+                .Set("scrapIcon", UI("Scrap", screen, new Vector2(32f, 32f)).gameObject.AddComponent<Image>());
+            setup?.Invoke(button);
+            root.SetActive(true);
+        }
+
+        private static RewardBundleDefinition Bundle(string name, AbstractRewardType type, long amount)
+        {
+            var bundle = ScriptableObject.CreateInstance<RewardBundleDefinition>();
+            bundle.Rewards = new[] { new RewardDefinition { RewardType = type, Arguments = new RewardArguments { Amount = amount } } };
+            bundle.name = name;
+            return bundle;
+        }
+    }
+}
