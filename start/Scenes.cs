@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -163,9 +164,22 @@ namespace Start
         }
 
         // A pointer click on a UI object as the EventSystem sends it: the pointer enters, presses,
-        // releases and clicks; an inactive or non-interactable button refuses it.
+        // releases and clicks; an inactive or non-interactable button refuses it, and the pointer
+        // passes through what lies under a canvas group that doesn't block raycasts.
         public static void Click(GameObject target)
         {
+            for (var t = target.transform; t != null; t = t.parent)
+            {
+                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
+                if (groups.Any(g => !g.blocksRaycasts))
+                {
+                    return;
+                }
+                if (groups.Any(g => g.ignoreParentGroups))
+                {
+                    break;
+                }
+            }
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerEnter = target };
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
