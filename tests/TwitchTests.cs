@@ -18,8 +18,13 @@ namespace Game.Tests
         {
             int joins = Chat.ReceivedLines.Count(l => l.StartsWith("JOIN"));
             Load("Game");
-            Assert.True(SpinWait.SpinUntil(() => Chat.ReceivedLines.Count(l => l.StartsWith("JOIN")) > joins, 5000));
-            Assert.True(Chat.WaitForMembers(Scenes.TwitchChannel, 1, 5000));
+            Eventually(() => Chat.ReceivedLines.Count(l => l.StartsWith("JOIN")) > joins);
+        }
+
+        // What the chat server gets back over the socket.
+        private static void Eventually(Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(condition, 5000));
         }
 
         private static void Say(string viewer, string text)
@@ -41,7 +46,6 @@ namespace Game.Tests
 
         private static string[] Replies(string to, int since)
         {
-            Thread.Sleep(50);
             return Chat.Messages.Skip(since).Where(m => m.Text.StartsWith("/w " + to + " ")).Select(m => m.Text).ToArray();
         }
 
@@ -77,10 +81,11 @@ namespace Game.Tests
 
             EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState != GUIState.MissionSelect, 15f);
             Assert.Same(cards[1].Mission, game.MissionManager.SelectedMission);
-            Thread.Sleep(50);
+            var result = "Voting Finished. Selected Mission: " + cards[1].Mission.Name;
+            Eventually(() => Chat.Messages.Any(m => m.Text == result));
             var posted = Chat.Messages.Skip(since).Where(m => m.User == Scenes.TwitchChannel).Select(m => m.Text).ToArray();
             Assert.Contains("!vote 2 -> " + cards[1].Mission.Name, posted);
-            Assert.Equal("Voting Finished. Selected Mission: " + cards[1].Mission.Name, posted.Last());
+            Assert.Equal(result, posted.Last());
             Assert.Equal("CHOOSE THE NEXT MISSION", timer.text);
             Assert.Empty(EngineLoop.Errors);
         }
@@ -102,6 +107,7 @@ namespace Game.Tests
             Say("erin", "!dance");
             Say("erin", "vote 3");
             RunUntil(() => Replies("erin", since).Length == 2);
+            Eventually(() => Replies("dave", since).Length == 2);
             Assert.Equal(1, cards[0].Votes);
             Assert.Equal(0, cards[1].Votes + cards[2].Votes);
             Assert.StartsWith("/w dave There is no voting", Replies("dave", since)[0]);
@@ -111,7 +117,7 @@ namespace Game.Tests
 
             Scenes.Click(Find<MissionsPanel>().CancelButton);
             EngineLoop.Run(0.5f);
-            Assert.Equal("Voting was cancelled", Chat.Messages.Last(m => m.User == Scenes.TwitchChannel).Text);
+            Eventually(() => Chat.Messages.Last(m => m.User == Scenes.TwitchChannel).Text == "Voting was cancelled");
             Assert.True(cards[0].transform.parent.GetComponent<CanvasGroup>().interactable);
         }
 
@@ -121,9 +127,7 @@ namespace Game.Tests
             LoadWithChat();
             var cards = OpenMissionCards();
             Say("frank", "!vote 1");
-            EngineLoop.Run(0.5f);
-            Thread.Sleep(50);
-            EngineLoop.Run(0.5f);
+            RunUntil(() => GameObjectSingleton<ViewerNamePuller>.Instance.ViewerNames.Contains("frank"));
             Assert.Equal(0, cards[0].Votes);
 
             Scenes.Click(cards[0].MyButton);

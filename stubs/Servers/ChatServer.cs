@@ -48,7 +48,7 @@ namespace Servers
 
         public bool IsRunning => listener != null;
 
-        // Every line the clients have sent, in order.
+        // Every line the clients have sent, in order, each once the server has handled it.
         public IReadOnlyList<string> ReceivedLines
         {
             get
@@ -178,11 +178,12 @@ namespace Servers
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
+                    bool open = Handle(client, line);
                     lock (sync)
                     {
                         receivedLines.Add(line);
                     }
-                    if (!Handle(client, line))
+                    if (!open)
                     {
                         break;
                     }

@@ -125,9 +125,9 @@ namespace UnityEngine
                 InFixedStep = false;
                 RunStarts();
                 ForEachLive("Update");
+                RunTickers(TickPhase.Update);
                 Coroutines.Tick(false);
                 Invokes.Tick();
-                RunTickers(TickPhase.Update);
                 ForEachLive("LateUpdate");
                 RunTickers(TickPhase.LateUpdate);
                 Coroutines.Tick(true);
