@@ -168,7 +168,7 @@ namespace Start
         // passes through what lies under a canvas group that doesn't block raycasts.
         public static void Click(GameObject target)
         {
-            for (var t = target.transform; t != null; t = t.parent)
+            for (var t = target != null ? target.transform : null; t != null; t = t.parent)
             {
                 var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
                 if (groups.Any(g => !g.blocksRaycasts))
