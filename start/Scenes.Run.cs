@@ -1,5 +1,4 @@
 using System.Linq;
-using MapGeneration;
 using Com.LuisPedroFonseca.ProCamera2D;
 using Pathfinding;
 using TMPro;
@@ -13,7 +12,7 @@ namespace Start
     {
         // The run of the Game scene: the game manager with its data assets, the squad, the truck
         // between the base gate and the map, the GUI state with the start and back-to-truck
-        // buttons, the day timer display, the night mode, and the map the truck drives to.
+        // buttons, the day timer display and the night mode.
         static partial void GameRun(GameObject camera, RectTransform canvas)
         {
             if (LayerMask.NameToLayer("EnemyUnit") < 0)
@@ -49,7 +48,6 @@ namespace Start
             var truck = RunTruck();
             RunSquad(saves, skins, weapons);
             RunRecap(canvas, missions, runPersistency, saves, rater, weapons);
-            RunMap();
             if (Object.FindObjectOfType<DailyModeController>(true) == null)
             {
                 new GameObject("Daily Mode").AddComponent<DailyModeController>().Set("connectionTimeout", new TimeoutTimer())
@@ -192,29 +190,6 @@ namespace Start
                 .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
                 .Set("weaponInventory", weapons)
                 .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
-        }
-
-        // The map the truck drives to: one road tile in every direction fills the grid.
-        private static void RunMap()
-        {
-            var tile = EngineLoop.NewPrefab("Road Crossing", typeof(TilePrefab)).GetComponent<TilePrefab>();
-            tile.Connections = new[] { Direction.Up, Direction.Down, Direction.Left, Direction.Right }
-                .Select(d => new ConnectionSpecification(ConnectionType.Road, d)).ToList();
-            tile.joiners = new System.Collections.Generic.List<TileJoiner>();
-            var settings = ScriptableObject.CreateInstance<TileMapGenSetting>();
-            settings.TileSize = new Vector2(10f, 10f);
-            settings.tileBank.Add(new TileMapGenSetting.TileBank { Tiles = { tile } });
-
-            var map = new GameObject("Map Generation");
-            var generator = new GameObject("Tile Map").AddComponent<global::TileMapGenerator>();
-            generator.Settings = settings;
-            map.AddComponent<MapGenerationCoordinator>().Set("tileMapGenerator", generator).Set("mapAdjuster", map.AddComponent<AdjustMapToMission>());
-
-            var astar = new GameObject("A*").AddComponent<AstarPath>();
-            astar.gameObject.AddComponent<GraphUpdateManager>();
-            var grid = astar.data.AddGraph<GridGraph>();
-            grid.width = grid.depth = 10;
-            grid.nodeSize = 1f;
         }
 
         private static void RunStartButton(RectTransform canvas, Inventory weapons)

@@ -42,6 +42,7 @@ namespace Start
             Transition();
             Settings(canvas);
             GameRun(camera, canvas);
+            GameMap(camera, canvas);
             GameMissions(camera, canvas);
             GameNightMissions(camera, canvas);
             GameObjectives(camera, canvas);
@@ -77,6 +78,8 @@ namespace Start
         static partial void MainMenuEncyclopedia(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
+
+        static partial void GameMap(GameObject camera, RectTransform canvas);
 
         static partial void GameMissions(GameObject camera, RectTransform canvas);
 

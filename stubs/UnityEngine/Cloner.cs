@@ -164,6 +164,19 @@ namespace UnityEngine
             }
         }
 
+        // As the engine's serializer does for a new object: a serialized array or list starts empty.
+        internal static void EmptySerializedCollections(object target, Type stopAt)
+        {
+            foreach (var f in SerializedFields(target.GetType(), stopAt))
+            {
+                var t = f.FieldType;
+                if (f.GetValue(target) == null && Serializable(t) && (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                {
+                    f.SetValue(target, t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t));
+                }
+            }
+        }
+
         private static bool Serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t))

@@ -32,6 +32,7 @@ namespace UnityEngine
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            Cloner.EmptySerializedCollections(so, typeof(ScriptableObject));
             Live.Add(so);
             Lifecycle.Call(so, "Awake");
             Lifecycle.Call(so, "OnEnable");

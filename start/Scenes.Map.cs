@@ -1,0 +1,430 @@
+using System.Collections.Generic;
+using System.Linq;
+using Configuration;
+using MapGeneration;
+using Pathfinding;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        private static readonly Direction[] MapDirections = { Direction.Up, Direction.Down, Direction.Left, Direction.Right };
+
+        // The map the truck drives to: the generator with its bank of tiles (every road shape, dead
+        // ends and house blocks) and the special buildings it places first, the pathfinding graph
+        // that follows the map, and what populates the map once it stands: lootable houses and the
+        // survivor house, hazards, billboards, loot crates, weather and the holiday specials.
+        static partial void GameMap(GameObject camera, RectTransform canvas)
+        {
+            if (LayerMask.NameToLayer("Obstacles") < 0)
+            {
+                LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "Obstacles");
+            }
+            var obstacles = LayerMask.NameToLayer("Obstacles");
+            mapLoot.Clear();
+            var settings = MapSettings(obstacles);
+
+            var map = new GameObject("Map Generation");
+            var generator = new GameObject("Tile Map").AddComponent<global::TileMapGenerator>();
+            generator.Settings = settings;
+            map.AddComponent<MapGenerationCoordinator>()
+                .Set("tileMapGenerator", generator)
+                .Set("mapAdjuster", map.AddComponent<AdjustMapToMission>().Set("defaultSettings", settings))
+                .Set("playableArea", UI("Playable Area", null, Vector2.zero));
+
+            var astar = new GameObject("A*").AddComponent<AstarPath>();
+            astar.gameObject.AddComponent<GraphUpdateManager>();
+            astar.gameObject.AddComponent<AStarGraphResizer>();
+            var grid = astar.data.AddGraph<GridGraph>();
+            grid.nodeSize = 1f;
+            grid.collision.mask = 1 << obstacles;
+
+            MapPopulation(obstacles);
+            MapHoliday();
+            RunOnLoaded(() =>
+            {
+                MapMissions();
+                // Until the zombies' part places the spawner whose spawn points the hazards keep
+                // away from.
+                if (Object.FindObjectOfType<ProgressBasedZombieSpawner>(true) == null)
+                {
+                    new GameObject("Zombie Spawner").AddComponent<ProgressBasedZombieSpawner>().Set("spawnPoints", new Transform[0]).enabled = false;
+                }
+                MapLog();
+            });
+        }
+
+        // The generation settings: one bank with a tile for every set of road edges (crossing,
+        // straights, corners, T junctions, dead ends and the house block without a road), a first
+        // pass that places one special building, and the ring of border tiles around the map.
+        private static TileMapGenSetting MapSettings(int obstacles)
+        {
+            var nightLight = EngineLoop.NewPrefab("Night Light", typeof(SpriteRenderer));
+            var hazard = MapHazardPrefab();
+            var bank = new TileMapGenSetting.TileBank();
+            for (var roads = 0; roads < 16; roads++)
+            {
+                var directions = MapDirections.Where((d, i) => (roads & (1 << i)) != 0).ToArray();
+                var name = directions.Length == 0 ? "House Block" : (directions.Length == 1 ? "Dead End " : "Road ") + string.Join(" ", directions);
+                var tile = MapTile(name, obstacles, directions);
+                MapHouse(tile.transform, new Vector2(2f, 8f), obstacles, nightLight, true);
+                MapHouse(tile.transform, new Vector2(8f, 8f), obstacles, nightLight, false);
+                MapPoint<HazardSpawnPoint>("Hazard Spawn", tile.transform, new Vector2(2f, 2f)).Set("possiblehazardPrefabs", new[] { hazard });
+                MapPoint<CrateSpawnPoint>("Crate Spawn", tile.transform, new Vector2(8f, 2f));
+                MapPoint<BillBoardSpawnPoint>("Billboard Spawn", tile.transform, new Vector2(8f, 3.5f)).gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
+                MapPoint<InitialLurkingZombieSpawnpoint>("Lurking Zombies", tile.transform, new Vector2(2f, 3.5f)).Set("spawnRadius", 1f).gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
+                bank.Tiles.Add(tile.GetComponent<TilePrefab>());
+            }
+
+            var specials = new[] { typeof(Hospital), typeof(Supermarket) }.Select(kind =>
+            {
+                var tile = MapTile(kind.Name + " Block", obstacles);
+                MapSpecialBuilding(tile.transform, kind, obstacles);
+                var cluster = ScriptableObject.CreateInstance<FirstPassTile>();
+                cluster.name = tile.name;
+                cluster.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile.GetComponent<TilePrefab>() });
+                return cluster;
+            }).ToArray();
+            var settings = ScriptableObject.CreateInstance<TileMapGenSetting>();
+            settings.name = "Map";
+            settings.TileSize = new Vector2(10f, 10f);
+            settings.GenerateEdgeTiles = true;
+            settings.tileBank.Add(bank);
+            settings.firstPasses.Add(new TileMapGenSetting.FirstPass { possibleTiles = specials });
+            return settings;
+        }
+
+        // A tile, its corner at the cell's corner: roads from the middle to the given edges; every
+        // other edge is fenced off, and opens to a path when the generator joins it to the
+        // neighbouring tile.
+        private static GameObject MapTile(string name, int obstacles, params Direction[] roads)
+        {
+            var root = EngineLoop.NewPrefab(name, typeof(TilePrefab));
+            var tile = root.GetComponent<TilePrefab>();
+            tile.Connections = MapDirections.Select(d => new ConnectionSpecification(roads.Contains(d) ? ConnectionType.Road : ConnectionType.House, d)).ToList();
+            tile.joiners = new List<TileJoiner>();
+            foreach (var direction in MapDirections)
+            {
+                var edge = new Vector2(5f, 5f) + direction.GetVector() * 4.875f;
+                if (roads.Contains(direction))
+                {
+                    MapPiece("Road " + direction, root.transform, (edge + new Vector2(5f, 5f)) / 2f, typeof(SpriteRenderer));
+                    continue;
+                }
+                var fence = MapPiece("Fence " + direction, root.transform, edge, typeof(BoxCollider2D));
+                fence.layer = obstacles;
+                fence.GetComponent<BoxCollider2D>().size = direction == Direction.Up || direction == Direction.Down ? new Vector2(10f, 0.25f) : new Vector2(0.25f, 10f);
+                var path = MapPiece("Path " + direction, root.transform, edge, typeof(SpriteRenderer));
+                path.SetActive(false);
+                tile.joiners.Add(new TileJoiner { direction = direction, HideOnJoin = { fence }, ShowOnJoin = { path } });
+            }
+            return root;
+        }
+
+        // A house on a corner lot: its walls, door, banner and window, and the site the house
+        // spawner may turn into a lootable house; on a survivor lot the survivor who may wait
+        // inside, with the zombies lurking around the house then.
+        private static void MapHouse(Transform tile, Vector2 position, int obstacles, GameObject nightLight, bool survivorLot)
+        {
+            var house = MapComposite("House", tile, position, new Vector2(3f, 3f), obstacles);
+            MapPiece("Door", house, new Vector2(0f, -1.4f), typeof(LootableHouseDoorTarget));
+            ((RectTransform)MapPiece("Site", house, new Vector2(0f, -1.25f), typeof(RectTransform), typeof(DestroyIfNotFrontFacing)).transform).sizeDelta = new Vector2(3f, 0.5f);
+            MapPiece("Window", house, new Vector2(-0.75f, 0.5f), typeof(WindowMarker));
+            var banner = MapPiece("Banner", house, new Vector2(0f, 2f), typeof(LootableHouseFeedback));
+            banner.GetComponent<LootableHouseFeedback>()
+                .Set("lootBanner", MapPiece("Loot Banner", banner.transform, Vector2.zero, typeof(SpriteRenderer)))
+                .Set("helpBanner", MapPiece("Help Banner", banner.transform, Vector2.zero, typeof(SpriteRenderer)));
+            if (!survivorLot)
+            {
+                return;
+            }
+            var survivor = MapPiece("Survivor", house, Vector2.zero, typeof(SurvivorHouseLootRepresentation));
+            var waiting = MapPiece("Waiting Survivor", survivor.transform, Vector2.zero, typeof(SpriteRenderer));
+            waiting.SetActive(false);
+            var lurkers = MapPiece("Lurking Zombies", survivor.transform, Vector2.zero);
+            foreach (var x in new[] { -2f, 2f })
+            {
+                MapPoint<InitialLurkingZombieSpawnpoint>("Lurking Zombie", lurkers.transform, new Vector2(x, -2f)).Set("isActive", false).Set("spawnRadius", 1f);
+            }
+            survivor.GetComponent<SurvivorHouseLootRepresentation>()
+                .Set("character", waiting.GetComponent<SpriteRenderer>())
+                .Set("characterContainer", waiting)
+                .Set("houseFeedback", banner.GetComponent<LootableHouseFeedback>())
+                .Set("supportsNightHouse", true)
+                .Set("nightLightPrefab", nightLight)
+                .Set("ZombieSpawnsContainer", lurkers.transform);
+        }
+
+        // A special building filling a house block: a lootable house of its own, its loot set by
+        // the map's loot level.
+        private static void MapSpecialBuilding(Transform tile, System.Type kind, int obstacles)
+        {
+            var building = MapComposite(kind.Name, tile, new Vector2(5f, 6f), new Vector2(6f, 4f), obstacles);
+            MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
+            var house = MapLootableHouse(building).gameObject;
+            house.AddComponent(kind);
+            house.AddComponent<ManualLootModifier>().Set("lootamounts", MapLootNiveus.Select((level, i) => new LootAmountForLootLevel { mapLootNiveu = level, Amount = 3 + i }).ToArray());
+            house.AddComponent<ManualLootableHouseLoot>()
+                .Set("basicLootAmount", 1)
+                .Set("basiclootSpecifications", new[] { new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Food"), maxSpawns = 3, minSpawns = 1 } })
+                .Set("lootSpecifications", new[]
+                {
+                    new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Parts"), maxSpawns = 5 },
+                    new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Tools"), maxSpawns = 2 }
+                });
+        }
+
+        private static readonly MapLootNiveu[] MapLootNiveus = { MapLootNiveu.LOWEST, MapLootNiveu.LOW, MapLootNiveu.NORMAL, MapLootNiveu.GOOD, MapLootNiveu.EXTRAORDINARY };
+
+        // A building's root, its rect spanning the building, with its walls.
+        private static Transform MapComposite(string name, Transform tile, Vector2 position, Vector2 size, int obstacles)
+        {
+            var building = MapPiece(name, tile, position, typeof(RectTransform), typeof(CompositePrefab));
+            ((RectTransform)building.transform).sizeDelta = size;
+            var walls = MapPiece("Walls", building.transform, new Vector2(0f, 0.25f), typeof(BoxCollider2D));
+            walls.layer = obstacles;
+            walls.GetComponent<BoxCollider2D>().size = size - new Vector2(0f, 0.5f);
+            return building.transform;
+        }
+
+        private static T MapPoint<T>(string name, Transform parent, Vector2 position) where T : Component
+        {
+            return MapPiece(name, parent, position, typeof(T)).GetComponent<T>();
+        }
+
+        // A piece of a prefab, its components added once it is in the prefab.
+        private static GameObject MapPiece(string name, Transform parent, Vector2 position, params System.Type[] components)
+        {
+            var piece = components.Contains(typeof(RectTransform)) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            piece.transform.SetParent(parent, false);
+            piece.transform.localPosition = position;
+            foreach (var component in components.Where(c => c != typeof(RectTransform)))
+            {
+                piece.AddComponent(component);
+            }
+            return piece;
+        }
+
+        // What populates the map: the house spawner and its loot, the survivor house, the hazards,
+        // the billboards with their sign quests, the loot crates and the weather.
+        private static void MapPopulation(int obstacles)
+        {
+            var crateTypes = MapCrateTypes();
+            new GameObject("Lootable House Spawner").AddComponent<LootableHouseSpawner>()
+                .Set("lootableHousePrefab", MapLootableHouse(null).gameObject)
+                .Set("secretLootableHousePrefab", MapSecretHouse())
+                .Set("secretCrateSpecification", crateTypes[4])
+                .Set("worldCrateTypes", crateTypes)
+                .Set("mask", (LayerMask)(1 << obstacles));
+
+            var survivor = EngineLoop.NewPrefab("Rescued Survivor", typeof(SurvivorSpawnLoot));
+            survivor.GetComponent<SurvivorSpawnLoot>()
+                .Set("availableSkins", RunPersistency().Skins)
+                .Set("possibleInitialWeaponProviders", new AbstractScriptableObjectList[] { RunDatabase<WeaponTypeList>(Pistol()) })
+                .Set("weaponInventory", WeaponInventory());
+            new GameObject("Survivor Loot Spawner").AddComponent<SurvivorLootSpawner>()
+                .Set("foodItem", MapLoot("Food"))
+                .Set("survivorForLootLevels", MapLootNiveus.Select((level, i) => new SurvivorForLootLevel
+                {
+                    lootLevel = level,
+                    availableSkins = RunPersistency().Skins,
+                    SurvivorPrefab = survivor,
+                    numberOfFood = 2 + i
+                }).ToArray());
+
+            new GameObject("Hazard Manager").AddComponent<HazardManager>();
+            new GameObject("Billboard Spawner").AddComponent<BillBoardSpawner>()
+                .Set("lootableSigns", new[] { MapLootable<LootableSign>("Billboard", 2f) })
+                .Set("rayCheckMask", (LayerMask)(1 << obstacles))
+                .Set("spawnChance", 0.5f);
+            new GameObject("Loot Crate Spawner").AddComponent<LootCrateSpawner>()
+                .Set("cratePrefab", MapLootable<LootableCrate>("Loot Crate", 2f))
+                .Set("worldCrateTypes", crateTypes);
+            MapWeather();
+        }
+
+        // The house the spawner puts on a site; the looting itself is the looting part's.
+        private static LootableHouse MapLootableHouse(Transform building)
+        {
+            var house = building == null ? EngineLoop.NewPrefab("Lootable House") : MapPiece("Lootable House", building, Vector2.zero);
+            return house.AddComponent<LootableHouse>().Set("timeNeeded", 3f);
+        }
+
+        private static T MapLootable<T>(string name, float timeNeeded) where T : ProgressLootable
+        {
+            var lootable = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            return lootable.AddComponent<T>().Set("timeNeeded", timeNeeded);
+        }
+
+        // The boarded-up house: a few hits throw off the boards over its door and open the house
+        // behind them.
+        private static GameObject MapSecretHouse()
+        {
+            var root = EngineLoop.NewPrefab("Secret House");
+            var door = MapPiece("door", root.transform, new Vector2(0f, -0.2f), typeof(SpriteRenderer));
+            var house = MapLootableHouse(root.transform).gameObject;
+            house.SetActive(false);
+            var boards = new[] { "Board 1", "Board 2" }.Select(n => MapPiece(n, door.transform, Vector2.zero, typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder))).ToArray();
+            root.AddComponent<SecretLootable>()
+                .Set("neededHits", boards.Length)
+                .Set("doorBoards", door)
+                .Set("blockingboards", boards)
+                .Set("lootableHouse", house);
+            return root;
+        }
+
+        // The loot of houses and crates for each map loot level (lowest first), drawn from the
+        // regular and rare lists.
+        private static WorldLootCrateSpecification[] MapCrateTypes()
+        {
+            var regular = MapItems(MapLoot("Food"), MapLoot("Parts"));
+            var rare = MapItems(MapLoot("Tools"));
+            return MapLootNiveus.Select((level, i) => ScriptableObject.CreateInstance<WorldLootCrateSpecification>()
+                .Set("minRandomItems", 1 + i)
+                .Set("maxRandomItems", 2 + i)
+                .Set("minRareItems", i / 2)
+                .Set("additionalRareItems", 1)
+                .Set("spawnChance", 1f + i)
+                .Set("regularList", regular)
+                .Set("rareList", rare)).ToArray();
+        }
+
+        private static DropableItemsList MapItems(params GameObject[] items)
+        {
+            return ScriptableObject.CreateInstance<DropableItemsList>().Set("weightedItems", items.Select(i => new WeightedItem { itemPrefab = i, weight = 1f }).ToArray());
+        }
+
+        // A currency pickup (food, parts or tools); the loot drops are the looting part's.
+        private static GameObject MapLoot(string currency)
+        {
+            if (mapLoot.TryGetValue(currency, out var existing))
+            {
+                return existing;
+            }
+            var item = EngineLoop.NewPrefab(currency + " Loot", typeof(SpriteRenderer), typeof(CircleCollider2D));
+            item.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount
+            {
+                Food = currency == "Food" ? 3 : 0,
+                Parts = currency == "Parts" ? 3 : 0,
+                Tools = currency == "Tools" ? 1 : 0
+            };
+            return mapLoot[currency] = item;
+        }
+
+        private static readonly Dictionary<string, GameObject> mapLoot = new();
+
+        // The poison sprinkler: it sprays for a few seconds and pauses, hurting whatever stands in
+        // its cloud while it sprays.
+        private static GameObject MapHazardPrefab()
+        {
+            var sprinkler = EngineLoop.NewPrefab("Poison Sprinkler", typeof(SpriteRenderer), typeof(AudioSource));
+            var cloud = MapPiece("Poison Cloud", sprinkler.transform, Vector2.zero);
+            cloud.SetActive(false);
+            var area = MapPiece("Damage Area", sprinkler.transform, Vector2.zero);
+            sprinkler.AddComponent<PoisonSprinklerHazard>()
+                .Set("activeTime", 3f)
+                .Set("cooldownTime", 3f)
+                .Set("audioSource", sprinkler.GetComponent<AudioSource>())
+                .Set("particleEffect", cloud)
+                .Set("damageArea", area.AddComponent<ApplyDamageWhileActive>().Set("damagePerSecond", 10f).Set("effectInterval", 0.5f).Set("effectRadius", 1.5f).Set("effectLayerMask", (LayerMask)1));
+            return sprinkler;
+        }
+
+        // Rain or a thunderstorm may start with a wave and stop with a later one; in the holiday
+        // season it may snow.
+        private static void MapWeather()
+        {
+            var weather = new GameObject("Weather");
+            var rain = MapPiece("Rain", weather.transform, Vector2.zero, typeof(ParticleSystem));
+            var storm = MapPiece("Thunderstorm", weather.transform, Vector2.zero, typeof(SpriteRenderer), typeof(Gewitter));
+            storm.GetComponent<Gewitter>().Set("minTime", 4f).Set("maxTime", 10f).Set("flashFadeSpeed", 2f).Set("thunderSound", MapSound("Thunder"));
+            var snow = MapPiece("Snow", weather.transform, Vector2.zero, typeof(ParticleSystem));
+            foreach (var sky in new[] { rain, storm, snow })
+            {
+                sky.SetActive(false);
+            }
+            weather.AddComponent<WeatherManager>()
+                .Set("weatherObjects", new[] { new WeatherManager.WeatherObject { WeatherGOs = new[] { rain } }, new WeatherManager.WeatherObject { WeatherGOs = new[] { rain, storm } } })
+                .Set("chanceForWeather", 0.3f)
+                .Set("chanceForWeatherStop", 0.5f)
+                .Set("christmas", Christmas())
+                .Set("snowObjects", new WeatherManager.WeatherObject { WeatherGOs = new[] { snow } })
+                .Set("chanceForSnow", 0.3f);
+        }
+
+        private static VariableSound MapSound(string name)
+        {
+            var sound = ScriptableObject.CreateInstance<VariableSound>().Set("sourceClips", new[] { AudioClip.Create(name, 1f) });
+            sound.name = name;
+            return sound;
+        }
+
+        // The holiday season: from the 20th of December for 20 days.
+        public static HolidayObject Christmas()
+        {
+            return ProjectAsset<HolidayObject>("Christmas", h => h.Set("startDay", 20).Set("startMonth", 12).Set("durationInDays", 20));
+        }
+
+        // The holiday specials: in the season gifts lie on every map, each bursting into food.
+        private static void MapHoliday()
+        {
+            var specials = new GameObject("Holiday Specials");
+            var christmas = MapPiece("Christmas", specials.transform, Vector2.zero);
+            christmas.SetActive(false);
+            var gift = EngineLoop.NewPrefab("Christmas Gift", typeof(SpriteRenderer), typeof(CircleCollider2D));
+            gift.AddComponent<ChristmasGift>().Set("possibleContent", new[] { new LootContent { loot = MapLoot("Food"), amount = 3 } });
+            christmas.AddComponent<GiftSpawner>()
+                .Set("lootManager", new GameObject("Map Loot Distribution").AddComponent<MapLootDistributionManager>())
+                .Set("amount", 3)
+                .Set("possibleGifts", new AbstractCurrencyLoot[] { gift.GetComponent<ChristmasGift>() });
+            specials.AddComponent<HolidaySpecialManager>().Set("holidaySpecifications", new[]
+            {
+                new HolidaySpec { holiday = Christmas(), objectsToActivateOnSpecial = new[] { christmas } }
+            });
+        }
+
+        // The missions the map offers from the second day on: the rescue of a survivor waiting in a
+        // house, which the billboards' sign quests also offer, and the air drop of a loot crate.
+        private static void MapMissions()
+        {
+            var missions = (MissionSelectionManager)Fields.Get(RAGameManager.FindInstance(), "missionManager");
+            var expedition = missions.DefaultMissionGenerators[0];
+            var rescue = MapMission(expedition, "rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>());
+            missions.Set("regularMissionGenerators", new[] { rescue, MapMission(expedition, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>()) });
+            foreach (var sign in (LootableSign[])Fields.Get(Object.FindObjectOfType<BillBoardSpawner>(), "lootableSigns"))
+            {
+                sign.ExtraMission = rescue;
+            }
+        }
+
+        private static MapMissionGenerator MapMission(MapMissionGenerator expedition, string id, AbstractMissionAdjuster adjuster)
+        {
+            var mission = Object.Instantiate(expedition)
+                .Set("missionId", id)
+                .Set("nameKey", "mission/" + id + "_title")
+                .Set("beforeStartModifier", adjuster)
+                .Set("dayAvailableFrom", 2);
+            mission.name = id;
+            return mission;
+        }
+
+        // The map in the log once the truck is on it: its size and seed, and what populates it.
+        private static void MapLog()
+        {
+            var generator = Object.FindObjectOfType<global::TileMapGenerator>();
+            var weather = Object.FindObjectOfType<WeatherManager>();
+            Object.FindObjectOfType<SurvivorTruck>().OnAppearedOnMap += position =>
+            {
+                var tiles = generator.PlayableTiles.Select(t => t.Representation.name.Replace("(Clone)", "")).ToList();
+                var houses = Object.FindObjectsOfType<LootableHouse>().Where(h => h.GetComponentInParent<DestroyIfNotFrontFacing>() != null).ToList();
+                Debug.Log($"Map of {generator.gridSize.x}x{generator.gridSize.y} tiles from seed {MapGeneratorRandomInstance.CurrentSeed}: "
+                    + $"{tiles.Count(t => t.StartsWith("Road"))} roads, {tiles.Count(t => t.StartsWith("Dead End"))} dead ends, {tiles.Count(t => t == "House Block")} house blocks, "
+                    + $"{Object.FindObjectsOfType<SpecialBuilding>().Length} special buildings; {houses.Count} lootable houses"
+                    + $"{(Object.FindObjectsOfType<SurvivorHouseLootRepresentation>().Length > 0 ? ", a survivor waits in one" : "")}, "
+                    + $"{Object.FindObjectsOfType<PoisonSprinklerHazard>().Length} hazards, {Object.FindObjectsOfType<LootableSign>().Length} billboards, "
+                    + $"{Object.FindObjectsOfType<LootableCrate>().Length} loot crates, {Object.FindObjectsOfType<ChristmasGift>().Length} gifts, weather: {(weather.HasWeather ? "yes" : "none")}");
+            };
+        }
+    }
+}
