@@ -40,9 +40,9 @@ namespace Game.Tests
             Assert.Equal(coordinator.MapBounds.size.y, grid.depth * grid.nodeSize);
             Assert.Equal(coordinator.MapBounds.center, grid.center);
             Assert.Contains(grid.nodes, n => !n.Walkable);
-            var houses = UnityEngine.Object.FindObjectsOfType<LootableHouse>();
-            Assert.NotEmpty(houses);
-            Assert.All(houses, h => Assert.True(h.DoorPosition.IsReachableFrom(coordinator.SurvivorSpawnPoint.position)));
+            var sites = UnityEngine.Object.FindObjectsOfType<DestroyIfNotFrontFacing>().Where(s => s.GetComponentInParent<BorderTileFlag>() == null).ToArray();
+            Assert.NotEmpty(sites);
+            Assert.All(sites, s => Assert.True(s.transform.IsReachableFrom(coordinator.SurvivorSpawnPoint.position)));
 
             Regenerate(mission);
             Assert.Equal(map, Layout(generator));
