@@ -404,7 +404,7 @@ namespace Start
                 .Set("missionId", id)
                 .Set("nameKey", "mission/" + id + "_title")
                 .Set("beforeStartModifier", adjuster)
-                .Set("dayAvailableFrom", 2);
+                .Set("dayAvailableFrom", 1);
             mission.name = id;
             return mission;
         }
@@ -421,7 +421,7 @@ namespace Start
                 Debug.Log($"Map of {generator.gridSize.x}x{generator.gridSize.y} tiles from seed {MapGeneratorRandomInstance.CurrentSeed}: "
                     + $"{tiles.Count(t => t.StartsWith("Road"))} roads, {tiles.Count(t => t.StartsWith("Dead End"))} dead ends, {tiles.Count(t => t == "House Block")} house blocks, "
                     + $"{Object.FindObjectsOfType<SpecialBuilding>().Length} special buildings; {houses.Count} lootable houses"
-                    + $"{(Object.FindObjectsOfType<SurvivorHouseLootRepresentation>().Length > 0 ? ", a survivor waits in one" : "")}, "
+                    + $"{(Object.FindObjectsOfType<SurvivorHouseLootRepresentation>().Any(s => ((GameObject)Fields.Get(s, "characterContainer")).activeSelf) ? ", a survivor waits in one" : "")}, "
                     + $"{Object.FindObjectsOfType<PoisonSprinklerHazard>().Length} hazards, {Object.FindObjectsOfType<LootableSign>().Length} billboards, "
                     + $"{Object.FindObjectsOfType<LootableCrate>().Length} loot crates, {Object.FindObjectsOfType<ChristmasGift>().Length} gifts, weather: {(weather.HasWeather ? "yes" : "none")}");
             };

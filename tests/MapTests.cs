@@ -61,13 +61,13 @@ namespace Game.Tests
             var special = generator.Settings.firstPasses[0].possibleTiles[0];
             var origin = new Vector2(1f, 1f);
             Find<AdjustMapToMission>().AddForcedTile(new MapGeneration.TileMapGenerator.ForcedTile { tilePrefab = special, origin = origin });
-            var settings = new MissionMapSettings { seed = 7, sizeVector = new Vector2Int(3, 3) };
 
-            Regenerate(new MapMission("", settings, null, null, "forced", null, null));
+            Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
             Assert.Contains($"{origin}: {special.name}", Layout(generator));
-            settings.seed = 8;
-            Regenerate(new MapMission("", settings, null, null, "forced", null, null));
+            Regenerate((IMapMission)RAGameManager.FindInstance().MissionManager.SelectedMission);
             Assert.Equal(1, generator.PlayableTiles.Count(t => t.Representation.GetComponentInChildren<SpecialBuilding>() != null));
+            Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
@@ -75,7 +75,7 @@ namespace Game.Tests
         {
             Load("Game");
             var game = RAGameManager.FindInstance();
-            game.WaveInfo.WaveNumber = 2;
+            game.WaveInfo.WaveNumber = 1;
             while (!game.GetAvailableMissions().Any(m => m.MissionId == "rescue"))
             {
                 game.WaveInfo.WaveNumber++;
@@ -107,7 +107,7 @@ namespace Game.Tests
         {
             Load("Game");
             var game = RAGameManager.FindInstance();
-            game.WaveInfo.WaveNumber = 2;
+            game.WaveInfo.WaveNumber = 1;
             while (!game.GetAvailableMissions().Any(m => m.MissionId == "airdrop"))
             {
                 game.WaveInfo.WaveNumber++;
