@@ -1,23 +1,17 @@
-using System.Collections.Generic;
-using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Paged picker of the owned powers that are not equipped; picking one equips it into the slot
-/// chosen through OpenPanelForSlot, and the first cell empties the slot.
+/// The base item picker for powers: its pages of the owned powers that are not equipped, whose
+/// first cell empties the power slot chosen through OpenPanelForSlot.
 /// </summary>
-public class SpecialPowerInventoryPanel : AbstractGridInventoryPanel
+public class SpecialPowerInventoryPanel : BaseItemInventoryPanel
 {
-    [SerializeField] private Inventory inventory;
-    [SerializeField] private GameObject ribbonObject;
-    [SerializeField] private NewItemBadge newItemBadge;
+    [SerializeField] private NewItemBadge newPowerBadge;
 
-    private SpecialPowerPortrait selectingSlot;
+    private SpecialPowerPortrait selectingPowerSlot;
     private SpecialPowerSlotsPanel slotsPanel;
-    private SpecialPowerSlotManager slotManager;
-    private GUIStateManager guiStateManager;
-    private EquipableItemUpgrader equipableItemUpgrader;
+    private EquipableItemUpgrader powerUpgrader;
 
     public override void GetInfoBubble()
     {
@@ -27,67 +21,14 @@ public class SpecialPowerInventoryPanel : AbstractGridInventoryPanel
     protected override void Awake()
     {
         base.Awake();
-        equipableItemUpgrader = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<EquipableItemUpgrader>();
+        powerUpgrader = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<EquipableItemUpgrader>();
         slotsPanel = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SpecialPowerSlotsPanel>();
-        slotManager = GameObjectSingleton<SpecialPowerSlotManager>.Instance;
-        slotManager.OnSlotUnlocked += OnSlotUnlocked;
-    }
-
-    protected override void Start()
-    {
-        base.Start();
-        guiStateManager = GameObjectSingleton<GUIStateManager>.Instance;
-        guiStateManager.OnStateChange += OnStateChange;
-        ClosePanel(true);
-    }
-
-    private void OnDestroy()
-    {
-        if (guiStateManager != null)
-        {
-            guiStateManager.OnStateChange -= OnStateChange;
-        }
-
-        if (slotManager != null)
-        {
-            slotManager.OnSlotUnlocked -= OnSlotUnlocked;
-        }
-    }
-
-    private void OnSlotUnlocked(PowerSlot slot)
-    {
-        ClosePanel(false);
-    }
-
-    private void OnStateChange(GUIState state)
-    {
-        if (state != GUIState.Base)
-        {
-            ClosePanel(false);
-        }
     }
 
     public void OpenPanelForSlot(SpecialPowerPortrait slot)
     {
-        IEquipable[] available = inventory.EquipablesInInventory.Where(t => !t.IsEquipped).ToArray();
-        GeneratePagesData(available);
-        pageIndex = 0;
-        selectingSlot = slot;
-        if (ribbonObject != null)
-        {
-            ribbonObject.SetActive(true);
-        }
-        DisplayCurrentPage();
-    }
-
-    protected override void GeneratePagesData(IEquipable[] items)
-    {
-        var cellsPerPage = collums * maxRows;
-        // The leading null cell empties the slot.
-        var entries = new List<IEquipable> { null };
-        entries.AddRange(items);
-        pages = entries.SplitList(cellsPerPage);
-        navigationButtons.SetActive(pages.Count > 1);
+        OpenPanelForSlot((BaseSlotPortrait) null);
+        selectingPowerSlot = slot;
     }
 
     public override void PopulateWithItems()
@@ -97,7 +38,7 @@ public class SpecialPowerInventoryPanel : AbstractGridInventoryPanel
             var power = equipable as SpecialPowerDefinition;
             var representation = Instantiate(itemPrefab, Vector3.zero, Quaternion.identity, content) as SpecialPowerRepresentation;
             representation.SetItem(power);
-            representation.SetAsNew(power != null && newItemBadge != null && newItemBadge.NewItems.Contains(power));
+            representation.SetAsNew(newPowerBadge.NewItems.Contains(power));
             spawnedItems.Add(representation);
         }
 
@@ -116,53 +57,36 @@ public class SpecialPowerInventoryPanel : AbstractGridInventoryPanel
     {
         highlightedItem = item;
         var representation = highlightedItem as SpecialPowerRepresentation;
-        if (selectingSlot != null && representation != null)
-        {
-            // The old power is released before the new one is equipped.
-            selectingSlot.Slot.Unequip();
-            selectingSlot.Slot.Equip(representation.SpecialPower);
-            selectingSlot.SetItem(representation.SpecialPower);
-        }
-
-        base.SelectItem(item);
+        selectingPowerSlot.Slot.Unequip();
+        selectingPowerSlot.Slot.Equip(representation.SpecialPower);
+        selectingPowerSlot.SetItem(representation.SpecialPower);
         ClosePanel();
     }
 
     public override void HighlightItem(AbstractSelectableIcon item)
     {
-        base.HighlightItem(item);
+        highlightedItem = item;
+        DisplayBubbleForHighlightedItem();
         var representation = item as SpecialPowerRepresentation;
-        if (representation != null && representation.SpecialPower != null && newItemBadge != null)
-        {
-            newItemBadge.RemoveItem(representation.SpecialPower);
-            representation.SetAsNew(false);
-        }
+        newPowerBadge.RemoveItem(representation.SpecialPower);
+        representation.SetAsNew(false);
     }
 
     public override void ClosePanel(bool instant = false)
     {
         base.ClosePanel(instant);
-        if (equipableItemUpgrader != null)
-        {
-            equipableItemUpgrader.ClearPower();
-        }
+        powerUpgrader.ClearPower();
 
-        SetPanelExpanded(false, instant);
-
-        if (selectingSlot != null)
+        if (selectingPowerSlot != null)
         {
-            var slotRef = selectingSlot;
+            var selectingSlotRef = selectingPowerSlot;
             DOVirtual.DelayedCall(.1f, () =>
             {
                 slotsPanel.WaitingForPower = false;
-                slotsPanel.ReHighlightPower(slotRef);
+                slotsPanel.ReHighlightPower(selectingSlotRef);
             });
         }
 
-        selectingSlot = null;
-        if (ribbonObject != null)
-        {
-            ribbonObject.SetActive(false);
-        }
+        selectingPowerSlot = null;
     }
 }

@@ -197,11 +197,6 @@ public class SpecialPowerSlotsPanel : AbstractInventoryPanel
             return;
         }
 
-        foreach (var other in slotManager.Slots)
-        {
-            other.Selected = other == slot;
-        }
-
         slot.MyUsable.Selected();
     }
 

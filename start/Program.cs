@@ -19,6 +19,7 @@ namespace Start
             Scenes.ClickNewRun();
             Debug.Log($"Loaded scene '{SceneManager.GetActiveScene().name}'");
             Scenes.ClickStartWave();
+            Scenes.UsePowerOnMap();
             EngineLoop.Run(seconds * 0.8f);
             Scenes.ClickBackToTruck();
             EngineLoop.Run(seconds * 0.2f);

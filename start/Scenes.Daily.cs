@@ -61,21 +61,12 @@ namespace Start
                 .Set("connectionTimeout", new TimeoutTimer());
         }
 
-        // The game's item and power databases: the daily draws from them, the save looks them up.
+        // The game's item database: the daily draws from it, the save looks items up in it.
         private static BaseItemList BaseItems()
         {
             return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new ScriptableObject[]
             {
                 BaseItem("medkit").Set("guid", "medkit"), BaseItem("sandbags").Set("guid", "sandbags"), BaseItem("generator").Set("guid", "generator")
-            }));
-        }
-
-        private static SpecialPowerList SpecialPowers()
-        {
-            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new ScriptableObject[]
-            {
-                ProjectAsset<SpecialPowerDefinition>("airstrike", p => p.Set("id", "airstrike").Set("_name", "powers/airstrike")),
-                ProjectAsset<SpecialPowerDefinition>("heal", p => p.Set("id", "heal").Set("_name", "powers/heal"))
             }));
         }
 

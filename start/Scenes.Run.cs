@@ -140,6 +140,7 @@ namespace Start
             GUIStateManager.Instance.OnStateChange += state => Debug.Log($"GUI state: {state}");
             Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += starved => Debug.Log($"Squad fed{(starved ? ", a survivor starved" : "")}: {GameBalance.Instance.FoodBalance.Amount} food left");
             Encyclopedia().OnUnlockStateChanged += (entry, state) => Debug.Log($"Encyclopedia: {entry.Name} {state}");
+            Object.FindObjectsOfType<ClickerUsable>().ToList().ForEach(p => p.UsedAtPosition += at => Debug.Log($"Power {Loca.Get(p.Meta.name)} used at {(Vector2)at} for {p.RequiredAmountOfTokens} of its {p.TokenType.AvailableTokens} energy"));
         }
 
         private static SurvivorTruck RunTruck()
@@ -226,7 +227,7 @@ namespace Start
                 .Set("Content", content.gameObject)
                 .Set("startButtons", new[] { button });
             panel.gameObject.AddComponent<UnequippedWarning>()
-                .Set("specialPowerInventory", ScriptableObject.CreateInstance<Inventory>())
+                .Set("specialPowerInventory", PowerInventory())
                 .Set("baseItemInventory", ScriptableObject.CreateInstance<Inventory>())
                 .Set("baseItemSlotManager", ScriptableObject.CreateInstance<BaseItemSlotManager>())
                 .Set("weaponInventory", weapons);

@@ -33,7 +33,7 @@ namespace Start
                 var run = ProjectAsset<RunPersistencyManager>("Run Persistency");
                 var dayTracking = ProjectAsset<DayTrackingPersistency>("Day Tracking")
                     .Set("itemLookup", ProjectAsset<BaseItemList>("Base Items", SaveDatabase))
-                    .Set("powerLookup", ProjectAsset<SpecialPowerList>("Special Powers", SaveDatabase))
+                    .Set("powerLookup", SpecialPowers())
                     .Set("persistencyManager", run)
                     .Set("weaponInventory", weaponInventory)
                     .Set("weaponPersistency", weapons);

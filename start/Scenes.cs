@@ -59,6 +59,7 @@ namespace Start
             GameDaily(camera, canvas);
             GameTutorial(camera, canvas);
             GameAchievements(camera, canvas);
+            GamePowers(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -114,6 +115,8 @@ namespace Start
         static partial void GameTutorial(GameObject camera, RectTransform canvas);
 
         static partial void GameAchievements(GameObject camera, RectTransform canvas);
+
+        static partial void GamePowers(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -50,7 +50,6 @@ namespace Game.Tests
             var system = Find<MissionBasedObjectiveSysten>();
             var objective = (AbstractObjectiveDefinition)TutorialObjectives().Objectives[0];
             var objectives = ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", new[] { objective });
-            var usable = PowerInSlot();
             var completed = new List<ObjectiveSlot>();
             var allCompleted = 0;
             system.ObjectiveCompleted += completed.Add;
@@ -64,11 +63,11 @@ namespace Game.Tests
             var entry = Entries(Find<CompactObjectiveStatusUI>().transform).Single();
             Assert.Equal(2, objective.Quantity);
 
-            Use(usable);
+            UsePower();
             Assert.Equal("50%", Text(entry, "Progress Text"));
             Assert.Empty(completed);
-            Use(usable);
-            Use(usable);
+            UsePower();
+            UsePower();
             Assert.Equal("100%", Text(entry, "Progress Text"));
             Assert.True(entry.transform.Find("Completed").gameObject.activeSelf);
             Assert.Single(completed);
@@ -86,25 +85,14 @@ namespace Game.Tests
             return (ObjectiveList)Start.Fields.Get(Start.Fields.Get(generators[0], "beforeStartModifier"), "Objectives");
         }
 
-        // A power that needs one energy, equipped in a power slot of the base.
-        private static AutoUsable PowerInSlot()
+        // The power in the first slot, used on the map with its energy full once the screen is clear.
+        private static void UsePower()
         {
-            var energy = ScriptableObject.CreateInstance<EnergyType>();
-            var power = ScriptableObject.CreateInstance<SpecialPowerDefinition>();
-            var usable = new GameObject("Airstrike").AddComponent<AutoUsable>()
-                .Set("tokenTypeAsset", power)
-                .Set("tokenType", power)
-                .Set("eventOnActivate", new Vector3UnityEvent());
-            var slot = new GameObject("Power Slot").AddComponent<SpecialPowerSlotProxy>().Set("energyType", energy);
-            EngineLoop.Run(0.1f);
-            slot.Slot.Equip(power);
-            return usable;
-        }
-
-        private static void Use(AutoUsable usable)
-        {
-            ((EnergyType)Start.Fields.Get(Object.FindObjectOfType<SpecialPowerSlotProxy>(), "energyType")).AddTokens(1);
-            usable.Selected();
+            EngineLoop.RunUntil(() => !TransitionManager.Instance.VisibleLoading, 10f);
+            var energy = SpecialPowerSlotManager.Instance.Slots[0].EnergyTypeToUse;
+            energy.AddTokens(energy.MaxAmount);
+            Start.Scenes.Click(Object.FindObjectOfType<SpecialPowerSlotsPanel>().SpawnedItems[0].MyButton);
+            Start.Scenes.ClickOnMap(Vector3.zero);
             EngineLoop.Run(0.1f);
         }
 

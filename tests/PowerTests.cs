@@ -1,0 +1,213 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PowerTests : EngineTest
+    {
+        [Fact]
+        public void ThePowerInASlotIsUsedOnTheMapForItsEnergyHitsThereAndIsBackOnceItsEnergyRefilled()
+        {
+            WaveTests.StartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
+            var spot = truck.transform.position + Vector3.down * 3f;
+            var zombie = Target(spot);
+            var farAway = Target(spot + Vector3.right * 8f);
+            var slot = SpecialPowerSlotManager.Instance.Slots[0];
+            Assert.Equal(10, slot.EnergyTypeToUse.AvailableTokens);
+
+            Start.Scenes.UsePowerOnMap();
+            Assert.Equal(0, slot.EnergyTypeToUse.AvailableTokens);
+            EngineLoop.Run(2f);
+            Assert.True(zombie.Health < 100f);
+            Assert.Equal(100f, farAway.Health);
+            Assert.True(Overlay(0).activeSelf);
+
+            var health = zombie.Health;
+            AudioSource.AllPlayed.Clear();
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            Start.Scenes.ClickOnMap(spot);
+            EngineLoop.Run(2f);
+            Assert.Equal(health, zombie.Health);
+            Assert.Contains(AudioSource.AllPlayed, c => c.name == "Not Enough Energy");
+
+            EngineLoop.Run(7f);
+            Assert.Equal(10, slot.EnergyTypeToUse.AvailableTokens);
+            Assert.False(Overlay(0).activeSelf);
+            Start.Scenes.ClickOnMap(spot);
+            EngineLoop.Run(2f);
+            Assert.True(zombie.Health < health);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void InTheBaseASlotTakesAFoundPowerFromThePickerAndItsEmptyCellEmptiesTheSlot()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            var slot = SpecialPowerSlotManager.Instance.Slots[0];
+            Assert.Equal(2, Slots().SpawnedItems.Count);
+            Assert.Equal("airstrike", slot.EquippedContent.Id);
+
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            var picker = Find<SpecialPowerInventoryPanel>();
+            var cells = picker.SpawnedItems.Cast<SpecialPowerRepresentation>().ToArray();
+            Assert.True(picker.IsExpanded);
+            Assert.Equal(new[] { null, "heal", "orbital_laser" }, cells.Select(c => c.SpecialPower?.Id));
+            Start.Scenes.Click(cells[2].MyButton);
+            EngineLoop.Run(0.5f);
+            Assert.False(picker.IsExpanded);
+            Assert.Equal("orbital_laser", slot.EquippedContent.Id);
+            Assert.Equal("Orbital Laser", ((Component)slot.MyUsable).name);
+            Assert.Equal(15, slot.EnergyTypeToUse.MaxAmount);
+            Assert.False(Start.Scenes.Power("airstrike").IsEquipped);
+
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            Assert.Equal(new[] { null, "airstrike", "heal" }, picker.SpawnedItems.Cast<SpecialPowerRepresentation>().Select(c => c.SpecialPower?.Id));
+            Start.Scenes.Click(picker.SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            Assert.Null(slot.EquippedContent);
+            Assert.True(((GameObject)Start.Fields.Get(Slots().SpawnedItems[0], "emptyObject")).activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Theory]
+        [InlineData(80f, false)]
+        [InlineData(90f, true)]
+        public void TheNextPowerSlotUnlocksForItsPartsCost(float parts, bool unlocks)
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            GameBalance.Instance.PartsBalance.AddAmount(parts);
+            Start.Scenes.Click(Slots().SpawnedItems[1].MyButton);
+            EngineLoop.Run(0.5f);
+            Assert.Equal(unlocks ? "Unlock power slot" : "Not enough parts", Popup.Instance.Title);
+            Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, "confirmButton"));
+            EngineLoop.Run(0.5f);
+            Assert.Equal(unlocks ? 0f : parts, GameBalance.Instance.PartsBalance.Amount);
+            Assert.Equal(unlocks ? 2 : 1, SpecialPowerSlotManager.Instance.UnlockedSlotCount);
+            Assert.Equal(unlocks ? 3 : 2, Slots().SpawnedItems.Count);
+        }
+
+        [Fact]
+        public void TheGamepadUsesTheSlotsPowerAtTheScreenCentreButOnlyDuringAWave()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            UiKitTests.Press(RewiredButtonKey.UseSpecialPower1);
+            Assert.Null(Find<UsableManager>().CurrentActiveUsable);
+
+            Start.Scenes.ClickStartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
+            var centre = Find<WorldMouseClicker>().FindWorldPositionAtScreenTarget(WorldMouseClicker.ScreenCenterPosition());
+            var zombie = Target(centre);
+            UiKitTests.Press(RewiredButtonKey.UseSpecialPower1);
+            Assert.Equal("Precise Airstrike", ((Component)Find<UsableManager>().CurrentActiveUsable).name);
+            UiKitTests.Press(RewiredButtonKey.UseRegroup);
+            Assert.Null(Find<UsableManager>().CurrentActiveUsable);
+            EngineLoop.Run(2f);
+            Assert.True(zombie.Health < 100f);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TheHealToggleArmsTheBasicHealWhichHealsTheMostInjuredSurvivorAtTheClickOnly()
+        {
+            WaveTests.StartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
+            EngineLoop.Run(1f);
+            var survivors = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            survivors[0].Character.Stats.ApplyDamage(40f, null);
+            survivors[1].Character.Stats.ApplyDamage(20f, null);
+            var energy = Find<UsableManager>().HealUsable.TokenType;
+            var category = Find<BasicPowerCategoryPortrait>();
+
+            Start.Scenes.Click(category.toggle);
+            Assert.Same(Find<UsableManager>().HealUsable, Find<UsableManager>().CurrentActiveUsable);
+            Start.Scenes.ClickOnMap(survivors[0].transform.position + Vector3.right * 5f);
+            Assert.Equal(10, energy.AvailableTokens);
+            Start.Scenes.ClickOnMap(survivors[0].transform.position);
+            Assert.Equal(0, energy.AvailableTokens);
+            Assert.False(category.toggle.isOn);
+            var stats = survivors.Select(s => s.Character.Stats).OrderBy(s => s.CurrentHealth).ToArray();
+            Assert.Equal(stats[0].MaxHealth - 20f, stats[0].CurrentHealth);
+            Assert.Equal(stats[1].MaxHealth - 10f, stats[1].CurrentHealth);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Theory]
+        [InlineData(10f, true)]
+        [InlineData(5f, false)]
+        public void TheGeneratorOnTheMapRechargesTheFirstSlotForItsPartsThenCoolsDown(float parts, bool activates)
+        {
+            WaveTests.StartWave();
+            EngineLoop.Run(2f);
+            var energy = SpecialPowerSlotManager.Instance.Slots[0].EnergyTypeToUse;
+            energy.UseTokens(10);
+            GameBalance.Instance.PartsBalance.AddAmount(parts - GameBalance.Instance.PartsBalance.Amount);
+            var generator = Find<EventBasedActivatable>();
+
+            Start.Scenes.ClickOnMap(generator.transform.position);
+            Assert.Equal(activates ? 0f : parts, GameBalance.Instance.PartsBalance.Amount);
+            Assert.Equal(activates ? 10 : 0, energy.AvailableTokens);
+            Assert.Equal(activates, generator.GetComponentInChildren<Image>().enabled);
+
+            if (activates)
+            {
+                GameBalance.Instance.PartsBalance.AddAmount(10f);
+                Start.Scenes.ClickOnMap(generator.transform.position);
+                Assert.Equal(10f, GameBalance.Instance.PartsBalance.Amount);
+            }
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        private static SpecialPowerSlotsPanel Slots()
+        {
+            return Find<SpecialPowerSlotsPanel>();
+        }
+
+        private static GameObject Overlay(int slot)
+        {
+            return (GameObject)Start.Fields.Get(Slots().SpawnedItems[slot].GetComponentInChildren<PowerNotAvailableOverlay>(), "overlay");
+        }
+
+        // Something on the map the powers hit: it takes the damage it is dealt.
+        private static DamageTarget Target(Vector3 position)
+        {
+            var go = new GameObject("Target", typeof(CircleCollider2D), typeof(DamageTarget));
+            go.layer = LayerMask.NameToLayer("EnemyUnit");
+            go.transform.position = position;
+            return go.GetComponent<DamageTarget>();
+        }
+
+        private class DamageTarget : MonoBehaviour, IDamagable
+        {
+            public float Health = 100f;
+
+            public event Action<IDamagable, Damage> ReceivedDamage;
+
+            public event Action<IDamagable, Damage> BeforeDamage;
+
+            public bool IsCompletelyDamaged => Health <= 0f;
+
+            public float RemainingLifePercentage => Health / 100f;
+
+            public Vector3 Position => transform.position;
+
+            public void DealDamage(Damage damage)
+            {
+                BeforeDamage?.Invoke(this, damage);
+                Health -= damage.damage;
+                ReceivedDamage?.Invoke(this, damage);
+            }
+        }
+    }
+}
