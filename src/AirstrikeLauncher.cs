@@ -29,11 +29,7 @@ public class AirstrikeLauncher : MonoBehaviour
         set => plane = value;
     }
 
-    public int BombCount
-    {
-        get => bombCount;
-        set => bombCount = value;
-    }
+    public int BombCount => bombCount;
 
     public void LaunchAirstrike(Vector3 target)
     {

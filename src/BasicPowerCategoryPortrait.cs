@@ -31,8 +31,6 @@ public class BasicPowerCategoryPortrait : MonoBehaviour
 
     public UsableCategory CurrentCategory => category;
 
-    public Usable CurrentUsable => currentUsable;
-
     private void Awake()
     {
         selector = GetComponentInChildren<UsableFromCategorySelector>(true);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -13,14 +12,6 @@ public class TickingUsableTicker : MonoBehaviour
     private Usable usable;
     private RAGameManager gameManager;
     private float timeSinceLastTick;
-
-    public event Action<Usable> Ticked;
-
-    public float TickInterval
-    {
-        get => tickInterval;
-        set => tickInterval = value;
-    }
 
     private void Awake()
     {
@@ -60,6 +51,5 @@ public class TickingUsableTicker : MonoBehaviour
         }
 
         usable.Selected();
-        Ticked?.Invoke(usable);
     }
 }

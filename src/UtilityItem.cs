@@ -6,12 +6,9 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "UtilityItem", menuName = "Equipment/Utility", order = 2)]
 public class UtilityItem : ScriptableObject
 {
-    [SerializeField] private string itemName;
     [SerializeField] private Sprite icon;
     [SerializeField] private StatType[] boostedStats = { StatType.Health };
     [SerializeField] private int boostAmount = 10;
-
-    public string ItemName => itemName;
 
     public Sprite Icon => icon;
 
@@ -20,9 +17,5 @@ public class UtilityItem : ScriptableObject
     /// <summary>
     /// Health healed, or points added to each other boosted stat.
     /// </summary>
-    public int BoostAmount
-    {
-        get => boostAmount;
-        set => boostAmount = value;
-    }
+    public int BoostAmount => boostAmount;
 }

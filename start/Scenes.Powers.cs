@@ -1,6 +1,4 @@
-using System.Linq;
-using DG.Tweening;
-using TMPro;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -48,8 +46,7 @@ namespace Start
                 var energy = PowerEnergy($"Power Slot {i + 1}", 0, slots.transform, out var owner);
                 var proxy = proxies[i] = owner.AddComponent<SpecialPowerSlotProxy>().Set("energyType", energy);
                 proxy.gameObject.AddComponent<EnergyRefiller>().Set("refillAmountInPercent", 1f);
-                var key = RewiredButtonKey.UseSpecialPower1 + proxy.transform.GetSiblingIndex();
-                PowerButton(proxy.gameObject, key, proxy.gameObject.AddComponent<ControllerActivatedSpecialSlot>().Set("slot", proxy).ActivateUsable);
+                PowerButton(proxy.gameObject, RewiredButtonKey.UseSpecialPower1 + i, proxy.gameObject.AddComponent<ControllerActivatedSpecialSlot>().Set("slot", proxy).ActivateUsable);
             }
             PowerButton(slots, RewiredButtonKey.UseSelectedSpecialPower, slots.AddComponent<ControllerActivatedCurrentSpecialPower>().Set("slots", proxies).ActivateUsable);
 
@@ -92,8 +89,8 @@ namespace Start
                 .Set("OnEnded", new UnityEvent());
             UI("Cooldown", generator.transform, Vector2.one).gameObject.AddComponent<Image>().gameObject.AddComponent<ActivatableCooldownCircle>();
             new GameObject("Map Activatables").AddComponent<ActivatableSpawner>()
-                .Set("possibleActivatables", new System.Collections.Generic.List<ActivatableSpawner.ActivatableWeight> { new ActivatableSpawner.ActivatableWeight { activatablePrefab = generator, weight = 1 } })
-                .Set("possibleSpawnPositions", new System.Collections.Generic.List<Transform> { RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)) });
+                .Set("possibleActivatables", new List<ActivatableSpawner.ActivatableWeight> { new ActivatableSpawner.ActivatableWeight { activatablePrefab = generator, weight = 1 } })
+                .Set("possibleSpawnPositions", new List<Transform> { RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)) });
         }
 
         // The game's power databases: the daily draws from it, the save looks powers up in it.

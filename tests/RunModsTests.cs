@@ -74,6 +74,13 @@ namespace Game.Tests
         internal static MetaTreePanel OpenTree(string difficulty)
         {
             Load("Main Menu");
+            // The day's challenge arrives from the seed server in its own time and resets the
+            // difficulty; the player picks one once it is in.
+            for (var i = 0; i < 400 && GameObjectSingleton<DailyModeController>.Instance.CurrentDailyModeInformation == null; i++)
+            {
+                EngineLoop.Step(EngineLoop.FrameTime);
+                System.Threading.Thread.Sleep(5);
+            }
             Start.Scenes.Click(GameObject.Find("New Run"));
             EngineLoop.RunUntil(() => Find<DifficultyUI>().IsExpanded, 5f);
             EngineLoop.Run(0.5f);
