@@ -11,10 +11,9 @@ namespace Game.Tests
         [Fact]
         public void ThePowerInASlotIsUsedOnTheMapForItsEnergyHitsThereAndIsBackOnceItsEnergyRefilled()
         {
-            WaveTests.StartWave();
-            var truck = Find<SurvivorTruck>();
-            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
-            var spot = truck.transform.position + Vector3.down * 3f;
+            Load("Game");
+            StartWaveFromBase();
+            var spot = Find<SurvivorTruck>().transform.position + Vector3.down * 3f;
             var zombie = Target(spot);
             var farAway = Target(spot + Vector3.right * 8f);
             var slot = SpecialPowerSlotManager.Instance.Slots[0];
@@ -96,19 +95,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGamepadUsesTheSlotsPowerAtTheScreenCentreButOnlyDuringAWave()
+        public void TheGamepadUsesTheSelectedSlotsPowerAtTheScreenCentreButOnlyDuringAWave()
         {
             Load("Game");
             EngineLoop.Run(0.5f);
             UiKitTests.Press(RewiredButtonKey.UseSpecialPower1);
             Assert.Null(Find<UsableManager>().CurrentActiveUsable);
 
-            Start.Scenes.ClickStartWave();
-            var truck = Find<SurvivorTruck>();
-            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
+            StartWaveFromBase();
             var centre = Find<WorldMouseClicker>().FindWorldPositionAtScreenTarget(WorldMouseClicker.ScreenCenterPosition());
             var zombie = Target(centre);
-            UiKitTests.Press(RewiredButtonKey.UseSpecialPower1);
+            UiKitTests.Press(RewiredButtonKey.UseSelectedSpecialPower);
             Assert.Equal("Precise Airstrike", ((Component)Find<UsableManager>().CurrentActiveUsable).name);
             UiKitTests.Press(RewiredButtonKey.UseRegroup);
             Assert.Null(Find<UsableManager>().CurrentActiveUsable);
@@ -120,10 +117,8 @@ namespace Game.Tests
         [Fact]
         public void TheHealToggleArmsTheBasicHealWhichHealsTheMostInjuredSurvivorAtTheClickOnly()
         {
-            WaveTests.StartWave();
-            var truck = Find<SurvivorTruck>();
-            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
-            EngineLoop.Run(1f);
+            Load("Game");
+            StartWaveFromBase();
             var survivors = SurvivorManager.Instance.AliveSurvivorsInTeam;
             survivors[0].Character.Stats.ApplyDamage(40f, null);
             survivors[1].Character.Stats.ApplyDamage(20f, null);
@@ -140,6 +135,28 @@ namespace Game.Tests
             var stats = survivors.Select(s => s.Character.Stats).OrderBy(s => s.CurrentHealth).ToArray();
             Assert.Equal(stats[0].MaxHealth - 20f, stats[0].CurrentHealth);
             Assert.Equal(stats[1].MaxHealth - 10f, stats[1].CurrentHealth);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TheOrbitalLaserBurnsWhatIsBelowItOnlyAfterItsStartDelay()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == "orbital_laser").MyButton);
+            StartWaveFromBase();
+            var spot = Find<SurvivorTruck>().transform.position + Vector3.down * 3f;
+            var zombie = Target(spot);
+
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            Start.Scenes.ClickOnMap(spot);
+            Assert.NotNull(Find<OrbitalLaser>());
+            EngineLoop.Run(0.8f);
+            Assert.Equal(100f, zombie.Health);
+            EngineLoop.Run(1f);
+            Assert.True(zombie.Health < 100f);
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -167,6 +184,15 @@ namespace Game.Tests
                 Assert.Equal(10f, GameBalance.Instance.PartsBalance.Amount);
             }
             Assert.Empty(EngineLoop.Errors);
+        }
+
+        // The start button, the first mission, and the truck's drive to the map.
+        private static void StartWaveFromBase()
+        {
+            Start.Scenes.ClickStartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
+            EngineLoop.Run(0.5f);
         }
 
         private static SpecialPowerSlotsPanel Slots()
