@@ -65,6 +65,7 @@ namespace Start
             GameMonetize(camera, canvas);
             GameTwitch(camera, canvas);
             GameController(camera, canvas);
+            GamePowers(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -130,6 +131,8 @@ namespace Start
         static partial void GameTwitch(GameObject camera, RectTransform canvas);
 
         static partial void GameController(GameObject camera, RectTransform canvas);
+
+        static partial void GamePowers(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {
