@@ -36,7 +36,7 @@ namespace Start
                 .Set("muzzleFlash", muzzle.GetComponent<ParticleSystem>())
                 .Set("muzzleLight", light.GetComponent<AnimateLightRadius>());
             survivor.AddComponent<FightHandler>()
-                .Set("sightCheckLayerMask", (LayerMask)(enemies | 1))
+                .Set("sightCheckLayerMask", (LayerMask)(enemies | 1 << CombatLayer("Obstacles")))
                 .Set("muzzleTransform", muzzle.transform);
             survivor.AddComponent<StopOnDamage>();
             survivor.AddComponent<FlashOnDamage>().Set("spriteRenderer", survivor.GetComponent<SpriteRenderer>());

@@ -11,7 +11,8 @@ namespace Start
         // The zombies of the Game scene: the threat manager, the kill and spawn observers, the
         // normal spawner with its day, night and final wave progressions and the initial zombies,
         // the special spawner of the types the threat has unlocked, the spawn points at the corners
-        // of the playable map, the boss event, and the threat pop-up with the new types.
+        // of the playable map, the zombies lurking at the map's tiles, the boss event, and the
+        // threat pop-up with the new types.
         static partial void GameZombies(GameObject camera, RectTransform canvas)
         {
             var zombies = new GameObject("Zombies");
@@ -31,29 +32,20 @@ namespace Start
                 })
                 .Set("amountForIterations", 1);
 
-            // The playable area follows the generated map; the spawn points sit at its corners.
-            var area = (RectTransform)new GameObject("Playable Area", typeof(RectTransform)).transform;
-            area.pivot = Vector2.zero;
-            var points = new[] { Vector2.zero, Vector2.right, Vector2.up, Vector2.one }.Select(corner =>
-            {
-                var point = (RectTransform)new GameObject("Zombie Spawn", typeof(RectTransform)).transform;
-                point.SetParent(area, false);
-                point.anchorMin = point.anchorMax = corner;
-                point.anchoredPosition = Vector2.Scale(Vector2.one - corner * 2f, new Vector2(3f, 3f));
-                return (Transform)point;
-            }).ToArray();
+            // The spawn points sit at the corners of the playable area, which follows the map.
+            var corners = new[] { Vector2.zero, Vector2.right, Vector2.up, Vector2.one };
+            var points = corners.Select(corner => (Transform)new GameObject("Zombie Spawn", typeof(RectTransform)).transform).ToArray();
             RunOnLoaded(() =>
             {
-                if (Fields.Get(MapGenerationCoordinator.Instance, "playableArea") == null)
+                var area = (RectTransform)Fields.Get(MapGenerationCoordinator.Instance, "playableArea");
+                for (var i = 0; i < points.Length; i++)
                 {
-                    MapGenerationCoordinator.Instance.Set("playableArea", area);
+                    var point = (RectTransform)points[i];
+                    point.SetParent(area, false);
+                    point.anchorMin = point.anchorMax = corners[i];
+                    point.anchoredPosition = Vector2.Scale(Vector2.one - corners[i] * 2f, new Vector2(3f, 3f));
                 }
-                // The pathfinding graph is fitted to each new map.
-                var astar = Object.FindObjectOfType<AstarPath>();
-                if (astar.GetComponent<AStarGraphResizer>() == null)
-                {
-                    astar.gameObject.AddComponent<AStarGraphResizer>();
-                }
+                Object.FindObjectOfType<InitialZombieSpawner>().Set("map", area);
             });
 
             var progression = ScriptableObject.CreateInstance<ZombieProgressions>();
@@ -73,9 +65,11 @@ namespace Start
                 .Set("maxSpawnFrequency", 14f);
             normal.gameObject.AddComponent<InitialZombieSpawner>()
                 .Set("spawner", normal)
-                .Set("map", area)
                 .Set("numberOfZombies", 4)
                 .Set("freeRadiusAroundTruckSpawn", 8f);
+            normal.gameObject.AddComponent<InitialLurkingZombieSpawner>()
+                .Set("spawner", normal)
+                .Set("numberOfZombies", 3);
             new GameObject("Special Zombie Spawner").AddComponent<ProgressBasedZombieSpawner>()
                 .Set("zombieProgression", progression)
                 .Set("availableZombies", available)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -33,6 +34,7 @@ namespace Start
             MainMenuSave(camera, canvas);
             MainMenuTutorial(camera, canvas);
             MainMenuEncyclopedia(camera, canvas);
+            MainMenuTwitch(camera, canvas);
         }
 
         public static void BuildGame()
@@ -42,6 +44,7 @@ namespace Start
             Transition();
             Settings(canvas);
             GameRun(camera, canvas);
+            GameMap(camera, canvas);
             GameMissions(camera, canvas);
             GameNightMissions(camera, canvas);
             GameObjectives(camera, canvas);
@@ -59,6 +62,10 @@ namespace Start
             GameDaily(camera, canvas);
             GameTutorial(camera, canvas);
             GameAchievements(camera, canvas);
+            GameMonetize(camera, canvas);
+            GameTwitch(camera, canvas);
+            GameController(camera, canvas);
+            GamePowers(camera, canvas);
             GameZombies(camera, canvas);
             GameCombat(camera, canvas);
         }
@@ -79,6 +86,8 @@ namespace Start
         static partial void MainMenuEncyclopedia(GameObject camera, RectTransform canvas);
 
         static partial void GameRun(GameObject camera, RectTransform canvas);
+
+        static partial void GameMap(GameObject camera, RectTransform canvas);
 
         static partial void GameMissions(GameObject camera, RectTransform canvas);
 
@@ -116,6 +125,16 @@ namespace Start
         static partial void GameTutorial(GameObject camera, RectTransform canvas);
 
         static partial void GameAchievements(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuTwitch(GameObject camera, RectTransform canvas);
+
+        static partial void GameMonetize(GameObject camera, RectTransform canvas);
+
+        static partial void GameTwitch(GameObject camera, RectTransform canvas);
+
+        static partial void GameController(GameObject camera, RectTransform canvas);
+
+        static partial void GamePowers(GameObject camera, RectTransform canvas);
 
         static partial void GameZombies(GameObject camera, RectTransform canvas);
 
@@ -157,9 +176,22 @@ namespace Start
         }
 
         // A pointer click on a UI object as the EventSystem sends it: the pointer enters, presses,
-        // releases and clicks; an inactive or non-interactable button refuses it.
+        // releases and clicks; an inactive or non-interactable button refuses it, and the pointer
+        // passes through what lies under a canvas group that doesn't block raycasts.
         public static void Click(GameObject target)
         {
+            for (var t = target != null ? target.transform : null; t != null; t = t.parent)
+            {
+                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
+                if (groups.Any(g => !g.blocksRaycasts))
+                {
+                    return;
+                }
+                if (groups.Any(g => g.ignoreParentGroups))
+                {
+                    break;
+                }
+            }
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerEnter = target };
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);

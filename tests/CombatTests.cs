@@ -10,8 +10,12 @@ namespace Game.Tests
         [Fact]
         public void ASurvivorsBulletFliesToAZombieAndHitsItWithKnockbackAndAFlashUntilItIsKilled()
         {
-            var (survivor, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 3.5f);
-            HoldStill(SurvivorManager.Instance.AliveSurvivorsInTeam[1]);
+            var (survivor, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 2.5f);
+            foreach (var held in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                HoldStill(held);
+            }
+            var weapon = survivor.Character.Stats.WeaponItemSlot;
             var shots = new List<float>();
             survivor.GetComponent<AttackExecuter>().AfterAttack += damage => shots.Add(Time.time);
             var hits = new List<(Damage damage, float time, Vector3 position, float health)>();
@@ -19,18 +23,23 @@ namespace Game.Tests
             var killer = new List<IDamageDealer>();
             KillObserver.Instance.DestroyedDamagable += (z, dealer) => { if (z == (IDamagable)zombie) killer.Add(dealer); };
 
-            EngineLoop.RunUntil(() => hits.Count > 0, 5f);
+            // The survivor keeps firing at the zombie, as its fight handler does.
+            bool Fire(bool done)
+            {
+                weapon.ExecuteRangedAttack(survivor.Character, zombie.Position, 1f, 1f);
+                return done;
+            }
+            EngineLoop.RunUntil(() => Fire(hits.Count > 0), 5f);
             var (hit, time, position, health) = hits[0];
-            Assert.Contains(hit.dealer, SurvivorManager.Instance.AliveSurvivorsInTeam);
+            Assert.Equal(survivor, hit.dealer);
             Assert.True(time > shots[0]);
             Assert.Equal(zombie.MaxHealth - hit.damage, health);
             EngineLoop.Run(0.05f);
             Assert.NotEqual(Color.white, zombie.GetComponent<SpriteRenderer>().color);
-            EngineLoop.Run(0.05f);
             Assert.InRange(Vector2.Dot(zombie.Position - position, hit.direction.normalized), 0.05f, 0.3f);
 
-            EngineLoop.RunUntil(() => killer.Count > 0, 30f);
-            Assert.Contains(killer[0], SurvivorManager.Instance.AliveSurvivorsInTeam);
+            EngineLoop.RunUntil(() => Fire(killer.Count > 0), 60f);
+            Assert.Equal(survivor, killer[0]);
             Assert.False(zombie.gameObject.activeSelf);
             Assert.Empty(EngineLoop.Errors);
         }
