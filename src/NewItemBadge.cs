@@ -14,6 +14,7 @@ public class NewItemBadge : MonoBehaviour
     private GameObject badge;
 
     private readonly List<IEquipable> newItems = new List<IEquipable>();
+    private readonly HashSet<IEquipable> handedOut = new HashSet<IEquipable>();
     public List<IEquipable> NewItems => newItems;
 
     private void Awake()
@@ -37,8 +38,12 @@ public class NewItemBadge : MonoBehaviour
 
     private void OnItemAdded(IEquipable item, bool systemAdd)
     {
-        // Items the game hands out by itself are not news to the player.
-        if (systemAdd || item == null || newItems.Contains(item))
+        // Items the game hands out by itself are not news to the player, nor when added again.
+        if (systemAdd && item != null)
+        {
+            handedOut.Add(item);
+        }
+        if (systemAdd || item == null || newItems.Contains(item) || handedOut.Contains(item))
         {
             return;
         }

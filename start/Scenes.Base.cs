@@ -179,13 +179,12 @@ namespace Start
                 .Set("foodText", Text("Food Cost", card));
         }
 
-        // The sandbags the save holds, with their upgrade: while in a slot each lowers the damage
-        // every survivor takes, through an effect on the survivor prefab, which the run builds.
+        // The sandbags, with their upgrade: while in a slot each lowers the damage every survivor
+        // takes, through an effect on the survivor prefab, which the run builds.
         private static void BaseItemEffects()
         {
             new GameObject("Upgrade Cost Modifier").AddComponent<UpgradeCostModifierProvider>();
-            var inventory = (Inventory)Fields.Get(Object.FindObjectOfType<BaseSlotsPanel>(true), "baseItemInventory");
-            var sandbags = inventory.EquipablesInInventory.OfType<BaseItemDefinition>().First(i => i.Id == "sandbags");
+            var sandbags = BaseItem("sandbags");
             var upgrade = BaseItem("sandbags_upgrade");
             sandbags.Set("upgrade", upgrade);
 

@@ -170,7 +170,7 @@ namespace Start
                 return existing;
             }
             var medkit = BaseItem("medkit");
-            var airstrike = MetaPower("airstrike");
+            var airstrike = Power("airstrike");
             var shotgun = MenuAsset<WeaponInformation>("Shotgun").Set("id", "shotgun").Set("weaponIcon", new Sprite());
             var survivor = MenuAsset<RunSpecialization>("Survivor").Set("specializationId", "survivor")
                 .Set("specializationColor", new Color(0.9f, 0.6f, 0.2f))

@@ -60,22 +60,7 @@ namespace Start
             var beamSpawner = laser.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", beam).Set("postProcessInstance", new GOUnityEvent());
             ((Vector3UnityEvent)Fields.Get(laser, "eventOnMousePosition")).AddListener(beamSpawner.SpawnAtPosition);
 
-            // The run's found powers, as its save holds them: all in the inventory, the first
-            // slot unlocked with the airstrike in it.
-            var inventory = PowerInventory();
-            inventory.Clear();
-            foreach (var power in SpecialPowers().Objects<SpecialPowerDefinition>())
-            {
-                power.IsEquipped = false;
-                inventory.AddToInventory(power, true);
-            }
-            RunOnLoaded(() =>
-            {
-                proxies[0].Slot.IsUnlocked = true;
-                proxies[0].Slot.Equip(Power("airstrike"));
-            });
-
-            PowerPanels(canvas, tween, inventory);
+            PowerPanels(canvas, tween, PowerInventory());
 
             var generator = EngineLoop.NewPrefab("Generator", typeof(SpriteRenderer), typeof(BoxCollider2D));
             var charger = generator.AddComponent<EnergyCharger>().Set("type", proxies[0].EnergyTypeToUse).Set("amount", 100);

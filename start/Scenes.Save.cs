@@ -32,7 +32,7 @@ namespace Start
                 var weapons = WeaponSave();
                 var run = ProjectAsset<RunPersistencyManager>("Run Persistency");
                 var dayTracking = ProjectAsset<DayTrackingPersistency>("Day Tracking")
-                    .Set("itemLookup", ProjectAsset<BaseItemList>("Base Items", SaveDatabase))
+                    .Set("itemLookup", BaseItems())
                     .Set("powerLookup", SpecialPowers())
                     .Set("persistencyManager", run)
                     .Set("weaponInventory", weaponInventory)
@@ -42,7 +42,7 @@ namespace Start
                     .Set("runSpecializationList", specializations)
                     .Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"))
                     .Set("rocketManager", ProjectAsset<RocketManager>("Rocket"))
-                    .Set("subPersisterProviders", new ScriptableObject[] { dayTracking, ProjectAsset<RunRatingStatsPersistency>("Rating Stats"), weapons, RoomSave() });
+                    .Set("subPersisterProviders", new ScriptableObject[] { dayTracking, ProjectAsset<RunRatingStatsPersistency>("Rating Stats"), weapons, RoomSave(), BaseItemSave(), PowerSave() });
                 saves.Set("versionCode", 110).Set("subPersisterProviders", new ScriptableObject[]
                 {
                     SpecializationProgress(),
@@ -72,9 +72,16 @@ namespace Start
             return ProjectAsset<RunPersistencyManager>("Run Persistency");
         }
 
-        private static void SaveDatabase(AbstractScriptableObjectDatabase database)
+        // The run's base items and powers with their slots.
+        private static BaseItemInventoryPersistency BaseItemSave()
         {
-            database.Set("objects", new ScriptableObject[0]);
+            return ProjectAsset<BaseItemInventoryPersistency>("Base Item Save", save => save.Set("equipableInventory", BaseItemInventory())
+                .Set("itemTypeList", BaseItems()).Set("baseItemSlotManager", BaseItemSlots()));
+        }
+
+        private static SpecialPowerPersistency PowerSave()
+        {
+            return ProjectAsset<SpecialPowerPersistency>("Special Power Save", save => save.Set("equipableInventory", PowerInventory()).Set("itemTypeList", SpecialPowers()));
         }
     }
 }

@@ -18,14 +18,15 @@ namespace Start
             tween.ShrinkingDuration = 0.2f;
             tween.ShrinkingEase = Ease.InBack;
 
-            var inventory = ScriptableObject.CreateInstance<Inventory>();
-            inventory.name = "Base Item Inventory";
-            var slots = ScriptableObject.CreateInstance<BaseItemSlotManager>().Set("numSlots", 4);
-            slots.Clear();
-            // The save holds one unlocked slot and two found items.
-            slots.UnlockNextSlot();
-            inventory.AddToInventory(BaseItem("medkit"), true);
-            inventory.AddToInventory(BaseItem("sandbags"), true);
+            var inventory = BaseItemInventory();
+            var slots = BaseItemSlots();
+            // A new run gets its path's kit (or the daily's) in its slots; a loaded run keeps its own.
+            new GameObject("Initial Run Items").AddComponent<InitialRunSpecializationItemProvider>()
+                .Set("powerInventory", PowerInventory())
+                .Set("itemInventory", inventory)
+                .Set("saveGameManager", SaveGame())
+                .Set("itemSlotManager", slots)
+                .Set("initialPower", Power("airstrike"));
 
             new GameObject("Upgrade Button").AddComponent<EquipableItemUpgrader>().Set("upgradeSound", Sound("Upgrade"));
             new GameObject("Slot Unlocker").AddComponent<BaseSlotUnlocker>()
@@ -104,15 +105,26 @@ namespace Start
                 .Set("costField", Text("Cost Text", popupWindow));
         }
 
-        private static BaseItemDefinition BaseItem(string id)
+        // A base item asset, named and saved by its id.
+        public static BaseItemDefinition BaseItem(string id)
         {
-            var item = ScriptableObject.CreateInstance<BaseItemDefinition>()
+            return ProjectAsset<BaseItemDefinition>(id, item => item
                 .Set("id", id)
+                .Set("guid", id)
                 .Set("name", "base_items/" + id)
                 .Set("description", "base_items/" + id + "_description")
-                .Set("icon", new Sprite());
-            item.name = id;
-            return item;
+                .Set("icon", new Sprite()));
+        }
+
+        // The run's base items and the base's item slots, kept by the run's save.
+        private static Inventory BaseItemInventory()
+        {
+            return ProjectAsset<Inventory>("Base Item Inventory");
+        }
+
+        private static BaseItemSlotManager BaseItemSlots()
+        {
+            return ProjectAsset<BaseItemSlotManager>("Base Item Slots", slots => slots.Set("numSlots", 4).Clear());
         }
 
         private static VariableSound Sound(string name)

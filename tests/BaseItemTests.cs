@@ -14,6 +14,8 @@ namespace Game.Tests
             Load("Game");
             EngineLoop.Run(0.5f);
             GameBalance.Instance.PartsBalance.AddAmount(60);
+            Assert.Equal("medkit", Slots().SpawnedItems.Cast<BaseSlotPortrait>().First().Slot.EquippedContent.Id);
+            UiKitTests.Found(Start.Scenes.BaseItem("sandbags"));
             Pick(0, "sandbags");
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0.25f, Resistance(s)));
 

@@ -51,6 +51,7 @@ namespace Game.Tests
             var slot = SpecialPowerSlotManager.Instance.Slots[0];
             Assert.Equal(2, Slots().SpawnedItems.Count);
             Assert.Equal("airstrike", slot.EquippedContent.Id);
+            Found("heal", "orbital_laser");
 
             Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
             EngineLoop.Run(0.5f);
@@ -143,6 +144,7 @@ namespace Game.Tests
         {
             Load("Game");
             EngineLoop.Run(0.5f);
+            Found("orbital_laser");
             Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
             EngineLoop.Run(0.5f);
             Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == "orbital_laser").MyButton);
@@ -199,6 +201,15 @@ namespace Game.Tests
             var truck = Find<SurvivorTruck>();
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
             EngineLoop.Run(0.5f);
+        }
+
+        // Powers the player found on the run, besides the airstrike the run started with.
+        internal static void Found(params string[] powers)
+        {
+            foreach (var power in powers)
+            {
+                Start.Scenes.PowerInventory().AddToInventory(Start.Scenes.Power(power));
+            }
         }
 
         private static SpecialPowerSlotsPanel Slots()

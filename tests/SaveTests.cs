@@ -12,7 +12,14 @@ namespace Game.Tests
         [Fact]
         public void ARunSavedAtWavePreparationIsContinuedAfterARestartWithTheSameState()
         {
-            var saved = PlayToFirstWave();
+            // In the base the player takes the kit's medkit out of its slot and puts a found heal
+            // into the airstrike's power slot.
+            var saved = PlayToFirstWave(() =>
+            {
+                PowerTests.Found("heal");
+                Pick(Find<BaseSlotsPanel>().SpawnedItems[0], () => Find<BaseItemInventoryPanel>().SpawnedItems[0]);
+                Pick(Find<SpecialPowerSlotsPanel>().SpawnedItems[0], () => Find<SpecialPowerInventoryPanel>().SpawnedItems[1]);
+            });
 
             Restart();
             Load("Main Menu");
@@ -24,6 +31,10 @@ namespace Game.Tests
             Assert.Equal(run.Characters.Select(c => c.GUID).OrderBy(g => g), Weapons().Select(w => w.CharacterID).OrderBy(g => g));
             Assert.All(Weapons(), w => Assert.Equal("Pistol", w.BuildInformation.WeaponType.name));
             Assert.Equal(2, SurvivorManager.Instance.AliveSurvivorsInTeam.Length);
+            Assert.Null(Find<BaseSlotsPanel>().SpawnedItems.Cast<BaseSlotPortrait>().First().Slot.EquippedContent);
+            Assert.Equal(new[] { "medkit" }, Ids(Find<BaseItemInventoryPanel>(), "inventory"));
+            Assert.Equal("heal", SpecialPowerSlotManager.Instance.Slots[0].EquippedContent.Id);
+            Assert.Equal(new[] { "airstrike", "heal" }, Ids(Find<SpecialPowerInventoryPanel>(), "inventory"));
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -56,12 +67,13 @@ namespace Game.Tests
 
         // A returning player's new run up to the first wave, saved as it is prepared; gives the run
         // as it was saved.
-        internal static string PlayToFirstWave()
+        internal static string PlayToFirstWave(System.Action inBase = null)
         {
             SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
             SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
             Load("Main Menu");
             Start.Scenes.ClickNewRun();
+            inBase?.Invoke();
             string saved = null;
             RAGameManager.FindInstance().BeginPrepareWave += wave => saved = Describe(RunStateFactory.Instance);
             Start.Scenes.ClickStartWave();
@@ -90,6 +102,20 @@ namespace Game.Tests
         {
             return string.Join(",", run.Characters.Select(c => c.GUID + " " + c.Representation.Fullname + " " + c.Representation.SkinId + " " + c.Stats.MaxHealth))
                 + $"|{run.Seed} {run.CurrentDay} {run.FoodAmount} {run.Parts} {run.DifficultyId} {run.SpecializationId}";
+        }
+
+        // A slot's icon clicked, then the picker's cell.
+        private static void Pick(AbstractSelectableIcon slot, System.Func<AbstractSelectableIcon> cell)
+        {
+            Start.Scenes.Click(slot.MyButton);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click(cell().MyButton);
+            EngineLoop.Run(0.5f);
+        }
+
+        private static string[] Ids(Object panel, string inventory)
+        {
+            return ((Inventory)Start.Fields.Get(panel, inventory)).EquipablesInInventory.Select(e => ((ScriptableObject)e).name).OrderBy(i => i).ToArray();
         }
 
         private static InventoryWeapon[] Weapons()

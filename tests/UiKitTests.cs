@@ -14,6 +14,7 @@ namespace Game.Tests
         public void PickerOpensAndClosesWithItsTweenAndSoundsAndShowsTheBubbleOfTheHighlightedItem()
         {
             LoadGameWithoutAmbience();
+            Found(Scenes.BaseItem("sandbags"));
             EngineLoop.Run(0.5f);
             var slot = Find<BaseSlotsPanel>().SpawnedItems[0];
             var picker = Find<BaseItemInventoryPanel>();
@@ -25,7 +26,7 @@ namespace Game.Tests
             Assert.True(Moving(picker.transform.localScale.x));
             EngineLoop.Run(0.5f);
             Assert.Equal(Vector3.one, picker.transform.localScale);
-            Assert.Equal(3, picker.SpawnedItems.Count);
+            Assert.Equal(2, picker.SpawnedItems.Count);
 
             var item = (BaseItemRepresentation)picker.SpawnedItems[1];
             item.transform.position = new Vector3(300f, 200f, 0f);
@@ -50,14 +51,14 @@ namespace Game.Tests
 
         [Theory]
         [InlineData(0, "1/1", false)]
-        [InlineData(4, "2/2", true)]
+        [InlineData(6, "2/2", true)]
         public void PageButtonsTurnThePagesRoundWithoutTheCloseSound(int foundItems, string secondPage, bool pageButtonsShown)
         {
             var picker = OpenPicker(foundItems);
             var pageNumber = (TextMeshProUGUI)Start.Fields.Get(picker, "pageNumberDisplay");
             Assert.Equal(pageButtonsShown, ((GameObject)Start.Fields.Get(picker, "navigationButtons")).activeSelf);
             Assert.Equal(foundItems == 0 ? "1/1" : "1/2", pageNumber.text);
-            Assert.Equal(foundItems == 0 ? 3 : 6, picker.SpawnedItems.Count);
+            Assert.Equal(foundItems == 0 ? 1 : 6, picker.SpawnedItems.Count);
             AudioSource.AllPlayed.Clear();
 
             Press(RewiredButtonKey.PageRight);
@@ -66,9 +67,9 @@ namespace Game.Tests
             Assert.Equal(foundItems == 0 ? "1/1" : "1/2", pageNumber.text);
             Press(RewiredButtonKey.PageLeft);
             Assert.Equal(secondPage, pageNumber.text);
-            Assert.Equal(foundItems == 0 ? 3 : 1, picker.SpawnedItems.Count);
+            Assert.Single(picker.SpawnedItems);
             EngineLoop.Run(0.5f);
-            Assert.Equal(foundItems == 0 ? 3 : 1, picker.GetComponentsInChildren<BaseItemRepresentation>().Length);
+            Assert.Single(picker.GetComponentsInChildren<BaseItemRepresentation>());
             Assert.True(picker.IsExpanded);
             Assert.Empty(AudioSource.AllPlayed);
         }
@@ -81,12 +82,12 @@ namespace Game.Tests
             Assert.Equal(2, badge.NewItems.Count);
             Assert.True(badge.gameObject.activeSelf);
             var icons = picker.SpawnedItems.Cast<BaseItemRepresentation>().ToList();
-            Assert.Equal(new[] { false, false, false, true, true }, icons.Select(NewMark));
+            Assert.Equal(new[] { false, true, true }, icons.Select(NewMark));
 
-            Hover(icons[3]);
-            Assert.False(NewMark(icons[3]));
+            Hover(icons[1]);
+            Assert.False(NewMark(icons[1]));
             Assert.True(badge.gameObject.activeSelf);
-            Hover(icons[4]);
+            Hover(icons[2]);
             Assert.Empty(badge.NewItems);
             Assert.False(badge.gameObject.activeSelf);
 
@@ -98,7 +99,7 @@ namespace Game.Tests
         [Fact]
         public void InfoBubbleEndsOnTheLatestHighlightAndHidesWhenThePointerLeaves()
         {
-            var picker = OpenPicker();
+            var picker = OpenPicker(2);
             var bubble = Find<BaseItemInfoBubble>();
             var name = (TextMeshProUGUI)Start.Fields.Get(bubble, "nameField");
             for (int i = 0; i < 3; i++)
@@ -107,14 +108,14 @@ namespace Game.Tests
             }
             Hover(picker.SpawnedItems[1]);
             EngineLoop.Run(0.6f);
-            Assert.Equal("MEDKIT", name.text);
+            Assert.Equal("FOUND 0", name.text);
 
             Hover(picker.SpawnedItems[0]);
             EngineLoop.Run(0.05f);
             Hover(picker.SpawnedItems[2]);
             EngineLoop.Run(0.6f);
             Assert.True(bubble.IsExpanded);
-            Assert.Equal("SANDBAGS", name.text);
+            Assert.Equal("FOUND 1", name.text);
             Assert.Equal(picker.SpawnedItems[2].transform.position, bubble.transform.position);
             Assert.Equal(1f, bubble.GetComponent<CanvasGroup>().alpha);
 
@@ -168,7 +169,7 @@ namespace Game.Tests
         [InlineData(false)]
         public void PromptShowsItsCostAtOnceAndRunsOnlyTheChosenAnswer(bool confirm)
         {
-            var picker = OpenPicker(4);
+            var picker = OpenPicker(6);
             var pageNumber = (TextMeshProUGUI)Start.Fields.Get(picker, "pageNumberDisplay");
             var popup = Popup.Instance;
             int confirmed = 0, cancelled = 0;
@@ -204,11 +205,9 @@ namespace Game.Tests
         {
             LoadGameWithoutAmbience();
             var picker = Find<BaseItemInventoryPanel>();
-            var inventory = (Inventory)Start.Fields.Get(picker, "inventory");
             for (int i = 0; i < foundItems; i++)
             {
-                var item = ScriptableObject.CreateInstance<BaseItemDefinition>().Set("name", "found " + i);
-                inventory.AddToInventory(item);
+                Found(ScriptableObject.CreateInstance<BaseItemDefinition>().Set("name", "found " + i));
             }
             EngineLoop.Run(0.5f);
             var slot = Find<BaseSlotsPanel>().SpawnedItems[0];
@@ -216,6 +215,12 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             Assert.Empty(EngineLoop.Errors);
             return picker;
+        }
+
+        // An item the player found on the run, besides the kit the run started with.
+        internal static void Found(BaseItemDefinition item)
+        {
+            ((Inventory)Start.Fields.Get(Find<BaseItemInventoryPanel>(), "inventory")).AddToInventory(item);
         }
 
         internal static void Press(RewiredButtonKey button)
