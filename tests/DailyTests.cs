@@ -145,7 +145,7 @@ namespace Game.Tests
         {
             var daily = DailyModeController.Instance;
             var before = daily.CurrentDailyModeInformation;
-            for (int i = 0; i < 400 && (daily.CurrentDailyModeInformation == null || daily.CurrentDailyModeInformation == before); i++)
+            for (int i = 0; i < 2000 && (daily.CurrentDailyModeInformation == null || daily.CurrentDailyModeInformation == before); i++)
             {
                 EngineLoop.Step(EngineLoop.FrameTime);
                 Thread.Sleep(5);

@@ -76,7 +76,7 @@ namespace Game.Tests
             Load("Main Menu");
             // The day's challenge arrives from the seed server in its own time and resets the
             // difficulty; the player picks one once it is in.
-            for (var i = 0; i < 400 && GameObjectSingleton<DailyModeController>.Instance.CurrentDailyModeInformation == null; i++)
+            for (var i = 0; i < 2000 && GameObjectSingleton<DailyModeController>.Instance.CurrentDailyModeInformation == null; i++)
             {
                 EngineLoop.Step(EngineLoop.FrameTime);
                 System.Threading.Thread.Sleep(5);
