@@ -19,6 +19,8 @@ namespace Start
             Scenes.ClickNewRun();
             Debug.Log($"Loaded scene '{SceneManager.GetActiveScene().name}'");
             Scenes.ClickStartWave();
+            Scenes.PlayLooting();
+            Scenes.PlayMerchant();
             EngineLoop.Run(seconds * 0.8f);
             Scenes.ClickBackToTruck();
             EngineLoop.Run(seconds * 0.2f);

@@ -55,7 +55,7 @@ namespace Start
                 .Set("description", "modifiers/fewer_survivors_description").Set("reduceAmount", 1);
             var limitedShop = MenuAsset<LimitVendingMachine>("Limited Vending Machine").Set("name", "modifiers/limited_vending")
                 .Set("description", "modifiers/limited_vending_description").Set("needsReset", true)
-                .Set("shopItems", MenuAsset<ShopItemsDefinition>("Shop Items"));
+                .Set("shopItems", ShopItems());
             return MenuAsset<RunModifierList>("Run Modifiers").Set("objects", new ScriptableObject[] { fewerSurvivors, limitedShop });
         }
 

@@ -33,15 +33,6 @@ namespace Start
             WeaponPart<LeaderManager>("Leader Manager", root).Set("filteredBuffList", RunDatabase<LeaderBoostEffectList>());
             WeaponPart<SurvivorUpgrader>("Survivor Upgrader", root);
 
-            // The vending machine's panel, closed: the weapon bubble asks whether a shop is open.
-            var shop = UI("Merchant Panel", root, new Vector2(600f, 800f));
-            var merchant = shop.gameObject.AddComponent<MerchantPanel>()
-                .Set("tweenSetting", tween)
-                .Set("canvasGroup", shop.gameObject.AddComponent<CanvasGroup>())
-                .Set("content", UI("Stock", shop, Vector2.zero))
-                .Set("pointer", WeaponPointer("Merchant Pointer", shop));
-            WeaponPart<MerchantShop>("Merchant Shop", root).Set("panel", merchant).Set("weaponInventory", inventory);
-
             var comparison = WeaponBubble<WeaponComparisonBubble>("Weapon Comparison Bubble", root, tween);
             var bubble = WeaponBubble<CharacterInfoBubble>("Character Info Bubble", root, tween);
             bubble.Set("flipRoot", (RectTransform)bubble.transform)

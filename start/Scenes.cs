@@ -59,6 +59,8 @@ namespace Start
             GameDaily(camera, canvas);
             GameTutorial(camera, canvas);
             GameAchievements(camera, canvas);
+            GameLooting(camera, canvas);
+            GameMerchant(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -114,6 +116,10 @@ namespace Start
         static partial void GameTutorial(GameObject camera, RectTransform canvas);
 
         static partial void GameAchievements(GameObject camera, RectTransform canvas);
+
+        static partial void GameLooting(GameObject camera, RectTransform canvas);
+
+        static partial void GameMerchant(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

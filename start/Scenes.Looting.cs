@@ -1,0 +1,252 @@
+using System.Linq;
+using MapGeneration;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // Looting on the map: the player's loot click sends the nearest survivor to search a house
+        // or car over time; what drops (drawn by the map's loot level) is dragged to the nearest
+        // survivor: parts, food and tools into its loot sack, banked at the base, weapons and powers
+        // into their inventories.
+        static partial void GameLooting(GameObject camera, RectTransform canvas)
+        {
+            new GameObject("Loot Drag Executer").AddComponent<LootDragExecuter>();
+            new GameObject("Currency Looter").AddComponent<CurrencyLooter>();
+            var pickups = LootPickups();
+            new GameObject("Searchable Container Manager").AddComponent<SearchableContainerManager>()
+                .Set("itemList", LootList(pickups.Parts, 5f, pickups.Food, 3f, pickups.Weapon, 1f));
+
+            var crateTypes = LootCrateTypes(pickups);
+            LootPlaceOnMap(LootHousePrefab(), new Vector2(5f, -3f), house =>
+            {
+                var mission = RAGameManager.FindInstance().MissionManager.SelectedMission as IMapMission;
+                var level = mission != null ? mission.MapSettings.lootNiveu : MapLootNiveu.NORMAL;
+                var lootable = house.GetComponent<LootableHouse>();
+                crateTypes[(int)level - 1].SetupLootable(lootable, new RandomNumberGeneration.Random(MapGeneratorRandomInstance.CurrentSeed));
+                lootable.Looted += l => Debug.Log($"House searched: {l.ContainedPrefabs.Length} pickups dropped ({level} loot level)");
+            });
+            LootPlaceOnMap(LootContainerPrefab(), new Vector2(-5f, -3f));
+            RunOnLoaded(LootSquad);
+        }
+
+        public struct LootPickupSet
+        {
+            public GameObject Parts;
+            public GameObject Food;
+            public GameObject Tools;
+            public GameObject Weapon;
+            public GameObject Power;
+        }
+
+        // The pickups a lootable drops: parts, food and tools for the loot sack, a weapon rolled by
+        // rarity and loot level, a power the squad doesn't own yet.
+        public static LootPickupSet LootPickups()
+        {
+            var lists = LootWeaponLists();
+            var weapon = LootPickup<LootableWeapon>("Weapon Loot");
+            weapon.Set("weaponTypeLists", lists)
+                .Set("fallbackList", lists[0])
+                .Set("weaponWhiteList", Fields.Get(lists[0], "input"))
+                .Set("targetInventory", WeaponInventory())
+                .Set("weaponRenderer", new[] { weapon.GetComponent<SpriteRenderer>() })
+                .Set("allowCharacterLoot", true);
+            return new LootPickupSet
+            {
+                Parts = LootCurrency("Parts Loot", new GameBalance.GameEconomyAmount { Parts = 10 }),
+                Food = LootCurrency("Food Loot", new GameBalance.GameEconomyAmount { Food = 1 }),
+                Tools = LootCurrency("Tools Loot", new GameBalance.GameEconomyAmount { Tools = 1 }),
+                Weapon = weapon.gameObject,
+                Power = LootPickup<LootablePower>("Power Loot")
+                    .Set("inventory", ProjectAsset<Inventory>("Special Power Inventory"))
+                    .Set("powerList", ProjectAsset<SpecialPowerList>("Special Powers", SaveDatabase)).gameObject
+            };
+        }
+
+        // What a house or crate holds for each loot level (LOWEST to EXTRAORDINARY): more common
+        // loot and a chance of rare loot as the level rises.
+        public static WorldLootCrateSpecification[] LootCrateTypes(LootPickupSet pickups)
+        {
+            var regular = LootList(pickups.Parts, 6f, pickups.Food, 3f, pickups.Tools, 1f);
+            var rare = LootList(pickups.Weapon, 3f, pickups.Power, 1f);
+            return new[] { 1, 2, 3, 4, 5 }.Select(level => ScriptableObject.CreateInstance<WorldLootCrateSpecification>()
+                .Set("minRandomItems", level + 1)
+                .Set("maxRandomItems", level + 3)
+                .Set("minRareItems", level / 3)
+                .Set("additionalRareItems", 1)
+                .Set("additionalRareItemChance", 0.3f)
+                .Set("regularList", regular)
+                .Set("rareList", rare)
+                .Set("spawnChance", 6f - level)).ToArray();
+        }
+
+        // A house searched from its door, with the banner that shows it still holds loot.
+        public static LootableHouse LootHousePrefab()
+        {
+            var house = Lootable<LootableHouse>("Lootable House", 4f, new Vector2(3f, 3f));
+            var door = LootChild("Door", house.transform, new Vector3(0f, -2f, 0f));
+            door.AddComponent<LootableHouseDoorTarget>();
+            var banner = LootChild("Loot Banner", house.transform, new Vector3(0f, 2f, 0f));
+            LootChild("Feedback", house.transform, Vector3.zero).AddComponent<LootableHouseFeedback>().Set("lootBanner", banner);
+            return house.Set("door", door.transform);
+        }
+
+        // A car on the map; the searchable container manager decides at the wave's start what it holds.
+        public static SearchableContainer LootContainerPrefab()
+        {
+            var car = Lootable<SearchableContainer>("Searchable Car", 3f, new Vector2(2f, 1f));
+            return car.Set("containerRenderer", car.GetComponent<SpriteRenderer>()).Set("searchedSprite", RunBlankSprite());
+        }
+
+        // A crate dropped on the map, pried open over time.
+        public static LootableCrate LootCratePrefab()
+        {
+            var crate = Lootable<LootableCrate>("Loot Crate", 2f, new Vector2(1f, 1f));
+            return crate.Set("crateRenderer", crate.GetComponent<SpriteRenderer>()).Set("openedSprite", RunBlankSprite());
+        }
+
+        // What the player does on the map to loot: points at the world position and presses the
+        // loot button for a frame.
+        public static void ClickLoot(Vector3 worldPosition)
+        {
+            Input.SetMousePosition(UnityEngine.Camera.main.WorldToScreenPoint(worldPosition));
+            var player = Rewired.ReInput.players.GetPlayer(0);
+            var button = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.UseLooter);
+            player.SetButton(button, true, Rewired.ReInput.controllers.Mouse);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            player.SetButton(button, false, Rewired.ReInput.controllers.Mouse);
+            EngineLoop.Step(EngineLoop.FrameTime);
+        }
+
+        // The start's player, once the squad is out on the map: has the house near the truck
+        // searched and its loot carried.
+        public static void PlayLooting()
+        {
+            var squad = SurvivorManager.Instance;
+            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && squad.AliveSurvivorsInTeam.All(s => s.IsVisible), 30f);
+            var house = Object.FindObjectOfType<LootableHouse>();
+            ClickLoot(house.transform.position);
+            EngineLoop.RunUntil(() => house.WasLootet, 30f);
+            EngineLoop.Run(5f);
+        }
+
+        // Until the map's own spawners place them, a lootable stands at an offset from the map's
+        // survivor spawn, from the spawn's placing until the map is cleaned up.
+        public static void LootPlaceOnMap(Component prefab, Vector2 offset, System.Action<GameObject> setup = null)
+        {
+            RunOnLoaded(() =>
+            {
+                var map = GameObjectSingleton<MapGenerationCoordinator>.Instance;
+                GameObject placed = null;
+                map.SurvivorSpawnDetermined += spawn =>
+                {
+                    placed = Object.Instantiate(prefab.gameObject, spawn.position + (Vector3)offset, Quaternion.identity);
+                    setup?.Invoke(placed);
+                };
+                map.MapCleanedUp += () =>
+                {
+                    if (placed != null)
+                    {
+                        Object.Destroy(placed);
+                    }
+                };
+            });
+        }
+
+        // What looting needs of the rest of the scene: survivors that carry a loot sack and search
+        // what they are sent to, the world clicks of the loot button, and a walk graph as big as
+        // the map.
+        private static void LootSquad()
+        {
+            var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
+            var sack = survivor.GetComponent<LootSack>();
+            if (sack == null)
+            {
+                sack = survivor.AddComponent<LootSack>();
+                survivor.AddComponent<CharacterLoot>().Set("lootSack", sack);
+            }
+            if (survivor.GetComponent<LootableProgressLootBehaviour>() == null)
+            {
+                survivor.AddComponent<LootableProgressLootBehaviour>();
+            }
+            if (Object.FindObjectOfType<WorldMouseClicker>(true) == null)
+            {
+                new GameObject("World Mouse Clicker").AddComponent<WorldMouseClicker>();
+            }
+            var astar = Object.FindObjectOfType<AstarPath>();
+            if (astar != null && Object.FindObjectOfType<AStarGraphResizer>(true) == null)
+            {
+                astar.gameObject.AddComponent<AStarGraphResizer>();
+            }
+
+            RAGameManager.FindInstance().WaveWon += wave => Debug.Log($"Loot carried home: {GameBalance.Instance.TemporaryBalance.Parts} parts, {GameBalance.Instance.TemporaryBalance.Food} food, {GameBalance.Instance.TemporaryBalance.Tools} tools");
+        }
+
+        private static T Lootable<T>(string name, float time, Vector2 size) where T : ProgressLootable
+        {
+            var root = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            root.GetComponent<BoxCollider2D>().size = size;
+            return root.AddComponent<T>()
+                .Set("containedPrefabs", new GameObject[0])
+                .Set("progressCanvas", LootProgress(root.transform))
+                .Set("timeNeeded", time)
+                .Set("lootDropRadius", 2f);
+        }
+
+        // The bar over a lootable that fills while a survivor searches it.
+        private static LootProgressCanvas LootProgress(Transform parent)
+        {
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = 0.2f;
+            tween.ShrinkingDuration = 0.2f;
+            var container = UI("Loot Progress", parent, new Vector2(40f, 8f));
+            container.localPosition = new Vector3(0f, 1.5f, 0f);
+            var pointer = UI("Pointer", container, new Vector2(8f, 8f));
+            return container.gameObject.AddComponent<LootProgressCanvas>()
+                .Set("fill", UI("Fill", container, new Vector2(40f, 8f)).gameObject.AddComponent<Image>())
+                .Set("dots", UI("Dots", container, new Vector2(12f, 4f)).gameObject.AddComponent<Image>())
+                .Set("dotAnimInterval", 0.3f)
+                .Set("pointerArrow", pointer)
+                .Set("pointerStart", UI("Pointer Start", container, Vector2.zero))
+                .Set("pointDistance", 0.2f)
+                .Set("container", container)
+                .Set("popupTween", tween)
+                .Set("pixelHeight", 16)
+                .Set("particlePivot", container);
+        }
+
+        private static GameObject LootCurrency(string name, GameBalance.GameEconomyAmount amount)
+        {
+            return LootPickup<ScrapItem>(name).Set("currencyAmount", amount).gameObject;
+        }
+
+        private static T LootPickup<T>(string name) where T : AbstractCurrencyLoot
+        {
+            var pickup = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D));
+            pickup.GetComponent<CircleCollider2D>().isTrigger = true;
+            pickup.GetComponent<CircleCollider2D>().radius = 0.3f;
+            return pickup.AddComponent<T>();
+        }
+
+        private static DropableItemsList LootList(params object[] prefabsAndWeights)
+        {
+            var items = new Configuration.WeightedItem[prefabsAndWeights.Length / 2];
+            for (var i = 0; i < items.Length; i++)
+            {
+                items[i] = new Configuration.WeightedItem { itemPrefab = (GameObject)prefabsAndWeights[2 * i], weight = (float)prefabsAndWeights[2 * i + 1] };
+            }
+            return ScriptableObject.CreateInstance<DropableItemsList>().Set("weightedItems", items);
+        }
+
+        private static GameObject LootChild(string name, Transform parent, Vector3 position)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            child.transform.localPosition = position;
+            return child;
+        }
+    }
+}
