@@ -44,6 +44,7 @@ namespace Game.Tests
         {
             ReturningPlayer();
             Load("Main Menu");
+            EngineLoop.RunUntil(() => Find<DailyModeController>().CurrentDailyModeInformation != null, 5f);
             Start.Scenes.Click(GameObject.Find("New Run"));
             EngineLoop.Run(0.5f);
 
@@ -74,6 +75,7 @@ namespace Game.Tests
         internal static MetaTreePanel OpenTree(string difficulty)
         {
             Load("Main Menu");
+            EngineLoop.RunUntil(() => Find<DailyModeController>().CurrentDailyModeInformation != null, 5f);
             Start.Scenes.Click(GameObject.Find("New Run"));
             EngineLoop.RunUntil(() => Find<DifficultyUI>().IsExpanded, 5f);
             EngineLoop.Run(0.5f);
