@@ -1,0 +1,89 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LootingTests : EngineTest
+    {
+        [Fact]
+        public void ASurvivorSentToTheHouseSearchesItAndItsLootIsCarriedHomeAndBanked()
+        {
+            var house = OnTheMap();
+            var banner = (GameObject)Start.Fields.Get(house.HouseFeedback, "lootBanner");
+            Assert.True(banner.activeSelf);
+            var (parts, tools) = (Carried(house, a => a.Parts), Carried(house, a => a.Tools));
+            var weapons = house.ContainedPrefabs.Count(p => p.GetComponent<LootableWeapon>() != null);
+            var inventory = Start.Scenes.WeaponInventory();
+            var owned = inventory.EquipablesInInventory.Count();
+
+            Start.Scenes.ClickLoot(house.transform.position);
+            Assert.Same(house, house.CurrentLooter.CurrentTarget);
+            EngineLoop.RunUntil(() => house.WasLootet, 30f);
+            Assert.False(banner.activeSelf);
+            EngineLoop.RunUntil(() => GameBalance.Instance.TemporaryBalance.Parts == parts && GameBalance.Instance.TemporaryBalance.Tools == tools, 15f);
+            EngineLoop.Run(2f);
+            Assert.Equal(parts, SurvivorManager.Instance.AliveSurvivorsInTeam.SelectMany(s => s.GetComponent<LootSack>().LootInventory).Sum(l => l.GetComponent<ScrapItem>().CurrencyAmount.Parts));
+            Assert.Equal(owned + weapons, inventory.EquipablesInInventory.Count());
+
+            WaveTests.ReturnByTruck();
+            EngineLoop.Run(3f);
+            Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
+            Assert.Equal(tools, GameBalance.Instance.ToolBalance.Amount);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        // What a survivor carries falls out when it goes down, leaves the carried balance, and is
+        // dragged to the survivor still standing.
+        [Fact]
+        public void LootOfASurvivorWhoGoesDownIsDroppedAndPickedUpByAnother()
+        {
+            var house = OnTheMap();
+            Start.Scenes.ClickLoot(house.transform.position);
+            EngineLoop.RunUntil(() => house.WasLootet, 30f);
+            EngineLoop.Run(8f);
+            var carried = GameBalance.Instance.TemporaryBalance;
+            var carrier = SurvivorManager.Instance.AliveSurvivorsInTeam.OrderByDescending(s => s.GetComponent<LootSack>().LootInventory.Count).First();
+            var load = carrier.GetComponent<CharacterLoot>().TemporaryCharacterLoot.Parts;
+            Assert.True(carrier.GetComponent<LootSack>().LootInventory.Count > 0);
+
+            carrier.DealDamage(new Damage { damage = 10000f });
+            Assert.Equal(carried.Parts - load, GameBalance.Instance.TemporaryBalance.Parts);
+            EngineLoop.Run(8f);
+            Assert.Equal(carried.Parts, GameBalance.Instance.TemporaryBalance.Parts);
+            Assert.Equal(carried.Food, GameBalance.Instance.TemporaryBalance.Food);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        // A second loot click on the house calls the survivor off before the search is done.
+        [Fact]
+        public void ASecondLootClickCallsTheSurvivorOff()
+        {
+            var house = OnTheMap();
+            Start.Scenes.ClickLoot(house.transform.position);
+            var survivor = house.CurrentLooter;
+            EngineLoop.Run(1f);
+            Start.Scenes.ClickLoot(house.transform.position);
+            Assert.False(house.OpenCommand);
+            Assert.True(survivor.Autonomous);
+            EngineLoop.Run(10f);
+            Assert.False(house.WasLootet);
+            Assert.NotSame(house, survivor.CurrentTarget);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        // A wave's map, with the squad out of the truck, and the house near the truck.
+        internal static LootableHouse OnTheMap()
+        {
+            WaveTests.StartWave();
+            var squad = SurvivorManager.Instance;
+            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && squad.AliveSurvivorsInTeam.All(s => s.IsVisible), 30f);
+            return Find<LootableHouse>();
+        }
+
+        private static long Carried(ProgressLootable lootable, System.Func<GameBalance.GameEconomyAmount, long> kind)
+        {
+            return lootable.ContainedPrefabs.Select(p => p.GetComponent<ScrapItem>()).Where(s => s != null).Sum(s => kind(s.CurrencyAmount));
+        }
+    }
+}
