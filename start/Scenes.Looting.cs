@@ -9,7 +9,7 @@ namespace Start
     public static partial class Scenes
     {
         // Looting on the map: the player's loot click sends the nearest survivor to search a house
-        // or car over time; what drops (drawn by the map's loot level) is dragged to the nearest
+        // (placed by the map's house spawner) or car over time; what drops (drawn by the map's loot level) is dragged to the nearest
         // survivor: parts, food and tools into its loot sack, banked at the base, weapons and powers
         // into their inventories.
         static partial void GameLooting(GameObject camera, RectTransform canvas)
@@ -19,16 +19,6 @@ namespace Start
             var pickups = LootPickups();
             new GameObject("Searchable Container Manager").AddComponent<SearchableContainerManager>()
                 .Set("itemList", LootList(pickups.Parts, 5f, pickups.Food, 3f, pickups.Weapon, 1f));
-
-            var crateTypes = LootCrateTypes(pickups);
-            LootPlaceOnMap(LootHousePrefab(), new Vector2(5f, -3f), house =>
-            {
-                var mission = RAGameManager.FindInstance().MissionManager.SelectedMission as IMapMission;
-                var level = mission != null ? mission.MapSettings.lootNiveu : MapLootNiveu.NORMAL;
-                var lootable = house.GetComponent<LootableHouse>();
-                crateTypes[(int)level - 1].SetupLootable(lootable, new RandomNumberGeneration.Random(MapGeneratorRandomInstance.CurrentSeed));
-                lootable.Looted += l => Debug.Log($"House searched: {l.ContainedPrefabs.Length} pickups dropped ({level} loot level)");
-            });
             LootPlaceOnMap(LootContainerPrefab(), new Vector2(-5f, -3f));
             RunOnLoaded(LootSquad);
         }
@@ -46,6 +36,11 @@ namespace Start
         // rarity and loot level, a power the squad doesn't own yet.
         public static LootPickupSet LootPickups()
         {
+            // Prefabs, made once for the project's weapon inventory.
+            if (lootPickups.Weapon != null && Fields.Get(lootPickups.Weapon.GetComponent<LootableWeapon>(), "targetInventory") == WeaponInventory())
+            {
+                return lootPickups;
+            }
             var lists = LootWeaponLists();
             var weapon = LootPickup<LootableWeapon>("Weapon Loot");
             weapon.Set("weaponTypeLists", lists)
@@ -54,7 +49,7 @@ namespace Start
                 .Set("targetInventory", WeaponInventory())
                 .Set("weaponRenderer", new[] { weapon.GetComponent<SpriteRenderer>() })
                 .Set("allowCharacterLoot", true);
-            return new LootPickupSet
+            return lootPickups = new LootPickupSet
             {
                 Parts = LootCurrency("Parts Loot", new GameBalance.GameEconomyAmount { Parts = 10 }),
                 Food = LootCurrency("Food Loot", new GameBalance.GameEconomyAmount { Food = 1 }),
@@ -65,6 +60,8 @@ namespace Start
                     .Set("powerList", ProjectAsset<SpecialPowerList>("Special Powers", SaveDatabase)).gameObject
             };
         }
+
+        private static LootPickupSet lootPickups;
 
         // What a house or crate holds for each loot level (LOWEST to EXTRAORDINARY): more common
         // loot and a chance of rare loot as the level rises.
@@ -83,15 +80,11 @@ namespace Start
                 .Set("spawnChance", 6f - level)).ToArray();
         }
 
-        // A house searched from its door, with the banner that shows it still holds loot.
-        public static LootableHouse LootHousePrefab()
+        // A house the house spawner puts on a building's site, or one a building holds, searched
+        // from the building's door.
+        public static LootableHouse LootHousePrefab(Transform building = null)
         {
-            var house = Lootable<LootableHouse>("Lootable House", 4f, new Vector2(3f, 3f));
-            var door = LootChild("Door", house.transform, new Vector3(0f, -2f, 0f));
-            door.AddComponent<LootableHouseDoorTarget>();
-            var banner = LootChild("Loot Banner", house.transform, new Vector3(0f, 2f, 0f));
-            LootChild("Feedback", house.transform, Vector3.zero).AddComponent<LootableHouseFeedback>().Set("lootBanner", banner);
-            return house.Set("door", door.transform);
+            return Lootable<LootableHouse>("Lootable House", 4f, new Vector2(3f, 3f), building);
         }
 
         // A car on the map; the searchable container manager decides at the wave's start what it holds.
@@ -121,30 +114,43 @@ namespace Start
             EngineLoop.Step(EngineLoop.FrameTime);
         }
 
-        // The start's player, once the squad is out on the map: has the house near the truck
+        // The start's player, once the squad is out on the map: has the house nearest to the squad
         // searched and its loot carried.
         public static void PlayLooting()
         {
-            var squad = SurvivorManager.Instance;
-            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && squad.AliveSurvivorsInTeam.All(s => s.IsVisible), 30f);
-            var house = Object.FindObjectOfType<LootableHouse>();
+            var house = LootNearestHouse();
             ClickLoot(house.transform.position);
             EngineLoop.RunUntil(() => house.WasLootet, 30f);
             EngineLoop.Run(5f);
         }
 
-        // Until the map's own spawners place them, a lootable stands at an offset from the map's
-        // survivor spawn, from the spawn's placing until the map is cleaned up.
-        public static void LootPlaceOnMap(Component prefab, Vector2 offset, System.Action<GameObject> setup = null)
+        // Once the squad is out of the truck on the map, the house nearest to it.
+        public static LootableHouse LootNearestHouse()
+        {
+            var squad = SurvivorManager.Instance;
+            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && squad.AliveSurvivorsInTeam.All(s => s.IsVisible), 30f);
+            var truck = Object.FindObjectOfType<SurvivorTruck>().transform.position;
+            return Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, truck)).First();
+        }
+
+        // Until the map's own spawners place them, a lootable stands on walkable ground at an offset
+        // from the map's survivor spawn, once the map's graph is scanned, until the map is cleaned up.
+        public static void LootPlaceOnMap(Component prefab, Vector2 offset)
         {
             RunOnLoaded(() =>
             {
                 var map = GameObjectSingleton<MapGenerationCoordinator>.Instance;
+                var graph = GameObjectSingleton<GraphUpdateManager>.Instance;
                 GameObject placed = null;
                 map.SurvivorSpawnDetermined += spawn =>
                 {
-                    placed = Object.Instantiate(prefab.gameObject, spawn.position + (Vector3)offset, Quaternion.identity);
-                    setup?.Invoke(placed);
+                    System.Action place = null;
+                    place = () =>
+                    {
+                        graph.GraphScanned -= place;
+                        placed = Object.Instantiate(prefab.gameObject, PathfindingHelper.ClosestPosition(spawn.position + (Vector3)offset), Quaternion.identity);
+                    };
+                    graph.GraphScanned += place;
                 };
                 map.MapCleanedUp += () =>
                 {
@@ -182,13 +188,27 @@ namespace Start
                 astar.gameObject.AddComponent<AStarGraphResizer>();
             }
 
+            var houses = Object.FindObjectOfType<LootableHouseSpawner>();
+            if (houses != null)
+            {
+                houses.FinishedSpawning += () =>
+                {
+                    foreach (var house in Object.FindObjectsOfType<LootableHouse>())
+                    {
+                        house.Looted += l => Debug.Log($"House searched: {l.ContainedPrefabs.Length} pickups dropped");
+                    }
+                };
+            }
             RAGameManager.FindInstance().WaveWon += wave => Debug.Log($"Loot carried home: {GameBalance.Instance.TemporaryBalance.Parts} parts, {GameBalance.Instance.TemporaryBalance.Food} food, {GameBalance.Instance.TemporaryBalance.Tools} tools");
         }
 
-        private static T Lootable<T>(string name, float time, Vector2 size) where T : ProgressLootable
+        // A lootable prefab, or one in a building prefab.
+        private static T Lootable<T>(string name, float time, Vector2 size, Transform building = null) where T : ProgressLootable
         {
-            var root = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
-            root.GetComponent<BoxCollider2D>().size = size;
+            var root = building == null ? EngineLoop.NewPrefab(name) : new GameObject(name);
+            root.transform.SetParent(building, false);
+            root.AddComponent<SpriteRenderer>();
+            root.AddComponent<BoxCollider2D>().size = size;
             return root.AddComponent<T>()
                 .Set("containedPrefabs", new GameObject[0])
                 .Set("progressCanvas", LootProgress(root.transform))
@@ -239,14 +259,6 @@ namespace Start
                 items[i] = new Configuration.WeightedItem { itemPrefab = (GameObject)prefabsAndWeights[2 * i], weight = (float)prefabsAndWeights[2 * i + 1] };
             }
             return ScriptableObject.CreateInstance<DropableItemsList>().Set("weightedItems", items);
-        }
-
-        private static GameObject LootChild(string name, Transform parent, Vector3 position)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent, false);
-            child.transform.localPosition = position;
-            return child;
         }
     }
 }

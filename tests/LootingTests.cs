@@ -72,13 +72,11 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
-        // A wave's map, with the squad out of the truck, and the house near the truck.
+        // A wave's map, with the squad out of the truck, and the house nearest to it.
         internal static LootableHouse OnTheMap()
         {
             WaveTests.StartWave();
-            var squad = SurvivorManager.Instance;
-            EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && squad.AliveSurvivorsInTeam.All(s => s.IsVisible), 30f);
-            return Find<LootableHouse>();
+            return Start.Scenes.LootNearestHouse();
         }
 
         private static long Carried(ProgressLootable lootable, System.Func<GameBalance.GameEconomyAmount, long> kind)
