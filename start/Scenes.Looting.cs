@@ -9,9 +9,9 @@ namespace Start
     public static partial class Scenes
     {
         // Looting on the map: the player's loot click sends the nearest survivor to search a house
-        // (placed by the map's house spawner) or car over time; what drops (drawn by the map's loot level) is dragged to the nearest
-        // survivor: parts, food and tools into its loot sack, banked at the base, weapons and powers
-        // into their inventories.
+        // (the map's house spawner places them) or car over time; what drops, drawn by the map's
+        // loot level, is dragged to the nearest survivor: parts, food and tools into its loot sack,
+        // banked at the base, weapons and powers into their inventories.
         static partial void GameLooting(GameObject camera, RectTransform canvas)
         {
             new GameObject("Loot Drag Executer").AddComponent<LootDragExecuter>();
@@ -37,7 +37,7 @@ namespace Start
         public static LootPickupSet LootPickups()
         {
             // Prefabs, made once for the project's weapon inventory.
-            if (lootPickups.Weapon != null && Fields.Get(lootPickups.Weapon.GetComponent<LootableWeapon>(), "targetInventory") == WeaponInventory())
+            if (lootPickups.Weapon != null && (Inventory)Fields.Get(lootPickups.Weapon.GetComponent<LootableWeapon>(), "targetInventory") == WeaponInventory())
             {
                 return lootPickups;
             }
@@ -124,13 +124,14 @@ namespace Start
             EngineLoop.Run(5f);
         }
 
-        // Once the squad is out of the truck on the map, the house nearest to it.
+        // Once the squad is out of the truck on the map, the house on a site nearest to it.
         public static LootableHouse LootNearestHouse()
         {
             var squad = SurvivorManager.Instance;
             EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState == GUIState.Game && squad.AliveSurvivorsInTeam.All(s => s.IsVisible), 30f);
             var truck = Object.FindObjectOfType<SurvivorTruck>().transform.position;
-            return Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, truck)).First();
+            return Object.FindObjectsOfType<LootableHouse>().Where(h => h.GetComponentInParent<DestroyIfNotFrontFacing>() != null)
+                .OrderBy(h => Vector2.Distance(h.Position, truck)).First();
         }
 
         // Until the map's own spawners place them, a lootable stands on walkable ground at an offset
@@ -163,8 +164,7 @@ namespace Start
         }
 
         // What looting needs of the rest of the scene: survivors that carry a loot sack and search
-        // what they are sent to, the world clicks of the loot button, and a walk graph as big as
-        // the map.
+        // what they are sent to, and the world clicks of the loot button.
         private static void LootSquad()
         {
             var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
@@ -181,11 +181,6 @@ namespace Start
             if (Object.FindObjectOfType<WorldMouseClicker>(true) == null)
             {
                 new GameObject("World Mouse Clicker").AddComponent<WorldMouseClicker>();
-            }
-            var astar = Object.FindObjectOfType<AstarPath>();
-            if (astar != null && Object.FindObjectOfType<AStarGraphResizer>(true) == null)
-            {
-                astar.gameObject.AddComponent<AStarGraphResizer>();
             }
 
             var houses = Object.FindObjectOfType<LootableHouseSpawner>();
