@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Configuration;
 using MapGeneration;
 using Pathfinding;
 using UnityEngine;
@@ -22,7 +21,6 @@ namespace Start
                 LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "Obstacles");
             }
             var obstacles = LayerMask.NameToLayer("Obstacles");
-            mapLoot.Clear();
             var settings = MapSettings(obstacles);
 
             var map = new GameObject("Map Generation");
@@ -162,7 +160,7 @@ namespace Start
         {
             var building = MapComposite(kind.Name, tile, new Vector2(5f, 6f), new Vector2(6f, 4f), obstacles);
             MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
-            var house = MapLootableHouse(building).gameObject;
+            var house = LootHousePrefab(building).gameObject;
             house.AddComponent(kind);
             house.AddComponent<ManualLootModifier>().Set("lootamounts", MapLootNiveus.Select((level, i) => new LootAmountForLootLevel { mapLootNiveu = level, Amount = 3 + i }).ToArray());
             house.AddComponent<ManualLootableHouseLoot>()
@@ -210,9 +208,9 @@ namespace Start
         // the billboards with their sign quests, the loot crates and the weather.
         private static void MapPopulation(int obstacles)
         {
-            var crateTypes = MapCrateTypes();
+            var crateTypes = LootCrateTypes(LootPickups());
             new GameObject("Lootable House Spawner").AddComponent<LootableHouseSpawner>()
-                .Set("lootableHousePrefab", MapLootableHouse(null).gameObject)
+                .Set("lootableHousePrefab", LootHousePrefab().gameObject)
                 .Set("secretLootableHousePrefab", MapSecretHouse())
                 .Set("secretCrateSpecification", crateTypes[4])
                 .Set("worldCrateTypes", crateTypes)
@@ -239,16 +237,9 @@ namespace Start
                 .Set("rayCheckMask", (LayerMask)(1 << obstacles))
                 .Set("spawnChance", 0.5f);
             new GameObject("Loot Crate Spawner").AddComponent<LootCrateSpawner>()
-                .Set("cratePrefab", MapLootable<LootableCrate>("Loot Crate", 2f))
+                .Set("cratePrefab", LootCratePrefab())
                 .Set("worldCrateTypes", crateTypes);
             MapWeather();
-        }
-
-        // The house the spawner puts on a site; the looting itself is the looting part's.
-        private static LootableHouse MapLootableHouse(Transform building)
-        {
-            var house = building == null ? EngineLoop.NewPrefab("Lootable House") : MapPiece("Lootable House", building, Vector2.zero);
-            return house.AddComponent<LootableHouse>().Set("timeNeeded", 3f);
         }
 
         private static T MapLootable<T>(string name, float timeNeeded) where T : ProgressLootable
@@ -263,7 +254,7 @@ namespace Start
         {
             var root = EngineLoop.NewPrefab("Secret House");
             var door = MapPiece("door", root.transform, new Vector2(0f, -0.2f), typeof(SpriteRenderer));
-            var house = MapLootableHouse(root.transform).gameObject;
+            var house = LootHousePrefab(root.transform).gameObject;
             house.SetActive(false);
             var boards = new[] { "Board 1", "Board 2" }.Select(n => MapPiece(n, door.transform, Vector2.zero, typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder))).ToArray();
             root.AddComponent<SecretLootable>()
@@ -274,45 +265,12 @@ namespace Start
             return root;
         }
 
-        // The loot of houses and crates for each map loot level (lowest first), drawn from the
-        // regular and rare lists.
-        private static WorldLootCrateSpecification[] MapCrateTypes()
-        {
-            var regular = MapItems(MapLoot("Food"), MapLoot("Parts"));
-            var rare = MapItems(MapLoot("Tools"));
-            return MapLootNiveus.Select((level, i) => ScriptableObject.CreateInstance<WorldLootCrateSpecification>()
-                .Set("minRandomItems", 1 + i)
-                .Set("maxRandomItems", 2 + i)
-                .Set("minRareItems", i / 2)
-                .Set("additionalRareItems", 1)
-                .Set("spawnChance", 1f + i)
-                .Set("regularList", regular)
-                .Set("rareList", rare)).ToArray();
-        }
-
-        private static DropableItemsList MapItems(params GameObject[] items)
-        {
-            return ScriptableObject.CreateInstance<DropableItemsList>().Set("weightedItems", items.Select(i => new WeightedItem { itemPrefab = i, weight = 1f }).ToArray());
-        }
-
-        // A currency pickup (food, parts or tools); the loot drops are the looting part's.
+        // A currency pickup (food, parts or tools): the looting part's.
         private static GameObject MapLoot(string currency)
         {
-            if (mapLoot.TryGetValue(currency, out var existing))
-            {
-                return existing;
-            }
-            var item = EngineLoop.NewPrefab(currency + " Loot", typeof(SpriteRenderer), typeof(CircleCollider2D));
-            item.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount
-            {
-                Food = currency == "Food" ? 3 : 0,
-                Parts = currency == "Parts" ? 3 : 0,
-                Tools = currency == "Tools" ? 1 : 0
-            };
-            return mapLoot[currency] = item;
+            var pickups = LootPickups();
+            return currency == "Food" ? pickups.Food : currency == "Parts" ? pickups.Parts : pickups.Tools;
         }
-
-        private static readonly Dictionary<string, GameObject> mapLoot = new();
 
         // The poison sprinkler: it sprays for a few seconds and pauses, hurting whatever stands in
         // its cloud while it sprays.

@@ -68,6 +68,8 @@ namespace Start
             GamePowers(camera, canvas);
             GameZombies(camera, canvas);
             GameCombat(camera, canvas);
+            GameLooting(camera, canvas);
+            GameMerchant(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -139,6 +141,10 @@ namespace Start
         static partial void GameZombies(GameObject camera, RectTransform canvas);
 
         static partial void GameCombat(GameObject camera, RectTransform canvas);
+
+        static partial void GameLooting(GameObject camera, RectTransform canvas);
+
+        static partial void GameMerchant(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {
