@@ -56,8 +56,8 @@ namespace Start
                 Tools = LootCurrency("Tools Loot", new GameBalance.GameEconomyAmount { Tools = 1 }),
                 Weapon = weapon.gameObject,
                 Power = LootPickup<LootablePower>("Power Loot")
-                    .Set("inventory", ProjectAsset<Inventory>("Special Power Inventory"))
-                    .Set("powerList", ProjectAsset<SpecialPowerList>("Special Powers", SaveDatabase)).gameObject
+                    .Set("inventory", PowerInventory())
+                    .Set("powerList", SpecialPowers()).gameObject
             };
         }
 
@@ -164,7 +164,7 @@ namespace Start
         }
 
         // What looting needs of the rest of the scene: survivors that carry a loot sack and search
-        // what they are sent to, and the world clicks of the loot button.
+        // what they are sent to, and the kills that now and then drop parts.
         private static void LootSquad()
         {
             var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
@@ -178,10 +178,11 @@ namespace Start
             {
                 survivor.AddComponent<LootableProgressLootBehaviour>();
             }
-            if (Object.FindObjectOfType<WorldMouseClicker>(true) == null)
-            {
-                new GameObject("World Mouse Clicker").AddComponent<WorldMouseClicker>();
-            }
+            new GameObject("Zombie Loot Drops").AddComponent<ZombieDropOnDeathManager>()
+                .Set("prefab", LootPickups().Parts)
+                .Set("dropChance", 0.25f)
+                .Set("probabilityString", "zombie_parts")
+                .Set("usePooling", true);
 
             var houses = Object.FindObjectOfType<LootableHouseSpawner>();
             if (houses != null)

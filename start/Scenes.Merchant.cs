@@ -45,12 +45,6 @@ namespace Start
             RunOnLoaded(() =>
             {
                 ShopItems().Set("itemInventory", Fields.Get(Object.FindObjectOfType<BaseSlotsPanel>(true), "baseItemInventory"));
-                if (Object.FindObjectOfType<SpecialPowerInfoBubble>(true) == null)
-                {
-                    var bubble = UI("Special Power Info Bubble", canvas, new Vector2(300f, 200f));
-                    bubble.gameObject.AddComponent<CanvasGroup>();
-                    bubble.gameObject.AddComponent<SpecialPowerInfoBubble>().Set("tweenSetting", tween);
-                }
                 rect.gameObject.SetActive(true);
             });
         }
@@ -87,8 +81,8 @@ namespace Start
             return ProjectAsset<ShopItemsDefinition>("Shop Items", shop => shop
                 .Set("itemInventory", ScriptableObject.CreateInstance<Inventory>())
                 .Set("itemList", ProjectAsset<BaseItemList>("Base Items", SaveDatabase))
-                .Set("powerInventory", ProjectAsset<Inventory>("Special Power Inventory"))
-                .Set("powerList", ProjectAsset<SpecialPowerList>("Special Powers", SaveDatabase))
+                .Set("powerInventory", PowerInventory())
+                .Set("powerList", SpecialPowers())
                 .Set("weaponLists", LootWeaponLists()));
         }
 

@@ -13,6 +13,7 @@ namespace Game.Tests
         public void WhatTheSquadCarriesHomeIsBankedAndEverySurvivorEatsOneFood()
         {
             WaveTests.StartWave();
+            LootingTests.WithoutKillDrops();
             GameBalance.Instance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 12, Food = 3, Tools = 1 };
             EngineLoop.Run(0.1f);
             Assert.Equal(("0", "+12", true), Shown<GameBalanceOverview>());

@@ -10,6 +10,7 @@ namespace Game.Tests
         public void ASurvivorSentToTheHouseSearchesItAndItsLootIsCarriedHomeAndBanked()
         {
             var house = OnTheMap();
+            WithoutKillDrops();
             var banner = (GameObject)Start.Fields.Get(house.HouseFeedback, "lootBanner");
             Assert.True(banner.activeSelf);
             var (parts, tools) = (Carried(house, a => a.Parts), Carried(house, a => a.Tools));
@@ -39,6 +40,7 @@ namespace Game.Tests
         public void LootOfASurvivorWhoGoesDownIsDroppedAndPickedUpByAnother()
         {
             var house = OnTheMap();
+            WithoutKillDrops();
             Start.Scenes.ClickLoot(house.transform.position);
             EngineLoop.RunUntil(() => house.WasLootet, 30f);
             EngineLoop.Run(8f);
@@ -70,6 +72,35 @@ namespace Game.Tests
             Assert.False(house.WasLootet);
             Assert.NotSame(house, survivor.CurrentTarget);
             Assert.Empty(EngineLoop.Errors);
+        }
+
+        // Every few kills a zombie drops parts, which are dragged to the squad and carried.
+        [Fact]
+        public void KilledZombiesNowAndThenDropPartsThatTheSquadCarries()
+        {
+            OnTheMap();
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            foreach (var survivor in squad)
+            {
+                CombatTests.HoldStill(survivor);
+            }
+            var carried = GameBalance.Instance.TemporaryBalance.Parts;
+            for (var i = 0; i < 4; i++)
+            {
+                var zombie = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(Start.Scenes.Zombie("walker").LeveledPrefabs[0].transform).GetComponent<StupidEnemy>();
+                zombie.transform.position = squad[0].Position + Vector3.right;
+                zombie.DealDamage(new Damage { damage = 1000f, dealer = squad[0] });
+            }
+            EngineLoop.Run(5f);
+            Assert.True(GameBalance.Instance.TemporaryBalance.Parts > carried);
+            Assert.Equal(GameBalance.Instance.TemporaryBalance.Parts, squad.SelectMany(s => s.GetComponent<LootSack>().LootInventory).Sum(l => l.GetComponent<ScrapItem>().CurrencyAmount.Parts));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        // For tests that count the parts: kills drop none.
+        internal static void WithoutKillDrops()
+        {
+            Find<ZombieDropOnDeathManager>().enabled = false;
         }
 
         // A wave's map, with the squad out of the truck, and the house nearest to it.

@@ -42,6 +42,7 @@ namespace Game.Tests
         public void AnItemIsBoughtOnlyWithTheBankedAndCarriedPartsItCosts(int banked, int carried, bool bought)
         {
             LootingTests.OnTheMap();
+            LootingTests.WithoutKillDrops();
             GameBalance.Instance.PartsBalance.AddAmount(banked);
             GameBalance.Instance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = carried };
             var panel = OpenShop();

@@ -65,12 +65,13 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
-        // The wave is played for the given time, then every survivor falls.
+        // The wave is played for the given time, without parts from kills, then every survivor falls.
         internal static void LoseRunAfter(float seconds)
         {
             Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            LootingTests.WithoutKillDrops();
             EngineLoop.Run(seconds);
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {

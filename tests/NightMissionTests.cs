@@ -26,6 +26,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Supply Run", MissionNames());
 
             var game = RAGameManager.FindInstance();
+            LootingTests.WithoutKillDrops();
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
             WaveTests.ReturnByTruck();

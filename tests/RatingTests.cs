@@ -19,8 +19,10 @@ namespace Game.Tests
 
             var rows = Find<RunRecapPanel>().GetComponentsInChildren<RatingText>().Select(Texts).ToArray();
             Assert.Contains("NIGHT WAVES SURVIVED<color=#FFEB04> x2</color> 100", rows);
-            Assert.Contains("HARD<color=#FFEB04> 50%</color> 50", rows);
-            Assert.Equal(" 150", Texts(GameObject.Find("Final Score").GetComponent<RatingText>()));
+            // A boss the map's event may bring, once killed, counts too; the difficulty adds half.
+            var points = 100 + (rows.Contains("BOSSES KILLED<color=#FFEB04> x1</color> 200") ? 200 : 0);
+            Assert.Contains($"HARD<color=#FFEB04> 50%</color> {points / 2}", rows);
+            Assert.Equal($" {points * 3 / 2}", Texts(GameObject.Find("Final Score").GetComponent<RatingText>()));
             var day = Find<RunRecapPanel>().GetComponentInChildren<DaySummary>();
             Assert.Equal("DAY 1", ((TextMeshProUGUI)Start.Fields.Get(day, "dayField")).text);
             Assert.NotNull(day.GetComponentInChildren<MissionCard>().Mission);

@@ -27,6 +27,7 @@ namespace Game.Tests
             Assert.True(Find<ScrapIncomeAfterDay>().gameObject.activeInHierarchy);
             Assert.Equal(0f, Find<CurrencyPanel>().GetComponent<CanvasGroup>().alpha);
 
+            LootingTests.WithoutKillDrops();
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
             WaveTests.ReturnByTruck();

@@ -52,6 +52,11 @@ namespace Game.Tests
             var available = Find<AvailableZombieManager>();
             var first = available.SelectedZombieTypes.Single().ZombieType;
             game.WaveInfo.WaveNumber = 4;
+            // An ordinary map: a rare one adds a threat after each of its waves.
+            var mission = (MapMission)game.MissionManager.SelectedMission;
+            var settings = mission.MapSettings;
+            settings.isRare = false;
+            mission.MapSettings = settings;
             WaveTests.ReturnByTruck();
             EngineLoop.Run(1f);
 
