@@ -20,6 +20,8 @@ namespace Start
             Debug.Log($"Loaded scene '{SceneManager.GetActiveScene().name}'");
             Scenes.ClickStartWave();
             Scenes.UsePowerOnMap();
+            Scenes.PlayLooting();
+            Scenes.PlayMerchant();
             EngineLoop.Run(seconds * 0.8f);
             Scenes.ClickBackToTruck();
             EngineLoop.Run(seconds * 0.2f);

@@ -44,6 +44,7 @@ namespace Game.Tests
         {
             ReturningPlayer();
             Load("Main Menu");
+            EngineLoop.RunUntil(() => Find<DailyModeController>().CurrentDailyModeInformation != null, 5f);
             Start.Scenes.Click(GameObject.Find("New Run"));
             EngineLoop.Run(0.5f);
 
