@@ -79,8 +79,8 @@ namespace Start
         public static ShopItemsDefinition ShopItems()
         {
             return ProjectAsset<ShopItemsDefinition>("Shop Items", shop => shop
-                .Set("itemInventory", ScriptableObject.CreateInstance<Inventory>())
-                .Set("itemList", ProjectAsset<BaseItemList>("Base Items", SaveDatabase))
+                .Set("itemInventory", BaseItemInventory())
+                .Set("itemList", BaseItems())
                 .Set("powerInventory", PowerInventory())
                 .Set("powerList", SpecialPowers())
                 .Set("weaponLists", LootWeaponLists()));

@@ -113,6 +113,7 @@ namespace Start
                 .Set("guid", id)
                 .Set("name", "base_items/" + id)
                 .Set("description", "base_items/" + id + "_description")
+                .Set("rarity", ProjectAsset<Rarity>("Common Base Item", r => r.Set("rarityName", "common").Set("relativeChance", 1f).Set("basePrice", 30f).Set("foodPrice", 5f)))
                 .Set("icon", new Sprite()));
         }
 
