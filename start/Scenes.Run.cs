@@ -162,7 +162,7 @@ namespace Start
             {
                 return existing;
             }
-            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
+            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f, _reloadDuration = 1.5f, _bulletSpeed = 20f, _precision = 80f });
             var pistolType = ScriptableObject.CreateInstance<WeaponTypeSpecification>()
                 .Set("weaponType", pistol)
                 .Set("rarity", WeaponRarity("Common"))
@@ -179,6 +179,7 @@ namespace Start
         {
             var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder), typeof(IsVisible), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
             new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(survivor.transform, false);
+            SquadSurvivor(survivor, weapons);
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
                 .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });

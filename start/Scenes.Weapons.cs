@@ -30,8 +30,6 @@ namespace Start
                 .Set("commonRarity", WeaponRarity("Common"))
                 .Set("uncommonRarity", WeaponRarity("Uncommon"))
                 .Set("rareRarity", WeaponRarity("Rare"));
-            WeaponPart<LeaderManager>("Leader Manager", root).Set("filteredBuffList", RunDatabase<LeaderBoostEffectList>());
-            WeaponPart<SurvivorUpgrader>("Survivor Upgrader", root);
 
             // The vending machine's panel, closed: the weapon bubble asks whether a shop is open.
             var shop = UI("Merchant Panel", root, new Vector2(600f, 800f));
@@ -76,12 +74,6 @@ namespace Start
             sellAll.onClick.AddListener(scrapper.ScrapAllBrokenWeapons);
             scrapper.Set("weaponInventoryPanel", panel);
             repairer.Set("weaponInventoryPanel", panel);
-
-            var portraits = UI("Character Panel", root, new Vector2(600f, 120f));
-            portraits.gameObject.AddComponent<CharacterPanel>()
-                .Set("tweenSetting", tween)
-                .Set("itemPrefab", WeaponPortrait(inventory))
-                .Set("content", UI("Portraits", portraits, Vector2.zero));
 
             Workshop(root, tween, inventory, types);
         }
@@ -159,6 +151,7 @@ namespace Start
                 AbstractWeaponModFactory[] Mods(params string[] names) => names.Select(n => mods.First(m => m.name == n)).ToArray();
                 var pellet = EngineLoop.NewPrefab("Pellet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Bullet));
                 pellet.layer = WeaponBulletLayer();
+                Pistol().WeaponInformation.Set("bulletPrefab", pellet);
                 var shell = EngineLoop.NewPrefab("Shotgun Shell", typeof(ShotgunBullet));
                 shell.GetComponent<ShotgunBullet>().Set("pelletPrefab", pellet.transform);
                 var blast = EngineLoop.NewPrefab("Rocket Blast", typeof(Explodable));
@@ -373,44 +366,6 @@ namespace Start
                 .Set("emptyObject", UI("Empty", root, Vector2.zero).gameObject)
                 .Set("highlightObject", UI("Highlight", root, Vector2.zero).gameObject)
                 .Set("newObject", UI("New", root, Vector2.zero).gameObject);
-        }
-
-        // A survivor's portrait with the weapon it holds.
-        private static CharacterPortrait WeaponPortrait(Inventory weapons)
-        {
-            var root = (RectTransform)EngineLoop.NewPrefab("Character Portrait", typeof(RectTransform)).transform;
-            root.sizeDelta = new Vector2(100f, 120f);
-            Button("Button", root);
-            var weapon = UI("Weapon", root, new Vector2(60f, 60f));
-            var portrait = root.gameObject.AddComponent<CharacterPortrait>()
-                .Set("characterField", WeaponImage("Character", root))
-                .Set("gameplayButton", Button("Zoom", root).gameObject)
-                .Set("characterBubblePivot", UI("Character Bubble Pivot", root, Vector2.zero))
-                .Set("characterExpObject", UI("Experience", root, Vector2.zero).gameObject)
-                .Set("characterExpBar", WeaponImage("Experience Bar", root))
-                .Set("HealthImageField", WeaponImage("Health", root))
-                .Set("DeadOverlay", UI("Dead", root, Vector2.zero).gameObject)
-                .Set("healthThresholdGroup", ScriptableObject.CreateInstance<HealthThresholdGroup>().Set("healthColors", new[]
-                {
-                    new HealthColorThreshhold { percentage = 0.5f, color = Color.green },
-                    new HealthColorThreshhold { percentage = 0f, color = Color.red }
-                }))
-                .Set("deadColor", Color.gray)
-                .Set("healedIcon", WeaponImage("Healed", root))
-                .Set("characterLevelBadge", WeaponImage("Level Badge", root))
-                .Set("characterLevelText", Text("Level", root))
-                .Set("characterOverLevelText", Text("Over Level", root))
-                .Set("badgesList", ScriptableObject.CreateInstance<CharacterBadgesList>())
-                .Set("weaponInventory", weapons)
-                .Set("weaponImageField", WeaponImage("Weapon Image", weapon))
-                .Set("weaponBackgroundField", weapon.gameObject.AddComponent<Image>())
-                .Set("weaponCanvasGroup", weapon.gameObject.AddComponent<CanvasGroup>())
-                .Set("weaponBubblePivot", UI("Weapon Bubble Pivot", root, Vector2.zero))
-                .Set("noWeaponBackgroundSprite", new Sprite())
-                .Set("rarityIconFieldField", WeaponImage("Weapon Rarity", weapon))
-                .Set("weaponShowDuration", 0.2f);
-            portrait.bubbleAnchorPoint = UI("Bubble Anchor", root, Vector2.zero);
-            return portrait;
         }
 
         // A workshop slot: its custom weapon, the build / add-mod button and the level button.

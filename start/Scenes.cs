@@ -33,6 +33,7 @@ namespace Start
             MainMenuSave(camera, canvas);
             MainMenuTutorial(camera, canvas);
             MainMenuEncyclopedia(camera, canvas);
+            MainMenuSquad(camera, canvas);
         }
 
         public static void BuildGame()
@@ -48,6 +49,7 @@ namespace Start
             GameRunMods(camera, canvas);
             GameUiKit(camera, canvas);
             GameWeapons(camera, canvas);
+            GameSquad(camera, canvas);
             GameEconomy(camera, canvas);
             GameBase(camera, canvas);
             GameAudio(camera, canvas);
@@ -89,6 +91,10 @@ namespace Start
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
 
         static partial void GameWeapons(GameObject camera, RectTransform canvas);
+
+        static partial void GameSquad(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuSquad(GameObject camera, RectTransform canvas);
         static partial void GameEconomy(GameObject camera, RectTransform canvas);
 
         static partial void GameBase(GameObject camera, RectTransform canvas);

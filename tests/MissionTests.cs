@@ -74,8 +74,8 @@ namespace Game.Tests
         [Theory]
         [InlineData(1, 1, 0, new[] { "rest" })]
         [InlineData(1, 0, 0, new[] { "chill", "rest" })]
-        [InlineData(2, 1, 0, new[] { "weapon_crafting" })]
-        [InlineData(2, 1, 1, new[] { "clean_up", "weapon_crafting" })]
+        [InlineData(2, 1, 0, new[] { "training", "weapon_crafting" })]
+        [InlineData(2, 1, 1, new[] { "clean_up", "training", "weapon_crafting" })]
         [InlineData(0, 1, 0, new[] { "all_level_up", "weapon_upgrade" })]
         public void EventMissionsComeFromThePiecesTierAndOnlyWhenTheirRulesAllowThem(int pieces, int wave, int threat, string[] offered)
         {

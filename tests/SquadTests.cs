@@ -1,0 +1,116 @@
+using System.Linq;
+using Com.LuisPedroFonseca.ProCamera2D;
+using Rewired;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SquadTests : EngineTest
+    {
+        // The squad once the truck has let it out on the map.
+        internal static CharacterBehaviour[] OnTheMap()
+        {
+            WaveTests.StartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
+            return SurvivorManager.Instance.AliveSurvivorsInTeam;
+        }
+
+        // A zombie as the game's code expects one: a solid collider on the enemy layer and the stats
+        // of its zombie type.
+        internal static StupidEnemy Zombie(Vector3 position, float health, float damage = 1f)
+        {
+            var type = ScriptableObject.CreateInstance<ZombieType>().Set("maxHealth", health).Set("movementSpeed", 0f).Set("damage", damage);
+            var zombie = new GameObject("Zombie", typeof(CircleCollider2D));
+            zombie.layer = LayerMask.NameToLayer("EnemyUnit");
+            zombie.SetActive(false);
+            zombie.transform.position = position;
+            var enemy = zombie.AddComponent<StupidEnemy>().Set("typeStats", type);
+            zombie.SetActive(true);
+            return enemy;
+        }
+
+        [Fact]
+        public void ASurvivorTakesAZombieInRangeAsItsTargetShootsItDeadAndThenWandersAgain()
+        {
+            var survivor = OnTheMap()[0];
+            Assert.IsType<WanderPoint>(survivor.CurrentTarget);
+            var zombie = Zombie(survivor.Position + Vector3.right * 2f, 30f);
+
+            EngineLoop.RunUntil(() => survivor.CurrentTarget == (ICharacterTarget)zombie, 2f);
+            Assert.Same(zombie, survivor.CurrentTarget);
+            EngineLoop.RunUntil(() => zombie.IsCompletelyDamaged, 10f);
+            Assert.True(zombie.IsCompletelyDamaged);
+            Assert.InRange(Vector2.Distance(survivor.GetComponent<FightHandler>().LastFoughtPosition, zombie.Position), 0f, 1f);
+            Assert.True(survivor.Character.Stats.WeaponItemSlot.CurrentAmmoInClip < 6);
+
+            EngineLoop.Run(1.5f);
+            Assert.IsType<WanderPoint>(survivor.CurrentTarget);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void HoldingTheRegroupButtonWalksTheSquadToThePointerAndLettingGoRegroupsItThere()
+        {
+            var squad = OnTheMap();
+            var player = ReInput.players.GetPlayer(0);
+            var button = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.UseRegroup);
+            var goal = new Vector3(2f, -3f, 0f);
+            var camera = Camera.main;
+            var steering = Find<ShootAtPlayerTarget>();
+            var started = 0;
+            steering.ForcedMovementStarted += () => started++;
+
+            player.SetButton(button, true, ReInput.controllers.Mouse);
+            for (var frame = 0; frame < 600 && squad.Any(s => Vector2.Distance(s.Position, goal) > 1f); frame++)
+            {
+                Input.SetMousePosition(camera.WorldToScreenPoint(goal));
+                EngineLoop.Step(EngineLoop.FrameTime);
+            }
+            Assert.Equal(1, started);
+            Assert.Contains(Find<ProCamera2D>().CameraTargets, t => t.TargetTransform == steering.transform);
+            Assert.All(squad, s => Assert.InRange(Vector2.Distance(s.Position, goal), 0f, 1f));
+            Assert.All(squad, s => Assert.False(s.Autonomous));
+
+            player.SetButton(button, false, ReInput.controllers.Mouse);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            var regroup = Find<SquadRegroupTactic>();
+            Assert.True(regroup.Activated);
+            Assert.Equal((Vector2)goal, (Vector2)regroup.RegroupToken.Position, new Vector2Comparer());
+            Assert.All(squad, s => Assert.True(s.Autonomous && s.SearchParameterOverrides.Contains(regroup.RegroupToken)));
+            Assert.DoesNotContain(Find<ProCamera2D>().CameraTargets, t => t.TargetTransform == steering.transform);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void HoldingTheGamepadsSelectButtonPausesTheWaveAndZoomsToTheSelectedPortraitsSurvivor()
+        {
+            var squad = OnTheMap();
+            var player = ReInput.players.GetPlayer(0);
+            var button = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.GameplaycharacterSelect);
+            var target = Find<ProCamera2D>().CameraTargets[0].TargetTransform;
+
+            player.SetButton(button, true);
+            EngineLoop.Run(0.5f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Find<GameplayControllerCharacterSelector>().Active);
+            Assert.Same(squad[0], Find<GameplayControllerCharacterSelector>().selectedCharacter.CharacterReference);
+            Assert.Equal((Vector2)squad[0].OnGridPosition, (Vector2)target.position, new Vector2Comparer());
+
+            player.SetButton(button, false);
+            EngineLoop.Run(0.2f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(Find<GameplayControllerCharacterSelector>().Active);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        private class Vector2Comparer : System.Collections.Generic.IEqualityComparer<Vector2>
+        {
+            public bool Equals(Vector2 a, Vector2 b) => Vector2.Distance(a, b) < 0.05f;
+
+            public int GetHashCode(Vector2 v) => 0;
+        }
+    }
+}
