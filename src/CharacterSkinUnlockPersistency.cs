@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using PS.SaveX;
 using UnityEngine;
 
 /// <summary>
-/// Persists the skins unlocked with codes and the skin chosen for the first survivor of a run.
+/// Persists the skins unlocked with codes and the skin chosen for the first survivor of a run. A
+/// change is written into the save file at once, so the next scene's load keeps it.
 /// </summary>
 [CreateAssetMenu(menuName = "RA/Character Skin Unlock Persistency")]
 public class CharacterSkinUnlockPersistency : ScriptableObject, ISubPersistencyModule
@@ -31,6 +33,7 @@ public class CharacterSkinUnlockPersistency : ScriptableObject, ISubPersistencyM
         }
 
         unlockedSkinIds.Add(skinId);
+        store();
     }
 
     /// <summary>
@@ -39,7 +42,16 @@ public class CharacterSkinUnlockPersistency : ScriptableObject, ISubPersistencyM
     public void SetStartSkinId(string skinId)
     {
         startSkinId = skinId ?? string.Empty;
+        store();
         OnStartSkinSet?.Invoke(startSkinId);
+    }
+
+    private void store()
+    {
+        if (SaveFactory.SaveFile is ES3SaveFile file)
+        {
+            Save(file.ES);
+        }
     }
 
     public void Save(ES3File es3)

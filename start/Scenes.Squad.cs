@@ -248,7 +248,6 @@ namespace Start
             return ProjectAsset<HealthThresholdGroup>("Health Colors", g => g.Set("healthColors", new[]
             {
                 new HealthColorThreshhold { percentage = 0.5f, color = Color.green },
-                new HealthColorThreshhold { percentage = 0.2f, color = Color.yellow },
                 new HealthColorThreshhold { percentage = 0f, color = Color.red }
             }));
         }

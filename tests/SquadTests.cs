@@ -20,9 +20,9 @@ namespace Game.Tests
 
         // A zombie as the game's code expects one: a solid collider on the enemy layer and the stats
         // of its zombie type.
-        internal static StupidEnemy Zombie(Vector3 position, float health, float damage = 1f)
+        internal static StupidEnemy Zombie(Vector3 position, float health, float damage = 1f, float speed = 0f)
         {
-            var type = ScriptableObject.CreateInstance<ZombieType>().Set("maxHealth", health).Set("movementSpeed", 0f).Set("damage", damage);
+            var type = ScriptableObject.CreateInstance<ZombieType>().Set("maxHealth", health).Set("movementSpeed", speed).Set("damage", damage);
             var zombie = new GameObject("Zombie", typeof(CircleCollider2D));
             zombie.layer = LayerMask.NameToLayer("EnemyUnit");
             zombie.SetActive(false);
