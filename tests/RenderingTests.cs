@@ -37,11 +37,15 @@ namespace Game.Tests
             CameraTests.OnTheMap();
             EngineLoop.Run(10f);
             var (a, _) = Squad();
-            var onScreen = a.transform.position;
+            // The survivors walk about the map: this one is brought in front of the camera first.
+            var onScreen = (Vector3)(Vector2)Camera.main.transform.position;
+            a.transform.position = onScreen;
+            EngineLoop.Step(EngineLoop.FrameTime);
+            var order = a.sortingOrder;
 
             a.transform.position = onScreen + new Vector3(500f, -1f, 0f);
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(onScreen.y), a.sortingOrder);
+            Assert.Equal(order, a.sortingOrder);
 
             a.GetComponent<PerspectiveSortOrder>().ForceUpdate(1);
             EngineLoop.Step(EngineLoop.FrameTime);
