@@ -123,6 +123,7 @@ namespace Start
             game.DangerTimeStarted += () => Debug.Log($"Night of wave {game.WaveInfo.WaveNumber}: the danger rises");
             game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
             var squad = SurvivorManager.Instance;
+            Object.FindObjectOfType<LeaderManager>().NewLeaderAssigned += leader => Debug.Log($"Squad leader: {leader.Character.Name.Trim()} ({leader.Character.Representation.SkinId}, {leader.Character.Representation.Skin.Skill?.SkillId ?? "no"} skill), {leader.Character.Stats.MaxHealth} max health with the leader's boosts");
             game.WaveWon += wave => Debug.Log($"Wave {wave} won: {squad.AliveSurvivorsInTeam.Count(s => !s.IsVisible)} of {squad.AliveSurvivorsInTeam.Length} survivors are back in the truck");
             game.WaveWon += wave => Debug.Log($"Rating after wave {wave}: {((RunRater)Fields.Get(game, "runRater")).PointsScore} points");
             game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");

@@ -45,7 +45,8 @@ namespace Start
             // The map's tiles carry the points idle survivors wander between.
             RunOnLoaded(() =>
             {
-                foreach (var tile in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles))
+                var tiles = Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles);
+                foreach (var tile in tiles.Where(t => t.GetComponentInChildren<WanderPoint>(true) == null))
                 {
                     var point = new GameObject("Wander Point").transform;
                     point.SetParent(tile.transform, false);
@@ -215,8 +216,8 @@ namespace Start
                 .Set("weaponShowDuration", 0.2f);
             portrait.bubbleAnchorPoint = UI("Bubble Anchor", root, Vector2.zero);
             WeaponImage("Leader Badge", root).gameObject.AddComponent<LeaderBadge>().Set("treatAsPortrait", true);
-            UI("Heal Button", root, new Vector2(40f, 40f)).gameObject.AddComponent<PortraitHealButton>()
-                .Set("readyIndicator", UI("Ready", root, Vector2.zero).gameObject);
+            var heal = Button("Heal Button", root);
+            heal.onClick.AddListener(heal.gameObject.AddComponent<PortraitHealButton>().Set("readyIndicator", UI("Ready", root, Vector2.zero).gameObject).Heal);
             return portrait;
         }
 
