@@ -191,7 +191,7 @@ namespace Start
                 .Set("saveGameManager", saves)
                 .Set("startingWeaponList", RunDatabase<WeaponTypeList>(pistolType))
                 .Set("survivorManager", manager)
-                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
+                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>().Where(s => !s.IsSpecialSkin).ToArray())
                 .Set("weaponInventory", weapons)
                 .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
         }
