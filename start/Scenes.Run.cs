@@ -121,6 +121,7 @@ namespace Start
             game.DangerTimeStarted += () => Debug.Log($"Night of wave {game.WaveInfo.WaveNumber}: the danger rises");
             game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
             var squad = SurvivorManager.Instance;
+            Object.FindObjectOfType<LeaderManager>().NewLeaderAssigned += leader => Debug.Log($"Squad leader: {leader.Character.Name.Trim()} ({leader.Character.Representation.SkinId}, {leader.Character.Representation.Skin.Skill?.SkillId ?? "no"} skill), {leader.Character.Stats.MaxHealth} max health with the leader's boosts");
             game.WaveWon += wave => Debug.Log($"Wave {wave} won: {squad.AliveSurvivorsInTeam.Count(s => !s.IsVisible)} of {squad.AliveSurvivorsInTeam.Length} survivors are back in the truck");
             game.WaveWon += wave => Debug.Log($"Rating after wave {wave}: {((RunRater)Fields.Get(game, "runRater")).PointsScore} points");
             game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");
@@ -161,7 +162,7 @@ namespace Start
             {
                 return existing;
             }
-            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f });
+            var pistol = ScriptableObject.CreateInstance<WeaponInformation>().Set("id", "pistol").Set("baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 6f, _reloadDuration = 1.5f, _bulletSpeed = 20f, _precision = 80f });
             var pistolType = ScriptableObject.CreateInstance<WeaponTypeSpecification>()
                 .Set("weaponType", pistol)
                 .Set("rarity", WeaponRarity("Common"))
@@ -178,6 +179,7 @@ namespace Start
         {
             var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder), typeof(IsVisible), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
             new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(survivor.transform, false);
+            SquadSurvivor(survivor, weapons);
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
                 .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
@@ -188,7 +190,7 @@ namespace Start
                 .Set("saveGameManager", saves)
                 .Set("startingWeaponList", RunDatabase<WeaponTypeList>(pistolType))
                 .Set("survivorManager", manager)
-                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
+                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>().Where(s => !s.IsSpecialSkin).ToArray())
                 .Set("weaponInventory", weapons)
                 .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
         }
