@@ -17,11 +17,7 @@ namespace Start
         // survivor house, hazards, billboards, loot crates, weather and the holiday specials.
         static partial void GameMap(GameObject camera, RectTransform canvas)
         {
-            if (LayerMask.NameToLayer("Obstacles") < 0)
-            {
-                LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "Obstacles");
-            }
-            var obstacles = LayerMask.NameToLayer("Obstacles");
+            var obstacles = MapObstacleLayer();
             mapLoot.Clear();
             var settings = MapSettings(obstacles);
 
@@ -53,6 +49,16 @@ namespace Start
                 }
                 MapLog();
             });
+        }
+
+        // Walls and fences are on their own layer, which the graph, the spawners and sight checks look for.
+        private static int MapObstacleLayer()
+        {
+            if (LayerMask.NameToLayer("Obstacles") < 0)
+            {
+                LayerMask.SetLayerName(Enumerable.Range(8, 24).First(l => LayerMask.LayerToName(l) == ""), "Obstacles");
+            }
+            return LayerMask.NameToLayer("Obstacles");
         }
 
         // The generation settings: one bank with a tile for every set of road edges (crossing,
@@ -327,7 +333,7 @@ namespace Start
                 .Set("cooldownTime", 3f)
                 .Set("audioSource", sprinkler.GetComponent<AudioSource>())
                 .Set("particleEffect", cloud)
-                .Set("damageArea", area.AddComponent<ApplyDamageWhileActive>().Set("damagePerSecond", 10f).Set("effectInterval", 0.5f).Set("effectRadius", 1.5f).Set("effectLayerMask", (LayerMask)1));
+                .Set("damageArea", area.AddComponent<ApplyDamageWhileActive>().Set("damagePerSecond", 10f).Set("effectInterval", 0.5f).Set("effectRadius", 1.5f).Set("effectLayerMask", (LayerMask)(1 << SquadLayer())));
             return sprinkler;
         }
 

@@ -42,7 +42,8 @@ namespace Start
             var label = EngineLoop.NewPrefab("Level Up Label", typeof(SpriteRenderer));
             new GameObject("Level Up Feedback").AddComponent<LevelUpWorldSpaceFeedback>().Set("feedbackPrefab", label);
 
-            // The map's tiles carry the points idle survivors wander between.
+            // The map's tiles carry the points idle survivors wander between, in the middle clear of
+            // the houses and hazards, none on the border ring.
             RunOnLoaded(() =>
             {
                 var tiles = Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles);
@@ -50,8 +51,9 @@ namespace Start
                 {
                     var point = new GameObject("Wander Point").transform;
                     point.SetParent(tile.transform, false);
-                    point.localPosition = new Vector3(2f, 2f, 0f);
+                    point.localPosition = new Vector3(5f, 5f, 0f);
                     point.gameObject.AddComponent<WanderPoint>();
+                    point.gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
                 }
             });
         }
@@ -110,7 +112,7 @@ namespace Start
 
             survivor.AddComponent<FightHandler>()
                 .Set("muzzleTransform", muzzle)
-                .Set("sightCheckLayerMask", (LayerMask)(1 | enemies.value));
+                .Set("sightCheckLayerMask", (LayerMask)(1 | enemies.value | 1 << MapObstacleLayer()));
             survivor.AddComponent<WanderHandler>();
             survivor.AddComponent<AttackExecuter>()
                 .Set("muzzleFlash", muzzle.GetComponent<ParticleSystem>())

@@ -120,7 +120,8 @@ namespace Game.Tests
             Load("Game");
             StartWaveFromBase();
             var survivors = SurvivorManager.Instance.AliveSurvivorsInTeam;
-            survivors[0].Character.Stats.ApplyDamage(40f, null);
+            // The one hurt most has the lowest health whichever of them leads (the leader has more maximum health).
+            survivors[0].Character.Stats.ApplyDamage(80f, null);
             survivors[1].Character.Stats.ApplyDamage(20f, null);
             var energy = Find<UsableManager>().HealUsable.TokenType;
             var category = Find<BasicPowerCategoryPortrait>();
@@ -132,9 +133,9 @@ namespace Game.Tests
             Start.Scenes.ClickOnMap(survivors[0].transform.position);
             Assert.Equal(0, energy.AvailableTokens);
             Assert.False(category.toggle.isOn);
-            var stats = survivors.Select(s => s.Character.Stats).OrderBy(s => s.CurrentHealth).ToArray();
-            Assert.Equal(stats[0].MaxHealth - 20f, stats[0].CurrentHealth);
-            Assert.Equal(stats[1].MaxHealth - 10f, stats[1].CurrentHealth);
+            var stats = survivors.Select(s => s.Character.Stats).ToArray();
+            Assert.Equal(stats[0].MaxHealth - 50f, stats[0].CurrentHealth);
+            Assert.Equal(stats[1].MaxHealth - 20f, stats[1].CurrentHealth);
             Assert.Empty(EngineLoop.Errors);
         }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
+using MapGeneration;
 using Rewired;
 using Start;
 using UnityEngine;
@@ -36,8 +37,12 @@ namespace Game.Tests
         public void ASurvivorTakesAZombieInRangeAsItsTargetShootsItDeadAndThenWandersAgain()
         {
             var survivor = OnTheMap()[0];
+            // Out of the truck, it looks for its target on the next frame.
+            EngineLoop.Step(EngineLoop.FrameTime);
             Assert.IsType<WanderPoint>(survivor.CurrentTarget);
-            var zombie = Zombie(survivor.Position + Vector3.right * 2f, 30f);
+            // On the road the squad came in by, towards the middle of its tile, clear of the houses.
+            var road = Find<MapGenerationCoordinator>().SurvivorSpawnPoint.position - survivor.Position;
+            var zombie = Zombie(survivor.Position + road.normalized * 2f, 30f);
 
             EngineLoop.RunUntil(() => survivor.CurrentTarget == (ICharacterTarget)zombie, 2f);
             Assert.Same(zombie, survivor.CurrentTarget);
@@ -57,7 +62,8 @@ namespace Game.Tests
             var squad = OnTheMap();
             var player = ReInput.players.GetPlayer(0);
             var button = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.UseRegroup);
-            var goal = new Vector3(2f, -3f, 0f);
+            // A point on the road of the tile where the squad came in, clear of its houses.
+            var goal = Find<MapGenerationCoordinator>().SurvivorSpawnPoint.position + Vector3.down * 3f;
             var camera = Camera.main;
             var steering = Find<ShootAtPlayerTarget>();
             var started = 0;

@@ -226,8 +226,8 @@ namespace MapGeneration
 
         /// <summary>
         /// The survivors arrive from the base above the map: on the road tile of the top row whose
-        /// road leads up off the map, the one nearest the middle; without one, the middle of the
-        /// top row.
+        /// road leads up off the map, the one nearest the middle; without one, on the highest road
+        /// tile nearest the middle; without any, the middle of the top row.
         /// </summary>
         private Vector3 findSurvivorSpawnPosition()
         {
@@ -236,13 +236,15 @@ namespace MapGeneration
             var middle = (tileMapGenerator.gridSize.x - 1) * 0.5f;
             var topTiles = tileMapGenerator.PlayableTiles.Where(t => (int)t.pos.y == topRow).ToList();
 
+            // The placed tiles' own roads: the border ring joins every edge facing it, road or not.
             var entryTile = topTiles
-                .Where(t => t.Connections.Any(c => c.direction == Direction.Up && c.connectionType == ConnectionType.Road))
+                .Where(t => t.Representation.Connections.Any(c => c.direction == Direction.Up && c.connectionType == ConnectionType.Road))
                 .OrderBy(t => Mathf.Abs(t.pos.x - middle))
                 .FirstOrDefault();
-            entryTile ??= topTiles
-                .Where(t => t.GetRoadConnections().Length > 0)
-                .OrderBy(t => Mathf.Abs(t.pos.x - middle))
+            entryTile ??= tileMapGenerator.PlayableTiles
+                .Where(t => t.Representation.Connections.Any(c => c.connectionType == ConnectionType.Road))
+                .OrderByDescending(t => t.pos.y)
+                .ThenBy(t => Mathf.Abs(t.pos.x - middle))
                 .FirstOrDefault();
 
             var cell = entryTile != null ? entryTile.pos : new Vector2(middle, Mathf.Max(topRow, 0));
