@@ -121,6 +121,7 @@ namespace Start
             game.DangerTimeStarted += () => Debug.Log($"Night of wave {game.WaveInfo.WaveNumber}: the danger rises");
             game.NightDifficultyIncrease += () => Debug.Log($"Night tick {++ticks}");
             var squad = SurvivorManager.Instance;
+            Object.FindObjectOfType<LeaderManager>().NewLeaderAssigned += leader => Debug.Log($"Squad leader: {leader.Character.Name.Trim()} ({leader.Character.Representation.SkinId}, {leader.Character.Representation.Skin.Skill?.SkillId ?? "no"} skill), {leader.Character.Stats.MaxHealth} max health with the leader's boosts");
             game.WaveWon += wave => Debug.Log($"Wave {wave} won: {squad.AliveSurvivorsInTeam.Count(s => !s.IsVisible)} of {squad.AliveSurvivorsInTeam.Length} survivors are back in the truck");
             game.WaveWon += wave => Debug.Log($"Rating after wave {wave}: {((RunRater)Fields.Get(game, "runRater")).PointsScore} points");
             game.GameFinished += won => Debug.Log(won ? "Game won" : "Game over: all survivors are lost, the run is cleared");
@@ -180,6 +181,7 @@ namespace Start
         {
             var survivor = EngineLoop.NewPrefab("Survivor", typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder), typeof(IsVisible), typeof(Seeker), typeof(AIPathDD), typeof(CharacterBehaviour));
             new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(survivor.transform, false);
+            SquadSurvivor(survivor, weapons);
             CombatSurvivor(survivor);
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
@@ -191,7 +193,7 @@ namespace Start
                 .Set("saveGameManager", saves)
                 .Set("startingWeaponList", RunDatabase<WeaponTypeList>(pistolType))
                 .Set("survivorManager", manager)
-                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>())
+                .Set("tutorialSkins", skins.Objects<CharacterSkinDefinition>().Where(s => !s.IsSpecialSkin).ToArray())
                 .Set("weaponInventory", weapons)
                 .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
         }

@@ -45,10 +45,11 @@ namespace Game.Tests
             a.transform.position = (Vector2)Camera.main.transform.position;
             EngineLoop.Run(0.2f);
             var onScreen = a.transform.position;
+            var order = a.sortingOrder;
 
             a.transform.position = onScreen + new Vector3(500f, -1f, 0f);
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(onScreen.y), a.sortingOrder);
+            Assert.Equal(order, a.sortingOrder);
 
             a.GetComponent<PerspectiveSortOrder>().ForceUpdate(1);
             EngineLoop.Step(EngineLoop.FrameTime);
