@@ -151,7 +151,6 @@ namespace Start
                 AbstractWeaponModFactory[] Mods(params string[] names) => names.Select(n => mods.First(m => m.name == n)).ToArray();
                 var pellet = EngineLoop.NewPrefab("Pellet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Bullet));
                 pellet.layer = WeaponBulletLayer();
-                Pistol().WeaponInformation.Set("bulletPrefab", pellet);
                 var shell = EngineLoop.NewPrefab("Shotgun Shell", typeof(ShotgunBullet));
                 shell.GetComponent<ShotgunBullet>().Set("pelletPrefab", pellet.transform);
                 var blast = EngineLoop.NewPrefab("Rocket Blast", typeof(Explodable), typeof(TriggerExplosionShake));

@@ -10,7 +10,9 @@ namespace Game.Tests
         [Fact]
         public void AGasCloudPulsesPoisonOnTheSurvivorInsideAndEachHitStopsItForAMoment()
         {
-            CombatTests.ZombieBeside(Start.Scenes.Zombie("gas_zombie"), 4f);
+            // Frozen, as an ice bullet leaves it, the zombie only lobs its gas and never bites.
+            var (_, zombie) = CombatTests.ZombieBeside(Start.Scenes.Zombie("gas_zombie"), 4f);
+            zombie.BuffAccounting.AddBuff(this, (int)BuffType.MovementSpeed, 0f);
             var poison = new List<(CharacterBehaviour survivor, float time, float speed, float distance)>();
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {

@@ -96,25 +96,23 @@ namespace Game.Tests
             Assert.Equal(zombie.MaxHealth - 25f, zombie.CurrentHealth);
         }
 
-        // The survivor stops and goes after nothing, as if the player held it.
+        // The survivor stops, goes after nothing and fires at nothing by itself, as if the player held it.
         internal static void HoldStill(CharacterBehaviour survivor)
         {
             survivor.AutonomousLocks.Add(survivor);
+            survivor.GetComponent<AutoFightController>().DisableLocks.Add(survivor);
             survivor.ForceTarget(null);
             survivor.Stay();
         }
 
-        // A zombie of the type, from the scene's pool, at the distance to the right of the first
+        // The only zombie on the map, of the type, at the distance to the right of the first
         // survivor once the squad is out on the map.
         internal static (CharacterBehaviour, StupidEnemy) ZombieBeside(ZombieType type, float distance)
         {
             CameraTests.OnTheMap();
             var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
             EngineLoop.RunUntil(() => squad.All(s => s.IsVisible), 10f);
-            var survivor = squad[0];
-            var zombie = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(type.LeveledPrefabs[0].transform).GetComponent<StupidEnemy>();
-            zombie.transform.position = survivor.Position + new Vector3(distance, 0f, 0f);
-            return (survivor, zombie);
+            return (squad[0], SquadTests.Zombie(type, squad[0].Position + new Vector3(distance, 0f, 0f)));
         }
     }
 }

@@ -26,7 +26,8 @@ namespace Game.Tests
             var lines = Find<CharacterInfoBubble>().transform.Find("Character/Leader Boosts").GetComponentsInChildren<TextMeshProUGUI>();
             Assert.Equal(new[] { "<color=#FFFFFF>Tough leader:</color> +50 maximum health", "<color=#FFFFFF>Sharp leader:</color> +25% ranged damage" }, lines.Select(l => l.text));
 
-            SquadTests.Zombie(leader.Position + (leader.Position - next.Position).normalized * 0.3f, 10000f, 300f);
+            // A runner of a level whose one bite kills the leader.
+            SquadTests.Zombie(Start.Scenes.Zombie("runner"), leader.Position + (leader.Position - next.Position).normalized * 0.3f, 2000);
             EngineLoop.RunUntil(() => leader == null, 5f);
             Assert.True(leader == null);
             Assert.Same(next, Find<LeaderManager>().CurrentLeader);

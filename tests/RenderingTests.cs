@@ -38,10 +38,7 @@ namespace Game.Tests
             EngineLoop.Run(10f);
             var (a, _) = Squad();
             // The survivor holds still in view instead of going after the zombies.
-            var survivor = a.GetComponent<CharacterBehaviour>();
-            survivor.AutonomousLocks.Add(this);
-            survivor.ForceTarget(null);
-            survivor.Stay();
+            CombatTests.HoldStill(a.GetComponent<CharacterBehaviour>());
             a.transform.position = (Vector2)Camera.main.transform.position;
             EngineLoop.Run(0.2f);
             var onScreen = a.transform.position;

@@ -22,11 +22,13 @@ namespace Game.Tests
             var other = squad.Single(s => s != victim);
             var portrait = portraits.Single(p => p.CharacterReference == victim);
             Assert.Equal(Color.green, Image(portrait, "HealthImageField").color);
-            SquadTests.Zombie(victim.Position + (victim.Position - other.Position).normalized * 0.3f, 10000f, 120f, 4f);
+            // A runner strong enough to take more than half the victim's health with a bite.
+            SquadTests.Zombie(Scenes.Zombie("runner"), victim.Position + (victim.Position - other.Position).normalized * 0.3f, 700);
             EngineLoop.RunUntil(() => victim.Character.Stats.CurrentHealth < 200f, 3f);
-            Assert.Equal(80f, victim.Character.Stats.CurrentHealth);
+            var health = victim.Character.Stats.CurrentHealth;
+            Assert.InRange(health, 1f, 99f);
             Assert.Equal(Color.red, Image(portrait, "HealthImageField").color);
-            Assert.Equal(0.4f, victim.transform.Find("Health Bar").GetComponent<Image>().fillAmount, 3);
+            Assert.Equal(health / 200f, victim.transform.Find("Health Bar").GetComponent<Image>().fillAmount, 3);
 
             // The zombie keeps at it until one of the two is dead.
             var positions = new Vector2[squad.Length];

@@ -19,18 +19,15 @@ namespace Game.Tests
             return SurvivorManager.Instance.AliveSurvivorsInTeam;
         }
 
-        // A zombie as the game's code expects one: a solid collider on the enemy layer and the stats
-        // of its zombie type.
-        internal static StupidEnemy Zombie(Vector3 position, float health, float damage = 1f, float speed = 0f)
+        // The only zombie on the map: the wave's others are cleared and its spawners stopped, as at
+        // the wave's end; then one of the type at the position, from the scene's pool.
+        internal static StupidEnemy Zombie(ZombieType type, Vector3 position, int level = 1)
         {
-            var type = ScriptableObject.CreateInstance<ZombieType>().Set("maxHealth", health).Set("movementSpeed", speed).Set("damage", damage);
-            var zombie = new GameObject("Zombie", typeof(CircleCollider2D));
-            zombie.layer = LayerMask.NameToLayer("EnemyUnit");
-            zombie.SetActive(false);
+            new WaveEndCleanup().CleanupEnemiesAndItems();
+            var zombie = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(type.LeveledPrefabs[0].transform).GetComponent<StupidEnemy>();
             zombie.transform.position = position;
-            var enemy = zombie.AddComponent<StupidEnemy>().Set("typeStats", type);
-            zombie.SetActive(true);
-            return enemy;
+            zombie.Level = level;
+            return zombie;
         }
 
         [Fact]
@@ -42,7 +39,8 @@ namespace Game.Tests
             Assert.IsType<WanderPoint>(survivor.CurrentTarget);
             // On the road the squad came in by, towards the middle of its tile, clear of the houses.
             var road = Find<MapGenerationCoordinator>().SurvivorSpawnPoint.position - survivor.Position;
-            var zombie = Zombie(survivor.Position + road.normalized * 2f, 30f);
+            // A walker of level 8, as the spawners send them at a higher threat.
+            var zombie = Zombie(Scenes.Zombie("walker"), survivor.Position + road.normalized * 2f, 8);
 
             EngineLoop.RunUntil(() => survivor.CurrentTarget == (ICharacterTarget)zombie, 2f);
             Assert.Same(zombie, survivor.CurrentTarget);

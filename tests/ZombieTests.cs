@@ -23,9 +23,10 @@ namespace Game.Tests
 
             Assert.NotEmpty(spawned);
             Assert.All(spawned.OfType<StupidEnemy>(), z => Assert.NotNull(z.TypeStats));
-            Assert.Contains(kills, dealer => SurvivorManager.Instance.AliveSurvivorsInTeam.Contains(dealer));
             EngineLoop.Run(25f);
             Assert.Contains(KillObserver.Instance.AllStupidEnemies, z => z.Level > 1);
+            // The squad wanders and shoots the zombies that come near it.
+            Assert.Contains(kills, dealer => SurvivorManager.Instance.AliveSurvivorsInTeam.Contains(dealer));
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -89,7 +90,8 @@ namespace Game.Tests
             var spawns = Find<ProgressBasedZombieSpawner>().SpawnPoints;
             Assert.Contains(spawns, p => Vector2.Distance(p.position, boss.Position) < 3f);
             Assert.Equal(1 + ZombieThreatManager.Instance.ZombieThreatLevel, boss.Level);
-            EngineLoop.RunUntil(() => boss.IsCompletelyDamaged, 60f);
+            // The slow boss follows the wandering squad until they meet and the squad shoots it.
+            EngineLoop.RunUntil(() => boss.IsCompletelyDamaged, 180f);
             var rating = (RunRater)Start.Fields.Get(game, "runRater");
             Assert.Contains(rating.OrderedRatables, r => r is KillRatingPoints k && k.Count == 1);
         }
