@@ -18,29 +18,11 @@ namespace Start
             new GameObject("Blood Pool").AddComponent<PrePoolBlood>().Set("count", 50).Set("pixelPrefab", ZombieGore().PixelExplosion.pixelPrefab);
         }
 
-        // What a survivor fights with: its body on the player layer, the weapon's muzzle with its
-        // flash and light, the attack executer that fires the equipped weapon, the fight handler
-        // that aims it at zombies in sight, and the short stop when a zombie hits it.
+        // What a survivor shows when a zombie hits it: the short stop and the flash.
         private static void CombatSurvivor(GameObject survivor)
         {
-            survivor.layer = CombatLayer("PlayerUnit");
-            var enemies = (LayerMask)(1 << CombatLayer("EnemyUnit"));
-            survivor.AddComponent<CircleCollider2D>().radius = 0.4f;
-            survivor.AddComponent<AudioSource>();
-            var muzzle = new GameObject("Muzzle", typeof(ParticleSystem));
-            muzzle.transform.SetParent(survivor.transform, false);
-            muzzle.transform.localPosition = new Vector3(0.3f, 0.2f, 0f);
-            var light = new GameObject("Muzzle Light", typeof(Light2D), typeof(AnimateLightRadius));
-            light.transform.SetParent(survivor.transform, false);
-            survivor.AddComponent<AttackExecuter>()
-                .Set("muzzleFlash", muzzle.GetComponent<ParticleSystem>())
-                .Set("muzzleLight", light.GetComponent<AnimateLightRadius>());
-            survivor.AddComponent<FightHandler>()
-                .Set("sightCheckLayerMask", (LayerMask)(enemies | 1 << CombatLayer("Obstacles")))
-                .Set("muzzleTransform", muzzle.transform);
             survivor.AddComponent<StopOnDamage>();
             survivor.AddComponent<FlashOnDamage>().Set("spriteRenderer", survivor.GetComponent<SpriteRenderer>());
-            survivor.GetComponent<CharacterBehaviour>().Set("targetLayers", enemies);
         }
 
         // A bullet prefab: a small body on the bullet layer that flies until it hits.

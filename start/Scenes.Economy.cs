@@ -55,12 +55,6 @@ namespace Start
                 .Set("proxyPowerPrefab", EconomyProxy("Power"))
                 .Set("transitionDuration", 2f);
 
-            var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
-            var emote = new GameObject("Emote");
-            emote.transform.SetParent(survivor.transform, false);
-            emote.AddComponent<EmoteController>()
-                .Set("emoteRenderer", emote.AddComponent<SpriteRenderer>())
-                .Set("emotes", new[] { new EmoteMapping { emoteKey = Emote.Apple, sprite = RunBlankSprite() } });
         }
 
 

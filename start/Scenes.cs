@@ -35,6 +35,7 @@ namespace Start
             MainMenuTutorial(camera, canvas);
             MainMenuEncyclopedia(camera, canvas);
             MainMenuTwitch(camera, canvas);
+            MainMenuSquad(camera, canvas);
         }
 
         public static void BuildGame()
@@ -51,6 +52,7 @@ namespace Start
             GameRunMods(camera, canvas);
             GameUiKit(camera, canvas);
             GameWeapons(camera, canvas);
+            GameSquad(camera, canvas);
             GameEconomy(camera, canvas);
             GameBase(camera, canvas);
             GameAudio(camera, canvas);
@@ -102,6 +104,10 @@ namespace Start
         static partial void GameUiKit(GameObject camera, RectTransform canvas);
 
         static partial void GameWeapons(GameObject camera, RectTransform canvas);
+
+        static partial void GameSquad(GameObject camera, RectTransform canvas);
+
+        static partial void MainMenuSquad(GameObject camera, RectTransform canvas);
         static partial void GameEconomy(GameObject camera, RectTransform canvas);
 
         static partial void GameBase(GameObject camera, RectTransform canvas);

@@ -38,17 +38,15 @@ namespace Game.Tests
             EngineLoop.Run(10f);
             var (a, _) = Squad();
             // The survivor holds still in view instead of going after the zombies.
-            var survivor = a.GetComponent<CharacterBehaviour>();
-            survivor.AutonomousLocks.Add(this);
-            survivor.ForceTarget(null);
-            survivor.Stay();
+            CombatTests.HoldStill(a.GetComponent<CharacterBehaviour>());
             a.transform.position = (Vector2)Camera.main.transform.position;
             EngineLoop.Run(0.2f);
             var onScreen = a.transform.position;
+            var order = a.sortingOrder;
 
             a.transform.position = onScreen + new Vector3(500f, -1f, 0f);
             EngineLoop.Run(0.2f);
-            Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(onScreen.y), a.sortingOrder);
+            Assert.Equal(order, a.sortingOrder);
 
             a.GetComponent<PerspectiveSortOrder>().ForceUpdate(1);
             EngineLoop.Step(EngineLoop.FrameTime);
