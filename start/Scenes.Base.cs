@@ -68,7 +68,8 @@ namespace Start
             var rooms = RunDatabase<RoomList>(
                 Room("scrap_yard", 0, new GameBalance.GameEconomyAmount { Tools = 1 }),
                 Room("watchtower", 0, new GameBalance.GameEconomyAmount { Tools = 1, Parts = 20 }),
-                Room("salvage_depot", 1, new GameBalance.GameEconomyAmount { Tools = 2, Parts = 40 }));
+                Room("salvage_depot", 1, new GameBalance.GameEconomyAmount { Tools = 2, Parts = 40 }),
+                Room("rocket_workshop", 1, new GameBalance.GameEconomyAmount { Tools = 3, Parts = 60 }));
             var save = ScriptableObject.CreateInstance<RoomPersistency>()
                 .Set("equipableInventory", ScriptableObject.CreateInstance<Inventory>())
                 .Set("itemTypeList", rooms)

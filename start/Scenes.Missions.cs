@@ -123,7 +123,9 @@ namespace Start
                 .Set("regularMissionGenerators", new MapMissionGenerator[0])
                 .Set("eventMissionGenerators", eventMissions)
                 .Set("mapPieceManager", pieces)
-                .Set("rocketManager", rocket);
+                .Set("rocketManager", rocket)
+                .Set("finalMissionGenerator", FinalWaveMissions())
+                .Set("rocketMissionGenerator", RocketMissions());
         }
 
         private static T EventMission<T>(string id, int tier, AbstractAvailabilityChecker availability = null) where T : GenericEventMissionGenerator
@@ -195,7 +197,8 @@ namespace Start
                 .Set("voteField", Text("Vote Count", votes))
                 .Set("voteObject", votes.gameObject)
                 .Set("cardBackground", UI("Background", tweened, new Vector2(400f, 560f)).gameObject.AddComponent<Image>())
-                .Set("descriptionField", Text("Description", tweened));
+                .Set("descriptionField", Text("Description", tweened))
+                .Set("bossReference", FactoryBoss());
             card.bubbleAnchorPoint = UI("Pointer Anchor", tweened, Vector2.zero).transform;
             root.gameObject.AddComponent<LockableCardRepresentation>()
                 .Set("canvasGroup", root.GetComponent<CanvasGroup>())

@@ -37,8 +37,6 @@ namespace Start
                 .Set("runRater", rater)
                 .Set("timeUntilNight", 60f)
                 .Set("nightWaveTickInterval", 5f);
-            var finalWave = game.AddComponent<FinalWaveController>().Set("mapPieceManager", pieces);
-            game.AddComponent<GameWinTrigger>().Set("finalWaveController", finalWave);
             game.AddComponent<LightManager>();
             game.AddComponent<ExtraMissionManager>();
             game.AddComponent<GUIStateManager>();
@@ -212,6 +210,7 @@ namespace Start
 
             var astar = new GameObject("A*").AddComponent<AstarPath>();
             astar.gameObject.AddComponent<GraphUpdateManager>();
+            astar.gameObject.AddComponent<AStarGraphResizer>();
             var grid = astar.data.AddGraph<GridGraph>();
             grid.width = grid.depth = 10;
             grid.nodeSize = 1f;

@@ -64,6 +64,7 @@ namespace Start
             GameMonetize(camera, canvas);
             GameTwitch(camera, canvas);
             GameController(camera, canvas);
+            GameFinalWave(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -127,6 +128,8 @@ namespace Start
         static partial void GameTwitch(GameObject camera, RectTransform canvas);
 
         static partial void GameController(GameObject camera, RectTransform canvas);
+
+        static partial void GameFinalWave(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -59,7 +59,7 @@ namespace Game.Tests
             GameBalance.Instance.PartsBalance.AddAmount(60);
             Build(OpenRoomCards(0), "watchtower");
             var cards = OpenRoomCards(1);
-            Assert.Equal(new[] { "salvage_depot" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id));
+            Assert.Equal(new[] { "rocket_workshop", "salvage_depot" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
             Build(cards, "salvage_depot");
             Assert.Equal(0f, GameBalance.Instance.PartsBalance.Amount);
             Assert.Equal("Salvage depot", SlotName(1));

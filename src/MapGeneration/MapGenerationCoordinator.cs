@@ -231,6 +231,13 @@ namespace MapGeneration
         /// </summary>
         private Vector3 findSurvivorSpawnPosition()
         {
+            // The factory's squad comes in, and gets out again, at its escape point.
+            var escapePoint = tileMapGenerator.GetComponentInChildren<FactoryEscapePoint>();
+            if (escapePoint != null)
+            {
+                return escapePoint.transform.position;
+            }
+
             var settings = tileMapGenerator.Settings;
             var topRow = (int)tileMapGenerator.gridSize.y - 1;
             var middle = (tileMapGenerator.gridSize.x - 1) * 0.5f;
