@@ -94,7 +94,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
-        private static WorkshopRoomCardsPanel OpenRoomCards(int slot)
+        internal static WorkshopRoomCardsPanel OpenRoomCards(int slot)
         {
             Start.Scenes.Click(SlotBuildButton(slot));
             EngineLoop.Run(1f);
@@ -103,7 +103,7 @@ namespace Game.Tests
             return cards;
         }
 
-        private static void Build(WorkshopRoomCardsPanel cards, string room)
+        internal static void Build(WorkshopRoomCardsPanel cards, string room)
         {
             Start.Scenes.Click(cards.SpawnedItems.Cast<RoomCard>().First(c => c.Definition.Id == room).MyButton);
             EngineLoop.Run(1f);
