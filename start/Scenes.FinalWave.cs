@@ -24,32 +24,32 @@ namespace Start
             zombies.ProgressionDefinition = new[] { new ZombieProgressions.ZombieProgressionDefinition { WeightedZombies = new[] { new ZombieSpawn { ZombieType = zombie.TypeStats } } } };
             var key = EngineLoop.NewPrefab("Factory Key", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(LootableFactoryKey));
 
-            var bossEvent = FactoryBoss();
-
             var kills = FactoryObjective<FactoryKillObjective>("factory_kills");
+            var machineHall = FactoryRoom("Machine Hall", zombies, true, room =>
+                FactoryMachine<GenericLootableMachine>(room, new Vector3(3f, 5f, 0f), FactoryChain(room)).Set("openedSprite", RunBlankSprite()));
+            var packingLine = FactoryRoom("Packing Line", zombies, true, room => FactoryChain(room));
+            var pressRoom = FactoryRoom("Press Room", zombies, true, room => FactoryMachine<FactoryMachineShutdown>(room, new Vector3(7f, 5f, 0f), null)
+                .Set("machines", new[] { FactoryChain(room) })
+                .Set("containedPrefabs", new[] { key }));
             var standardRooms = new AbstractFactoryEventRoom[]
             {
-                FactoryEvent<LootAllLotables>("loot_machines", FactoryRoom("Machine Hall", zombies, true, room => FactoryMachine<GenericLootableMachine>(room, new Vector3(3f, 5f, 0f), FactoryChain(room)).Set("openedSprite", RunBlankSprite())),
-                    key, FactoryObjective<PickUpTheKeyObjective>("factory_key")),
-                FactoryEvent<LastZombieHasTheKeyEvent>("last_zombie", FactoryRoom("Packing Line", zombies, true, room => FactoryChain(room)), key, kills)
+                FactoryEvent<LootAllLotables>("loot_machines", machineHall, key, FactoryObjective<PickUpTheKeyObjective>("factory_key")),
+                FactoryEvent<LastZombieHasTheKeyEvent>("last_zombie", packingLine, key, kills)
                     .Set("zombieProgression", zombies).Set("amount", 3).Set("killObjective", kills),
-                FactoryEvent<StopTheMachineEvent>("stop_machine", FactoryRoom("Press Room", zombies, true, room =>
-                    {
-                        var chain = FactoryChain(room);
-                        FactoryMachine<FactoryMachineShutdown>(room, new Vector3(7f, 5f, 0f), null).Set("machines", new[] { chain }).Set("containedPrefabs", new[] { key });
-                    }), key, FactoryObjective<StopMachineObjective>("factory_machine"))
-                    .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", bossEvent)
+                FactoryEvent<StopTheMachineEvent>("stop_machine", pressRoom, key, FactoryObjective<StopMachineObjective>("factory_machine"))
+                    .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", FactoryBoss())
             };
             var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), key, FactoryObjective<PickUpTheKeyObjective>("factory_key"))
                 .Set("enemy", zombie.gameObject).Set("initialZombieAmount", 2).Set("sightRange", 6);
             var entrance = FactoryEvent<NothingFactoryEvent>("entrance", FactoryRoom("Entrance", zombies, false, room =>
-                    RunPoint("Escape Point", room.transform, new Vector3(5f, 1f, 0f)).gameObject.AddComponent<FactoryEscapePoint>()),
-                key);
+                RunPoint("Escape Point", room.transform, new Vector3(5f, 1f, 0f)).gameObject.AddComponent<FactoryEscapePoint>()), key);
 
             var setting = ScriptableObject.CreateInstance<TileMapGenSetting>();
             setting.name = "Factory";
             setting.TileSize = new Vector2(10f, 10f);
 
+            // The map's own zombie spawners, which the final wave quiets: they spawn nothing here
+            // until the zombies' spawners take their place.
             var go = new GameObject("Final Wave");
             var spawners = new GameObject("Map Zombie Spawners");
             var normal = FactorySpawner(spawners.transform, zombies, 0);
