@@ -36,8 +36,6 @@ namespace Start
                 .Set("runRater", rater)
                 .Set("timeUntilNight", 60f)
                 .Set("nightWaveTickInterval", 5f);
-            var finalWave = game.AddComponent<FinalWaveController>().Set("mapPieceManager", pieces);
-            game.AddComponent<GameWinTrigger>().Set("finalWaveController", finalWave);
             game.AddComponent<LightManager>();
             game.AddComponent<ExtraMissionManager>();
             game.AddComponent<GUIStateManager>();

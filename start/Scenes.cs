@@ -72,6 +72,7 @@ namespace Start
             GameCombat(camera, canvas);
             GameLooting(camera, canvas);
             GameMerchant(camera, canvas);
+            GameFinalWave(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -151,6 +152,8 @@ namespace Start
         static partial void GameLooting(GameObject camera, RectTransform canvas);
 
         static partial void GameMerchant(GameObject camera, RectTransform canvas);
+
+        static partial void GameFinalWave(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -60,7 +60,7 @@ namespace Game.Tests
             GameBalance.Instance.PartsBalance.AddAmount(60);
             Build(OpenRoomCards(0), "watchtower");
             var cards = OpenRoomCards(1);
-            Assert.Equal(new[] { "salvage_depot" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id));
+            Assert.Equal(new[] { "rocket_workshop", "salvage_depot" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
             Build(cards, "salvage_depot");
             Assert.Equal(0f, GameBalance.Instance.PartsBalance.Amount);
             Assert.Equal("Salvage depot", SlotName(1));
@@ -98,7 +98,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
-        private static WorkshopRoomCardsPanel OpenRoomCards(int slot)
+        internal static WorkshopRoomCardsPanel OpenRoomCards(int slot)
         {
             Start.Scenes.Click(SlotBuildButton(slot));
             EngineLoop.Run(1f);
@@ -107,7 +107,7 @@ namespace Game.Tests
             return cards;
         }
 
-        private static void Build(WorkshopRoomCardsPanel cards, string room)
+        internal static void Build(WorkshopRoomCardsPanel cards, string room)
         {
             Start.Scenes.Click(cards.SpawnedItems.Cast<RoomCard>().First(c => c.Definition.Id == room).MyButton);
             EngineLoop.Run(1f);
