@@ -11,9 +11,13 @@ namespace Game.Tests
     // Each test starts the engine afresh, with its own data folder, and loads the scene it needs.
     public abstract class EngineTest : IDisposable
     {
+        // Each test replays the same run: the game's own seeds come from UnityEngine.Random.
+        private const int TestSeed = 1;
+
         protected EngineTest()
         {
             EngineLoop.Reset();
+            UnityEngine.Random.InitState(TestSeed);
             Application.SetDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
             Start.Scenes.Register();
         }

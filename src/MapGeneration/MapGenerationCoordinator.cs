@@ -107,7 +107,7 @@ namespace MapGeneration
 
             removeOldMap();
 
-            var seed = mission != null ? mission.MapSettings.seed : Environment.TickCount & int.MaxValue;
+            var seed = mission != null ? mission.MapSettings.seed : UnityEngine.Random.Range(0, int.MaxValue);
             MapGeneratorRandomInstance.InitState(seed);
             mapAdjuster.AdjustGenerator(tileMapGenerator, mission);
 

@@ -7,7 +7,7 @@ namespace RandomNumberGeneration
     {
         public int Seed { get; }
 
-        public Random() : this(System.Environment.TickCount & int.MaxValue)
+        public Random() : this(UnityEngine.Random.Range(0, int.MaxValue))
         {
         }
 
