@@ -90,13 +90,14 @@ namespace Start
             return ProjectAsset<Inventory>("Special Power Inventory");
         }
 
-        // A power asset with its upgrade, each named by its id.
+        // A power asset with its upgrade, each named by its id; its rarity prices it in the shop.
         public static SpecialPowerDefinition Power(string id)
         {
             var upgrade = ProjectAsset<SpecialPowerDefinition>(id + "_upgraded").Set("id", id + "_upgraded").Set("_name", "powers/" + id)
                 .Set("description", "powers/" + id + "_upgraded_description").Set("_icon", new Sprite());
             return ProjectAsset<SpecialPowerDefinition>(id).Set("id", id).Set("_name", "powers/" + id)
-                .Set("description", "powers/" + id + "_description").Set("_icon", new Sprite()).Set("upgrade", upgrade);
+                .Set("description", "powers/" + id + "_description").Set("_icon", new Sprite()).Set("upgrade", upgrade)
+                .Set("rarity", ProjectAsset<Rarity>("Power", r => r.Set("rarityName", "power").Set("relativeChance", 1f).Set("basePrice", 40f).Set("threatPrice", 2f).Set("foodPrice", 6f)));
         }
 
         // What the player does on the map with a power: once the squad is out of the truck, clicks
