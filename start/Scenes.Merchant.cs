@@ -20,10 +20,7 @@ namespace Start
             tween.ShrinkingDuration = 0.2f;
             tween.ShrinkingEase = Ease.InBack;
 
-            // Woken once the scene stands, as the info bubbles it looks up on waking are built by
-            // other parts.
             var rect = UI("Merchant Panel", canvas, new Vector2(600f, 800f));
-            rect.gameObject.SetActive(false);
             var content = UI("Stock", rect, Vector2.zero);
             var cancel = Button("Cancel", rect);
             var panel = rect.gameObject.AddComponent<MerchantPanel>()
@@ -42,11 +39,6 @@ namespace Start
             LootPlaceOnMap(VendingMachinePrefab(), new Vector2(0f, -6f));
             shop.ItemPurchased += item => Debug.Log($"Bought for {item.price} parts: {GameBalance.Instance.PartsBalance.Amount + GameBalance.Instance.TemporaryBalance.Parts} parts left");
             shop.PurchaseFailed += item => Debug.Log($"Not enough parts for an item of {item.price} parts");
-            RunOnLoaded(() =>
-            {
-                ShopItems().Set("itemInventory", Fields.Get(Object.FindObjectOfType<BaseSlotsPanel>(true), "baseItemInventory"));
-                rect.gameObject.SetActive(true);
-            });
         }
 
         // What the player does at the vending machine near the truck: sends a survivor to work it,
