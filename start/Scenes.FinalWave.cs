@@ -19,9 +19,9 @@ namespace Start
             {
                 pieces.Set("pieceRepresentations", Enumerable.Range(0, pieces.PiecesNeeded + 1).Select(i => RunBlankSprite()).ToArray());
             }
-            var zombie = FactoryZombie();
+            var zombie = Zombie("walker").LeveledPrefabs[0];
             var zombies = ScriptableObject.CreateInstance<ZombieProgressions>();
-            zombies.ProgressionDefinition = new[] { new ZombieProgressions.ZombieProgressionDefinition { WeightedZombies = new[] { new ZombieSpawn { ZombieType = zombie.TypeStats } } } };
+            zombies.ProgressionDefinition = new[] { ZombieStage(0, new ZombieSpawn { ZombieType = zombie.TypeStats, SpawnWeight = 1 }) };
             var key = EngineLoop.NewPrefab("Factory Key", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(LootableFactoryKey));
 
             var kills = FactoryObjective<FactoryKillObjective>("factory_kills");
@@ -37,7 +37,7 @@ namespace Start
                 FactoryEvent<LastZombieHasTheKeyEvent>("last_zombie", packingLine, key, kills)
                     .Set("zombieProgression", zombies).Set("amount", 3).Set("killObjective", kills),
                 FactoryEvent<StopTheMachineEvent>("stop_machine", pressRoom, key, FactoryObjective<StopMachineObjective>("factory_machine"))
-                    .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", FactoryBoss())
+                    .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", ZombieBoss())
             };
             var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), key, FactoryObjective<PickUpTheKeyObjective>("factory_key"))
                 .Set("enemy", zombie.gameObject).Set("initialZombieAmount", 2).Set("sightRange", 6);
@@ -48,11 +48,7 @@ namespace Start
             setting.name = "Factory";
             setting.TileSize = new Vector2(10f, 10f);
 
-            // The map's own zombie spawners, which the final wave quiets: they spawn nothing here
-            // until the zombies' spawners take their place.
             var go = new GameObject("Final Wave");
-            var spawners = new GameObject("Map Zombie Spawners");
-            var normal = FactorySpawner(spawners.transform, zombies, 0);
             var finalWave = go.AddComponent<FinalWaveController>()
                 .Set("mapPieceManager", pieces)
                 .Set("mapGenSetting", setting)
@@ -62,13 +58,16 @@ namespace Start
                 .Set("startingEvent", entrance)
                 .Set("standardEventRooms", standardRooms)
                 .Set("finalEventRooms", new AbstractFactoryEventRoom[] { finalRoom })
-                .Set("nightAnimator", go.AddComponent<Animator>())
-                .Set("normalSpawner", normal)
-                .Set("specialSpawner", FactorySpawner(spawners.transform, zombies, 0))
-                .Set("initialSpawner", spawners.AddComponent<InitialZombieSpawner>().Set("spawner", normal));
+                .Set("nightAnimator", go.AddComponent<Animator>());
             go.AddComponent<GameWinTrigger>().Set("finalWaveController", finalWave);
-            new GameObject("Squad Regroup").AddComponent<SquadRegroupTactic>();
-            new GameObject("Kill Observer").AddComponent<KillObserver>();
+            // The map's own zombie spawners, from the zombies' part, which the final wave quiets.
+            RunOnLoaded(() =>
+            {
+                var normal = GameObject.Find("Normal Zombie Spawner");
+                finalWave.Set("normalSpawner", normal.GetComponent<ProgressBasedZombieSpawner>())
+                    .Set("specialSpawner", GameObject.Find("Special Zombie Spawner").GetComponent<ProgressBasedZombieSpawner>())
+                    .Set("initialSpawner", normal.GetComponent<InitialZombieSpawner>());
+            });
 
             var holder = new GameObject("Map Piece Holder", typeof(SpriteRenderer));
             holder.transform.position = new Vector3(3f, 23f, 0f);
@@ -78,19 +77,6 @@ namespace Start
                 .Set("completeRepresentation", FactoryPart("Complete Map", holder.transform, Vector3.zero));
 
             RocketWorkshopRoom();
-            RunOnLoaded(() =>
-            {
-                // The survivors work doors, machines and consoles when sent to them, and pick up keys.
-                var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
-                if (survivor.GetComponent<LootableProgressLootBehaviour>() == null)
-                {
-                    survivor.AddComponent<LootableProgressLootBehaviour>();
-                }
-                if (survivor.GetComponent<LootSack>() == null)
-                {
-                    survivor.AddComponent<LootSack>();
-                }
-            });
         }
 
         // The final mission and the rocket launch, dealt by the mission asset once the pieces are
@@ -261,29 +247,6 @@ namespace Start
                 .Set("spawnPoints", new Transform[0])
                 .Set("zombieProgression", zombies)
                 .Set("noAutoStart", true);
-        }
-
-        // The boss the machine room sets free, shown on the final mission's card: a project asset.
-        private static GenericSpawnEvent FactoryBoss()
-        {
-            return ProjectAsset<GenericSpawnEvent>("factory_boss", spawn =>
-            {
-                var zombie = FactoryZombie();
-                zombie.TypeStats.Set("icon", RunBlankSprite());
-                var boss = EngineLoop.NewPrefab("Factory Boss", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Boss), typeof(StupidEnemy)).GetComponent<StupidEnemy>()
-                    .Set("typeStats", zombie.TypeStats).Set("level", 2);
-                spawn.Set("possibleSpawns", new[] { boss.transform }).Set("_id", "factory_boss");
-            });
-        }
-
-        // The factory's zombie, until the zombies' own prefabs are in the scene.
-        private static StupidEnemy FactoryZombie()
-        {
-            var type = ScriptableObject.CreateInstance<ZombieType>().Set("id", "factory_worker").Set("zombieName", "zombies/factory_worker").Set("maxHealth", 10f);
-            var zombie = EngineLoop.NewPrefab("Factory Worker", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(StupidEnemy)).GetComponent<StupidEnemy>().Set("typeStats", type);
-            zombie.gameObject.layer = LayerMask.NameToLayer("EnemyUnit");
-            type.Set("leveledPrefabs", new[] { zombie });
-            return zombie;
         }
 
         private static GameObject FactoryPart(string name, Transform parent, Vector3 localPosition)

@@ -198,7 +198,7 @@ namespace Start
                 .Set("voteObject", votes.gameObject)
                 .Set("cardBackground", UI("Background", tweened, new Vector2(400f, 560f)).gameObject.AddComponent<Image>())
                 .Set("descriptionField", Text("Description", tweened))
-                .Set("bossReference", FactoryBoss());
+                .Set("bossReference", ZombieBoss());
             card.bubbleAnchorPoint = UI("Pointer Anchor", tweened, Vector2.zero).transform;
             root.gameObject.AddComponent<LockableCardRepresentation>()
                 .Set("canvasGroup", root.GetComponent<CanvasGroup>())

@@ -110,7 +110,7 @@ namespace Start
                 .Set("difficultyColors", new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red, Color.magenta })
                 .Set("statsObject", stats.gameObject)
                 .Set("sizeBar", RecapStatBar("Size", stats)).Set("lootBar", RecapStatBar("Loot", stats)).Set("difficultyBar", RecapStatBar("Threat", stats))
-                .Set("bossField", MetaImage("Boss", root)).Set("bossReference", FactoryBoss())
+                .Set("bossField", MetaImage("Boss", root)).Set("bossReference", ZombieBoss())
                 .Set("voteObject", votes.gameObject).Set("voteField", MetaText("Vote Text", votes))
                 .Set("cardBackground", MetaImage("Background", root)).Set("descriptionField", MetaText("Description", root));
         }

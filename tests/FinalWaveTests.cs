@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.True(doorLock.IsLocked);
             Assert.False(rooms[2].Doors[0].GetComponent<Collider2D>().enabled);
 
-            door.Loot(null);
+            Start.Scenes.ClickLoot(door.transform.position);
             EngineLoop.Run(5f);
             Assert.Null(door.CurrentLooter);
             Assert.False(door.IsOpened);
@@ -100,7 +100,7 @@ namespace Game.Tests
             Assert.Equal(FactoryItemType.Packet, room.GetComponentInChildren<FactoryChainGenerator>().GetComponentsInChildren<FactoryItemCombiner>()
                 .First(c => c.Destination == exit).OutputItem.ItemTypes.Single());
 
-            stopper.Loot(null);
+            Start.Scenes.ClickLoot(stopper.transform.position);
             EngineLoop.RunUntil(() => stopper.WasLootet, 15f);
             EngineLoop.Run(3f);
             var delivered = exit.DeliveredItems;
@@ -170,7 +170,7 @@ namespace Game.Tests
                 }
                 foreach (var machine in Machines(room).Where(l => !l.WasLootet))
                 {
-                    machine.Loot(null);
+                    Start.Scenes.ClickLoot(machine.transform.position);
                     EngineLoop.RunUntil(() => machine.WasLootet, 15f);
                 }
                 EngineLoop.Run(3f);
@@ -182,7 +182,7 @@ namespace Game.Tests
         private static void OpenDoor(FactoryRoom room)
         {
             var index = FinalWaveController.Instance.RoomIndex;
-            room.Doors[0].Loot(null);
+            Start.Scenes.ClickLoot(room.Doors[0].transform.position);
             EngineLoop.RunUntil(() => FinalWaveController.Instance.RoomIndex > index, 20f);
             EngineLoop.Run(1f);
             Assert.True(room.Doors[0].IsOpened);
