@@ -134,9 +134,7 @@ namespace Start
         // The cards of the rooms of the next tier; the chosen one is paid for and built.
         private static void BaseRoomCards(RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.3f;
-            tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.3f, 0.2f);
             var panel = UI("Workshop Room Cards", canvas, new Vector2(1200f, 600f));
             var content = UI("Cards", panel, new Vector2(1200f, 500f));
             var cancel = Button("Cancel", panel);

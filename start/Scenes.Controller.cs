@@ -74,8 +74,7 @@ namespace Start
         // the focus and the cancel button closes it; the base navigation waits while it is open.
         private static void ControllerLayout(RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0f, 0.2f);
             var root = UI("Controller Layout", canvas, new Vector2(1200f, 800f));
             var group = root.gameObject.AddComponent<CanvasGroup>();
             group.alpha = 0f;

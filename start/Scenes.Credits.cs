@@ -37,9 +37,7 @@ namespace Start
             var root = UI("Credits Menu", canvas, new Vector2(1920f, 1080f));
             var background = UI("Background", root, new Vector2(1920f, 1080f)).gameObject.AddComponent<CanvasGroup>();
             var panel = UI("Panel", root, new Vector2(800f, 600f));
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
-            tween.ExpandingEase = tween.ShrinkingEase = Ease.OutQuad;
+            var tween = PanelTween(0.2f, 0.2f, Ease.OutQuad, Ease.OutQuad);
             var menu = root.gameObject.AddComponent<CreditsMenu>()
                 .Set("tweenSetting", tween)
                 .Set("canvasGroup", root.gameObject.AddComponent<CanvasGroup>())

@@ -71,9 +71,7 @@ namespace Start
         // The forecast of the next feeding, shown while the pointer is over the food overview.
         private static void EconomyFoodForecast(RectTransform canvas, FoodBalanceOverview food)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.2f;
-            tween.ShrinkingDuration = 0.1f;
+            var tween = PanelTween(0.2f, 0.1f);
             var bubble = UI("Food Forecast Bubble", canvas, new Vector2(300f, 150f));
             bubble.gameObject.AddComponent<CanvasGroup>();
             bubble.gameObject.AddComponent<FoodForecastInfoBubble>()

@@ -10,8 +10,7 @@ namespace Start
         // marked in it, and the platform's achievements screen.
         static partial void MainMenuEncyclopedia(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var persistency = Encyclopedia();
             var skins = ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks");
             var menu = canvas.Find("Menu");

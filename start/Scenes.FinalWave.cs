@@ -19,9 +19,9 @@ namespace Start
             {
                 pieces.Set("pieceRepresentations", Enumerable.Range(0, pieces.PiecesNeeded + 1).Select(i => RunBlankSprite()).ToArray());
             }
-            var zombie = Zombie("walker").LeveledPrefabs[0];
+            var walker = Zombie("walker");
             var zombies = ScriptableObject.CreateInstance<ZombieProgressions>();
-            zombies.ProgressionDefinition = new[] { ZombieStage(0, new ZombieSpawn { ZombieType = zombie.TypeStats, SpawnWeight = 1 }) };
+            zombies.ProgressionDefinition = new[] { ZombieStage(0, new ZombieSpawn { ZombieType = walker, SpawnWeight = 1 }) };
             var key = EngineLoop.NewPrefab("Factory Key", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(LootableFactoryKey));
 
             var kills = FactoryObjective<FactoryKillObjective>("factory_kills");
@@ -40,7 +40,7 @@ namespace Start
                     .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", ZombieBoss())
             };
             var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), key, FactoryObjective<PickUpTheKeyObjective>("factory_key"))
-                .Set("enemy", zombie.gameObject).Set("initialZombieAmount", 2).Set("sightRange", 6);
+                .Set("enemy", walker.LeveledPrefabs[0].gameObject).Set("initialZombieAmount", 2).Set("sightRange", 6);
             var entrance = FactoryEvent<NothingFactoryEvent>("entrance", FactoryRoom("Entrance", zombies, false, room =>
                 RunPoint("Escape Point", room.transform, new Vector3(5f, 1f, 0f)).gameObject.AddComponent<FactoryEscapePoint>()), key);
 

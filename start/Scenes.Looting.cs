@@ -215,9 +215,7 @@ namespace Start
         // The bar over a lootable that fills while a survivor searches it.
         private static LootProgressCanvas LootProgress(Transform parent)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.2f;
-            tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var container = UI("Loot Progress", parent, new Vector2(40f, 8f));
             container.localPosition = new Vector3(0f, 1.5f, 0f);
             var pointer = UI("Pointer", container, new Vector2(8f, 8f));

@@ -14,8 +14,7 @@ namespace Start
         static partial void MainMenu(GameObject camera, RectTransform canvas)
         {
             EngineLoop.Scenes[IntroCutscene] = BuildIntroCutscene;
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
 
             new GameObject("Pause").AddComponent<PauseManager>();
 

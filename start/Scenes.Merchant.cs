@@ -14,11 +14,7 @@ namespace Start
         // is open.
         static partial void GameMerchant(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.3f;
-            tween.ExpandingEase = Ease.OutBack;
-            tween.ShrinkingDuration = 0.2f;
-            tween.ShrinkingEase = Ease.InBack;
+            var tween = PanelTween(0.3f, 0.2f, Ease.OutBack, Ease.InBack);
 
             var rect = UI("Merchant Panel", canvas, new Vector2(600f, 800f));
             var content = UI("Stock", rect, Vector2.zero);

@@ -12,8 +12,7 @@ namespace Start
     {
         static partial void MainMenuMeta(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var persistency = Fields.Get(canvas.GetComponentInChildren<MainMenuController>(true), "persistency");
 
             MetaBubble(canvas, tween);

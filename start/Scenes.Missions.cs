@@ -28,11 +28,7 @@ namespace Start
             overlay.alpha = 0f;
             overlay.gameObject.AddComponent<BaseOverlayController>().Set("overlay", overlay);
 
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.3f;
-            tween.ExpandingEase = Ease.OutBack;
-            tween.ShrinkingDuration = 0.2f;
-            tween.ShrinkingEase = Ease.InBack;
+            var tween = PanelTween(0.3f, 0.2f, Ease.OutBack, Ease.InBack);
 
             var panel = UI("Missions Panel", canvas, new Vector2(1500f, 700f));
             var group = panel.gameObject.AddComponent<CanvasGroup>();

@@ -8,8 +8,7 @@ namespace Start
         // button, which asks first when leaving a wave in progress.
         static partial void GamePause(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var menu = MenuPanel<PauseMenu>("Pause Menu", canvas, tween);
             var button = MenuButton(menu.transform.Find("Panel"), "Back To Menu");
             button.onClick.AddListener(button.gameObject.AddComponent<BackToMenuButton>().Set("usePrompts", true).OnPressed);

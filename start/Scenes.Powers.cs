@@ -16,8 +16,7 @@ namespace Start
         // the gamepad's power buttons; and a generator on the map that recharges the first slot.
         static partial void GamePowers(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var enemies = (LayerMask)LayerMask.GetMask("EnemyUnit");
 
             var root = new GameObject("Powers");

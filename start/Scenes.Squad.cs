@@ -15,8 +15,7 @@ namespace Start
         static partial void GameSquad(GameObject camera, RectTransform canvas)
         {
             var weapons = WeaponInventory();
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
 
             var root = UI("Squad", canvas, new Vector2(1920f, 1080f));
             var portraits = UI("Character Panel", root, new Vector2(600f, 120f));
@@ -62,8 +61,7 @@ namespace Start
         // panel, where a typed code unlocks its skin and makes it the next run's first survivor.
         static partial void MainMenuSquad(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var skins = RunPersistency().Skins;
             var book = canvas.Find("Encyclopedia Book").GetComponent<EncyclopediaPanel>();
             book.Categories.Add(EncyclopediaCategory("encyclopedia/survivors", skins, new Vector2Int(2, 2)));

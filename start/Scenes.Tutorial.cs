@@ -11,8 +11,7 @@ namespace Start
         // tutorial missions with their forced maps and stages, and the markers the hints point at.
         static partial void GameTutorial(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             TutorialTeacher(canvas, tween);
 
             var hud = UI("HUD", canvas, new Vector2(1920f, 100f));
@@ -54,8 +53,7 @@ namespace Start
         // specialization hints the teacher gives after the tutorial.
         static partial void MainMenuTutorial(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var tween = PanelTween(0.2f, 0.2f);
             var menu = canvas.Find("Menu");
             var index = UI("Tutorial Index", canvas, new Vector2(1200f, 800f));
             var scaled = UI("Window", index, new Vector2(1200f, 800f));

@@ -12,11 +12,7 @@ namespace Start
         // open picker blocks the pause button.
         static partial void GameUiKit(GameObject camera, RectTransform canvas)
         {
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.3f;
-            tween.ExpandingEase = Ease.OutBack;
-            tween.ShrinkingDuration = 0.2f;
-            tween.ShrinkingEase = Ease.InBack;
+            var tween = PanelTween(0.3f, 0.2f, Ease.OutBack, Ease.InBack);
 
             var inventory = BaseItemInventory();
             var slots = BaseItemSlots();

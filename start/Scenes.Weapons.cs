@@ -16,11 +16,7 @@ namespace Start
             var inventory = WeaponInventory();
             var types = WeaponTypes();
 
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = 0.3f;
-            tween.ExpandingEase = Ease.OutBack;
-            tween.ShrinkingDuration = 0.2f;
-            tween.ShrinkingEase = Ease.InBack;
+            var tween = PanelTween(0.3f, 0.2f, Ease.OutBack, Ease.InBack);
 
             var root = UI("Weapons", canvas, new Vector2(1920f, 1080f));
             var scrapper = WeaponPart<WeaponScrapper>("Weapon Scrapper", root).Set("weaponInventory", inventory);

@@ -228,6 +228,17 @@ namespace Start
             return rect;
         }
 
+        // A panel's expand and shrink tween setting.
+        private static PanelTweenSetting PanelTween(float expandingDuration, float shrinkingDuration, DG.Tweening.Ease expandingEase = DG.Tweening.Ease.Unset, DG.Tweening.Ease shrinkingEase = DG.Tweening.Ease.Unset)
+        {
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = expandingDuration;
+            tween.ExpandingEase = expandingEase;
+            tween.ShrinkingDuration = shrinkingDuration;
+            tween.ShrinkingEase = shrinkingEase;
+            return tween;
+        }
+
         // Language-dependent fonts and line spacing, and the settings window that grows with its sections.
         private static void Settings(RectTransform canvas)
         {

@@ -20,7 +20,7 @@ namespace Game.Tests
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0.25f, Resistance(s)));
 
             ExecuteEvents.Execute(Slots().SpawnedItems[0].MyButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            Press(RewiredButtonKey.UpgradeBaseItem);
+            UiKitTests.Press(RewiredButtonKey.UpgradeBaseItem);
             Assert.True(Popup.Instance.PromptIsVisible);
             EngineLoop.Run(0.5f);
             Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, "confirmButton"));
@@ -69,15 +69,6 @@ namespace Game.Tests
         private static float Resistance(CharacterBehaviour survivor)
         {
             return survivor.BuffAccounting.ReadBuffSum(BuffType.DamageResistance);
-        }
-
-        private static void Press(RewiredButtonKey button)
-        {
-            var player = Rewired.ReInput.players.GetPlayer(0);
-            player.SetButton(RewiredActionIdHelper.ConvertToId(button), true);
-            EngineLoop.Step(EngineLoop.FrameTime);
-            player.SetButton(RewiredActionIdHelper.ConvertToId(button), false);
-            EngineLoop.Step(EngineLoop.FrameTime);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Equal("LEVEL 1 SHARPSHOOTER", bubble.Find("Class").GetComponent<TextMeshProUGUI>().text);
             Assert.Equal("1", bubble.Find("Upgrade/Cost").GetComponent<TextMeshProUGUI>().text);
 
-            Press(RewiredButtonKey.UpgradeBaseItem);
+            UiKitTests.Press(RewiredButtonKey.UpgradeBaseItem);
             EngineLoop.Run(1f);
             Assert.Equal(food - 1, GameBalance.Instance.FoodBalance.Amount);
             Assert.Equal(1, stats.Level);
@@ -61,15 +61,6 @@ namespace Game.Tests
             Assert.Equal(1, survivor.Character.Stats.OverLevel);
             Assert.Equal("+1", WeaponTests.Text(portrait, "characterOverLevelText"));
             Assert.Empty(EngineLoop.Errors);
-        }
-
-        internal static void Press(RewiredButtonKey button)
-        {
-            var player = Rewired.ReInput.players.GetPlayer(0);
-            player.SetButton(RewiredActionIdHelper.ConvertToId(button), true);
-            EngineLoop.Step(EngineLoop.FrameTime);
-            player.SetButton(RewiredActionIdHelper.ConvertToId(button), false);
-            EngineLoop.Step(EngineLoop.FrameTime);
         }
     }
 }
