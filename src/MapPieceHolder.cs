@@ -12,6 +12,23 @@ public class MapPieceHolder : MonoBehaviour
 
     private void OnEnable()
     {
+        if (mapPieceManager != null)
+        {
+            mapPieceManager.OnPiecesUpdated += OnPiecesUpdated;
+        }
+        Refresh();
+    }
+
+    private void OnDisable()
+    {
+        if (mapPieceManager != null)
+        {
+            mapPieceManager.OnPiecesUpdated -= OnPiecesUpdated;
+        }
+    }
+
+    private void OnPiecesUpdated(int pieces)
+    {
         Refresh();
     }
 

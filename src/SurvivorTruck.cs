@@ -158,7 +158,9 @@ public class SurvivorTruck : MonoBehaviour
             cooldownMarker.Show();
         }
         OnStartedUnloadingCharacters?.Invoke();
-        foreach (var survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.ToList())
+        var sender = FindObjectOfType<NightMissionSender>();
+        var away = sender == null ? new CharacterBehaviour[0] : sender.RunningMissions.SelectMany(m => m.AssignedCharacters);
+        foreach (var survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.Except(away).ToList())
         {
             survivor.transform.position = transform.position + (Vector3)UnityEngine.Random.insideUnitCircle;
             survivor.Show();

@@ -164,7 +164,7 @@ namespace Start
         // the map's loot level.
         private static void MapSpecialBuilding(Transform tile, System.Type kind, int obstacles)
         {
-            var building = MapComposite(kind.Name, tile, new Vector2(5f, 6f), new Vector2(6f, 4f), obstacles);
+            var building = MapComposite(kind.Name, tile, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
             MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
             var house = LootHousePrefab(building).gameObject;
             house.AddComponent(kind);
@@ -251,7 +251,7 @@ namespace Start
         private static T MapLootable<T>(string name, float timeNeeded) where T : ProgressLootable
         {
             var lootable = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
-            return lootable.AddComponent<T>().Set("timeNeeded", timeNeeded);
+            return lootable.AddComponent<T>().Set("timeNeeded", timeNeeded).Set("containedPrefabs", new GameObject[0]);
         }
 
         // The boarded-up house: a few hits throw off the boards over its door and open the house

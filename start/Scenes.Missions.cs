@@ -64,18 +64,25 @@ namespace Start
             EngineLoop.RunUntil(() => GUIStateManager.Instance.CurrentState != GUIState.MissionSelect, 10f);
         }
 
+        private static LootLevelWeightForProgression LootWeights(float progression, params int[] weights)
+        {
+            return new LootLevelWeightForProgression
+            {
+                forProgression = progression,
+                weightedLootLevels = MapLootNiveus.Select((level, i) => new WeightedLootLevel { lootlevel = level, Weight = weights[i] }).Where(w => w.Weight > 0).ToArray()
+            };
+        }
+
         // The mission asset: the expedition offered every day, which may carry a game event, the
         // event missions offered once a map piece gives an event choice (each tier with its own
         // missions and availability rules), and the tutorial's missions.
         private static MissionSelectionManager Missions(MapPieceManager pieces, RocketManager rocket, Inventory weapons)
         {
+            // Loot levels by the share of map pieces found: weights of lowest, low, normal, good, extraordinary.
             var loot = ScriptableObject.CreateInstance<LootLevelProgression>().Set("weightsForProgression", new[]
             {
-                new LootLevelWeightForProgression
-                {
-                    forProgression = 0f,
-                    weightedLootLevels = new[] { new WeightedLootLevel { lootlevel = MapLootNiveu.NORMAL, Weight = 1 } }
-                }
+                LootWeights(0f, 1, 2, 3, 1, 0), LootWeights(0.25f, 0, 2, 3, 2, 0), LootWeights(0.5f, 0, 1, 3, 2, 1),
+                LootWeights(0.75f, 0, 0, 2, 3, 1), LootWeights(1f, 0, 0, 1, 2, 2)
             });
             var events = ScriptableObject.CreateInstance<GameEventProgression>()
                 .Set("eventProbability", 0.3f)

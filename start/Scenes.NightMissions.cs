@@ -17,8 +17,8 @@ namespace Start
             new GameObject("Night Mission Sender").AddComponent<NightMissionSender>()
                 .Set("possibleMissions", new[]
                 {
-                    NightMissionAsset("supply_run", 1, 0f, new List<AbstractNightMissionModifier> { CharacterLimit(0, 1) }, NightReward(parts, 30), NightReward(parts, 60)),
-                    NightMissionAsset("hospital_raid", 3, 0f, new List<AbstractNightMissionModifier>
+                    NightMissionAsset("supply_run", 1, 0.25f, new List<AbstractNightMissionModifier> { CharacterLimit(0, 1) }, NightReward(parts, 30), NightReward(parts, 60)),
+                    NightMissionAsset("hospital_raid", 3, 0.6f, new List<AbstractNightMissionModifier>
                     {
                         CharacterLimit(1, 999),
                         ScriptableObject.CreateInstance<MissionDurationModifier>().Set("daysDuration", 2),

@@ -6,7 +6,8 @@ namespace Start
     public static partial class Scenes
     {
         // The objectives of the mission day: the system that runs the list a mission sets, the
-        // mission screen's objective panel with its compact list of entries, and the full overview.
+        // mission screen's objective panel with its compact list of entries (shown in the game
+        // states, so it lists what the wave set as it started), and the full overview.
         static partial void GameObjectives(GameObject camera, RectTransform canvas)
         {
             var system = new GameObject("Objective System").AddComponent<MissionBasedObjectiveSysten>();
@@ -35,6 +36,7 @@ namespace Start
                 .Set("overviewUI", overviewUI)
                 .Set("prefab", entry);
             Button("Show All", panel).onClick.AddListener(compact.ShowFullOverview);
+            panel.gameObject.AddComponent<OnlyShowDuringGuiState>().Set("states", new[] { GUIState.GoingToGame, GUIState.Game });
         }
 
         // One entry of an objective list: description, progress bar and text, completed mark.

@@ -23,6 +23,8 @@ namespace Game.Tests
             {
                 Assert.Equal(i, FinalWaveController.Instance.RoomIndex);
                 titles.Add(((TextMeshProUGUI)Start.Fields.Get(Find<TutorialObjectivePanel>(), "titleText")).text);
+                var listed = Find<CompactObjectiveStatusUI>().GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).Where(t => !t.EndsWith("%")).ToArray();
+                Assert.Equal(Find<MissionBasedObjectiveSysten>().CurrentObjectives.Select(o => o.Description).Take(Mathf.Max(1, listed.Length)), listed);
                 EarnKey(rooms[i]);
                 OpenDoor(rooms[i]);
                 if (i < rooms.Length - 1)
@@ -120,6 +122,7 @@ namespace Game.Tests
             pieces.CurrentPieces = pieces.PiecesNeeded - 1;
             Assert.DoesNotContain(game.GetAvailableMissions(), m => m is FinalWaveMission);
             pieces.AddPiece();
+            Assert.True(Find<MapPieceHolder>().transform.Find("Complete Map").gameObject.activeSelf);
             Assert.IsType<FinalWaveMission>(game.GetAvailableMissions().Last());
 
             GameBalance.Instance.ToolBalance.AddAmount(4);

@@ -50,6 +50,11 @@ namespace Game.Tests
             settings.seed++;
             Regenerate(new MapMission("", settings, null, null, "other", null, null));
             Assert.NotEqual(map, Layout(generator));
+            settings.seed = 390418566;
+            settings.sizeVector = new Vector2Int(7, 3);
+            Regenerate(new MapMission("", settings, null, null, "other", null, null));
+            Assert.All(UnityEngine.Object.FindObjectsOfType<DestroyIfNotFrontFacing>().Where(s => s.GetComponentInParent<BorderTileFlag>() == null),
+                s => Assert.True(s.transform.IsReachableFrom(coordinator.SurvivorSpawnPoint.position)));
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -132,6 +137,9 @@ namespace Game.Tests
             Assert.Equal("rescue", sign.ExtraMission.MissionId);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<BillBoardSpawnPoint>(), p => p.transform.position == sign.transform.position);
             Assert.True(sign.transform.position.y < Find<MapGenerationCoordinator>().MapBounds.max.y - 10f);
+            Scenes.ClickLoot(sign.transform.position);
+            EngineLoop.RunUntil(() => sign.WasLootet && sign.CurrentLooter == null, 60f);
+            Assert.Equal("rescue", Find<ExtraMissionManager>().CurrentExtraMissionId);
             Assert.Empty(EngineLoop.Errors);
         }
 

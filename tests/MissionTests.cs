@@ -21,6 +21,7 @@ namespace Game.Tests
             Assert.Equal((int)mission.MapSettings.size, Dots(card, "sizeBar"));
             Assert.Equal((int)mission.MapSettings.threatLevel, Dots(card, "difficultyBar"));
             Assert.Equal(1f, card.GetComponent<CanvasGroup>().alpha);
+            Assert.True(Enumerable.Range(0, 5).SelectMany(w => game.MissionManager.AvailableMissionsForWave(w)).OfType<MapMission>().Select(m => m.MapSettings.lootNiveu).Distinct().Count() > 1);
 
             Start.Scenes.Click(card.MyButton);
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);

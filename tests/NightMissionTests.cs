@@ -23,14 +23,18 @@ namespace Game.Tests
             Start.Scenes.Click(Window().Find("Send"));
             var sent = survivors.Where(s => s.transform.position == Vector3.one * 1000).ToArray();
             Assert.Single(sent);
+            var experience = sent[0].Character.Stats.Experience;
             Assert.DoesNotContain("Supply Run", MissionNames());
 
             var game = RAGameManager.FindInstance();
             LootingTests.WithoutKillDrops();
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            EngineLoop.RunUntil(() => survivors.Except(sent).All(s => s.IsVisible), 30f);
+            Assert.False(sent[0].IsVisible);
             WaveTests.ReturnByTruck();
             Assert.NotEqual(Vector3.one * 1000, sent[0].transform.position);
+            Assert.True(sent[0].Character.Stats.Experience > experience);
             Assert.Contains(GameBalance.Instance.PartsBalance.Amount - parts, new[] { 30f, 60f });
             Assert.Contains("Supply Run", MissionNames());
             Assert.Equal(1, game.WaveInfo.WaveNumber);
