@@ -111,6 +111,12 @@ public abstract class AbstractDayTutorial : MonoBehaviour
             return;
         }
         waitingForObjectives = false;
+        // The day's work is done: the back-to-truck buttons, off since the wave started, come back.
+        foreach (var button in truck.GetComponentsInChildren<BackToTruckButton>(true))
+        {
+            button.ForceDisabled = false;
+            button.ForceRefresh();
+        }
         AllObjectivesCompleteImpl();
     }
 

@@ -80,7 +80,8 @@ public class SurvivorTruckDispatcher : MonoBehaviour
                 arrived = true;
                 done();
             };
-            if (mapGenerator != null)
+            // A truck still on the map (the bus broke down) starts the wave on the map it stands on.
+            if (mapGenerator != null && (truck == null || !truck.IsOnMap))
             {
                 mapGenerator.GenerateMap(onMapReady);
             }

@@ -81,6 +81,15 @@ namespace Start
             RocketWorkshopRoom();
         }
 
+        // A map piece a building holds: picked up, it adds to the run's pieces.
+        private static GameObject MapPiecePrefab()
+        {
+            var piece = LootPickup<LootableMapPiece>("Map Piece");
+            return piece.Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"))
+                .Set("mapPieceRenderer", piece.GetComponent<SpriteRenderer>())
+                .Set("allMapPiecesFoundSound", MapSound("All Map Pieces Found")).gameObject;
+        }
+
         // The final mission and the rocket launch, dealt by the mission asset once the pieces are
         // found or the rocket is finished.
         private static FinalWaveMissionGenerator FinalWaveMissions()

@@ -129,7 +129,7 @@ namespace Start
         // A house on a corner lot: its walls, door, banner and window, and the site the house
         // spawner may turn into a lootable house; on a survivor lot the survivor who may wait
         // inside, with the zombies lurking around the house then.
-        private static void MapHouse(Transform tile, Vector2 position, int obstacles, GameObject nightLight, bool survivorLot)
+        private static Transform MapHouse(Transform tile, Vector2 position, int obstacles, GameObject nightLight, bool survivorLot)
         {
             var house = MapComposite("House", tile, position, new Vector2(3f, 3f), obstacles);
             MapPiece("Door", house, new Vector2(0f, -1.4f), typeof(LootableHouseDoorTarget));
@@ -141,7 +141,7 @@ namespace Start
                 .Set("helpBanner", MapPiece("Help Banner", banner.transform, Vector2.zero, typeof(SpriteRenderer)));
             if (!survivorLot)
             {
-                return;
+                return house;
             }
             var survivor = MapPiece("Survivor", house, Vector2.zero, typeof(SurvivorHouseLootRepresentation));
             var waiting = MapPiece("Waiting Survivor", survivor.transform, Vector2.zero, typeof(SpriteRenderer));
@@ -158,10 +158,11 @@ namespace Start
                 .Set("supportsNightHouse", true)
                 .Set("nightLightPrefab", nightLight)
                 .Set("ZombieSpawnsContainer", lurkers.transform);
+            return house;
         }
 
         // A special building filling a house block: a lootable house of its own, its loot set by
-        // the map's loot level.
+        // the map's loot level, with a map piece among it.
         private static void MapSpecialBuilding(Transform tile, System.Type kind, int obstacles)
         {
             var building = MapComposite(kind.Name, tile, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
@@ -171,7 +172,11 @@ namespace Start
             house.AddComponent<ManualLootModifier>().Set("lootamounts", MapLootNiveus.Select((level, i) => new LootAmountForLootLevel { mapLootNiveu = level, Amount = 3 + i }).ToArray());
             house.AddComponent<ManualLootableHouseLoot>()
                 .Set("basicLootAmount", 1)
-                .Set("basiclootSpecifications", new[] { new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Food"), maxSpawns = 3, minSpawns = 1 } })
+                .Set("basiclootSpecifications", new[]
+                {
+                    new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Food"), maxSpawns = 3, minSpawns = 1 },
+                    new ManualLootableHouseLoot.LootSpec { prefab = MapPiecePrefab(), maxSpawns = 1, minSpawns = 1 }
+                })
                 .Set("lootSpecifications", new[]
                 {
                     new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Parts"), maxSpawns = 5 },

@@ -72,7 +72,7 @@ namespace Start
             });
 
             RunStartButton(canvas, weapons);
-            RunBackToTruckButton(canvas, missions);
+            RunBackToTruckButton(truck.transform, missions);
             RunTimeDisplay(canvas);
         }
 
@@ -145,6 +145,7 @@ namespace Start
         {
             var go = new GameObject("Survivor Truck");
             go.transform.position = new Vector3(0f, 24f, 0f);
+            UI("Cooldown Marker", go.transform, new Vector2(1f, 1f)).gameObject.AddComponent<TruckCooldownMarker>();
             var truck = go.AddComponent<SurvivorTruck>()
                 .Set("baseParkingPoint", RunPoint("Truck Parking", null, go.transform.position))
                 .Set("baseGatePoint", RunPoint("Truck Gate", null, new Vector3(0f, 20f, 0f)))
@@ -212,9 +213,10 @@ namespace Start
             button.onClick.AddListener(start.HandleFirstWaveStart);
         }
 
-        private static void RunBackToTruckButton(RectTransform canvas, MissionSelectionManager missions)
+        // The button over the truck, which the bus breakdown turns off with the truck's others.
+        private static void RunBackToTruckButton(Transform truck, MissionSelectionManager missions)
         {
-            var go = UI("Back To Truck", canvas, new Vector2(200f, 80f)).gameObject;
+            var go = UI("Back To Truck", truck, new Vector2(200f, 80f)).gameObject;
             var button = go.AddComponent<Button>();
             var text = UI("Text", go.transform, new Vector2(200f, 80f)).gameObject.AddComponent<TextMeshProUGUI>();
             var back = go.AddComponent<BackToTruckButton>()

@@ -1,3 +1,4 @@
+using System.Linq;
 using MapGeneration;
 using TMPro;
 using UnityEngine;
@@ -21,7 +22,8 @@ namespace Start
                 .Set("dayCounter", UI("Day Counter", hud, new Vector2(100f, 40f)))
                 .Set("threatCounter", UI("Threat Counter", hud, new Vector2(100f, 40f)))
                 .Set("foodBar", foodBar);
-            var firstDay = TutorialObjectives("tutorial_reach_target", "tutorial_loot_house");
+            var firstDay = TutorialObjectives(TutorialObjective<MoveToPositionObjective>("tutorial_reach_target", "objectives/reach_target", 1),
+                TutorialObjective<LootHouseObjective>("tutorial_loot_house", "objectives/loot_houses", 0));
             tutorial.AddComponent<FirstDayTutorial>()
                 .Set("moveToPositionObjective", firstDay.Objectives[0])
                 .Set("lootFirstHouseObjective", firstDay.Objectives[1]);
@@ -42,8 +44,14 @@ namespace Start
                 Object.FindObjectOfType<GameTimeDisplay>().gameObject.AddComponent<TutorialDayTimeMarker>();
                 var missions = (MissionSelectionManager)Fields.Get(RAGameManager.FindInstance(), "missionManager");
                 var expedition = missions.DefaultMissionGenerators[0];
-                missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay) })
-                    .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives("tutorial_find_map_piece")) });
+                var mapPiece = TutorialObjective<FindMapPieceObjective>("tutorial_find_map_piece", "objectives/find_map_piece", 1).Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"));
+                missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay, TutorialMap(firstDay.Objectives[1], MapLoot("Parts"))) })
+                    .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives(mapPiece), TutorialMap(null, MapPiecePrefab())) });
+                // Until the roster's part places the reviver that the second day and the breakdown set up.
+                if (Object.FindObjectOfType<Reviver>(true) == null)
+                {
+                    new GameObject("Reviver").AddComponent<Reviver>().Set("effectPrefab", EngineLoop.NewPrefab("Revive Effect"));
+                }
                 secondBase.Set("baseSlotManager", Fields.Get(Object.FindObjectOfType<BaseSlotsPanel>(), "baseItemSlotManager"));
                 secondDay.Set("weaponInventory", Fields.Get(Object.FindObjectOfType<InitialSurvivorSpawner>(), "weaponInventory"));
             });
@@ -213,11 +221,11 @@ namespace Start
 
         // A tutorial mission: the expedition on the tutorial map, which puts the tutorial into the
         // stage of its day and sets the day's objectives.
-        private static MapMissionGenerator TutorialMission(MapMissionGenerator expedition, string id, TutorialState state, ObjectiveList objectives)
+        private static MapMissionGenerator TutorialMission(MapMissionGenerator expedition, string id, TutorialState state, ObjectiveList objectives, TileMapGenSetting map)
         {
             var adjuster = ScriptableObject.CreateInstance<TutorialMissionAdjuster>()
                 .Set("missionSize", new Vector2Int(3, 3))
-                .Set("mapGenSettings", TutorialMap())
+                .Set("mapGenSettings", map)
                 .Set("Objectives", objectives)
                 .Set("forcedState", state);
             var mission = Object.Instantiate(expedition).Set("missionId", id).Set("beforeStartModifier", adjuster);
@@ -225,40 +233,63 @@ namespace Start
             return mission;
         }
 
-        // The kinds of the tutorial days' objectives (walking to the target area, looting the first
-        // house, finding a map piece) are not among the game's objectives; objectives to use a
-        // special power stand in for them.
-        private static ObjectiveList TutorialObjectives(params string[] ids)
+        // A tutorial day's objectives: walking to the target area, looting the first house (its
+        // target raised by the house's marker), finding a map piece.
+        private static ObjectiveList TutorialObjectives(params AbstractObjectiveDefinition[] objectives)
         {
-            var objectives = new AbstractObjectiveDefinition[ids.Length];
-            for (int i = 0; i < ids.Length; i++)
-            {
-                objectives[i] = ScriptableObject.CreateInstance<UseSpecialPowerObjetive>().Set("id", ids[i]).Set("descriptionKey", "objectives/use_special_power").Set("quantity", 1);
-            }
             return ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", objectives);
         }
 
-        // The tutorial's map: road tiles, one of which holds the place to walk to, the house to
-        // loot, the tree for the air strike and the zombies' spawn points.
-        private static TileMapGenSetting TutorialMap()
+        private static T TutorialObjective<T>(string id, string description, int quantity) where T : AbstractObjectiveDefinition
         {
-            var tile = EngineLoop.NewPrefab("Tutorial Crossing", typeof(TilePrefab)).GetComponent<TilePrefab>();
-            tile.Connections = new System.Collections.Generic.List<ConnectionSpecification>
-            {
-                new ConnectionSpecification(ConnectionType.Road, Direction.Up), new ConnectionSpecification(ConnectionType.Road, Direction.Down),
-                new ConnectionSpecification(ConnectionType.Road, Direction.Left), new ConnectionSpecification(ConnectionType.Road, Direction.Right)
-            };
-            tile.joiners = new System.Collections.Generic.List<TileJoiner>();
-            var target = TutorialMarker<TargetArea>("Target Area", tile.transform, new Vector3(3f, 3f, 0f));
-            target.AddComponent<CircleCollider2D>().isTrigger = true;
+            return ScriptableObject.CreateInstance<T>().Set("id", id).Set("descriptionKey", description).Set("quantity", quantity);
+        }
+
+        // The tutorial's map: crossings, and placed first the one that holds the place to walk to,
+        // the house to loot with what the day hides in it, the tree for the air strike, the
+        // zombies' spawn point and the car barricade.
+        private static TileMapGenSetting TutorialMap(AbstractObjectiveDefinition houseObjective, GameObject loot)
+        {
+            var obstacles = MapObstacleLayer();
+            var tile = TutorialCrossing("Tutorial Crossing");
+            var target = TutorialMarker<TargetArea>("Target Area", tile.transform, new Vector3(8f, 2f, 0f));
+            var area = target.AddComponent<CircleCollider2D>();
+            area.radius = 2f;
+            area.isTrigger = true;
+            target.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             target.AddComponent<RemoveFog>();
-            TutorialMarker<TutorialHouseSpawnMarker>("House Marker", tile.transform, new Vector3(-3f, 3f, 0f));
-            TutorialMarker<TutorialAirstrikeTreeMarker>("Airstrike Tree", tile.transform, new Vector3(3f, -3f, 0f)).AddComponent<RemoveFog>();
-            TutorialMarker<TutorialZombieSpawnMarker>("Zombie Spawn", tile.transform, new Vector3(-4f, -4f, 0f));
+            var house = MapHouse(tile.transform, new Vector2(2f, 8f), obstacles, null, false).gameObject;
+            house.AddComponent<TutorialHouseSpawnMarker>().Set("forcedPrefabs", new[] { loot });
+            if (houseObjective != null)
+            {
+                house.AddComponent<HouseObjectiveMarker>().Set("houseObjective", houseObjective);
+            }
+            TutorialMarker<TutorialAirstrikeTreeMarker>("Airstrike Tree", tile.transform, new Vector3(8f, 8f, 0f)).AddComponent<RemoveFog>();
+            TutorialMarker<TutorialZombieSpawnMarker>("Zombie Spawn", tile.transform, new Vector3(1f, 1f, 0f));
+            var car = MapPiece("Car Barricade", tile.transform, new Vector2(2f, 2f));
+            var bounds = MapPiece("Graph Bounds", car.transform, Vector2.zero, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+            bounds.size = new Vector2(3f, 3f);
+            bounds.isTrigger = true;
+            var blocking = MapPiece("Obstacles", car.transform, Vector2.zero, typeof(BoxCollider2D));
+            blocking.layer = obstacles;
+            var barricade = car.AddComponent<CarBarricade>().Set("graphBounds", bounds).Set("obstacleHolder", blocking.transform);
+            MapPiece("Car", car.transform, Vector2.zero, typeof(DestroyableHouse)).GetComponent<DestroyableHouse>().onDestroyed.AddListener(barricade.RemoveBarricade);
+
+            var first = ScriptableObject.CreateInstance<FirstPassTile>();
+            first.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile });
             var settings = ScriptableObject.CreateInstance<TileMapGenSetting>();
             settings.TileSize = new Vector2(10f, 10f);
-            settings.tileBank.Add(new TileMapGenSetting.TileBank { Tiles = { tile } });
+            settings.tileBank.Add(new TileMapGenSetting.TileBank { Tiles = { TutorialCrossing("Tutorial Road") } });
+            settings.firstPasses.Add(new TileMapGenSetting.FirstPass { possibleTiles = new[] { first } });
             return settings;
+        }
+
+        private static TilePrefab TutorialCrossing(string name)
+        {
+            var tile = EngineLoop.NewPrefab(name, typeof(TilePrefab)).GetComponent<TilePrefab>();
+            tile.Connections = MapDirections.Select(d => new ConnectionSpecification(ConnectionType.Road, d)).ToList();
+            tile.joiners = new System.Collections.Generic.List<TileJoiner>();
+            return tile;
         }
 
         private static GameObject TutorialMarker<T>(string name, Transform parent, Vector3 position) where T : Component

@@ -27,7 +27,8 @@ namespace Game.Tests
             var entries = Entries(Find<CompactObjectiveStatusUI>().transform);
             Assert.Equal(2, entries.Length);
             var entry = entries[0];
-            Assert.Equal("Use 1 special power during this mission", Text(entry, "Description"));
+            Assert.Equal("Walk to the marked place", Text(entry, "Description"));
+            Assert.Equal("Loot 1 house during this mission", Text(entries[1], "Description"));
             Assert.Equal("0%", Text(entry, "Progress Text"));
             Assert.False(entry.transform.Find("Completed").gameObject.activeSelf);
 
@@ -48,7 +49,7 @@ namespace Game.Tests
             Load("Game");
             var game = RAGameManager.FindInstance();
             var system = Find<MissionBasedObjectiveSysten>();
-            var objective = (AbstractObjectiveDefinition)TutorialObjectives().Objectives[0];
+            var objective = ScriptableObject.CreateInstance<UseSpecialPowerObjetive>().Set("descriptionKey", "objectives/use_special_power");
             var objectives = ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", new[] { objective });
             var completed = new List<ObjectiveSlot>();
             var allCompleted = 0;
@@ -76,13 +77,6 @@ namespace Game.Tests
             WaveTests.ReturnByTruck();
             Assert.Empty(system.CurrentObjectives);
             Assert.False(entry.gameObject.activeSelf);
-        }
-
-        // The tutorial missions' objective list, as the mission asset holds it.
-        private static ObjectiveList TutorialObjectives()
-        {
-            var generators = (MapMissionGenerator[])Start.Fields.Get(RAGameManager.FindInstance().MissionManager, "firstTutorialMissionGenerators");
-            return (ObjectiveList)Start.Fields.Get(Start.Fields.Get(generators[0], "beforeStartModifier"), "Objectives");
         }
 
         // The power in the first slot, used on the map with its energy full once the screen is clear.

@@ -1,6 +1,7 @@
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
 using PS.SaveX;
+using Rewired;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -66,15 +67,51 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LosingTheSquadInTheBusBreakdownFinishesTheTutorialAndSavesIt()
+        public void TheTutorialDaysPlayedLeadToTheBusBreakdownWhereLosingTheSquadFinishesTheTutorialAndSavesIt()
         {
             Load("Main Menu");
             Start.Scenes.ClickNewRun();
-            Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
+            var tutorial = TutorialManager.Instance;
+            Hints(15f);
+            Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
-            // The second tutorial day ends in the breakdown stage.
-            TutorialManager.Instance.currentState = TutorialState.BusBreakdown;
+            Hints(8f);
+            // The first day: the squad walks to the marked place and loots the house.
+            var target = Find<TargetArea>();
+            var player = ReInput.players.GetPlayer(0);
+            var regroup = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.UseRegroup);
+            player.SetButton(regroup, true, ReInput.controllers.Mouse);
+            for (var frame = 0; frame < 900 && !target.WasReached; frame++)
+            {
+                Input.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+                EngineLoop.Step(EngineLoop.FrameTime);
+            }
+            player.SetButton(regroup, false, ReInput.controllers.Mouse);
+            Hints(3f);
+            LootTheHouse();
+            Hints(4f);
+            Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
+            WaveTests.ReturnByTruck();
+
+            // The second day: the house hides the map piece.
+            Hints(15f);
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
+            Hints(5f);
+            LootTheHouse();
+            for (var second = 0; second < 30 && tutorial.currentState != TutorialState.BusBreakdown; second++)
+            {
+                Hints(1f);
+            }
+            Assert.Equal(1, Start.Scenes.ProjectAsset<MapPieceManager>("Map Pieces").CurrentPieces);
+            Hints(5f);
+            // Back at the truck the bus breaks down: the squad stays out for the night's wave.
+            Start.Scenes.ClickBackToTruck();
+            Hint("tutorials/walkthrough_end_breakdown");
+            Hint("tutorials/walkthrough_end_breakdown_2");
+            Assert.False(Object.FindObjectOfType<BackToTruckButton>(true).isActiveAndEnabled);
 
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {
@@ -89,6 +126,7 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
             Hint("tutorials/walkthrough_end_survivors_died");
             Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
@@ -137,6 +175,31 @@ namespace Game.Tests
             Assert.False(Find<TeacherBubble>().IsExpanded);
             // The tree's snap to its first node, which the completion starts, belongs to the meta job.
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Tutorial") || e.StackTrace.Contains("Teacher"));
+        }
+
+        // What the player does with the teacher's hints for a while: clicks each away.
+        private static void Hints(float seconds)
+        {
+            var end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < end)
+            {
+                EngineLoop.Run(0.3f);
+                if (Said() != null)
+                {
+                    Input.SetMouseButton(0, true);
+                    EngineLoop.Step(EngineLoop.FrameTime);
+                    Input.SetMouseButton(0, false);
+                    EngineLoop.Step(EngineLoop.FrameTime);
+                }
+            }
+        }
+
+        // A loot click on the day's house, and its search to the end.
+        private static void LootTheHouse()
+        {
+            var house = Object.FindObjectsOfType<LootableHouse>().First(h => !h.WasLootet);
+            Start.Scenes.ClickLoot(house.transform.position);
+            EngineLoop.RunUntil(() => house.WasLootet, 30f);
         }
 
         // What the teacher says: the text of its open speech bubble.
