@@ -3,6 +3,7 @@ using System.Linq;
 using MapGeneration;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -79,6 +80,29 @@ namespace Start
             holder.SetActive(true);
 
             RocketWorkshopRoom();
+            var rocket = ProjectAsset<RocketManager>("Rocket");
+            if (rocket.RocketPartEvent == null)
+            {
+                rocket.Set("neededStage", 3).RocketPartEvent = RocketPartEvent(rocket);
+            }
+        }
+
+        // The event a rocket-part mission carries: it adds a scrapyard to the map, whose search
+        // turns up a rocket part that raises the rocket's stage.
+        private static AddFirstPassTileEvent RocketPartEvent(RocketManager rocket)
+        {
+            var obstacles = MapObstacleLayer();
+            var tile = MapTile("Scrapyard Block", obstacles);
+            var building = MapComposite("Scrapyard", tile.transform, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
+            MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
+            var part = LootPickup<RewardWorldspaceLoot>("Rocket Part");
+            part.Set("iconImage", UI("Icon", part.transform, Vector2.one).gameObject.AddComponent<Image>())
+                .Set("reward", new RewardDefinition { RewardType = ScriptableObject.CreateInstance<RocketPartRewardType>().Set("rocketManager", rocket), Arguments = new RewardArguments { Amount = 1 } });
+            LootHousePrefab(building).ContainedPrefabs = new[] { part.gameObject };
+            var scrapyard = ScriptableObject.CreateInstance<FirstPassTile>();
+            scrapyard.name = tile.name;
+            scrapyard.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile.GetComponent<TilePrefab>() });
+            return MissionEvent<AddFirstPassTileEvent>("rocket_part").Set("tile", scrapyard);
         }
 
         // A map piece a building holds: picked up, it adds to the run's pieces.

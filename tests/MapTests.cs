@@ -22,6 +22,7 @@ namespace Game.Tests
             Assert.Equal(mission.MapSettings.sizeVector.x * mission.MapSettings.sizeVector.y, map.Count);
             Assert.True(map.Select(t => t.Split(": ")[1]).Distinct().Count() > 3);
             Assert.Single(map, t => t.EndsWith("Hospital Block") || t.EndsWith("Supermarket Block"));
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpecialBuilding>().Single().GetComponent<LootableHouse>().ContainedPrefabs, p => p.GetComponent<LootableMapPiece>() != null);
             foreach (var tile in generator.Tiles)
             {
                 foreach (var edge in tile.Representation.Connections)
