@@ -53,6 +53,13 @@ public class Airstrike : MonoBehaviour, IDamageDealer
             shake.Shake(shakePreset);
         }
 
+        // A bomb that is an explodable (the freeze bomb) explodes its own way, and removes itself.
+        if (TryGetComponent(out Explodable explodable))
+        {
+            explodable.Explode(radius, damage, this, default);
+            yield break;
+        }
+
         int count = Physics2D.OverlapCircle(position, radius, contactFilter2D, overlapCache);
         var hit = new HashSet<IDamagable>();
         for (int i = 0; i < count; i++)

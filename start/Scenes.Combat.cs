@@ -23,6 +23,53 @@ namespace Start
         {
             survivor.AddComponent<StopOnDamage>();
             survivor.AddComponent<FlashOnDamage>().Set("spriteRenderer", survivor.GetComponent<SpriteRenderer>());
+            BuffPoison(survivor);
+        }
+
+        // The buffs: a zombie frozen by a freeze bomb or the gas tank shows the ice and takes more
+        // damage while it lasts; the gas itself; the med station's toughness for the squad; the
+        // healing strike's growing area; zombies spawned burning while the fire trail's upgrade is
+        // equipped; and the poison a survivor can carry, off until something poisons it.
+        private static GameObject BuffFreezeEffect()
+        {
+            if (freezeEffect != null)
+            {
+                return freezeEffect;
+            }
+            freezeEffect = EngineLoop.NewPrefab("Freeze Effect", typeof(SpriteRenderer), typeof(DestroyAfterDuration), typeof(FreezeEffect), typeof(AddBuffToStupidEnemy));
+            freezeEffect.GetComponent<DestroyAfterDuration>().Set("duration", -1f).Set("scaleDown", false);
+            freezeEffect.GetComponent<FreezeEffect>().Set("freezeSound", Sound("Freeze"));
+            freezeEffect.GetComponent<AddBuffToStupidEnemy>().Set("buff", BuffType.VulnerabilitySum).Set("buffAmount", 0.5f).Set("destroyer", freezeEffect.GetComponent<DestroyAfterDuration>());
+            return freezeEffect;
+        }
+
+        private static GameObject freezeEffect;
+
+        private static SlowGas BuffSlowGas(GameObject holder)
+        {
+            return holder.AddComponent<SlowGas>().Set("gasAnimator", holder.AddComponent<Animator>()).Set("freezeDuration", 1f).Set("freezeEffect", BuffFreezeEffect()).Set("freezeSound", Sound("Freeze"));
+        }
+
+        private static GiveAllBuff BuffGiveAll(GameObject holder)
+        {
+            return holder.AddComponent<GiveAllBuff>().Set("buffs", new[] { new BuffStruct { type = BuffType.DamageResistance, amount = 0.25f } });
+        }
+
+        private static void BuffGrowingArea(MonoBehaviour area)
+        {
+            area.gameObject.AddComponent<GrowPulsingAreaOfEffect>().Set("areaOfEffect", area).Set("growDuration", 1f).Set("startValue", 0.5f).Set("endValue", 2f);
+        }
+
+        private static void BuffFireDamage(GameObject holder)
+        {
+            holder.AddComponent<FireDamageBuff>();
+        }
+
+        private static void BuffPoison(GameObject survivor)
+        {
+            var particles = new GameObject("Poison Particles");
+            particles.transform.SetParent(survivor.transform, false);
+            survivor.AddComponent<Poisonable>().Set("poisonParticleSystem", particles.AddComponent<ParticleSystem>()).enabled = false;
         }
 
         // A bullet prefab: a small body on the bullet layer that flies until it hits.

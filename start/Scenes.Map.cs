@@ -267,6 +267,7 @@ namespace Start
                 .Set("neededHits", boards.Length)
                 .Set("doorBoards", door)
                 .Set("blockingboards", boards)
+                .Set("impactSound", MapSound("Board Hit"))
                 .Set("lootableHouse", house);
             return root;
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -58,6 +59,7 @@ namespace Start
             beam.GetComponent<OrbitalLaser>().Set("duration", 8f).Set("startDelay", 1f).Set("movementSpeed", 2f).Set("enemySearchLayer", enemies);
             var beamSpawner = laser.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", beam).Set("postProcessInstance", new GOUnityEvent());
             ((Vector3UnityEvent)Fields.Get(laser, "eventOnMousePosition")).AddListener(beamSpawner.SpawnAtPosition);
+            PowerKinds(powers, heal, enemies, canvas);
 
             PowerPanels(canvas, tween, PowerInventory());
 
@@ -73,14 +75,27 @@ namespace Start
                 .Set("OnEnded", new UnityEvent());
             UI("Cooldown", generator.transform, Vector2.one).gameObject.AddComponent<Image>().gameObject.AddComponent<ActivatableCooldownCircle>();
             new GameObject("Map Activatables").AddComponent<ActivatableSpawner>()
-                .Set("possibleActivatables", new List<ActivatableSpawner.ActivatableWeight> { new ActivatableSpawner.ActivatableWeight { activatablePrefab = generator, weight = 1 } })
-                .Set("possibleSpawnPositions", new List<Transform> { RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)) });
+                .Set("possibleActivatables", new List<ActivatableSpawner.ActivatableWeight>
+                {
+                    new ActivatableSpawner.ActivatableWeight { activatablePrefab = generator, weight = 1 },
+                    new ActivatableSpawner.ActivatableWeight { activatablePrefab = PowerGasTank(), weight = 1 },
+                    new ActivatableSpawner.ActivatableWeight { activatablePrefab = PowerMedStation(), weight = 1 }
+                })
+                .Set("possibleSpawnPositions", new List<Transform>
+                {
+                    RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)),
+                    RunPoint("Gas Tank Spot", null, new Vector3(-8f, -4f, 0f)),
+                    RunPoint("Med Station Spot", null, new Vector3(8f, 4f, 0f))
+                });
+            var airdrops = new GameObject("Airdrop Target").AddComponent<AirdropTarget>();
+            airdrops.Set("SpawnPoints", new[] { RunPoint("Airdrop Spot", airdrops.transform, new Vector3(-3f, 18f, 0f)), RunPoint("Airdrop Spot", airdrops.transform, new Vector3(3f, 18f, 0f)) });
         }
 
         // The game's power databases: the daily draws from it, the save looks powers up in it.
         public static SpecialPowerList SpecialPowers()
         {
-            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new ScriptableObject[] { Power("airstrike"), Power("heal"), Power("orbital_laser") }));
+            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new[] { "airstrike", "heal", "orbital_laser", "nuke", "freeze_bomb", "healing_strike",
+                "group_heal", "polymorph", "scan", "airdrop", "supercharge", "fire_trail" }.Select(id => (ScriptableObject)Power(id)).ToArray()));
         }
 
         // The powers the run has found.
@@ -172,10 +187,262 @@ namespace Start
             var clicker = PowerClicker(name, parent, token, cost, metaName);
             var bomb = EngineLoop.NewPrefab(name + " Bomb", typeof(SpriteRenderer), typeof(Airstrike));
             bomb.GetComponent<Airstrike>().Set("targetLayer", targets).Set("explosionSound", Sound("Explosion"));
-            var plane = clicker.gameObject.AddComponent<PlaneMover>().Set("planePrefab", EngineLoop.NewPrefab("Plane", typeof(SpriteRenderer))).Set("flyOverSound", Sound("Plane"));
-            var launcher = clicker.gameObject.AddComponent<AirstrikeLauncher>().Set("airstrikePrefab", bomb).Set("plane", plane).Set("bombCount", bombs);
-            ((Vector3UnityEvent)Fields.Get(clicker, "eventOnMousePosition")).AddListener(launcher.LaunchAirstrike);
+            PowerLauncher(clicker, bomb, bombs);
             return clicker;
+        }
+
+        // A plane that flies over the point and drops the strikes of the prefab there.
+        private static AirstrikeLauncher PowerLauncher(Usable usable, GameObject strike, int bombs)
+        {
+            var launcher = usable.gameObject.AddComponent<AirstrikeLauncher>().Set("airstrikePrefab", strike).Set("plane", PowerPlane(usable.gameObject)).Set("bombCount", bombs);
+            PowerEvent(usable).AddListener(launcher.LaunchAirstrike);
+            return launcher;
+        }
+
+        private static PlaneMover PowerPlane(GameObject owner)
+        {
+            return owner.AddComponent<PlaneMover>().Set("planePrefab", EngineLoop.NewPrefab("Plane", typeof(SpriteRenderer))).Set("flyOverSound", Sound("Plane"));
+        }
+
+        // What a usable does when used: at the clicked point, or at once for a usable that needs none.
+        private static Vector3UnityEvent PowerEvent(Usable usable)
+        {
+            return (Vector3UnityEvent)Fields.Get(usable, usable is AutoUsable ? "eventOnActivate" : "eventOnMousePosition");
+        }
+
+        // A usable that fires as soon as its slot is chosen.
+        private static AutoUsable PowerAuto(string name, Transform parent, string id, int cost)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<AutoUsable>()
+                .Set("tokenTypeAsset", Power(id))
+                .Set("requiredAmountOfTokens", cost)
+                .Set("usableMeta", new Usable.UsableMeta { activeSprite = new Sprite() })
+                .Set("notEnoughEnergySound", Sound("Not Enough Energy"))
+                .Set("eventOnActivate", new Vector3UnityEvent());
+        }
+
+        // What a power's upgrade changes on its usable while the upgrade is equipped.
+        private static void PowerUpgrade(Usable usable, string id, UnityAction equipped, UnityAction unequipped)
+        {
+            var on = new UnityEvent();
+            on.AddListener(equipped);
+            var off = new UnityEvent();
+            off.AddListener(unequipped);
+            usable.gameObject.AddComponent<GenericEquipEffect>().Set("equipableHolder", Power(id + "_upgraded")).Set("actionWhenEquipped", on).Set("actionWhenUnequipped", off);
+        }
+
+        // A part of a usable that is switched on by its upgrade.
+        private static GameObject PowerChild(Usable usable, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(usable.transform, false);
+            child.SetActive(false);
+            return child;
+        }
+
+        // The other powers a slot takes, each a usable of its power: the nuke, the freeze bomb, the
+        // healing strike, the group heal, the polymorph, the scan, the airdrop, the supercharger and
+        // the fire trail; an upgrade changes its usable while equipped. The basic heal may have a
+        // medikit flown in, heals for food when a daily asks it, and shows a use that cost nothing.
+        private static void PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
+        {
+            var feedback = (RectTransform)EngineLoop.NewPrefab("Item Feedback", typeof(RectTransform)).transform;
+            feedback.gameObject.AddComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgraded", feedback, Vector2.zero).gameObject);
+            new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
+                .Set("barFeedbackPrefab", feedback.GetComponent<BarItemFeedback>())
+                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(400f, 60f)))
+                .Set("worldFeedbackPrefab", EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback)).GetComponent<ItemFeedback>());
+            var medikits = PowerMedikits(heal);
+
+            var nuke = PowerAuto("Nuke", parent, "nuke", 20);
+            var blast = EngineLoop.NewPrefab("Nuke Blast", typeof(Animator), typeof(Nuke));
+            blast.GetComponent<Nuke>().Set("nukeAnimator", blast.GetComponent<Animator>()).Set("ExplosionSound", Sound("Nuke")).Set("warningSound", Sound("Nuke Warning"));
+            PowerEvent(nuke).AddListener(nuke.gameObject.AddComponent<SingleUsablePrefabSpawner>().Set("prefabToSpawn", blast).SpawnPrefab);
+            var cheaper = nuke.gameObject.AddComponent<CostChanger>().Set("usable", nuke).Set("newCost", 12);
+            PowerUpgrade(nuke, "nuke", cheaper.ChangeCost, cheaper.RevertCost);
+
+            var freeze = PowerClicker("Freeze Bomb", parent, Power("freeze_bomb"), 10, "");
+            var bomb = EngineLoop.NewPrefab("Freeze Bomb", typeof(SpriteRenderer), typeof(Airstrike), typeof(FreezeBomb));
+            bomb.GetComponent<Airstrike>().Set("damage", 0).Set("radius", 2.5f).Set("explosionSound", Sound("Freeze"));
+            bomb.GetComponent<FreezeBomb>().Set("targetLayers", enemies).Set("duration", 4f).Set("freezeEffect", BuffFreezeEffect());
+            PowerLauncher(freeze, bomb, 1);
+            var replace = PowerChild(freeze, "Freezing Airstrike").AddComponent<ReplaceAirstrike>().Set("newAirstrikePrefab", bomb);
+            PowerUpgrade(freeze, "freeze_bomb", () => replace.gameObject.SetActive(true), () => replace.gameObject.SetActive(false));
+
+            var strike = PowerClicker("Healing Strike", parent, Power("healing_strike"), 10, "");
+            var area = PowerHealArea("Healing Strike Area", 6f);
+            area.AddComponent<HealStrike>().Set("destroyer", area.GetComponent<DestroyAfterDuration>());
+            BuffGrowingArea(area.GetComponent<ApplyHealInArea>());
+            strike.gameObject.AddComponent<HealStrikeHealingLimiter>().Set("launcher", PowerLauncher(strike, area, 3));
+            var medikitDrop = new Vector3UnityEvent();
+            medikitDrop.AddListener(medikits.SpawnContainer);
+            strike.gameObject.AddComponent<GenericEventAtPosition>().Set("eventOnMousePosition", medikitDrop);
+            strike.gameObject.AddComponent<ClickerUsableCombiner>().Set("usableToListenTo", strike);
+
+            var group = PowerAuto("Group Heal", parent, "group_heal", 10);
+            var groupHeal = group.gameObject.AddComponent<MultiGroupHeal>().Set("spawner", group.gameObject.AddComponent<AtPositionSpawner>()
+                .Set("prefab", PowerHealArea("Group Heal Area", 3f)).Set("postProcessInstance", new GOUnityEvent()));
+            var glow = new GameObject("Group Heal Glow");
+            glow.transform.SetParent(group.transform, false);
+            glow.SetActive(false);
+            var shown = group.gameObject.AddComponent<MegaHealRepresentation>().Set("healSound", Sound("Heal")).Set("megaHeal", glow);
+            PowerEvent(group).AddListener(_ => groupHeal.SpawnGroupHealOnCharacters());
+            PowerEvent(group).AddListener(_ => shown.EnableHeal(3f));
+
+            var polymorph = PowerAuto("Polymorph", parent, "polymorph", 15);
+            var puff = EngineLoop.NewPrefab("Polymorph Puff", typeof(SpriteRenderer), typeof(DestroyAfterDuration));
+            puff.GetComponent<DestroyAfterDuration>().Set("duration", 0.5f);
+            var morph = polymorph.gameObject.AddComponent<PolymorphPower>()
+                .Set("replacementZombie", Zombie("walker").LeveledPrefabs[0].gameObject)
+                .Set("particlePrefab", puff.transform)
+                .Set("sound", Sound("Polymorph"))
+                .Set("replacementRat", Zombie("runner").LeveledPrefabs[0].gameObject)
+                .Set("upgradeTargetRarity", ProjectAsset<Rarity>("Boss"));
+            PowerEvent(polymorph).AddListener(_ => morph.TriggerPolymorph());
+            PowerUpgrade(polymorph, "polymorph", () => morph.SetUpgrade(true), () => morph.SetUpgrade(false));
+
+            var scan = PowerClicker("Scan", parent, Power("scan"), 10, "");
+            var scanner = EngineLoop.NewPrefab("Scan");
+            var wave = new GameObject("Scan Wave");
+            wave.transform.SetParent(scanner.transform, false);
+            wave.AddComponent<SpriteRenderer>();
+            var light = wave.AddComponent<UnityEngine.Experimental.Rendering.Universal.Light2D>();
+            light.pointLightOuterRadius = 4f;
+            var pickups = LootPickups();
+            wave.AddComponent<Scan>().Set("dropableItemList", LootList(pickups.Parts, 3f, pickups.Food, 1f))
+                .Set("minCurrencyItems", 2f).Set("maxCurrencyItems", 5f).Set("highlightColor", Color.yellow).Set("hightlightDuration", 0.5f)
+                .Set("scanDuration", 1f).Set("scanRadius", 4f).Set("scanSound", Sound("Scan")).Set("scanLight", light);
+            PowerEvent(scan).AddListener(scan.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", scanner).Set("postProcessInstance", new GOUnityEvent()).SpawnAtPosition);
+
+            var airdrop = PowerAuto("Airdrop", parent, "airdrop", 15);
+            var dropper = airdrop.gameObject.AddComponent<Airdropper>().Set("dropPrefab", PowerSupplyDrop()).Set("planeMover", PowerPlane(airdrop.gameObject)).Set("radius", 3f).Set("amount", 2);
+            PowerEvent(airdrop).AddListener(dropper.SpawnDrops);
+            PowerUpgrade(airdrop, "airdrop", () => dropper.IncreaseAmount(1), () => dropper.DecreaseAmount(1));
+
+            var charge = PowerAuto("Supercharge", parent, "supercharge", 10);
+            var charger = charge.gameObject.AddComponent<SuperCharger>().Set("slotsToRefresh", 1);
+            PowerEvent(charge).AddListener(_ => charger.SuperCharge());
+            var nightfall = PowerChild(charge, "Nightfall Refresh").AddComponent<RefreshPowersOnNightfall>().Set("slotsToRefresh", 1);
+            PowerUpgrade(charge, "supercharge", () => nightfall.gameObject.SetActive(true), () => nightfall.gameObject.SetActive(false));
+            PowerUpgrade(charge, "supercharge", () => charger.SetSlotCount(2), () => charger.SetSlotCount(1));
+
+            var fire = PowerAuto("Fire Trail", parent, "fire_trail", 10);
+            var flame = EngineLoop.NewPrefab("Fire", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(FireTrail), typeof(ApplyDamageWhileActive), typeof(SpawnPrefabsInRadius), typeof(DeferredPrefabSpawn));
+            flame.GetComponent<CircleCollider2D>().isTrigger = true;
+            flame.GetComponent<CircleCollider2D>().radius = 0.3f;
+            flame.GetComponent<ApplyDamageWhileActive>().Set("effectLayerMask", enemies).Set("effectInterval", 0.5f).Set("effectRadius", 0.8f).Set("damagePerSecond", 10f).Set("damageType", DamageType.Fire);
+            var embers = EngineLoop.NewPrefab("Embers", typeof(SpriteRenderer), typeof(DestroyAfterDuration));
+            embers.GetComponent<DestroyAfterDuration>().Set("duration", 1f);
+            flame.GetComponent<SpawnPrefabsInRadius>().Set("amount", 1).Set("prefab", embers).Set("radius", 0.5f);
+            flame.GetComponent<DeferredPrefabSpawn>().Set("spawnDelay", 2f).Set("poolingDelay", 0.5f).Set("prefabSpawner", flame.GetComponent<SpawnPrefabsInRadius>());
+            var trail = fire.gameObject.AddComponent<SpawnPrefabTrailOnTransform>().Set("parent", fire.transform).Set("prefab", flame.transform)
+                .Set("spawningDuration", 10f).Set("colliderCheckRadius", 0.5f).Set("itemRef", BaseItem("lighter")).Set("feedbackShowTime", 2f);
+            var center = fire.gameObject.AddComponent<MoveToScreenCenter>().Set("radius", 2f);
+            PowerEvent(fire).AddListener(_ => center.ToScreenCenter(fire.gameObject));
+            PowerEvent(fire).AddListener(_ => trail.StartSpawning());
+            var burning = PowerChild(fire, "Burning Zombies");
+            BuffFireDamage(burning);
+            PowerUpgrade(fire, "fire_trail", () => burning.SetActive(true), () => burning.SetActive(false));
+        }
+
+        // The basic heal's medikit, flown in now and then to a healed survivor or a healing
+        // strike; the food it costs when a daily makes healing take apples; and the feedback of a
+        // heal that cost no energy.
+        private static MediKitSpawner PowerMedikits(ClickerUsable heal)
+        {
+            var container = EngineLoop.NewPrefab("Medikit", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(ItemContainer));
+            container.GetComponent<ItemContainer>().Set("iconRenderer", container.GetComponent<SpriteRenderer>());
+            heal.gameObject.AddComponent<HealingFoodCostModifier>().Set("validator", heal.GetComponent<SurvivorHealerValidator>());
+            heal.gameObject.AddComponent<UsableDidntUseEnergyFeedback>().Set("usable", heal).Set("itemRef", BaseItem("apple")).Set("feedbackShowTime", 2f);
+            return heal.gameObject.AddComponent<MediKitSpawner>()
+                .Set("ContainerPrefab", container)
+                .Set("healer", heal.GetComponent<SurvivorHealer>())
+                .Set("mediItem", ProjectAsset<UtilityItem>("Medikit", kit => kit.Set("icon", new Sprite()).Set("boostAmount", 20)))
+                .Set("chance", 25f)
+                .Set("planeMover", PowerPlane(heal.gameObject))
+                .Set("radius", 1.5f)
+                .Set("itemRef", BaseItem("medikit"))
+                .Set("feedbackShowTime", 2f);
+        }
+
+        // A heal that pulses over the survivors within it until it is gone.
+        private static GameObject PowerHealArea(string name, float duration)
+        {
+            var area = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(DestroyAfterDuration), typeof(ApplyHealInArea));
+            area.GetComponent<DestroyAfterDuration>().Set("duration", duration);
+            area.GetComponent<ApplyHealInArea>().Set("effectLayerMask", (LayerMask)(1 << CombatLayer("PlayerUnit"))).Set("effectInterval", 0.5f)
+                .Set("effectRadius", 1.5f).Set("healPerSecond", 4f).Set("healSound", Sound("Heal"));
+            return area;
+        }
+
+        // A supply crate that falls from the plane and bursts into parts and food where it lands.
+        public static GameObject PowerSupplyDrop()
+        {
+            var drop = EngineLoop.NewPrefab("Supply Drop", typeof(SpriteRenderer), typeof(Animator), typeof(GenericAirdrop), typeof(GenericAidropLoot));
+            var fall = new AnimationClip { name = "Fall", length = 1f };
+            fall.AddEvent(new AnimationEvent { time = 1f, functionName = "FinishedDrop" });
+            drop.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { fall } };
+            drop.GetComponent<GenericAirdrop>().Set("animator", drop.GetComponent<Animator>()).Set("crate", drop.GetComponent<SpriteRenderer>()).Set("openedSprite", RunBlankSprite());
+            var pickups = LootPickups();
+            drop.GetComponent<GenericAidropLoot>().Set("dropLists", new[]
+            {
+                new GenericDropList
+                {
+                    DropChance = 1f,
+                    DrawAmount = 3,
+                    ItemSet = new[] { new ItemSet { weight = 2, itemPrefabs = new[] { pickups.Parts } }, new ItemSet { weight = 1, itemPrefabs = new[] { pickups.Food } } }
+                }
+            });
+            return drop;
+        }
+
+        // A station on the map worked for parts: what it does while it runs, then what ends it.
+        private static GameObject PowerActivatable(GameObject station, string id, int parts, float cooldown, UnityAction[] activate, UnityAction[] end)
+        {
+            var onActivate = new UnityEvent();
+            var onEnded = new UnityEvent();
+            System.Array.ForEach(activate, onActivate.AddListener);
+            System.Array.ForEach(end, onEnded.AddListener);
+            station.AddComponent<EventBasedActivatable>()
+                .Set("_costToActivate", new GameBalance.GameEconomyAmount { Parts = parts })
+                .Set("cooldownTime", cooldown)
+                .Set("id", id)
+                .Set("OnActivate", onActivate)
+                .Set("OnEnded", onEnded);
+            PowerCostDisplay(station);
+            return station;
+        }
+
+        // The pop-up over a station with the parts it costs.
+        private static void PowerCostDisplay(GameObject station)
+        {
+            var popup = UI("Cost", station.transform, Vector2.one);
+            popup.gameObject.AddComponent<Animator>();
+            popup.gameObject.AddComponent<ActivatableCostDisplay>()
+                .Set("partsIcon", UI("Parts Icon", popup, Vector2.zero).gameObject)
+                .Set("partsText", UI("Parts", popup, Vector2.zero).gameObject.AddComponent<Text>());
+        }
+
+        // A gas tank: worked, it freezes every zombie on the map for a while.
+        private static GameObject PowerGasTank()
+        {
+            var tank = EngineLoop.NewPrefab("Gas Tank", typeof(SpriteRenderer), typeof(BoxCollider2D));
+            var gas = BuffSlowGas(tank);
+            return PowerActivatable(tank, "gas_tank", 5, 45f, new UnityAction[] { gas.ActivateGas }, new UnityAction[] { gas.StopGas });
+        }
+
+        // A med station: worked, it heals the squad every second and makes it tougher for a while.
+        private static GameObject PowerMedStation()
+        {
+            var station = EngineLoop.NewPrefab("Med Station", typeof(SpriteRenderer), typeof(BoxCollider2D));
+            var glow = new GameObject("Heal Glow");
+            glow.transform.SetParent(station.transform, false);
+            glow.SetActive(false);
+            var healer = station.AddComponent<MegaHealer>().Set("healAmountPerSecond", 5).Set("healSound", Sound("Heal")).Set("megaHeal", glow);
+            var tougher = BuffGiveAll(station);
+            return PowerActivatable(station, "med_station", 10, 60f, new UnityAction[] { healer.Heal, tougher.DoBuff }, new UnityAction[] { healer.Stop, tougher.EndBuff });
         }
 
         // A gamepad button that calls the action.

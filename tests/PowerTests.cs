@@ -179,7 +179,7 @@ namespace Game.Tests
             var energy = SpecialPowerSlotManager.Instance.Slots[0].EnergyTypeToUse;
             energy.UseTokens(10);
             GameBalance.Instance.PartsBalance.AddAmount(parts - GameBalance.Instance.PartsBalance.Amount);
-            var generator = Find<EventBasedActivatable>();
+            var generator = (EventBasedActivatable)Find<ActivatableSpawner>().ActivatableWithId("generator");
 
             Start.Scenes.ClickOnMap(generator.transform.position);
             Assert.Equal(activates ? 0f : parts, GameBalance.Instance.PartsBalance.Amount);

@@ -77,6 +77,7 @@ namespace UnityEngine
             if (mb == null)
             {
                 (c as Playables.PlayableDirector)?.PlayOnAwake();
+                (c as Animator)?.PlayOnAwake();
                 return;
             }
             if (!mb.awoken)

@@ -64,6 +64,17 @@ namespace UnityEngine
             }
         }
 
+        // A copy of an animator starts the clip of its controller when it becomes live, as the original did.
+        internal void PlayOnAwake()
+        {
+            if (controller != null && !withClips.Contains(this))
+            {
+                stateStartTime = CurrentTime;
+                clipEventTime = float.NaN;
+                PlayClipEvents();
+            }
+        }
+
         private static void TickClipEvents()
         {
             foreach (var animator in withClips.ToArray())
