@@ -59,7 +59,12 @@ namespace Start
             beam.GetComponent<OrbitalLaser>().Set("duration", 8f).Set("startDelay", 1f).Set("movementSpeed", 2f).Set("enemySearchLayer", enemies);
             var beamSpawner = laser.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", beam).Set("postProcessInstance", new GOUnityEvent());
             ((Vector3UnityEvent)Fields.Get(laser, "eventOnMousePosition")).AddListener(beamSpawner.SpawnAtPosition);
-            PowerKinds(powers, heal, enemies, canvas);
+            var groupHeal = PowerKinds(powers, heal, enemies, canvas);
+            // A heal of the whole squad on the heal energy: it fires at once and is never armed, so
+            // its toggle stays out of the basic powers' group.
+            var squadHeal = PowerAuto("Squad Heal", root.transform, healEnergy, 10);
+            PowerEvent(squadHeal).AddListener(_ => groupHeal.SpawnGroupHealOnCharacters());
+            PowerCategory(basics, "Squad Heal", squadHeal, healEnergy, tween).AddComponent<IgnoreUsableGrouping>();
 
             PowerPanels(canvas, tween, PowerInventory());
 
@@ -211,12 +216,12 @@ namespace Start
         }
 
         // A usable that fires as soon as its slot is chosen.
-        private static AutoUsable PowerAuto(string name, Transform parent, string id, int cost)
+        private static AutoUsable PowerAuto(string name, Transform parent, ScriptableObject token, int cost)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
             return go.AddComponent<AutoUsable>()
-                .Set("tokenTypeAsset", Power(id))
+                .Set("tokenTypeAsset", token)
                 .Set("requiredAmountOfTokens", cost)
                 .Set("usableMeta", new Usable.UsableMeta { activeSprite = new Sprite() })
                 .Set("notEnoughEnergySound", Sound("Not Enough Energy"))
@@ -246,7 +251,7 @@ namespace Start
         // healing strike, the group heal, the polymorph, the scan, the airdrop, the supercharger and
         // the fire trail; an upgrade changes its usable while equipped. The basic heal may have a
         // medikit flown in, heals for food when a daily asks it, and shows a use that cost nothing.
-        private static void PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
+        private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
         {
             var feedback = (RectTransform)EngineLoop.NewPrefab("Item Feedback", typeof(RectTransform)).transform;
             feedback.gameObject.AddComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgraded", feedback, Vector2.zero).gameObject);
@@ -256,7 +261,7 @@ namespace Start
                 .Set("worldFeedbackPrefab", EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback)).GetComponent<ItemFeedback>());
             var medikits = PowerMedikits(heal);
 
-            var nuke = PowerAuto("Nuke", parent, "nuke", 20);
+            var nuke = PowerAuto("Nuke", parent, Power("nuke"), 20);
             var blast = EngineLoop.NewPrefab("Nuke Blast", typeof(Animator), typeof(Nuke));
             blast.GetComponent<Nuke>().Set("nukeAnimator", blast.GetComponent<Animator>()).Set("ExplosionSound", Sound("Nuke")).Set("warningSound", Sound("Nuke Warning"));
             PowerEvent(nuke).AddListener(nuke.gameObject.AddComponent<SingleUsablePrefabSpawner>().Set("prefabToSpawn", blast).SpawnPrefab);
@@ -281,7 +286,7 @@ namespace Start
             strike.gameObject.AddComponent<GenericEventAtPosition>().Set("eventOnMousePosition", medikitDrop);
             strike.gameObject.AddComponent<ClickerUsableCombiner>().Set("usableToListenTo", strike);
 
-            var group = PowerAuto("Group Heal", parent, "group_heal", 10);
+            var group = PowerAuto("Group Heal", parent, Power("group_heal"), 10);
             var groupHeal = group.gameObject.AddComponent<MultiGroupHeal>().Set("spawner", group.gameObject.AddComponent<AtPositionSpawner>()
                 .Set("prefab", PowerHealArea("Group Heal Area", 3f)).Set("postProcessInstance", new GOUnityEvent()));
             var glow = new GameObject("Group Heal Glow");
@@ -291,7 +296,7 @@ namespace Start
             PowerEvent(group).AddListener(_ => groupHeal.SpawnGroupHealOnCharacters());
             PowerEvent(group).AddListener(_ => shown.EnableHeal(3f));
 
-            var polymorph = PowerAuto("Polymorph", parent, "polymorph", 15);
+            var polymorph = PowerAuto("Polymorph", parent, Power("polymorph"), 15);
             var puff = EngineLoop.NewPrefab("Polymorph Puff", typeof(SpriteRenderer), typeof(DestroyAfterDuration));
             puff.GetComponent<DestroyAfterDuration>().Set("duration", 0.5f);
             var morph = polymorph.gameObject.AddComponent<PolymorphPower>()
@@ -316,19 +321,19 @@ namespace Start
                 .Set("scanDuration", 1f).Set("scanRadius", 4f).Set("scanSound", Sound("Scan")).Set("scanLight", light);
             PowerEvent(scan).AddListener(scan.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", scanner).Set("postProcessInstance", new GOUnityEvent()).SpawnAtPosition);
 
-            var airdrop = PowerAuto("Airdrop", parent, "airdrop", 15);
+            var airdrop = PowerAuto("Airdrop", parent, Power("airdrop"), 15);
             var dropper = airdrop.gameObject.AddComponent<Airdropper>().Set("dropPrefab", PowerSupplyDrop()).Set("planeMover", PowerPlane(airdrop.gameObject)).Set("radius", 3f).Set("amount", 2);
             PowerEvent(airdrop).AddListener(dropper.SpawnDrops);
             PowerUpgrade(airdrop, "airdrop", () => dropper.IncreaseAmount(1), () => dropper.DecreaseAmount(1));
 
-            var charge = PowerAuto("Supercharge", parent, "supercharge", 10);
+            var charge = PowerAuto("Supercharge", parent, Power("supercharge"), 10);
             var charger = charge.gameObject.AddComponent<SuperCharger>().Set("slotsToRefresh", 1);
             PowerEvent(charge).AddListener(_ => charger.SuperCharge());
             var nightfall = PowerChild(charge, "Nightfall Refresh").AddComponent<RefreshPowersOnNightfall>().Set("slotsToRefresh", 1);
             PowerUpgrade(charge, "supercharge", () => nightfall.gameObject.SetActive(true), () => nightfall.gameObject.SetActive(false));
             PowerUpgrade(charge, "supercharge", () => charger.SetSlotCount(2), () => charger.SetSlotCount(1));
 
-            var fire = PowerAuto("Fire Trail", parent, "fire_trail", 10);
+            var fire = PowerAuto("Fire Trail", parent, Power("fire_trail"), 10);
             var flame = EngineLoop.NewPrefab("Fire", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(FireTrail), typeof(ApplyDamageWhileActive), typeof(SpawnPrefabsInRadius), typeof(DeferredPrefabSpawn));
             flame.GetComponent<CircleCollider2D>().isTrigger = true;
             flame.GetComponent<CircleCollider2D>().radius = 0.3f;
@@ -345,6 +350,7 @@ namespace Start
             var burning = PowerChild(fire, "Burning Zombies");
             BuffFireDamage(burning);
             PowerUpgrade(fire, "fire_trail", () => burning.SetActive(true), () => burning.SetActive(false));
+            return groupHeal;
         }
 
         // The basic heal's medikit, flown in now and then to a healed survivor or a healing
@@ -425,12 +431,15 @@ namespace Start
                 .Set("partsText", UI("Parts", popup, Vector2.zero).gameObject.AddComponent<Text>());
         }
 
-        // A gas tank: worked, it freezes every zombie on the map for a while.
+        // A gas tank: worked, its cloud freezes every zombie on the map for a while.
         private static GameObject PowerGasTank()
         {
             var tank = EngineLoop.NewPrefab("Gas Tank", typeof(SpriteRenderer), typeof(BoxCollider2D));
             var gas = BuffSlowGas(tank);
-            return PowerActivatable(tank, "gas_tank", 5, 45f, new UnityAction[] { gas.ActivateGas }, new UnityAction[] { gas.StopGas });
+            var cloud = EngineLoop.NewPrefab("Gas Cloud", typeof(SpriteRenderer), typeof(DestroyAfterDuration));
+            cloud.GetComponent<DestroyAfterDuration>().Set("duration", 5f);
+            var puff = tank.AddComponent<SpawnPrefabOnTransform>().Set("prefab", cloud);
+            return PowerActivatable(tank, "gas_tank", 5, 45f, new UnityAction[] { gas.ActivateGas, puff.SpawnPrefab }, new UnityAction[] { gas.StopGas });
         }
 
         // A med station: worked, it heals the squad every second and makes it tougher for a while.
@@ -454,7 +463,7 @@ namespace Start
         }
 
         // A basic power's toggle with its icon, energy bar and the selector of the category's usables.
-        private static void PowerCategory(RectTransform parent, string name, Usable usable, EnergyType energy, PanelTweenSetting tween)
+        private static GameObject PowerCategory(RectTransform parent, string name, Usable usable, EnergyType energy, PanelTweenSetting tween)
         {
             var rect = UI(name + " Category", parent, new Vector2(100f, 100f));
             var portrait = rect.gameObject.AddComponent<BasicPowerCategoryPortrait>()
@@ -480,6 +489,7 @@ namespace Start
                 .Set("content", UI("Usables", selector, Vector2.zero))
                 .Set("tweenContainer", selector);
             Button("Choose", rect).onClick.AddListener(portrait.OpenSelector);
+            return rect.gameObject;
         }
 
         // The slots panel, the picker of found powers with its new-power badge, the power bubble

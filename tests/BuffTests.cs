@@ -42,6 +42,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGasTankWorkedOnTheMapFreezesEveryZombieUntilItsGasEnds()
+        {
+            WaveTests.StartWave();
+            EngineLoop.Run(3f);
+            var tank = (EventBasedActivatable)Object.FindObjectOfType<ActivatableSpawner>().ActivatableWithId("gas_tank");
+            GameBalance.Instance.PartsBalance.AddAmount(20f);
+            var zombies = KillObserver.Instance.AllStupidEnemies.Where(z => !z.IsCompletelyDamaged);
+            Assert.NotEmpty(zombies);
+
+            // The first click shows the tank's cost, the second works it.
+            Start.Scenes.ClickOnMap(tank.transform.position);
+            EngineLoop.Run(1f);
+            Assert.All(zombies, z => Assert.Equal(1f, z.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor)));
+            Start.Scenes.ClickOnMap(tank.transform.position);
+            EngineLoop.Run(1f);
+            Assert.All(zombies, z => Assert.Equal(0f, z.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor)));
+            Assert.All(zombies, z => Assert.Equal(0.5f, z.BuffAccounting.ReadBuffSum(BuffType.VulnerabilitySum)));
+
+            EngineLoop.Run(6f);
+            Assert.All(zombies, z => Assert.Equal(1f, z.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor)));
+            Assert.All(zombies, z => Assert.Equal(0f, z.BuffAccounting.ReadBuffSum(BuffType.VulnerabilitySum)));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
         public void EachProviderHoldsOneValuePerBuffAndReadsSumAndProductOverAll()
         {
             var buffs = new BuffAccounting();

@@ -156,8 +156,7 @@ namespace Game.Tests
             {
                 CombatTests.HoldStill(survivor);
             }
-            var zombie = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(Start.Scenes.Zombie("butcher").LeveledPrefabs[0].transform).GetComponent<StupidEnemy>();
-            zombie.transform.position = spot;
+            var zombie = Butcher(spot);
 
             Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
             Start.Scenes.ClickOnMap(spot);
@@ -166,6 +165,59 @@ namespace Game.Tests
             Assert.Equal(zombie.MaxHealth, zombie.CurrentHealth);
             EngineLoop.Run(1f);
             Assert.True(zombie.CurrentHealth < zombie.MaxHealth);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TheFreezeBombStopsTheZombiesInItsRadiusUnhurtAndVulnerableUntilTheyThaw()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            Found("freeze_bomb");
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == "freeze_bomb").MyButton);
+            StartWaveFromBase();
+            var spot = Find<SurvivorTruck>().transform.position + Vector3.down * 3f;
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                CombatTests.HoldStill(survivor);
+            }
+            var near = Butcher(spot);
+            var far = Butcher(spot + Vector3.right * 8f);
+
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            Start.Scenes.ClickOnMap(spot);
+            EngineLoop.Run(1f);
+            Assert.Equal(0f, near.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor));
+            Assert.Equal(0.5f, near.BuffAccounting.ReadBuffSum(BuffType.VulnerabilitySum));
+            Assert.Equal(near.MaxHealth, near.CurrentHealth);
+            Assert.NotNull(near.GetComponentInChildren<FreezeEffect>());
+            Assert.Equal(1f, far.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor));
+
+            EngineLoop.Run(4f);
+            Assert.Equal(1f, near.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor));
+            Assert.Equal(0f, near.BuffAccounting.ReadBuffSum(BuffType.VulnerabilitySum));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void APowersUpgradeChangesItsUsableOnceWhileTheUpgradeIsEquipped()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            var nuke = Start.Scenes.Power("nuke");
+            var usable = SpecialPowerSlotProxy.SearchUsableForPower(nuke);
+            var slot = SpecialPowerSlotManager.Instance.Slots[0];
+            slot.Equip(nuke);
+            Assert.Equal(20, usable.RequiredAmountOfTokens);
+
+            nuke.IsUpgraded = true;
+            Assert.Equal(12, usable.RequiredAmountOfTokens);
+            nuke.IsEquipped = true;
+            Assert.Equal(12, usable.RequiredAmountOfTokens);
+            slot.Equip(null);
+            Assert.Equal(20, usable.RequiredAmountOfTokens);
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -202,6 +254,14 @@ namespace Game.Tests
             var truck = Find<SurvivorTruck>();
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
             EngineLoop.Run(0.5f);
+        }
+
+        // A zombie the squad leaves alone, standing at the point.
+        private static StupidEnemy Butcher(Vector3 position)
+        {
+            var zombie = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(Start.Scenes.Zombie("butcher").LeveledPrefabs[0].transform).GetComponent<StupidEnemy>();
+            zombie.transform.position = position;
+            return zombie;
         }
 
         // Powers the player found on the run, besides the airstrike the run started with.
