@@ -249,8 +249,9 @@ namespace Start
 
         // The other powers a slot takes, each a usable of its power: the nuke, the freeze bomb, the
         // healing strike, the group heal, the polymorph, the scan, the airdrop, the supercharger and
-        // the fire trail; an upgrade changes its usable while equipped. The basic heal may have a
-        // medikit flown in, heals for food when a daily asks it, and shows a use that cost nothing.
+        // the fire trail; an upgrade changes its usable (or the prefab it spawns) while equipped.
+        // The basic heal may have a medikit flown in, heals for food when a daily asks it, and
+        // shows a use that cost nothing.
         private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
         {
             var feedback = (RectTransform)EngineLoop.NewPrefab("Item Feedback", typeof(RectTransform)).transform;
@@ -280,6 +281,7 @@ namespace Start
             var area = PowerHealArea("Healing Strike Area", 6f);
             area.AddComponent<HealStrike>().Set("destroyer", area.GetComponent<DestroyAfterDuration>());
             BuffGrowingArea(area.GetComponent<ApplyHealInArea>());
+            PowerUpgrade(strike, "healing_strike", () => area.GetComponent<ApplyHealInArea>().HealPerSecond = 8f, () => area.GetComponent<ApplyHealInArea>().HealPerSecond = 4f);
             strike.gameObject.AddComponent<HealStrikeHealingLimiter>().Set("launcher", PowerLauncher(strike, area, 3));
             var medikitDrop = new Vector3UnityEvent();
             medikitDrop.AddListener(medikits.SpawnContainer);
@@ -287,8 +289,9 @@ namespace Start
             strike.gameObject.AddComponent<ClickerUsableCombiner>().Set("usableToListenTo", strike);
 
             var group = PowerAuto("Group Heal", parent, Power("group_heal"), 10);
-            var groupHeal = group.gameObject.AddComponent<MultiGroupHeal>().Set("spawner", group.gameObject.AddComponent<AtPositionSpawner>()
-                .Set("prefab", PowerHealArea("Group Heal Area", 3f)).Set("postProcessInstance", new GOUnityEvent()));
+            var groupSpawner = group.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", PowerHealArea("Group Heal Area", 3f)).Set("postProcessInstance", new GOUnityEvent());
+            var groupHeal = group.gameObject.AddComponent<MultiGroupHeal>().Set("spawner", groupSpawner);
+            PowerUpgrade(group, "group_heal", () => groupSpawner.Amount = 2, () => groupSpawner.Amount = 1);
             var glow = new GameObject("Group Heal Glow");
             glow.transform.SetParent(group.transform, false);
             glow.SetActive(false);
@@ -316,9 +319,10 @@ namespace Start
             var light = wave.AddComponent<UnityEngine.Experimental.Rendering.Universal.Light2D>();
             light.pointLightOuterRadius = 4f;
             var pickups = LootPickups();
-            wave.AddComponent<Scan>().Set("dropableItemList", LootList(pickups.Parts, 3f, pickups.Food, 1f))
+            var scanning = wave.AddComponent<Scan>().Set("dropableItemList", LootList(pickups.Parts, 3f, pickups.Food, 1f))
                 .Set("minCurrencyItems", 2f).Set("maxCurrencyItems", 5f).Set("highlightColor", Color.yellow).Set("hightlightDuration", 0.5f)
                 .Set("scanDuration", 1f).Set("scanRadius", 4f).Set("scanSound", Sound("Scan")).Set("scanLight", light);
+            PowerUpgrade(scan, "scan", () => scanning.ChanceForCrate = 0.5f, () => scanning.ChanceForCrate = 0.05f);
             PowerEvent(scan).AddListener(scan.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", scanner).Set("postProcessInstance", new GOUnityEvent()).SpawnAtPosition);
 
             var airdrop = PowerAuto("Airdrop", parent, Power("airdrop"), 15);
