@@ -1,3 +1,4 @@
+using System.Linq;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -99,6 +100,134 @@ namespace Start
                 .Set("cancelField", Text("Cancel Text", popupWindow))
                 .Set("costObject", UI("Cost", popupWindow, Vector2.zero).gameObject)
                 .Set("costField", Text("Cost Text", popupWindow));
+
+            RunOnLoaded(() => UiKitWidgets(canvas, tween, picker, panel));
+        }
+
+        // The shared widgets on the panels and buttons that use them, set once every part of the
+        // scene stands: the buttons' sounds, outlines, swaps and pulses, the picker's held page
+        // buttons, the info bubble kept on screen with its tail, the tooltips, and the base's
+        // animated props.
+        private static void UiKitWidgets(RectTransform canvas, PanelTweenSetting tween, RectTransform picker, BaseItemInventoryPanel panel)
+        {
+            var click = Sound("Click");
+            foreach (var cancel in canvas.GetComponentsInChildren<BaseSlotsPanel>(true).Select(p => Fields.Get(p, "cancelButton")).Append(Fields.Get(panel, "cancelButton")).OfType<Button>())
+            {
+                cancel.gameObject.AddComponent<Image>();
+                cancel.gameObject.AddComponent<Outline>();
+                cancel.gameObject.AddComponent<OutlineButton>();
+            }
+
+            var pages = ((GameObject)Fields.Get(panel, "navigationButtons")).transform;
+            var next = Button("Next Page", pages);
+            next.onClick.AddListener(panel.NextPage);
+            next.gameObject.AddComponent<HoldableButton>().Set("startInterval", 0.5f).Set("minInterval", 0.1f);
+            next.gameObject.AddComponent<ButtonPressSound>().Set("sound", click);
+            var previous = Button("Previous Page", pages);
+            previous.onClick.AddListener(panel.PreviousPage);
+            previous.gameObject.AddComponent<HoldableButton>().Set("startInterval", 0.5f).Set("minInterval", 0.1f);
+            previous.gameObject.AddComponent<ButtonPressSound>().Set("sound", click);
+
+            var ribbon = ((GameObject)Fields.Get(panel, "ribbonObject")).AddComponent<Image>();
+            ribbon.gameObject.AddComponent<CycleUIImage>().Set("sprites", new[] { BlankSprite(), BlankSprite() }).Set("image", ribbon).Set("speed", 4f);
+
+            var start = canvas.GetComponentInChildren<StartButton>(true);
+            if (start != null)
+            {
+                var startButton = start.GetComponentInChildren<Button>(true).gameObject;
+                Wired(startButton, () => startButton.AddComponent<HighlightButtonAnimation>().Set("scaleFactor", 1.1f).Set("duration", 1f).Set("endColor", Color.yellow));
+            }
+            var controls = canvas.Find("Controls");
+            if (controls != null)
+            {
+                var highlight = UI("Controls Highlight", controls, new Vector2(110f, 50f)).gameObject;
+                Wired(controls.gameObject, () => controls.gameObject.AddComponent<ImageSwapButtonAnimation>().Set("obj", highlight));
+            }
+            foreach (var tab in Object.FindObjectsOfType<Toggle>(true).Where(t => t.name == "Weapons Tab" || t.name == "Rooms Tab"))
+            {
+                tab.gameObject.AddComponent<Image>();
+                tab.gameObject.AddComponent<ResizeRectForSwitch>().Set("targetSize", new Vector2(140f, 40f));
+                tab.gameObject.AddComponent<AnimatedToggle>().Set("tweenSetting", tween).Set("normalWidth", 100f).Set("expandedWidth", 140f)
+                    .Set("normalSprite", BlankSprite()).Set("expandedSprite", BlankSprite());
+            }
+
+            // The item bubble follows its item; its body is kept on screen, and the tail turns to
+            // the side the body was pushed to.
+            var bubble = canvas.GetComponentInChildren<BaseItemInfoBubble>(true).transform;
+            var body = UI("Body", bubble, new Vector2(300f, 200f));
+            body.gameObject.AddComponent<KeepInScreenView>().Set("target", (RectTransform)bubble).Set("padding", 10f).Set("useXClamp", true).Set("useYClamp", true);
+            var content = UI("Content", body, new Vector2(300f, 200f));
+            bubble.gameObject.AddComponent<DynamicBubble>()
+                .Set("LowerTailPosition", new Vector2(0f, -110f)).Set("UpperTailPosition", new Vector2(0f, 110f))
+                .Set("LeftTailPosition", new Vector2(-160f, 0f)).Set("RightTailPosition", new Vector2(160f, 0f))
+                .Set("tweenDuration", 0.15f)
+                .Set("rectTran", body).Set("target", content).Set("tailTransform", UI("Tail", body, new Vector2(20f, 20f)))
+                .Set("mainTransform", body);
+
+            var badge = canvas.Find("New Item Badge Icon");
+            var bob = UI("Badge Bob", badge.parent, Vector2.zero);
+            bob.localPosition = badge.localPosition;
+            badge.SetParent(bob, true);
+            var high = UI("Bob High", bob, Vector2.zero);
+            high.localPosition = new Vector3(0f, 6f, 0f);
+            var low = UI("Bob Low", bob, Vector2.zero);
+            Wired(badge.gameObject, () => badge.gameObject.AddComponent<LoopingPositionTween>()
+                .Set("startPosition", low).Set("endPosition", high)
+                .Set("tweendelay", 0.2f).Set("tweenDuration", 0.4f));
+
+            var tooltip = UI("Mouse Tooltip", canvas, new Vector2(240f, 60f));
+            tooltip.gameObject.AddComponent<CanvasGroup>();
+            tooltip.gameObject.AddComponent<MouseTooltipBubble>().Set("tweenSetting", tween).Set("ignoreTimeScale", true).Set("textField", Text("Text", tooltip));
+
+            var description = UI("Description Bubble", canvas, new Vector2(300f, 120f));
+            description.gameObject.AddComponent<CanvasGroup>();
+            description.gameObject.AddComponent<StandardDescriptionInfoBubble>().Set("tweenSetting", tween).Set("ignoreTimeScale", true)
+                .Set("headerField", Text("Heading", description)).Set("descriptionField", Text("Description", description));
+            var time = canvas.Find("Game Time");
+            if (time != null)
+            {
+                var info = UI("Day Info", time, new Vector2(40f, 40f));
+                Button("Button", info);
+                info.gameObject.AddComponent<StandardDescriptionButton>().Set("heading", "interface/day_info").Set("description", "interface/day_info_description").Set("pivot", info);
+            }
+
+            // The campfire's flames play their frames, its animator starts a little late so the
+            // base's props don't move in step, and it starts burning.
+            var campfire = GameObject.Find("Campfire");
+            if (campfire != null)
+            {
+                campfire.GetComponent<Animator>().enabled = false;
+                campfire.AddComponent<EnableAnimatorAfterDelay>().Set("maxDelay", 0.5f);
+                campfire.AddComponent<ForceAnimatorParameter>().Set("parameter", "burning").Set("state", true);
+                var flames = new GameObject("Flames").AddComponent<SpriteRenderer>();
+                flames.transform.SetParent(campfire.transform, false);
+                var burning = ScriptableObject.CreateInstance<Tweenimation>().Set("frames", new[] { BlankSprite(), BlankSprite(), BlankSprite() }).Set("frameRate", 8f).Set("loop", true).Set("randomStartFrame", true);
+                Wired(flames.gameObject, () => flames.gameObject.AddComponent<Tweenimator>().Set("targetRenderer", flames).Set("startingAnimation", burning));
+            }
+
+            // A tombstone takes one of its stones, and the level-up label shows its sign.
+            var tombstones = Object.FindObjectOfType<TombstoneSpawner>();
+            if (tombstones != null)
+            {
+                var tombstone = (GameObject)Fields.Get(tombstones, "tombstonePrefab");
+                tombstone.AddComponent<SpriteChanger>().Set("spriteRenderes", new[] { tombstone.GetComponent<SpriteRenderer>() }).Set("possibleSprites", new[] { BlankSprite(), BlankSprite() });
+            }
+            var levelUp = Object.FindObjectOfType<LevelUpWorldSpaceFeedback>();
+            if (levelUp != null)
+            {
+                var label = (GameObject)Fields.Get(levelUp, "feedbackPrefab");
+                label.AddComponent<SpriteSwitcher>().Set("targetRenderer", label.GetComponent<SpriteRenderer>()).Set("spriteToUse", BlankSprite());
+            }
+        }
+
+        // A component whose Awake or OnEnable reads its fields gets them before it wakes, as a
+        // scene file's would: its object sleeps while it is added and set.
+        private static void Wired(GameObject go, System.Action add)
+        {
+            var active = go.activeSelf;
+            go.SetActive(false);
+            add();
+            go.SetActive(active);
         }
 
         // A base item asset, named and saved by its id.
