@@ -74,6 +74,84 @@ namespace Start
             RunStartButton(canvas, weapons);
             RunBackToTruckButton(truck.transform, missions);
             RunTimeDisplay(canvas);
+            RunTruckParts(truck, gate.transform, canvas);
+        }
+
+        // The truck's own parts (its bumper that hurts the zombies it touches, the dirt it throws up),
+        // the base entrance a found survivor walks to, the top bar that shows the day timer only
+        // out on a run, the settings window's section tabs, the bus driving off in the victory
+        // bubble, and the road wrecks the arriving truck clears.
+        private static void RunTruckParts(SurvivorTruck truck, Transform gate, RectTransform canvas)
+        {
+            var bumper = new GameObject("Bumper", typeof(BoxCollider2D), typeof(Rigidbody2D));
+            bumper.transform.SetParent(truck.transform, false);
+            bumper.GetComponent<BoxCollider2D>().isTrigger = true;
+            bumper.GetComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
+            bumper.GetComponent<Rigidbody2D>().isKinematic = true;
+            bumper.AddComponent<BusContactDamage>();
+            truck.gameObject.AddComponent<SetTargetToTruck>().Set("truck", truck);
+
+            var leftDirt = new GameObject("Left Dirt").AddComponent<SpriteRenderer>();
+            var rightDirt = new GameObject("Right Dirt").AddComponent<SpriteRenderer>();
+            foreach (var dirt in new[] { leftDirt, rightDirt })
+            {
+                dirt.transform.SetParent(truck.transform, false);
+                dirt.color = new Color(1f, 1f, 1f, 0f);
+                dirt.gameObject.SetActive(false);
+            }
+            truck.gameObject.AddComponent<BusDirtSpawner>()
+                .Set("leftDirt", leftDirt).Set("rightDirt", rightDirt)
+                .Set("speedThreshhold", 0.05f)
+                .Set("startPoint", RunPoint("Dirt Road Start", null, new Vector3(-30f, 24f, 0f)))
+                .Set("truckTrans", truck.transform);
+
+            RunPoint("Base Entrance", gate, new Vector3(0f, 21f, 0f)).gameObject.AddComponent<BaseEntrance>();
+
+            var topBar = UI("Top Bar", canvas, new Vector2(1920f, 100f));
+            topBar.gameObject.AddComponent<TopBarManager>().Set("GameplayTimer", canvas.Find("Game Time/Sun Moon Bar").gameObject);
+
+            var window = canvas.Find("Settings Window");
+            var sections = new[] { window.Find("Audio").gameObject, window.Find("Display").gameObject };
+            var switcher = window.gameObject.AddComponent<GUIPanelSwitcher>().Set("GUIPanels", sections);
+            foreach (var section in sections)
+            {
+                Button(section.name + " Tab", window).onClick.AddListener(() => switcher.SwitchPanels(section));
+            }
+
+            var bus = new GameObject("Loading Bubble Bus", typeof(AudioSource));
+            bus.transform.position = new Vector3(-80f, 30f, 0f);
+            var animation = new GameObject("Bus", typeof(Animator)).AddComponent<SurvivorTruckAnimation>();
+            animation.transform.SetParent(bus.transform, false);
+            animation.Set("animator", animation.GetComponent<Animator>());
+            var loadingBus = bus.AddComponent<LoadingBubbleBus>()
+                .Set("audio", bus.GetComponent<AudioSource>())
+                .Set("survivorTruckAnimation", animation);
+            foreach (var direction in new[] { "up", "down", "left", "right" })
+            {
+                var side = new GameObject("Bus " + direction, typeof(SpriteRenderer));
+                side.transform.SetParent(animation.transform, false);
+                animation.Set(direction + "Object", side);
+                var parallax = new GameObject("Parallax " + direction, typeof(SpriteRenderer));
+                parallax.transform.SetParent(bus.transform, false);
+                parallax.SetActive(false);
+                loadingBus.Set(direction + "ParallaxObject", parallax);
+            }
+
+            // A wreck on each road of the map's tiles, cleared where the truck arrives.
+            RunOnLoaded(() =>
+            {
+                foreach (var tile in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles))
+                {
+                    var road = tile.transform.Cast<Transform>().FirstOrDefault(t => t.name.StartsWith("Road "));
+                    if (road != null)
+                    {
+                        var wreck = new GameObject("Road Wreck", typeof(SpriteRenderer));
+                        wreck.transform.SetParent(tile.transform, false);
+                        wreck.transform.localPosition = road.localPosition;
+                        wreck.AddComponent<DestroyIfTruckNearby>();
+                    }
+                }
+            });
         }
 
         // What the player does in the base to start the next wave: the start button, then the
@@ -100,7 +178,7 @@ namespace Start
             var button = Object.FindObjectOfType<BackToTruckButton>(true);
             var group = button.GetComponent<CanvasGroup>();
             EngineLoop.RunUntil(() => group.interactable, 120f);
-            Click(button);
+            Hold(button.gameObject, 1.1f);
         }
 
         // The run's course in the log: preparation, day, night and its ticks, the end of the wave,
@@ -225,7 +303,22 @@ namespace Start
                 .Set("canvasGroup", go.AddComponent<CanvasGroup>())
                 .Set("displayText", text)
                 .Set("showCooldown", true);
-            button.onClick.AddListener(back.HandlePressFromSelf);
+            // It is held to drive back: a short click shows the bubble that says so.
+            var progress = UI("Hold Progress", go.transform, new Vector2(200f, 8f)).gameObject.AddComponent<Image>();
+            var bubble = UI("Hold Info Bubble", go.transform, new Vector2(240f, 60f));
+            bubble.gameObject.AddComponent<CanvasGroup>();
+            UI("Text", bubble, new Vector2(240f, 60f)).gameObject.AddComponent<TextMeshProUGUI>().gameObject.AddComponent<I2.Loc.Localize>().Term = "interface/hold_back_to_truck";
+            button.onClick.AddListener(bubble.gameObject.AddComponent<BackToBaseHoldInfoBubble>().Set("tweenSetting", PanelTween(0.2f, 0.2f)).Set("ignoreTimeScale", true).Set("bubbleStayDuration", 2f).ShowBubble);
+            var held = new UnityEngine.Events.UnityEvent();
+            held.AddListener(back.HandlePressFromSelf);
+            var hold = go.AddComponent<HoldButton>().Set("holdTimeNeeded", 1f).Set("minSimulatedTime", 0.5f).Set("progressImages", new[] { progress }).Set("buttonAction", held);
+            var trigger = go.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            var down = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown };
+            down.callback.AddListener(hold.StartPressing);
+            var up = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp };
+            up.callback.AddListener(_ => hold.StopPressing());
+            trigger.triggers.Add(down);
+            trigger.triggers.Add(up);
         }
 
         private static void RunTimeDisplay(RectTransform canvas)

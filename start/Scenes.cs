@@ -195,6 +195,12 @@ namespace Start
         // passes through what lies under a canvas group that doesn't block raycasts.
         public static void Click(GameObject target)
         {
+            Hold(target, 0f);
+        }
+
+        // A press held for some seconds of the loop before its release and click.
+        public static void Hold(GameObject target, float seconds)
+        {
             for (var t = target != null ? target.transform : null; t != null; t = t.parent)
             {
                 var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
@@ -210,6 +216,10 @@ namespace Start
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerEnter = target };
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            if (seconds > 0f)
+            {
+                EngineLoop.Run(seconds);
+            }
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
         }

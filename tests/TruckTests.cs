@@ -85,7 +85,10 @@ namespace Game.Tests
             var won = 0;
             RAGameManager.FindInstance().WaveWon += w => won++;
             Start.Scenes.Click(button);
-            EngineLoop.Run(2f);
+            EngineLoop.Run(1f);
+            Assert.True(Find<BackToBaseHoldInfoBubble>().IsExpanded);
+            Start.Scenes.Hold(button.gameObject, 1.1f);
+            EngineLoop.Run(1f);
             Assert.Equal(0, won);
             EngineLoop.Run(2f);
             Assert.Equal(1, won);
