@@ -68,6 +68,68 @@ namespace Start
             GlyphLabel("Start Glyph", start.transform, ButtonFunction.Button_StartGame).gameObject.AddComponent<HideIfNotUsingController>();
 
             ControllerLayout(canvas);
+            RunOnLoaded(() => ControllerParts(canvas, picker));
+        }
+
+        // The pad's parts on the panels and buttons of the other parts: Back To Truck driven back
+        // on the release of its key (not while the survivor select is held), the start key held
+        // back while the item picker is open, the prompt's buttons skipping a hidden one, the power
+        // slots' ends leading into the survivors' and items' panels, and the Controls button
+        // handing the focus to the overlay's close button.
+        private static void ControllerParts(RectTransform canvas, BaseItemInventoryPanel picker)
+        {
+            var back = Object.FindObjectOfType<BackToTruckButton>(true);
+            var returnKey = new GameObject("Return To Bus Trigger");
+            returnKey.transform.SetParent(back.transform, false);
+            var pressed = new UnityEvent();
+            pressed.AddListener(back.HandlePressFromSelf);
+            returnKey.AddComponent<ControllerReleaseTriggeredAction>().Set("buttonKey", RewiredButtonKey.ReturnToBus).Set("action", pressed);
+            returnKey.AddComponent<ControllerTriggerButtonRestriction>().Set("mustBePressed", false).Set("button", RewiredButtonKey.GameplaycharacterSelect);
+
+            var start = canvas.GetComponentInChildren<StartButton>(true).GetComponentInChildren<ControllerTriggeredButton>(true);
+            if (picker != null)
+            {
+                start.gameObject.AddComponent<ControllerTriggerPanelDependancy>()
+                    .Set("panelsMustBeClosed", new AbstractExpandablePanel[] { picker })
+                    .Set("panelsMustBeOpened", new AbstractExpandablePanel[0]);
+            }
+
+            var popup = Object.FindObjectOfType<Popup>(true);
+            if (popup != null)
+            {
+                var confirm = (Button)Fields.Get(popup, "confirmButton");
+                var cancel = (Button)Fields.Get(popup, "cancelButton");
+                confirm.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnRight = cancel };
+                cancel.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnLeft = confirm };
+                confirm.gameObject.AddComponent<DeactivatedButtonSkipper>();
+                cancel.gameObject.AddComponent<DeactivatedButtonSkipper>();
+            }
+
+            var powers = Object.FindObjectOfType<SpecialPowerSlotsPanel>(true);
+            if (powers != null)
+            {
+                var overflow = powers.gameObject.AddComponent<InventoryPanelOverflowNavigation>();
+                var toCharacters = Button("To Survivors", powers.transform);
+                var toItems = Button("To Items", powers.transform);
+                ControllerOnSelect(toCharacters, overflow.OverflowFromBeginning);
+                ControllerOnSelect(toItems, overflow.OverflowFromEnd);
+                overflow.Set("settings", new[]
+                {
+                    new InventoryPanelOverflowNavigation.NavigationSetting { buttonProxy = toCharacters, panelToSelect = InventoryPanelOverflowNavigation.PanelSelectionSetting.Characters, overflowDirection = InventoryPanelOverflowNavigation.OverflowDirection.Beginning, direction = Direction.Left },
+                    new InventoryPanelOverflowNavigation.NavigationSetting { buttonProxy = toItems, panelToSelect = InventoryPanelOverflowNavigation.PanelSelectionSetting.Items, overflowDirection = InventoryPanelOverflowNavigation.OverflowDirection.End, direction = Direction.Right }
+                });
+            }
+
+            var controls = canvas.Find("Controls");
+            var close = Object.FindObjectOfType<ControllerOverlayPanel>(true).GetComponentInChildren<DefaultControllerButton>(true);
+            controls.gameObject.AddComponent<SelectButtonAfterPress>().Set("nextButtons", new[] { close });
+        }
+
+        private static void ControllerOnSelect(Button button, UnityAction action)
+        {
+            var entry = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.Select };
+            entry.callback.AddListener(_ => action());
+            button.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(entry);
         }
 
         // The overlay with the gamepad's layout, opened from its base button: its close button takes

@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -44,6 +45,8 @@ namespace Start
             difficultyUi.Set("mustBeUnlockedToShow", hardSelector).Set("pointer", pointer);
 
             MenuPanel<Popup>("Popup", canvas, tween);
+            MenuOnlySettings(canvas);
+            UI("Blood Drop", menu, new Vector2(40f, 60f)).gameObject.AddComponent<Image>().gameObject.AddComponent<MainMenuBloodDrop>();
 
             controller.Set("saveGameManager", saves).Set("persistency", persistency)
                 .Set("continueButton", continueButton.gameObject).Set("diffUi", difficultyUi);
@@ -132,6 +135,17 @@ namespace Start
             var cutscene = new GameObject("Cutscene");
             cutscene.AddComponent<PlayableDirector>().playableAsset = timeline;
             cutscene.AddComponent<PlayNextCutscene>().Set("nextObject", end);
+
+            // Zombies shamble across the street behind the cutscene, along one of its two paths.
+            var zombie = EngineLoop.NewPrefab("Cutscene Zombie", typeof(SpriteRenderer));
+            var paths = new[] { new[] { new Vector3(6f, 0f, 0f), new Vector3(12f, 1f, 0f) }, new[] { new Vector3(6f, -2f, 0f), new Vector3(12f, -3f, 0f) } }
+                .Select(points => new WaypointsStruct { DestinationTransform = points.Select(p => new GameObject("Cutscene Waypoint") { transform = { position = p } }.transform).ToArray() }).ToArray();
+            var spawner = new GameObject("Cutscene Zombies");
+            spawner.transform.position = new Vector3(-12f, 0f, 0f);
+            spawner.AddComponent<CutsceneZombieSpawner>()
+                .Set("minDelay", 1f).Set("maxDelay", 3f).Set("minSpeed", 1f).Set("maxSpeed", 2f)
+                .Set("startingPositionVariance", 1f).Set("destinationPositionVariance", 0.5f)
+                .Set("destinationStructs", paths).Set("zombiePrefab", zombie);
         }
     }
 }

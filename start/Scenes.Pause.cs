@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 
 namespace Start
@@ -12,6 +13,21 @@ namespace Start
             var menu = MenuPanel<PauseMenu>("Pause Menu", canvas, tween);
             var button = MenuButton(menu.transform.Find("Panel"), "Back To Menu");
             button.onClick.AddListener(button.gameObject.AddComponent<BackToMenuButton>().Set("usePrompts", true).OnPressed);
+            new GameObject("Temporary Pause").AddComponent<TemporaryPause>();
+            MenuOnlySettings(canvas);
+        }
+
+        // The settings window's language choice is the menu's own; in a game a placeholder stands in
+        // its place.
+        private static void MenuOnlySettings(RectTransform canvas)
+        {
+            var window = canvas.Find("Settings Window");
+            var language = UI("Language", window, new Vector2(800f, 80f));
+            var placeholder = UI("Language Placeholder", window, new Vector2(800f, 80f));
+            placeholder.gameObject.AddComponent<TextMeshProUGUI>().gameObject.AddComponent<I2.Loc.Localize>().Term = "interface/language_in_menu";
+            window.gameObject.AddComponent<ShowPlaceholderDuringGameplay>()
+                .Set("restrictedObject", language.gameObject)
+                .Set("placeholderObject", placeholder.gameObject);
         }
     }
 }

@@ -178,7 +178,7 @@ namespace Start
             var button = Object.FindObjectOfType<BackToTruckButton>(true);
             var group = button.GetComponent<CanvasGroup>();
             EngineLoop.RunUntil(() => group.interactable, 120f);
-            Hold(button.gameObject, 1.1f);
+            Hold(button.gameObject, 0.6f);
         }
 
         // The run's course in the log: preparation, day, night and its ticks, the end of the wave,
@@ -311,7 +311,7 @@ namespace Start
             button.onClick.AddListener(bubble.gameObject.AddComponent<BackToBaseHoldInfoBubble>().Set("tweenSetting", PanelTween(0.2f, 0.2f)).Set("ignoreTimeScale", true).Set("bubbleStayDuration", 2f).ShowBubble);
             var held = new UnityEngine.Events.UnityEvent();
             held.AddListener(back.HandlePressFromSelf);
-            var hold = go.AddComponent<HoldButton>().Set("holdTimeNeeded", 1f).Set("minSimulatedTime", 0.5f).Set("progressImages", new[] { progress }).Set("buttonAction", held);
+            var hold = go.AddComponent<HoldButton>().Set("holdTimeNeeded", 0.5f).Set("minSimulatedTime", 0.25f).Set("progressImages", new[] { progress }).Set("buttonAction", held);
             var trigger = go.AddComponent<UnityEngine.EventSystems.EventTrigger>();
             var down = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown };
             down.callback.AddListener(hold.StartPressing);

@@ -40,7 +40,7 @@ namespace Game.Tests
             var game = RAGameManager.FindInstance();
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
-            EngineLoop.Run(72f);
+            EngineLoop.Run(71f);
             WaveTests.ReturnByTruck();
 
             Load("Main Menu");

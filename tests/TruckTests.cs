@@ -87,7 +87,7 @@ namespace Game.Tests
             Start.Scenes.Click(button);
             EngineLoop.Run(1f);
             Assert.True(Find<BackToBaseHoldInfoBubble>().IsExpanded);
-            Start.Scenes.Hold(button.gameObject, 1.1f);
+            Start.Scenes.Hold(button.gameObject, 0.6f);
             EngineLoop.Run(1f);
             Assert.Equal(0, won);
             EngineLoop.Run(2f);

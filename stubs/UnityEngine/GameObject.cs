@@ -101,11 +101,12 @@ namespace UnityEngine
                 return;
             }
             bool wasLive = IsLive;
+            activeSelfValue = value;
+            // As in Unity, OnDisable already sees the object inactive.
             if (!value && wasLive)
             {
                 Lifecycle.Deactivate(this);
             }
-            activeSelfValue = value;
             if (value && IsLive)
             {
                 Lifecycle.Activate(this);
