@@ -85,6 +85,8 @@ namespace Start
             pressed.AddListener(back.HandlePressFromSelf);
             returnKey.AddComponent<ControllerReleaseTriggeredAction>().Set("buttonKey", RewiredButtonKey.ReturnToBus).Set("action", pressed);
             returnKey.AddComponent<ControllerTriggerButtonRestriction>().Set("mustBePressed", false).Set("button", RewiredButtonKey.GameplaycharacterSelect);
+            // The key only counts while a wave is on.
+            returnKey.AddComponent<ActivatedOnlyDuringDay>().Set("startDeactivated", false);
 
             var start = canvas.GetComponentInChildren<StartButton>(true).GetComponentInChildren<ControllerTriggeredButton>(true);
             if (picker != null)

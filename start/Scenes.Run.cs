@@ -75,6 +75,47 @@ namespace Start
             RunBackToTruckButton(truck.transform, missions);
             RunTimeDisplay(canvas);
             RunTruckParts(truck, gate.transform, canvas);
+            RunOnLoaded(() => RunWaveParts(canvas));
+        }
+
+        // What the days and nights change: the day bar of the HUD's day counter, the day info shown
+        // in the first days only, the campfire's light at night, and the base's props sorted once
+        // before each wave.
+        private static void RunWaveParts(RectTransform canvas)
+        {
+            var counter = canvas.Find("HUD/Day Counter");
+            if (counter != null)
+            {
+                var number = EngineLoop.NewPrefab("Day Number", typeof(RectTransform)).AddComponent<TextMeshProUGUI>();
+                var days = UI("Days", counter, new Vector2(40f, 40f));
+                Wired(days.gameObject, () => days.gameObject.AddComponent<DayBar>()
+                    .Set("numberPrefab", number).Set("content", UI("Numbers", days, Vector2.zero))
+                    .Set("numberWidth", 40f).Set("updateDelayAfterBase", 0.5f).Set("tweenDuration", 0.3f));
+            }
+            var info = canvas.Find("Game Time/Day Info");
+            if (info != null)
+            {
+                info.gameObject.AddComponent<ShowElementInCertainWaves>().Set("minWaveVisible", 1).Set("maxWaveVisible", 3);
+            }
+
+            var campfire = GameObject.Find("Campfire");
+            if (campfire != null)
+            {
+                var light = new GameObject("Campfire Light").AddComponent<UnityEngine.Experimental.Rendering.Universal.Light2D>();
+                light.transform.SetParent(campfire.transform, false);
+                light.pointLightInnerRadius = 1f;
+                light.pointLightOuterRadius = 4f;
+                Wired(campfire, () => campfire.AddComponent<DisableLightDuringDay>().Set("lightComponents", new UnityEngine.Experimental.Rendering.Universal.Light2D[0]));
+            }
+
+            var props = new GameObject("Base Props");
+            foreach (var (name, position) in new[] { ("Crate", new Vector3(-3f, 26f, 0f)), ("Barrel", new Vector3(3f, 26f, 0f)) })
+            {
+                var prop = new GameObject(name, typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder)) { isStatic = true };
+                prop.transform.SetParent(props.transform, false);
+                prop.transform.position = position;
+            }
+            props.AddComponent<AddPerspectiveCleanupBeforeWaveStart>();
         }
 
         // The truck's own parts (its bumper that hurts the zombies it touches, the dirt it throws up),
