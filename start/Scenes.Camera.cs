@@ -61,6 +61,22 @@ namespace Start
                 .Set("defeatCam", fixedView)
                 .Set("targetPointKeeper", keeper);
             RunOnLoaded(() => zoom.Set("mapLockedCam", new CamSetting { cameraTarget = Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnPoint }));
+
+            // On a desktop the panning camera follows without lag (until a preset brings its own
+            // smoothing back), within wider bounds, and drags slower. The gamepad cursor's mark on
+            // the ground, under the cursor wherever the camera looks.
+            RunOnLoaded(() =>
+            {
+                camera.AddComponent<ProCamera2DNumericBoundaries>();
+                camera.AddComponent<StandaloneCameraAdjustments>().Set("proCam", proCam);
+                var cursor = Object.FindObjectOfType<ConsoleCursor>(true);
+                if (cursor != null)
+                {
+                    new GameObject("Cursor Mark", typeof(SpriteRenderer)).AddComponent<CopyCanvasPosToWorld>()
+                        .Set("referenceCanvasTransform", (RectTransform)cursor.transform)
+                        .Set("lerpPercentage", 1f);
+                }
+            });
         }
     }
 }
