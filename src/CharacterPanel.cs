@@ -62,6 +62,10 @@ public class CharacterPanel : AbstractInventoryPanel
         {
             RemoveHighlightFromSelectingPortrait();
         }
+        else
+        {
+            SelectableChildren = true;
+        }
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ namespace Start
                     .Set("fill", UI("Fill", counter, Vector2.one).gameObject.AddComponent<Image>());
             });
 
-            var view = UI("Rooms", canvas, new Vector2(600f, 200f));
+            var view = canvas.GetComponentInChildren<WorkshopPanel>(true).transform.Find("Rooms Page");
             for (int i = 0; i < slots.NumSlots; i++)
             {
                 BaseRoomSlot(view, slots, i);
@@ -112,7 +112,7 @@ namespace Start
         }
 
         // A room slot's card in the workshop: locked, empty with its build button, or the room built.
-        private static void BaseRoomSlot(RectTransform parent, RoomSlotManager slots, int index)
+        private static void BaseRoomSlot(Transform parent, RoomSlotManager slots, int index)
         {
             var slot = UI("Room Slot " + index, parent, new Vector2(200f, 200f));
             var build = Button("Build", slot);

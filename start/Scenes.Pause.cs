@@ -10,6 +10,7 @@ namespace Start
         {
             var tween = PanelTween(0.2f, 0.2f);
             var menu = MenuPanel<PauseMenu>("Pause Menu", canvas, tween);
+            menu.GetComponent<CanvasGroup>().ignoreParentGroups = true;
             var button = MenuButton(menu.transform.Find("Panel"), "Back To Menu");
             button.onClick.AddListener(button.gameObject.AddComponent<BackToMenuButton>().Set("usePrompts", true).OnPressed);
         }

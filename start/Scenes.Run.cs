@@ -71,13 +71,19 @@ namespace Start
                 RunLog(truck, camera);
             });
 
-            RunStartButton(canvas, weapons);
+            var enabler = new GameObject("Base Canvas Enabler").AddComponent<BaseCanvasEnabler>()
+                .Set("mainCanvas", canvas.GetComponent<Canvas>())
+                .Set("mainCanvasGroup", canvas.gameObject.AddComponent<CanvasGroup>())
+                .Set("startButtonsPanel", RunStartButton(canvas, weapons))
+                .Set("zoomOutSize", 6f)
+                .Set("zoomInSize", 6f);
+            RunOnLoaded(() => enabler.Set("controllerNavigation", Object.FindObjectOfType<ControllerBaseNavigation>().gameObject));
             RunBackToTruckButton(canvas, missions);
             RunTimeDisplay(canvas);
         }
 
-        // What the player does in the base to start the next wave: the start button, then the
-        // first mission card.
+        // What the player does in the base to start the next wave: the start button, a warning's
+        // confirm, then the first mission card.
         public static void ClickStartWave()
         {
             var start = Object.FindObjectOfType<StartButton>();
@@ -85,6 +91,11 @@ namespace Start
             if (button != null)
             {
                 Click(button);
+            }
+            if (Popup.Instance != null && Popup.Instance.PromptIsVisible)
+            {
+                EngineLoop.Run(0.5f);
+                Click((Button)Fields.Get(Popup.Instance, "confirmButton"));
             }
             if (GUIStateManager.Instance.CurrentState != GUIState.MissionSelect)
             {
@@ -144,7 +155,7 @@ namespace Start
         private static SurvivorTruck RunTruck()
         {
             var go = new GameObject("Survivor Truck");
-            go.transform.position = new Vector3(0f, 24f, 0f);
+            go.transform.position = new Vector3(0f, 26f, 0f);
             var truck = go.AddComponent<SurvivorTruck>()
                 .Set("baseParkingPoint", RunPoint("Truck Parking", null, go.transform.position))
                 .Set("baseGatePoint", RunPoint("Truck Gate", null, new Vector3(0f, 20f, 0f)))
@@ -183,7 +194,7 @@ namespace Start
             CombatSurvivor(survivor);
             var manager = new GameObject("Survivor Manager").AddComponent<SurvivorManager>()
                 .Set("characterPrefab", survivor)
-                .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 22f, 0f)) });
+                .Set("spawnpoints", new[] { RunPoint("Survivor Spawn", null, new Vector3(0f, 28f, 0f)) });
             var pistolType = Pistol();
             new GameObject("Initial Survivor Spawner").AddComponent<InitialSurvivorSpawner>()
                 .Set("availableSkins", skins)
@@ -196,7 +207,7 @@ namespace Start
                 .Set("skinUnlockPersistency", ProjectAsset<CharacterSkinUnlockPersistency>("Skin Unlocks"));
         }
 
-        private static void RunStartButton(RectTransform canvas, Inventory weapons)
+        private static GameObject RunStartButton(RectTransform canvas, Inventory weapons)
         {
             var panel = UI("Start Panel", canvas, new Vector2(300f, 100f));
             var content = UI("Content", panel, new Vector2(300f, 100f));
@@ -206,10 +217,11 @@ namespace Start
                 .Set("startButtons", new[] { button });
             panel.gameObject.AddComponent<UnequippedWarning>()
                 .Set("specialPowerInventory", PowerInventory())
-                .Set("baseItemInventory", ScriptableObject.CreateInstance<Inventory>())
-                .Set("baseItemSlotManager", ScriptableObject.CreateInstance<BaseItemSlotManager>())
+                .Set("baseItemInventory", BaseItemInventory())
+                .Set("baseItemSlotManager", BaseItemSlots())
                 .Set("weaponInventory", weapons);
             button.onClick.AddListener(start.HandleFirstWaveStart);
+            return panel.gameObject;
         }
 
         private static void RunBackToTruckButton(RectTransform canvas, MissionSelectionManager missions)
@@ -245,8 +257,8 @@ namespace Start
                 .Set("id", id)
                 .Set("skinName", id)
                 .Set("characterSkin", RunBlankSprite())
-                .Set("firstNames", new[] { "Alex" })
-                .Set("lastNames", new[] { "Miller" });
+                .Set("firstNames", new[] { "Alex", "Sam", "Robin", "Jordan", "Casey", "Morgan", "Riley", "Jamie" })
+                .Set("lastNames", new[] { "Miller", "Baker", "Carter", "Hayes", "Stone", "Walsh", "Reed", "Fisher" });
             skin.name = id;
             return skin;
         }

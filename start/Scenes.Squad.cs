@@ -110,7 +110,7 @@ namespace Start
 
             survivor.AddComponent<FightHandler>()
                 .Set("muzzleTransform", muzzle)
-                .Set("sightCheckLayerMask", (LayerMask)(1 | enemies.value | 1 << MapObstacleLayer()));
+                .Set("sightCheckLayerMask", (LayerMask)(enemies.value | 1 << MapObstacleLayer()));
             survivor.AddComponent<WanderHandler>();
             survivor.AddComponent<AttackExecuter>()
                 .Set("muzzleFlash", muzzle.GetComponent<ParticleSystem>())

@@ -84,7 +84,7 @@ namespace Start
 
             var popup = UI("Popup", canvas, new Vector2(1920f, 1080f));
             var popupWindow = UI("Window", popup, new Vector2(500f, 300f));
-            popup.gameObject.AddComponent<CanvasGroup>();
+            popup.gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
             popup.gameObject.AddComponent<Popup>()
                 .Set("tweenSetting", tween)
                 .Set("ignoreTimeScale", true)

@@ -79,7 +79,9 @@ namespace Start
                 .Set("itemPrefab", WeaponModCardPrefab())
                 .Set("content", cardsContent)
                 .Set("initialCardDelay", 0.1f)
-                .Set("delayPerCard", 0.05f);
+                .Set("delayPerCard", 0.05f)
+                .Set("cancelButton", Button("Cancel", cardsRect));
+            cards.CancelButton.onClick.AddListener(cards.HandleCancelButton);
 
             var rect = UI("Workshop Panel", root, new Vector2(1200f, 800f));
             var weaponsPage = UI("Weapons Page", rect, Vector2.zero);
@@ -109,6 +111,7 @@ namespace Start
                 .Set("customRarity", WeaponRarity("Custom"));
 
             var open = Button("Workshop Button", root);
+            open.gameObject.AddComponent<OnlyShowDuringGuiState>();
             open.onClick.AddListener(workshop.OpenPanel);
             UI("New Badge", open.transform, new Vector2(24f, 24f)).gameObject.AddComponent<WorkshopNewBadge>()
                 .Set("ratable", ScriptableObject.CreateInstance<FoundOneToolRatable>());

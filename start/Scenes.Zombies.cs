@@ -128,7 +128,7 @@ namespace Start
                 prefab.AddComponent<ZombieGasSpawner>()
                     .Set("gasCloudPrefab", cloud.GetComponent<ApplyPoisonWhileActive>())
                     .Set("projectilePrefab", EngineLoop.NewPrefab("Gas Projectile", typeof(SpriteRenderer)))
-                    .Set("gasDuration", 3f).Set("range", 6f).Set("spawnFrequency", 6f).Set("damagePerSecond", 4f).Set("interval", 0.5f);
+                    .Set("gasDuration", 3f).Set("range", 40f).Set("spawnFrequency", 6f).Set("damagePerSecond", 4f).Set("interval", 0.5f);
             }
             if (id == "butcher")
             {

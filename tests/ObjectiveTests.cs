@@ -21,6 +21,7 @@ namespace Game.Tests
             Start.Scenes.ClickMission(0);
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
             Assert.Equal(TutorialState.FirstMap, TutorialManager.Instance.currentState);
+            SquadOut();
 
             var panel = Find<TutorialObjectivePanel>();
             Assert.Equal("Objectives", panel.Title);
@@ -85,10 +86,16 @@ namespace Game.Tests
             return (ObjectiveList)Start.Fields.Get(Start.Fields.Get(generators[0], "beforeStartModifier"), "Objectives");
         }
 
-        // The power in the first slot, used on the map with its energy full once the screen is clear.
+        // The screen shows the wave's panels once the squad is out of the truck.
+        private static void SquadOut()
+        {
+            EngineLoop.RunUntil(() => SurvivorManager.Instance.AliveSurvivorsInTeam.All(s => s.IsVisible), 10f);
+        }
+
+        // The power in the first slot, used on the map with its energy full once the squad is out.
         private static void UsePower()
         {
-            EngineLoop.RunUntil(() => !TransitionManager.Instance.VisibleLoading, 10f);
+            SquadOut();
             var energy = SpecialPowerSlotManager.Instance.Slots[0].EnergyTypeToUse;
             energy.AddTokens(energy.MaxAmount);
             Start.Scenes.Click(Object.FindObjectOfType<SpecialPowerSlotsPanel>().SpawnedItems[0].MyButton);

@@ -15,6 +15,8 @@ namespace Game.Tests
             Load("Game");
             EngineLoop.Run(0.5f);
             GameBalance.Instance.ToolBalance.AddAmount(1);
+            Start.Scenes.Click(SlotBuildButton(0));
+            Assert.False(Find<WorkshopRoomCardsPanel>().IsExpanded);
             var cards = OpenRoomCards(0);
             Assert.Equal(new[] { "scrap_yard", "watchtower" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
             Assert.Equal(1f, Find<CurrencyPanel>().GetComponent<CanvasGroup>().alpha);
@@ -25,11 +27,11 @@ namespace Game.Tests
             Assert.Equal("Scrap yard", SlotName(0));
             Assert.True(SlotBuildButton(1).activeSelf);
             Assert.True(Find<ScrapIncomeAfterDay>().gameObject.activeInHierarchy);
-            Assert.Equal(0f, Find<CurrencyPanel>().GetComponent<CanvasGroup>().alpha);
 
             LootingTests.WithoutKillDrops();
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
+            Assert.Null(GameObject.Find("Workshop Button"));
             WaveTests.ReturnByTruck();
             Assert.Equal(5f, GameBalance.Instance.PartsBalance.Amount);
             Assert.Contains(Object.FindObjectsOfType<TextMeshProUGUI>(), t => t.text == "+5");
@@ -100,6 +102,9 @@ namespace Game.Tests
 
         internal static WorkshopRoomCardsPanel OpenRoomCards(int slot)
         {
+            Start.Scenes.Click(GameObject.Find("Workshop Button"));
+            Start.Scenes.Click(GameObject.Find("Rooms Tab"));
+            EngineLoop.Run(0.5f);
             Start.Scenes.Click(SlotBuildButton(slot));
             EngineLoop.Run(1f);
             var cards = Find<WorkshopRoomCardsPanel>();

@@ -1,4 +1,4 @@
-// ProCamera2D stand-in: shake, pan-and-zoom and numeric-boundary extensions that keep their settings (plain stand-in).
+// ProCamera2D stand-in: shake and numeric-boundary extensions that keep their settings (plain stand-in).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -63,17 +63,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         {
             ConstantShakePreset = null;
         }
-    }
-
-    public partial class ProCamera2DPanAndZoom : MonoBehaviour
-    {
-        public bool AllowPan = true;
-        public bool AllowZoom = true;
-        public float MaxZoomInAmount = 2f;
-        public float MaxZoomOutAmount = 2f;
-        public float DragPanSpeedMultiplier = 1f;
-        public Vector2 EdgesPanSpeed = new Vector2(2f, 2f);
-        public float ControllerZoomFactor = 1f;
     }
 
     public partial class ProCamera2DNumericBoundaries : MonoBehaviour
