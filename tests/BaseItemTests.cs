@@ -31,6 +31,10 @@ namespace Game.Tests
 
             Pick(0, null);
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0f, Resistance(s)));
+
+            // A free slot with spare items: the start button warns before the wave.
+            Start.Scenes.Click(Find<StartButton>().GetActiveButton());
+            Assert.Equal("Warning", Popup.Instance.Title);
             Assert.Empty(EngineLoop.Errors);
         }
 

@@ -11,7 +11,7 @@ namespace Game.Tests
         public void AGasCloudPulsesPoisonOnTheSurvivorInsideAndEachHitStopsItForAMoment()
         {
             // Frozen, as an ice bullet leaves it, the zombie only lobs its gas and never bites.
-            var (_, zombie) = CombatTests.ZombieBeside(Start.Scenes.Zombie("gas_zombie"), 4f);
+            var (_, zombie) = CombatTests.ZombieBeside(Start.Scenes.Zombie("gas_zombie"), 12f);
             zombie.BuffAccounting.AddBuff(this, (int)BuffType.MovementSpeed, 0f);
             var poison = new List<(CharacterBehaviour survivor, float time, float speed, float distance)>();
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)

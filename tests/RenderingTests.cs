@@ -13,6 +13,8 @@ namespace Game.Tests
             Load("Game");
             var fence = Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "Fence");
             var (a, b) = Squad();
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.True(a.GetComponent<IsVisible>().Visible && b.GetComponent<IsVisible>().Visible);
             Assert.Equal(NewPerspectiveSortOrder.SortOrderForHeight(a.transform.position.y), a.sortingOrder);
             Assert.True(fence.sortingOrder > a.sortingOrder);
 

@@ -48,6 +48,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAWonWaveThePortraitsOpenTheWeaponInventoryAgain()
+        {
+            LoadBase();
+            Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
+            WaveTests.ReturnByTruck();
+            OpenInventory(0);
+        }
+
+        [Fact]
         public void RepairingTakesItsPartsAndIsRefusedWithoutThem()
         {
             var inventory = LoadBase();

@@ -37,6 +37,16 @@ namespace Game.Tests
             Assert.Equal("Add mod", WeaponTests.Text(slot, "slotButtonText"));
             Assert.Equal("10", WeaponTests.Text(slot, "slotCostText"));
             Assert.Equal("30", WeaponTests.Text(Find<WorkshopPanel>().GetComponentsInChildren<CustomWeaponSlot>()[1], "slotCostText"));
+
+            // The next mod's cards are left with Cancel: nothing is paid or added.
+            GameBalance.Instance.ToolBalance.AddAmount(10);
+            Scenes.Click(slot.SlotButton);
+            EngineLoop.Run(0.5f);
+            Scenes.Click(cards.CancelButton);
+            EngineLoop.Run(0.5f);
+            Assert.False(cards.IsExpanded);
+            Assert.Equal(10f, GameBalance.Instance.ToolBalance.Amount);
+            Assert.Equal("Tier 1", WeaponTests.Text(slot, "tierText"));
             Assert.Empty(EngineLoop.Errors);
         }
 
