@@ -37,7 +37,7 @@ namespace Start
                     .Set("persistencyManager", run)
                     .Set("weaponInventory", weaponInventory)
                     .Set("weaponPersistency", weapons);
-                run.Set("_skins", ProjectAsset<AvailableCharacterSkins>("Skins", s => s.Set("objects", SquadSkins())))
+                run.Set("_skins", ProjectAsset<AvailableCharacterSkins>("Skins", s => s.Set("objects", SquadSkins().Concat(LevelingSkins()).ToArray())))
                     .Set("difficultyList", Difficulties())
                     .Set("runSpecializationList", specializations)
                     .Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"))

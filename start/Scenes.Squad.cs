@@ -64,7 +64,7 @@ namespace Start
             var tween = PanelTween(0.2f, 0.2f);
             var skins = RunPersistency().Skins;
             var book = canvas.Find("Encyclopedia Book").GetComponent<EncyclopediaPanel>();
-            book.Categories.Add(EncyclopediaCategory("encyclopedia/survivors", skins, new Vector2Int(2, 2)));
+            book.Categories.Add(EncyclopediaCategory("encyclopedia/survivors", skins, new Vector2Int(8, 5)));
 
             var addCode = (RectTransform)EngineLoop.NewPrefab("Add Skin Code", typeof(RectTransform)).transform;
             Button("Button", addCode);
