@@ -174,7 +174,7 @@ namespace Start
             var survivor = MenuAsset<RunSpecialization>("Survivor").Set("specializationId", "survivor")
                 .Set("specializationColor", new Color(0.9f, 0.6f, 0.2f))
                 .Set("initials", new ScriptableObject[] { medkit, airstrike })
-                .Set("unlockables", new ScriptableObject[] { shotgun, BaseItem("sandbags"), MetaPower("turret") })
+                .Set("unlockables", new ScriptableObject[] { shotgun, BaseItem("sandbags"), MetaPower("turret") }.Concat(SquadLeaderUnlocks()).ToArray())
                 .Set("signatures", new ScriptableObject[0]);
             var challenges = RunModifiers().Objects<ScriptableObject>();
             var chaos = MenuAsset<ChaosRunSpecialization>("Chaos").Set("specializationId", "chaos").Set("specializationColor", Color.red)

@@ -24,7 +24,8 @@ namespace Start
                 .Set("itemPrefab", SquadPortrait(weapons))
                 .Set("content", UI("Portraits", portraits, Vector2.zero));
             UI("Survivor Upgrader", root, new Vector2(200f, 60f)).gameObject.AddComponent<SurvivorUpgrader>();
-            new GameObject("Leader Manager").AddComponent<LeaderManager>().Set("filteredBuffList", RunDatabase<LeaderBoostEffectList>(SquadLeaderBoosts()));
+            new GameObject("Leader Manager").AddComponent<LeaderManager>().Set("filteredBuffList", ScriptableObject.CreateInstance<UnlockedScriptableObjectFilter>()
+                .Set("input", RunDatabase<LeaderBoostEffectList>(SquadLeaderBoosts())).Set("runSpecializationList", Specializations()));
             SquadCharacterDisplay(canvas.Find("Weapons/Character Info Bubble"));
 
             var regroup = new GameObject("Squad Regroup").AddComponent<SquadRegroupTactic>();
@@ -167,7 +168,8 @@ namespace Start
             };
         }
 
-        // The leader's boosts: more maximum health and a quarter more damage with ranged weapons.
+        // The leader's boosts: more maximum health and a quarter more damage with ranged weapons, and
+        // those the run's paths have unlocked.
         private static ScriptableObject[] SquadLeaderBoosts()
         {
             return new ScriptableObject[]
@@ -176,6 +178,25 @@ namespace Start
                 ProjectAsset<LeaderBuffBoostEffect>("Leader Aim", b => b
                     .Set("buffs", new[] { new BuffDefinition { type = BuffType.RangedAttackBoni, amount = 0.25f } })
                     .Set("name", "leader/aim").Set("description", "leader/aim_description"))
+            }.Concat(SquadLeaderUnlocks()).ToArray();
+        }
+
+        // The leader's boosts that the survivor path unlocks with its levels: parts dropped now and
+        // then, a heal for each kill and each part picked up, parts in its sack at each wave start,
+        // and at the first wave a better pistol.
+        public static ScriptableObject[] SquadLeaderUnlocks()
+        {
+            return new ScriptableObject[]
+            {
+                ProjectAsset<LeaderDropEnergy>("Leader Drops", b => b.Set("prefab", new[] { LootPickups().Parts }).Set("timeBetweenDrops", 20f)
+                    .Set("name", "leader/drops").Set("description", "leader/drops_description")),
+                ProjectAsset<LeaderHealOnKill>("Leader Kill Heal", b => b.Set("amount", 2).Set("name", "leader/kill_heal").Set("description", "leader/kill_heal_description")),
+                ProjectAsset<LeaderHealOnPartPickup>("Leader Part Heal", b => b.Set("amount", 3).Set("prefabToCheck", LootPickups().Parts)
+                    .Set("name", "leader/part_heal").Set("description", "leader/part_heal_description")),
+                ProjectAsset<LeaderStartScrap>("Leader Start Parts", b => b.Set("amount", 1).Set("prefab", LootPickups().Parts)
+                    .Set("name", "leader/start_parts").Set("description", "leader/start_parts_description")),
+                ProjectAsset<LeaderStartWeaponUpgrade>("Leader Weapon", b => b.Set("weapon", Pistol()).Set("weaponInventory", WeaponInventory())
+                    .Set("name", "leader/weapon").Set("description", "leader/weapon_description"))
             };
         }
 

@@ -20,7 +20,7 @@ namespace Game.Tests
             var unlocks = Find<MetaUnlocksPanel>();
             Assert.True(unlocks.IsExpanded);
             var nodes = unlocks.SpawnedItems.Cast<MetaTreeNode>().ToArray();
-            Assert.Equal(3, nodes.Length);
+            Assert.Equal(8, nodes.Length);
             Assert.False(Overlay(nodes[0]).activeSelf);
             Assert.True(Overlay(nodes[1]).activeSelf);
             Assert.Equal(1f, ((CanvasGroup)Start.Fields.Get(nodes[0], "newBadge")).alpha);
