@@ -200,12 +200,13 @@ namespace Start
             };
         }
 
-        // A survivor's portrait: its skin, health color, experience bar, level badge, over-level,
-        // leader badge, heal button, and the weapon it holds.
+        // A survivor's portrait: its background in a random color, its skin, health color,
+        // experience bar, level badge, over-level, leader badge, heal button, and the weapon it holds.
         private static CharacterPortrait SquadPortrait(Inventory weapons)
         {
             var root = (RectTransform)EngineLoop.NewPrefab("Character Portrait", typeof(RectTransform)).transform;
             root.sizeDelta = new Vector2(100f, 120f);
+            WeaponImage("Background", root).gameObject.AddComponent<RandomCharacterBackground>().Set("possibleColors", new[] { Color.gray, Color.cyan, Color.yellow });
             Button("Button", root);
             var weapon = UI("Weapon", root, new Vector2(60f, 60f));
             var portrait = root.gameObject.AddComponent<CharacterPortrait>()
