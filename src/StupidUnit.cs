@@ -75,6 +75,8 @@ public abstract class StupidUnit : MonoBehaviour, IUnit, IDamageDealer, IBuffAcc
 
     public event Action HasDied;
 
+    private IAttackAnimation attackAnimation;
+
     protected virtual void Awake()
     {
         myTransform = transform;
@@ -82,6 +84,7 @@ public abstract class StupidUnit : MonoBehaviour, IUnit, IDamageDealer, IBuffAcc
         if (entityBuffs == null)
             entityBuffs = gameObject.AddComponent<EntityBuffs>();
         pathfinder = GetComponent<AIPathDD>();
+        attackAnimation = GetComponent<IAttackAnimation>();
         initialPriority = _priority;
     }
 
@@ -257,6 +260,7 @@ public abstract class StupidUnit : MonoBehaviour, IUnit, IDamageDealer, IBuffAcc
     private void attack(IUnit target, Vector3 targetPosition)
     {
         AttackingUnit?.Invoke(target);
+        attackAnimation?.Play();
         if (isDead || target.IsCompletelyDamaged)
             return;
 

@@ -67,7 +67,7 @@ namespace Start
             return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new ScriptableObject[]
             {
                 BaseItem("medkit").Set("guid", "medkit"), BaseItem("sandbags").Set("guid", "sandbags"), BaseItem("generator").Set("guid", "generator")
-            }));
+            }.Concat(LevelingItems()).ToArray()));
         }
 
         private static DailyModifierLookup DailyModifiers()

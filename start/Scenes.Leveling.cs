@@ -1,11 +1,158 @@
 using System;
+using System.Reflection;
+using Pathfinding;
 using UnityEngine;
+using UnityEngine.Events;
 using Object = UnityEngine.Object;
 
 namespace Start
 {
     public static partial class Scenes
     {
+        // The Game scene's perks beyond the skins' skills: the powers that give the whole squad its
+        // perks (a lightning storm on random zombies, a berserk rage until the wave is won, a teleport
+        // of the squad to the clicked point, an infection that spreads heals from the weakest survivor
+        // clicked, unstable medicine for the weakest, a heal drone at each wave start from then on, a
+        // companion dog that comes along on every trip, a guard dog at the clicked point); the
+        // survivor prefab's perks that base items switch on; and the bar and world feedback of items.
+        static partial void GameLeveling(GameObject camera, RectTransform canvas)
+        {
+            var enemies = (LayerMask)(1 << CombatLayer("EnemyUnit"));
+            var survivors = (LayerMask)(1 << SquadLayer());
+            var powers = new GameObject("Perk Power Usables").transform;
+
+            var storm = LevelingPower("lightning_storm", powers, 15);
+            var lightning = storm.gameObject.AddComponent<ChainLightning>().Set("damage", 30).Set("numberOfLightnings", 5)
+                .Set("lightningStrike", LevelingLightning(enemies, false)).Set("effect", EngineLoop.NewPrefab("Storm", typeof(SpriteRenderer)));
+            LevelingEvent(storm).AddListener(at => lightning.LaunchLightningStorm());
+
+            var berserk = LevelingPower("berserk", powers, 15).gameObject.AddComponent<GiveAllCharactersPrefab>()
+                .Set("prefab", (GameObject)Fields.Get(Perk<BerserkerMode>(LevelingBerserk), "prefab"))
+                .Set("postProcessSpawnedPrefab", new GOUnityEvent());
+            LevelingEvent(berserk).AddListener(at => berserk.GiveAllCharactersMyPrefab());
+
+            var teleport = LevelingPower("teleport", powers, 10).gameObject.AddComponent<GiveAllCharactersPrefab>()
+                .Set("prefab", SquadTeleporter()).Set("postProcessSpawnedPrefab", new GOUnityEvent());
+            LevelingEvent(teleport).AddListener(teleport.GiveCharactersTargetedPrefab);
+
+            var infection = EngineLoop.NewPrefab("Infection", typeof(Infection));
+            var sign = SquadPart("Sign", infection.transform).gameObject.AddComponent<SpriteRenderer>();
+            infection.GetComponent<Infection>().Set("infectionPrefab", infection).Set("renderer", sign).Set("duration", 10f).Set("inactiveColor", Color.gray)
+                .Set("itemRef", BaseItem("infection")).Set("feedbackShowTime", 2f).Set("upgradeHealAmount", 1)
+                .Set("effectLayerMask", survivors).Set("effectInterval", 2f).Set("effectRadius", 2f);
+            var infecter = LevelingPower("infection", powers, 10).gameObject.AddComponent<HealInfecter>().Set("infectionPrefab", infection);
+            LevelingEvent(infecter).AddListener(infecter.GiveInfection);
+
+            var medicine = LevelingPower("unstable_medicine", powers, 5);
+            var giver = medicine.gameObject.AddComponent<GiveOneCharacterMyPrefab>().Set("prefab", LevelingMedicine());
+            medicine.Set("positionValidatorProvider", giver);
+            LevelingEvent(medicine).AddListener(giver.GivePrefabAtPosition);
+
+            var drone = EngineLoop.NewPrefab("Heal Drone", typeof(SpriteRenderer), typeof(AudioSource), typeof(EntityBuffs), typeof(DroneMovement), typeof(HealDrone));
+            var healingBullet = EngineLoop.NewPrefab("Healing Bullet", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HealingBullet));
+            healingBullet.layer = WeaponBulletLayer();
+            drone.GetComponent<HealDrone>().Set("healIntervall", 2f).Set("healRange", 4f).Set("audioSource", drone.GetComponent<AudioSource>()).Set("bulletPrefab", healingBullet)
+                .Set("bulletspeed", 8f).Set("healAmount", 5).Set("targetSearchLayer", survivors).Set("shootSound", Sound("Heal Shot"));
+            var deployer = LevelingPower("heal_drone", powers, 20).gameObject.AddComponent<DroneDeployer>().Set("dronePrefab", drone);
+            LevelingEvent(deployer).AddListener(at => deployer.IsActive = true);
+
+            var companion = LevelingPower("companion", powers, 20).gameObject.AddComponent<CompagnonPetSpawner>()
+                .Set("petPrefab", LevelingPet("Companion Dog", false, enemies)).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
+            LevelingEvent(companion).AddListener(at => companion.IsActive = true);
+
+            var guard = LevelingPower("guard_dog", powers, 10).gameObject.AddComponent<AtPositionSpawner>()
+                .Set("prefab", LevelingPet("Guard Dog", true, enemies)).Set("postProcessInstance", new GOUnityEvent());
+            LevelingEvent(guard).AddListener(guard.SpawnAtPosition);
+
+            RunOnLoaded(() =>
+            {
+                var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
+                survivor.AddComponent<MaxHealthBuffRefresher>();
+                LevelingItemPerk(survivor, "lucky_charm", survivor.AddComponent<DamageNegater>().Set("chance", 0.2f));
+                LevelingItemPerk(survivor, "spiked_vest", survivor.AddComponent<DamageReturn>().Set("returnFactor", 0.5f).Set("itemRef", BaseItem("spiked_vest")).Set("feedbackShowTime", 1f));
+                LevelingItemPerk(survivor, "teleport_belt", survivor.AddComponent<TeleportOnDamage>().Set("chance", 0.25f).Set("range", 4f).Set("TeleporterPrefab", SquadTeleporter()));
+                LevelingItemPerk(survivor, "bandages", survivor.AddComponent<RegenerationManager>().Set("regenAmount", 2f).Set("regenRate", 3f));
+                LevelingItemPerk(survivor, "vitamins", survivor.AddComponent<IncreaseMaxHealthOnWaveWon>().Set("healthToIncrease", 5));
+            });
+
+            var bar = UI("Item Feedback Bar", canvas, new Vector2(600f, 80f));
+            var barItem = EngineLoop.NewPrefab("Bar Item Feedback", typeof(RectTransform), typeof(BarItemFeedback));
+            barItem.GetComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgrade", barItem.transform, Vector2.zero).gameObject);
+            var worldItem = EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback));
+            worldItem.GetComponent<ItemFeedback>().Set("iconRenderer", worldItem.GetComponent<SpriteRenderer>());
+            new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
+                .Set("barFeedbackPrefab", barItem.GetComponent<BarItemFeedback>()).Set("barContainer", bar)
+                .Set("worldFeedbackPrefab", worldItem.GetComponent<ItemFeedback>());
+        }
+
+        // The powers above, for the power list: found, bought and saved like the others.
+        public static ScriptableObject[] LevelingPowers()
+        {
+            return new ScriptableObject[] { Power("lightning_storm"), Power("berserk"), Power("teleport"), Power("infection"), Power("unstable_medicine"), Power("heal_drone"), Power("companion"), Power("guard_dog") };
+        }
+
+        // The base items that switch on the survivor prefab's perks, for the item list.
+        public static ScriptableObject[] LevelingItems()
+        {
+            return new ScriptableObject[] { BaseItem("lucky_charm"), BaseItem("spiked_vest"), BaseItem("teleport_belt"), BaseItem("bandages"), BaseItem("vitamins") };
+        }
+
+        private static ClickerUsable LevelingPower(string id, Transform parent, int cost)
+        {
+            return PowerClicker(id, parent, Power(id), cost, "");
+        }
+
+        private static Vector3UnityEvent LevelingEvent(Component usable)
+        {
+            return (Vector3UnityEvent)Fields.Get(usable.GetComponent<ClickerUsable>(), "eventOnMousePosition");
+        }
+
+        // A perk on the survivor prefab, off until its base item is in a slot: the item's equip
+        // effect switches it on and off, as the prefab's persistent calls do.
+        private static void LevelingItemPerk(GameObject survivor, string item, Behaviour perk)
+        {
+            perk.enabled = false;
+            var on = new UnityEvent();
+            on.AddListener(LevelingCall(perk, nameof(LevelingEnable)));
+            var off = new UnityEvent();
+            off.AddListener(LevelingCall(perk, nameof(LevelingDisable)));
+            var effect = new GameObject(item + " Effect");
+            effect.transform.SetParent(survivor.transform, false);
+            effect.AddComponent<GenericEquipEffect>().Set("equipableHolder", BaseItem(item)).Set("actionWhenEquipped", on).Set("actionWhenUnequipped", off);
+        }
+
+        // A call on the perk itself, so that each copy of the prefab calls its own perk.
+        private static UnityAction LevelingCall(Behaviour perk, string method)
+        {
+            return (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), perk, typeof(Scenes).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static));
+        }
+
+        private static void LevelingEnable(Behaviour perk)
+        {
+            perk.enabled = true;
+        }
+
+        private static void LevelingDisable(Behaviour perk)
+        {
+            perk.enabled = false;
+        }
+
+        // A dog that fights zombies; a guard dog leaves after a while or a number of bites.
+        private static GameObject LevelingPet(string name, bool mortal, LayerMask enemies)
+        {
+            var pet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs), typeof(Animator), typeof(PlayerPetUnit));
+            pet.layer = SquadLayer();
+            pet.GetComponent<CircleCollider2D>().radius = 0.3f;
+            pet.GetComponent<PlayerPetUnit>().Set("_meleeRange", 0.8f).Set("_damagePerAttack", 5f).Set("_movementSpeed", 3f).Set("_attacksPerSecond", 1f).Set("maxHealth", 60f);
+            pet.AddComponent<AnimatorBasedAttackAnimation>().Set("triggerName", "attack").Set("attackSound", Sound("Bite")).Set("resetDelay", 0.5f);
+            if (mortal)
+            {
+                pet.AddComponent<DieAfterDuration>().Set("lifeTime", 30f);
+                pet.AddComponent<DieAfterNumOfAttacks>().Set("numAttacksUntilDeath", 15);
+            }
+            return pet;
+        }
+
         // The survivors' skills beyond the first two: each skin below is a special one its code (the
         // skill's id) unlocks in the code panel, as the next run's first survivor, and carries its
         // skill: two skill assets of their own, the others a perk object the skill puts under the
@@ -18,7 +165,7 @@ namespace Start
             {
                 LevelingSkin("healer", ScriptableObject.CreateInstance<HealerSkill>().Set("mask", survivors)),
                 LevelingSkin("slower", ScriptableObject.CreateInstance<SlowNearbySkill>().Set("mask", enemies)),
-                LevelingSkin("berserker", Perk<BerserkerMode>((p, s) => p.Set("buffAdd", 0.5f).Set("threatMultiplierAdd", 2).Set("startSound", Sound("Berserk")).Set("endSound", Sound("Berserk End")))),
+                LevelingSkin("berserker", Perk<BerserkerMode>(LevelingBerserk)),
                 LevelingSkin("critic", Perk<CritAfterAttacks>((p, s) => p.Set("isActive", true).Set("neededNumberOfAttacks", 4))),
                 LevelingSkin("walker", Perk<HealAfterMoving>((p, s) => p.Set("isActive", true).Set("healAmount", 2).Set("neededDistanceToHeal", 5f))),
                 LevelingSkin("motivator", Perk<HealEveryoneToFullOnLevelUp>()),
@@ -74,6 +221,12 @@ namespace Start
             return skill.Set("prefab", prefab);
         }
 
+
+        private static void LevelingBerserk(BerserkerMode perk, AbstractCharacterSkill skill)
+        {
+            perk.Set("buffAdd", 0.5f).Set("threatMultiplierAdd", 2).Set("startSound", Sound("Berserk")).Set("endSound", Sound("Berserk End"));
+        }
+
         private static GameObject LevelingMine(LayerMask enemies)
         {
             var mine = EngineLoop.NewPrefab("Mine", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Mine));
@@ -90,10 +243,10 @@ namespace Start
             return drone;
         }
 
-        private static GameObject LevelingLightning(LayerMask enemies)
+        private static GameObject LevelingLightning(LayerMask enemies, bool pooled = true)
         {
             var strike = EngineLoop.NewPrefab("Lightning Strike", typeof(SpriteRenderer), typeof(LightningStrike));
-            strike.GetComponent<LightningStrike>().Set("targetLayer", enemies).Set("rootToRemove", strike.transform);
+            strike.GetComponent<LightningStrike>().Set("targetLayer", enemies).Set("rootToRemove", strike.transform).Set("returnToPool", pooled);
             return strike;
         }
 

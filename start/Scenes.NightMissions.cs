@@ -91,6 +91,8 @@ namespace Start
             var root = (RectTransform)EngineLoop.NewPrefab("Character Selection Button", typeof(RectTransform)).transform;
             root.sizeDelta = new Vector2(80f, 100f);
             Button("Button", root);
+            UI("Background", root, new Vector2(80f, 100f)).gameObject.AddComponent<Image>().gameObject.AddComponent<RandomCharacterBackground>()
+                .Set("possibleColors", new[] { Color.gray, Color.cyan, Color.yellow });
             return root.gameObject.AddComponent<CharacterSelectionButton>()
                 .Set("characterRep", UI("Portrait", root, new Vector2(64f, 64f)).gameObject.AddComponent<Image>())
                 .Set("characterLevel", LegacyText("Level", root));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -80,7 +81,7 @@ namespace Start
         // The game's power databases: the daily draws from it, the save looks powers up in it.
         public static SpecialPowerList SpecialPowers()
         {
-            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new ScriptableObject[] { Power("airstrike"), Power("heal"), Power("orbital_laser") }));
+            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new ScriptableObject[] { Power("airstrike"), Power("heal"), Power("orbital_laser") }.Concat(LevelingPowers()).ToArray()));
         }
 
         // The powers the run has found.

@@ -8,7 +8,8 @@ namespace Start
 {
     public static partial class Scenes
     {
-        // The squad of the Game scene: the survivors' portraits with health, level and leader badge,
+        // The squad of the Game scene: the executers that update the survivors and their paths and the
+        // registry of their targets, the survivors' portraits with health, level and leader badge,
         // the survivor upgrader, the leader with the leader boosts, the player's steering of the
         // survivors (the pointer, the regroup after it, the gamepad's portrait selection), the
         // tombstones of the dead, the level-up label, and the wander points of the map's tiles.
@@ -28,6 +29,10 @@ namespace Start
                 .Set("input", RunDatabase<LeaderBoostEffectList>(SquadLeaderBoosts())).Set("runSpecializationList", Specializations()));
             SquadCharacterDisplay(canvas.Find("Weapons/Character Info Bubble"));
 
+            var executers = new GameObject("Executers");
+            executers.AddComponent<CharacterExecuter>();
+            executers.AddComponent<AIPathDDExecuter>();
+            executers.AddComponent<CharacterTargetRegistry>();
             var regroup = new GameObject("Squad Regroup").AddComponent<SquadRegroupTactic>();
             var clicker = new GameObject("World Mouse Clicker").AddComponent<WorldMouseClicker>().Set("cam", camera.GetComponent<Camera>());
             new GameObject("Player Target").AddComponent<ShootAtPlayerTarget>()
@@ -88,8 +93,9 @@ namespace Start
         }
 
         // The survivor prefab's parts for the squad: its body and layer, the target handlers
-        // (fight, wander) with the auto-fight, the weapon with its muzzle, the melee swing, the line
-        // to its target, its rank, the leader badge, the emotes, and its health bar.
+        // (fight, wander) with the auto-fight and its pushing apart when stuck on another survivor,
+        // the weapon with its muzzle, the melee swing, the line to its target, its rank, the leader
+        // badge, the emotes, and its health bar.
         private static void SquadSurvivor(GameObject survivor, Inventory weapons)
         {
             survivor.layer = SquadLayer();
@@ -117,6 +123,7 @@ namespace Start
                 .Set("muzzleFlash", muzzle.GetComponent<ParticleSystem>())
                 .Set("muzzleLight", light);
             survivor.AddComponent<AutoFightController>().Set("targetLayer", enemies);
+            survivor.AddComponent<DecolideRigidbodies>().Set("threshold", 1f);
             survivor.AddComponent<CharacterToEnemyFacing>()
                 .Set("baseCharacterRenderer", survivor.GetComponent<SpriteRenderer>())
                 .Set("overlayRenderer", survivor.transform.Find("Sprite").GetComponent<SpriteRenderer>())
@@ -200,13 +207,12 @@ namespace Start
             };
         }
 
-        // A survivor's portrait: its background in a random color, its skin, health color,
-        // experience bar, level badge, over-level, leader badge, heal button, and the weapon it holds.
+        // A survivor's portrait: its skin, health color, experience bar, level badge, over-level,
+        // leader badge, heal button, and the weapon it holds.
         private static CharacterPortrait SquadPortrait(Inventory weapons)
         {
             var root = (RectTransform)EngineLoop.NewPrefab("Character Portrait", typeof(RectTransform)).transform;
             root.sizeDelta = new Vector2(100f, 120f);
-            WeaponImage("Background", root).gameObject.AddComponent<RandomCharacterBackground>().Set("possibleColors", new[] { Color.gray, Color.cyan, Color.yellow });
             Button("Button", root);
             var weapon = UI("Weapon", root, new Vector2(60f, 60f));
             var portrait = root.gameObject.AddComponent<CharacterPortrait>()
@@ -264,6 +270,14 @@ namespace Start
                 .Set("leaderBadge", UI("Leader", panel, Vector2.zero).gameObject)
                 .Set("leaderBuffContainer", leader)
                 .Set("leaderBuffPrefab", EngineLoop.NewPrefab("Leader Boost Line", typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        }
+
+        // What takes a survivor to a point: it fades out, appears there and the squad regroups there.
+        private static GameObject SquadTeleporter()
+        {
+            var teleporter = EngineLoop.NewPrefab("Teleporter", typeof(CharacterTeleporter));
+            teleporter.GetComponent<CharacterTeleporter>().Set("teleportDelay", 1f).Set("activateRegroup", true);
+            return teleporter;
         }
 
         private static HealthThresholdGroup SquadHealthColors()

@@ -74,6 +74,7 @@ namespace Start
             GameMerchant(camera, canvas);
             GameFinalWave(camera, canvas);
             GameRoster(camera, canvas);
+            GameLeveling(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -157,6 +158,8 @@ namespace Start
         static partial void GameFinalWave(GameObject camera, RectTransform canvas);
 
         static partial void GameRoster(GameObject camera, RectTransform canvas);
+
+        static partial void GameLeveling(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {
