@@ -130,6 +130,10 @@ namespace Start
                     .Set("projectilePrefab", EngineLoop.NewPrefab("Gas Projectile", typeof(SpriteRenderer)))
                     .Set("gasDuration", 3f).Set("range", 6f).Set("spawnFrequency", 6f).Set("damagePerSecond", 4f).Set("interval", 0.5f);
             }
+            if (id == "runner")
+            {
+                prefab.AddComponent<SpeedBoostInRange>().Set("sprintInRange", 4f).Set("sprintMultiplier", 1.5f);
+            }
             if (id == "butcher")
             {
                 prefab.AddComponent<Boss>();

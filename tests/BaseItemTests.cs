@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         // Picks the item with the given id, or the empty cell for null, for the given slot.
-        private static void Pick(int slot, string item)
+        internal static void Pick(int slot, string item)
         {
             Start.Scenes.Click(Slots().SpawnedItems[slot].MyButton);
             EngineLoop.Run(0.5f);

@@ -42,5 +42,17 @@ namespace Game.Tests
         {
             return survivor.transform.Find("Leader Badge").gameObject.activeSelf;
         }
+    
+        // The survivor path unlocks the leader's further boosts one level at a time, after its
+        // other unlocks: at level 6 the first two of them, not the rest.
+        [Fact]
+        public void ThePathsLevelUnlocksTheLeadersFurtherBoostsInTurn()
+        {
+            RunModsTests.SaveLevel("survivor", 6);
+            RunModsTests.NewRun("Easy", "survivor");
+            var boosts = Find<LeaderManager>().CurrentActivatedBuffs.Select(b => b.name);
+            Assert.Equal(new[] { "Leader Health", "Leader Aim", "Leader Drops", "Leader Kill Heal" }, boosts);
+            Assert.Empty(EngineLoop.Errors);
+        }
     }
 }

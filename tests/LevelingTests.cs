@@ -62,5 +62,63 @@ namespace Game.Tests
             Assert.Equal("+1", WeaponTests.Text(portrait, "characterOverLevelText"));
             Assert.Empty(EngineLoop.Errors);
         }
+    
+        // Every skin's skill takes hold on a survivor who joins with it, whether a skill asset or a
+        // perk the skill puts under the survivor, and holds through its level-ups during a wave.
+        [Fact]
+        public void EachSkinsSkillTakesHoldOnItsSurvivorAndHoldsThroughLevelUps()
+        {
+            var squad = SquadTests.OnTheMap();
+            var skins = Scenes.RunPersistency().Skins.Objects<CharacterSkinDefinition>().Where(s => s.Skill != null).ToArray();
+            var joined = skins.Select(skin => SurvivorManager.Instance.SpawnSpecificSurvivorAtPosition(CharacterGenerator.GenerateRandomCharacter(skin), squad[0].Position)).ToArray();
+            EngineLoop.Run(0.5f);
+            foreach (var survivor in joined)
+            {
+                var skill = survivor.Character.Representation.Skin.Skill;
+                Assert.Same(skill, survivor.Rank.CurrentCharacterSkill);
+                if (skill is GenericGivePrefabSkill)
+                {
+                    Assert.Single(survivor.GetComponentsInChildren<Transform>(true), t => t.name.EndsWith(" Perk(Clone)"));
+                }
+                survivor.Rank.IncreaseLevel();
+            }
+            SquadTests.Zombie(Scenes.Zombie("walker"), squad[0].Position + Vector3.right * 2f, 3);
+            EngineLoop.Run(5f);
+            foreach (var survivor in joined.Where(s => s != null))
+            {
+                survivor.Rank.IncreaseLevel();
+            }
+            EngineLoop.Run(5f);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        // A base item in a slot switches its perk on for every survivor, also for one who joins
+        // later, and off again when it leaves the slot.
+        [Fact]
+        public void AnItemsPerkIsOnForEverySurvivorWhileTheItemIsInASlot()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            UiKitTests.Found(Scenes.BaseItem("bandages"));
+            BaseItemTests.Pick(0, "bandages");
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            Assert.All(squad, s => Assert.True(s.GetComponent<RegenerationManager>().enabled));
+            Assert.All(squad, s => Assert.False(s.GetComponent<DamageNegater>().enabled));
+            BaseItemTests.Pick(0, null);
+            Assert.All(squad, s => Assert.False(s.GetComponent<RegenerationManager>().enabled));
+
+            BaseItemTests.Pick(0, "bandages");
+            Scenes.ClickStartWave();
+            var truck = Find<SurvivorTruck>();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning && !truck.IsDriving, 30f);
+            var joined = SurvivorManager.Instance.SpawnSpecificSurvivorAtPosition(CharacterGenerator.GenerateRandomCharacter(squad[0].Character.Representation.Skin), squad[0].Position);
+            EngineLoop.Run(0.5f);
+            Assert.True(joined.GetComponent<RegenerationManager>().enabled);
+            var health = joined.Character.Stats.CurrentHealth - 50f;
+            joined.Character.Stats.SetCurrentHealth(health);
+            EngineLoop.Run(4f);
+            Assert.True(joined.Character.Stats.CurrentHealth > health);
+            Assert.Empty(EngineLoop.Errors);
+        }
     }
 }
