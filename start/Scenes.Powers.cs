@@ -59,7 +59,7 @@ namespace Start
             beam.GetComponent<OrbitalLaser>().Set("duration", 8f).Set("startDelay", 1f).Set("movementSpeed", 2f).Set("enemySearchLayer", enemies);
             var beamSpawner = laser.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", beam).Set("postProcessInstance", new GOUnityEvent());
             ((Vector3UnityEvent)Fields.Get(laser, "eventOnMousePosition")).AddListener(beamSpawner.SpawnAtPosition);
-            var groupHeal = PowerKinds(powers, heal, enemies, canvas);
+            var groupHeal = PowerKinds(powers, heal, enemies);
             // A heal of the whole squad on the heal energy: it fires at once and is never armed, so
             // its toggle stays out of the basic powers' group.
             var squadHeal = PowerAuto("Squad Heal", root.transform, healEnergy, 10);
@@ -252,14 +252,8 @@ namespace Start
         // the fire trail; an upgrade changes its usable (or the prefab it spawns) while equipped.
         // The basic heal may have a medikit flown in, heals for food when a daily asks it, and
         // shows a use that cost nothing.
-        private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
+        private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies)
         {
-            var feedback = (RectTransform)EngineLoop.NewPrefab("Item Feedback", typeof(RectTransform)).transform;
-            feedback.gameObject.AddComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgraded", feedback, Vector2.zero).gameObject);
-            new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
-                .Set("barFeedbackPrefab", feedback.GetComponent<BarItemFeedback>())
-                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(400f, 60f)))
-                .Set("worldFeedbackPrefab", EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback)).GetComponent<ItemFeedback>());
             var medikits = PowerMedikits(heal);
 
             var nuke = PowerAuto("Nuke", parent, Power("nuke"), 20);
