@@ -153,9 +153,8 @@ namespace Start
             return pet;
         }
 
-        // The survivors' skills beyond the first two: each skin below is a special one its code (the
-        // skill's id) unlocks in the code panel, as the next run's first survivor, and carries its
-        // skill: two skill assets of their own, the others a perk object the skill puts under the
+        // The survivors' skills beyond the first two: each skin below is a special one, drawn for the
+        // survivors rescued on the map (never for a run's first survivors), and carries its skill: two skill assets of their own, the others a perk object the skill puts under the
         // survivor. A project asset's entries: the run's save names the skins.
         private static ScriptableObject[] LevelingSkins()
         {
@@ -208,7 +207,7 @@ namespace Start
             skill.Set("skillId", id).Set("skillName", "survivor_skills/" + id).Set("skillDescription", "survivor_skills/" + id + "_description")
                 .Set("skillBaseValue", baseValue).Set("skillPerLevelValue", perLevel);
             skill.name = id;
-            return RunSkin("survivor_" + id).Set("skill", skill).Set("isSpecialSkin", true).Set("unlockCode", id.Replace("_", "").ToUpperInvariant());
+            return RunSkin("survivor_" + id).Set("skill", skill).Set("isSpecialSkin", true);
         }
 
         // A skill that gives its survivor a perk: the prefab of the perk, its fields set with the
