@@ -35,7 +35,8 @@ public class GlyphManager : GameObjectSingleton<GlyphManager>
         base.OnEnable();
         inputInformation = GameObjectSingleton<InputInformation>.Instance;
         inputInformation.OnNewActiveController += OnNewActiveController;
-        usingJoystick = inputInformation.UsingJoystick;
+        // The device InputInformation has settled on; none yet counts as the keyboard, as it does there.
+        usingJoystick = inputInformation.ActiveController?.type == ControllerType.Joystick;
     }
 
     protected override void OnDisable()

@@ -15,9 +15,9 @@ public class HideIfNotUsingController : MonoBehaviour
     {
         inputInformation = GameObjectSingleton<InputInformation>.Instance;
         inputInformation.OnNewActiveController += OnNewActiveController;
-        // Sets the initial state from the last active device, which counts as a joystick when none
-        // has been used yet.
-        ControllerTypeUpdated(inputInformation.LastActiveController);
+        // Sets the initial state from the device InputInformation has settled on, else from the last
+        // active device, which counts as a joystick when none has been used yet.
+        ControllerTypeUpdated(inputInformation.ActiveController?.type ?? inputInformation.LastActiveController);
     }
 
     private void OnDestroy()

@@ -43,6 +43,9 @@ namespace Game.Tests
         [Fact]
         public void WithAGamepadTheBaseIsNavigatedWithItsButtonsAndStick()
         {
+            // Coming from the menu, whose input has already settled on the keyboard.
+            Load("Main Menu");
+            EngineLoop.Run(1f);
             Load("Game");
             EngineLoop.Run(0.5f);
             Assert.Equal("<sprite=\"Keyboard Glyphs\" name=\"key_i\">", Glyph("Items"));
