@@ -75,6 +75,9 @@ namespace Game.Tests
             if (scoredToday)
             {
                 SocialPlatformFactory.Instance.ReportScore(50, board, null);
+                // A new launch on the same day, on the same data folder.
+                EngineLoop.Reset();
+                Start.Scenes.Register();
             }
             Server.UtcNow = () => date;
             try

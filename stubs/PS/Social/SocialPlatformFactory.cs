@@ -1,6 +1,8 @@
-// PS.Social stand-in: the social platform in use, an in-memory one that keeps reported scores and unlocked achievements, local user signed in (plain stand-in).
+// PS.Social stand-in: the social platform in use, which keeps reported scores (in a file under the data folder, as the platform's server keeps them across launches) and unlocked achievements, local user signed in (plain stand-in).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -27,7 +29,16 @@ namespace PS.Social
         {
             localUser = new SocialLocalUser("local", "Player");
             users[localUser.id] = (SocialLocalUser)localUser;
+            if (File.Exists(ScoresFile))
+            {
+                foreach (var fields in File.ReadAllLines(ScoresFile).Select(l => l.Split('\t')).Where(f => f.Length == 4))
+                {
+                    Enter(new SocialScore(fields[0], fields[1], long.Parse(fields[2], CultureInfo.InvariantCulture), DateTime.Parse(fields[3], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)));
+                }
+            }
         }
+
+        private static string ScoresFile => Path.Combine(Application.persistentDataPath, "social_scores.tsv");
 
         public static SocialPlatformFactory Instance
         {
@@ -62,15 +73,21 @@ namespace PS.Social
         public void ReportScoreFor(string userId, long score, string board)
         {
             var entry = new SocialScore(board, userId, score, DateTime.UtcNow);
+            Enter(entry);
+            File.AppendAllText(ScoresFile, string.Join("\t", board, userId, score.ToString(CultureInfo.InvariantCulture), entry.date.ToString("o", CultureInfo.InvariantCulture)) + "\n");
+        }
+
+        private void Enter(SocialScore entry)
+        {
             reportedScores.Add(entry);
-            if (!bestScores.TryGetValue(board, out var perUser))
+            if (!bestScores.TryGetValue(entry.leaderboardID, out var perUser))
             {
                 perUser = new Dictionary<string, SocialScore>();
-                bestScores[board] = perUser;
+                bestScores[entry.leaderboardID] = perUser;
             }
-            if (!perUser.TryGetValue(userId, out var best) || best.value < score)
+            if (!perUser.TryGetValue(entry.userID, out var best) || best.value < entry.value)
             {
-                perUser[userId] = entry;
+                perUser[entry.userID] = entry;
             }
         }
 
