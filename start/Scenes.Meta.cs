@@ -103,7 +103,7 @@ namespace Start
             var starting = UI("Starting", root, new Vector2(120f, 30f)).gameObject.AddComponent<Image>();
             starting.gameObject.SetActive(false);
             var blank = new Sprite();
-            return root.gameObject.AddComponent<MetaTreeNode>()
+            var node = root.gameObject.AddComponent<MetaTreeNode>()
                 .Set("HighLightObject", UI("Highlight", root, Vector2.one).gameObject)
                 .Set("levelField", MetaText("Level", root))
                 .Set("lockedColor", Color.gray)
@@ -119,6 +119,9 @@ namespace Start
                 .Set("ItemField", MetaImage("Item Icon", item))
                 .Set("LockedOverlayField", MetaImage("Locked Overlay", item))
                 .Set("newBadge", UI("New", root, Vector2.one).gameObject.AddComponent<CanvasGroup>());
+            // The badge stays hidden until the node's unlocking animation fades it in.
+            root.Find("New").GetComponent<CanvasGroup>().alpha = 0f;
+            return node;
         }
 
         // A path's tab above the tree, with the path's color, lock and progress.

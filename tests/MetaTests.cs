@@ -24,6 +24,7 @@ namespace Game.Tests
             Assert.False(Overlay(nodes[0]).activeSelf);
             Assert.True(Overlay(nodes[1]).activeSelf);
             Assert.Equal(1f, ((CanvasGroup)Start.Fields.Get(nodes[0], "newBadge")).alpha);
+            Assert.Equal(0f, ((CanvasGroup)Start.Fields.Get(nodes[1], "newBadge")).alpha);
             Assert.Equal(2, SavedLeveling("survivor").Level);
             Assert.Null(Find<MenuUnlockShow>());
             Assert.Empty(EngineLoop.Errors);
