@@ -61,7 +61,7 @@ namespace Start
                 if (RunPersistency().IsThereRunToContinue())
                 {
                     var run = RunStateFactory.Instance;
-                    Debug.Log($"Saved run loaded: day {run.CurrentDay}, {run.Characters.Length} survivors, {run.FoodAmount} food, seed {run.Seed}; Continue is offered");
+                    Debug.Log($"Saved run loaded: day {run.CurrentDay}, {run.Characters?.Length ?? 0} survivors, {run.FoodAmount} food, seed {run.Seed}; Continue is offered");
                 }
             });
         }
