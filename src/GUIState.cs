@@ -6,6 +6,5 @@ public enum GUIState
 	Base,
 	MissionSelect,
 	GoingToGame,
-	Game,
-	PauseMenu
+	Game
 }

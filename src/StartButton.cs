@@ -45,7 +45,7 @@ public class StartButton : MonoBehaviour
 
     private bool allowedToPress
     {
-        // Pressing counts only on the Loading screen and only while the truck is at base.
+        // Pressing counts only in the base state and only while the truck is at base.
         get { return guiStateManager.CurrentState == GUIState.Base && TruckIsInBase; }
     }
 

@@ -24,7 +24,7 @@ namespace Start
 
             var credits = new[]
             {
-                Credit("Pixelsplit", new[] { "Game design", "Programming", "Art" }, new Vector3(8f, 0f, 0f), 3f, 5f, -1f),
+                Credit("The team", new[] { "Game design", "Programming", "Art" }, new Vector3(8f, 0f, 0f), 3f, 5f, -1f),
                 Credit("Our players", new[] { "Testing", "Feedback" }, new Vector3(-8f, 3f, 0f), 4f, -5f, 2f)
             };
             var manager = new GameObject("Credits Manager").AddComponent<CreditsManager>();
