@@ -1,5 +1,8 @@
+using System.Linq;
 using PS.Games.CrateSystem;
+using PS.Games.CrateSystem.LootCrateType;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 namespace Start
@@ -7,8 +10,9 @@ namespace Start
     public static partial class Scenes
     {
         // The base's rewards: the reward redeemer and its display, the TV (rewarded ad) buttons for
-        // parts, the in-app rewarder's bundles, the prestige level with its price, and the crate
-        // manager with the count of unopened crates and the crate opening window.
+        // parts, the in-app rewarder's bundles with a store button each (the scavenger pack holds a
+        // crate), the prestige level with its price and button, and the crate manager with the
+        // count of unopened crates, the button that shows the next one and the crate opening window.
         static partial void GameMonetize(GameObject camera, RectTransform canvas)
         {
             var display = UI("Reward Display", canvas, new Vector2(300f, 120f));
@@ -35,15 +39,25 @@ namespace Start
                 .Set("coolDownTime", UI("Cooldown", button.transform, new Vector2(100f, 30f)).gameObject.AddComponent<UnityEngine.UI.Text>())
                 .Set("additionalObjectsToActivateWhenAvailable", new[] { UI("Available", button.transform, Vector2.zero).gameObject }));
 
-            new GameObject("In App Rewarder").AddComponent<InAppRewarder>()
+            var crate = ScriptableObject.CreateInstance<CrateRewardType>().Set("icon", RunBlankSprite())
+                .Set("possibleRewards", new[] { new WeightedRewardBundleDefinition { Weight = 1, BundleDefinition = Bundle("Crate Parts", parts, 40) } });
+            var scavengerPack = Bundle("Scavenger Pack", parts, 250);
+            scavengerPack.Rewards = scavengerPack.Rewards.Append(new RewardDefinition { RewardType = crate, Arguments = new RewardArguments { Amount = 1 } }).ToArray();
+            var rewarder = new GameObject("In App Rewarder").AddComponent<InAppRewarder>()
                 .Set("partRewards", new[] { Bundle("Parts Tier 1", parts, 100), Bundle("Parts Tier 2", parts, 500) })
                 .Set("crowbarRewards", new[] { Bundle("Crowbar Tier 1", parts, 50) })
-                .Set("scavengerReward", Bundle("Scavenger Pack", parts, 250))
+                .Set("scavengerReward", scavengerPack)
                 .Set("skinReward", Bundle("Skin Bag", parts, 20));
+            InAppButton("Parts Tier 1", canvas, () => rewarder.GivePartTier(1));
+            InAppButton("Parts Tier 2", canvas, () => rewarder.GivePartTier(2));
+            InAppButton("Crowbar Tier 1", canvas, () => rewarder.GiveCrowbarTier(1));
+            InAppButton("Scavenger Pack", canvas, rewarder.GiveScavengerPack);
+            InAppButton("Skin Bag", canvas, rewarder.GiveSkinBag);
 
-            new GameObject("Prestige").AddComponent<PrestigeManager>().Set("basePartPriceForPrestige", 1000L);
+            var prestige = new GameObject("Prestige").AddComponent<PrestigeManager>().Set("basePartPriceForPrestige", 1000L);
             var price = UI("Prestige Price", canvas, new Vector2(200f, 30f)).gameObject;
             price.AddComponent<PrestigePrice>().Set("prestigePrice", price.AddComponent<UnityEngine.UI.Text>());
+            Button("Prestige Button", canvas).onClick.AddListener(() => prestige.TryUpgrade());
 
             var crates = new GameObject("Loot Crate Manager").AddComponent<LootCrateManager>();
             var count = UI("Crate Count", canvas, new Vector2(200f, 40f)).gameObject;
@@ -54,6 +68,17 @@ namespace Start
                 .Set("button", Button("Open", window))
                 .Set("targetTransform", UI("Crate", window, new Vector2(300f, 300f)))
                 .Set("crateManager", crates);
+            var cratePrefab = EngineLoop.NewPrefab("Loot Crate", typeof(RectTransform), typeof(Animator));
+            cratePrefab.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Idle" }, new AnimationClip { name = "Open" } } };
+            Button("Open Crate", canvas).gameObject.AddComponent<OpenCrateButton>().Set("cratePrefab", cratePrefab.AddComponent<LootCrateInstanceRepresentation>());
+        }
+
+        // A store button of an in-app product: the purchase gives its bundle only once it is paid.
+        private static void InAppButton(string product, RectTransform canvas, UnityEngine.Events.UnityAction give)
+        {
+            var button = Button(product, canvas).gameObject.AddComponent<IAPButton>();
+            button.productId = product.ToLowerInvariant().Replace(' ', '_');
+            button.onPurchaseComplete.AddListener(_ => give());
         }
 
         // A TV button: its screen holds the button, the amount and the parts and scrap icons.

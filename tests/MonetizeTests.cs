@@ -1,10 +1,10 @@
 using System.Linq;
 using PS.Ads;
 using PS.Games.CrateSystem;
-using PS.Games.CrateSystem.LootCrateType;
 using PS.SaveX;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 using Scenes = Start.Scenes;
@@ -67,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheFirstInAppPurchaseAlsoGivesTheSkinBag()
+        public void AnInAppBundleIsGivenOnlyForAPaidPurchaseAndTheFirstAlsoGivesTheSkinBag()
         {
             Load("Game");
             var rewarder = Find<InAppRewarder>();
@@ -75,14 +75,19 @@ namespace Game.Tests
             var purchases = 0;
             rewarder.PurchasedInApp += () => purchases++;
 
-            rewarder.GivePartTier(2);
+            Scenes.Click(GameObject.Find("Parts Tier 2"));
+            Assert.Equal((before, 0), (Parts, purchases));
+            Assert.True(InAppRewarder.CheckIfFirstPurchase());
+
+            IAPButton.AcceptPaymentsForTest();
+            Scenes.Click(GameObject.Find("Parts Tier 2"));
             Assert.Equal(before + 520, Parts);
             Assert.False(InAppRewarder.CheckIfFirstPurchase());
             Assert.Equal("+500", Shown);
             EngineLoop.Run(1.6f);
             Assert.Equal("+20", Shown);
 
-            rewarder.GiveScavengerPack();
+            Scenes.Click(GameObject.Find("Scavenger Pack"));
             Assert.Equal(before + 770, Parts);
             Assert.Equal(2, purchases);
         }
@@ -93,21 +98,16 @@ namespace Game.Tests
             Load("Game");
             var manager = Find<LootCrateManager>();
             var count = Find<CrateCountDisplay>().GetComponent<UnityEngine.UI.Text>();
-            var bundle = ScriptableObject.CreateInstance<RewardBundleDefinition>();
-            bundle.Rewards = new[] { new RewardDefinition { RewardType = ScriptableObject.CreateInstance<PartsRewardType>(), Arguments = new RewardArguments { Amount = 40 } } };
-            var crate = new LootCrateInstance { PossibleRewards = new[] { new WeightedRewardBundleDefinition { Weight = 1, BundleDefinition = bundle } } };
-            manager.AddCrate(crate);
+            IAPButton.AcceptPaymentsForTest();
+            Scenes.Click(GameObject.Find("Scavenger Pack"));
             Assert.Equal("1 unopened crates", count.text);
+            EngineLoop.Run(5f);
 
-            var shown = new GameObject("Crate", typeof(Animator)).AddComponent<LootCrateInstanceRepresentation>();
-            shown.InstanceToRepresent = crate;
-            var animator = shown.GetComponent<Animator>();
-            animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Idle" }, new AnimationClip { name = "Open" } } };
-            animator.Play("Open");
             var window = Find<CrateOpenWindow>();
             var button = window.transform.Find("Open");
-            var done = 0;
-            window.ShowForCrate(shown, () => done++);
+            Scenes.Click(GameObject.Find("Open Crate"));
+            var shown = window.GetComponentInChildren<LootCrateInstanceRepresentation>();
+            var animator = shown.GetComponent<Animator>();
             Assert.Equal("Idle", animator.currentStateName);
             Assert.Equal(Vector3.zero, shown.transform.localScale);
             var before = Parts;
@@ -127,7 +127,6 @@ namespace Game.Tests
             Assert.Equal("0 unopened crates", count.text);
             Assert.Equal("+40", Shown);
             EngineLoop.Run(2.5f);
-            Assert.Equal(1, done);
             Assert.Equal(Vector3.zero, window.transform.localScale);
             Assert.Empty(EngineLoop.Errors);
         }
@@ -143,10 +142,11 @@ namespace Game.Tests
             GameBalance.Instance.ReduceAmount(new GameBalance.GameEconomyAmount { Parts = (long)Parts });
 
             GameBalance.Instance.AddAmount(new GameBalance.GameEconomyAmount { Parts = 999 });
-            Assert.False(prestige.TryUpgrade());
+            Scenes.Click(GameObject.Find("Prestige Button"));
             Assert.Equal(0, prestige.CurrentPrestigeLevel);
             GameBalance.Instance.AddAmount(new GameBalance.GameEconomyAmount { Parts = 1 });
-            Assert.True(prestige.TryUpgrade());
+            Scenes.Click(GameObject.Find("Prestige Button"));
+            Assert.Equal(1, prestige.CurrentPrestigeLevel);
             Assert.Equal(0f, Parts);
             Assert.Equal(1, SaveFactory.CryptedSaveFile.GetInt("prestige_level", 0));
             Assert.Equal("2440", price.text);
