@@ -23,7 +23,7 @@ namespace Game.Tests
             Hint("tutorials/walkthrough_base1_end_goal");
             Hint("tutorials/walkthrough_base1_day_counter");
             Hint("tutorials/walkthrough_base1_threat_counter");
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_base1_food_bar", 10f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_base1_food_bar"), 10f);
 
             Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.True(((BuffAccounting)s.BuffAccounting).HasBuff(BuffID.NeverTires)));
             Assert.Equal(3600f, ((TimeBasedWaveProgress)game.DayProgress).StandardDayLength);
 
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_game1_camera", 30f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_game1_camera"), 30f);
             Assert.Equal(0f, Time.timeScale);
             Hint("tutorials/walkthrough_game1_camera");
             var target = Find<TargetArea>();
@@ -80,7 +80,7 @@ namespace Game.Tests
             {
                 survivor.DealDamage(new Damage { damage = 10000f, damageType = DamageType.Unblockable });
             }
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_end_survivors_died", 60f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_end_survivors_died"), 60f);
 
             Assert.True(TutorialManager.IsTutorialComplete);
             Assert.False(TutorialManager.Instance.Active);
@@ -100,7 +100,7 @@ namespace Game.Tests
             var entries = Object.FindObjectsOfType<TutorialIndexBubble>();
             Assert.Equal(2, entries.Length);
             var texts = entries[0].GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
-            Assert.Equal(new[] { "TUTORIALS/PAGE_BASE_ITEMS", "TUTORIALS/PAGE_ITEM_UPGRADES", "TUTORIALS/PAGE_BASE_ITEMS_TITLE" }, texts);
+            Assert.Equal(new[] { "tutorials/page_base_items", "tutorials/page_item_upgrades", "tutorials/page_base_items_title" }.Select(k => Loca.Get(k).ToUpper()), texts);
             Assert.Single(entries[0].GetComponentsInChildren<GifPlayer>());
 
             Start.Scenes.ClickNewRun();
@@ -112,7 +112,7 @@ namespace Game.Tests
             Assert.Equal("1/2", bubble.transform.Find("Page Number").GetComponent<TextMeshProUGUI>().text);
             Start.Scenes.Click(GameObject.Find("Next"));
             EngineLoop.Run(1f);
-            Assert.Equal("TUTORIALS/PAGE_ITEM_UPGRADES", bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Loca.Get("tutorials/page_item_upgrades").ToUpper(), bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
             Start.Scenes.Click(GameObject.Find("Next"));
             EngineLoop.Run(1f);
 
@@ -147,10 +147,17 @@ namespace Game.Tests
         }
 
         // Waits until the teacher has said the hint, then clicks it away.
+        // Whether the teacher has said the key's text (up to the first value the hint fills in) to its end.
+        private static bool Says(string key)
+        {
+            var bubble = Object.FindObjectsOfType<TeacherSpeechBubble>().FirstOrDefault(b => b.IsExpanded);
+            return Said()?.StartsWith(Loca.Get(key).Split('{')[0]) == true && !(bool)Start.Fields.Get(bubble, "talking");
+        }
+
         private static void Hint(string key)
         {
-            EngineLoop.RunUntil(() => Said() == key, 30f);
-            Assert.Equal(key, Said());
+            EngineLoop.RunUntil(() => Says(key), 30f);
+            Assert.True(Says(key), Said());
             EngineLoop.Run(0.1f);
             Input.SetMouseButton(0, true);
             EngineLoop.Step(EngineLoop.FrameTime);
