@@ -73,10 +73,15 @@ namespace Game.Tests
             var game = RAGameManager.FindInstance();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
             LootingTests.WithoutKillDrops();
+            // The squad holds out until then, however the wave goes, and falls then.
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.BuffAccounting.AddBuff(survivor, (int)BuffType.Invincible, 1f);
+            }
             EngineLoop.Run(seconds);
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {
-                survivor.DealDamage(new Damage { damage = 10000f });
+                survivor.DealDamage(new Damage { damage = 10000f, damageType = DamageType.Unblockable });
             }
             EngineLoop.Run(1.5f);
         }
