@@ -17,8 +17,8 @@ namespace Start
             new GameObject("Night Mission Sender").AddComponent<NightMissionSender>()
                 .Set("possibleMissions", new[]
                 {
-                    NightMissionAsset("supply_run", 1, 0f, new List<AbstractNightMissionModifier> { CharacterLimit(0, 1) }, NightReward(parts, 30), NightReward(parts, 60)),
-                    NightMissionAsset("hospital_raid", 3, 0f, new List<AbstractNightMissionModifier>
+                    NightMissionAsset("supply_run", 1, 0.25f, new List<AbstractNightMissionModifier> { CharacterLimit(0, 1) }, NightReward(parts, 30), NightReward(parts, 60)),
+                    NightMissionAsset("hospital_raid", 3, 0.6f, new List<AbstractNightMissionModifier>
                     {
                         CharacterLimit(1, 999),
                         ScriptableObject.CreateInstance<MissionDurationModifier>().Set("daysDuration", 2),
@@ -91,6 +91,8 @@ namespace Start
             var root = (RectTransform)EngineLoop.NewPrefab("Character Selection Button", typeof(RectTransform)).transform;
             root.sizeDelta = new Vector2(80f, 100f);
             Button("Button", root);
+            UI("Background", root, new Vector2(80f, 100f)).gameObject.AddComponent<Image>().gameObject.AddComponent<RandomCharacterBackground>()
+                .Set("possibleColors", new[] { Color.gray, Color.cyan, Color.yellow });
             return root.gameObject.AddComponent<CharacterSelectionButton>()
                 .Set("characterRep", UI("Portrait", root, new Vector2(64f, 64f)).gameObject.AddComponent<Image>())
                 .Set("characterLevel", LegacyText("Level", root));

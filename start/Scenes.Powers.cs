@@ -100,7 +100,7 @@ namespace Start
         public static SpecialPowerList SpecialPowers()
         {
             return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new[] { "airstrike", "heal", "orbital_laser", "nuke", "freeze_bomb", "healing_strike",
-                "group_heal", "polymorph", "scan", "airdrop", "supercharge", "fire_trail" }.Select(id => (ScriptableObject)Power(id)).ToArray()));
+                "group_heal", "polymorph", "scan", "airdrop", "supercharge", "fire_trail" }.Select(id => (ScriptableObject)Power(id)).Concat(LevelingPowers()).ToArray()));
         }
 
         // The powers the run has found.
