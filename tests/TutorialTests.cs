@@ -177,11 +177,12 @@ namespace Game.Tests
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Tutorial") || e.StackTrace.Contains("Teacher"));
         }
 
-        // What the player does with the teacher's hints for a while: clicks each away.
+        // What the player does with the teacher's hints for a while: clicks each away, the one
+        // still being said at the end too.
         private static void Hints(float seconds)
         {
             var end = Time.unscaledTime + seconds;
-            while (Time.unscaledTime < end)
+            while (Time.unscaledTime < end || (!string.IsNullOrEmpty(Said()) && Time.unscaledTime < end + 10f))
             {
                 EngineLoop.Run(0.3f);
                 if (Said() != null)
