@@ -24,7 +24,7 @@ namespace Game.Tests
             Hint("tutorials/walkthrough_base1_end_goal");
             Hint("tutorials/walkthrough_base1_day_counter");
             Hint("tutorials/walkthrough_base1_threat_counter");
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_base1_food_bar", 10f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_base1_food_bar"), 10f);
 
             Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.True(((BuffAccounting)s.BuffAccounting).HasBuff(BuffID.NeverTires)));
             Assert.Equal(3600f, ((TimeBasedWaveProgress)game.DayProgress).StandardDayLength);
 
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_game1_camera", 30f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_game1_camera"), 30f);
             Assert.Equal(0f, Time.timeScale);
             Hint("tutorials/walkthrough_game1_camera");
             var target = Find<TargetArea>();
@@ -117,7 +117,7 @@ namespace Game.Tests
             {
                 survivor.DealDamage(new Damage { damage = 10000f, damageType = DamageType.Unblockable });
             }
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_end_survivors_died", 60f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_end_survivors_died"), 60f);
 
             Assert.True(TutorialManager.IsTutorialComplete);
             Assert.False(TutorialManager.Instance.Active);
@@ -138,7 +138,7 @@ namespace Game.Tests
             var entries = Object.FindObjectsOfType<TutorialIndexBubble>();
             Assert.Equal(2, entries.Length);
             var texts = entries[0].GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
-            Assert.Equal(new[] { "TUTORIALS/PAGE_BASE_ITEMS", "TUTORIALS/PAGE_ITEM_UPGRADES", "TUTORIALS/PAGE_BASE_ITEMS_TITLE" }, texts);
+            Assert.Equal(new[] { "tutorials/page_base_items", "tutorials/page_item_upgrades", "tutorials/page_base_items_title" }.Select(k => Loca.Get(k).ToUpper()), texts);
             Assert.Single(entries[0].GetComponentsInChildren<GifPlayer>());
 
             Start.Scenes.ClickNewRun();
@@ -150,7 +150,7 @@ namespace Game.Tests
             Assert.Equal("1/2", bubble.transform.Find("Page Number").GetComponent<TextMeshProUGUI>().text);
             Start.Scenes.Click(GameObject.Find("Next"));
             EngineLoop.Run(1f);
-            Assert.Equal("TUTORIALS/PAGE_ITEM_UPGRADES", bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Loca.Get("tutorials/page_item_upgrades").ToUpper(), bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
             Start.Scenes.Click(GameObject.Find("Next"));
             EngineLoop.Run(1f);
 
@@ -177,11 +177,12 @@ namespace Game.Tests
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Tutorial") || e.StackTrace.Contains("Teacher"));
         }
 
-        // What the player does with the teacher's hints for a while: clicks each away.
+        // What the player does with the teacher's hints for a while: clicks each away, the one
+        // still being said at the end too.
         private static void Hints(float seconds)
         {
             var end = Time.unscaledTime + seconds;
-            while (Time.unscaledTime < end)
+            while (Time.unscaledTime < end || (!string.IsNullOrEmpty(Said()) && Time.unscaledTime < end + 10f))
             {
                 EngineLoop.Run(0.3f);
                 if (Said() != null)
@@ -209,11 +210,18 @@ namespace Game.Tests
             return bubble == null ? null : bubble.GetComponentInChildren<TextMeshProUGUI>().text;
         }
 
+        // Whether the teacher has said the key's text (up to the first value the hint fills in) to its end.
+        private static bool Says(string key)
+        {
+            var bubble = Object.FindObjectsOfType<TeacherSpeechBubble>().FirstOrDefault(b => b.IsExpanded);
+            return Said()?.StartsWith(Loca.Get(key).Split('{')[0]) == true && !(bool)Start.Fields.Get(bubble, "talking");
+        }
+
         // Waits until the teacher has said the hint, then clicks it away.
         private static void Hint(string key)
         {
-            EngineLoop.RunUntil(() => Said() == key, 30f);
-            Assert.Equal(key, Said());
+            EngineLoop.RunUntil(() => Says(key), 30f);
+            Assert.True(Says(key), Said());
             EngineLoop.Run(0.1f);
             Input.SetMouseButton(0, true);
             EngineLoop.Step(EngineLoop.FrameTime);
