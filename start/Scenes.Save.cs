@@ -37,7 +37,7 @@ namespace Start
                     .Set("persistencyManager", run)
                     .Set("weaponInventory", weaponInventory)
                     .Set("weaponPersistency", weapons);
-                run.Set("_skins", ProjectAsset<AvailableCharacterSkins>("Skins", s => s.Set("objects", SquadSkins())))
+                run.Set("_skins", ProjectAsset<AvailableCharacterSkins>("Skins", s => s.Set("objects", SquadSkins().Concat(LevelingSkins()).ToArray())))
                     .Set("difficultyList", Difficulties())
                     .Set("runSpecializationList", specializations)
                     .Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"))
@@ -61,7 +61,7 @@ namespace Start
                 if (RunPersistency().IsThereRunToContinue())
                 {
                     var run = RunStateFactory.Instance;
-                    Debug.Log($"Saved run loaded: day {run.CurrentDay}, {run.Characters.Length} survivors, {run.FoodAmount} food, seed {run.Seed}; Continue is offered");
+                    Debug.Log($"Saved run loaded: day {run.CurrentDay}, {run.Characters?.Length ?? 0} survivors, {run.FoodAmount} food, seed {run.Seed}; Continue is offered");
                 }
             });
         }
