@@ -45,8 +45,9 @@ public class SelectableIconEvents : MonoBehaviour, ISelectHandler, IDeselectHand
         {
             return;
         }
-        // Hovering selects the button, so mouse and controller go through the same highlight.
-        if (EventSystem.current != null)
+        // Hovering selects the button, so mouse and controller go through the same highlight; a
+        // button still selected from before is highlighted again.
+        if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject)
         {
             EventSystem.current.SetSelectedGameObject(gameObject);
         }

@@ -46,6 +46,16 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0f, 0f, 1f), picker.transform.localScale);
             Assert.Equal(new[] { Clip(picker, "closeSound") }, AudioSource.AllPlayed);
             Assert.False(picker.gameObject.activeSelf);
+
+            // Closed by the pad's item panel button, the picker opens again from the slot still selected.
+            Scenes.Click(slot.MyButton);
+            EngineLoop.Run(0.5f);
+            Press(RewiredButtonKey.SelectItemPanel);
+            EngineLoop.Run(0.5f);
+            Assert.False(picker.IsExpanded);
+            Scenes.Click(slot.MyButton);
+            EngineLoop.Run(0.5f);
+            Assert.True(picker.IsExpanded);
             Assert.Empty(EngineLoop.Errors);
         }
 
