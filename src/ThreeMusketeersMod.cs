@@ -34,7 +34,7 @@ public class ThreeMusketeersMod : AbstractDailyGameModifier, IDailyGenerationMod
         // One-second delay gives the spawned survivors time to equip before weapons are swapped.
         DOVirtual.DelayedCall(1f, () =>
         {
-            var customWeaponSlots = FindObjectsOfType<CustomWeaponSlot>();
+            var customWeaponSlots = FindObjectsOfType<CustomWeaponSlot>(true);
             
             List<InventoryWeapon> customInventoryWeapons = new List<InventoryWeapon>();
             foreach (var weaponSlot in customWeaponSlots)

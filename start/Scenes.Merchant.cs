@@ -108,9 +108,8 @@ namespace Start
         // The weapons loot and shops offer, by rarity; the custom workshop weapons are not among them.
         private static AbstractScriptableObjectList[] LootWeaponLists()
         {
-            var whiteList = ScriptableObject.CreateInstance<MapObjectCreation.WhiteListFilter>().Set("input", WeaponTypes());
             return new[] { "Common", "Uncommon", "Rare" }
-                .Select(r => (AbstractScriptableObjectList)ScriptableObject.CreateInstance<WeaponRarityFilter>().Set("input", whiteList).Set("rarityToSearch", WeaponRarity(r)))
+                .Select(r => (AbstractScriptableObjectList)ProjectAsset<WeaponRarityFilter>(r + " Weapons", f => f.Set("input", WeaponWhitelist()).Set("rarityToSearch", WeaponRarity(r))))
                 .ToArray();
         }
     }

@@ -185,6 +185,14 @@ namespace Start
             return list;
         }
 
+        // The weapon types loot and shops may offer: none held back for a later release in this
+        // build, and no weapon a path locks before that path has unlocked it.
+        public static UnlockedWeaponCategoryFilter UnlockedWeaponTypes()
+        {
+            return ProjectAsset<UnlockedWeaponCategoryFilter>("Unlocked Weapon Types", f => f.Set("runSpecializationList", Specializations())
+                .Set("input", ProjectAsset<ReleaseLockFilter>("Released Weapon Types", r => r.Set("input", WeaponTypes()).Set("releaseLocked", new ScriptableObject[0]))));
+        }
+
         private static SpecialPowerDefinition MetaPower(string id)
         {
             return MenuAsset<SpecialPowerDefinition>(id).Set("id", id).Set("_name", "powers/" + id).Set("_icon", new Sprite());

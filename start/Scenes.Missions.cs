@@ -110,7 +110,7 @@ namespace Start
                 {
                     new AbstractScriptableListWithAmount { possibleItemList = RunDatabase<WeaponTypeList>(Pistol()), inventory = weapons, amount = 1 }
                 }),
-                EventMission<AllLevelUpMissionGenerator>("all_level_up", 3).Set("level", 1),
+                EventMission<AllLevelUpMissionGenerator>("all_level_up", 3, NotWithDailyLevelUps()).Set("level", 1),
                 EventMission<WeaponUpgraderEventGenerator>("weapon_upgrade", 3).Set("inventory", weapons).Set("possibleMods", new WeaponStatsModifierFactory[0])
             };
 

@@ -16,8 +16,22 @@ namespace Start
         static partial void GameRunMods(GameObject camera, RectTransform canvas)
         {
             DifficultyState();
-            new GameObject("Run Modifier Manager").AddComponent<RunModifierManager>()
-                .Set("challengeModModifierList", ChallengeModifiers());
+        }
+
+        // The run's modifier manager, built last: it wakes once the scene is loaded and the
+        // challenges and the day's modifiers have the scene's objects they act on, as its assets
+        // would reference them.
+        static partial void GameModifierManager(GameObject camera, RectTransform canvas)
+        {
+            var manager = new GameObject("Run Modifier Manager");
+            manager.SetActive(false);
+            manager.AddComponent<RunModifierManager>().Set("challengeModModifierList", ChallengeModifiers());
+            RunOnLoaded(() =>
+            {
+                RunModifierTargets();
+                DailyModifierTargets();
+                manager.SetActive(true);
+            });
         }
 
         // The difficulty a run starts with until the player picks one; the menu's choice is kept
@@ -56,7 +70,46 @@ namespace Start
             var limitedShop = MenuAsset<LimitVendingMachine>("Limited Vending Machine").Set("name", "modifiers/limited_vending")
                 .Set("description", "modifiers/limited_vending_description").Set("needsReset", true)
                 .Set("shopItems", ShopItems());
-            return MenuAsset<RunModifierList>("Run Modifiers").Set("objects", new ScriptableObject[] { fewerSurvivors, limitedShop });
+            var weakSquad = Challenge<ApplyCharacterBuffToAll>("weak_squad", false).Set("scope", ModifierScope.Character)
+                .Set("effect", MenuAsset<LeaderMaxHPModifier>("Weak Squad Health").Set("amount", -20).Set("name", "modifiers/weak_squad").Set("description", "modifiers/weak_squad_description"));
+            return MenuAsset<RunModifierList>("Run Modifiers").Set("objects", new ScriptableObject[]
+            {
+                fewerSurvivors, limitedShop,
+                Challenge<MissionNumberModifier>("fewer_missions", false).Set("numberModifier", -1),
+                Challenge<ZombieLevelIncrease>("tougher_zombies", false).Set("levelIncrease", 1),
+                Challenge<RepairCostModifier>("costly_repairs", true).Set("extraCost", 10).Set("weaponInventory", WeaponInventory()),
+                Challenge<UpgradeCostModifier>("costly_upgrades", false).Set("extraCost", 10).Set("itemInventory", BaseItemInventory()),
+                Challenge<HouseModifier>("slow_searching", false).Set("searchTimeModifier", 1.5f),
+                Challenge<CrateSpawnModifier>("fewer_crates", false).Set("spawnChance", 0.2f),
+                Challenge<IncreaseAvailableZombieTypes>("more_zombie_types", false).Set("amount", 1),
+                Challenge<IncreaseBasicCooldowns>("costly_basics", false).Set("increaseFactor", 0.5f),
+                Challenge<MoreBurgerBosses>("more_burger_bosses", true).Set("modifier", 0.5f),
+                Challenge<SetAutoDestroyChance>("vanishing_loot", true).Set("destroyChance", 0.3f),
+                weakSquad
+            });
+        }
+
+        // A challenge of the chaos path; one whose reset needs it to have run first is not reset.
+        private static T Challenge<T>(string id, bool needsReset) where T : AbstractRunModifier
+        {
+            return MenuAsset<T>(id).Set("name", "modifiers/" + id).Set("description", "modifiers/" + id + "_description").Set("needsReset", needsReset);
+        }
+
+        // The challenges that act on the Game scene's own mission choice and basic powers.
+        private static void RunModifierTargets()
+        {
+            var usables = Object.FindObjectOfType<UsableManager>();
+            foreach (var modifier in RunModifiers().Objects<ScriptableObject>())
+            {
+                if (modifier is MissionNumberModifier)
+                {
+                    modifier.Set("missionManager", Fields.Get(RAGameManager.FindInstance(), "missionManager"));
+                }
+                if (modifier is IncreaseBasicCooldowns)
+                {
+                    modifier.Set("types", new[] { (EnergyType)usables.HealUsable.TokenType, (EnergyType)usables.AirstrikeUsable.TokenType });
+                }
+            }
         }
 
         // The challenges in force: those some specialization has unlocked, and only on the path

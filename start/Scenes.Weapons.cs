@@ -154,7 +154,9 @@ namespace Start
                     new BaseWeaponStats { _damage = 8f, _range = 6f, _attacksPerSeconds = 2f, _ammoInClip = 12f, _reloadDuration = 1.5f, _bulletSpeed = 20f, _precision = 80f }, pellet);
                 var scatter = WeaponType<CustomWeaponDefinition>("Workshop Shotgun", "workshop_shotgun", "Custom", 0, Mods(), Mods(),
                     new BaseWeaponStats { _damage = 5f, _range = 4f, _attacksPerSeconds = 1f, _ammoInClip = 6f, _reloadDuration = 2f, _bulletSpeed = 15f, _precision = 60f }, shell);
-                foreach (var custom in new[] { (CustomWeaponDefinition)rifle, (CustomWeaponDefinition)scatter })
+                var sidearm = WeaponType<CustomWeaponDefinition>("Workshop Pistol", "workshop_pistol", "Custom", 0, Mods(), Mods(),
+                    new BaseWeaponStats { _damage = 6f, _range = 5f, _attacksPerSeconds = 1.5f, _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 85f }, pellet);
+                foreach (var custom in new[] { (CustomWeaponDefinition)rifle, (CustomWeaponDefinition)scatter, (CustomWeaponDefinition)sidearm })
                 {
                     custom.Tier1Modifier = WeaponModPool(Mods("Damage", "Reload", "Multishot"));
                     custom.Tier2Modifier = WeaponModPool(Mods("Piercing", "Heal On Kill", "Damage"));
@@ -162,7 +164,7 @@ namespace Start
                     custom.Tier4Modifier = WeaponModPool(Mods("Multishot", "Piercing"));
                     custom.Tier5Modifier = WeaponModPool(Mods("Heal On Kill", "Damage"));
                 }
-                return RunDatabase<WeaponTypeList>(Pistol(), shotgun, launcher, rifle, scatter);
+                return RunDatabase<WeaponTypeList>(Pistol(), shotgun, launcher, rifle, scatter, sidearm);
             });
         }
 

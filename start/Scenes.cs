@@ -73,6 +73,7 @@ namespace Start
             GameLooting(camera, canvas);
             GameMerchant(camera, canvas);
             GameFinalWave(camera, canvas);
+            GameModifierManager(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -154,6 +155,8 @@ namespace Start
         static partial void GameMerchant(GameObject camera, RectTransform canvas);
 
         static partial void GameFinalWave(GameObject camera, RectTransform canvas);
+
+        static partial void GameModifierManager(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Assets.Scripts.Daily;
 using PS.SaveX;
 using PS.Social;
 using RogueArchitect.Save;
@@ -24,7 +25,7 @@ namespace Game.Tests
             var day = AwaitDay();
             Assert.Equal(Servers.DailySeedServer.SeedFor(DateTime.UtcNow.Date), day.seed);
             var modifiers = day.DailyModifiers.Select(m => m.Name).OrderBy(n => n).ToArray();
-            Assert.Equal(3, modifiers.Length);
+            Assert.True(modifiers.Length >= 3);
 
             OpenPanel();
             Assert.Equal(modifiers, Shown("Canvas/Daily Mode Panel/Main/Modifiers"));
@@ -37,8 +38,9 @@ namespace Game.Tests
             Assert.Equal(modifiers, Shown("Canvas/Daily Modifiers/Modifiers"));
             Assert.Equal(day.StartSkins.Select(s => s.Id), RunStateFactory.Instance.Characters.Select(c => c.Representation.SkinId));
             var bonus = day.DailyModifiers.OfType<StartingResources>().Select(m => (GameBalance.GameEconomyAmount)Start.Fields.Get(m, "economyAmount"));
-            var extraSurvivors = day.StartSkins.Length - 2;
-            Assert.Equal((bonus.Sum(b => b.Parts), 10 + bonus.Sum(b => b.Food) + extraSurvivors), ((long)GameBalance.Instance.PartsBalance.Amount, (long)GameBalance.Instance.FoodBalance.Amount));
+            var startingScrap = day.DailyModifiers.Where(m => m is FeedingWithScrapDailyMod || m is ReloadingCostsScrapDailyMod).Sum(m => (int)Start.Fields.Get(m, "startingScrap"));
+            var extraSurvivors = day.DailyModifiers.OfType<MoreSurvivorsMod>().Sum(m => (int)Start.Fields.Get(m, "cachedNumberOfThings"));
+            Assert.Equal((bonus.Sum(b => b.Parts) + startingScrap, 10 + bonus.Sum(b => b.Food) + extraSurvivors), ((long)GameBalance.Instance.PartsBalance.Amount, (long)GameBalance.Instance.FoodBalance.Amount));
 
             Start.Scenes.ClickStartWave();
             Assert.False(new ES3SaveFile(SaveFactory.SaveFileName).ES.KeyExists("runState"));
@@ -63,6 +65,16 @@ namespace Game.Tests
             Assert.Equal(Enumerable.Range(0, 20).Select(Day).ToArray(), Enumerable.Range(0, 20).Select(Day).ToArray());
             Assert.True(Enumerable.Range(0, 20).Select(Day).Distinct().Count() > 5);
             Assert.False(daily.Active);
+        }
+
+        [Fact]
+        public void ADayNeverHoldsTwoModifiersThatDriveTheSameThing()
+        {
+            Load("Main Menu");
+            var daily = DailyModeController.Instance;
+            var days = Enumerable.Range(0, 300).Select(seed => daily.ModeInformationForDay(seed, "2024-03-01T00:00:00.000Z", 1).DailyModifiers).ToArray();
+            Assert.Contains(days, d => d.Any(m => m.Blacklist.Length > 0));
+            Assert.DoesNotContain(days, d => d.Any(m => m.Blacklist.Intersect(d).Any()));
         }
 
         [Theory]

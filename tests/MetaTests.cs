@@ -61,7 +61,7 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             Assert.Equal(4, tree.SpawnedItems.Count);
             Assert.Equal("ONE SURVIVOR LESS", ((TMPro.TextMeshProUGUI)Start.Fields.Get(tree.SpawnedItems[2], "startingField")).text);
-            Assert.False(preview.gameObject.activeSelf);
+            Assert.Equal("modifiers/fewer_missions", ((AbstractRunModifier)preview.MyObject).Id);
             Assert.Empty(EngineLoop.Errors);
         }
 
