@@ -40,6 +40,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheChallengesOfAChaosRunAreResetForTheNextRunOnAnotherPath()
+        {
+            SaveLevel("chaos", 14);
+            var burgers = Start.Scenes.RunModifiers().Objects<MoreBurgerBosses>()[0];
+            var vanishing = Start.Scenes.RunModifiers().Objects<SetAutoDestroyChance>()[0];
+            NewRun("Hard", "chaos");
+            Assert.Equal((0.5f, 0.3f, 20f), (burgers.Modifier, vanishing.DestroyChance, WeaponInventoryRepairCost()));
+
+            NewRun("Hard", "survivor");
+            Assert.Equal((0f, 0f, 10f), (burgers.Modifier, vanishing.DestroyChance, WeaponInventoryRepairCost()));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        private static float WeaponInventoryRepairCost()
+        {
+            return Start.Scenes.WeaponInventory().EquipablesInInventory.OfType<InventoryWeapon>().First().RepairCost;
+        }
+
+        [Fact]
         public void ANewPlayerSkipsTheLockedDifficultyChoiceAndPlaysTheDefault()
         {
             ReturningPlayer();
