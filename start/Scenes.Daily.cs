@@ -155,7 +155,7 @@ namespace Start
                         .Set("powersFilter", PowerBlacklist()).Set("powersToBlacklist", new SpecialPowerDefinition[0]),
                     DailyMod<ReloadingCostsScrapDailyMod>("Reloading Costs Scrap", DailyModType.Negative).Set("startingScrap", 20).Set("scrapCost", 1),
                     DailyMod<ReplaceAirstrikeDailyMod>("Heavy Airstrike", DailyModType.Positive).Set("newAirstrikePrefab", bomb),
-                    DailyMod<ScrapOnlyAtEndOfDay>("Scrap At End Of Day", DailyModType.Negative).Set("baseScrapAmount", 10),
+                    DailyMod<ScrapOnlyAtEndOfDay>("Scrap Only At End Of Day", DailyModType.Negative).Set("baseScrapAmount", 10),
                     DailyMod<SurpriseAirdrop>("Surprise Airdrop", DailyModType.Positive, false).Set("airdrop", LootCratePrefab().gameObject).Set("dayIntervall", 2),
                     DailyMod<SurvivorChainDeath>("Chain Death", DailyModType.Negative, false).Set("skinFilter", SkinBlacklist())
                         .Set("skinsToBlacklist", new CharacterSkinDefinition[0]),
@@ -181,16 +181,16 @@ namespace Start
         private static T DailyMod<T>(string name, DailyModType type, bool needsReset = true) where T : AbstractDailyGameModifier
         {
             var key = "daily/" + name.ToLowerInvariant().Replace(' ', '_');
-            return ProjectAsset<T>(name, m => m.Set("modType", type).Set("blacklist", new ScriptableObject[0]).Set("generates", new ScriptableObject[0])
-                .Set("name", key).Set("description", key + "_description").Set("needsReset", needsReset));
+            return ProjectAsset<T>(name).Set("modType", type).Set("blacklist", new ScriptableObject[0]).Set("generates", new ScriptableObject[0])
+                .Set("name", key).Set("description", key + "_description").Set("needsReset", needsReset);
         }
 
         // A modifier that changes the day as it is drawn.
         private static T DailyGenMod<T>(string name, DailyModType type) where T : AbstractDailyGenModifier
         {
             var key = "daily/" + name.ToLowerInvariant().Replace(' ', '_');
-            return ProjectAsset<T>(name, m => m.Set("modType", type).Set("blacklist", new ScriptableObject[0]).Set("generates", new ScriptableObject[0])
-                .Set("id", key).Set("name", key).Set("description", key + "_description"));
+            return ProjectAsset<T>(name).Set("modType", type).Set("blacklist", new ScriptableObject[0]).Set("generates", new ScriptableObject[0])
+                .Set("id", key).Set("name", key).Set("description", key + "_description");
         }
 
         // The squad's level-up mission, pointless on a day that levels everyone after each wave.

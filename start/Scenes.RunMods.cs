@@ -83,16 +83,16 @@ namespace Start
                 Challenge<CrateSpawnModifier>("fewer_crates", false).Set("spawnChance", 0.2f),
                 Challenge<IncreaseAvailableZombieTypes>("more_zombie_types", false).Set("amount", 1),
                 Challenge<IncreaseBasicCooldowns>("costly_basics", false).Set("increaseFactor", 0.5f),
-                Challenge<MoreBurgerBosses>("more_burger_bosses", true).Set("modifier", 0.5f),
+                Challenge<MoreBurgerBosses>("more_burger_bosses", true, "More Burger Bosses").Set("modifier", 1f),
                 Challenge<SetAutoDestroyChance>("vanishing_loot", true).Set("destroyChance", 0.3f),
                 weakSquad
             });
         }
 
         // A challenge of the chaos path; one whose reset needs it to have run first is not reset.
-        private static T Challenge<T>(string id, bool needsReset) where T : AbstractRunModifier
+        private static T Challenge<T>(string id, bool needsReset, string name = null) where T : AbstractRunModifier
         {
-            return MenuAsset<T>(id).Set("name", "modifiers/" + id).Set("description", "modifiers/" + id + "_description").Set("needsReset", needsReset);
+            return MenuAsset<T>(name ?? id).Set("name", "modifiers/" + id).Set("description", "modifiers/" + id + "_description").Set("needsReset", needsReset);
         }
 
         // The challenges that act on the Game scene's own mission choice and basic powers.

@@ -46,7 +46,7 @@ namespace Game.Tests
             var burgers = Start.Scenes.RunModifiers().Objects<MoreBurgerBosses>()[0];
             var vanishing = Start.Scenes.RunModifiers().Objects<SetAutoDestroyChance>()[0];
             NewRun("Hard", "chaos");
-            Assert.Equal((0.5f, 0.3f, 20f), (burgers.Modifier, vanishing.DestroyChance, WeaponInventoryRepairCost()));
+            Assert.Equal((1f, 0.3f, 20f), (burgers.Modifier, vanishing.DestroyChance, WeaponInventoryRepairCost()));
 
             NewRun("Hard", "survivor");
             Assert.Equal((0f, 0f, 10f), (burgers.Modifier, vanishing.DestroyChance, WeaponInventoryRepairCost()));
