@@ -196,7 +196,8 @@ namespace Start
         // The squad's level-up mission, pointless on a day that levels everyone after each wave.
         private static NotAvailableForDailyMod NotWithDailyLevelUps()
         {
-            return ProjectAsset<NotAvailableForDailyMod>("Not With Daily Level Ups", c => c.Set("dailyMod", DailyModifiers().Objects<LevelUpSurvivorsDaildMod>()[0]));
+            DailyModifiers();
+            return ProjectAsset<NotAvailableForDailyMod>("Not With Daily Level Ups", c => c.Set("dailyMod", ProjectAsset<LevelUpSurvivorsDaildMod>("Daily Level Ups")));
         }
 
         // The loot weapons a daily may narrow down to some types (off unless a modifier turns it on).
@@ -205,8 +206,8 @@ namespace Start
             return ProjectAsset<MapObjectCreation.WhiteListFilter>("Weapon Whitelist", w => w.Set("input", UnlockedWeaponTypes()));
         }
 
-        // The day's modifiers that act on the Game scene's own objects: the workshop's found tool,
-        // the basic airstrike's bomb and the heal that may come to cost an apple.
+        // The day's modifiers that act on the Game scene's own objects: the workshop's found tool
+        // and the basic airstrike's bomb.
         private static void DailyModifierTargets()
         {
             var ratable = Fields.Get(Object.FindObjectOfType<WorkshopNewBadge>(true), "ratable");
@@ -222,8 +223,6 @@ namespace Start
                     mod.Set("airstrikeToReplace", airstrike.AirstrikePrefab);
                 }
             }
-            var heal = ((Component)Object.FindObjectOfType<UsableManager>().HealUsable).gameObject;
-            heal.AddComponent<HealingFoodCostModifier>().Set("validator", heal.GetComponent<SurvivorHealerValidator>());
         }
 
         // The Main Menu's daily panel: its open button, the day's survivors, items, powers,
@@ -293,7 +292,8 @@ namespace Start
             board.transform.Find("Previous Day").GetComponent<Button>().onClick.AddListener(navigation.HandlePreviousButton);
         }
 
-        // In the Game scene: the run modifiers of a daily run and their display. The daily
+        // In the Game scene: the run modifiers of a daily run, the squad level-up they may turn on,
+        // and their display (shown in a daily only). The daily
         // controller comes from the Main Menu; a Game scene loaded on its own has the blank one
         // its run made, given the daily's assets here.
         static partial void GameDaily(GameObject camera, RectTransform canvas)
@@ -304,8 +304,6 @@ namespace Start
                 DailyModeFields(daily, Difficulties());
             }
             new GameObject("Squad Level Up").AddComponent<IncreaseLevelOnWaveWon>();
-            new GameObject("Airdrop Target").AddComponent<AirdropTarget>()
-                .Set("SpawnPoints", new[] { RunPoint("Airdrop Spot", null, new Vector3(-4f, 14f, 0f)), RunPoint("Airdrop Spot", null, new Vector3(4f, 14f, 0f)) });
             var display = UI("Daily Modifiers", canvas, new Vector2(400f, 100f));
             display.gameObject.AddComponent<HideIfDailyMode>().Set("inverse", true);
             display.gameObject.AddComponent<CurrentDailyModsDisplay>().Set("container", UI("Modifiers", display, Vector2.one)).Set("prefab", DailyModifierIcon());
