@@ -98,12 +98,11 @@ namespace Start
         }
 
         // The daily modifiers: a day draws three (and what they generate) from this pool. Those
-        // that act on the Game scene's own objects get them in GameDailyTargets.
+        // that act on the Game scene's own objects get them in DailyModifierTargets.
         private static DailyModifierLookup DailyModifiers()
         {
             return ProjectAsset<DailyModifierLookup>("Daily Modifiers", l =>
             {
-                WeaponTypes();
                 var types = WeaponTypes().Objects<WeaponTypeSpecification>();
                 var mods = ProjectAsset<WeaponModList>("Weapon Mods").Objects<AbstractWeaponModFactory>()
                     .Select(f => new WeaponModifierDefinition { modFactory = f }).ToArray();
