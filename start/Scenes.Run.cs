@@ -246,6 +246,7 @@ namespace Start
             var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>()
                 .Set("id", id)
                 .Set("skinName", id)
+                .Set("description", "skins/" + id + "_description")
                 .Set("characterSkin", RunBlankSprite())
                 .Set("firstNames", new[] { "Alex" })
                 .Set("lastNames", new[] { "Miller" });

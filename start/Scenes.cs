@@ -75,6 +75,7 @@ namespace Start
             GameFinalWave(camera, canvas);
             GameRoster(camera, canvas);
             GameLeveling(camera, canvas);
+            GameModifierManager(camera, canvas);
         }
 
         // Each job's part of a scene is built in its own file.
@@ -160,6 +161,7 @@ namespace Start
         static partial void GameRoster(GameObject camera, RectTransform canvas);
 
         static partial void GameLeveling(GameObject camera, RectTransform canvas);
+        static partial void GameModifierManager(GameObject camera, RectTransform canvas);
 
         public static GameObject Camera()
         {
