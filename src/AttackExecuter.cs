@@ -173,6 +173,7 @@ public class AttackExecuter : MonoBehaviour {
 
         shootableInstance.ShootBullet(ignoreColliders, direction.normalized,
             weaponStats.BulletSpeed, playerDamage, weaponStats.Range);
+        BulletFired?.Invoke(((Component)shootableInstance).gameObject);
 
         var shell = weaponType.WeaponInformation.BulletShell;
         if (shell != null) {

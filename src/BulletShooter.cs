@@ -23,6 +23,6 @@ public class BulletShooter : MonoBehaviour, IDamageDealer
         // The range reached during lifeTime at travelSpeed, e.g. 2 s at 5 units/s gives 10 units.
         // The bullet flies along the local x axis.
         var travelDist = lifeTime * travelSpeed;
-        bullet.ShootBullet(null, dir, speed, damageToDeal, travelDist);
+        bullet.ShootBullet(new Collider2D[0], dir, speed, damageToDeal, travelDist);
     }
 }

@@ -81,6 +81,9 @@ public class LootCrateSpawner : AbstractTruckDistanceBasedSpawner {
     }
 
     public LootableCrate SpawnRandomCrateAtPosition(Vector3 spawnPosition) {
+        // A crate dropped outside a crate wave (a crate zombie's) draws its wave's random first.
+        if (randomForWave == null)
+            randomForWave = new RandomNumberGeneration.Random(MapGeneration.MapGeneratorRandomInstance.Next(0, int.MaxValue));
         var typeToSpawn = determineTypeToSpawn();
         return SpawnCrateOfType(spawnPosition, typeToSpawn);
     }

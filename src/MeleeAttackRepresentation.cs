@@ -49,8 +49,18 @@ public class MeleeAttackRepresentation : MonoBehaviour
         if (weaponDamager == null)
             return;
 
+        // The blade is in the world only while it swings, so each swing touches anew what it meets.
+        var blade = weaponDamager.GetComponent<Collider2D>();
+        var keepBlade = weapon != null && weapon.WeaponType.WeaponInformation.DealsAllwaysDamage;
+        if (blade != null)
+            blade.enabled = true;
         weaponDamager.SetActive(damage);
         swingEndTween?.Kill();
-        swingEndTween = DOVirtual.DelayedCall(swingDuration, weaponDamager.SetInActive, false);
+        swingEndTween = DOVirtual.DelayedCall(swingDuration, () =>
+        {
+            weaponDamager.SetInActive();
+            if (blade != null && !keepBlade)
+                blade.enabled = false;
+        }, false);
     }
 }

@@ -49,6 +49,7 @@ namespace Start
                 .Set("targetInventory", WeaponInventory())
                 .Set("weaponRenderer", new[] { weapon.GetComponent<SpriteRenderer>() })
                 .Set("allowCharacterLoot", true);
+            WeaponDuplication(weapon.gameObject);
             return lootPickups = new LootPickupSet
             {
                 Parts = LootCurrency("Parts Loot", new GameBalance.GameEconomyAmount { Parts = 10 }),

@@ -73,8 +73,8 @@ namespace Start
                 .Set("OnEnded", new UnityEvent());
             UI("Cooldown", generator.transform, Vector2.one).gameObject.AddComponent<Image>().gameObject.AddComponent<ActivatableCooldownCircle>();
             new GameObject("Map Activatables").AddComponent<ActivatableSpawner>()
-                .Set("possibleActivatables", new List<ActivatableSpawner.ActivatableWeight> { new ActivatableSpawner.ActivatableWeight { activatablePrefab = generator, weight = 1 } })
-                .Set("possibleSpawnPositions", new List<Transform> { RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)) });
+                .Set("possibleActivatables", new List<ActivatableSpawner.ActivatableWeight> { new ActivatableSpawner.ActivatableWeight { activatablePrefab = generator, weight = 1 }, new ActivatableSpawner.ActivatableWeight { activatablePrefab = WeaponArmory(), weight = 1 } })
+                .Set("possibleSpawnPositions", new List<Transform> { RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)), RunPoint("Armory Spot", null, new Vector3(-8f, -4f, 0f)) });
         }
 
         // The game's power databases: the daily draws from it, the save looks powers up in it.

@@ -63,6 +63,22 @@ namespace Start
             repairer.Set("weaponInventoryPanel", panel);
 
             Workshop(root, tween, inventory, types);
+
+            // The item feedback: an item's icon in the bar or in the world when its effect strikes.
+            new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
+                .Set("barFeedbackPrefab", EngineLoop.NewPrefab("Bar Item Feedback", typeof(RectTransform), typeof(BarItemFeedback)).GetComponent<BarItemFeedback>())
+                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(400f, 64f)))
+                .Set("worldFeedbackPrefab", EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback)).GetComponent<ItemFeedback>());
+
+            // The mods that refill the powers' energies, and the lucky find's loot, found in the scene.
+            var mods = WeaponMods();
+            mods.Objects<LuckyFindModFactory>().Single().Set("possiblePrefabs", new[] { LootPickups().Parts, LootPickups().Food });
+            RunOnLoaded(() =>
+            {
+                var energies = Object.FindObjectsOfType<EnergyResetter>().Select(r => (EnergyType)Fields.Get(r, "energyType")).ToArray();
+                mods.Objects<EnergyDropOnKillModFactory>().Single().Set("energyToRefill", energies[0]);
+                mods.Objects<ResetCDOnCritModFactory>().Single().Set("energyToRefill", energies);
+            });
         }
 
         // The workshop, opened from its button in the base: one slot per custom weapon, built for
@@ -114,6 +130,34 @@ namespace Start
                 .Set("ratable", ScriptableObject.CreateInstance<FoundOneToolRatable>());
         }
 
+        // A weapon found on the map now and then comes with a copy of itself.
+        private static void WeaponDuplication(GameObject weaponLoot)
+        {
+            weaponLoot.AddComponent<WeaponDuplicator>().Set("chance", 10f).Set("itemRef", BaseItem("weapon_duplicator")).Set("feedbackShowTime", 2f);
+        }
+
+        // The armory, a map activatable: for a while every survivor fights with its flamethrower,
+        // then gets its own weapon back.
+        private static GameObject WeaponArmory()
+        {
+            var armory = EngineLoop.NewPrefab("Armory", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TemporaryEquipWeapon), typeof(EventBasedActivatable));
+            var equip = armory.GetComponent<TemporaryEquipWeapon>()
+                .Set("weaponToEquip", WeaponTypes().Objects<WeaponTypeSpecification>().Single(w => w.name == "Flamethrower"))
+                .Set("weaponInventory", WeaponInventory());
+            var onActivate = new UnityEngine.Events.UnityEvent();
+            onActivate.AddListener(equip.EquipToAll);
+            var onEnded = new UnityEngine.Events.UnityEvent();
+            onEnded.AddListener(equip.UnEquipALl);
+            armory.GetComponent<EventBasedActivatable>()
+                .Set("_costToActivate", new GameBalance.GameEconomyAmount { Parts = 15 })
+                .Set("cooldownTime", 60f)
+                .Set("id", "armory")
+                .Set("duration", 20f)
+                .Set("OnActivate", onActivate)
+                .Set("OnEnded", onEnded);
+            return armory;
+        }
+
         // The weapon inventory: a project asset that the run's objects and the weapon panels share.
         public static Inventory WeaponInventory()
         {
@@ -162,7 +206,27 @@ namespace Start
                     custom.Tier4Modifier = WeaponModPool(Mods("Multishot", "Piercing"));
                     custom.Tier5Modifier = WeaponModPool(Mods("Heal On Kill", "Damage"));
                 }
-                return RunDatabase<WeaponTypeList>(Pistol(), shotgun, launcher, rifle, scatter);
+                rocket.AddComponent<ContactDamage>();
+
+                // The special weapons, each with its own projectile and its pool of effect mods; the
+                // machete cuts with its blade.
+                var crossbow = WeaponType<WeaponTypeSpecification>("Crossbow", "crossbow", "Uncommon", 1, Mods("Damage"),
+                    Mods("Explosive Hits", "Burning Hits", "Knockback Blast", "Push", "Gore", "Crippling Hits"),
+                    new BaseWeaponStats { _damage = 12f, _range = 7f, _attacksPerSeconds = 0.7f, _ammoInClip = 1f, _reloadDuration = 1f, _bulletSpeed = 18f, _precision = 90f }, CombatCrossbowBolt());
+                var flamethrower = WeaponType<WeaponTypeSpecification>("Flamethrower", "flamethrower", "Rare", 2, Mods("Damage"),
+                    Mods("Fire Trail", "Freeze On Reload", "Heal On Reload", "Shockwave On Reload", "Reload Turret", "Fading Damage", "Instant Reload On Kill"),
+                    new BaseWeaponStats { _damage = 3f, _range = 3f, _attacksPerSeconds = 5f, _ammoInClip = 30f, _reloadDuration = 2.5f, _bulletSpeed = 8f, _precision = 50f }, CombatFlame());
+                flamethrower.WeaponInformation.Set("muzzleSetting", CombatFlameLight());
+                var iceGun = WeaponType<WeaponTypeSpecification>("Ice Gun", "ice_gun", "Uncommon", 1, Mods("Reload"),
+                    Mods("Energy On Kill", "Recharge On Crit", "Counter Attack", "Lucky Find", "Health After Kills", "Revive After Kills", "Shockwave After Kills"),
+                    new BaseWeaponStats { _damage = 6f, _range = 5f, _attacksPerSeconds = 1.2f, _ammoInClip = 8f, _reloadDuration = 1.5f, _bulletSpeed = 14f, _precision = 80f }, CombatIceShard());
+                var antiMatter = WeaponType<WeaponTypeSpecification>("Anti Matter Gun", "anti_matter_gun", "Rare", 1, Mods("Damage"), Mods(),
+                    new BaseWeaponStats { _damage = 40f, _range = 6f, _attacksPerSeconds = 0.3f, _ammoInClip = 1f, _reloadDuration = 4f, _bulletSpeed = 8f, _precision = 90f }, CombatAntiMatterOrb());
+                antiMatter.Set("forcedModifiers", WeaponModPool(Mods("Legendary")));
+                var machete = WeaponType<WeaponTypeSpecification>("Machete", "machete", "Common", 1, Mods("Damage"),
+                    Mods("Spiked Armor", "Muzzle Booster", "Toughness", "Last Stand", "Berserk", "Gunslinger"),
+                    new BaseWeaponStats { _damage = 8f, _range = 1.2f, _attacksPerSeconds = 1.5f, _ammoInClip = 1f, _reloadDuration = 0f, _bulletSpeed = 0f, _precision = 100f }, null);
+                return RunDatabase<WeaponTypeList>(Pistol(), shotgun, launcher, rifle, scatter, crossbow, flamethrower, iceGun, antiMatter, machete);
             });
         }
 
@@ -188,7 +252,41 @@ namespace Start
                 WeaponStatMod("Reload", "reload", "percent", WeaponBuffs.ReloadDuration, 0.1f, 0.3f),
                 WeaponMod<PiercingBulletModFactory>("Piercing", "piercing", "percent", "chance", 0.2f, 0.4f),
                 WeaponMod<MultiShotWeaponModFactory>("Multishot", "multishot", "whole", "amount", 2f, 2f).Set("maxAngle", 15f),
-                WeaponMod<HealOnKillEffectModFactory>("Heal On Kill", "heal_on_kill", "whole", "amount", 2f, 5f)));
+                WeaponMod<HealOnKillEffectModFactory>("Heal On Kill", "heal_on_kill", "whole", "amount", 2f, 5f),
+                WeaponMod<BulletsSpawnOnImpact>("Explosive Hits", "explosive_hits", "whole", "amount", 1f, 1f).Set("prefabTospawn", CombatHitBlast()),
+                WeaponMod<BulletsSpawnOnImpact>("Burning Hits", "burning_hits", "whole", "amount", 1f, 1f).Set("prefabTospawn", CombatHitFire()),
+                WeaponMod<KnockbackOnImpactFactory>("Knockback Blast", "knockback_blast", "whole", "radius", 2f, 3f).Set("raycastLayermask", CombatEnemies()),
+                WeaponMod<PushEffectModModFactory>("Push", "push", "percent", "chance", 0.2f, 0.5f),
+                WeaponMod<GoreOnDamageModFactory>("Gore", "gore", "whole", "amount", 1f, 1f),
+                WeaponMod<ZombieBuffOnHitFactory>("Crippling Hits", "crippling_hits", "percent", "amount", -0.5f, -0.3f).Set("buff", BuffType.SpeedFactor)
+                    .Set("modParameters", new[] { new WeaponModParameter { name = "amount", minValue = -0.5f, maxValue = -0.3f }, new WeaponModParameter { name = "duration", minValue = 1f, maxValue = 2f } }),
+                WeaponMod<FireTrailAmmoModFactory>("Fire Trail", "fire_trail", "whole", "amount", 1f, 1f).Set("prefabTospawn", CombatFireTrail()),
+                WeaponMod<FreezeOnReloadFactory>("Freeze On Reload", "freeze_on_reload", "whole", "damage", 5f, 10f).Set("freezePrefab", CombatFrost()).Set("mask", CombatEnemies())
+                    .Set("modParameters", new[] { new WeaponModParameter { name = "damage", minValue = 5f, maxValue = 10f }, new WeaponModParameter { name = "radius", minValue = 2f, maxValue = 3f } }),
+                WeaponMod<HealOnReloadFactory>("Heal On Reload", "heal_on_reload", "whole", "amount", 1f, 3f),
+                WeaponMod<InstantiateOnReloadModFactory>("Shockwave On Reload", "shockwave_on_reload", "whole", "amount", 1f, 1f).Set("prefab", CombatShockwave()).Set("useCharacterPos", true),
+                WeaponMod<GiveCharacterPrefabModFactory>("Reload Turret", "reload_turret", "whole", "amount", 1f, 1f).Set("prefabTospawn", CombatReloadTurret()),
+                WeaponMod<DecreasingBuff>("Fading Damage", "fading_damage", "percent", "amount", 0.3f, 0.6f).Set("buff", WeaponBuffs.Damage).Set("decreaseAmount", 0.02f),
+                WeaponMod<InstantReloadOnKillModFactory>("Instant Reload On Kill", "instant_reload_on_kill", "percent", "chance", 0.2f, 0.4f),
+                WeaponMod<EnergyDropOnKillModFactory>("Energy On Kill", "energy_on_kill", "percent", "chance", 0.05f, 0.15f),
+                WeaponMod<ResetCDOnCritModFactory>("Recharge On Crit", "recharge_on_crit", "whole", "amount", 1f, 1f),
+                WeaponMod<CounterAttackEffectModFactory>("Counter Attack", "counter_attack", "percent", "amount", 0.5f, 1f),
+                WeaponMod<LuckyFindModFactory>("Lucky Find", "lucky_find", "percent", "chance", 0.05f, 0.15f).Set("sprite", RunBlankSprite()),
+                WeaponMod<IncreaseHealthAfterAmountOfKills>("Health After Kills", "health_after_kills", "whole", "amount", 5f, 10f),
+                WeaponMod<ReviveAfterKillsModFactory>("Revive After Kills", "revive_after_kills", "whole", "amount", 10f, 20f).Set("prefabTospawn", CombatShockwave()),
+                WeaponMod<InstantiateAfterKillsModFactory>("Shockwave After Kills", "shockwave_after_kills", "whole", "amount", 3f, 6f).Set("prefabTospawn", CombatShockwave()).Set("useCharacterPos", true),
+                WeaponMod<GiveCharacterPrefabModFactory>("Spiked Armor", "spiked_armor", "whole", "amount", 1f, 1f).Set("prefabTospawn", CombatSpikedArmor()),
+                WeaponMod<GiveCharacterPrefabModFactory>("Muzzle Booster", "muzzle_booster", "whole", "amount", 1f, 1f).Set("prefabTospawn", CombatMuzzleBooster()),
+                WeaponMod<CharacterStatsModifierFactory>("Toughness", "toughness", "whole", "amount", 10f, 20f).Set("buff", BuffType.AbsoluteMaxHealth),
+                WeaponMod<CharacterbuffWithHealthTresholdModFactory>("Last Stand", "last_stand", "whole", "amount", 1f, 1f).Set("buff", BuffType.DamageFactorSum)
+                    .Set("modParameters", new[] { new WeaponModParameter { name = "amount", minValue = 1f, maxValue = 1f }, new WeaponModParameter { name = "health", minValue = 1f, maxValue = 1f } }),
+                WeaponMod<MultiCharacterBuffModFactory>("Berserk", "berserk", "percent", "amount", 0.1f, 0.2f).Set("numberOfBuffs", 2)
+                    .Set("buffTypes", new System.Collections.Generic.List<BuffType> { BuffType.AttackSpeedFactor, BuffType.SpeedFactor })
+                    .Set("modParameters", new[] { new WeaponModParameter { name = "attack_speed", minValue = 0.1f, maxValue = 0.2f }, new WeaponModParameter { name = "speed", minValue = 0.1f, maxValue = 0.2f } }),
+                WeaponMod<MultiWeaponBuffMod>("Gunslinger", "gunslinger", "percent", "amount", 0.1f, 0.2f).Set("numberOfBuffs", 2)
+                    .Set("buffTypes", new System.Collections.Generic.List<WeaponBuffs> { WeaponBuffs.AttackSpeed, WeaponBuffs.Range })
+                    .Set("modParameters", new[] { new WeaponModParameter { name = "attack_speed", minValue = 0.1f, maxValue = 0.2f }, new WeaponModParameter { name = "range", minValue = 0.1f, maxValue = 0.2f } }),
+                WeaponMod<LegendaryModFactory>("Legendary", "legendary", "whole", "amount", 0f, 0f).Set("modParameters", new WeaponModParameter[0])));
         }
 
         public static Rarity WeaponRarity(string name)

@@ -28,7 +28,8 @@ namespace Start
                 .Set("zombiesForTiers", new[]
                 {
                     new AvailableZombieManager.ZombieTierEntry { requiredThreatIteration = 0, zombieTier = ZombieTier("Tier 1", runner, gasZombie) },
-                    new AvailableZombieManager.ZombieTierEntry { requiredThreatIteration = 2, zombieTier = ZombieTier("Tier 2", gasZombie) }
+                    new AvailableZombieManager.ZombieTierEntry { requiredThreatIteration = 2, zombieTier = ZombieTier("Tier 2", gasZombie,
+                        Zombie("lightning_zombie"), Zombie("ghost_zombie"), Zombie("rage_zombie"), Zombie("thief_zombie"), Zombie("tongue_zombie")) }
                 })
                 .Set("amountForIterations", 1);
 
@@ -70,7 +71,8 @@ namespace Start
             normal.gameObject.AddComponent<InitialLurkingZombieSpawner>()
                 .Set("spawner", normal)
                 .Set("numberOfZombies", 3);
-            new GameObject("Special Zombie Spawner").AddComponent<ProgressBasedZombieSpawner>()
+            normal.gameObject.AddComponent<ZombieSpawnerSkinChange>().Set("skinsToAdd", new[] { RunBlankSprite() }).Set("zombieSpawner", normal).Set("zombieType", walker);
+            var special = new GameObject("Special Zombie Spawner").AddComponent<ProgressBasedZombieSpawner>()
                 .Set("zombieProgression", progression)
                 .Set("availableZombies", available)
                 .Set("spawnPoints", points)
@@ -78,6 +80,16 @@ namespace Start
                 .Set("maxEnemies", 2)
                 .Set("minSpawnFrequency", 20f)
                 .Set("maxSpawnFrequency", 30f);
+            // Two minutes into the scene the special spawner sends its zombies two at a time.
+            special.gameObject.AddComponent<DelayedSpawnerActivator>().Set("delay", 120f).Set("spawner", special).Set("targetAmount", 2);
+
+            // The caged zombie at the base shows one of the special types the threat has brought.
+            var caged = new GameObject("Caged Zombie", typeof(SpriteRenderer), typeof(Animator));
+            caged.transform.position = new Vector3(-6f, 18f, 0f);
+            caged.AddComponent<RandomZombieFromThreatLevel>()
+                .Set("spriteRenderer", caged.GetComponent<SpriteRenderer>()).Set("animator", caged.GetComponent<Animator>())
+                .Set("normalZombieSprites", new[] { walker.Icon, runner.Icon })
+                .Set("mappings", new[] { new RandomZombieFromThreatLevel.ZombieAnimatorMapping { zombieType = runner, controller = new RuntimeAnimatorController() } });
 
             ZombieThreatBubble();
         }
@@ -106,14 +118,23 @@ namespace Start
                 ["walker"] = new[] { 20f, 1f, 0.8f, 2f, 1f },
                 ["runner"] = new[] { 12f, 2f, 0.8f, 1f, 1.5f },
                 ["gas_zombie"] = new[] { 25f, 0.8f, 0.8f, 2f, 1f },
-                ["butcher"] = new[] { 150f, 0.9f, 1f, 5f, 0.8f }
+                ["butcher"] = new[] { 150f, 0.9f, 1f, 5f, 0.8f },
+                ["lightning_zombie"] = new[] { 15f, 1.2f, 0.8f, 2f, 1f },
+                ["ghost_zombie"] = new[] { 15f, 1f, 0.8f, 2f, 1f },
+                ["rage_zombie"] = new[] { 30f, 0.8f, 0.8f, 3f, 1f },
+                ["thief_zombie"] = new[] { 15f, 1.5f, 0.8f, 1f, 1.5f },
+                ["tongue_zombie"] = new[] { 20f, 1f, 1.5f, 2f, 1f },
+                ["frankenstein"] = new[] { 200f, 0.7f, 1f, 6f, 0.7f },
+                ["leaper"] = new[] { 150f, 0.8f, 1f, 5f, 0.8f },
+                ["burger_boss"] = new[] { 180f, 0.6f, 1f, 4f, 0.8f }
             }[id];
+            var boss = new[] { "butcher", "frankenstein", "leaper", "burger_boss" }.Contains(id);
             type.Set("id", id).Set("zombieName", "zombies/" + id).Set("description", "zombies/" + id + "_description").Set("icon", RunBlankSprite())
-                .Set("rarity", id == "butcher" ? ProjectAsset<Rarity>("Boss") : null)
+                .Set("rarity", boss ? ProjectAsset<Rarity>("Boss") : null)
                 .Set("maxHealth", stats[0]).Set("movementSpeed", stats[1]).Set("meleeRange", stats[2]).Set("damage", stats[3]).Set("attacksPerSecond", stats[4])
                 .Set("gorePreset", ZombieGore());
             var prefab = EngineLoop.NewPrefab(id, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs),
-                id == "butcher" ? typeof(ZombieBoss) : typeof(StupidEnemy), typeof(DamageRepresentation), typeof(FlashOnDamage));
+                boss ? typeof(ZombieBoss) : typeof(StupidEnemy), typeof(DamageRepresentation), typeof(FlashOnDamage));
             prefab.layer = CombatLayer("EnemyUnit");
             prefab.GetComponent<CircleCollider2D>().radius = 0.4f;
             prefab.GetComponent<SpriteRenderer>().sprite = type.Icon;
@@ -130,11 +151,12 @@ namespace Start
                     .Set("projectilePrefab", EngineLoop.NewPrefab("Gas Projectile", typeof(SpriteRenderer)))
                     .Set("gasDuration", 3f).Set("range", 6f).Set("spawnFrequency", 6f).Set("damagePerSecond", 4f).Set("interval", 0.5f);
             }
-            if (id == "butcher")
+            if (boss)
             {
                 prefab.AddComponent<Boss>();
                 prefab.AddComponent<ForceMucicWhileAlive>();
             }
+            ZombieKind(id, prefab);
             type.Set("leveledPrefabs", new[] { prefab.GetComponent<StupidEnemy>() });
             return type;
         }
@@ -145,7 +167,95 @@ namespace Start
         {
             var boss = Zombie("butcher").LeveledPrefabs[0].transform;
             return ProjectAsset<GenericSpawnEvent>("Boss Event", e => e.Set("_id", "boss").Set("_eventName", "events/boss").Set("_eventDescription", "events/boss_description")
-                .Set("possibleSpawns", new[] { boss }).Set("spawnRadius", 1f));
+                .Set("possibleSpawns", new[] { boss, Zombie("frankenstein").LeveledPrefabs[0].transform, Zombie("leaper").LeveledPrefabs[0].transform, Zombie("burger_boss").LeveledPrefabs[0].transform })
+                .Set("spawnRadius", 1f));
+        }
+
+        // What makes a kind of zombie: the walker's skins, the lightning zombie's hops, the ghost
+        // fading out while no survivor is near, the rage zombie's fury once hurt, the thief's grab
+        // at the loot sack, the tongue zombie's hook; the bosses' limbs that run off and come back,
+        // the leaper's jumps, and the burger boss calling zombies as it loses health.
+        private static void ZombieKind(string id, GameObject prefab)
+        {
+            var sprite = prefab.GetComponent<SpriteRenderer>();
+            var survivors = (LayerMask)(1 << CombatLayer("PlayerUnit"));
+            VariableSound Sound(string name) => ScriptableObject.CreateInstance<VariableSound>().Set("sourceClips", new[] { AudioClip.Create(name, 0.5f) });
+            GameObject Part(string name, params System.Type[] components)
+            {
+                var part = new GameObject(name, components);
+                part.transform.SetParent(prefab.transform, false);
+                return part;
+            }
+            switch (id)
+            {
+                case "walker":
+                    prefab.AddComponent<SpriteChanger>().Set("spriteRenderes", new[] { sprite }).Set("possibleSprites", new[] { sprite.sprite });
+                    break;
+                case "lightning_zombie":
+                    prefab.AddComponent<LightningZombieTeleport>().Set("numberOfJumps", 2).Set("teleportFrequency", 4f).Set("range", 2f)
+                        .Set("trail", Part("Trail", typeof(TrailRenderer)).GetComponent<TrailRenderer>()).Set("jumpSound", Sound("Zap"))
+                        .Set("electroBurstPrefab", EngineLoop.NewPrefab("Electro Burst", typeof(SpriteRenderer), typeof(DestroyAfterDuration)));
+                    break;
+                case "ghost_zombie":
+                    prefab.AddComponent<Invisibility>().Set("renderer", sprite).Set("effectLayerMask", survivors).Set("effectInterval", 0.5f).Set("effectRadius", 3f);
+                    break;
+                case "rage_zombie":
+                    prefab.AddComponent<Rage>().Set("rageThreshold", 5f).Set("sprite", sprite).Set("pushMask", survivors).Set("rageSound", Sound("Roar"));
+                    break;
+                case "thief_zombie":
+                    prefab.AddComponent<StealOnDamage>().Set("chanceToSteal", 30f).Set("stealAttemps", 1);
+                    break;
+                case "tongue_zombie":
+                    prefab.AddComponent<TongueWrap>();
+                    prefab.AddComponent<IsHooked>().EffectRepresentation = Part("Tongue", typeof(SpriteRenderer));
+                    break;
+                case "frankenstein":
+                    FrankensteinBoss.FrankensteinLimbData Limb(float threshold, GameObject limb) => new FrankensteinBoss.FrankensteinLimbData
+                        { ParentHealthThreshhold = threshold, MaxHpPercentToRestore = 0.2f, LimbPrefab = limb, DamagedSprite = RunBlankSprite() };
+                    var nuke = EngineLoop.NewPrefab("Zombie Nuke", typeof(Animator), typeof(Nuke));
+                    nuke.GetComponent<Nuke>().Set("nukeAnimator", nuke.GetComponent<Animator>()).Set("ExplosionSound", Sound("Nuke")).Set("typesToKill", new ZombieType[0]);
+                    prefab.AddComponent<FrankensteinBoss>().Set("spriteRenderer", sprite).Set("limbDatas", new System.Collections.Generic.List<FrankensteinBoss.FrankensteinLimbData>
+                    {
+                        Limb(0.66f, ZombieLimb<CrateZombie>("crate_zombie").Set("shouldSpawnCrate", true).gameObject),
+                        Limb(0f, ZombieLimb<NukeZombie>("nuke_zombie").Set("nukePrefab", nuke).gameObject)
+                    });
+                    break;
+                case "leaper":
+                    var animator = prefab.AddComponent<Animator>();
+                    foreach (var (trigger, message) in new[] { ("Jump", "StartJump"), ("ChargeJump", "StartJump"), ("QuickJump", "StartJump"), ("Land", "OnFinishLand") })
+                    {
+                        animator.AddAnimationEvent(trigger, true, 0.2f, message);
+                    }
+                    JumpToTarget.JumpAttackData Attack(int damage, float radius, float range, bool knockback) => new JumpToTarget.JumpAttackData
+                        { jumpDamage = damage, jumpDamageRadius = radius, minimumRange = range, knockback = knockback };
+                    prefab.AddComponent<JumpToTarget>().Set("jumpInterval", 4f).Set("minBasicAttacks", 1).Set("maxBasicAttacks", 2)
+                        .Set("standardAttack", Attack(5, 1.5f, 2f, false)).Set("chargeAttack", Attack(8, 2.5f, 3f, true)).Set("volleyAttack", Attack(3, 1.5f, 0f, false))
+                        .Set("volleyAmount", 3)
+                        .Set("smallIndicator", EngineLoop.NewPrefab("Small Jump Indicator", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>())
+                        .Set("largeIndicator", EngineLoop.NewPrefab("Large Jump Indicator", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>())
+                        .Set("jumpImpact", EngineLoop.NewPrefab("Jump Impact", typeof(SpriteRenderer))).Set("impactSound", Sound("Impact"))
+                        .Set("jumpDamageTargets", survivors).Set("jumpTransform", Part("Body").transform).Set("feetPivot", Part("Feet").transform);
+                    break;
+                case "burger_boss":
+                    var minions = ProjectAsset<GenericSpawnEvent>("Burger Minions", e => e.Set("_id", "burger_minions").Set("possibleSpawns", new[] { Zombie("walker").LeveledPrefabs[0].transform })
+                        .Set("levelBonus", 0).Set("spawnRadius", 1f));
+                    prefab.AddComponent<SpawnZombiesUntilDestruction>().Set("baseNumOfEnemies", 3).Set("destroyableToListenTo", prefab)
+                        .Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces")).Set("spawnEventToUse", minions).Set("transformWhereToSpawn", prefab.transform);
+                    prefab.AddComponent<AdjustSpawnZombiesUntilDestruction>().Set("moreburgerBosses", ProjectAsset<MoreBurgerBosses>("More Burger Bosses", m => m.Set("modifier", 1f)));
+                    break;
+            }
+        }
+
+        // A boss's limb: a zombie that runs about on its own and, if not killed, goes back to its boss.
+        private static T ZombieLimb<T>(string id) where T : TreasureZombie
+        {
+            var type = ProjectAsset<ZombieType>(id);
+            type.Set("id", id).Set("zombieName", "zombies/" + id).Set("description", "zombies/" + id + "_description").Set("icon", RunBlankSprite())
+                .Set("maxHealth", 20f).Set("movementSpeed", 1.5f).Set("meleeRange", 0.8f).Set("damage", 0f).Set("gorePreset", ZombieGore());
+            var limb = EngineLoop.NewPrefab(id, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(T), typeof(ReturnToFrankenstein));
+            limb.layer = CombatLayer("EnemyUnit");
+            limb.GetComponent<CircleCollider2D>().radius = 0.3f;
+            return limb.GetComponent<T>().Set("typeStats", type);
         }
 
         private static ZombieProgressions.ZombieProgressionDefinition ZombieStage(int iteration, params ZombieSpawn[] spawns)

@@ -116,6 +116,7 @@ namespace UnityEngine
             try
             {
                 Time.BeginFrame(deltaTime);
+                RunStarts();
                 InFixedStep = true;
                 while (Time.NextFixedStep())
                 {

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public partial class Animator
     {
-        private readonly List<(int id, object value, float delay, string message)> clipEvents = new List<(int, object, float, string)>();
+        private List<(int id, object value, float delay, string message)> clipEvents = new List<(int, object, float, string)>();
 
         // When the parameter takes the value, the clip that plays then sends the message to this object after the delay.
         public void AddAnimationEvent(string parameter, object value, float delay, string message)
