@@ -36,7 +36,7 @@ namespace Start
             blade.AddComponent<WeaponCollisionDamager>();
             var light = survivor.transform.Find("Muzzle Light");
             light.gameObject.AddComponent<MuzzleSettingChanger>()
-                .Set("light", light.gameObject.AddComponent<Light2D>())
+                .Set("light", light.GetComponent<Light2D>())
                 .Set("lightAnimator", light.GetComponent<AnimateLightRadius>());
             var bubble = UI("Reload Bubble", survivor.transform, new Vector2(20f, 20f));
             bubble.localPosition = new Vector3(0f, 1.3f, 0f);
