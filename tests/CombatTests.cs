@@ -96,6 +96,38 @@ namespace Game.Tests
             Assert.Equal(zombie.MaxHealth - 25f, zombie.CurrentHealth);
         }
 
+        [Fact]
+        public void AMacheteHitsTheZombieItTouchesOnceASwing()
+        {
+            var (survivor, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 0.8f);
+            foreach (var held in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                HoldStill(held);
+            }
+            var machete = new InventoryWeapon(Start.Scenes.WeaponTypes().Objects<WeaponTypeSpecification>().Single(w => w.name == "Machete"), 0, 0);
+            machete.BuildInformation.ModSpecifications = new WeaponModSpec[0];
+            machete.Repair(true);
+            Start.Scenes.WeaponInventory().AddToInventory(machete, true);
+            Start.Scenes.WeaponInventory().EquipablesInInventory.Cast<InventoryWeapon>().Single(w => w != machete && w.CharacterAssignedTo == survivor).Detach();
+            machete.Assign(survivor);
+            var swings = new List<float>();
+            survivor.GetComponent<AttackExecuter>().AfterAttack += damage => swings.Add(Time.time);
+            var hits = new List<float>();
+            zombie.ReceivedDamage += (z, damage) => hits.Add(Time.time);
+
+            var weapon = survivor.Character.Stats.WeaponItemSlot;
+            EngineLoop.RunUntil(() =>
+            {
+                weapon.ExecuteMeleeAttack(survivor.Character, zombie.Position);
+                return swings.Count == 4;
+            }, 5f);
+            EngineLoop.Run(0.3f);
+
+            Assert.Equal(4, swings.Count);
+            Assert.Equal(4, hits.Count);
+            Assert.All(hits.Zip(swings), pair => Assert.InRange(pair.First - pair.Second, 0f, 0.2f));
+        }
+
         // The survivor stops, goes after nothing and fires at nothing by itself, as if the player held it.
         internal static void HoldStill(CharacterBehaviour survivor)
         {

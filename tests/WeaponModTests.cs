@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -58,6 +59,52 @@ namespace Game.Tests
             Assert.Null(SurvivorManager.Instance.AliveSurvivorsInTeam[0].Character.Stats.WeaponItemSlot);
             Assert.Equal(6f, found.InspectionInstance.Damage);
             Assert.Null(((CharacterPortrait)Find<CharacterPanel>().SpawnedItems[0]).EquippedWeapon);
+        }
+
+        [Fact]
+        public void AnEffectModIsRolledAtMostOnceOnAWeaponWhileAStatModMayRepeat()
+        {
+            Load("Game");
+            foreach (var type in new[] { "Crossbow", "Flamethrower", "Ice Gun", "Machete" })
+            {
+                for (var i = 0; i < 20; i++)
+                {
+                    var mods = WeaponBuilder.RollModifiers(WeaponTests.Type(type)).Select(m => m.ModFactory).ToArray();
+                    Assert.Equal(mods.Where(m => m.IsEffectMod).Distinct().Count(), mods.Count(m => m.IsEffectMod));
+                }
+            }
+            Assert.False(WeaponTests.Type("Crossbow").AllAvailableModifiers.Single(m => m.modFactory.name == "Explosive Hits").modFactory.CanBeUsedMultipleTimes());
+            Assert.True(WeaponTests.Type("Crossbow").AllAvailableModifiers.Single(m => m.modFactory.name == "Damage").modFactory.CanBeUsedMultipleTimes());
+        }
+
+        [Fact]
+        public void AFireTrailFollowsEachShotAndAReloadTurretFiresAtEachReload()
+        {
+            var inventory = WeaponTests.LoadBase();
+            var survivor = SurvivorManager.Instance.AliveSurvivorsInTeam[0];
+            var crossbow = new InventoryWeapon(WeaponTests.Type("Crossbow"), 0, 0);
+            crossbow.BuildInformation.ModSpecifications = new[] { WeaponTests.Mod("Fire Trail", 1f), WeaponTests.Mod("Reload Turret", 1f) };
+            crossbow.Repair(true);
+            inventory.AddToInventory(crossbow);
+            inventory.EquipablesInInventory.Cast<InventoryWeapon>().Single(w => w.CharacterAssignedTo == survivor).Detach();
+            crossbow.Assign(survivor);
+            EngineLoop.Run(0.2f);
+            var turret = survivor.GetComponentInChildren<BulletShooter>();
+            Assert.NotNull(turret);
+            var bolts = new List<GameObject>();
+            survivor.GetComponent<AttackExecuter>().BulletFired += bolts.Add;
+
+            EngineLoop.RunUntil(() =>
+            {
+                survivor.Character.Stats.WeaponItemSlot.ExecuteRangedAttack(survivor.Character, survivor.Position + Vector3.right * 3f, 1f, 1f);
+                return bolts.Count > 0;
+            }, 3f);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.Single(bolts);
+            Assert.NotNull(bolts[0].transform.Find("Fire Trail(Clone)"));
+            // The one-bolt clip is empty: the reload starts and the turret fires along its right.
+            Assert.Contains(Object.FindObjectsOfType<Bullet>(), b => b.name.StartsWith("Turret Bullet") && Vector2.Distance(b.transform.position, turret.transform.position) < 1f);
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 }

@@ -101,6 +101,39 @@ namespace Game.Tests
             Assert.Contains(rating.OrderedRatables, r => r is KillRatingPoints k && k.Count == 1);
         }
 
+        [Fact]
+        public void TheFrankensteinShedsALimbThatShieldsItUntilKilledAndTheBurgerBossCallsWalkersAsItLosesHealth()
+        {
+            var (survivor, boss) = CombatTests.ZombieBeside(Start.Scenes.Zombie("frankenstein"), 8f);
+            foreach (var held in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                CombatTests.HoldStill(held);
+            }
+            boss.DealDamage(new Damage { damage = boss.MaxHealth * 0.4f });
+            EngineLoop.Run(0.2f);
+            var limb = Find<CrateZombie>();
+            Assert.NotNull(limb);
+            var health = boss.CurrentHealth;
+            boss.DealDamage(new Damage { damage = 10f });
+            Assert.Equal(health, boss.CurrentHealth);
+            var crates = Object.FindObjectsOfType<LootableCrate>().Length;
+            limb.DealDamage(new Damage { damage = 1000f });
+            EngineLoop.Run(0.2f);
+            Assert.Equal(crates + 1, Object.FindObjectsOfType<LootableCrate>().Length);
+            boss.DealDamage(new Damage { damage = 10f });
+            Assert.Equal(health - 10f, boss.CurrentHealth);
+
+            var burger = SquadTests.Zombie(Start.Scenes.Zombie("burger_boss"), survivor.Position + new Vector3(8f, 0f, 0f));
+            EngineLoop.Run(0.2f);
+            var called = new List<IDamagable>();
+            EnemySpawnObserver.Instance.SpawnedDamagable += called.Add;
+            burger.DealDamage(new Damage { damage = burger.MaxHealth * 0.5f });
+            EngineLoop.Run(0.2f);
+            var total = burger.GetComponent<SpawnZombiesUntilDestruction>().ProgressiveNumberOfEnemies;
+            Assert.Equal(total / 2, called.OfType<StupidEnemy>().Count(z => Vector2.Distance(z.Position, burger.Position) < 2f));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         private static string Text(Component root, string name)
         {
             return root.GetComponentsInChildren<TextMeshProUGUI>(true).Single(t => t.name == name).text;
