@@ -48,6 +48,7 @@ namespace Start
                 .Set("minimumReloadTime", 1f)
                 .Set("minimumDisplayTime", 0.5f)
                 .Set("closeDelay", 0.2f);
+            BuffPoison(survivor);
         }
 
         // The special weapons' projectiles: a crossbow bolt that sticks in what it hits and sets
@@ -127,7 +128,7 @@ namespace Start
             var wave = EngineLoop.NewPrefab("Shockwave", typeof(PushbackEffect), typeof(DestroyAfterDuration));
             wave.GetComponent<DestroyAfterDuration>().Set("duration", 1f);
             wave.GetComponent<PushbackEffect>().Set("range", 3f).Set("mask", CombatEnemies()).Set("pushForce", 2f).Set("damage", 3f)
-                .Set("sound", ScriptableObject.CreateInstance<VariableSound>().Set("sourceClips", new[] { AudioClip.Create("Shockwave", 0.5f) }));
+                .Set("sound", Sound("Shockwave"));
             return wave;
         }
 
@@ -201,6 +202,52 @@ namespace Start
             bullet.GetComponent<CircleCollider2D>().radius = 0.1f;
             bullet.GetComponent<CircleCollider2D>().isTrigger = trigger;
             return bullet;
+        }
+
+        // The buffs: a zombie frozen by a freeze bomb or the gas tank shows the ice and takes more
+        // damage while it lasts; the gas itself; the med station's toughness for the squad; the
+        // healing strike's growing area; zombies spawned burning while the fire trail's upgrade is
+        // equipped; and the poison a survivor can carry, off until something poisons it.
+        private static GameObject BuffFreezeEffect()
+        {
+            if (freezeEffect != null)
+            {
+                return freezeEffect;
+            }
+            freezeEffect = EngineLoop.NewPrefab("Freeze Effect", typeof(SpriteRenderer), typeof(DestroyAfterDuration), typeof(FreezeEffect), typeof(AddBuffToStupidEnemy));
+            freezeEffect.GetComponent<DestroyAfterDuration>().Set("duration", -1f).Set("scaleDown", false);
+            freezeEffect.GetComponent<FreezeEffect>().Set("freezeSound", Sound("Freeze"));
+            freezeEffect.GetComponent<AddBuffToStupidEnemy>().Set("buff", BuffType.VulnerabilitySum).Set("buffAmount", 0.5f).Set("destroyer", freezeEffect.GetComponent<DestroyAfterDuration>());
+            return freezeEffect;
+        }
+
+        private static GameObject freezeEffect;
+
+        private static SlowGas BuffSlowGas(GameObject holder)
+        {
+            return holder.AddComponent<SlowGas>().Set("gasAnimator", holder.AddComponent<Animator>()).Set("freezeDuration", 1f).Set("freezeEffect", BuffFreezeEffect()).Set("freezeSound", Sound("Freeze"));
+        }
+
+        private static GiveAllBuff BuffGiveAll(GameObject holder)
+        {
+            return holder.AddComponent<GiveAllBuff>().Set("buffs", new[] { new BuffStruct { type = BuffType.DamageResistance, amount = 0.25f } });
+        }
+
+        private static void BuffGrowingArea(MonoBehaviour area)
+        {
+            area.gameObject.AddComponent<GrowPulsingAreaOfEffect>().Set("areaOfEffect", area).Set("growDuration", 1f).Set("startValue", 0.5f).Set("endValue", 2f);
+        }
+
+        private static void BuffFireDamage(GameObject holder)
+        {
+            holder.AddComponent<FireDamageBuff>();
+        }
+
+        private static void BuffPoison(GameObject survivor)
+        {
+            var particles = new GameObject("Poison Particles");
+            particles.transform.SetParent(survivor.transform, false);
+            survivor.AddComponent<Poisonable>().Set("poisonParticleSystem", particles.AddComponent<ParticleSystem>()).enabled = false;
         }
 
         // A bullet prefab: a small body on the bullet layer that flies until it hits.

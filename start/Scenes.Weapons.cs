@@ -63,12 +63,7 @@ namespace Start
             repairer.Set("weaponInventoryPanel", panel);
 
             Workshop(root, tween, inventory, types);
-
-            // The item feedback: an item's icon in the bar or in the world when its effect strikes.
-            new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
-                .Set("barFeedbackPrefab", EngineLoop.NewPrefab("Bar Item Feedback", typeof(RectTransform), typeof(BarItemFeedback)).GetComponent<BarItemFeedback>())
-                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(400f, 64f)))
-                .Set("worldFeedbackPrefab", EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback)).GetComponent<ItemFeedback>());
+            WeaponArmory();
 
             // The mods that refill the powers' energies, and the lucky find's loot, found in the scene.
             var mods = WeaponMods();
@@ -136,11 +131,12 @@ namespace Start
             weaponLoot.AddComponent<WeaponDuplicator>().Set("chance", 10f).Set("itemRef", BaseItem("weapon_duplicator")).Set("feedbackShowTime", 2f);
         }
 
-        // The armory, a map activatable: for a while every survivor fights with its flamethrower,
-        // then gets its own weapon back.
-        private static GameObject WeaponArmory()
+        // The armory in the base, worked like the map's activatables: for a while every survivor
+        // fights with its flamethrower, then gets its own weapon back.
+        private static void WeaponArmory()
         {
-            var armory = EngineLoop.NewPrefab("Armory", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TemporaryEquipWeapon), typeof(EventBasedActivatable));
+            var armory = new GameObject("Armory", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TemporaryEquipWeapon), typeof(EventBasedActivatable));
+            armory.transform.position = new Vector3(6f, 20f, 0f);
             var equip = armory.GetComponent<TemporaryEquipWeapon>()
                 .Set("weaponToEquip", WeaponTypes().Objects<WeaponTypeSpecification>().Single(w => w.name == "Flamethrower"))
                 .Set("weaponInventory", WeaponInventory());
@@ -155,7 +151,6 @@ namespace Start
                 .Set("duration", 20f)
                 .Set("OnActivate", onActivate)
                 .Set("OnEnded", onEnded);
-            return armory;
         }
 
         // The weapon inventory: a project asset that the run's objects and the weapon panels share.

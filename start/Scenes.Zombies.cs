@@ -179,7 +179,6 @@ namespace Start
         {
             var sprite = prefab.GetComponent<SpriteRenderer>();
             var survivors = (LayerMask)(1 << CombatLayer("PlayerUnit"));
-            VariableSound Sound(string name) => ScriptableObject.CreateInstance<VariableSound>().Set("sourceClips", new[] { AudioClip.Create(name, 0.5f) });
             GameObject Part(string name, params System.Type[] components)
             {
                 var part = new GameObject(name, components);
