@@ -96,7 +96,10 @@ namespace Start
         public static GameObject CombatHealingBullet()
         {
             var trail = EngineLoop.NewPrefab("Heal Trail", typeof(TrailRenderer));
-            return CombatBullet<HealingBullet>("Healing Bullet", false).GetComponent<HealingBullet>().Set("trailPrefab", trail.transform).gameObject;
+            // It flies on the default layer: bullets pass through survivors, this one must meet its own.
+            var bullet = CombatBullet<HealingBullet>("Healing Bullet", false);
+            bullet.layer = 0;
+            return bullet.GetComponent<HealingBullet>().Set("trailPrefab", trail.transform).gameObject;
         }
 
         // What the weapon mods spawn: a blast where a hit lands, a fire patch burning at a share of
