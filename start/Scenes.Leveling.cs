@@ -49,9 +49,7 @@ namespace Start
             LevelingEvent(medicine).AddListener(giver.GivePrefabAtPosition);
 
             var drone = EngineLoop.NewPrefab("Heal Drone", typeof(SpriteRenderer), typeof(AudioSource), typeof(EntityBuffs), typeof(DroneMovement), typeof(HealDrone));
-            var healingBullet = EngineLoop.NewPrefab("Healing Bullet", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HealingBullet));
-            healingBullet.layer = WeaponBulletLayer();
-            drone.GetComponent<HealDrone>().Set("healIntervall", 2f).Set("healRange", 4f).Set("audioSource", drone.GetComponent<AudioSource>()).Set("bulletPrefab", healingBullet)
+            drone.GetComponent<HealDrone>().Set("healIntervall", 2f).Set("healRange", 4f).Set("audioSource", drone.GetComponent<AudioSource>()).Set("bulletPrefab", CombatHealingBullet())
                 .Set("bulletspeed", 8f).Set("healAmount", 5).Set("targetSearchLayer", survivors).Set("shootSound", Sound("Heal Shot"));
             var deployer = LevelingPower("heal_drone", powers, 20).gameObject.AddComponent<DroneDeployer>().Set("dronePrefab", drone);
             LevelingEvent(deployer).AddListener(at => deployer.IsActive = true);
