@@ -258,6 +258,7 @@ namespace Start
             var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>()
                 .Set("id", id)
                 .Set("skinName", id)
+                .Set("description", "skins/" + id + "_description")
                 .Set("characterSkin", RunBlankSprite())
                 .Set("firstNames", new[] { "Alex", "Sam", "Robin", "Jordan", "Casey", "Morgan", "Riley", "Jamie" })
                 .Set("lastNames", new[] { "Miller", "Baker", "Carter", "Hayes", "Stone", "Walsh", "Reed", "Fisher" });
