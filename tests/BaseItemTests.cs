@@ -31,6 +31,10 @@ namespace Game.Tests
 
             Pick(0, null);
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0f, Resistance(s)));
+
+            // A free slot with spare items: the start button warns before the wave.
+            Start.Scenes.Click(Find<StartButton>().GetActiveButton());
+            Assert.Equal("Warning", Popup.Instance.Title);
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -52,7 +56,7 @@ namespace Game.Tests
         }
 
         // Picks the item with the given id, or the empty cell for null, for the given slot.
-        private static void Pick(int slot, string item)
+        internal static void Pick(int slot, string item)
         {
             Start.Scenes.Click(Slots().SpawnedItems[slot].MyButton);
             EngineLoop.Run(0.5f);
