@@ -197,6 +197,7 @@ namespace Start
                 LevelingSkin("gunsmith", Perk<IncreaseWeaponLevelOnWaveWon>((p, s) => p.Set("chance", 0.25f).Set("weaponInventory", WeaponInventory()))),
                 LevelingSkin("medic", Perk<HealOnMissionStart>((p, s) => p.Set("isActive", true))),
                 LevelingSkin("hypochondriac", Perk<GivePrefabOnLevelup>((p, s) => p.Set("isActive", true).Set("prefab", LevelingMedicine()))),
+                LevelingSkin("mechanic", Perk<ReduceBusCooldowns>()),
             };
         }
 
