@@ -140,7 +140,11 @@ namespace Start
             var zombie = EngineLoop.NewPrefab("Cutscene Zombie", typeof(SpriteRenderer));
             var paths = new[] { new[] { new Vector3(6f, 0f, 0f), new Vector3(12f, 1f, 0f) }, new[] { new Vector3(6f, -2f, 0f), new Vector3(12f, -3f, 0f) } }
                 .Select(points => new WaypointsStruct { DestinationTransform = points.Select(p => new GameObject("Cutscene Waypoint") { transform = { position = p } }.transform).ToArray() }).ToArray();
+            // They start a second into the cutscene.
             var spawner = new GameObject("Cutscene Zombies");
+            spawner.SetActive(false);
+            new GameObject("Cutscene Zombies Timer").AddComponent<GenericEventAfterTimer>().Set("timerLength", 1f).Set("autoStart", true)
+                .Set("OnTimerFinished", new UnityEngine.Events.UnityEvent()).OnTimerFinished.AddListener(() => spawner.SetActive(true));
             spawner.transform.position = new Vector3(-12f, 0f, 0f);
             spawner.AddComponent<CutsceneZombieSpawner>()
                 .Set("minDelay", 1f).Set("maxDelay", 3f).Set("minSpeed", 1f).Set("maxSpeed", 2f)

@@ -16,6 +16,18 @@ namespace Start
             button.onClick.AddListener(button.gameObject.AddComponent<BackToMenuButton>().Set("usePrompts", true).OnPressed);
             new GameObject("Temporary Pause").AddComponent<TemporaryPause>();
             MenuOnlySettings(canvas);
+
+            // The recap of a finished run goes back to the menu by itself after a minute, or at any key.
+            RunOnLoaded(() =>
+            {
+                var recap = Object.FindObjectOfType<RunRecapPanel>(true);
+                if (recap != null)
+                {
+                    var prompt = UI("Any Key Prompt", ((GameObject)Fields.Get(recap, "content")).transform, new Vector2(600f, 60f));
+                    prompt.gameObject.AddComponent<TextMeshProUGUI>().gameObject.AddComponent<I2.Loc.Localize>().Term = "interface/any_key_to_menu";
+                    prompt.gameObject.AddComponent<DelayedLoadMenu>().Set("delay", 60f);
+                }
+            });
         }
 
         // The settings window's language choice is the menu's own; in a game a placeholder stands in
