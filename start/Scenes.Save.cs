@@ -56,6 +56,8 @@ namespace Start
         // In the start's log: the saved run the menu offers to continue after a restart.
         static partial void MainMenuSave(GameObject camera, RectTransform canvas)
         {
+            // Easy Save 2's type table, set up at launch; the object then removes itself.
+            new GameObject("ES2 Init").AddComponent<ES2Init>();
             RunOnLoaded(() =>
             {
                 if (RunPersistency().IsThereRunToContinue())

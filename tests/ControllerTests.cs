@@ -143,5 +143,45 @@ namespace Game.Tests
             Press(RewiredButtonKey.StartGame);
             Assert.Equal(GUIState.Base, GUIStateManager.Instance.CurrentState);
         }
-    }
+    
+        // The pad's return key drives back on its release, never while the survivor select is
+        // held, and only during a wave; the prompt's buttons skip a hidden neighbour.
+        [Fact]
+        public void ThePadsReturnKeyActsOnReleaseUnlessTheSelectIsHeldAndThePromptSkipsAHiddenButton()
+        {
+            LoadWithPad();
+            var popup = Popup.Instance;
+            popup.ShowPrompt(() => { }, 0f);
+            EngineLoop.Run(0.5f);
+            var confirm = (Button)Start.Fields.Get(popup, "confirmButton");
+            var cancel = (Button)Start.Fields.Get(popup, "cancelButton");
+            Assert.Same(cancel, confirm.navigation.selectOnRight);
+            cancel.gameObject.SetActive(false);
+            Assert.Null(confirm.navigation.selectOnRight);
+            cancel.gameObject.SetActive(true);
+            Assert.Same(cancel, confirm.navigation.selectOnRight);
+            Scenes.Click(confirm);
+
+            WaveTests.StartWave();
+            EngineLoop.Run(60f);
+            var won = 0;
+            RAGameManager.FindInstance().WaveWon += w => won++;
+            var select = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.GameplaycharacterSelect);
+            Player.SetButton(select, true, pad);
+            Press(RewiredButtonKey.ReturnToBus);
+            Player.SetButton(select, false, pad);
+            EngineLoop.Run(5f);
+            Assert.Equal(0, won);
+
+            var returnKey = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.ReturnToBus);
+            Player.SetButton(returnKey, true, pad);
+            EngineLoop.Run(5f);
+            Assert.Equal(0, won);
+            Player.SetButton(returnKey, false, pad);
+            EngineLoop.Run(5f);
+            Assert.Equal(1, won);
+            Assert.False(Find<ActivatedOnlyDuringDay>().gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+}
 }

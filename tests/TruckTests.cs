@@ -65,6 +65,29 @@ namespace Game.Tests
             Assert.Equal(GUIState.MissionSelect, GUIStateManager.Instance.CurrentState);
         }
 
+        // The truck clears the road wrecks within reach of where it arrives, each with its shadow;
+        // the others stay.
+        [Fact]
+        public void TheArrivingTruckClearsTheWrecksNearItWithTheirShadows()
+        {
+            Load("Game");
+            var truck = Find<SurvivorTruck>();
+            Transform[] near = null, far = null;
+            truck.OnAppearedOnMap += at =>
+            {
+                var wrecks = Object.FindObjectsOfType<DestroyIfTruckNearby>().Select(w => w.transform).ToArray();
+                near = wrecks.Where(w => Vector2.Distance(w.position, at) < 3f + truck.MapMoveDistance).ToArray();
+                far = wrecks.Except(near).ToArray();
+            };
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => truck.IsOnMap, 30f);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.NotEmpty(near);
+            Assert.All(near, w => Assert.True(w == null));
+            Assert.All(far, w => Assert.False(w == null));
+            Assert.Equal(far.Length, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name.StartsWith("Wreck Shadow")));
+        }
+
         [Fact]
         public void TheBackToTruckButtonCountsDownTheEngineCooldownBeforeItCanBePressed()
         {

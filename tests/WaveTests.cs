@@ -109,6 +109,31 @@ namespace Game.Tests
             Assert.Equal(1, nights);
         }
 
+        // The base's lights and bars follow the day: the campfire's light is off by day, grows in at
+        // night and goes off with the won wave; back at the base the day bar moves on to the day won.
+        [Fact]
+        public void TheCampfireLightBurnsOnlyAtNightAndTheDayBarMovesOnAtTheBase()
+        {
+            var game = StartWave();
+            var light = Find<UnityEngine.Experimental.Rendering.Universal.Light2D>();
+            var bar = Find<DayBar>();
+            Assert.False(light.enabled);
+            Assert.Equal(0f, bar.Percentage);
+
+            EngineLoop.Run(61f);
+            Assert.True(game.IsNight());
+            Assert.True(light.enabled);
+            Assert.InRange(light.pointLightOuterRadius, 0.01f, 3.99f);
+            EngineLoop.Run(4f);
+            Assert.Equal(4f, light.pointLightOuterRadius);
+
+            ReturnByTruck();
+            EngineLoop.Run(1f);
+            Assert.False(light.enabled);
+            Assert.Equal(1f / 49f, bar.Percentage);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         internal static RAGameManager StartWave()
         {
             Load("Game");
