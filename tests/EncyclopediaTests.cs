@@ -23,8 +23,8 @@ namespace Game.Tests
             var book = Find<EncyclopediaPanel>();
             var bubble = Find<EncyclopediaInfoBubble>();
             Assert.Equal("ACHIEVEMENTS", Text(book, "Title"));
-            Assert.Equal("2/4 unlocked", Text(book, "Unlocked"));
-            var icons = Icons(book);
+            Assert.Equal("2/27 unlocked", Text(book, "Unlocked"));
+            var icons = Icons(book).Take(4).ToArray();
             Assert.Equal(new[] { "survive_night", "finish_tutorial", "stockpile_food", "kill_walkers" }, icons.Select(i => i.MyEntry.Id));
             Assert.Equal(new[] { false, false, true, true }, icons.Select(i => i.transform.Find("Locked").gameObject.activeSelf));
             Assert.Equal(new[] { false, true, false, false }, icons.Select(i => i.transform.Find("New").gameObject.activeSelf));
