@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -18,6 +19,7 @@ public class RunRecapPanel : MonoBehaviour
     [SerializeField] private RatingText ratingPrefab;
     [SerializeField] private Transform ratingContainer;
     [SerializeField] private RatingText finalScoreText;
+    [SerializeField] private KillsToDashes killDashes;
 
     [Header("Days")]
     [SerializeField] private DaySummary daySummaryPrefab;
@@ -61,6 +63,8 @@ public class RunRecapPanel : MonoBehaviour
             Instantiate(ratingPrefab, ratingContainer).SetMultiplier(multiplier, multiplier.Value(points));
         }
         finalScoreText.SetScore(runRater.FinalScore);
+        // The kills the rating counts, as tally marks.
+        killDashes.SetKills(runRater.OrderedRatables.OfType<KillRatingPoints>().Sum(r => r.Count));
 
         var cards = new List<DaySummary>();
         var days = dayTracking.RequestAllDays(gameManager.WaveInfo.WaveNumber);

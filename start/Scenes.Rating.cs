@@ -21,6 +21,15 @@ namespace Start
                 ScriptableObject.CreateInstance<KillRatingPoints>().Set("nameKey", "rating/bosses").Set("ratingInterval", 1).Set("pointsPerInterval", 200f)
                     .Set("raritiesToCount", new[] { ProjectAsset<Rarity>("Boss") }).Set("persistencyId", "boss"),
                 ScriptableObject.CreateInstance<NegativeModifierRunRating>().Set("nameKey", "rating/challenges").Set("filteredBuffList", ChallengeModifiers()),
+                ScriptableObject.CreateInstance<CompleteSingleObjectiveRatable>().Set("nameKey", "rating/objectives").Set("pointsPerObjective", 25),
+                ScriptableObject.CreateInstance<CompletedAllObjectivesRunRating>().Set("nameKey", "rating/objective_days").Set("pointsPerCompletedDay", 100),
+                ScriptableObject.CreateInstance<FoundItemRatingPoints>().Set("nameKey", "rating/items").Set("countInterval", 5).Set("pointsPerInterval", 20)
+                    .Set("inventoriesToTrack", new[] { WeaponInventory(), PowerInventory(), BaseItemInventory() }).Set("persistencyId", "all"),
+                ScriptableObject.CreateInstance<OpenedCratesRatingPoints>().Set("nameKey", "rating/crates").Set("pointsPerCrate", 50),
+                ScriptableObject.CreateInstance<RepairedWeaponsRatingPoints>().Set("nameKey", "rating/repairs").Set("weaponInventory", WeaponInventory()).Set("pointsPerWeapon", 20),
+                ScriptableObject.CreateInstance<RocketWinRating>().Set("nameKey", "rating/rocket").Set("pointsForWin", 2000),
+                ScriptableObject.CreateInstance<SecretHouseRatable>().Set("nameKey", "rating/secrets").Set("ratingInterval", 1).Set("pointsPerInterval", 100f),
+                ScriptableObject.CreateInstance<TutorialCompleteRatable>().Set("nameKey", "rating/tutorial").Set("pointsForComplete", 500),
             };
             var bonus = Difficulties().Objects<Difficulty>().Select((d, i) => new DifficultyToMutliplierMapping { diff = d, bonusMultiplier = i * 0.5f, nameOverride = "rating/difficulty_" + d.DifficultyId });
             var difficulty = ScriptableObject.CreateInstance<DifficultyRating>().Set("nameKey", "rating/difficulty").Set("_difficultyToMutliplier", bonus.ToArray());
@@ -49,6 +58,13 @@ namespace Start
             var recap = UI("Run Recap", canvas, new Vector2(1920f, 1080f));
             var content = UI("Recap Content", recap, new Vector2(1920f, 1080f));
             var ratings = UI("Ratings", content, new Vector2(800f, 800f));
+            var dash = (RectTransform)EngineLoop.NewPrefab("Kill Dash", typeof(RectTransform), typeof(Image)).transform;
+            var kills = UI("Kill Dashes", content, new Vector2(400f, 60f));
+            var daysView = UI("Days View", content, new Vector2(1000f, 800f));
+            var days = UI("Days", daysView, new Vector2(1000f, 800f));
+            var scroll = daysView.gameObject.AddComponent<ScrollRect>();
+            scroll.content = days;
+            daysView.gameObject.AddComponent<AutoScroll>().Set("scroll", scroll).Set("speed", 0.5f);
             var back = MenuButton(content, "Back To Menu");
             back.onClick.AddListener(back.gameObject.AddComponent<BackToMenuButton>().OnPressed);
             recap.gameObject.AddComponent<RunRecapPanel>()
@@ -56,7 +72,9 @@ namespace Start
                 .Set("content", content.gameObject)
                 .Set("ratingPrefab", RatingRow("Rating Row", null)).Set("ratingContainer", ratings)
                 .Set("finalScoreText", RatingRow("Final Score", content))
-                .Set("daySummaryPrefab", DayCard()).Set("daySummaryContainer", UI("Days", content, new Vector2(1000f, 800f)));
+                .Set("daySummaryPrefab", DayCard()).Set("daySummaryContainer", days)
+                .Set("killDashes", kills.gameObject.AddComponent<KillsToDashes>().Set("prefab", dash.GetComponent<Image>()).Set("target", kills)
+                    .Set("s1", RunBlankSprite()).Set("s2", RunBlankSprite()).Set("s3", RunBlankSprite()).Set("s4", RunBlankSprite()).Set("s5", RunBlankSprite()));
         }
 
         // A score row: the stat's name and its points rolling up. Without a parent it is a prefab.
