@@ -68,6 +68,21 @@ namespace Start
             achievements.onClick.AddListener(achievements.gameObject.AddComponent<AchievementButton>().ShowAchievements);
         }
 
+        // In the Game scene: the run's powers and base items found, and each survivor's skin, unlock
+        // their encyclopedia entries.
+        static partial void GameEncyclopedia(GameObject camera, RectTransform canvas)
+        {
+            var persistency = Encyclopedia();
+            var unlocks = new GameObject("Encyclopedia Unlocks");
+            unlocks.AddComponent<UnlockGenericInventoryEncyclopediaEntry>().Set("persistency", persistency).Set("inventory", PowerInventory());
+            unlocks.AddComponent<UnlockGenericInventoryEncyclopediaEntry>().Set("persistency", persistency).Set("inventory", BaseItemInventory());
+            RunOnLoaded(() =>
+            {
+                var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
+                new GameObject("Skin Unlock").AddComponent<UnlockEncyclopediaSkin>().Set("persistency", persistency).transform.SetParent(survivor.transform, false);
+            });
+        }
+
         // The unlock states of the encyclopedia, a project asset the saves of both scenes hold.
         public static EncyclopediaPersistency Encyclopedia()
         {

@@ -64,6 +64,7 @@ namespace Start
             GameDaily(camera, canvas);
             GameTutorial(camera, canvas);
             GameAchievements(camera, canvas);
+            GameEncyclopedia(camera, canvas);
             GameMonetize(camera, canvas);
             GameTwitch(camera, canvas);
             GameController(camera, canvas);
@@ -134,6 +135,8 @@ namespace Start
         static partial void GameTutorial(GameObject camera, RectTransform canvas);
 
         static partial void GameAchievements(GameObject camera, RectTransform canvas);
+
+        static partial void GameEncyclopedia(GameObject camera, RectTransform canvas);
 
         static partial void MainMenuTwitch(GameObject camera, RectTransform canvas);
 
