@@ -54,6 +54,14 @@ namespace Start
             global.group = friends.group = toggles;
             global.isOn = true;
             friends.isOn = false;
+            var scores = UI("Scores", root, new Vector2(600f, 700f));
+            // The board's views while the platform's highscores reconnect or are lost; on a platform
+            // that cannot report that, the reconnecter removes itself.
+            var disconnected = UI("Disconnected", root, Vector2.one).gameObject;
+            var reconnecting = UI("Reconnecting", root, Vector2.one).gameObject;
+            disconnected.SetActive(false);
+            reconnecting.SetActive(false);
+            root.gameObject.AddComponent<LeaderboardReconnecter>().Set("mainView", scores.gameObject).Set("disconnectedView", disconnected).Set("reconnectingView", reconnecting);
             return root.gameObject.AddComponent<LeaderboardUi>()
                 .Set("tweenSetting", tween).Set("canvasGroup", root.gameObject.AddComponent<CanvasGroup>())
                 .Set("dailyDayObject", UI("Daily Day", root, Vector2.one).gameObject)
@@ -62,7 +70,7 @@ namespace Start
                 .Set("entryPrefab", HighscoreEntry("Highscore Entry")).Set("ownEntryPrefab", HighscoreEntry("Own Highscore Entry"))
                 .Set("loadingPrefab", EngineLoop.NewPrefab("Loading Scores", typeof(RectTransform)))
                 .Set("emptyPrefab", EngineLoop.NewPrefab("No Scores", typeof(RectTransform)))
-                .Set("target", UI("Scores", root, new Vector2(600f, 700f)))
+                .Set("target", scores)
                 .Set("boardType", type);
         }
 
