@@ -31,6 +31,7 @@ namespace Start
             var secondDay = tutorial.AddComponent<SecondDayTutorial>().Set("fallbackWeaponType", Pistol());
             tutorial.AddComponent<BusBreakdownTutorial>();
             TutorialPageButton(canvas, tween);
+            TutorialHints(canvas);
 
             RunOnLoaded(() =>
             {
@@ -75,6 +76,50 @@ namespace Start
 
             TutorialTeacher(canvas, tween);
             new GameObject("Specialization Tutorial").AddComponent<SpecializationTutorial>();
+            TutorialInstructions(scaled);
+        }
+
+        // The hints of a returning player's runs: a page button on looting, shown until a house is
+        // looted, then one on fighting, shown until a zombie is hit. The scripted tutorial gives its
+        // own hints, so they hide while it runs.
+        private static void TutorialHints(RectTransform canvas)
+        {
+            var looting = ProjectAsset<TutorialPage>("Tutorial Looting", p => p.Set("tutorialTitle", "tutorials/page_looting_title").Set("content", new[] { new TutorialSegment { tutorialText = "tutorials/page_looting" } }));
+            var fighting = ProjectAsset<TutorialPage>("Tutorial Fighting", p => p.Set("tutorialTitle", "tutorials/page_fighting_title").Set("content", new[] { new TutorialSegment { tutorialText = "tutorials/page_fighting" } }));
+            var hints = UI("Tutorial Hints", canvas, new Vector2(200f, 80f));
+            hints.gameObject.AddComponent<HideIfTutorial>();
+            Button HintButton(string name, TutorialPage page)
+            {
+                var button = Button(name, hints);
+                button.onClick.AddListener(button.gameObject.AddComponent<TutorialButton>().Set("tutorial", page).Set("bubbleOrigin", button.transform).HandlePress);
+                return button;
+            }
+            HintButton("Looting Tutorial", looting);
+            var fight = HintButton("Fighting Tutorial", fighting).gameObject;
+            fight.SetActive(false);
+            hints.gameObject.AddComponent<EnableWhenTutorialFinished>().Set("tutorial", looting).Set("target", fight);
+            RunOnLoaded(() =>
+            {
+                var house = (GameObject)Fields.Get(Object.FindObjectOfType<LootableHouseSpawner>(), "lootableHousePrefab");
+                new GameObject("Looting Hint").AddComponent<RemoveTutorialOnLooted>().Set("tutorial", looting).transform.SetParent(house.transform, false);
+                var walker = Zombie("walker").LeveledPrefabs[0];
+                if (walker.GetComponentInChildren<RemoveTutorialOnDamage>(true) == null)
+                {
+                    new GameObject("Fighting Hint").AddComponent<RemoveTutorialOnDamage>().Set("tutorial", fighting).transform.SetParent(walker.transform, false);
+                }
+            });
+        }
+
+        // The index's instructions: two pages with next and previous buttons.
+        private static void TutorialInstructions(RectTransform window)
+        {
+            var root = UI("Instructions", window, new Vector2(600f, 400f));
+            var pages = new[] { UI("Instructions Page 1", root, new Vector2(600f, 300f)).gameObject, UI("Instructions Page 2", root, new Vector2(600f, 300f)).gameObject };
+            var next = Button("Next Instructions", root);
+            var previous = Button("Previous Instructions", root);
+            var panel = root.gameObject.AddComponent<InstructionsPanel>().Set("nextButton", next).Set("previousButton", previous).Set("pages", pages);
+            next.onClick.AddListener(panel.NextPage);
+            previous.onClick.AddListener(panel.PrevoiusPage);
         }
 
         // The tutorial pages, project assets whose names their read state is saved under.
