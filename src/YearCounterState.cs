@@ -8,6 +8,8 @@ public class YearCounterState : MonoBehaviour
     GameBalance gameBalance;
     private void OnEnable()
     {
+        // Taken here, as the run's saved balance may be restored before this Start runs.
+        animator = GetComponentInParent<Animator>();
         prestigeManager = FindObjectOfType<PrestigeManager>();
         prestigeManager.PrestigeLevelChanged += PrestigeChanged;
         gameBalance = GameBalance.Instance;
@@ -29,7 +31,6 @@ public class YearCounterState : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        animator = GetComponentInParent<Animator>();
         // This runs the check once at start, so the flag is right before any balance event fires.
         BalanceChanged(gameBalance.PartsBalance.Amount);
     }

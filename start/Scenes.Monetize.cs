@@ -54,6 +54,28 @@ namespace Start
                 .Set("button", Button("Open", window))
                 .Set("targetTransform", UI("Crate", window, new Vector2(300f, 300f)))
                 .Set("crateManager", crates);
+            MonetizeLegacy(canvas);
+        }
+
+        // The base's older mobile parts: the daily part boost with its toggle (which removes itself,
+        // as the boost is retired), the news ticker with its messages (hidden until shown), and the
+        // year counter that shakes while the parts cover the prestige price.
+        private static void MonetizeLegacy(RectTransform canvas)
+        {
+            new GameObject("Daily Part Boost").AddComponent<DailyPartBoost>();
+            var boost = UI("Daily Boost", canvas, new Vector2(160f, 40f));
+            boost.gameObject.AddComponent<DailyPartBoostRepresentation>().Set("dailyBoostRepresentation", UI("Daily Boost Toggle", boost, new Vector2(40f, 40f)).gameObject.AddComponent<Toggle>());
+
+            var messages = ScriptableObject.CreateInstance<LiveTickerMessages>().Set("messages", new[] { "Survivors spotted downtown", "Parts prices are up", "Stay inside after dark" });
+            var ticker = UI("Live Ticker", canvas, new Vector2(1920f, 40f));
+            var line = UI("Ticker Line", ticker, new Vector2(3000f, 40f));
+            var scroll = ticker.gameObject.AddComponent<ScrollRect>();
+            scroll.content = line;
+            ticker.gameObject.AddComponent<LiveTicker>().Set("messages", messages).Set("scroll", scroll).Set("tickerText", line.gameObject.AddComponent<Text>());
+
+            var year = UI("Year Counter", canvas, new Vector2(200f, 60f));
+            year.gameObject.AddComponent<Animator>();
+            year.gameObject.AddComponent<YearCounterState>();
         }
 
         // A TV button: its screen holds the button, the amount and the parts and scrap icons.
