@@ -25,6 +25,7 @@ namespace Start
             EngineLoop.Run(seconds * 0.8f);
             Scenes.ClickBackToTruck();
             EngineLoop.Run(seconds * 0.2f);
+            Application.Quit();
 
             Debug.Log($"Ran {Time.frameCount} frames, {Time.time:F1} s of game time, {EngineLoop.Errors.Count} errors");
             return 0;

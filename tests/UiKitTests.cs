@@ -91,7 +91,7 @@ namespace Game.Tests
             Assert.Empty(badge.NewItems);
             Assert.False(badge.gameObject.activeSelf);
 
-            ((Inventory)Start.Fields.Get(picker, "inventory")).AddToInventory(ScriptableObject.CreateInstance<BaseItemDefinition>(), true);
+            ((Inventory)Start.Fields.Get(picker, "inventory")).AddToInventory(ScriptableObject.CreateInstance<BaseItemDefinition>().Set("id", "kit_item"), true);
             Assert.Empty(badge.NewItems);
             Assert.False(badge.gameObject.activeSelf);
         }
@@ -207,7 +207,7 @@ namespace Game.Tests
             var picker = Find<BaseItemInventoryPanel>();
             for (int i = 0; i < foundItems; i++)
             {
-                Found(ScriptableObject.CreateInstance<BaseItemDefinition>().Set("name", "found " + i));
+                Found(ScriptableObject.CreateInstance<BaseItemDefinition>().Set("id", "found_" + i).Set("name", "found " + i));
             }
             EngineLoop.Run(0.5f);
             var slot = Find<BaseSlotsPanel>().SpawnedItems[0];

@@ -18,6 +18,12 @@ namespace PS.SaveX
         static SaveFactory()
         {
             EngineLoop.ResetHooks += Reset;
+            // As with the engine's player prefs, what the game set is written when it quits.
+            Application.quitting += () =>
+            {
+                saveFile?.Save();
+                cryptedSaveFile?.Save();
+            };
         }
 
         // Makes a save file from its file name and whether it is to be encrypted; when unset, the one
