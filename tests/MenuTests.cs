@@ -41,6 +41,11 @@ namespace Game.Tests
             Assert.True(TutorialManager.Instance.Active);
             Assert.Equal(1, SaveFactory.CryptedSaveFile.GetInt("introCutscenePlayed"));
             Assert.Empty(EngineLoop.Errors);
+
+            // Seen for good: the next launch reads it back from the saved file.
+            Application.Quit();
+            SaveFactory.Reset();
+            Assert.Equal(1, SaveFactory.CryptedSaveFile.GetInt("introCutscenePlayed"));
         }
 
         [Fact]
