@@ -238,7 +238,8 @@ public class EncyclopediaInfoBubble : AbstractInfoBubble
     private void SetupUpgrade()
     {
         IEquipUpgradable upgradable = cachedEntry as IEquipUpgradable;
-        if (upgradable == null)
+        // An item without an upgrade (the medkit) shows no upgrade line, as the upgrader offers none.
+        if (upgradable == null || upgradable.Upgrade == null)
         {
             upgradeTextField.gameObject.SetActive(false);
             return;
