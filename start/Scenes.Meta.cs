@@ -103,7 +103,7 @@ namespace Start
             var starting = UI("Starting", root, new Vector2(120f, 30f)).gameObject.AddComponent<Image>();
             starting.gameObject.SetActive(false);
             var blank = new Sprite();
-            return root.gameObject.AddComponent<MetaTreeNode>()
+            var node = root.gameObject.AddComponent<MetaTreeNode>()
                 .Set("HighLightObject", UI("Highlight", root, Vector2.one).gameObject)
                 .Set("levelField", MetaText("Level", root))
                 .Set("lockedColor", Color.gray)
@@ -119,6 +119,9 @@ namespace Start
                 .Set("ItemField", MetaImage("Item Icon", item))
                 .Set("LockedOverlayField", MetaImage("Locked Overlay", item))
                 .Set("newBadge", UI("New", root, Vector2.one).gameObject.AddComponent<CanvasGroup>());
+            // The badge stays hidden until the node's unlocking animation fades it in.
+            root.Find("New").GetComponent<CanvasGroup>().alpha = 0f;
+            return node;
         }
 
         // A path's tab above the tree, with the path's color, lock and progress.
@@ -174,7 +177,7 @@ namespace Start
             var survivor = MenuAsset<RunSpecialization>("Survivor").Set("specializationId", "survivor")
                 .Set("specializationColor", new Color(0.9f, 0.6f, 0.2f))
                 .Set("initials", new ScriptableObject[] { medkit, airstrike })
-                .Set("unlockables", new ScriptableObject[] { shotgun, BaseItem("sandbags"), MetaPower("turret") })
+                .Set("unlockables", new ScriptableObject[] { shotgun, BaseItem("sandbags"), MetaPower("turret") }.Concat(SquadLeaderUnlocks()).ToArray())
                 .Set("signatures", new ScriptableObject[0]);
             var challenges = RunModifiers().Objects<ScriptableObject>();
             var chaos = MenuAsset<ChaosRunSpecialization>("Chaos").Set("specializationId", "chaos").Set("specializationColor", Color.red)
@@ -183,6 +186,14 @@ namespace Start
             var list = MenuAsset<RunSpecializationList>("Specializations").Set("objects", new ScriptableObject[] { survivor, chaos });
             chaos.Set("list", list);
             return list;
+        }
+
+        // The weapon types loot and shops may offer: none held back for a later release in this
+        // build, and no weapon a path locks before that path has unlocked it.
+        public static UnlockedWeaponCategoryFilter UnlockedWeaponTypes()
+        {
+            return ProjectAsset<UnlockedWeaponCategoryFilter>("Unlocked Weapon Types", f => f.Set("runSpecializationList", Specializations())
+                .Set("input", ProjectAsset<ReleaseLockFilter>("Released Weapon Types", r => r.Set("input", WeaponTypes()).Set("releaseLocked", new ScriptableObject[0]))));
         }
 
         private static SpecialPowerDefinition MetaPower(string id)

@@ -8,7 +8,8 @@ namespace Start
 {
     public static partial class Scenes
     {
-        // The squad of the Game scene: the survivors' portraits with health, level and leader badge,
+        // The squad of the Game scene: the executers that update the survivors and their paths and the
+        // registry of their targets, the survivors' portraits with health, level and leader badge,
         // the survivor upgrader, the leader with the leader boosts, the player's steering of the
         // survivors (the pointer, the regroup after it, the gamepad's portrait selection), the
         // tombstones of the dead, the level-up label, and the wander points of the map's tiles.
@@ -24,9 +25,14 @@ namespace Start
                 .Set("itemPrefab", SquadPortrait(weapons))
                 .Set("content", UI("Portraits", portraits, Vector2.zero));
             UI("Survivor Upgrader", root, new Vector2(200f, 60f)).gameObject.AddComponent<SurvivorUpgrader>();
-            new GameObject("Leader Manager").AddComponent<LeaderManager>().Set("filteredBuffList", RunDatabase<LeaderBoostEffectList>(SquadLeaderBoosts()));
+            new GameObject("Leader Manager").AddComponent<LeaderManager>().Set("filteredBuffList", ScriptableObject.CreateInstance<UnlockedScriptableObjectFilter>()
+                .Set("input", RunDatabase<LeaderBoostEffectList>(SquadLeaderBoosts())).Set("runSpecializationList", Specializations()));
             SquadCharacterDisplay(canvas.Find("Weapons/Character Info Bubble"));
 
+            var executers = new GameObject("Executers");
+            executers.AddComponent<CharacterExecuter>();
+            executers.AddComponent<AIPathDDExecuter>();
+            executers.AddComponent<CharacterTargetRegistry>();
             var regroup = new GameObject("Squad Regroup").AddComponent<SquadRegroupTactic>();
             var clicker = new GameObject("World Mouse Clicker").AddComponent<WorldMouseClicker>().Set("cam", camera.GetComponent<Camera>());
             new GameObject("Player Target").AddComponent<ShootAtPlayerTarget>()
@@ -64,7 +70,7 @@ namespace Start
             var tween = PanelTween(0.2f, 0.2f);
             var skins = RunPersistency().Skins;
             var book = canvas.Find("Encyclopedia Book").GetComponent<EncyclopediaPanel>();
-            book.Categories.Add(EncyclopediaCategory("encyclopedia/survivors", skins, new Vector2Int(2, 2)));
+            book.Categories.Add(EncyclopediaCategory("encyclopedia/survivors", skins, new Vector2Int(8, 5)));
 
             var addCode = (RectTransform)EngineLoop.NewPrefab("Add Skin Code", typeof(RectTransform)).transform;
             Button("Button", addCode);
@@ -87,8 +93,9 @@ namespace Start
         }
 
         // The survivor prefab's parts for the squad: its body and layer, the target handlers
-        // (fight, wander) with the auto-fight, the weapon with its muzzle, the melee swing, the line
-        // to its target, its rank, the leader badge, the emotes, and its health bar.
+        // (fight, wander) with the auto-fight and its pushing apart when stuck on another survivor,
+        // the weapon with its muzzle, the melee swing, the line to its target, its rank, the leader
+        // badge, the emotes, and its health bar.
         private static void SquadSurvivor(GameObject survivor, Inventory weapons)
         {
             survivor.layer = SquadLayer();
@@ -116,6 +123,7 @@ namespace Start
                 .Set("muzzleFlash", muzzle.GetComponent<ParticleSystem>())
                 .Set("muzzleLight", light);
             survivor.AddComponent<AutoFightController>().Set("targetLayer", enemies);
+            survivor.AddComponent<DecolideRigidbodies>().Set("threshold", 1f);
             survivor.AddComponent<CharacterToEnemyFacing>()
                 .Set("baseCharacterRenderer", survivor.GetComponent<SpriteRenderer>())
                 .Set("overlayRenderer", survivor.transform.Find("Sprite").GetComponent<SpriteRenderer>())
@@ -167,7 +175,8 @@ namespace Start
             };
         }
 
-        // The leader's boosts: more maximum health and a quarter more damage with ranged weapons.
+        // The leader's boosts: more maximum health and a quarter more damage with ranged weapons, and
+        // those the run's paths have unlocked.
         private static ScriptableObject[] SquadLeaderBoosts()
         {
             return new ScriptableObject[]
@@ -176,6 +185,25 @@ namespace Start
                 ProjectAsset<LeaderBuffBoostEffect>("Leader Aim", b => b
                     .Set("buffs", new[] { new BuffDefinition { type = BuffType.RangedAttackBoni, amount = 0.25f } })
                     .Set("name", "leader/aim").Set("description", "leader/aim_description"))
+            }.Concat(SquadLeaderUnlocks()).ToArray();
+        }
+
+        // The leader's boosts that the survivor path unlocks with its levels: parts dropped now and
+        // then, a heal for each kill and each part picked up, parts in its sack at each wave start,
+        // and at the first wave a better pistol.
+        public static ScriptableObject[] SquadLeaderUnlocks()
+        {
+            return new ScriptableObject[]
+            {
+                ProjectAsset<LeaderDropEnergy>("Leader Drops", b => b.Set("prefab", new[] { LootPickups().Parts }).Set("timeBetweenDrops", 20f)
+                    .Set("name", "leader/drops").Set("description", "leader/drops_description")),
+                ProjectAsset<LeaderHealOnKill>("Leader Kill Heal", b => b.Set("amount", 2).Set("name", "leader/kill_heal").Set("description", "leader/kill_heal_description")),
+                ProjectAsset<LeaderHealOnPartPickup>("Leader Part Heal", b => b.Set("amount", 3).Set("prefabToCheck", LootPickups().Parts)
+                    .Set("name", "leader/part_heal").Set("description", "leader/part_heal_description")),
+                ProjectAsset<LeaderStartScrap>("Leader Start Parts", b => b.Set("amount", 1).Set("prefab", LootPickups().Parts)
+                    .Set("name", "leader/start_parts").Set("description", "leader/start_parts_description")),
+                ProjectAsset<LeaderStartWeaponUpgrade>("Leader Weapon", b => b.Set("weapon", Pistol()).Set("weaponInventory", WeaponInventory())
+                    .Set("name", "leader/weapon").Set("description", "leader/weapon_description"))
             };
         }
 
@@ -242,6 +270,14 @@ namespace Start
                 .Set("leaderBadge", UI("Leader", panel, Vector2.zero).gameObject)
                 .Set("leaderBuffContainer", leader)
                 .Set("leaderBuffPrefab", EngineLoop.NewPrefab("Leader Boost Line", typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        }
+
+        // What takes a survivor to a point: it fades out, appears there and the squad regroups there.
+        private static GameObject SquadTeleporter()
+        {
+            var teleporter = EngineLoop.NewPrefab("Teleporter", typeof(CharacterTeleporter));
+            teleporter.GetComponent<CharacterTeleporter>().Set("teleportDelay", 1f).Set("activateRegroup", true);
+            return teleporter;
         }
 
         private static HealthThresholdGroup SquadHealthColors()

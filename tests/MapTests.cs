@@ -22,6 +22,7 @@ namespace Game.Tests
             Assert.Equal(mission.MapSettings.sizeVector.x * mission.MapSettings.sizeVector.y, map.Count);
             Assert.True(map.Select(t => t.Split(": ")[1]).Distinct().Count() > 3);
             Assert.Single(map, t => t.EndsWith("Hospital Block") || t.EndsWith("Supermarket Block"));
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpecialBuilding>().Single().GetComponent<LootableHouse>().ContainedPrefabs, p => p.GetComponent<LootableMapPiece>() != null);
             foreach (var tile in generator.Tiles)
             {
                 foreach (var edge in tile.Representation.Connections)
@@ -50,6 +51,11 @@ namespace Game.Tests
             settings.seed++;
             Regenerate(new MapMission("", settings, null, null, "other", null, null));
             Assert.NotEqual(map, Layout(generator));
+            settings.seed = 390418566;
+            settings.sizeVector = new Vector2Int(7, 3);
+            Regenerate(new MapMission("", settings, null, null, "other", null, null));
+            Assert.All(UnityEngine.Object.FindObjectsOfType<DestroyIfNotFrontFacing>().Where(s => s.GetComponentInParent<BorderTileFlag>() == null),
+                s => Assert.True(s.transform.IsReachableFrom(coordinator.SurvivorSpawnPoint.position)));
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -132,6 +138,9 @@ namespace Game.Tests
             Assert.Equal("rescue", sign.ExtraMission.MissionId);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<BillBoardSpawnPoint>(), p => p.transform.position == sign.transform.position);
             Assert.True(sign.transform.position.y < Find<MapGenerationCoordinator>().MapBounds.max.y - 10f);
+            Scenes.ClickLoot(sign.transform.position);
+            EngineLoop.RunUntil(() => sign.WasLootet && sign.CurrentLooter == null, 60f);
+            Assert.Equal("rescue", Find<ExtraMissionManager>().CurrentExtraMissionId);
             Assert.Empty(EngineLoop.Errors);
         }
 

@@ -20,10 +20,11 @@ namespace Game.Tests
             var unlocks = Find<MetaUnlocksPanel>();
             Assert.True(unlocks.IsExpanded);
             var nodes = unlocks.SpawnedItems.Cast<MetaTreeNode>().ToArray();
-            Assert.Equal(3, nodes.Length);
+            Assert.Equal(8, nodes.Length);
             Assert.False(Overlay(nodes[0]).activeSelf);
             Assert.True(Overlay(nodes[1]).activeSelf);
             Assert.Equal(1f, ((CanvasGroup)Start.Fields.Get(nodes[0], "newBadge")).alpha);
+            Assert.Equal(0f, ((CanvasGroup)Start.Fields.Get(nodes[1], "newBadge")).alpha);
             Assert.Equal(2, SavedLeveling("survivor").Level);
             Assert.Null(Find<MenuUnlockShow>());
             Assert.Empty(EngineLoop.Errors);
@@ -61,7 +62,7 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             Assert.Equal(4, tree.SpawnedItems.Count);
             Assert.Equal("ONE SURVIVOR LESS", ((TMPro.TextMeshProUGUI)Start.Fields.Get(tree.SpawnedItems[2], "startingField")).text);
-            Assert.False(preview.gameObject.activeSelf);
+            Assert.Equal("modifiers/fewer_missions", ((AbstractRunModifier)preview.MyObject).Id);
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -72,10 +73,15 @@ namespace Game.Tests
             var game = RAGameManager.FindInstance();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
             LootingTests.WithoutKillDrops();
+            // The squad holds out until then, however the wave goes, and falls then.
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.BuffAccounting.AddBuff(survivor, (int)BuffType.Invincible, 1f);
+            }
             EngineLoop.Run(seconds);
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {
-                survivor.DealDamage(new Damage { damage = 10000f });
+                survivor.DealDamage(new Damage { damage = 10000f, damageType = DamageType.Unblockable });
             }
             EngineLoop.Run(1.5f);
         }

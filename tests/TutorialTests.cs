@@ -1,6 +1,7 @@
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
 using PS.SaveX;
+using Rewired;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -23,7 +24,7 @@ namespace Game.Tests
             Hint("tutorials/walkthrough_base1_end_goal");
             Hint("tutorials/walkthrough_base1_day_counter");
             Hint("tutorials/walkthrough_base1_threat_counter");
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_base1_food_bar", 10f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_base1_food_bar"), 10f);
 
             Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
@@ -33,7 +34,7 @@ namespace Game.Tests
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.True(((BuffAccounting)s.BuffAccounting).HasBuff(BuffID.NeverTires)));
             Assert.Equal(3600f, ((TimeBasedWaveProgress)game.DayProgress).StandardDayLength);
 
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_game1_camera", 30f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_game1_camera"), 30f);
             Assert.Equal(0f, Time.timeScale);
             Hint("tutorials/walkthrough_game1_camera");
             var target = Find<TargetArea>();
@@ -66,21 +67,57 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LosingTheSquadInTheBusBreakdownFinishesTheTutorialAndSavesIt()
+        public void TheTutorialDaysPlayedLeadToTheBusBreakdownWhereLosingTheSquadFinishesTheTutorialAndSavesIt()
         {
             Load("Main Menu");
             Start.Scenes.ClickNewRun();
-            Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
+            var tutorial = TutorialManager.Instance;
+            Hints(15f);
+            Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
-            // The second tutorial day ends in the breakdown stage.
-            TutorialManager.Instance.currentState = TutorialState.BusBreakdown;
+            Hints(8f);
+            // The first day: the squad walks to the marked place and loots the house.
+            var target = Find<TargetArea>();
+            var player = ReInput.players.GetPlayer(0);
+            var regroup = RewiredActionIdHelper.ConvertToId(RewiredButtonKey.UseRegroup);
+            player.SetButton(regroup, true, ReInput.controllers.Mouse);
+            for (var frame = 0; frame < 900 && !target.WasReached; frame++)
+            {
+                Input.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+                EngineLoop.Step(EngineLoop.FrameTime);
+            }
+            player.SetButton(regroup, false, ReInput.controllers.Mouse);
+            Hints(3f);
+            LootTheHouse();
+            Hints(4f);
+            Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
+            WaveTests.ReturnByTruck();
+
+            // The second day: the house hides the map piece.
+            Hints(15f);
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
+            Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
+            Hints(5f);
+            LootTheHouse();
+            for (var second = 0; second < 30 && tutorial.currentState != TutorialState.BusBreakdown; second++)
+            {
+                Hints(1f);
+            }
+            Assert.Equal(1, Start.Scenes.ProjectAsset<MapPieceManager>("Map Pieces").CurrentPieces);
+            Hints(5f);
+            // Back at the truck the bus breaks down: the squad stays out for the night's wave.
+            Start.Scenes.ClickBackToTruck();
+            Hint("tutorials/walkthrough_end_breakdown");
+            Hint("tutorials/walkthrough_end_breakdown_2");
+            Assert.False(Object.FindObjectOfType<BackToTruckButton>(true).isActiveAndEnabled);
 
             foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
             {
                 survivor.DealDamage(new Damage { damage = 10000f, damageType = DamageType.Unblockable });
             }
-            EngineLoop.RunUntil(() => Said() == "tutorials/walkthrough_end_survivors_died", 60f);
+            EngineLoop.RunUntil(() => Says("tutorials/walkthrough_end_survivors_died"), 60f);
 
             Assert.True(TutorialManager.IsTutorialComplete);
             Assert.False(TutorialManager.Instance.Active);
@@ -89,6 +126,7 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
             Hint("tutorials/walkthrough_end_survivors_died");
             Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(EngineLoop.Errors);
         }
 
         [Fact]
@@ -100,7 +138,7 @@ namespace Game.Tests
             var entries = Object.FindObjectsOfType<TutorialIndexBubble>();
             Assert.Equal(2, entries.Length);
             var texts = entries[0].GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
-            Assert.Equal(new[] { "TUTORIALS/PAGE_BASE_ITEMS", "TUTORIALS/PAGE_ITEM_UPGRADES", "TUTORIALS/PAGE_BASE_ITEMS_TITLE" }, texts);
+            Assert.Equal(new[] { "tutorials/page_base_items", "tutorials/page_item_upgrades", "tutorials/page_base_items_title" }.Select(k => Loca.Get(k).ToUpper()), texts);
             Assert.Single(entries[0].GetComponentsInChildren<GifPlayer>());
 
             Start.Scenes.ClickNewRun();
@@ -112,7 +150,7 @@ namespace Game.Tests
             Assert.Equal("1/2", bubble.transform.Find("Page Number").GetComponent<TextMeshProUGUI>().text);
             Start.Scenes.Click(GameObject.Find("Next"));
             EngineLoop.Run(1f);
-            Assert.Equal("TUTORIALS/PAGE_ITEM_UPGRADES", bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Loca.Get("tutorials/page_item_upgrades").ToUpper(), bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
             Start.Scenes.Click(GameObject.Find("Next"));
             EngineLoop.Run(1f);
 
@@ -139,6 +177,32 @@ namespace Game.Tests
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Tutorial") || e.StackTrace.Contains("Teacher"));
         }
 
+        // What the player does with the teacher's hints for a while: clicks each away, the one
+        // still being said at the end too.
+        private static void Hints(float seconds)
+        {
+            var end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < end || (!string.IsNullOrEmpty(Said()) && Time.unscaledTime < end + 10f))
+            {
+                EngineLoop.Run(0.3f);
+                if (Said() != null)
+                {
+                    Input.SetMouseButton(0, true);
+                    EngineLoop.Step(EngineLoop.FrameTime);
+                    Input.SetMouseButton(0, false);
+                    EngineLoop.Step(EngineLoop.FrameTime);
+                }
+            }
+        }
+
+        // A loot click on the day's house, and its search to the end.
+        private static void LootTheHouse()
+        {
+            var house = Object.FindObjectsOfType<LootableHouse>().First(h => !h.WasLootet);
+            Start.Scenes.ClickLoot(house.transform.position);
+            EngineLoop.RunUntil(() => house.WasLootet, 30f);
+        }
+
         // What the teacher says: the text of its open speech bubble.
         private static string Said()
         {
@@ -146,11 +210,18 @@ namespace Game.Tests
             return bubble == null ? null : bubble.GetComponentInChildren<TextMeshProUGUI>().text;
         }
 
+        // Whether the teacher has said the key's text (up to the first value the hint fills in) to its end.
+        private static bool Says(string key)
+        {
+            var bubble = Object.FindObjectsOfType<TeacherSpeechBubble>().FirstOrDefault(b => b.IsExpanded);
+            return Said()?.StartsWith(Loca.Get(key).Split('{')[0]) == true && !(bool)Start.Fields.Get(bubble, "talking");
+        }
+
         // Waits until the teacher has said the hint, then clicks it away.
         private static void Hint(string key)
         {
-            EngineLoop.RunUntil(() => Said() == key, 30f);
-            Assert.Equal(key, Said());
+            EngineLoop.RunUntil(() => Says(key), 30f);
+            Assert.True(Says(key), Said());
             EngineLoop.Run(0.1f);
             Input.SetMouseButton(0, true);
             EngineLoop.Step(EngineLoop.FrameTime);
