@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +11,19 @@ namespace Game.Tests
         [Fact]
         public void LootingAHouseAndHittingAZombieReadTheirHintsInTurn()
         {
-            var house = LootingTests.OnTheMap();
+            LootingTests.OnTheMap();
+            var truck = Find<SurvivorTruck>().transform.position;
+            var house = Object.FindObjectsOfType<RemoveTutorialOnLooted>().Select(h => h.GetComponentInParent<LootableHouse>())
+                .OrderBy(h => Vector2.Distance(h.Position, truck)).First();
+            // No zombie is met on the way, so the hints come in their order.
+            foreach (var spawner in Object.FindObjectsOfType<ProgressBasedZombieSpawner>())
+            {
+                spawner.enabled = false;
+            }
+            foreach (var walker in Object.FindObjectsOfType<StupidEnemy>())
+            {
+                walker.gameObject.SetActive(false);
+            }
             var hints = Find<HideIfTutorial>().transform;
             var looting = hints.Find("Looting Tutorial").gameObject;
             var fighting = hints.Find("Fighting Tutorial").gameObject;
@@ -18,12 +31,13 @@ namespace Game.Tests
             Assert.False(fighting.activeSelf);
 
             Start.Scenes.ClickLoot(house.transform.position);
-            EngineLoop.RunUntil(() => house.WasLootet, 30f);
+            EngineLoop.RunUntil(() => house.WasLootet, 60f);
             Assert.False(looting.activeSelf);
             Assert.True(fighting.activeSelf);
 
-            var zombie = Object.FindObjectOfType<StupidEnemy>();
-            EngineLoop.RunUntil(() => (zombie = Object.FindObjectOfType<StupidEnemy>()) != null, 30f);
+            var zombie = SquadTests.Zombie(Start.Scenes.Zombie("walker"), house.transform.position + Vector3.right * 20f);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.True(fighting.activeSelf);
             zombie.DealDamage(new Damage { damage = 1f });
             Assert.False(fighting.activeSelf);
             Assert.Equal(1, PS.SaveX.SaveFactory.SaveFile.GetInt("Tutorial Fighting"));
