@@ -153,7 +153,16 @@ namespace DG.Tweening.Core
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    // Safe mode captures a tween whose target or field is missing (a destroyed or null
+                    // target's getter or setter fails) and kills it with a warning.
+                    if (DOTween.useSafeMode)
+                    {
+                        Debug.LogWarning("Target or field is missing/null, the tween was killed: " + e.Message);
+                    }
+                    else
+                    {
+                        Debug.LogException(e);
+                    }
                     t.KillNested();
                 }
             }
