@@ -35,11 +35,21 @@ public class TutorialObjectivePanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A factory room forces its title as it sets its objectives during the wave: the compact list
+    /// is shown afresh, and rebuilds for the room's objectives.
+    /// </summary>
     public void ForceTitle(string title)
     {
         if (titleText != null)
         {
             titleText.text = title;
+        }
+        var list = GetComponentInChildren<CompactObjectiveStatusUI>(true);
+        if (list != null)
+        {
+            list.gameObject.SetActive(false);
+            list.gameObject.SetActive(true);
         }
     }
 

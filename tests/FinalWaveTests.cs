@@ -24,7 +24,7 @@ namespace Game.Tests
                 Assert.Equal(i, FinalWaveController.Instance.RoomIndex);
                 titles.Add(((TextMeshProUGUI)Start.Fields.Get(Find<TutorialObjectivePanel>(), "titleText")).text);
                 var listed = Find<CompactObjectiveStatusUI>().GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).Where(t => !t.EndsWith("%")).ToArray();
-                Assert.Equal(Find<MissionBasedObjectiveSysten>().CurrentObjectives.Select(o => o.Description).Take(Mathf.Max(1, listed.Length)), listed);
+                Assert.Equal(Find<MissionBasedObjectiveSysten>().CurrentObjectives.Select(o => o.Description), listed);
                 EarnKey(rooms[i]);
                 OpenDoor(rooms[i]);
                 if (i < rooms.Length - 1)
