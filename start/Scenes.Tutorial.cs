@@ -45,8 +45,8 @@ namespace Start
                 var missions = (MissionSelectionManager)Fields.Get(RAGameManager.FindInstance(), "missionManager");
                 var expedition = missions.DefaultMissionGenerators[0];
                 var mapPiece = TutorialObjective<FindMapPieceObjective>("tutorial_find_map_piece", "objectives/find_map_piece", 1).Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"));
-                missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay, TutorialMap(firstDay.Objectives[1], MapLoot("Parts"))) })
-                    .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives(mapPiece), TutorialMap(null, MapPiecePrefab())) });
+                missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay, TutorialMap(firstDay.Objectives[1], MapLoot("Parts"), TutorialPowerLoot())) })
+                    .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives(mapPiece, TutorialObjective<UseSpecialPowerObjetive>("tutorial_use_power", "objectives/use_special_power", 1)), TutorialMap(null, MapPiecePrefab())) });
                 // Until the roster's part places the reviver that the second day and the breakdown set up.
                 if (Object.FindObjectOfType<Reviver>(true) == null)
                 {
@@ -233,8 +233,15 @@ namespace Start
             return mission;
         }
 
+        // The power the first day's house hides (the tutorial run starts with none), for the second
+        // base visit to equip and the second day to use.
+        private static GameObject TutorialPowerLoot()
+        {
+            return LootPickup<LootablePower>("Tutorial Power Loot").Set("inventory", PowerInventory()).Set("powerList", SpecialPowers()).Set("forcedPower", Power("airstrike")).gameObject;
+        }
+
         // A tutorial day's objectives: walking to the target area, looting the first house (its
-        // target raised by the house's marker), finding a map piece.
+        // target raised by the house's marker), finding a map piece, using a power.
         private static ObjectiveList TutorialObjectives(params AbstractObjectiveDefinition[] objectives)
         {
             return ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", objectives);
@@ -248,7 +255,7 @@ namespace Start
         // The tutorial's map: crossings, and placed first the one that holds the place to walk to,
         // the house to loot with what the day hides in it, the tree for the air strike, the
         // zombies' spawn point and the car barricade.
-        private static TileMapGenSetting TutorialMap(AbstractObjectiveDefinition houseObjective, GameObject loot)
+        private static TileMapGenSetting TutorialMap(AbstractObjectiveDefinition houseObjective, params GameObject[] loot)
         {
             var obstacles = MapObstacleLayer();
             var tile = TutorialCrossing("Tutorial Crossing");
@@ -259,7 +266,7 @@ namespace Start
             target.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             target.AddComponent<RemoveFog>();
             var house = MapHouse(tile.transform, new Vector2(2f, 8f), obstacles, null, false).gameObject;
-            house.AddComponent<TutorialHouseSpawnMarker>().Set("forcedPrefabs", new[] { loot });
+            house.AddComponent<TutorialHouseSpawnMarker>().Set("forcedPrefabs", loot);
             if (houseObjective != null)
             {
                 house.AddComponent<HouseObjectiveMarker>().Set("houseObjective", houseObjective);

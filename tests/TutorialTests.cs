@@ -94,12 +94,24 @@ namespace Game.Tests
             Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
             WaveTests.ReturnByTruck();
 
-            // The second day: the house hides the map piece.
+            // The second base: the power the first house hid goes into the first slot.
             Hints(15f);
+            Start.Scenes.Click(Find<SpecialPowerSlotsPanel>().SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == "airstrike").MyButton);
+            Hints(5f);
+            Assert.Equal("airstrike", SpecialPowerSlotManager.Instance.Slots[0].EquippedContent.Id);
+
+            // The second day: the house hides the map piece, and the power is used once its energy is full.
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning, 30f);
             Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
             Hints(5f);
+            var energy = SpecialPowerSlotManager.Instance.Slots[0].EnergyTypeToUse;
+            EngineLoop.RunUntil(() => energy.AvailableTokens == energy.MaxAmount, 120f);
+            Start.Scenes.UsePowerOnMap();
+            Hints(2f);
+            Assert.Equal(1f, Find<MissionBasedObjectiveSysten>().CurrentObjectives.OfType<UseSpecialPowerObjetive>().Single().Progress);
             LootTheHouse();
             for (var second = 0; second < 30 && tutorial.currentState != TutorialState.BusBreakdown; second++)
             {
