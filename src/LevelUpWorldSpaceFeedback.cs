@@ -2,35 +2,44 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Shows the level-up label above a survivor: it rises, shrinks away and goes back to the pool.
+/// Shows the level-up bubble above a survivor that levels up: further level-ups of the same
+/// survivor while it shows count on it (" x2", " x3"); it closes after its stay, or moves on to
+/// the next survivor that levels up, counting from one again.
 /// </summary>
 public class LevelUpWorldSpaceFeedback : GameObjectSingleton<LevelUpWorldSpaceFeedback>
 {
-    [SerializeField] private GameObject feedbackPrefab;
+    [SerializeField] private LevelUpBubble bubble;
     [SerializeField] private Vector3 offset = new Vector3(0f, 1f, 0f);
-    [SerializeField] private float riseHeight = 1.5f;
-    [SerializeField] private float duration = 1.2f;
+    [SerializeField] private float stayDuration = 2f;
+
+    private const float sameSurvivorDistance = 0.5f;
+    private Vector3 shownAt;
+    private Tween closeTween;
 
     protected override bool dontDestroyOnLoad => false;
 
     public void ShowEmission(Vector3 position)
     {
-        if (feedbackPrefab == null)
+        if (bubble == null)
         {
             return;
         }
 
-        var start = position + offset;
-        var pool = GameObjectSingleton<DDPoolFactory>.Instance.Pool;
-        var instance = pool.RequestInstance(feedbackPrefab.transform, t =>
+        if (!bubble.IsExpanded || (shownAt - position).sqrMagnitude > sameSurvivorDistance * sameSurvivorDistance)
         {
-            t.SetPositionAndRotation(start, Quaternion.identity);
-            t.localScale = feedbackPrefab.transform.localScale;
-        });
+            bubble.Reset();
+            shownAt = position;
+            bubble.transform.position = position + offset;
+        }
+        bubble.AddLevelUp();
 
-        instance.DOKill();
-        instance.DOMoveY(start.y + riseHeight, duration).SetEase(Ease.OutCubic);
-        instance.DOScale(Vector3.zero, duration * 0.3f).SetDelay(duration * 0.7f).SetEase(Ease.InBack)
-            .OnComplete(() => pool.ReturnInstance(instance));
+        closeTween?.Kill();
+        closeTween = DOVirtual.DelayedCall(stayDuration, bubble.Reset);
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        closeTween?.Kill();
     }
 }

@@ -44,8 +44,15 @@ namespace Start
             new GameObject("Health Bar Hover").AddComponent<HealthBarHoverDetector>().Set("playerLayerMask", (LayerMask)(1 << SquadLayer()));
 
             new GameObject("Tombstones").AddComponent<TombstoneSpawner>().Set("tombstonePrefab", EngineLoop.NewPrefab("Tombstone", typeof(SpriteRenderer)));
-            var label = EngineLoop.NewPrefab("Level Up Label", typeof(SpriteRenderer));
-            new GameObject("Level Up Feedback").AddComponent<LevelUpWorldSpaceFeedback>().Set("feedbackPrefab", label);
+            // The world-space bubble over a survivor that levels up, counting its level-ups in a row.
+            var levelUp = UI("Level Up Bubble", null, new Vector2(40f, 20f));
+            levelUp.gameObject.AddComponent<Canvas>();
+            levelUp.gameObject.AddComponent<CanvasGroup>();
+            Text("Level Up", levelUp).text = "Level up!";
+            var bubble = levelUp.gameObject.AddComponent<LevelUpBubble>()
+                .Set("tweenSetting", PanelTween(0.2f, 0.2f))
+                .Set("multiplierField", Text("Multiplier", levelUp));
+            new GameObject("Level Up Feedback").AddComponent<LevelUpWorldSpaceFeedback>().Set("bubble", bubble);
 
             // The map's tiles carry the points idle survivors wander between, in the middle clear of
             // the houses and hazards, none on the border ring.

@@ -34,7 +34,16 @@ namespace Game.Tests
             Assert.Equal(maxHealth + 5, stats.MaxHealth);
             Assert.Equal(stats.MaxHealth, stats.CurrentHealth);
             Assert.Equal(0.1f, survivor.BuffAccounting.ReadBuffSum(BuffType.WeaponDamageFactor), 3);
-            Assert.Contains(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("Level Up Label"));
+            var levelUp = Find<LevelUpBubble>();
+            Assert.True(levelUp.IsExpanded);
+            Assert.Equal((Vector2)survivor.transform.position + Vector2.up, (Vector2)levelUp.transform.position);
+
+            // A second level bought while the bubble shows counts on it; it closes after its stay.
+            UiKitTests.Press(RewiredButtonKey.UpgradeBaseItem);
+            EngineLoop.Run(1f);
+            Assert.Equal(" x2", WeaponTests.Text(levelUp, "multiplierField"));
+            EngineLoop.Run(3f);
+            Assert.False(levelUp.IsExpanded);
             Assert.Empty(EngineLoop.Errors);
         }
 
