@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,7 +34,8 @@ namespace Start
                 .Set("categories", new System.Collections.Generic.List<EncyclopediaCategory>
                 {
                     EncyclopediaCategory("encyclopedia/achievements", Achievements(), new Vector2Int(3, 2)),
-                    EncyclopediaCategory("encyclopedia/zombies", zombies, new Vector2Int(2, 2))
+                    EncyclopediaCategory("encyclopedia/zombies", zombies, new Vector2Int(2, 2)),
+                    EncyclopediaCategory("encyclopedia/weapons", EncyclopediaWeapons(), new Vector2Int(3, 2))
                 })
                 .Set("TitleField", Text("Title", root))
                 .Set("unlockedAmountField", Text("Unlocked", root))
@@ -88,6 +90,13 @@ namespace Start
             category.IconSize = new Vector2(100f, 100f);
             category.IconSpacing = new Vector2(10f, 10f);
             return category;
+        }
+
+        // The weapons tab's entries: the information of each weapon type.
+        private static WeaponInformationList EncyclopediaWeapons()
+        {
+            return MenuAsset<WeaponInformationList>("Weapon Informations").Set("objects", new[] { Pistol() }.Concat(WeaponTypes().Objects<WeaponTypeSpecification>())
+                .Select(t => (ScriptableObject)t.WeaponInformation).ToArray());
         }
 
         private static ZombieType EncyclopediaZombie(string id, Rarity rarity)

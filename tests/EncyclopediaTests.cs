@@ -44,6 +44,10 @@ namespace Game.Tests
             Assert.Equal("ZOMBIES", Text(book, "Title"));
             Assert.Equal("0/3 unlocked", Text(book, "Unlocked"));
             Assert.Equal("LOCKED", Text(bubble, "Title"));
+            Start.Scenes.Click(tabs[2].gameObject);
+            EngineLoop.Run(1f);
+            Assert.Equal("WEAPONS", Text(book, "Title"));
+            Assert.Contains(Icons(book), i => i.MyEntry.Id == "pistol");
 
             Start.Scenes.Click(book.transform.Find("Close").gameObject);
             EngineLoop.Run(1f);
