@@ -57,7 +57,7 @@ namespace Game.Tests
             Scenes.Click(GameObject.Find("Encyclopedia"));
             EngineLoop.Run(1f);
             var book = Find<EncyclopediaPanel>();
-            Scenes.Click(book.GetComponentsInChildren<EncyclopediaCategoryTab>()[2].gameObject);
+            Scenes.Click(book.GetComponentsInChildren<EncyclopediaCategoryTab>()[3].gameObject);
             EngineLoop.Run(1f);
             Scenes.Click(book.GetComponentInChildren<AddSkinCodeButton>().MyButton);
             EngineLoop.Run(0.5f);
