@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,7 +34,8 @@ namespace Start
                 .Set("categories", new System.Collections.Generic.List<EncyclopediaCategory>
                 {
                     EncyclopediaCategory("encyclopedia/achievements", Achievements(), new Vector2Int(3, 2)),
-                    EncyclopediaCategory("encyclopedia/zombies", zombies, new Vector2Int(2, 2))
+                    EncyclopediaCategory("encyclopedia/zombies", zombies, new Vector2Int(2, 2)),
+                    EncyclopediaCategory("encyclopedia/weapons", EncyclopediaWeapons(), new Vector2Int(3, 2))
                 })
                 .Set("TitleField", Text("Title", root))
                 .Set("unlockedAmountField", Text("Unlocked", root))
@@ -68,6 +70,21 @@ namespace Start
             achievements.onClick.AddListener(achievements.gameObject.AddComponent<AchievementButton>().ShowAchievements);
         }
 
+        // In the Game scene: the run's powers and base items found, and each survivor's skin, unlock
+        // their encyclopedia entries.
+        static partial void GameEncyclopedia(GameObject camera, RectTransform canvas)
+        {
+            var persistency = Encyclopedia();
+            var unlocks = new GameObject("Encyclopedia Unlocks");
+            unlocks.AddComponent<UnlockGenericInventoryEncyclopediaEntry>().Set("persistency", persistency).Set("inventory", PowerInventory());
+            unlocks.AddComponent<UnlockGenericInventoryEncyclopediaEntry>().Set("persistency", persistency).Set("inventory", BaseItemInventory());
+            RunOnLoaded(() =>
+            {
+                var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
+                new GameObject("Skin Unlock").AddComponent<UnlockEncyclopediaSkin>().Set("persistency", persistency).transform.SetParent(survivor.transform, false);
+            });
+        }
+
         // The unlock states of the encyclopedia, a project asset the saves of both scenes hold.
         public static EncyclopediaPersistency Encyclopedia()
         {
@@ -88,6 +105,13 @@ namespace Start
             category.IconSize = new Vector2(100f, 100f);
             category.IconSpacing = new Vector2(10f, 10f);
             return category;
+        }
+
+        // The weapons tab's entries: the information of each weapon type.
+        private static WeaponInformationList EncyclopediaWeapons()
+        {
+            return MenuAsset<WeaponInformationList>("Weapon Informations").Set("objects", new[] { Pistol() }.Concat(WeaponTypes().Objects<WeaponTypeSpecification>())
+                .Select(t => (ScriptableObject)t.WeaponInformation).ToArray());
         }
 
         private static ZombieType EncyclopediaZombie(string id, Rarity rarity)

@@ -71,6 +71,7 @@ namespace Start
             var cratePrefab = EngineLoop.NewPrefab("Loot Crate", typeof(RectTransform), typeof(Animator));
             cratePrefab.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Idle" }, new AnimationClip { name = "Open" } } };
             Button("Open Crate", canvas).gameObject.AddComponent<OpenCrateButton>().Set("cratePrefab", cratePrefab.AddComponent<LootCrateInstanceRepresentation>());
+            MonetizeLegacy(canvas);
         }
 
         // A store button of an in-app product: the purchase gives its bundle only once it is paid.
@@ -79,6 +80,27 @@ namespace Start
             var button = Button(product, canvas).gameObject.AddComponent<IAPButton>();
             button.productId = product.ToLowerInvariant().Replace(' ', '_');
             button.onPurchaseComplete.AddListener(_ => give());
+        }
+
+        // The base's older mobile parts: the daily part boost with its toggle (which removes itself,
+        // as the boost is retired), the news ticker with its messages (hidden until shown), and the
+        // year counter that shakes while the parts cover the prestige price.
+        private static void MonetizeLegacy(RectTransform canvas)
+        {
+            new GameObject("Daily Part Boost").AddComponent<DailyPartBoost>();
+            var boost = UI("Daily Boost", canvas, new Vector2(160f, 40f));
+            boost.gameObject.AddComponent<DailyPartBoostRepresentation>().Set("dailyBoostRepresentation", UI("Daily Boost Toggle", boost, new Vector2(40f, 40f)).gameObject.AddComponent<Toggle>());
+
+            var messages = ScriptableObject.CreateInstance<LiveTickerMessages>().Set("messages", new[] { "Survivors spotted downtown", "Parts prices are up", "Stay inside after dark" });
+            var ticker = UI("Live Ticker", canvas, new Vector2(1920f, 40f));
+            var line = UI("Ticker Line", ticker, new Vector2(3000f, 40f));
+            var scroll = ticker.gameObject.AddComponent<ScrollRect>();
+            scroll.content = line;
+            ticker.gameObject.AddComponent<LiveTicker>().Set("messages", messages).Set("scroll", scroll).Set("tickerText", line.gameObject.AddComponent<Text>());
+
+            var year = UI("Year Counter", canvas, new Vector2(200f, 60f));
+            year.gameObject.AddComponent<Animator>();
+            year.gameObject.AddComponent<YearCounterState>();
         }
 
         // A TV button: its screen holds the button, the amount and the parts and scrap icons.

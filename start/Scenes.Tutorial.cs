@@ -33,6 +33,7 @@ namespace Start
             var secondDay = tutorial.AddComponent<SecondDayTutorial>().Set("fallbackWeaponType", Pistol());
             tutorial.AddComponent<BusBreakdownTutorial>();
             TutorialPageButton(canvas, tween);
+            TutorialHints(canvas);
 
             RunOnLoaded(() =>
             {
@@ -45,8 +46,8 @@ namespace Start
                 var missions = (MissionSelectionManager)Fields.Get(RAGameManager.FindInstance(), "missionManager");
                 var expedition = missions.DefaultMissionGenerators[0];
                 var mapPiece = TutorialObjective<FindMapPieceObjective>("tutorial_find_map_piece", "objectives/find_map_piece", 1).Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"));
-                missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay, TutorialMap(firstDay.Objectives[1], MapLoot("Parts"))) })
-                    .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives(mapPiece), TutorialMap(null, MapPiecePrefab())) });
+                missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay, TutorialMap(firstDay.Objectives[1], MapLoot("Parts"), TutorialPowerLoot())) })
+                    .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives(mapPiece, TutorialObjective<UseSpecialPowerObjetive>("tutorial_use_power", "objectives/use_special_power", 1)), TutorialMap(null, MapPiecePrefab())) });
                 // Until the roster's part places the reviver that the second day and the breakdown set up.
                 if (Object.FindObjectOfType<Reviver>(true) == null)
                 {
@@ -83,6 +84,50 @@ namespace Start
 
             TutorialTeacher(canvas, tween);
             new GameObject("Specialization Tutorial").AddComponent<SpecializationTutorial>();
+            TutorialInstructions(scaled);
+        }
+
+        // The hints of a returning player's runs: a page button on looting, shown until a house is
+        // looted, then one on fighting, shown until a zombie is hit. The scripted tutorial gives its
+        // own hints, so they hide while it runs.
+        private static void TutorialHints(RectTransform canvas)
+        {
+            var looting = ProjectAsset<TutorialPage>("Tutorial Looting", p => p.Set("tutorialTitle", "tutorials/page_looting_title").Set("content", new[] { new TutorialSegment { tutorialText = "tutorials/page_looting" } }));
+            var fighting = ProjectAsset<TutorialPage>("Tutorial Fighting", p => p.Set("tutorialTitle", "tutorials/page_fighting_title").Set("content", new[] { new TutorialSegment { tutorialText = "tutorials/page_fighting" } }));
+            var hints = UI("Tutorial Hints", canvas, new Vector2(200f, 80f));
+            hints.gameObject.AddComponent<HideIfTutorial>();
+            Button HintButton(string name, TutorialPage page)
+            {
+                var button = Button(name, hints);
+                button.onClick.AddListener(button.gameObject.AddComponent<TutorialButton>().Set("tutorial", page).Set("bubbleOrigin", button.transform).HandlePress);
+                return button;
+            }
+            HintButton("Looting Tutorial", looting);
+            var fight = HintButton("Fighting Tutorial", fighting).gameObject;
+            fight.SetActive(false);
+            hints.gameObject.AddComponent<EnableWhenTutorialFinished>().Set("tutorial", looting).Set("target", fight);
+            RunOnLoaded(() =>
+            {
+                var house = (GameObject)Fields.Get(Object.FindObjectOfType<LootableHouseSpawner>(), "lootableHousePrefab");
+                new GameObject("Looting Hint").AddComponent<RemoveTutorialOnLooted>().Set("tutorial", looting).transform.SetParent(house.transform, false);
+                var walker = Zombie("walker").LeveledPrefabs[0];
+                if (walker.GetComponentInChildren<RemoveTutorialOnDamage>(true) == null)
+                {
+                    new GameObject("Fighting Hint").AddComponent<RemoveTutorialOnDamage>().Set("tutorial", fighting).transform.SetParent(walker.transform, false);
+                }
+            });
+        }
+
+        // The index's instructions: two pages with next and previous buttons.
+        private static void TutorialInstructions(RectTransform window)
+        {
+            var root = UI("Instructions", window, new Vector2(600f, 400f));
+            var pages = new[] { UI("Instructions Page 1", root, new Vector2(600f, 300f)).gameObject, UI("Instructions Page 2", root, new Vector2(600f, 300f)).gameObject };
+            var next = Button("Next Instructions", root);
+            var previous = Button("Previous Instructions", root);
+            var panel = root.gameObject.AddComponent<InstructionsPanel>().Set("nextButton", next).Set("previousButton", previous).Set("pages", pages);
+            next.onClick.AddListener(panel.NextPage);
+            previous.onClick.AddListener(panel.PrevoiusPage);
         }
 
         // The tutorial pages, project assets whose names their read state is saved under.
@@ -233,8 +278,15 @@ namespace Start
             return mission;
         }
 
+        // The power the first day's house hides (the tutorial run starts with none), for the second
+        // base visit to equip and the second day to use.
+        private static GameObject TutorialPowerLoot()
+        {
+            return LootPickup<LootablePower>("Tutorial Power Loot").Set("inventory", PowerInventory()).Set("powerList", SpecialPowers()).Set("forcedPower", Power("airstrike")).gameObject;
+        }
+
         // A tutorial day's objectives: walking to the target area, looting the first house (its
-        // target raised by the house's marker), finding a map piece.
+        // target raised by the house's marker), finding a map piece, using a power.
         private static ObjectiveList TutorialObjectives(params AbstractObjectiveDefinition[] objectives)
         {
             return ScriptableObject.CreateInstance<ObjectiveList>().Set("objectives", objectives);
@@ -248,7 +300,7 @@ namespace Start
         // The tutorial's map: crossings, and placed first the one that holds the place to walk to,
         // the house to loot with what the day hides in it, the tree for the air strike, the
         // zombies' spawn point and the car barricade.
-        private static TileMapGenSetting TutorialMap(AbstractObjectiveDefinition houseObjective, GameObject loot)
+        private static TileMapGenSetting TutorialMap(AbstractObjectiveDefinition houseObjective, params GameObject[] loot)
         {
             var obstacles = MapObstacleLayer();
             var tile = TutorialCrossing("Tutorial Crossing");
@@ -259,7 +311,7 @@ namespace Start
             target.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             target.AddComponent<RemoveFog>();
             var house = MapHouse(tile.transform, new Vector2(2f, 8f), obstacles, null, false).gameObject;
-            house.AddComponent<TutorialHouseSpawnMarker>().Set("forcedPrefabs", new[] { loot });
+            house.AddComponent<TutorialHouseSpawnMarker>().Set("forcedPrefabs", loot);
             if (houseObjective != null)
             {
                 house.AddComponent<HouseObjectiveMarker>().Set("houseObjective", houseObjective);
