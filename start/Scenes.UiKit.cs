@@ -191,32 +191,37 @@ namespace Start
                 info.gameObject.AddComponent<StandardDescriptionButton>().Set("heading", "interface/day_info").Set("description", "interface/day_info_description").Set("pivot", info);
             }
 
-            // The campfire's flames play their frames, its animator starts a little late so the
-            // base's props don't move in step, and it starts burning.
+            // The campfire's flames play their frames.
             var campfire = GameObject.Find("Campfire");
             if (campfire != null)
             {
-                campfire.GetComponent<Animator>().enabled = false;
-                campfire.AddComponent<EnableAnimatorAfterDelay>().Set("maxDelay", 0.5f);
-                campfire.AddComponent<ForceAnimatorParameter>().Set("parameter", "burning").Set("state", true);
                 var flames = new GameObject("Flames").AddComponent<SpriteRenderer>();
                 flames.transform.SetParent(campfire.transform, false);
                 var burning = ScriptableObject.CreateInstance<Tweenimation>().Set("frames", new[] { BlankSprite(), BlankSprite(), BlankSprite() }).Set("frameRate", 8f).Set("loop", true).Set("randomStartFrame", true);
                 Wired(flames.gameObject, () => flames.gameObject.AddComponent<Tweenimator>().Set("targetRenderer", flames).Set("startingAnimation", burning));
             }
 
-            // A tombstone takes one of its stones, and the level-up label shows its sign.
+            // A tombstone takes one of its stones.
             var tombstones = Object.FindObjectOfType<TombstoneSpawner>();
             if (tombstones != null)
             {
                 var tombstone = (GameObject)Fields.Get(tombstones, "tombstonePrefab");
                 tombstone.AddComponent<SpriteChanger>().Set("spriteRenderes", new[] { tombstone.GetComponent<SpriteRenderer>() }).Set("possibleSprites", new[] { BlankSprite(), BlankSprite() });
             }
-            var levelUp = Object.FindObjectOfType<LevelUpWorldSpaceFeedback>();
-            if (levelUp != null)
+
+            // The victory bubble's bus drives, its animator starting a little late so its props
+            // don't move in step; its parallax layers take their picture each time they show.
+            var bus = Object.FindObjectOfType<LoadingBubbleBus>(true);
+            if (bus != null)
             {
-                var label = (GameObject)Fields.Get(levelUp, "feedbackPrefab");
-                label.AddComponent<SpriteSwitcher>().Set("targetRenderer", label.GetComponent<SpriteRenderer>()).Set("spriteToUse", BlankSprite());
+                var driving = bus.GetComponentInChildren<Animator>(true);
+                driving.enabled = false;
+                driving.gameObject.AddComponent<EnableAnimatorAfterDelay>().Set("maxDelay", 0.5f);
+                driving.gameObject.AddComponent<ForceAnimatorParameter>().Set("parameter", "driving").Set("state", true);
+                foreach (var layer in bus.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.name.StartsWith("Parallax ")))
+                {
+                    Wired(layer.gameObject, () => layer.gameObject.AddComponent<SpriteSwitcher>().Set("targetRenderer", layer).Set("spriteToUse", BlankSprite()));
+                }
             }
         }
 
