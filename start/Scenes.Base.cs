@@ -22,6 +22,7 @@ namespace Start
                 .Set("inventory", Fields.Get(save, "equipableInventory"))
                 .Set("roomLookup", rooms)
                 .Set("tieredCosts", new RoomManager.TieredCostGroup[0]);
+            BaseItemLogic(canvas);
             RunOnLoaded(() =>
             {
                 manager.Set("rocketManager", Fields.Get(Fields.Get(RAGameManager.FindInstance(), "runPersistency"), "rocketManager"));
@@ -178,18 +179,25 @@ namespace Start
                 .Set("foodText", Text("Food Cost", card));
         }
 
-        // The sandbags, with their upgrade: while in a slot each lowers the damage every survivor
-        // takes, through an effect on the survivor prefab, which the run builds.
+        // The game's item list: each item with its upgrade; the daily draws from it, the shop sells
+        // from it, the save looks items up in it.
+        public static BaseItemList BaseItems()
+        {
+            return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new[]
+            {
+                "medkit", "sandbags", "generator", "burger", "calculator", "copycat", "domino", "recycler", "funnel", "scissors", "lucky_coin"
+            }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", BaseItem(id + "_upgrade"))).ToArray()));
+        }
+
+        // The base items' effects: the sandbags lower the damage every survivor takes and the burger
+        // raises their health after a won wave (effects on the survivor prefab, which the run
+        // builds); the other items' logic stands in the base, each switched by its item and upgrade.
         private static void BaseItemEffects()
         {
             new GameObject("Upgrade Cost Modifier").AddComponent<UpgradeCostModifierProvider>();
-            var sandbags = BaseItem("sandbags");
-            var upgrade = BaseItem("sandbags_upgrade");
-            sandbags.Set("upgrade", upgrade);
-
             var survivor = (GameObject)Fields.Get(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
             var buffs = survivor.GetComponent<EntityBuffs>() ?? survivor.AddComponent<EntityBuffs>();
-            foreach (var item in new[] { sandbags, upgrade })
+            foreach (var item in new[] { BaseItem("sandbags"), BaseItem("sandbags_upgrade") })
             {
                 var effect = new GameObject(item.Id + " Effect");
                 effect.transform.SetParent(survivor.transform, false);
@@ -199,6 +207,122 @@ namespace Start
                     .Set("buffType", BuffType.DamageResistance)
                     .Set("value", 0.25f);
             }
+            var health = survivor.GetComponent<IncreaseMaxHealthOnWaveWon>() ?? survivor.AddComponent<IncreaseMaxHealthOnWaveWon>();
+            var burger = new GameObject("burger Effect");
+            burger.transform.SetParent(survivor.transform, false);
+            ItemEffect(burger, BaseItem("burger"), () => { }, () => { }, health.SetAmount, 5);
+            ItemEffect(burger, BaseItem("burger_upgrade"), () => { }, () => { }, health.SetAmount, 10);
+
+            var funnel = Object.FindObjectOfType<FunnelSystem>();
+            funnel.Set("refillers", Object.FindObjectsOfType<SpecialPowerSlotProxy>().Select(p => p.GetComponent<EnergyRefiller>()).ToArray());
+            Object.FindObjectOfType<DicePowerLogic>().Set("slotManager", Object.FindObjectOfType<SpecialPowerSlotManager>());
+            var rater = (RunRater)Fields.Get(RAGameManager.FindInstance(), "runRater");
+            Object.FindObjectOfType<CalculatorItemLogic>().Set("ratingReferences", rater.OrderedRatables.OfType<KillRatingPoints>().ToArray());
+        }
+
+        // The logic of the items in the base, with the feedback bar and the world marks they show.
+        private static void BaseItemLogic(RectTransform canvas)
+        {
+            var root = new GameObject("Base Item Logic", typeof(BaseEquip)).transform;
+            var bar = EngineLoop.NewPrefab("Bar Item Feedback", typeof(RectTransform));
+            bar.AddComponent<BarItemFeedback>()
+                .Set("iconImage", UI("Icon", bar.transform, new Vector2(40f, 40f)).gameObject.AddComponent<Image>())
+                .Set("textField", Text("Text", bar.transform))
+                .Set("upgradeIcon", UI("Upgrade Icon", bar.transform, Vector2.zero).gameObject);
+            var mark = EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer));
+            mark.AddComponent<ItemFeedback>().Set("iconRenderer", mark.GetComponent<SpriteRenderer>()).Set("textField", Text("Text", mark.transform));
+            root.gameObject.AddComponent<ItemFeedbackManager>()
+                .Set("barFeedbackPrefab", bar.GetComponent<BarItemFeedback>())
+                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(600f, 60f)))
+                .Set("worldFeedbackPrefab", mark.GetComponent<ItemFeedback>());
+            root.gameObject.AddComponent<BurgerItemFeedback>()
+                .Set("itemRef", BaseItem("burger")).Set("initialDelay", 0.5f).Set("initialDelayPerSurvivor", 0.2f)
+                .Set("delayBetweenFeedbacks", 0.5f).Set("feedbackShowTime", 1.5f);
+
+            var calculator = ItemLogic<CalculatorItemLogic>(root, "calculator").Set("apsAndPrecisionBuffPerStep", 0.05f).Set("damageBuffPerStep", 0.05f).Set("stepSize", 1);
+            calculator.gameObject.AddComponent<CalculatorItemFeedback>().Set("itemRef", BaseItem("calculator"))
+                .Set("calcDescription", BaseItemDescription("calculator", ScriptableObject.CreateInstance<CalculatorDescriptionProvider>().Set("statsDescriptionWrapper", "base_items/calculator_damage")))
+                .Set("calcUpgradeDescription", BaseItemDescription("calculator_upgrade", ScriptableObject.CreateInstance<CalculatorDescriptionProvider>().Set("statsDescriptionWrapper", "base_items/calculator_speed")));
+            ItemEffects(calculator.gameObject, "calculator", calculator.ActivateCalculator, calculator.DeactivateCalculator, calculator.ActivateCalcUpgrade, calculator.DeactivateCalcUpgrade);
+
+            var copycat = ItemLogic<CopycatItemLogic>(root, "copycat").Set("playerInventory", BaseItemInventory()).Set("possibleEquipables", BaseItems()).Set("copyCatItem", BaseItem("copycat"));
+            foreach (var id in new[] { "copycat", "copycat_upgrade" })
+            {
+                BaseItemDescription(id, ScriptableObject.CreateInstance<CopycatDescriptionProvider>().Set("copiedDescriptionWrapper", "base_items/copied").Set("copiedDescriptionColor", Color.yellow));
+            }
+            ItemEffects(copycat.gameObject, "copycat", copycat.ActivateCopyCat, copycat.DisableCopyCat, copycat.ActivateUpgrade, copycat.DisableUpgrade);
+
+            var dice = Power("dice");
+            var diceDescription = ScriptableObject.CreateInstance<DiceDescriptionProvider>().Set("standardDescription", "powers/dice_description")
+                .Set("copiedDescriptionWrapper", "base_items/copied").Set("copiedDescriptionColor", Color.yellow);
+            dice.Set("optionalDescriptionProvider", diceDescription);
+            ((ScriptableObject)dice.Upgrade).Set("optionalDescriptionProvider", ScriptableObject.Instantiate(diceDescription)
+                .Set("standardDescription", "powers/dice_upgraded_description").Set("isForUpgrade", true));
+            ItemLogic<DicePowerLogic>(root, "dice").Set("playerInventory", PowerInventory()).Set("possibleEquipables", SpecialPowers()).Set("dicePowerDefinition", dice);
+
+            var domino = ItemLogic<DominoItemLogic>(root, "domino");
+            domino.gameObject.AddComponent<DominoItemFeedback>().Set("itemRef", BaseItem("domino"));
+            ItemEffects(domino.gameObject, "domino", () => { domino.IsActive = true; domino.ActivateDomino(); }, () => { domino.IsActive = false; domino.DeactivateDomino(); },
+                domino.ActivateDominoUpgrade, domino.DeactivateDominoUpgrade);
+
+            var recycler = ItemLogic<FoodRecycler>(root, "recycler").Set("chanceToRecycle", 30).Set("foodAmount", 2).Set("itemRef", BaseItem("recycler")).Set("feedbackShowTime", 1.5f).Set("feedbackDelay", 1f);
+            recycler.gameObject.SetActive(false);
+            recycler.gameObject.AddComponent<OnEnableFeedbackForEquipEffect>().Set("equipableHolder", BaseItem("recycler"));
+            ItemEffects(root.gameObject, "recycler", () => recycler.gameObject.SetActive(true), () => recycler.gameObject.SetActive(false), () => recycler.IncreaseFoodPayout(2), () => recycler.IncreaseFoodPayout(-2));
+            RunPoint("Food Recycled Pivot", null, new Vector3(2f, 24f, 0f)).gameObject.AddComponent<FoodRecycledFeedbackPivot>();
+
+            ItemLogic<FunnelSystem>(root, "funnel").Set("funnelItems", new[] { BaseItem("funnel") });
+
+            var scissors = ItemLogic<ScissorsItemLogic>(root, "scissors").Set("itemRef", BaseItem("scissors")).Set("feedbackShowTime", 1f).Set("standardChance", 0.05f).Set("upgradeChance", 0.1f);
+            ItemEffects(scissors.gameObject, "scissors", scissors.ActivateScissors, scissors.DeactivateScissors, scissors.ActivateScissorsUpgrade, scissors.DeactivateScissorsUpgrade);
+
+            var lucky = ItemLogic<ItemUpgrader>(root, "lucky_coin").Set("itemInventory", BaseItemInventory()).Set("itemRef", BaseItem("lucky_coin")).Set("feedbackShowTime", 1.5f);
+            ItemEffects(lucky.gameObject, "lucky_coin", () => lucky.AddChance(20f), () => lucky.AddChance(-20f), () => lucky.AddChance(20f), () => lucky.AddChance(-20f));
+        }
+
+        // The medkit's heal, among the basic heals while the medkit is in a slot.
+        private static Usable MedkitHeal(Transform parent, EnergyType energy)
+        {
+            var heal = HealUsable("Medkit Heal", parent, energy, 10, "usables/medkit_heal");
+            heal.GetComponent<SurvivorHealer>().Set("healAmount", 60);
+            heal.gameObject.AddComponent<EquipLock>().Set("equipableHolder", BaseItem("medkit"));
+            return heal;
+        }
+
+        private static T ItemLogic<T>(Transform parent, string id) where T : Component
+        {
+            var go = new GameObject(id + " Logic");
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        // The effects of an item and its upgrade: each calls its logic's switch on and off.
+        private static void ItemEffects(GameObject go, string id, UnityAction on, UnityAction off, UnityAction upgradeOn, UnityAction upgradeOff)
+        {
+            ItemEffect(go, BaseItem(id), on, off, null, 0);
+            ItemEffect(go, BaseItem(id + "_upgrade"), upgradeOn, upgradeOff, null, 0);
+        }
+
+        // An equip effect; an amount given goes to the call while the item is in a slot and back to 0 after.
+        private static void ItemEffect(GameObject go, IEquipable item, UnityAction on, UnityAction off, UnityAction<int> amount, int value)
+        {
+            var equipped = new UnityEvent();
+            var unequipped = new UnityEvent();
+            equipped.AddListener(on);
+            unequipped.AddListener(off);
+            if (amount != null)
+            {
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(equipped, amount, value);
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(unequipped, amount, 0);
+            }
+            go.AddComponent<GenericEquipEffect>().Set("equipableHolder", item).Set("actionWhenEquipped", equipped).Set("actionWhenUnequipped", unequipped);
+        }
+
+        // The description an item's logic computes, on the item's asset.
+        private static T BaseItemDescription<T>(string id, T description) where T : AbstractDescriptionProvider
+        {
+            BaseItem(id).Set("optionalDescriptionProvider", description.Set("standardDescription", "base_items/" + id + "_description").Set("isForUpgrade", id.EndsWith("_upgrade")));
+            return description;
         }
     }
 }

@@ -61,15 +61,6 @@ namespace Start
                 .Set("connectionTimeout", new TimeoutTimer());
         }
 
-        // The game's item database: the daily draws from it, the save looks items up in it.
-        private static BaseItemList BaseItems()
-        {
-            return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new ScriptableObject[]
-            {
-                BaseItem("medkit").Set("guid", "medkit"), BaseItem("sandbags").Set("guid", "sandbags"), BaseItem("generator").Set("guid", "generator")
-            }));
-        }
-
         private static DailyModifierLookup DailyModifiers()
         {
             return ProjectAsset<DailyModifierLookup>("Daily Modifiers", l => l.Set("objects", new ScriptableObject[]

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -33,7 +34,7 @@ namespace Start
             var strikeEnergy = PowerEnergy("Airstrike Energy", 20, root.transform);
             var strike = AirstrikeUsable("Airstrike", root.transform, strikeEnergy, 20, "usables/airstrike", 1, enemies);
             manager.Set("healUsable", heal).Set("airstrikeUsable", strike);
-            PowerCategory(basics, "Heal", heal, healEnergy, tween);
+            PowerCategory(basics, "Heal", heal, healEnergy, tween, MedkitHeal(root.transform, healEnergy));
             PowerCategory(basics, "Airstrike", strike, strikeEnergy, tween);
             PowerButton(heal.gameObject, RewiredButtonKey.UseHeal, heal.gameObject.AddComponent<ControllerActivatedUsable>().Set("usable", heal).ActivateUsable);
             PowerButton(strike.gameObject, RewiredButtonKey.UseAirStrike, strike.gameObject.AddComponent<ControllerActivatedUsable>().Set("usable", strike).ActivateUsable);
@@ -80,7 +81,7 @@ namespace Start
         // The game's power databases: the daily draws from it, the save looks powers up in it.
         public static SpecialPowerList SpecialPowers()
         {
-            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new ScriptableObject[] { Power("airstrike"), Power("heal"), Power("orbital_laser") }));
+            return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new ScriptableObject[] { Power("airstrike"), Power("heal"), Power("orbital_laser"), Power("dice") }));
         }
 
         // The powers the run has found.
@@ -187,11 +188,11 @@ namespace Start
         }
 
         // A basic power's toggle with its icon, energy bar and the selector of the category's usables.
-        private static void PowerCategory(RectTransform parent, string name, Usable usable, EnergyType energy, PanelTweenSetting tween)
+        private static void PowerCategory(RectTransform parent, string name, Usable usable, EnergyType energy, PanelTweenSetting tween, params Usable[] more)
         {
             var rect = UI(name + " Category", parent, new Vector2(100f, 100f));
             var portrait = rect.gameObject.AddComponent<BasicPowerCategoryPortrait>()
-                .Set("category", new BasicPowerCategoryPortrait.UsableCategory { categoryName = name }.Set("usables", new[] { usable }))
+                .Set("category", new BasicPowerCategoryPortrait.UsableCategory { categoryName = name }.Set("usables", new[] { usable }.Concat(more).ToArray()))
                 .Set("iconImage", UI("Icon", rect, new Vector2(80f, 80f)).gameObject.AddComponent<Image>());
             portrait.toggle = rect.gameObject.AddComponent<Toggle>();
             var bar = UI("Energy", rect, new Vector2(100f, 10f));

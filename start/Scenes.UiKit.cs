@@ -37,7 +37,7 @@ namespace Start
             bubble.gameObject.AddComponent<BaseItemInfoBubble>()
                 .Set("tweenSetting", tween)
                 .Set("nameField", Text("Name", bubble))
-                .Set("descriptionObject", UI("Description", bubble, Vector2.zero).gameObject)
+                .Set("descriptionObject", UI("Description", bubble, Vector2.zero).gameObject.AddComponent<VariableItemDescriptionProvider>().gameObject)
                 .Set("descriptionField", Text("Description Text", bubble))
                 .Set("flavourTextField", Text("Flavour", bubble))
                 .Set("swapButton", UI("Swap", bubble, Vector2.zero).gameObject)

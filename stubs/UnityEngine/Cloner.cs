@@ -211,6 +211,11 @@ namespace UnityEngine
                 var copiedEvent = (Events.UnityEventBase)Activator.CreateInstance(t);
                 foreach (var call in unityEvent.Listeners)
                 {
+                    if (call.Target is Events.IArgumentCall argumentCall && argumentCall.Call.Target is Object callTarget && map.TryGetValue(callTarget, out var copiedCallTarget))
+                    {
+                        copiedEvent.Listeners.Add(argumentCall.With(Delegate.CreateDelegate(argumentCall.Call.GetType(), copiedCallTarget, argumentCall.Call.Method)));
+                        continue;
+                    }
                     copiedEvent.Listeners.Add(call.Target is Object target && map.TryGetValue(target, out var copiedTarget)
                         ? Delegate.CreateDelegate(call.GetType(), copiedTarget, call.Method) : call);
                 }
