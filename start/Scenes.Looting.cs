@@ -21,6 +21,18 @@ namespace Start
                 .Set("itemList", LootList(pickups.Parts, 5f, pickups.Food, 3f, pickups.Weapon, 1f));
             LootPlaceOnMap(LootContainerPrefab(), new Vector2(-5f, -3f));
             RunOnLoaded(LootSquad);
+
+            // The loot button's glyph over the loot the pointer is on, and the gamepad's loot button,
+            // which loots at the screen's centre while a gamepad is used.
+            var glyph = UI("Context Loot Glyph", canvas, new Vector2(120f, 40f));
+            var shown = UI("Glyph", glyph, new Vector2(120f, 40f)).gameObject;
+            glyph.gameObject.AddComponent<CanvasGroup>();
+            glyph.gameObject.AddComponent<ContextLootGlyphFeedback>().Set("tweenSetting", PanelTween(0.2f, 0.2f)).Set("hidableObject", shown).Set("text", Text("Text", shown.transform));
+            var looter = new GameObject("Controller Looter", typeof(HideIfNotUsingController));
+            PowerButton(looter, RewiredButtonKey.UseLooter, looter.AddComponent<ControllerActivatedLooter>().ActivateLooter);
+            // The boss drops parts now and then while it is hit.
+            Zombie("butcher").LeveledPrefabs[0].gameObject.AddComponent<GivePartsOnHit>()
+                .Set("chanceToGive", 0.3f).Set("dropTimeout", 2f).Set("onHitAmount", new GameBalance.GameEconomyAmount { Parts = 2 });
         }
 
         public struct LootPickupSet
@@ -30,6 +42,10 @@ namespace Start
             public GameObject Tools;
             public GameObject Weapon;
             public GameObject Power;
+            public GameObject Bandage;
+            public GameObject EnergyDrink;
+            public GameObject Item;
+            public GameObject PartsBundle;
         }
 
         // The pickups a lootable drops: parts, food and tools for the loot sack, a weapon rolled by
@@ -49,15 +65,30 @@ namespace Start
                 .Set("targetInventory", WeaponInventory())
                 .Set("weaponRenderer", new[] { weapon.GetComponent<SpriteRenderer>() })
                 .Set("allowCharacterLoot", true);
+            var rareness = UI("Rareness", weapon.transform, Vector2.zero).gameObject.AddComponent<SpriteRenderer>();
+            weapon.gameObject.AddComponent<SpecialLootHighlight>().Set("rarenessIndicators", new[] { rareness }).Set("lineRarenessIndicators", new LineRenderer[0]);
+            var bundle = LootPickup<RewardWorldspaceLoot>("Parts Bundle Loot").Set("reward", new RewardDefinition
+            {
+                RewardType = ScriptableObject.CreateInstance<PartsRewardType>().Set("icon", RunBlankSprite()), Arguments = new RewardArguments { Amount = 25 }
+            });
+            bundle.Set("iconImage", UI("Icon", bundle.transform, new Vector2(1f, 1f)).gameObject.AddComponent<Image>());
+            var parts = LootCurrency("Parts Loot", new GameBalance.GameEconomyAmount { Parts = 10 });
+            parts.AddComponent<DestroyWithChance>().Set("setting", ProjectAsset<ScrapOnlyAtEndOfDay>("Scrap Only At End Of Day"));
             return lootPickups = new LootPickupSet
             {
-                Parts = LootCurrency("Parts Loot", new GameBalance.GameEconomyAmount { Parts = 10 }),
+                Parts = parts,
                 Food = LootCurrency("Food Loot", new GameBalance.GameEconomyAmount { Food = 1 }),
                 Tools = LootCurrency("Tools Loot", new GameBalance.GameEconomyAmount { Tools = 1 }),
                 Weapon = weapon.gameObject,
                 Power = LootPickup<LootablePower>("Power Loot")
                     .Set("inventory", PowerInventory())
-                    .Set("powerList", SpecialPowers()).gameObject
+                    .Set("powerList", SpecialPowers()).gameObject,
+                Bandage = LootPickup<HealLoot>("Bandage Loot").Set("amount", 20).gameObject,
+                EnergyDrink = LootPickup<BuffLootable>("Energy Drink Loot").Set("buffLength", 20f)
+                    .Set("buffs", new[] { new BuffDefinition { type = BuffType.AttackSpeedFactor, amount = 0.2f } }).gameObject,
+                Item = LootPickup<DropableRareItem>("Base Item Loot").Set("baseEquipables", BaseItems()).Set("inventory", BaseItemInventory())
+                    .Set("forcedItems", new BaseItemDefinition[0]).gameObject,
+                PartsBundle = bundle.gameObject
             };
         }
 
@@ -67,8 +98,8 @@ namespace Start
         // loot and a chance of rare loot as the level rises.
         public static WorldLootCrateSpecification[] LootCrateTypes(LootPickupSet pickups)
         {
-            var regular = LootList(pickups.Parts, 6f, pickups.Food, 3f, pickups.Tools, 1f);
-            var rare = LootList(pickups.Weapon, 3f, pickups.Power, 1f);
+            var regular = LootList(pickups.Parts, 6f, pickups.Food, 3f, pickups.Tools, 1f, pickups.Bandage, 1f);
+            var rare = LootList(pickups.Weapon, 3f, pickups.Power, 1f, pickups.Item, 1f, pickups.EnergyDrink, 1f, pickups.PartsBundle, 1f);
             return new[] { 1, 2, 3, 4, 5 }.Select(level => ScriptableObject.CreateInstance<WorldLootCrateSpecification>()
                 .Set("minRandomItems", level + 1)
                 .Set("maxRandomItems", level + 3)
@@ -91,6 +122,7 @@ namespace Start
         public static SearchableContainer LootContainerPrefab()
         {
             var car = Lootable<SearchableContainer>("Searchable Car", 3f, new Vector2(2f, 1f));
+            car.gameObject.AddComponent<ContainerWeaponLoot>();
             return car.Set("containerRenderer", car.GetComponent<SpriteRenderer>()).Set("searchedSprite", RunBlankSprite());
         }
 
@@ -177,7 +209,10 @@ namespace Start
             if (survivor.GetComponent<LootableProgressLootBehaviour>() == null)
             {
                 survivor.AddComponent<LootableProgressLootBehaviour>();
+                survivor.AddComponent<LootHandler>().Set("enemyLayerMask", (LayerMask)(1 << CombatLayer("EnemyUnit")));
+                survivor.AddComponent<PickUpInRadius>().Set("lootActionRadius", 0.5f).Set("mask", (LayerMask)1).Set("moveSpeed", 2f).Set("pickUpRate", 0.5f).Set("radius", 1.5f);
             }
+            Object.FindObjectOfType<global::TileMapGenerator>().gameObject.AddComponent<CleanupLootshines>();
             new GameObject("Zombie Loot Drops").AddComponent<ZombieDropOnDeathManager>()
                 .Set("prefab", LootPickups().Parts)
                 .Set("dropChance", 0.25f)
@@ -196,6 +231,41 @@ namespace Start
                 };
             }
             RAGameManager.FindInstance().WaveWon += wave => Debug.Log($"Loot carried home: {GameBalance.Instance.TemporaryBalance.Parts} parts, {GameBalance.Instance.TemporaryBalance.Food} food, {GameBalance.Instance.TemporaryBalance.Tools} tools");
+        }
+
+        // What a house block holds besides its houses: a tree whose fruit a survivor shakes down
+        // (more on a rare map), leaving a stump, and a treasure that only a survivor whose skill
+        // reached its top level finds; the shine over each house with loot, cleaned up as the wave
+        // begins where a house holds none (by the tile map, which holds the tiles).
+        public static void LootTileLootables(Transform tile)
+        {
+            foreach (var house in tile.GetComponentsInChildren<CompositePrefab>())
+            {
+                new GameObject("Loot Shine", typeof(SpriteRenderer), typeof(LootShine)).transform.SetParent(house.transform, false);
+            }
+            var pickups = LootPickups();
+            var tree = Lootable<LootableTree>("Lootable Tree", 2f, new Vector2(1f, 1f), tile);
+            tree.transform.localPosition = new Vector3(5f, 5f, 0f);
+            var stump = new GameObject("Stump", typeof(SpriteRenderer));
+            stump.transform.SetParent(tree.transform, false);
+            stump.SetActive(false);
+            var fruit = new GameObject("Fruit", typeof(SpriteRenderer));
+            fruit.transform.SetParent(tree.transform, false);
+            tree.Set("visualLootHolder", fruit).Set("destroyable", stump);
+            var content = tree.gameObject.AddComponent<ManualProgressLootableContent>().Set("lootAmount", 2).Set("possibleWeightedLoot", new[]
+            {
+                new WeightedLoot { Prefab = pickups.Food, Amount = 1, Weight = 3 }, new WeightedLoot { Prefab = pickups.Parts, Amount = 1, Weight = 1 }
+            });
+            var rare = tree.gameObject.AddComponent<RareMissionModifier>().Set("RareMissionChange", new UnityEngine.Events.UnityEvent());
+            UnityEditor.Events.UnityEventTools.AddIntPersistentListener(rare.RareMissionChange, Fields.Setter<int>(content, "LootAmount"), 4);
+            RunOnLoaded(() => rare.Set("missionManager", RAGameManager.FindInstance().MissionManager));
+
+            var treasure = Lootable<LootableTreasure>("Treasure", 3f, new Vector2(1f, 1f), tile);
+            treasure.transform.localPosition = new Vector3(5f, 2f, 0f);
+            var chest = new GameObject("Chest", typeof(SpriteRenderer));
+            chest.transform.SetParent(treasure.transform, false);
+            treasure.Set("neccessarySkill", RunPersistency().Skins.Objects<CharacterSkinDefinition>().First(s => s.Skill != null).Skill)
+                .Set("prefabLoot", pickups.Tools).Set("visualLootHolder", chest);
         }
 
         // A lootable prefab, or one in a building prefab.

@@ -78,6 +78,10 @@ namespace Start
                 MapPoint<CrateSpawnPoint>("Crate Spawn", tile.transform, new Vector2(8f, 2f));
                 MapPoint<BillBoardSpawnPoint>("Billboard Spawn", tile.transform, new Vector2(8f, 3.5f)).gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
                 MapPoint<InitialLurkingZombieSpawnpoint>("Lurking Zombies", tile.transform, new Vector2(2f, 3.5f)).Set("spawnRadius", 1f).gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
+                if (directions.Length == 0)
+                {
+                    LootTileLootables(tile.transform);
+                }
                 bank.Tiles.Add(tile.GetComponent<TilePrefab>());
             }
 
