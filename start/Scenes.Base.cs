@@ -106,6 +106,12 @@ namespace Start
             built.AddListener(() => room.SetActive(true));
             var removed = new UnityEvent();
             removed.AddListener(() => room.SetActive(false));
+            // The base's graph is scanned again once a room stands or goes.
+            RunOnLoaded(() =>
+            {
+                built.AddListener(Object.FindObjectOfType<AStarBaseRescanner>().ScheduleRefresh);
+                removed.AddListener(Object.FindObjectOfType<AStarBaseRescanner>().ScheduleRefresh);
+            });
             holder.AddComponent<GenericEquipEffect>()
                 .Set("equipableHolder", definition)
                 .Set("actionWhenEquipped", built)

@@ -17,6 +17,7 @@ namespace Start
             var tween = PanelTween(0.2f, 0.2f);
 
             new GameObject("Pause").AddComponent<PauseManager>();
+            new GameObject("Menu Map", typeof(GenerateMenuMap));
 
             var difficulties = Difficulties();
             var easy = difficulties.Objects<Difficulty>()[0];

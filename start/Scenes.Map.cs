@@ -30,6 +30,7 @@ namespace Start
             var astar = new GameObject("A*").AddComponent<AstarPath>();
             astar.gameObject.AddComponent<GraphUpdateManager>();
             astar.gameObject.AddComponent<AStarGraphResizer>();
+            astar.gameObject.AddComponent<AStarBaseRescanner>();
             var grid = astar.data.AddGraph<GridGraph>();
             grid.nodeSize = 1f;
             grid.collision.mask = 1 << obstacles;
@@ -81,26 +82,31 @@ namespace Start
                 if (directions.Length == 0)
                 {
                     LootTileLootables(tile.transform);
+                    MapDestroyables(tile.transform);
                 }
                 bank.Tiles.Add(tile.GetComponent<TilePrefab>());
             }
 
-            var specials = new[] { typeof(Hospital), typeof(Supermarket) }.Select(kind =>
-            {
-                var tile = MapTile(kind.Name + " Block", obstacles);
-                MapSpecialBuilding(tile.transform, kind, obstacles);
-                var cluster = ScriptableObject.CreateInstance<FirstPassTile>();
-                cluster.name = tile.name;
-                cluster.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile.GetComponent<TilePrefab>() });
-                return cluster;
-            }).ToArray();
             var settings = ScriptableObject.CreateInstance<TileMapGenSetting>();
             settings.name = "Map";
             settings.TileSize = new Vector2(10f, 10f);
             settings.GenerateEdgeTiles = true;
             settings.tileBank.Add(bank);
-            settings.firstPasses.Add(new TileMapGenSetting.FirstPass { possibleTiles = specials });
+            settings.firstPasses.Add(new TileMapGenSetting.FirstPass { possibleTiles = MapSpecialTiles() });
             return settings;
+        }
+
+        // The special buildings the first pass may place, each filling a house block: project
+        // assets, which a map event may also ask for.
+        public static FirstPassTile[] MapSpecialTiles()
+        {
+            var kinds = new[] { typeof(Hospital), typeof(Supermarket), typeof(FireStation), typeof(Garage), typeof(Gym), typeof(HardwareStore), typeof(Warehouse), typeof(BurgerBuilding), typeof(Graveyard) };
+            return kinds.Select(kind => ProjectAsset<FirstPassTile>(kind.Name + " Block", cluster =>
+            {
+                var tile = MapTile(kind.Name + " Block", MapObstacleLayer());
+                MapSpecialBuilding(tile.transform, kind, MapObstacleLayer());
+                cluster.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile.GetComponent<TilePrefab>() });
+            })).ToArray();
         }
 
         // A tile, its corner at the cell's corner: roads from the middle to the given edges; every
@@ -108,7 +114,8 @@ namespace Start
         // neighbouring tile.
         private static GameObject MapTile(string name, int obstacles, params Direction[] roads)
         {
-            var root = EngineLoop.NewPrefab(name, typeof(TilePrefab));
+            var root = EngineLoop.NewPrefab(name, typeof(TilePrefab), typeof(RootPrefab));
+            MapPiece("Ground", root.transform, new Vector2(5f, 5f), typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = MapTileSet().GroundSprite;
             var tile = root.GetComponent<TilePrefab>();
             tile.Connections = MapDirections.Select(d => new ConnectionSpecification(roads.Contains(d) ? ConnectionType.Road : ConnectionType.House, d)).ToList();
             tile.joiners = new List<TileJoiner>();
@@ -188,12 +195,61 @@ namespace Start
         // A building's root, its rect spanning the building, with its walls.
         private static Transform MapComposite(string name, Transform tile, Vector2 position, Vector2 size, int obstacles)
         {
-            var building = MapPiece(name, tile, position, typeof(RectTransform), typeof(CompositePrefab));
+            var building = MapPiece(name, tile, position, typeof(RectTransform), typeof(CompositePrefab), typeof(BuildingHeightController));
             ((RectTransform)building.transform).sizeDelta = size;
+            building.GetComponent<BuildingHeightController>().BuildingHeight = size.y;
             var walls = MapPiece("Walls", building.transform, new Vector2(0f, 0.25f), typeof(BoxCollider2D));
             walls.layer = obstacles;
             walls.GetComponent<BoxCollider2D>().size = size - new Vector2(0f, 0.5f);
             return building.transform;
+        }
+
+        // A tree and a car wreck on a house block, which an explosion breaks: the tree bursts and
+        // leaves its trunk, the wreck burns out; a tree grown into another one is removed.
+        private static void MapDestroyables(Transform tile)
+        {
+            var tree = MapPiece("Destroyable Tree", tile, new Vector2(3.5f, 5f), typeof(RectTransform), typeof(BoxCollider2D), typeof(DestroyableTree), typeof(DestroyOnOverlap));
+            ((RectTransform)tree.transform).sizeDelta = Vector2.one;
+            var crown = MapPiece("Crown", tree.transform, Vector2.zero, typeof(SpriteRenderer), typeof(Tweenimator));
+            crown.GetComponent<Tweenimator>().Set("targetRenderer", crown.GetComponent<SpriteRenderer>());
+            var trunk = MapPiece("Trunk", tree.transform, Vector2.zero, typeof(SpriteRenderer));
+            trunk.SetActive(false);
+            tree.GetComponent<DestroyableTree>()
+                .Set("tweenimator", crown.GetComponent<Tweenimator>())
+                .Set("explosion", ProjectAsset<Tweenimation>("Tree Explosion", t => t.Set("frames", new[] { RunBlankSprite() }).Set("frameRate", 12f)))
+                .Set("trunk", trunk)
+                .Set("shadow", MapPiece("Shadow", tree.transform, Vector2.zero, typeof(SpriteRenderer)));
+            tree.GetComponent<DestroyOnOverlap>().Set("raycastingLayer", (LayerMask)1).Set("toDestroy", tree);
+
+            var wreck = MapPiece("Car Wreck", tile, new Vector2(6.5f, 5f), typeof(BoxCollider2D), typeof(DestroyableObject));
+            var burnt = MapPiece("Burnt", wreck.transform, Vector2.zero, typeof(SpriteRenderer));
+            burnt.SetActive(false);
+            wreck.GetComponent<DestroyableObject>().Set("objectToShow", burnt).Set("objectToHide", MapPiece("Intact", wreck.transform, Vector2.zero, typeof(SpriteRenderer)));
+        }
+
+        // The ground, border and water art of the map's tiles.
+        private static MapGenTileSet MapTileSet()
+        {
+            return ProjectAsset<MapGenTileSet>("mapset", set => set.Set("groundSprites", new[] { RunBlankSprite() }).Set("deathzoneSprite", RunBlankSprite()).Set("waterSprite", RunBlankSprite()));
+        }
+
+        // A car blocking the road: its wreck takes hits until it breaks, then the road opens and
+        // the graph under it is updated.
+        public static void MapCarBarricade(Transform tile, Vector2 position, int obstacles)
+        {
+            var barricade = MapPiece("Car Barricade", tile, position, typeof(BoxCollider2D));
+            var bounds = barricade.GetComponent<BoxCollider2D>();
+            bounds.size = new Vector2(3f, 3f);
+            bounds.isTrigger = true;
+            var obstacle = MapPiece("Obstacle", barricade.transform, Vector2.zero, typeof(BoxCollider2D));
+            obstacle.layer = obstacles;
+            obstacle.GetComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
+            var wreck = MapPiece("Wreck", barricade.transform, Vector2.zero, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(DestroyableHouse));
+            var broken = MapPiece("Broken", barricade.transform, Vector2.zero, typeof(SpriteRenderer));
+            broken.SetActive(false);
+            var car = barricade.AddComponent<CarBarricade>().Set("graphBounds", bounds).Set("obstacleHolder", obstacle.transform);
+            var house = wreck.GetComponent<DestroyableHouse>().Set("intactObject", wreck).Set("destroyedObject", broken);
+            house.onDestroyed.AddListener(car.RemoveBarricade);
         }
 
         private static T MapPoint<T>(string name, Transform parent, Vector2 position) where T : Component
@@ -242,6 +298,7 @@ namespace Start
                 }).ToArray());
 
             new GameObject("Hazard Manager").AddComponent<HazardManager>();
+            RunPoint("Survivor Spawn Event Location", null, new Vector3(3f, 20f, 0f)).gameObject.AddComponent<SurvivorSpawnEventLocation>();
             new GameObject("Billboard Spawner").AddComponent<BillBoardSpawner>()
                 .Set("lootableSigns", new[] { MapLootable<LootableSign>("Billboard", 2f) })
                 .Set("rayCheckMask", (LayerMask)(1 << obstacles))
@@ -359,7 +416,13 @@ namespace Start
             var missions = (MissionSelectionManager)Fields.Get(RAGameManager.FindInstance(), "missionManager");
             var expedition = missions.DefaultMissionGenerators[0];
             var rescue = MapMission(expedition, "rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>());
-            missions.Set("regularMissionGenerators", new[] { rescue, MapMission(expedition, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>()) });
+            var scavenge = ScriptableObject.CreateInstance<ScavenegeMissionAdjuster>().Set("minSpawnAdjustFactor", 1.5f).Set("maxSpawnAdjustFactor", 2f);
+            missions.Set("regularMissionGenerators", new[] { rescue, MapMission(expedition, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>()), MapMission(expedition, "scavenge", scavenge) });
+            var survivor = ((SurvivorForLootLevel[])Fields.Get(Object.FindObjectOfType<SurvivorLootSpawner>(), "survivorForLootLevels"))[0].SurvivorPrefab;
+            foreach (var finder in missions.EventMissionGenerators.OfType<FindSurvivorGenerator>())
+            {
+                finder.Set("survivorPrefab", survivor);
+            }
             foreach (var sign in (LootableSign[])Fields.Get(Object.FindObjectOfType<BillBoardSpawner>(), "lootableSigns"))
             {
                 sign.ExtraMission = rescue;

@@ -81,7 +81,7 @@ namespace Start
                 .Set("eventProbability", 0.3f)
                 .Set("steps", new[]
                 {
-                    new GameEventProgression.ProgressionStep { fromProgress = 0f, events = new AbstractGameEvent[] { MissionEvent<BaseAttackEvent>("base_attack"), Airstrikes(1, 1.5f), ZombieBoss() } },
+                    new GameEventProgression.ProgressionStep { fromProgress = 0f, events = new AbstractGameEvent[] { MissionEvent<BaseAttackEvent>("base_attack"), Airstrikes(1, 1.5f), ZombieBoss() }.Concat(MapEvents()).ToArray() },
                     new GameEventProgression.ProgressionStep { fromProgress = 0.5f, events = new AbstractGameEvent[] { Airstrikes(2, 2f) } }
                 });
             var expedition = ScriptableObject.CreateInstance<MapMissionGenerator>()
@@ -111,7 +111,9 @@ namespace Start
                     new AbstractScriptableListWithAmount { possibleItemList = RunDatabase<WeaponTypeList>(Pistol()), inventory = weapons, amount = 1 }
                 }),
                 EventMission<AllLevelUpMissionGenerator>("all_level_up", 3).Set("level", 1),
-                EventMission<WeaponUpgraderEventGenerator>("weapon_upgrade", 3).Set("inventory", weapons).Set("possibleMods", new WeaponStatsModifierFactory[0])
+                EventMission<WeaponUpgraderEventGenerator>("weapon_upgrade", 3).Set("inventory", weapons).Set("possibleMods", new WeaponStatsModifierFactory[0]),
+                EventMission<FindSurvivorGenerator>("find_survivor", 1, ScriptableObject.CreateInstance<GraveyardAvailability>()).Set("survivorLevel", 1),
+                EventMission<UpgraderEventGenerator>("item_upgrade", 3).Set("inventory", BaseItemInventory())
             };
 
             return ScriptableObject.CreateInstance<MissionSelectionManager>()
@@ -148,6 +150,21 @@ namespace Start
                 .Set("missionColor", new Color(0.8f, 0.2f, 0.2f));
             gameEvent.name = id;
             return gameEvent;
+        }
+
+        // The map events: a garage, a hardware store while an item is still to be found, or a
+        // special building drawn for the day placed on the mission's map first, or a quiet day.
+        private static AbstractGameEvent[] MapEvents()
+        {
+            var specials = MapSpecialTiles();
+            return new AbstractGameEvent[]
+            {
+                MissionEvent<AddFirstPassTileEvent>("garage").Set("tile", specials.First(t => t.name == "Garage Block")),
+                MissionEvent<AddLootGivingFirstPassTile>("hardware_store").Set("tile", specials.First(t => t.name == "HardwareStore Block"))
+                    .Set("restriction", ScriptableObject.CreateInstance<MapEventItemRestriction>().Set("inventory", BaseItemInventory()).Set("items", BaseItems())),
+                MissionEvent<AddRandomFirstPassTile>("special_building").Set("tiles", specials),
+                MissionEvent<BlankEvent>("quiet_day")
+            };
         }
 
         private static AirstrikedamageModifier Airstrikes(int tier, float damageBoost)

@@ -59,6 +59,7 @@ namespace Start
                 .Set("openTarget", RunPoint("Gate Open", gate.transform, new Vector3(2f, 20f, 0f)))
                 .Set("tweenDuration", 1f)
                 .Set("closeDelayOnArrriveAtBase", 0.5f);
+            RunPoint("Base Entrance", gate.transform, new Vector3(0f, 19f, 0f)).gameObject.AddComponent<BaseEntrance>();
 
             var nightMode = game.AddComponent<NightMode>()
                 .Set("duration", 1f)

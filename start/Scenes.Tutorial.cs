@@ -255,6 +255,7 @@ namespace Start
             TutorialMarker<TutorialHouseSpawnMarker>("House Marker", tile.transform, new Vector3(-3f, 3f, 0f));
             TutorialMarker<TutorialAirstrikeTreeMarker>("Airstrike Tree", tile.transform, new Vector3(3f, -3f, 0f)).AddComponent<RemoveFog>();
             TutorialMarker<TutorialZombieSpawnMarker>("Zombie Spawn", tile.transform, new Vector3(-4f, -4f, 0f));
+            MapCarBarricade(tile.transform, new Vector2(8.5f, 5f), MapObstacleLayer());
             var settings = ScriptableObject.CreateInstance<TileMapGenSetting>();
             settings.TileSize = new Vector2(10f, 10f);
             settings.tileBank.Add(new TileMapGenSetting.TileBank { Tiles = { tile } });

@@ -21,7 +21,7 @@ namespace Game.Tests
             var map = Layout(generator);
             Assert.Equal(mission.MapSettings.sizeVector.x * mission.MapSettings.sizeVector.y, map.Count);
             Assert.True(map.Select(t => t.Split(": ")[1]).Distinct().Count() > 3);
-            Assert.Single(map, t => t.EndsWith("Hospital Block") || t.EndsWith("Supermarket Block"));
+            Assert.Equal(1 + mission.RequiredTiles.Count, map.Count(t => t.EndsWith(" Block") && !t.EndsWith("House Block")));
             foreach (var tile in generator.Tiles)
             {
                 foreach (var edge in tile.Representation.Connections)
@@ -66,7 +66,7 @@ namespace Game.Tests
             EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
             Assert.Contains($"{origin}: {special.name}", Layout(generator));
             Regenerate((IMapMission)RAGameManager.FindInstance().MissionManager.SelectedMission);
-            Assert.Equal(1, generator.PlayableTiles.Count(t => t.Representation.GetComponentInChildren<SpecialBuilding>() != null));
+            Assert.Equal(1 + ((MapMission)RAGameManager.FindInstance().MissionManager.SelectedMission).RequiredTiles.Count, generator.PlayableTiles.Count(t => t.Representation.name.Contains(" Block") && !t.Representation.name.StartsWith("House Block")));
             Assert.Empty(EngineLoop.Errors);
         }
 

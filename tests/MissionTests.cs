@@ -76,7 +76,7 @@ namespace Game.Tests
         [InlineData(1, 0, 0, new[] { "chill", "rest" })]
         [InlineData(2, 1, 0, new[] { "training", "weapon_crafting" })]
         [InlineData(2, 1, 1, new[] { "clean_up", "training", "weapon_crafting" })]
-        [InlineData(0, 1, 0, new[] { "all_level_up", "weapon_upgrade" })]
+        [InlineData(0, 1, 0, new[] { "all_level_up", "item_upgrade", "weapon_upgrade" })]
         public void EventMissionsComeFromThePiecesTierAndOnlyWhenTheirRulesAllowThem(int pieces, int wave, int threat, string[] offered)
         {
             Load("Game");
@@ -95,8 +95,8 @@ namespace Game.Tests
             Load("Game");
             var game = RAGameManager.FindInstance();
             var events = (GameEventProgression)Start.Fields.Get(game.MissionManager.DefaultMissionGenerators[0], "gameEventProgression");
-            Assert.Equal(new[] { "base_attack", "airstrike_1", "boss" }, events.AvailableEvents(0f, 3, 3).Select(e => e.ID));
-            Assert.Equal(new[] { "base_attack", "boss", "airstrike_2" }, events.AvailableEvents(0.6f, 3, 3).Select(e => e.ID));
+            Assert.Equal(new[] { "base_attack", "airstrike_1", "boss", "garage", "hardware_store", "special_building", "quiet_day" }, events.AvailableEvents(0f, 3, 3).Select(e => e.ID));
+            Assert.Equal(new[] { "base_attack", "boss", "garage", "hardware_store", "special_building", "quiet_day", "airstrike_2" }, events.AvailableEvents(0.6f, 3, 3).Select(e => e.ID));
             var targets = Find<BaseAttackUnitSpecifier>().Attackables;
             var card = OpenMissionCards()[0];
             ((MapMission)card.Mission).PickedModifierEvent = events.AvailableEvents(0f, 3, 3)[0];
