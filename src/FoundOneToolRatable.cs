@@ -29,11 +29,27 @@ public class FoundOneToolRatable : AbstractRunRatingPoints
     }
 
 
+    // The balance outlives the run's assets, so one handler serves the asset that tracks now.
+    private static FoundOneToolRatable tracking;
+
     public override void StartTracking()
     {
+        tracking = this;
+        GameBalance.Instance.ToolBalance.BalanceChanged -= OnToolBalanceChanged;
+        GameBalance.Instance.ToolBalance.BalanceChanged += OnToolBalanceChanged;
+    }
+
+    private static void OnToolBalanceChanged(float amount)
+    {
+        if (amount >= 1 && tracking != null)
+        {
+            tracking.FoundTool();
+        }
     }
 
     public override void StopTracking()
     {
+        GameBalance.Instance.ToolBalance.BalanceChanged -= OnToolBalanceChanged;
+        tracking = null;
     }
 }

@@ -30,7 +30,7 @@ namespace Start
             }
             var list = ScriptableObject.CreateInstance<AchievementList>().Set("objects", new ScriptableObject[]
             {
-                Achievement("survive_night"), Achievement("finish_tutorial"), Achievement("stockpile_food"), Achievement("kill_walkers")
+                Achievement("survive_night"), Achievement("finish_tutorial"), Achievement("stockpile_food"), Achievement("kill_walkers"), Achievement("fill_room_slots")
             });
             list.name = "Achievements";
             return list;

@@ -47,6 +47,27 @@ namespace Start
                     .Set("fill", UI("Fill", counter, Vector2.one).gameObject.AddComponent<Image>());
             });
 
+            BaseRoom(rooms, "armory", new Vector3(6f, 22f, 0f), room =>
+            {
+                var weapon = new GameObject("Repaired Weapon", typeof(SpriteRenderer));
+                weapon.transform.SetParent(room.transform, false);
+                new GameObject("Rarity", typeof(SpriteRenderer)).transform.SetParent(weapon.transform, false);
+                room.AddComponent<RepairRarestWeaponEveryDay>()
+                    .Set("weaponInventory", WeaponInventory())
+                    .Set("validRaritiesForMods", new Rarity[0])
+                    .Set("weaponFeedback", weapon)
+                    .Set("hammerAnimator", room.AddComponent<Animator>())
+                    .Set("checkboxFeedback", RoomCheckmark(room.transform));
+            });
+            BaseRoom(rooms, "training_ground", new Vector3(-10f, 24f, 0f), room => room.AddComponent<LevelUpAllOnObjectiveComplete>()
+                .Set("objective", ProjectAsset<CompleteSingleObjectiveRatable>("Completed Objectives", r => r.Set("nameKey", "rating/objectives").Set("pointsPerObjective", 50)))
+                .Set("checkmark", RoomCheckmark(room.transform)));
+            BaseRoom(rooms, "car_workshop", new Vector3(10f, 24f, 0f), room => room.AddComponent<RewardForLootingCars>()
+                .Set("countNeeded", 2)
+                .Set("economyAmount", new GameBalance.GameEconomyAmount { Parts = 15 }));
+            new GameObject("Room Slots Achievement").AddComponent<FillAllRoomSlotsAchievement>()
+                .Set("persistency", Encyclopedia()).Set("data", Achievements().Objects<AchievementData>().First(a => a.name == "fill_room_slots")).Set("slotManager", slots);
+
             var view = UI("Rooms", canvas, new Vector2(600f, 200f));
             for (int i = 0; i < slots.NumSlots; i++)
             {
@@ -70,13 +91,25 @@ namespace Start
                 Room("scrap_yard", 0, new GameBalance.GameEconomyAmount { Tools = 1 }),
                 Room("watchtower", 0, new GameBalance.GameEconomyAmount { Tools = 1, Parts = 20 }),
                 Room("salvage_depot", 1, new GameBalance.GameEconomyAmount { Tools = 2, Parts = 40 }),
-                Room("rocket_workshop", 1, new GameBalance.GameEconomyAmount { Tools = 3, Parts = 60 }));
+                Room("rocket_workshop", 1, new GameBalance.GameEconomyAmount { Tools = 3, Parts = 60 }),
+                Room("armory", 0, new GameBalance.GameEconomyAmount { Tools = 1, Parts = 30 }),
+                Room("car_workshop", 0, new GameBalance.GameEconomyAmount { Tools = 1, Parts = 20 }),
+                Room("training_ground", 1, new GameBalance.GameEconomyAmount { Tools = 2, Parts = 50 }));
             var save = ScriptableObject.CreateInstance<RoomPersistency>()
                 .Set("equipableInventory", ScriptableObject.CreateInstance<Inventory>())
                 .Set("itemTypeList", rooms)
                 .Set("roomSlotManager", slots);
             save.name = "Room Persistency";
             return save;
+        }
+
+        // The check mark that rises over a room when its effect acts.
+        private static RoomFeedbackIcon RoomCheckmark(Transform room)
+        {
+            var mark = new GameObject("Check Mark", typeof(SpriteRenderer));
+            mark.transform.SetParent(room, false);
+            mark.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+            return mark.AddComponent<RoomFeedbackIcon>().Set("height", 0.5f);
         }
 
         private static RoomDefinition Room(string id, int tier, GameBalance.GameEconomyAmount cost)

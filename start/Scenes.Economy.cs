@@ -17,7 +17,7 @@ namespace Start
             panel.AddComponent<CurrencyPanel>().Set("hidingCanvasGroup", panel.AddComponent<CanvasGroup>());
             EconomyOverview<GameBalanceOverview>("Parts", panel.transform);
             var food = EconomyOverview<FoodBalanceOverview>("Food", panel.transform);
-            EconomyOverview<ToolBalanceOverview>("Tools", panel.transform);
+            EconomyOverview<ToolBalanceOverview>("Tools", panel.transform).gameObject.AddComponent<HideIfNeverFoundTools>().Set("ratable", FoundOneTool());
             EconomyFoodForecast(canvas, food);
 
             var feeding = new GameObject("Food Resource Effect").AddComponent<FoodResourceEffect>();
@@ -27,6 +27,17 @@ namespace Start
                 .Set("feedbackPrefab", EngineLoop.NewPrefab("Starved Mark", typeof(SpriteRenderer)));
 
             var origin = RunPoint("Balance Origin", null, new Vector3(0f, 24f, 0f));
+            // The stockpiles in the base, growing with the balances.
+            for (var i = 0; i < 3; i++)
+            {
+                var pile = RunPoint(new[] { "Parts", "Food", "Tools" }[i] + " Stockpile", null, new Vector3(-3f + 3f * i, 27f, 0f)).gameObject;
+                var objects = Enumerable.Range(0, 5).Select(n => RunPoint("Pile " + n, pile.transform, new Vector3(0.3f * n, 0f, 0f)).gameObject).ToArray();
+                pile.AddComponent<BaseCurrencyRepresentation>()
+                    .Set("currencyType", System.Enum.ToObject(typeof(BaseCurrencyRepresentation).GetNestedType("CurrencyType", System.Reflection.BindingFlags.NonPublic), i))
+                    .Set("maxAmount", new[] { 200, 50, 10 }[i])
+                    .Set("transitionDuration", 0.3f)
+                    .Set("objects", objects);
+            }
             RunOnLoaded(() => EconomyWiring(feeding, origin));
         }
 
@@ -57,6 +68,12 @@ namespace Start
 
         }
 
+
+        // Whether a tool was ever found in the run: the workshop's badge and the tools overview wait for it.
+        public static FoundOneToolRatable FoundOneTool()
+        {
+            return ProjectAsset<FoundOneToolRatable>("Found One Tool", r => r.Set("nameKey", "rating/tool"));
+        }
 
         private static T EconomyOverview<T>(string name, Transform parent) where T : AbstractBalanceOverview
         {

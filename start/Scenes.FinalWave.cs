@@ -25,6 +25,7 @@ namespace Start
             var key = EngineLoop.NewPrefab("Factory Key", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(LootableFactoryKey));
 
             var kills = FactoryObjective<FactoryKillObjective>("factory_kills");
+            var cars = FactoryLootObjective<LootableCarDefiner>("factory_cars", 0);
             var machineHall = FactoryRoom("Machine Hall", zombies, true, room =>
                 FactoryMachine<GenericLootableMachine>(room, new Vector3(3f, 5f, 0f), FactoryChain(room)).Set("openedSprite", RunBlankSprite()));
             var packingLine = FactoryRoom("Packing Line", zombies, true, room => FactoryChain(room));
@@ -33,13 +34,19 @@ namespace Start
                 .Set("containedPrefabs", new[] { key }));
             var standardRooms = new AbstractFactoryEventRoom[]
             {
-                FactoryEvent<LootAllLotables>("loot_machines", machineHall, key, FactoryObjective<PickUpTheKeyObjective>("factory_key")),
+                FactoryEvent<LootAllLotables>("loot_machines", machineHall, key, FactoryObjective<PickUpTheKeyObjective>("factory_key"),
+                    FactoryLootObjective<MachineDefiner>("factory_machines", 1)),
                 FactoryEvent<LastZombieHasTheKeyEvent>("last_zombie", packingLine, key, kills)
                     .Set("zombieProgression", zombies).Set("amount", 3).Set("killObjective", kills),
-                FactoryEvent<StopTheMachineEvent>("stop_machine", pressRoom, key, FactoryObjective<StopMachineObjective>("factory_machine"))
-                    .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", ZombieBoss())
+                FactoryEvent<StopTheMachineEvent>("stop_machine", pressRoom, key, FactoryObjective<StopMachineObjective>("factory_machine"),
+                    FactoryLootObjective<GenericDefiner>("factory_console", 1, d => d.Set("typeName", "FactoryMachineShutdown")))
+                    .Set("initialZombieAmount", 2).Set("sightRange", 6).Set("bossEvent", ZombieBoss()),
+                // The storage's zombies come from its own spawner; its key is in one of its cars.
+                FactoryEvent<FactoryEventRoomNormalSpawns>("storage", FactoryRoom("Storage", zombies, true, room => FactoryStorage(room.transform, cars, key)), key,
+                    cars, FactoryLootObjective<VendingMachineDefiner>("factory_vending", 1))
+                    .Set("initialZombieAmount", 2).Set("sightRange", 6)
             };
-            var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), key, FactoryObjective<PickUpTheKeyObjective>("factory_key"))
+            var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), FactoryBossKey(), FactoryObjective<PickUpTheKeyObjective>("factory_key"))
                 .Set("enemy", walker.LeveledPrefabs[0].gameObject).Set("initialZombieAmount", 2).Set("sightRange", 6);
             var entrance = FactoryEvent<NothingFactoryEvent>("entrance", FactoryRoom("Entrance", zombies, false, room =>
                 RunPoint("Escape Point", room.transform, new Vector3(5f, 1f, 0f)).gameObject.AddComponent<FactoryEscapePoint>()), key);
@@ -150,6 +157,17 @@ namespace Start
             tile.joiners = new List<TileJoiner>();
             var roof = FactoryPart("Roof", go.transform, new Vector3(5f, 5f, 0f));
             roof.AddComponent<FactoryRoof>().Set("renderers", new[] { roof.GetComponent<SpriteRenderer>() });
+            // The front wall fades while the camera looks into the room.
+            go.AddComponent<FactoryCameraTransition>().Set("segments", new[]
+            {
+                new FactoryCameraTransition.TransitionSegment
+                {
+                    renderers = new[] { FactoryPart("Front Wall", go.transform, new Vector3(5f, 0.5f, 0f)).GetComponent<SpriteRenderer>() },
+                    renderersWhenBelowCamera = new[] { FactoryPart("Wall Shadow", go.transform, new Vector3(5f, 0f, 0f)).GetComponent<SpriteRenderer>() },
+                    bottomThreshholdTransform = RunPoint("Room Bottom", go.transform, new Vector3(5f, 0f, 0f)),
+                    topThreshholdTransform = RunPoint("Room Top", go.transform, new Vector3(5f, 10f, 0f))
+                }
+            });
             FactoryPart("Light", go.transform, new Vector3(5f, 5f, 0f)).AddComponent<Light2D>();
 
             var spawner = FactorySpawner(go.transform, zombies, 1);
@@ -247,6 +265,38 @@ namespace Start
                 .Set("spawnPoints", new Transform[0])
                 .Set("zombieProgression", zombies)
                 .Set("noAutoStart", true);
+        }
+
+        // What the storage holds: its cars, each counting toward the cars to search once it is
+        // filled, the first with the door's key, and a vending machine.
+        private static void FactoryStorage(Transform room, AbstractObjectiveDefinition cars, GameObject key)
+        {
+            foreach (var x in new[] { 2f, 8f })
+            {
+                var car = LootContainerPrefab(room).Set("containedPrefabs", x < 5f ? new[] { key } : new GameObject[0]);
+                car.transform.localPosition = new Vector3(x, 3f, 0f);
+                car.gameObject.AddComponent<DynamicCarMarker>().Set("targetObjective", cars);
+            }
+            VendingMachinePrefab(room).transform.localPosition = new Vector3(5f, 2f, 0f);
+        }
+
+        // An objective to search what its definer picks among the lootables in the room.
+        private static AbstractObjectiveDefinition FactoryLootObjective<T>(string id, int quantity, System.Action<T> setup = null) where T : AbstractProgressLootableDefiner
+        {
+            var definer = ScriptableObject.CreateInstance<T>();
+            setup?.Invoke(definer);
+            return FactoryObjective<LootProgressLootableObjective>(id).Set("definer", definer).Set("quantity", quantity).Set("memoryKey", "progressLootable_" + id);
+        }
+
+        // The last door's key: it shows only once no boss is left and no newer such key lies on
+        // the map.
+        private static GameObject FactoryBossKey()
+        {
+            var key = EngineLoop.NewPrefab("Boss Key", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(LootableFactoryKey));
+            var shown = FactoryPart("Key", key.transform, Vector3.zero);
+            shown.SetActive(false);
+            key.AddComponent<BossKeyLoot>().Set("representation", shown);
+            return key;
         }
 
         private static GameObject FactoryPart(string name, Transform parent, Vector3 localPosition)

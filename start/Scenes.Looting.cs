@@ -19,7 +19,6 @@ namespace Start
             var pickups = LootPickups();
             new GameObject("Searchable Container Manager").AddComponent<SearchableContainerManager>()
                 .Set("itemList", LootList(pickups.Parts, 5f, pickups.Food, 3f, pickups.Weapon, 1f));
-            LootPlaceOnMap(LootContainerPrefab(), new Vector2(-5f, -3f));
             RunOnLoaded(LootSquad);
 
             // The loot button's glyph over the loot the pointer is on, and the gamepad's loot button,
@@ -119,9 +118,9 @@ namespace Start
         }
 
         // A car on the map; the searchable container manager decides at the wave's start what it holds.
-        public static SearchableContainer LootContainerPrefab()
+        public static SearchableContainer LootContainerPrefab(Transform building = null)
         {
-            var car = Lootable<SearchableContainer>("Searchable Car", 3f, new Vector2(2f, 1f));
+            var car = Lootable<SearchableContainer>("Searchable Car", 3f, new Vector2(2f, 1f), building);
             car.gameObject.AddComponent<ContainerWeaponLoot>();
             return car.Set("containerRenderer", car.GetComponent<SpriteRenderer>()).Set("searchedSprite", RunBlankSprite());
         }
@@ -231,6 +230,14 @@ namespace Start
                 };
             }
             RAGameManager.FindInstance().WaveWon += wave => Debug.Log($"Loot carried home: {GameBalance.Instance.TemporaryBalance.Parts} parts, {GameBalance.Instance.TemporaryBalance.Food} food, {GameBalance.Instance.TemporaryBalance.Tools} tools");
+        }
+
+        // A car left at a dead end; the container manager decides at the wave's start what it holds.
+        public static void LootTileCar(Transform tile)
+        {
+            var car = LootContainerPrefab(tile);
+            car.transform.localPosition = new Vector3(5f, 5f, 0f);
+            car.gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
         }
 
         // What a house block holds besides its houses: a tree whose fruit a survivor shakes down

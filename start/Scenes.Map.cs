@@ -84,6 +84,10 @@ namespace Start
                     LootTileLootables(tile.transform);
                     MapDestroyables(tile.transform);
                 }
+                if (directions.Length == 1)
+                {
+                    LootTileCar(tile.transform);
+                }
                 bank.Tiles.Add(tile.GetComponent<TilePrefab>());
             }
 
@@ -250,6 +254,9 @@ namespace Start
             var car = barricade.AddComponent<CarBarricade>().Set("graphBounds", bounds).Set("obstacleHolder", obstacle.transform);
             var house = wreck.GetComponent<DestroyableHouse>().Set("intactObject", wreck).Set("destroyedObject", broken);
             house.onDestroyed.AddListener(car.RemoveBarricade);
+            // Its wreck spills parts when it breaks.
+            var spill = barricade.AddComponent<SpawnPrefabsInRadius>().Set("amount", 3).Set("prefab", LootPickups().Parts).Set("radius", 1.5f).Set("usePooled", true);
+            house.onDestroyed.AddListener(spill.SpawnPrefabs);
         }
 
         private static T MapPoint<T>(string name, Transform parent, Vector2 position) where T : Component
@@ -403,6 +410,11 @@ namespace Start
                 .Set("lootManager", new GameObject("Map Loot Distribution").AddComponent<MapLootDistributionManager>())
                 .Set("amount", 3)
                 .Set("possibleGifts", new AbstractCurrencyLoot[] { gift.GetComponent<ChristmasGift>() });
+            // In the season a Christmas tree stands in the base.
+            var tree = MapPiece("Christmas Tree", null, new Vector2(-3f, 23f), typeof(SpriteRenderer));
+            tree.SetActive(false);
+            var holiday = specials.AddComponent<GenericHolidayEvent>().Set("holiday", Christmas()).Set("onHolidayValid", new UnityEngine.Events.UnityEvent());
+            UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(holiday.onHolidayValid, tree.SetActive, true);
             specials.AddComponent<HolidaySpecialManager>().Set("holidaySpecifications", new[]
             {
                 new HolidaySpec { holiday = Christmas(), objectsToActivateOnSpecial = new[] { christmas } }

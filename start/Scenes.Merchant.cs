@@ -54,10 +54,10 @@ namespace Start
             EngineLoop.Run(0.5f);
         }
 
-        // A vending machine on the map, selling for parts.
-        public static VendingMachine VendingMachinePrefab()
+        // A vending machine on the map, or one a building holds, selling for parts.
+        public static VendingMachine VendingMachinePrefab(Transform building = null)
         {
-            return Lootable<VendingMachine>("Vending Machine", 2f, new Vector2(1f, 2f))
+            return Lootable<VendingMachine>("Vending Machine", 2f, new Vector2(1f, 2f), building)
                 .Set("shopItems", ShopItems())
                 .Set("currency", VendingMachine.CurrencyType.Scrap);
         }

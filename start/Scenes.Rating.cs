@@ -20,6 +20,8 @@ namespace Start
                 ScriptableObject.CreateInstance<FoundPartsRatingPoints>().Set("nameKey", "rating/parts").Set("interval", 10).Set("perIntervalPoints", 5),
                 ScriptableObject.CreateInstance<KillRatingPoints>().Set("nameKey", "rating/bosses").Set("ratingInterval", 1).Set("pointsPerInterval", 200f)
                     .Set("raritiesToCount", new[] { ProjectAsset<Rarity>("Boss") }).Set("persistencyId", "boss"),
+                FoundOneTool(),
+                ProjectAsset<CompleteSingleObjectiveRatable>("Completed Objectives", r => r.Set("nameKey", "rating/objectives").Set("pointsPerObjective", 50)),
                 ScriptableObject.CreateInstance<NegativeModifierRunRating>().Set("nameKey", "rating/challenges").Set("filteredBuffList", ChallengeModifiers()),
             };
             var bonus = Difficulties().Objects<Difficulty>().Select((d, i) => new DifficultyToMutliplierMapping { diff = d, bonusMultiplier = i * 0.5f, nameOverride = "rating/difficulty_" + d.DifficultyId });

@@ -111,7 +111,7 @@ namespace Start
             var open = Button("Workshop Button", root);
             open.onClick.AddListener(workshop.OpenPanel);
             UI("New Badge", open.transform, new Vector2(24f, 24f)).gameObject.AddComponent<WorkshopNewBadge>()
-                .Set("ratable", ScriptableObject.CreateInstance<FoundOneToolRatable>());
+                .Set("ratable", FoundOneTool());
         }
 
         // The weapon inventory: a project asset that the run's objects and the weapon panels share.

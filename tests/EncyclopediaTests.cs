@@ -23,11 +23,11 @@ namespace Game.Tests
             var book = Find<EncyclopediaPanel>();
             var bubble = Find<EncyclopediaInfoBubble>();
             Assert.Equal("ACHIEVEMENTS", Text(book, "Title"));
-            Assert.Equal("2/4 unlocked", Text(book, "Unlocked"));
+            Assert.Equal("2/5 unlocked", Text(book, "Unlocked"));
             var icons = Icons(book);
-            Assert.Equal(new[] { "survive_night", "finish_tutorial", "stockpile_food", "kill_walkers" }, icons.Select(i => i.MyEntry.Id));
-            Assert.Equal(new[] { false, false, true, true }, icons.Select(i => i.transform.Find("Locked").gameObject.activeSelf));
-            Assert.Equal(new[] { false, true, false, false }, icons.Select(i => i.transform.Find("New").gameObject.activeSelf));
+            Assert.Equal(new[] { "survive_night", "finish_tutorial", "stockpile_food", "kill_walkers", "fill_room_slots" }, icons.Select(i => i.MyEntry.Id));
+            Assert.Equal(new[] { false, false, true, true, true }, icons.Select(i => i.transform.Find("Locked").gameObject.activeSelf));
+            Assert.Equal(new[] { false, true, false, false, false }, icons.Select(i => i.transform.Find("New").gameObject.activeSelf));
             var tabs = book.GetComponentsInChildren<EncyclopediaCategoryTab>();
             Assert.True(tabs[0].transform.Find("New").gameObject.activeSelf);
             Assert.Equal("NIGHT OWL", Text(bubble, "Title"));

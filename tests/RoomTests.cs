@@ -16,7 +16,7 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             GameBalance.Instance.ToolBalance.AddAmount(1);
             var cards = OpenRoomCards(0);
-            Assert.Equal(new[] { "scrap_yard", "watchtower" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
+            Assert.Equal(new[] { "armory", "car_workshop", "scrap_yard", "watchtower" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
             Assert.Equal(1f, Find<CurrencyPanel>().GetComponent<CanvasGroup>().alpha);
 
             Build(cards, "scrap_yard");
@@ -60,7 +60,7 @@ namespace Game.Tests
             GameBalance.Instance.PartsBalance.AddAmount(60);
             Build(OpenRoomCards(0), "watchtower");
             var cards = OpenRoomCards(1);
-            Assert.Equal(new[] { "rocket_workshop", "salvage_depot" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
+            Assert.Equal(new[] { "rocket_workshop", "salvage_depot", "training_ground" }, cards.SpawnedItems.Cast<RoomCard>().Select(c => c.Definition.Id).OrderBy(i => i));
             Build(cards, "salvage_depot");
             Assert.Equal(0f, GameBalance.Instance.PartsBalance.Amount);
             Assert.Equal("Salvage depot", SlotName(1));

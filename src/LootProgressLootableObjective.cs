@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Objective counting the looted progress lootables that its definer picks among those in the
+/// scene when it starts; the count is kept in objective memory under memoryKey.
+/// </summary>
+public class LootProgressLootableObjective : AbstractObjectiveDefinition
+{
+    [SerializeField] private string memoryKey = "progressLootable";
+    [SerializeField] private AbstractProgressLootableDefiner definer;
+    private ProgressLootable[] progressLootables;
+
+    public override float TrackedProgress => memory == null ? 0 : memory.RememberLong(memoryKey);
+
+    protected override string formatDescription(string input)
+    {
+        input = input.Replace("{{quantity}}", Quantity.ToString());
+        input = input.Replace("{{scope}}", scopeString(scope));
+        return input;
+    }
+
+    protected override void startImpl()
+    {
+        progressLootables = definer.GetProgressLootables(FindObjectsOfType<ProgressLootable>());
+        foreach (var item in progressLootables)
+        {
+            item.Looted += OnLooted;
+        }
+        startScope(memoryKey);
+    }
+
+    private void OnLooted(ProgressLootable obj)
+    {
+        if (!Active || Completed)
+        {
+            return;
+        }
+        if (Progress == 0)
+        {
+            startScope(memoryKey);
+        }
+        memory.Increase(memoryKey);
+        if (Completed)
+        {
+            InjectCompleted();
+        }
+        notifiyAboutProgress();
+    }
+
+    protected override void cleanUpImpl()
+    {
+        foreach (var item in progressLootables)
+        {
+            if (item != null)
+            {
+                item.Looted -= OnLooted;
+            }
+        }
+    }
+}
