@@ -126,8 +126,11 @@ public class DominoItemLogic : MonoBehaviour
 
     private void RemoveStack()
     {
-        // Timers survive a full reset, so stacks added before it can later push the count below
-        // zero.
+        // Timers survive a full reset; one left from before it finds no stack to take.
+        if (currentStacks <= 0)
+        {
+            return;
+        }
         currentStacks--;
         updateBuffs(BuffType.DamageFactorSum, currentStacks * damageIncreasePerStack);
         StacksUpdated?.Invoke(currentStacks);

@@ -51,6 +51,45 @@ namespace Game.Tests
             Assert.Equal(unlocks ? 2 : 1, Slots().SpawnedItems.Cast<BaseSlotPortrait>().Count(p => p.Slot.IsUnlocked));
         }
 
+        // An item's logic in the base acts while the item is in a slot: each kill raises every
+        // survivor's damage for a while with the domino, the burger's survivors grow tougher when
+        // the wave is won; taken out, both stop.
+        [Fact]
+        public void AnItemsLogicActsOnlyWhileTheItemIsInASlot()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            UiKitTests.Found(Start.Scenes.BaseItem("domino"));
+            UiKitTests.Found(Start.Scenes.BaseItem("burger"));
+            Pick(0, "domino");
+            GameBalance.Instance.PartsBalance.AddAmount(40f);
+            Start.Scenes.Click(Slots().SpawnedItems[1].MyButton);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, "confirmButton"));
+            EngineLoop.Run(0.5f);
+            Pick(1, "burger");
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            var health = squad.Select(s => s.Character.Stats.MaxHealth).ToArray();
+
+            LootingTests.WithoutKillDrops();
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
+            var feedbacks = Find<ItemFeedbackManager>();
+            var zombie = GameObjectSingleton<KillObserver>.Instance.AllStupidEnemies.First();
+            var damage = squad.Select(s => s.BuffAccounting.ReadBuffSum(BuffType.DamageFactorSum)).ToArray();
+            zombie.DealDamage(new Damage { damage = 10000f, dealer = squad[0] });
+            Assert.All(squad.Select((s, i) => s.BuffAccounting.ReadBuffSum(BuffType.DamageFactorSum) - damage[i]), d => Assert.InRange(d, 0.049f, 0.051f));
+            Assert.StartsWith("x", ((TMPro.TMP_Text)Start.Fields.Get(feedbacks.BarFeedbacks.Single(), "textField")).text);
+
+            WaveTests.ReturnByTruck();
+            Assert.Equal(health.Select(h => h + 5), squad.Select(s => s.Character.Stats.MaxHealth));
+            Pick(0, null);
+            Pick(1, null);
+            Assert.Empty(feedbacks.BarFeedbacks);
+            Assert.All(squad, s => Assert.Equal(0, s.GetComponent<IncreaseMaxHealthOnWaveWon>().HealthToIncrease));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         // Picks the item with the given id, or the empty cell for null, for the given slot.
         private static void Pick(int slot, string item)
         {
