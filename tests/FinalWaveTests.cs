@@ -84,6 +84,36 @@ namespace Game.Tests
             Assert.False(Start.Scenes.RunPersistency().IsThereRunToContinue());
         }
 
+        // A room's objectives count what their definer picks: in the storage, the cars as they are
+        // filled and searched (one holds the door's key) and the vending machine.
+        [Fact]
+        public void TheStoragesObjectivesCountItsFilledCarsAsTheyAreSearchedAndOneHoldsTheKey()
+        {
+            StartFinalWave(controller =>
+            {
+                var rooms = (AbstractFactoryEventRoom[])Start.Fields.Get(controller, "standardEventRooms");
+                Start.Fields.Set(controller, "standardEventRooms", rooms.Where(r => r.name == "storage").ToArray());
+                Start.Fields.Set(controller, "standardRoomsAmount", 1);
+            });
+            OpenDoor(Rooms()[0]);
+            var objectives = Find<MissionBasedObjectiveSysten>().CurrentObjectives.Cast<AbstractObjectiveDefinition>().ToArray();
+            var cars = Rooms()[1].GetComponentsInChildren<SearchableContainer>();
+            var searched = objectives.Single(o => o.ID == "factory_cars");
+            Assert.Equal(cars.Count(c => c.ContainedPrefabs.Length > 0), searched.Quantity);
+            Assert.False(FinalWaveController.Instance.HasADoorKey);
+
+            foreach (var car in cars)
+            {
+                Start.Scenes.ClickLoot(car.transform.position);
+                EngineLoop.RunUntil(() => car.WasLootet, 15f);
+            }
+            EngineLoop.Run(3f);
+            Assert.True(searched.Completed);
+            Assert.False(objectives.Single(o => o.ID == "factory_vending").Completed);
+            Assert.True(FinalWaveController.Instance.HasADoorKey);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         [Fact]
         public void AMachineRoomsLineDeliversItsItemsUntilTheSquadStopsTheMachine()
         {
@@ -158,9 +188,10 @@ namespace Game.Tests
         }
 
         // The final mission of a run three waves in, once looting has found every map piece.
-        private static RAGameManager StartFinalWave()
+        private static RAGameManager StartFinalWave(System.Action<FinalWaveController> setup = null)
         {
             Load("Game");
+            setup?.Invoke(FinalWaveController.Instance);
             var game = RAGameManager.FindInstance();
             game.WaveInfo.WaveNumber = 3;
             var pieces = Start.Scenes.ProjectAsset<MapPieceManager>("Map Pieces");
@@ -203,10 +234,10 @@ namespace Game.Tests
             Assert.True(room.Doors[0].IsOpened);
         }
 
-        // The machines and consoles the squad can work in a room.
+        // The machines, consoles and cars the squad can work in a room (the vending machine opens its shop).
         private static ProgressLootable[] Machines(FactoryRoom room)
         {
-            return room.GetComponentsInChildren<ProgressLootable>().Where(l => !(l is FactoryDoor)).ToArray();
+            return room.GetComponentsInChildren<ProgressLootable>().Where(l => !(l is FactoryDoor) && !(l is VendingMachine)).ToArray();
         }
 
         private static FactoryRoom[] Rooms()
