@@ -259,21 +259,11 @@ namespace Start
             Object.FindObjectOfType<CalculatorItemLogic>().Set("ratingReferences", rater.OrderedRatables.OfType<KillRatingPoints>().ToArray());
         }
 
-        // The logic of the items in the base, with the feedback bar and the world marks they show.
+        // The logic of the items in the base; they show their feedback on the powers' part's item
+        // feedback bar and world marks.
         private static void BaseItemLogic(RectTransform canvas)
         {
             var root = new GameObject("Base Item Logic", typeof(BaseEquip)).transform;
-            var bar = EngineLoop.NewPrefab("Bar Item Feedback", typeof(RectTransform));
-            bar.AddComponent<BarItemFeedback>()
-                .Set("iconImage", UI("Icon", bar.transform, new Vector2(40f, 40f)).gameObject.AddComponent<Image>())
-                .Set("textField", Text("Text", bar.transform))
-                .Set("upgradeIcon", UI("Upgrade Icon", bar.transform, Vector2.zero).gameObject);
-            var mark = EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer));
-            mark.AddComponent<ItemFeedback>().Set("iconRenderer", mark.GetComponent<SpriteRenderer>()).Set("textField", Text("Text", mark.transform));
-            root.gameObject.AddComponent<ItemFeedbackManager>()
-                .Set("barFeedbackPrefab", bar.GetComponent<BarItemFeedback>())
-                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(600f, 60f)))
-                .Set("worldFeedbackPrefab", mark.GetComponent<ItemFeedback>());
             root.gameObject.AddComponent<BurgerItemFeedback>()
                 .Set("itemRef", BaseItem("burger")).Set("initialDelay", 0.5f).Set("initialDelayPerSurvivor", 0.2f)
                 .Set("delayBetweenFeedbacks", 0.5f).Set("feedbackShowTime", 1.5f);

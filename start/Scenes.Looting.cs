@@ -72,7 +72,7 @@ namespace Start
             });
             bundle.Set("iconImage", UI("Icon", bundle.transform, new Vector2(1f, 1f)).gameObject.AddComponent<Image>());
             var parts = LootCurrency("Parts Loot", new GameBalance.GameEconomyAmount { Parts = 10 });
-            parts.AddComponent<DestroyWithChance>().Set("setting", ProjectAsset<ScrapOnlyAtEndOfDay>("Scrap Only At End Of Day"));
+            parts.AddComponent<DestroyWithChance>().Set("setting", DailyMod<ScrapOnlyAtEndOfDay>("Scrap Only At End Of Day", DailyModType.Negative));
             return lootPickups = new LootPickupSet
             {
                 Parts = parts,

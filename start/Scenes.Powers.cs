@@ -256,11 +256,14 @@ namespace Start
         private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
         {
             var feedback = (RectTransform)EngineLoop.NewPrefab("Item Feedback", typeof(RectTransform)).transform;
-            feedback.gameObject.AddComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgraded", feedback, Vector2.zero).gameObject);
+            feedback.gameObject.AddComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgraded", feedback, Vector2.zero).gameObject)
+                .Set("iconImage", UI("Icon", feedback, new Vector2(40f, 40f)).gameObject.AddComponent<Image>()).Set("textField", Text("Text", feedback));
+            var mark = EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback));
+            mark.GetComponent<ItemFeedback>().Set("iconRenderer", mark.GetComponent<SpriteRenderer>()).Set("textField", Text("Text", mark.transform));
             new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
                 .Set("barFeedbackPrefab", feedback.GetComponent<BarItemFeedback>())
                 .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(400f, 60f)))
-                .Set("worldFeedbackPrefab", EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback)).GetComponent<ItemFeedback>());
+                .Set("worldFeedbackPrefab", mark.GetComponent<ItemFeedback>());
             var medikits = PowerMedikits(heal);
 
             var nuke = PowerAuto("Nuke", parent, Power("nuke"), 20);
