@@ -225,7 +225,7 @@ namespace Start
             return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new[]
             {
                 "medkit", "sandbags", "generator", "burger", "calculator", "copycat", "domino", "recycler", "funnel", "scissors", "lucky_coin"
-            }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", BaseItem(id + "_upgrade"))).ToArray()));
+            }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", BaseItem(id + "_upgrade"))).Concat(LevelingItems()).ToArray()));
         }
 
         // The base items' effects: the sandbags lower the damage every survivor takes and the burger
@@ -246,7 +246,7 @@ namespace Start
                     .Set("buffType", BuffType.DamageResistance)
                     .Set("value", 0.25f);
             }
-            var health = survivor.GetComponent<IncreaseMaxHealthOnWaveWon>() ?? survivor.AddComponent<IncreaseMaxHealthOnWaveWon>();
+            var health = survivor.AddComponent<IncreaseMaxHealthOnWaveWon>();
             var burger = new GameObject("burger Effect");
             burger.transform.SetParent(survivor.transform, false);
             ItemEffect(burger, BaseItem("burger"), () => { }, () => { }, health.SetAmount, 5);
@@ -264,9 +264,11 @@ namespace Start
         private static void BaseItemLogic(RectTransform canvas)
         {
             var root = new GameObject("Base Item Logic", typeof(BaseEquip)).transform;
-            root.gameObject.AddComponent<BurgerItemFeedback>()
+            var burger = ItemLogic<BurgerItemFeedback>(root, "burger")
                 .Set("itemRef", BaseItem("burger")).Set("initialDelay", 0.5f).Set("initialDelayPerSurvivor", 0.2f)
                 .Set("delayBetweenFeedbacks", 0.5f).Set("feedbackShowTime", 1.5f);
+            burger.gameObject.SetActive(false);
+            ItemEffect(root.gameObject, BaseItem("burger"), () => burger.gameObject.SetActive(true), () => burger.gameObject.SetActive(false), null, 0);
 
             var calculator = ItemLogic<CalculatorItemLogic>(root, "calculator").Set("apsAndPrecisionBuffPerStep", 0.05f).Set("damageBuffPerStep", 0.05f).Set("stepSize", 1);
             calculator.gameObject.AddComponent<CalculatorItemFeedback>().Set("itemRef", BaseItem("calculator"))

@@ -60,7 +60,7 @@ namespace Start
             beam.GetComponent<OrbitalLaser>().Set("duration", 8f).Set("startDelay", 1f).Set("movementSpeed", 2f).Set("enemySearchLayer", enemies);
             var beamSpawner = laser.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", beam).Set("postProcessInstance", new GOUnityEvent());
             ((Vector3UnityEvent)Fields.Get(laser, "eventOnMousePosition")).AddListener(beamSpawner.SpawnAtPosition);
-            var groupHeal = PowerKinds(powers, heal, enemies, canvas);
+            var groupHeal = PowerKinds(powers, heal, enemies);
             // A heal of the whole squad on the heal energy: it fires at once and is never armed, so
             // its toggle stays out of the basic powers' group.
             var squadHeal = PowerAuto("Squad Heal", root.transform, healEnergy, 10);
@@ -101,7 +101,7 @@ namespace Start
         public static SpecialPowerList SpecialPowers()
         {
             return ProjectAsset<SpecialPowerList>("Special Powers", l => l.Set("objects", new[] { "airstrike", "heal", "orbital_laser", "nuke", "freeze_bomb", "healing_strike",
-                "group_heal", "polymorph", "scan", "airdrop", "supercharge", "fire_trail", "dice" }.Select(id => (ScriptableObject)Power(id)).ToArray()));
+                "group_heal", "polymorph", "scan", "airdrop", "supercharge", "fire_trail", "dice" }.Select(id => (ScriptableObject)Power(id)).Concat(LevelingPowers()).ToArray()));
         }
 
         // The powers the run has found.
@@ -253,17 +253,8 @@ namespace Start
         // the fire trail; an upgrade changes its usable (or the prefab it spawns) while equipped.
         // The basic heal may have a medikit flown in, heals for food when a daily asks it, and
         // shows a use that cost nothing.
-        private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies, RectTransform canvas)
+        private static MultiGroupHeal PowerKinds(Transform parent, ClickerUsable heal, LayerMask enemies)
         {
-            var feedback = (RectTransform)EngineLoop.NewPrefab("Item Feedback", typeof(RectTransform)).transform;
-            feedback.gameObject.AddComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgraded", feedback, Vector2.zero).gameObject)
-                .Set("iconImage", UI("Icon", feedback, new Vector2(40f, 40f)).gameObject.AddComponent<Image>()).Set("textField", Text("Text", feedback));
-            var mark = EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback));
-            mark.GetComponent<ItemFeedback>().Set("iconRenderer", mark.GetComponent<SpriteRenderer>()).Set("textField", Text("Text", mark.transform));
-            new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
-                .Set("barFeedbackPrefab", feedback.GetComponent<BarItemFeedback>())
-                .Set("barContainer", UI("Item Feedback Bar", canvas, new Vector2(400f, 60f)))
-                .Set("worldFeedbackPrefab", mark.GetComponent<ItemFeedback>());
             var medikits = PowerMedikits(heal);
 
             var nuke = PowerAuto("Nuke", parent, Power("nuke"), 20);
