@@ -60,7 +60,7 @@ namespace Start
                     .Set("checkboxFeedback", RoomCheckmark(room.transform));
             });
             BaseRoom(rooms, "training_ground", new Vector3(-10f, 24f, 0f), room => room.AddComponent<LevelUpAllOnObjectiveComplete>()
-                .Set("objective", ProjectAsset<CompleteSingleObjectiveRatable>("Completed Objectives", r => r.Set("nameKey", "rating/objectives").Set("pointsPerObjective", 50)))
+                .Set("objective", CompletedObjectives())
                 .Set("checkmark", RoomCheckmark(room.transform)));
             BaseRoom(rooms, "car_workshop", new Vector3(10f, 24f, 0f), room => room.AddComponent<RewardForLootingCars>()
                 .Set("countNeeded", 2)

@@ -9,6 +9,12 @@ namespace Start
     // kept with the run, and the panel shown when the run ends, with its way back to the menu.
     public static partial class Scenes
     {
+        // The objectives completed in the run: rated, and read by the training ground.
+        private static CompleteSingleObjectiveRatable CompletedObjectives()
+        {
+            return ProjectAsset<CompleteSingleObjectiveRatable>("Completed Objectives", r => r.Set("nameKey", "rating/objectives").Set("pointsPerObjective", 25));
+        }
+
         private static RunRater RunRater()
         {
             var win = ScriptableObject.CreateInstance<WinRatingPoints>().Set("nameKey", "rating/win").Set("pointsForWin", 1000);
@@ -21,9 +27,8 @@ namespace Start
                 ScriptableObject.CreateInstance<KillRatingPoints>().Set("nameKey", "rating/bosses").Set("ratingInterval", 1).Set("pointsPerInterval", 200f)
                     .Set("raritiesToCount", new[] { ProjectAsset<Rarity>("Boss") }).Set("persistencyId", "boss"),
                 FoundOneTool(),
-                ProjectAsset<CompleteSingleObjectiveRatable>("Completed Objectives", r => r.Set("nameKey", "rating/objectives").Set("pointsPerObjective", 50)),
                 ScriptableObject.CreateInstance<NegativeModifierRunRating>().Set("nameKey", "rating/challenges").Set("filteredBuffList", ChallengeModifiers()),
-                ScriptableObject.CreateInstance<CompleteSingleObjectiveRatable>().Set("nameKey", "rating/objectives").Set("pointsPerObjective", 25),
+                CompletedObjectives(),
                 ScriptableObject.CreateInstance<CompletedAllObjectivesRunRating>().Set("nameKey", "rating/objective_days").Set("pointsPerCompletedDay", 100),
                 ScriptableObject.CreateInstance<FoundItemRatingPoints>().Set("nameKey", "rating/items").Set("countInterval", 5).Set("pointsPerInterval", 20)
                     .Set("inventoriesToTrack", new[] { WeaponInventory(), PowerInventory(), BaseItemInventory() }).Set("persistencyId", "all"),
