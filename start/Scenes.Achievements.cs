@@ -76,7 +76,7 @@ namespace Start
             {
                 "banana", "buy_something", "complete_encyclopedia", "complete_specialization", "daily_scrap", "destroy_trees", "rare_team",
                 "find_rare_weapon", "custom_weapon", "equip_items", "heal_almost_dead", "kill_spree", "loot_billboard", "loot_secret", "map_pieces",
-                "no_heal_day", "loot_houses", "rocket_victory", "search_houses", "stockpile_scrap", "stockpile_tools", "threat_level", "all_item_slots"
+                "no_heal_day", "loot_houses", "rocket_victory", "search_houses", "stockpile_scrap", "stockpile_tools", "threat_level", "all_item_slots", "fill_room_slots"
             }.Select(Achievement)).ToArray());
             list.name = "Achievements";
             return list;

@@ -75,9 +75,10 @@ namespace Start
 
             var bar = UI("Item Feedback Bar", canvas, new Vector2(600f, 80f));
             var barItem = EngineLoop.NewPrefab("Bar Item Feedback", typeof(RectTransform), typeof(BarItemFeedback));
-            barItem.GetComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgrade", barItem.transform, Vector2.zero).gameObject);
+            barItem.GetComponent<BarItemFeedback>().Set("upgradeIcon", UI("Upgrade", barItem.transform, Vector2.zero).gameObject)
+                .Set("iconImage", UI("Icon", barItem.transform, new Vector2(40f, 40f)).gameObject.AddComponent<UnityEngine.UI.Image>()).Set("textField", Text("Text", barItem.transform));
             var worldItem = EngineLoop.NewPrefab("World Item Feedback", typeof(SpriteRenderer), typeof(ItemFeedback));
-            worldItem.GetComponent<ItemFeedback>().Set("iconRenderer", worldItem.GetComponent<SpriteRenderer>());
+            worldItem.GetComponent<ItemFeedback>().Set("iconRenderer", worldItem.GetComponent<SpriteRenderer>()).Set("textField", Text("Text", worldItem.transform));
             new GameObject("Item Feedback").AddComponent<ItemFeedbackManager>()
                 .Set("barFeedbackPrefab", barItem.GetComponent<BarItemFeedback>()).Set("barContainer", bar)
                 .Set("worldFeedbackPrefab", worldItem.GetComponent<ItemFeedback>());

@@ -264,8 +264,9 @@ namespace Start
             return point;
         }
 
-        // A tutorial mission: the expedition on the tutorial map, which puts the tutorial into the
-        // stage of its day and sets the day's objectives.
+        // A tutorial mission: the expedition on the tutorial map, without its game events (a map
+        // event could take the tutorial tile's place), which puts the tutorial into the stage of
+        // its day and sets the day's objectives.
         private static MapMissionGenerator TutorialMission(MapMissionGenerator expedition, string id, TutorialState state, ObjectiveList objectives, TileMapGenSetting map)
         {
             var adjuster = ScriptableObject.CreateInstance<TutorialMissionAdjuster>()
@@ -273,7 +274,7 @@ namespace Start
                 .Set("mapGenSettings", map)
                 .Set("Objectives", objectives)
                 .Set("forcedState", state);
-            var mission = Object.Instantiate(expedition).Set("missionId", id).Set("beforeStartModifier", adjuster);
+            var mission = Object.Instantiate(expedition).Set("missionId", id).Set("beforeStartModifier", adjuster).Set("gameEventProgression", null);
             mission.name = id;
             return mission;
         }
@@ -318,14 +319,7 @@ namespace Start
             }
             TutorialMarker<TutorialAirstrikeTreeMarker>("Airstrike Tree", tile.transform, new Vector3(8f, 8f, 0f)).AddComponent<RemoveFog>();
             TutorialMarker<TutorialZombieSpawnMarker>("Zombie Spawn", tile.transform, new Vector3(1f, 1f, 0f));
-            var car = MapPiece("Car Barricade", tile.transform, new Vector2(2f, 2f));
-            var bounds = MapPiece("Graph Bounds", car.transform, Vector2.zero, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
-            bounds.size = new Vector2(3f, 3f);
-            bounds.isTrigger = true;
-            var blocking = MapPiece("Obstacles", car.transform, Vector2.zero, typeof(BoxCollider2D));
-            blocking.layer = obstacles;
-            var barricade = car.AddComponent<CarBarricade>().Set("graphBounds", bounds).Set("obstacleHolder", blocking.transform);
-            MapPiece("Car", car.transform, Vector2.zero, typeof(DestroyableHouse)).GetComponent<DestroyableHouse>().onDestroyed.AddListener(barricade.RemoveBarricade);
+            MapCarBarricade(tile.transform, new Vector2(2f, 2f), obstacles);
 
             var first = ScriptableObject.CreateInstance<FirstPassTile>();
             first.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile });

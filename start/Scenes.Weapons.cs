@@ -125,7 +125,7 @@ namespace Start
             open.gameObject.AddComponent<OnlyShowDuringGuiState>();
             open.onClick.AddListener(workshop.OpenPanel);
             UI("New Badge", open.transform, new Vector2(24f, 24f)).gameObject.AddComponent<WorkshopNewBadge>()
-                .Set("ratable", ScriptableObject.CreateInstance<FoundOneToolRatable>());
+                .Set("ratable", FoundOneTool());
         }
 
         // A weapon found on the map now and then comes with a copy of itself.
