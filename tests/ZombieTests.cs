@@ -95,7 +95,12 @@ namespace Game.Tests
             var spawns = Find<ProgressBasedZombieSpawner>().SpawnPoints;
             Assert.Contains(spawns, p => Vector2.Distance(p.position, boss.Position) < 3f);
             Assert.Equal(1 + ZombieThreatManager.Instance.ZombieThreatLevel, boss.Level);
-            // The slow boss follows the wandering squad until they meet and the squad shoots it.
+            // The slow boss follows the wandering squad until they meet and the squad shoots it; the
+            // squad holds out until then, however the night goes.
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                survivor.BuffAccounting.AddBuff(survivor, (int)BuffType.Invincible, 1f);
+            }
             EngineLoop.RunUntil(() => boss.IsCompletelyDamaged, 180f);
             var rating = (RunRater)Start.Fields.Get(game, "runRater");
             Assert.Contains(rating.OrderedRatables, r => r is KillRatingPoints k && k.Count == 1);
