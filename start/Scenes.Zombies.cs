@@ -92,6 +92,17 @@ namespace Start
                 .Set("mappings", new[] { new RandomZombieFromThreatLevel.ZombieAnimatorMapping { zombieType = runner, controller = new RuntimeAnimatorController() } });
 
             ZombieThreatBubble();
+
+            // A zombie roams the map from the road of each tile whose road leads up, where the
+            // arriving truck drives in and runs over one that is still in its way.
+            RunOnLoaded(() =>
+            {
+                foreach (var road in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles).Select(t => t.transform.Find("Road Up")).Where(r => r != null))
+                {
+                    RoamingZombie<WanderingZombie>("wandering_zombie", 1f, MapPiece("Wandering Zombie", road.parent, road.localPosition,
+                        typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(WanderingZombie)));
+                }
+            });
         }
 
         // What the player does when the threat pop-up has paused the game: waits for its continue
@@ -252,13 +263,18 @@ namespace Start
         // A boss's limb: a zombie that runs about on its own and, if not killed, goes back to its boss.
         private static T ZombieLimb<T>(string id) where T : TreasureZombie
         {
+            return RoamingZombie<T>(id, 20f, EngineLoop.NewPrefab(id, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(T), typeof(ReturnToFrankenstein)));
+        }
+
+        // A zombie that roams between random reachable spots on its own, on the given object.
+        private static T RoamingZombie<T>(string id, float health, GameObject zombie) where T : TreasureZombie
+        {
             var type = ProjectAsset<ZombieType>(id);
             type.Set("id", id).Set("zombieName", "zombies/" + id).Set("description", "zombies/" + id + "_description").Set("icon", RunBlankSprite())
-                .Set("maxHealth", 20f).Set("movementSpeed", 1.5f).Set("meleeRange", 0.8f).Set("damage", 0f).Set("gorePreset", ZombieGore());
-            var limb = EngineLoop.NewPrefab(id, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(T), typeof(ReturnToFrankenstein));
-            limb.layer = CombatLayer("EnemyUnit");
-            limb.GetComponent<CircleCollider2D>().radius = 0.3f;
-            return limb.GetComponent<T>().Set("typeStats", type);
+                .Set("maxHealth", health).Set("movementSpeed", 1.5f).Set("meleeRange", 0.8f).Set("damage", 0f).Set("gorePreset", ZombieGore());
+            zombie.layer = CombatLayer("EnemyUnit");
+            zombie.GetComponent<CircleCollider2D>().radius = 0.3f;
+            return zombie.GetComponent<T>().Set("typeStats", type);
         }
 
         private static ZombieProgressions.ZombieProgressionDefinition ZombieStage(int iteration, params ZombieSpawn[] spawns)
