@@ -11,8 +11,8 @@ namespace Start
     {
         // The Game scene's perks beyond the skins' skills: the powers that give the whole squad its
         // perks (a lightning storm on random zombies, a berserk rage until the wave is won, a teleport
-        // of the squad to the clicked point, an infection that spreads heals from the weakest survivor
-        // clicked, unstable medicine for the weakest, a heal drone at each wave start from then on, a
+        // of the squad to the clicked point or back to the truck, an infection that spreads heals
+        // from the weakest survivor clicked, unstable medicine for the weakest, a heal drone at each wave start from then on, a
         // companion dog that comes along on every trip, a guard dog at the clicked point); the
         // survivor prefab's perks that base items switch on; and the bar and world feedback of items.
         static partial void GameLeveling(GameObject camera, RectTransform canvas)
@@ -34,6 +34,12 @@ namespace Start
             var teleport = LevelingPower("teleport", powers, 10).gameObject.AddComponent<GiveAllCharactersPrefab>()
                 .Set("prefab", SquadTeleporter()).Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(teleport).AddListener(teleport.GiveCharactersTargetedPrefab);
+
+            var toTruck = new GOUnityEvent();
+            RunOnLoaded(() => toTruck.AddListener(Object.FindObjectOfType<SetTargetToTruck>().SetTargetWhereTruckIs));
+            var truckTeleport = LevelingPower("truck_teleport", powers, 5).gameObject.AddComponent<GiveAllCharactersPrefab>()
+                .Set("prefab", SquadTeleporter()).Set("postProcessSpawnedPrefab", toTruck);
+            LevelingEvent(truckTeleport).AddListener(at => truckTeleport.GiveAllCharactersMyPrefab());
 
             var infection = EngineLoop.NewPrefab("Infection", typeof(Infection));
             var sign = SquadPart("Sign", infection.transform).gameObject.AddComponent<SpriteRenderer>();
@@ -87,7 +93,7 @@ namespace Start
         // The powers above, for the power list: found, bought and saved like the others.
         public static ScriptableObject[] LevelingPowers()
         {
-            return new ScriptableObject[] { Power("lightning_storm"), Power("berserk"), Power("teleport"), Power("infection"), Power("unstable_medicine"), Power("heal_drone"), Power("companion"), Power("guard_dog") };
+            return new ScriptableObject[] { Power("lightning_storm"), Power("berserk"), Power("teleport"), Power("truck_teleport"), Power("infection"), Power("unstable_medicine"), Power("heal_drone"), Power("companion"), Power("guard_dog") };
         }
 
         // The base items that switch on the survivor prefab's perks, for the item list.

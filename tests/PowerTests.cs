@@ -201,6 +201,27 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
+        // The truck teleport takes every survivor back to the truck, wherever the click was.
+        [Fact]
+        public void TheTruckTeleportBringsTheSquadBackToTheTruck()
+        {
+            Load("Game");
+            StartWaveFromBase();
+            var truck = Find<SurvivorTruck>().transform.position;
+            SpecialPowerSlotManager.Instance.Slots[0].Equip(Start.Scenes.Power("truck_teleport"));
+            var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
+            foreach (var survivor in squad)
+            {
+                survivor.GetComponent<Pathfinding.AIPathDD>().Teleport(truck + new Vector3(6f, -6f, 0f));
+            }
+
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            Start.Scenes.ClickOnMap(truck + Vector3.down * 3f);
+            EngineLoop.Run(2f);
+            Assert.All(squad, s => Assert.True(Vector2.Distance(s.transform.position, truck) < 3f));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         [Fact]
         public void APowersUpgradeChangesItsUsableOnceWhileTheUpgradeIsEquipped()
         {
