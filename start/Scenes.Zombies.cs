@@ -93,13 +93,13 @@ namespace Start
 
             ZombieThreatBubble();
 
-            // A zombie roams the map from the road of each tile whose road leads up, where the
-            // arriving truck drives in and runs over one that is still in its way.
+            // A zombie roams the map from the middle of each road tile, where the arriving truck
+            // drives in and runs over one that is still in its way.
             RunOnLoaded(() =>
             {
-                foreach (var road in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles).Select(t => t.transform.Find("Road Up")).Where(r => r != null))
+                foreach (var tile in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles).Where(t => t.transform.Cast<Transform>().Any(c => c.name.StartsWith("Road "))))
                 {
-                    RoamingZombie<WanderingZombie>("wandering_zombie", 1f, MapPiece("Wandering Zombie", road.parent, road.localPosition,
+                    RoamingZombie<WanderingZombie>("wandering_zombie", 1f, MapPiece("Wandering Zombie", tile.transform, new Vector2(5f, 5f),
                         typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(WanderingZombie)));
                 }
             });

@@ -66,18 +66,22 @@ namespace Game.Tests
         }
 
         // The truck clears the road wrecks within reach of where it arrives, each with its shadow;
-        // the others stay.
+        // the others stay; and it runs over the wandering zombie on its road as it drives in.
         [Fact]
-        public void TheArrivingTruckClearsTheWrecksNearItWithTheirShadows()
+        public void TheArrivingTruckClearsTheWrecksNearItWithTheirShadowsAndRunsOverAZombieInItsWay()
         {
             Load("Game");
             var truck = Find<SurvivorTruck>();
             Transform[] near = null, far = null;
+            WanderingZombie[] wanderers = null;
             truck.OnAppearedOnMap += at =>
             {
                 var wrecks = Object.FindObjectsOfType<DestroyIfTruckNearby>().Select(w => w.transform).ToArray();
                 near = wrecks.Where(w => Vector2.Distance(w.position, at) < 3f + truck.MapMoveDistance).ToArray();
                 far = wrecks.Except(near).ToArray();
+                // One of the map's wandering zombies stands on the road the truck drives in on.
+                wanderers = Object.FindObjectsOfType<WanderingZombie>();
+                wanderers[0].GetComponent<Pathfinding.AIPathDD>().Teleport(at + Vector3.up * 2f);
             };
             Start.Scenes.ClickStartWave();
             EngineLoop.RunUntil(() => truck.IsOnMap, 30f);
@@ -86,6 +90,10 @@ namespace Game.Tests
             Assert.All(near, w => Assert.True(w == null));
             Assert.All(far, w => Assert.False(w == null));
             Assert.Equal(far.Length, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name.StartsWith("Wreck Shadow")));
+
+            EngineLoop.RunUntil(() => !truck.IsDriving, 5f);
+            Assert.True(wanderers[0] == null);
+            Assert.Contains(wanderers, z => z != null);
         }
 
         [Fact]
