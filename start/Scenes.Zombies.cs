@@ -93,11 +93,11 @@ namespace Start
 
             ZombieThreatBubble();
 
-            // A zombie roams the map from the middle of each road tile, where the arriving truck
-            // drives in and runs over one that is still in its way.
+            // A zombie roams the map from the middle of each tile whose road leads up, the way the
+            // truck comes in; the arriving truck runs over one that is still in its way.
             RunOnLoaded(() =>
             {
-                foreach (var tile in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles).Where(t => t.transform.Cast<Transform>().Any(c => c.name.StartsWith("Road "))))
+                foreach (var tile in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles).Where(t => t.transform.Find("Road Up") != null))
                 {
                     RoamingZombie<WanderingZombie>("wandering_zombie", 1f, MapPiece("Wandering Zombie", tile.transform, new Vector2(5f, 5f),
                         typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(WanderingZombie)));
