@@ -48,11 +48,6 @@ namespace Start
                 var mapPiece = TutorialObjective<FindMapPieceObjective>("tutorial_find_map_piece", "objectives/find_map_piece", 1).Set("mapPieceManager", ProjectAsset<MapPieceManager>("Map Pieces"));
                 missions.Set("firstTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_first", TutorialState.FirstMap, firstDay, TutorialMap(firstDay.Objectives[1], MapLoot("Parts"), TutorialPowerLoot())) })
                     .Set("secondTutorialMissionGenerators", new[] { TutorialMission(expedition, "tutorial_second", TutorialState.SecondMap, TutorialObjectives(mapPiece, TutorialObjective<UseSpecialPowerObjetive>("tutorial_use_power", "objectives/use_special_power", 1)), TutorialMap(null, MapPiecePrefab())) });
-                // Until the roster's part places the reviver that the second day and the breakdown set up.
-                if (Object.FindObjectOfType<Reviver>(true) == null)
-                {
-                    new GameObject("Reviver").AddComponent<Reviver>().Set("effectPrefab", EngineLoop.NewPrefab("Revive Effect"));
-                }
                 secondBase.Set("baseSlotManager", Fields.Get(Object.FindObjectOfType<BaseSlotsPanel>(), "baseItemSlotManager"));
                 secondDay.Set("weaponInventory", Fields.Get(Object.FindObjectOfType<InitialSurvivorSpawner>(), "weaponInventory"));
             });
