@@ -81,7 +81,7 @@ namespace Start
             RunOnLoaded(() => enabler.Set("controllerNavigation", Object.FindObjectOfType<ControllerBaseNavigation>().gameObject));
             RunBackToTruckButton(truck.transform, missions);
             RunTimeDisplay(canvas);
-            RunTruckParts(truck, gate.transform, canvas);
+            RunTruckParts(truck, canvas);
             RunOnLoaded(() => RunWaveParts(canvas));
         }
 
@@ -126,10 +126,10 @@ namespace Start
         }
 
         // The truck's own parts (its bumper that hurts the zombies it touches, the dirt it throws up),
-        // the base entrance a found survivor walks to, the top bar that shows the day timer only
-        // out on a run, the settings window's section tabs, the bus driving off in the victory
-        // bubble, and the road wrecks the arriving truck clears.
-        private static void RunTruckParts(SurvivorTruck truck, Transform gate, RectTransform canvas)
+        // the top bar that shows the day timer only out on a run, the settings window's section
+        // tabs, the bus driving off in the victory bubble, and the road wrecks the arriving truck
+        // clears.
+        private static void RunTruckParts(SurvivorTruck truck, RectTransform canvas)
         {
             var bumper = new GameObject("Bumper", typeof(BoxCollider2D), typeof(Rigidbody2D));
             bumper.transform.SetParent(truck.transform, false);
@@ -152,8 +152,6 @@ namespace Start
                 .Set("speedThreshhold", 0.05f)
                 .Set("startPoint", RunPoint("Dirt Road Start", null, new Vector3(-30f, 24f, 0f)))
                 .Set("truckTrans", truck.transform);
-
-            RunPoint("Base Entrance", gate, new Vector3(0f, 21f, 0f)).gameObject.AddComponent<BaseEntrance>();
 
             var topBar = UI("Top Bar", canvas, new Vector2(1920f, 100f));
             topBar.gameObject.AddComponent<TopBarManager>().Set("GameplayTimer", canvas.Find("Game Time/Sun Moon Bar").gameObject);
