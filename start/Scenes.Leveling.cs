@@ -31,8 +31,9 @@ namespace Start
                 .Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(berserk).AddListener(at => berserk.GiveAllCharactersMyPrefab());
 
+            var teleporter = SquadTeleporter();
             var teleport = LevelingPower("teleport", powers, 10).gameObject.AddComponent<GiveAllCharactersPrefab>()
-                .Set("prefab", SquadTeleporter()).Set("postProcessSpawnedPrefab", new GOUnityEvent());
+                .Set("prefab", teleporter).Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(teleport).AddListener(teleport.GiveCharactersTargetedPrefab);
 
             var infection = EngineLoop.NewPrefab("Infection", typeof(Infection));
@@ -68,7 +69,7 @@ namespace Start
                 survivor.AddComponent<MaxHealthBuffRefresher>();
                 LevelingItemPerk(survivor, "lucky_charm", survivor.AddComponent<DamageNegater>().Set("chance", 0.2f));
                 LevelingItemPerk(survivor, "spiked_vest", survivor.AddComponent<DamageReturn>().Set("returnFactor", 0.5f).Set("itemRef", BaseItem("spiked_vest")).Set("feedbackShowTime", 1f));
-                LevelingItemPerk(survivor, "teleport_belt", survivor.AddComponent<TeleportOnDamage>().Set("chance", 0.25f).Set("range", 4f).Set("TeleporterPrefab", SquadTeleporter()));
+                LevelingItemPerk(survivor, "teleport_belt", survivor.AddComponent<TeleportOnDamage>().Set("chance", 0.25f).Set("range", 4f).Set("TeleporterPrefab", teleporter));
                 LevelingItemPerk(survivor, "bandages", survivor.AddComponent<RegenerationManager>().Set("regenAmount", 2f).Set("regenRate", 3f));
                 LevelingItemPerk(survivor, "vitamins", survivor.AddComponent<IncreaseMaxHealthOnWaveWon>().Set("healthToIncrease", 5));
             });
@@ -103,7 +104,7 @@ namespace Start
 
         private static Vector3UnityEvent LevelingEvent(Component usable)
         {
-            return (Vector3UnityEvent)Fields.Get(usable.GetComponent<ClickerUsable>(), "eventOnMousePosition");
+            return PowerEvent(usable.GetComponent<ClickerUsable>());
         }
 
         // A perk on the survivor prefab, off until its base item is in a slot: the item's equip
