@@ -238,11 +238,11 @@ namespace Start
             usable.gameObject.AddComponent<GenericEquipEffect>().Set("equipableHolder", Power(id + "_upgraded")).Set("actionWhenEquipped", on).Set("actionWhenUnequipped", off);
         }
 
-        // A part of a usable that is switched on by its upgrade.
-        private static GameObject PowerChild(Usable usable, string name)
+        // A part of a usable or station, off until its upgrade or its use switches it on.
+        private static GameObject PowerChild(Component owner, string name)
         {
             var child = new GameObject(name);
-            child.transform.SetParent(usable.transform, false);
+            child.transform.SetParent(owner.transform, false);
             child.SetActive(false);
             return child;
         }
@@ -286,9 +286,7 @@ namespace Start
             var groupSpawner = group.gameObject.AddComponent<AtPositionSpawner>().Set("prefab", PowerHealArea("Group Heal Area", 3f)).Set("postProcessInstance", new GOUnityEvent());
             var groupHeal = group.gameObject.AddComponent<MultiGroupHeal>().Set("spawner", groupSpawner);
             PowerUpgrade(group, "group_heal", () => groupSpawner.Amount = 2, () => groupSpawner.Amount = 1);
-            var glow = new GameObject("Group Heal Glow");
-            glow.transform.SetParent(group.transform, false);
-            glow.SetActive(false);
+            var glow = PowerChild(group, "Group Heal Glow");
             var shown = group.gameObject.AddComponent<MegaHealRepresentation>().Set("healSound", Sound("Heal")).Set("megaHeal", glow);
             PowerEvent(group).AddListener(_ => groupHeal.SpawnGroupHealOnCharacters());
             PowerEvent(group).AddListener(_ => shown.EnableHeal(3f));
@@ -444,9 +442,7 @@ namespace Start
         private static GameObject PowerMedStation()
         {
             var station = EngineLoop.NewPrefab("Med Station", typeof(SpriteRenderer), typeof(BoxCollider2D));
-            var glow = new GameObject("Heal Glow");
-            glow.transform.SetParent(station.transform, false);
-            glow.SetActive(false);
+            var glow = PowerChild(station.transform, "Heal Glow");
             var healer = station.AddComponent<MegaHealer>().Set("healAmountPerSecond", 5).Set("healSound", Sound("Heal")).Set("megaHeal", glow);
             var tougher = BuffGiveAll(station);
             return PowerActivatable(station, "med_station", 10, 60f, new UnityAction[] { healer.Heal, tougher.DoBuff }, new UnityAction[] { healer.Stop, tougher.EndBuff });
