@@ -256,10 +256,7 @@ namespace Start
         // A bullet prefab: a small body on the bullet layer that flies until it hits.
         private static GameObject CombatBullet(string name)
         {
-            var bullet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Bullet));
-            bullet.layer = WeaponBulletLayer();
-            bullet.GetComponent<CircleCollider2D>().radius = 0.1f;
-            return bullet;
+            return CombatBullet<Bullet>(name, false);
         }
 
         // A layer of the project's settings, named on first use.
