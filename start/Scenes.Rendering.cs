@@ -18,7 +18,7 @@ namespace Start
             camera.AddComponent<PixelBoy>();
 
             var fence = new GameObject("Fence").AddComponent<SpriteRenderer>();
-            fence.sprite = BlankSprite();
+            fence.sprite = RunBlankSprite();
             fence.transform.position = new Vector3(0f, 20.5f, 0f);
             fence.gameObject.AddComponent<AdjustLayerFromYPosition>();
             RunOnLoaded(RenderingEffects);
@@ -47,11 +47,6 @@ namespace Start
                 bus.gameObject.AddComponent<SpeedEffect>().Set("interval", 0.1f).Set("sprite", side).Set("spritePrefab", ghost.GetComponent<SpriteRenderer>());
                 bus.gameObject.SetActive(wasActive);
             }
-        }
-
-        private static Sprite BlankSprite()
-        {
-            return Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), new Vector2(0.5f, 0.5f), 16f);
         }
     }
 }

@@ -129,7 +129,7 @@ namespace Start
             previous.gameObject.AddComponent<ButtonPressSound>().Set("sound", click);
 
             var ribbon = ((GameObject)Fields.Get(panel, "ribbonObject")).AddComponent<Image>();
-            ribbon.gameObject.AddComponent<CycleUIImage>().Set("sprites", new[] { BlankSprite(), BlankSprite() }).Set("image", ribbon).Set("speed", 4f);
+            ribbon.gameObject.AddComponent<CycleUIImage>().Set("sprites", new[] { RunBlankSprite(), RunBlankSprite() }).Set("image", ribbon).Set("speed", 4f);
 
             var start = canvas.GetComponentInChildren<StartButton>(true);
             if (start != null)
@@ -148,7 +148,7 @@ namespace Start
                 tab.gameObject.AddComponent<Image>();
                 tab.gameObject.AddComponent<ResizeRectForSwitch>().Set("targetSize", new Vector2(140f, 40f));
                 tab.gameObject.AddComponent<AnimatedToggle>().Set("tweenSetting", tween).Set("normalWidth", 100f).Set("expandedWidth", 140f)
-                    .Set("normalSprite", BlankSprite()).Set("expandedSprite", BlankSprite());
+                    .Set("normalSprite", RunBlankSprite()).Set("expandedSprite", RunBlankSprite());
             }
 
             // The item bubble follows its item; its body is kept on screen, and the tail turns to
@@ -197,7 +197,7 @@ namespace Start
             {
                 var flames = new GameObject("Flames").AddComponent<SpriteRenderer>();
                 flames.transform.SetParent(campfire.transform, false);
-                var burning = ScriptableObject.CreateInstance<Tweenimation>().Set("frames", new[] { BlankSprite(), BlankSprite(), BlankSprite() }).Set("frameRate", 8f).Set("loop", true).Set("randomStartFrame", true);
+                var burning = ScriptableObject.CreateInstance<Tweenimation>().Set("frames", new[] { RunBlankSprite(), RunBlankSprite(), RunBlankSprite() }).Set("frameRate", 8f).Set("loop", true).Set("randomStartFrame", true);
                 Wired(flames.gameObject, () => flames.gameObject.AddComponent<Tweenimator>().Set("targetRenderer", flames).Set("startingAnimation", burning));
             }
 
@@ -206,7 +206,7 @@ namespace Start
             if (tombstones != null)
             {
                 var tombstone = (GameObject)Fields.Get(tombstones, "tombstonePrefab");
-                tombstone.AddComponent<SpriteChanger>().Set("spriteRenderes", new[] { tombstone.GetComponent<SpriteRenderer>() }).Set("possibleSprites", new[] { BlankSprite(), BlankSprite() });
+                tombstone.AddComponent<SpriteChanger>().Set("spriteRenderes", new[] { tombstone.GetComponent<SpriteRenderer>() }).Set("possibleSprites", new[] { RunBlankSprite(), RunBlankSprite() });
             }
 
             // The victory bubble's bus drives, its animator starting a little late so its props
@@ -220,7 +220,7 @@ namespace Start
                 driving.gameObject.AddComponent<ForceAnimatorParameter>().Set("parameter", "driving").Set("state", true);
                 foreach (var layer in bus.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.name.StartsWith("Parallax ")))
                 {
-                    Wired(layer.gameObject, () => layer.gameObject.AddComponent<SpriteSwitcher>().Set("targetRenderer", layer).Set("spriteToUse", BlankSprite()));
+                    Wired(layer.gameObject, () => layer.gameObject.AddComponent<SpriteSwitcher>().Set("targetRenderer", layer).Set("spriteToUse", RunBlankSprite()));
                 }
             }
         }
