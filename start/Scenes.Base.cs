@@ -142,8 +142,9 @@ namespace Start
             // The base's graph is scanned again once a room stands or goes.
             RunOnLoaded(() =>
             {
-                built.AddListener(Object.FindObjectOfType<AStarBaseRescanner>().ScheduleRefresh);
-                removed.AddListener(Object.FindObjectOfType<AStarBaseRescanner>().ScheduleRefresh);
+                var rescanner = Object.FindObjectOfType<AStarBaseRescanner>();
+                built.AddListener(rescanner.ScheduleRefresh);
+                removed.AddListener(rescanner.ScheduleRefresh);
             });
             holder.AddComponent<GenericEquipEffect>()
                 .Set("equipableHolder", definition)
