@@ -129,9 +129,7 @@ namespace Start
 
         private static void ControllerOnSelect(Button button, UnityAction action)
         {
-            var entry = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.Select };
-            entry.callback.AddListener(_ => action());
-            button.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(entry);
+            EconomyTrigger(button.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>(), UnityEngine.EventSystems.EventTriggerType.Select, action);
         }
 
         // The overlay with the gamepad's layout, opened from its base button: its close button takes

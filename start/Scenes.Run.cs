@@ -367,10 +367,8 @@ namespace Start
             var trigger = go.AddComponent<UnityEngine.EventSystems.EventTrigger>();
             var down = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown };
             down.callback.AddListener(hold.StartPressing);
-            var up = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp };
-            up.callback.AddListener(_ => hold.StopPressing());
             trigger.triggers.Add(down);
-            trigger.triggers.Add(up);
+            EconomyTrigger(trigger, UnityEngine.EventSystems.EventTriggerType.PointerUp, hold.StopPressing);
         }
 
         private static void RunTimeDisplay(RectTransform canvas)
