@@ -22,7 +22,7 @@ namespace Start
                 .Set("inventory", Fields.Get(save, "equipableInventory"))
                 .Set("roomLookup", rooms)
                 .Set("tieredCosts", new RoomManager.TieredCostGroup[0]);
-            BaseItemLogic(canvas);
+            BaseItemLogic();
             RunOnLoaded(() =>
             {
                 manager.Set("rocketManager", Fields.Get(Fields.Get(RAGameManager.FindInstance(), "runPersistency"), "rocketManager"));
@@ -262,7 +262,7 @@ namespace Start
 
         // The logic of the items in the base; they show their feedback on the powers' part's item
         // feedback bar and world marks.
-        private static void BaseItemLogic(RectTransform canvas)
+        private static void BaseItemLogic()
         {
             var root = new GameObject("Base Item Logic", typeof(BaseEquip)).transform;
             var burger = ItemLogic<BurgerItemFeedback>(root, "burger")

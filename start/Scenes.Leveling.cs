@@ -56,11 +56,11 @@ namespace Start
             LevelingEvent(deployer).AddListener(at => deployer.IsActive = true);
 
             var companion = LevelingPower("companion", powers, 20).gameObject.AddComponent<CompagnonPetSpawner>()
-                .Set("petPrefab", LevelingPet("Companion Dog", false, enemies)).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
+                .Set("petPrefab", LevelingPet("Companion Dog", false)).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
             LevelingEvent(companion).AddListener(at => companion.IsActive = true);
 
             var guard = LevelingPower("guard_dog", powers, 10).gameObject.AddComponent<AtPositionSpawner>()
-                .Set("prefab", LevelingPet("Guard Dog", true, enemies)).Set("postProcessInstance", new GOUnityEvent());
+                .Set("prefab", LevelingPet("Guard Dog", true)).Set("postProcessInstance", new GOUnityEvent());
             LevelingEvent(guard).AddListener(guard.SpawnAtPosition);
 
             RunOnLoaded(() =>
@@ -138,7 +138,7 @@ namespace Start
         }
 
         // A dog that fights zombies; a guard dog leaves after a while or a number of bites.
-        private static GameObject LevelingPet(string name, bool mortal, LayerMask enemies)
+        private static GameObject LevelingPet(string name, bool mortal)
         {
             var pet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs), typeof(Animator), typeof(PlayerPetUnit));
             pet.layer = SquadLayer();

@@ -101,14 +101,14 @@ namespace Start
                 .Set("costObject", UI("Cost", popupWindow, Vector2.zero).gameObject)
                 .Set("costField", Text("Cost Text", popupWindow));
 
-            RunOnLoaded(() => UiKitWidgets(canvas, tween, picker, panel));
+            RunOnLoaded(() => UiKitWidgets(canvas, tween, panel));
         }
 
         // The shared widgets on the panels and buttons that use them, set once every part of the
         // scene stands: the buttons' sounds, outlines, swaps and pulses, the picker's held page
         // buttons, the info bubble kept on screen with its tail, the tooltips, and the base's
         // animated props.
-        private static void UiKitWidgets(RectTransform canvas, PanelTweenSetting tween, RectTransform picker, BaseItemInventoryPanel panel)
+        private static void UiKitWidgets(RectTransform canvas, PanelTweenSetting tween, BaseItemInventoryPanel panel)
         {
             var click = Sound("Click");
             foreach (var cancel in canvas.GetComponentsInChildren<BaseSlotsPanel>(true).Select(p => Fields.Get(p, "cancelButton")).Append(Fields.Get(panel, "cancelButton")).OfType<Button>())
