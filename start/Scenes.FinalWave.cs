@@ -79,12 +79,10 @@ namespace Start
 
             var holder = new GameObject("Map Piece Holder", typeof(SpriteRenderer));
             holder.transform.position = new Vector3(3f, 23f, 0f);
-            holder.SetActive(false);
-            holder.AddComponent<MapPieceHolder>()
+            Wired(holder, () => holder.AddComponent<MapPieceHolder>()
                 .Set("mapPieceManager", pieces)
                 .Set("pieces", Enumerable.Range(0, pieces.PiecesNeeded).Select(i => FactoryPart("Piece " + i, holder.transform, Vector3.zero)).ToArray())
-                .Set("completeRepresentation", FactoryPart("Complete Map", holder.transform, Vector3.zero));
-            holder.SetActive(true);
+                .Set("completeRepresentation", FactoryPart("Complete Map", holder.transform, Vector3.zero)));
 
             RocketWorkshopRoom();
             var rocket = ProjectAsset<RocketManager>("Rocket");

@@ -41,11 +41,11 @@ namespace Start
                 dust.transform.SetParent(bus.transform, false);
                 var side = bus.transform.Find("Bus/Bus left").GetComponent<SpriteRenderer>();
                 var ghost = EngineLoop.NewPrefab("Bus Ghost", typeof(SpriteRenderer));
-                var wasActive = bus.gameObject.activeSelf;
-                bus.gameObject.SetActive(false);
-                bus.gameObject.AddComponent<PlayParticleSystemOnEnable>().Set("particles", dust.GetComponent<ParticleSystem>());
-                bus.gameObject.AddComponent<SpeedEffect>().Set("interval", 0.1f).Set("sprite", side).Set("spritePrefab", ghost.GetComponent<SpriteRenderer>());
-                bus.gameObject.SetActive(wasActive);
+                Wired(bus.gameObject, () =>
+                {
+                    bus.gameObject.AddComponent<PlayParticleSystemOnEnable>().Set("particles", dust.GetComponent<ParticleSystem>());
+                    bus.gameObject.AddComponent<SpeedEffect>().Set("interval", 0.1f).Set("sprite", side).Set("spritePrefab", ghost.GetComponent<SpriteRenderer>());
+                });
             }
         }
     }
