@@ -235,7 +235,7 @@ namespace Start
             on.AddListener(equipped);
             var off = new UnityEvent();
             off.AddListener(unequipped);
-            usable.gameObject.AddComponent<GenericEquipEffect>().Set("equipableHolder", Power(id + "_upgraded")).Set("actionWhenEquipped", on).Set("actionWhenUnequipped", off);
+            usable.gameObject.AddComponent<GenericEquipEffect>().Set("equipableHolder", Power(id).Upgrade).Set("actionWhenEquipped", on).Set("actionWhenUnequipped", off);
         }
 
         // A part of a usable or station, off until its upgrade or its use switches it on.
