@@ -12,7 +12,7 @@ namespace Start
         // registry of their targets, the survivors' portraits with health, level and leader badge,
         // the survivor upgrader, the leader with the leader boosts, the player's steering of the
         // survivors (the pointer, the regroup after it, the gamepad's portrait selection), the
-        // tombstones of the dead, the level-up label, and the wander points of the map's tiles.
+        // tombstones of the dead, the level-up bubble, and the wander points of the map's tiles.
         static partial void GameSquad(GameObject camera, RectTransform canvas)
         {
             var weapons = WeaponInventory();
