@@ -5,18 +5,6 @@ using UnityEngine.UI;
 
 namespace UnityEngine.Purchasing
 {
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
-    }
-
     public partial class Product
     {
         public Product(string id)
@@ -37,11 +25,6 @@ namespace UnityEngine.Purchasing
         {
         }
 
-        [Serializable]
-        public class OnPurchaseFailedEvent : UnityEvent<Product, PurchaseFailureReason>
-        {
-        }
-
         static IAPButton()
         {
             EngineLoop.ResetHooks += () => paymentsAccepted = false;
@@ -50,8 +33,6 @@ namespace UnityEngine.Purchasing
         public string productId;
 
         public OnPurchaseCompletedEvent onPurchaseComplete = new OnPurchaseCompletedEvent();
-
-        public OnPurchaseFailedEvent onPurchaseFailed = new OnPurchaseFailedEvent();
 
         public static void AcceptPaymentsForTest()
         {
@@ -65,14 +46,9 @@ namespace UnityEngine.Purchasing
 
         private void PurchaseProduct()
         {
-            var product = new Product(productId);
             if (paymentsAccepted)
             {
-                onPurchaseComplete.Invoke(product);
-            }
-            else
-            {
-                onPurchaseFailed.Invoke(product, PurchaseFailureReason.PaymentDeclined);
+                onPurchaseComplete.Invoke(new Product(productId));
             }
         }
     }
