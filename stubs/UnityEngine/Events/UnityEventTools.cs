@@ -10,11 +10,6 @@ namespace UnityEditor.Events
             unityEvent.AddListener(new ArgumentCall<int>(call, argument).Invoke);
         }
 
-        public static void AddFloatPersistentListener(UnityEvent unityEvent, UnityAction<float> call, float argument)
-        {
-            unityEvent.AddListener(new ArgumentCall<float>(call, argument).Invoke);
-        }
-
         public static void AddBoolPersistentListener(UnityEvent unityEvent, UnityAction<bool> call, bool argument)
         {
             unityEvent.AddListener(new ArgumentCall<bool>(call, argument).Invoke);
