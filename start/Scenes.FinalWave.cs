@@ -98,12 +98,10 @@ namespace Start
         {
             var obstacles = MapObstacleLayer();
             var tile = MapTile("Scrapyard Block", obstacles);
-            var building = MapComposite("Scrapyard", tile.transform, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
-            MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
             var part = LootPickup<RewardWorldspaceLoot>("Rocket Part");
             part.Set("iconImage", UI("Icon", part.transform, Vector2.one).gameObject.AddComponent<Image>())
                 .Set("reward", new RewardDefinition { RewardType = ScriptableObject.CreateInstance<RocketPartRewardType>().Set("rocketManager", rocket), Arguments = new RewardArguments { Amount = 1 } });
-            LootHousePrefab(building).ContainedPrefabs = new[] { part.gameObject };
+            MapBlockHouse(tile.transform, "Scrapyard", obstacles).ContainedPrefabs = new[] { part.gameObject };
             var scrapyard = ScriptableObject.CreateInstance<FirstPassTile>();
             scrapyard.name = tile.name;
             scrapyard.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile.GetComponent<TilePrefab>() });

@@ -180,9 +180,7 @@ namespace Start
         // the map's loot level, with a map piece among it.
         private static void MapSpecialBuilding(Transform tile, System.Type kind, int obstacles)
         {
-            var building = MapComposite(kind.Name, tile, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
-            MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
-            var house = LootHousePrefab(building).gameObject;
+            var house = MapBlockHouse(tile, kind.Name, obstacles).gameObject;
             house.AddComponent(kind);
             house.AddComponent<ManualLootModifier>().Set("lootamounts", MapLootNiveus.Select((level, i) => new LootAmountForLootLevel { mapLootNiveu = level, Amount = 3 + i }).ToArray());
             house.AddComponent<ManualLootableHouseLoot>()
@@ -197,6 +195,14 @@ namespace Start
                     new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Parts"), maxSpawns = 5 },
                     new ManualLootableHouseLoot.LootSpec { prefab = MapLoot("Tools"), maxSpawns = 2 }
                 });
+        }
+
+        // A lootable building filling a house block, its door at the front.
+        private static LootableHouse MapBlockHouse(Transform tile, string name, int obstacles)
+        {
+            var building = MapComposite(name, tile, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
+            MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
+            return LootHousePrefab(building);
         }
 
         private static readonly MapLootNiveu[] MapLootNiveus = { MapLootNiveu.LOWEST, MapLootNiveu.LOW, MapLootNiveu.NORMAL, MapLootNiveu.GOOD, MapLootNiveu.EXTRAORDINARY };
