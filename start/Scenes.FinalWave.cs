@@ -79,12 +79,10 @@ namespace Start
 
             var holder = new GameObject("Map Piece Holder", typeof(SpriteRenderer));
             holder.transform.position = new Vector3(3f, 23f, 0f);
-            holder.SetActive(false);
-            holder.AddComponent<MapPieceHolder>()
+            Wired(holder, () => holder.AddComponent<MapPieceHolder>()
                 .Set("mapPieceManager", pieces)
                 .Set("pieces", Enumerable.Range(0, pieces.PiecesNeeded).Select(i => FactoryPart("Piece " + i, holder.transform, Vector3.zero)).ToArray())
-                .Set("completeRepresentation", FactoryPart("Complete Map", holder.transform, Vector3.zero));
-            holder.SetActive(true);
+                .Set("completeRepresentation", FactoryPart("Complete Map", holder.transform, Vector3.zero)));
 
             RocketWorkshopRoom();
             var rocket = ProjectAsset<RocketManager>("Rocket");
@@ -100,12 +98,10 @@ namespace Start
         {
             var obstacles = MapObstacleLayer();
             var tile = MapTile("Scrapyard Block", obstacles);
-            var building = MapComposite("Scrapyard", tile.transform, new Vector2(5f, 6f), new Vector2(5f, 4f), obstacles);
-            MapPiece("Door", building, new Vector2(0f, -2.4f), typeof(LootableHouseDoorTarget));
             var part = LootPickup<RewardWorldspaceLoot>("Rocket Part");
             part.Set("iconImage", UI("Icon", part.transform, Vector2.one).gameObject.AddComponent<Image>())
                 .Set("reward", new RewardDefinition { RewardType = ScriptableObject.CreateInstance<RocketPartRewardType>().Set("rocketManager", rocket), Arguments = new RewardArguments { Amount = 1 } });
-            LootHousePrefab(building).ContainedPrefabs = new[] { part.gameObject };
+            MapBlockHouse(tile.transform, "Scrapyard", obstacles).ContainedPrefabs = new[] { part.gameObject };
             var scrapyard = ScriptableObject.CreateInstance<FirstPassTile>();
             scrapyard.name = tile.name;
             scrapyard.SubTiles.Add(new FirstPassTile.SubTile { tilePrefab = tile.GetComponent<TilePrefab>() });

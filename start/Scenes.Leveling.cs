@@ -31,8 +31,9 @@ namespace Start
                 .Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(berserk).AddListener(at => berserk.GiveAllCharactersMyPrefab());
 
+            var teleporter = SquadTeleporter();
             var teleport = LevelingPower("teleport", powers, 10).gameObject.AddComponent<GiveAllCharactersPrefab>()
-                .Set("prefab", SquadTeleporter()).Set("postProcessSpawnedPrefab", new GOUnityEvent());
+                .Set("prefab", teleporter).Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(teleport).AddListener(teleport.GiveCharactersTargetedPrefab);
 
             var toTruck = new GOUnityEvent();
@@ -61,11 +62,11 @@ namespace Start
             LevelingEvent(deployer).AddListener(at => deployer.IsActive = true);
 
             var companion = LevelingPower("companion", powers, 20).gameObject.AddComponent<CompagnonPetSpawner>()
-                .Set("petPrefab", LevelingPet("Companion Dog", false, enemies)).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
+                .Set("petPrefab", LevelingPet("Companion Dog", false)).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
             LevelingEvent(companion).AddListener(at => companion.IsActive = true);
 
             var guard = LevelingPower("guard_dog", powers, 10).gameObject.AddComponent<AtPositionSpawner>()
-                .Set("prefab", LevelingPet("Guard Dog", true, enemies)).Set("postProcessInstance", new GOUnityEvent());
+                .Set("prefab", LevelingPet("Guard Dog", true)).Set("postProcessInstance", new GOUnityEvent());
             LevelingEvent(guard).AddListener(guard.SpawnAtPosition);
 
             RunOnLoaded(() =>
@@ -74,7 +75,7 @@ namespace Start
                 survivor.AddComponent<MaxHealthBuffRefresher>();
                 LevelingItemPerk(survivor, "lucky_charm", survivor.AddComponent<DamageNegater>().Set("chance", 0.2f));
                 LevelingItemPerk(survivor, "spiked_vest", survivor.AddComponent<DamageReturn>().Set("returnFactor", 0.5f).Set("itemRef", BaseItem("spiked_vest")).Set("feedbackShowTime", 1f));
-                LevelingItemPerk(survivor, "teleport_belt", survivor.AddComponent<TeleportOnDamage>().Set("chance", 0.25f).Set("range", 4f).Set("TeleporterPrefab", SquadTeleporter()));
+                LevelingItemPerk(survivor, "teleport_belt", survivor.AddComponent<TeleportOnDamage>().Set("chance", 0.25f).Set("range", 4f).Set("TeleporterPrefab", teleporter));
                 LevelingItemPerk(survivor, "bandages", survivor.AddComponent<RegenerationManager>().Set("regenAmount", 2f).Set("regenRate", 3f));
                 LevelingItemPerk(survivor, "vitamins", survivor.AddComponent<IncreaseMaxHealthOnWaveWon>().Set("healthToIncrease", 5));
             });
@@ -109,7 +110,7 @@ namespace Start
 
         private static Vector3UnityEvent LevelingEvent(Component usable)
         {
-            return (Vector3UnityEvent)Fields.Get(usable.GetComponent<ClickerUsable>(), "eventOnMousePosition");
+            return PowerEvent(usable.GetComponent<ClickerUsable>());
         }
 
         // A perk on the survivor prefab, off until its base item is in a slot: the item's equip
@@ -143,7 +144,7 @@ namespace Start
         }
 
         // A dog that fights zombies; a guard dog leaves after a while or a number of bites.
-        private static GameObject LevelingPet(string name, bool mortal, LayerMask enemies)
+        private static GameObject LevelingPet(string name, bool mortal)
         {
             var pet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs), typeof(Animator), typeof(PlayerPetUnit));
             pet.layer = SquadLayer();

@@ -18,7 +18,7 @@ namespace Start
             camera.AddComponent<PixelBoy>();
 
             var fence = new GameObject("Fence").AddComponent<SpriteRenderer>();
-            fence.sprite = BlankSprite();
+            fence.sprite = RunBlankSprite();
             fence.transform.position = new Vector3(0f, 20.5f, 0f);
             fence.gameObject.AddComponent<AdjustLayerFromYPosition>();
             RunOnLoaded(RenderingEffects);
@@ -41,17 +41,12 @@ namespace Start
                 dust.transform.SetParent(bus.transform, false);
                 var side = bus.transform.Find("Bus/Bus left").GetComponent<SpriteRenderer>();
                 var ghost = EngineLoop.NewPrefab("Bus Ghost", typeof(SpriteRenderer));
-                var wasActive = bus.gameObject.activeSelf;
-                bus.gameObject.SetActive(false);
-                bus.gameObject.AddComponent<PlayParticleSystemOnEnable>().Set("particles", dust.GetComponent<ParticleSystem>());
-                bus.gameObject.AddComponent<SpeedEffect>().Set("interval", 0.1f).Set("sprite", side).Set("spritePrefab", ghost.GetComponent<SpriteRenderer>());
-                bus.gameObject.SetActive(wasActive);
+                Wired(bus.gameObject, () =>
+                {
+                    bus.gameObject.AddComponent<PlayParticleSystemOnEnable>().Set("particles", dust.GetComponent<ParticleSystem>());
+                    bus.gameObject.AddComponent<SpeedEffect>().Set("interval", 0.1f).Set("sprite", side).Set("spritePrefab", ghost.GetComponent<SpriteRenderer>());
+                });
             }
-        }
-
-        private static Sprite BlankSprite()
-        {
-            return Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), new Vector2(0.5f, 0.5f), 16f);
         }
     }
 }
