@@ -76,7 +76,15 @@ public abstract class AbstractObjectiveDefinition : ScriptableObject, IGameObjec
         notifiyAboutProgress();
     }
 
-    protected abstract string formatDescription(string input);
+    /// <summary>
+    /// Fills in the target quantity and the scope; objectives whose text names more override it.
+    /// </summary>
+    protected virtual string formatDescription(string input)
+    {
+        input = input.Replace("{{quantity}}", Quantity.ToString());
+        input = input.Replace("{{scope}}", scopeString(scope));
+        return input;
+    }
 
     protected abstract void startImpl();
 
@@ -85,6 +93,20 @@ public abstract class AbstractObjectiveDefinition : ScriptableObject, IGameObjec
     protected void notifiyAboutProgress()
     {
         ProgressChanged?.Invoke(Progress);
+    }
+
+    /// <summary>
+    /// Counts amount under key, completes the objective once the count reaches its quantity, and
+    /// reports the progress.
+    /// </summary>
+    protected void advance(string key, long amount = 1)
+    {
+        memory.Increase(key, amount);
+        if (Completed)
+        {
+            InjectCompleted();
+        }
+        notifiyAboutProgress();
     }
 
     protected void startScope(string key)

@@ -14,13 +14,6 @@ public class FactoryKillObjective : AbstractObjectiveDefinition
 
     public override float TrackedProgress => memory == null ? 0 : memory.RememberLong(memoryKey);
 
-    protected override string formatDescription(string input)
-    {
-        input = input.Replace("{{quantity}}", Quantity.ToString());
-        input = input.Replace("{{scope}}", scopeString(scope));
-        return input;
-    }
-
     protected override void startImpl()
     {
         startScope(memoryKey);
@@ -61,12 +54,7 @@ public class FactoryKillObjective : AbstractObjectiveDefinition
         {
             startScope(memoryKey);
         }
-        memory.Increase(memoryKey);
-        if (Completed)
-        {
-            InjectCompleted();
-        }
-        notifiyAboutProgress();
+        advance(memoryKey);
     }
 
     protected override void cleanUpImpl()

@@ -13,13 +13,6 @@ public class FindMapPieceObjective : AbstractObjectiveDefinition
 
     public override float TrackedProgress => memory == null ? 0 : memory.RememberLong(memoryKey);
 
-    protected override string formatDescription(string input)
-    {
-        input = input.Replace("{{quantity}}", Quantity.ToString());
-        input = input.Replace("{{scope}}", scopeString(scope));
-        return input;
-    }
-
     protected override void startImpl()
     {
         pieces = mapPieceManager.CurrentPieces;
@@ -35,12 +28,7 @@ public class FindMapPieceObjective : AbstractObjectiveDefinition
         {
             return;
         }
-        memory.Increase(memoryKey, found);
-        if (Completed)
-        {
-            InjectCompleted();
-        }
-        notifiyAboutProgress();
+        advance(memoryKey, found);
     }
 
     protected override void cleanUpImpl()

@@ -14,13 +14,6 @@ public class LootHouseObjective : AbstractObjectiveDefinition
 
     public override float TrackedProgress => memory == null ? 0 : memory.RememberLong(memoryKey);
 
-    protected override string formatDescription(string input)
-    {
-        input = input.Replace("{{quantity}}", Quantity.ToString());
-        input = input.Replace("{{scope}}", scopeString(scope));
-        return input;
-    }
-
     protected override void startImpl()
     {
         // Houses are placed once the map's graph is scanned, which may end after the start.
@@ -51,12 +44,7 @@ public class LootHouseObjective : AbstractObjectiveDefinition
         {
             return;
         }
-        memory.Increase(memoryKey);
-        if (Completed)
-        {
-            InjectCompleted();
-        }
-        notifiyAboutProgress();
+        advance(memoryKey);
     }
 
     protected override void cleanUpImpl()

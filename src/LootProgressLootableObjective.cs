@@ -12,13 +12,6 @@ public class LootProgressLootableObjective : AbstractObjectiveDefinition
 
     public override float TrackedProgress => memory == null ? 0 : memory.RememberLong(memoryKey);
 
-    protected override string formatDescription(string input)
-    {
-        input = input.Replace("{{quantity}}", Quantity.ToString());
-        input = input.Replace("{{scope}}", scopeString(scope));
-        return input;
-    }
-
     protected override void startImpl()
     {
         progressLootables = definer.GetProgressLootables(FindObjectsOfType<ProgressLootable>());
@@ -39,12 +32,7 @@ public class LootProgressLootableObjective : AbstractObjectiveDefinition
         {
             startScope(memoryKey);
         }
-        memory.Increase(memoryKey);
-        if (Completed)
-        {
-            InjectCompleted();
-        }
-        notifiyAboutProgress();
+        advance(memoryKey);
     }
 
     protected override void cleanUpImpl()

@@ -11,13 +11,6 @@ public class MoveToPositionObjective : AbstractObjectiveDefinition
 
     public override float TrackedProgress => memory == null ? 0 : memory.RememberLong(memoryKey);
 
-    protected override string formatDescription(string input)
-    {
-        input = input.Replace("{{quantity}}", Quantity.ToString());
-        input = input.Replace("{{scope}}", scopeString(scope));
-        return input;
-    }
-
     protected override void startImpl()
     {
         targetAreas = FindObjectsOfType<TargetArea>();
@@ -34,12 +27,7 @@ public class MoveToPositionObjective : AbstractObjectiveDefinition
         {
             return;
         }
-        memory.Increase(memoryKey);
-        if (Completed)
-        {
-            InjectCompleted();
-        }
-        notifiyAboutProgress();
+        advance(memoryKey);
     }
 
     protected override void cleanUpImpl()
