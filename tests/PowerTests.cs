@@ -143,19 +143,8 @@ namespace Game.Tests
         [Fact]
         public void TheOrbitalLaserBurnsWhatIsBelowItOnlyAfterItsStartDelay()
         {
-            Load("Game");
-            EngineLoop.Run(0.5f);
-            Found("orbital_laser");
-            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
-            EngineLoop.Run(0.5f);
-            Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == "orbital_laser").MyButton);
-            StartWaveFromBase();
-            var spot = Find<SurvivorTruck>().transform.position + Vector3.down * 3f;
-            // A zombie the squad leaves alone, so only the laser hurts it.
-            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
-            {
-                CombatTests.HoldStill(survivor);
-            }
+            // The squad leaves the zombie alone, so only the laser hurts it.
+            var spot = GoOutWithPowerInFirstSlot("orbital_laser");
             var zombie = Butcher(spot);
 
             Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
@@ -171,18 +160,7 @@ namespace Game.Tests
         [Fact]
         public void TheFreezeBombStopsTheZombiesInItsRadiusUnhurtAndVulnerableUntilTheyThaw()
         {
-            Load("Game");
-            EngineLoop.Run(0.5f);
-            Found("freeze_bomb");
-            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
-            EngineLoop.Run(0.5f);
-            Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == "freeze_bomb").MyButton);
-            StartWaveFromBase();
-            var spot = Find<SurvivorTruck>().transform.position + Vector3.down * 3f;
-            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
-            {
-                CombatTests.HoldStill(survivor);
-            }
+            var spot = GoOutWithPowerInFirstSlot("freeze_bomb");
             var near = Butcher(spot);
             var far = Butcher(spot + Vector3.right * 8f);
 
@@ -269,6 +247,26 @@ namespace Game.Tests
         }
 
         // The start button, the first mission, and the truck's drive to the map.
+        /// <summary>
+        /// Equips a found power in the first slot, goes out on the map and holds the squad still;
+        /// returns a spot below the truck.
+        /// </summary>
+        private static Vector3 GoOutWithPowerInFirstSlot(string power)
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            Found(power);
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            EngineLoop.Run(0.5f);
+            Start.Scenes.Click(Find<SpecialPowerInventoryPanel>().SpawnedItems.Cast<SpecialPowerRepresentation>().First(c => c.SpecialPower?.Id == power).MyButton);
+            StartWaveFromBase();
+            foreach (var survivor in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                CombatTests.HoldStill(survivor);
+            }
+            return Find<SurvivorTruck>().transform.position + Vector3.down * 3f;
+        }
+
         private static void StartWaveFromBase()
         {
             Start.Scenes.ClickStartWave();
