@@ -45,7 +45,7 @@ namespace Start
             var hardSelector = MenuSelector(difficultyUi, hard, 2, specializations);
             difficultyUi.Set("mustBeUnlockedToShow", hardSelector).Set("pointer", pointer);
 
-            MenuPanel<Popup>("Popup", canvas, tween);
+            ScenePopup(canvas, tween);
             MenuOnlySettings(canvas);
             UI("Blood Drop", menu, new Vector2(40f, 60f)).gameObject.AddComponent<Image>().gameObject.AddComponent<MainMenuBloodDrop>();
 
@@ -69,7 +69,7 @@ namespace Start
                 var cutscene = Object.FindObjectOfType<PlayNextCutscene>();
                 if (popup != null && popup.PromptIsVisible)
                 {
-                    popup.Confirm();
+                    Click((Button)Fields.Get(popup, "confirmButton"));
                 }
                 else if (difficulty != null && difficulty.IsExpanded)
                 {
@@ -77,7 +77,7 @@ namespace Start
                 }
                 else if (meta != null && meta.IsExpanded)
                 {
-                    MenuClick("Confirm");
+                    Click((GameObject)Fields.Get(meta, "confirmButton"));
                 }
                 else if (cutscene != null && !transition.VisibleLoading)
                 {

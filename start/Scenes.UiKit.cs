@@ -83,23 +83,7 @@ namespace Start
             pickerCancel.onClick.AddListener(() => panel.ClosePanel());
             picker.gameObject.AddComponent<DisablePauseButtonWhilePanelOpen>();
 
-            var popup = UI("Popup", canvas, new Vector2(1920f, 1080f));
-            var popupWindow = UI("Window", popup, new Vector2(500f, 300f));
-            popup.gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
-            popup.gameObject.AddComponent<Popup>()
-                .Set("tweenSetting", tween)
-                .Set("ignoreTimeScale", true)
-                .Set("canvasGroup", popup.GetComponent<CanvasGroup>())
-                .Set("background", UI("Background", popup, Vector2.zero).gameObject.AddComponent<CanvasGroup>())
-                .Set("panel", popupWindow)
-                .Set("titleField", Text("Title", popupWindow))
-                .Set("descriptionField", Text("Description", popupWindow))
-                .Set("confirmButton", Button("Confirm", popupWindow))
-                .Set("confirmField", Text("Confirm Text", popupWindow))
-                .Set("cancelButton", Button("Cancel", popupWindow))
-                .Set("cancelField", Text("Cancel Text", popupWindow))
-                .Set("costObject", UI("Cost", popupWindow, Vector2.zero).gameObject)
-                .Set("costField", Text("Cost Text", popupWindow));
+            ScenePopup(canvas, tween);
 
             RunOnLoaded(() => UiKitWidgets(canvas, tween, panel));
         }
@@ -223,6 +207,28 @@ namespace Start
                     Wired(layer.gameObject, () => layer.gameObject.AddComponent<SpriteSwitcher>().Set("targetRenderer", layer).Set("spriteToUse", RunBlankSprite()));
                 }
             }
+        }
+
+        // A scene's modal prompt: its title, text, cost and its confirm and cancel buttons.
+        private static void ScenePopup(RectTransform canvas, PanelTweenSetting tween)
+        {
+            var popup = UI("Popup", canvas, new Vector2(1920f, 1080f));
+            var popupWindow = UI("Window", popup, new Vector2(500f, 300f));
+            popup.gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
+            popup.gameObject.AddComponent<Popup>()
+                .Set("tweenSetting", tween)
+                .Set("ignoreTimeScale", true)
+                .Set("canvasGroup", popup.GetComponent<CanvasGroup>())
+                .Set("background", UI("Background", popup, Vector2.zero).gameObject.AddComponent<CanvasGroup>())
+                .Set("panel", popupWindow)
+                .Set("titleField", Text("Title", popupWindow))
+                .Set("descriptionField", Text("Description", popupWindow))
+                .Set("confirmButton", Button("Confirm", popupWindow))
+                .Set("confirmField", Text("Confirm Text", popupWindow))
+                .Set("cancelButton", Button("Cancel", popupWindow))
+                .Set("cancelField", Text("Cancel Text", popupWindow))
+                .Set("costObject", UI("Cost", popupWindow, Vector2.zero).gameObject)
+                .Set("costField", Text("Cost Text", popupWindow));
         }
 
         // A component whose Awake or OnEnable reads its fields gets them before it wakes, as a

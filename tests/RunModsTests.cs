@@ -117,12 +117,12 @@ namespace Game.Tests
             var tree = OpenTree(difficulty);
             Start.Scenes.Click(tree.SpawnedToggles.First(t => t.Specialization.SpecializationId == path).MyToggle);
             EngineLoop.Run(0.5f);
-            Start.Scenes.Click(GameObject.Find("Confirm"));
+            Start.Scenes.Click((GameObject)Start.Fields.Get(tree, "confirmButton"));
             for (int frame = 0; frame < 2000 && !(SceneManager.GetActiveScene().name == "Game" && !TransitionManager.Instance.VisibleLoading); frame++)
             {
                 if (Popup.Instance != null && Popup.Instance.PromptIsVisible)
                 {
-                    Popup.Instance.Confirm();
+                    Start.Scenes.Click((Component)Start.Fields.Get(Popup.Instance, "confirmButton"));
                 }
                 EngineLoop.Step(EngineLoop.FrameTime);
             }
