@@ -172,7 +172,7 @@ namespace Start
             {
                 var info = UI("Day Info", time, new Vector2(40f, 40f));
                 Button("Button", info);
-                info.gameObject.AddComponent<StandardDescriptionButton>().Set("heading", "interface/day_info").Set("description", "interface/day_info_description").Set("pivot", info);
+                Wired(info.gameObject, () => info.gameObject.AddComponent<StandardDescriptionButton>().Set("heading", "interface/day_info").Set("description", "interface/day_info_description").Set("pivot", info));
             }
 
             // The campfire's flames play their frames.

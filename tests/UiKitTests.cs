@@ -138,6 +138,12 @@ namespace Game.Tests
             EngineLoop.Run(0.6f);
             Assert.False(bubble.IsExpanded);
             Assert.False(bubble.gameObject.activeSelf);
+
+            Hover(Find<StandardDescriptionButton>());
+            EngineLoop.Run(0.6f);
+            var day = Find<StandardDescriptionInfoBubble>();
+            Assert.Equal("Day", ((TextMeshProUGUI)Start.Fields.Get(day, "headerField")).text);
+            Assert.Equal("The days survived on this run; the night comes when the day timer runs out", ((TextMeshProUGUI)Start.Fields.Get(day, "descriptionField")).text);
         }
 
         [Theory]
