@@ -110,7 +110,7 @@ namespace Start
         // The weapons tab's entries: the information of each weapon type.
         private static WeaponInformationList EncyclopediaWeapons()
         {
-            return MenuAsset<WeaponInformationList>("Weapon Informations").Set("objects", new[] { Pistol() }.Concat(WeaponTypes().Objects<WeaponTypeSpecification>())
+            return MenuAsset<WeaponInformationList>("Weapon Informations").Set("objects", WeaponTypes().Objects<WeaponTypeSpecification>()
                 .Select(t => (ScriptableObject)t.WeaponInformation).ToArray());
         }
 

@@ -47,7 +47,8 @@ namespace Game.Tests
             Start.Scenes.Click(tabs[2].gameObject);
             EngineLoop.Run(1f);
             Assert.Equal("WEAPONS", Text(book, "Title"));
-            Assert.Contains(Icons(book), i => i.MyEntry.Id == "pistol");
+            Assert.Equal("0/11 unlocked", Text(book, "Unlocked"));
+            Assert.Single(Icons(book), i => i.MyEntry.Id == "pistol");
 
             Start.Scenes.Click(book.transform.Find("Close").gameObject);
             EngineLoop.Run(1f);
