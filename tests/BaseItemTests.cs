@@ -49,8 +49,9 @@ namespace Game.Tests
             Start.Scenes.Click(Slots().SpawnedItems[1].MyButton);
             EngineLoop.Run(0.5f);
             Assert.Equal(unlocks ? "Unlock item slot" : "Not enough parts", Popup.Instance.Title);
-            Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, "confirmButton"));
+            Start.Scenes.Click((Button)Start.Fields.Get(Popup.Instance, unlocks ? "confirmButton" : "cancelButton"));
             EngineLoop.Run(0.5f);
+            Assert.False(Popup.Instance.PromptIsVisible);
             Assert.Equal(unlocks ? 0f : parts, GameBalance.Instance.PartsBalance.Amount);
             Assert.Equal(unlocks ? 2 : 1, Slots().SpawnedItems.Cast<BaseSlotPortrait>().Count(p => p.Slot.IsUnlocked));
         }
