@@ -219,14 +219,15 @@ namespace Start
                 .Set("foodText", Text("Food Cost", card));
         }
 
-        // The game's item list: each item with its upgrade; the daily draws from it, the shop sells
-        // from it, the save looks items up in it.
+        // The game's item list: each item with its upgrade (the medkit, whose heal has no upgrade
+        // to switch, has none); the daily draws from it, the shop sells from it, the save looks
+        // items up in it.
         public static BaseItemList BaseItems()
         {
             return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new[]
             {
                 "medkit", "sandbags", "generator", "burger", "calculator", "copycat", "domino", "recycler", "funnel", "scissors", "lucky_coin"
-            }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", BaseItem(id + "_upgrade"))).Concat(LevelingItems()).ToArray()));
+            }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", id == "medkit" ? null : BaseItem(id + "_upgrade"))).Concat(LevelingItems()).ToArray()));
         }
 
         // The base items' effects: the sandbags lower the damage every survivor takes and the burger

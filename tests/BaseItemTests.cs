@@ -15,6 +15,10 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             GameBalance.Instance.PartsBalance.AddAmount(60);
             Assert.Equal("medkit", Slots().SpawnedItems.Cast<BaseSlotPortrait>().First().Slot.EquippedContent.Id);
+            // The medkit has no upgrade: the upgrade key on it asks nothing.
+            ExecuteEvents.Execute(Slots().SpawnedItems[0].MyButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            UiKitTests.Press(RewiredButtonKey.UpgradeBaseItem);
+            Assert.False(Popup.Instance.PromptIsVisible);
             UiKitTests.Found(Start.Scenes.BaseItem("sandbags"));
             Pick(0, "sandbags");
             Assert.All(SurvivorManager.Instance.AliveSurvivorsInTeam, s => Assert.Equal(0.25f, Resistance(s)));
