@@ -109,8 +109,8 @@ namespace Start
                 };
                 l.Set("objects", new ScriptableObject[]
                 {
-                    DailyMod<StartingResources>("Extra Parts", DailyModType.Positive, false).Set("economyAmount", new GameBalance.GameEconomyAmount { Parts = 20 }),
-                    DailyMod<StartingResources>("Extra Food", DailyModType.Positive, false).Set("economyAmount", new GameBalance.GameEconomyAmount { Food = 5 }),
+                    DailyMod<StartingResources>("Extra Parts", DailyModType.Positive, false).Set("economyAmount", new GameBalance.GameEconomyAmount { Parts = 20 }).Set("descriptionAmount", 20),
+                    DailyMod<StartingResources>("Extra Food", DailyModType.Positive, false).Set("economyAmount", new GameBalance.GameEconomyAmount { Food = 5 }).Set("descriptionAmount", 5),
                     DailyMod<ReduceStartingMaxHealth>("Frail Survivors", DailyModType.Negative, false),
                     DailyGenMod<MoreSurvivorsMod>("More Survivors", DailyModType.Positive).Set("minExtraThings", 1).Set("maxExtraThings", 2),
                     DailyGenMod<ExtraStartingItemDailyMod>("Extra Items", DailyModType.Positive).Set("minExtraThings", 1).Set("maxExtraThings", 2),

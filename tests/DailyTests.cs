@@ -26,6 +26,7 @@ namespace Game.Tests
             Assert.Equal(Servers.DailySeedServer.SeedFor(DateTime.UtcNow.Date), day.seed);
             var modifiers = day.DailyModifiers.Select(m => m.Name).OrderBy(n => n).ToArray();
             Assert.True(modifiers.Length >= 3);
+            Assert.All(modifiers, n => Assert.DoesNotContain("/", n));
 
             OpenPanel();
             Assert.Equal(modifiers, Shown("Canvas/Daily Mode Panel/Main/Modifiers"));
