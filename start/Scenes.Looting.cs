@@ -256,6 +256,7 @@ namespace Start
             var tree = Lootable<LootableTree>("Lootable Tree", 2f, new Vector2(1f, 1f), tile);
             tree.transform.localPosition = new Vector3(5f, 5f, 0f);
             tree.GetComponent<BoxCollider2D>().isTrigger = true;
+            tree.gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
             var stump = new GameObject("Stump", typeof(SpriteRenderer));
             stump.transform.SetParent(tree.transform, false);
             stump.SetActive(false);
@@ -273,6 +274,7 @@ namespace Start
             var treasure = Lootable<LootableTreasure>("Treasure", 3f, new Vector2(1f, 1f), tile);
             treasure.transform.localPosition = new Vector3(5f, 2f, 0f);
             treasure.GetComponent<BoxCollider2D>().isTrigger = true;
+            treasure.gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
             var chest = new GameObject("Chest", typeof(SpriteRenderer));
             chest.transform.SetParent(treasure.transform, false);
             treasure.Set("neccessarySkill", RunPersistency().Skins.Objects<CharacterSkinDefinition>().First(s => s.Skill != null).Skill)

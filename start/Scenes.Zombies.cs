@@ -100,7 +100,7 @@ namespace Start
                 foreach (var tile in Object.FindObjectOfType<global::TileMapGenerator>().Settings.tileBank.SelectMany(b => b.Tiles).Where(t => t.transform.Find("Road Up") != null))
                 {
                     RoamingZombie<WanderingZombie>("wandering_zombie", 1f, MapPiece("Wandering Zombie", tile.transform, new Vector2(5f, 5f),
-                        typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(WanderingZombie)));
+                        typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(WanderingZombie), typeof(DestroyOutsideOfPlayableArea)));
                 }
             });
         }

@@ -10,6 +10,7 @@ namespace Game.Tests
         public void ASurvivorSentToTheHouseSearchesItAndItsLootIsCarriedHomeAndBanked()
         {
             var house = OnTheMap();
+            Assert.All(Object.FindObjectsOfType<ProgressLootable>().Where(l => l is LootableTree || l is LootableTreasure), l => Assert.True(Find<MapGeneration.MapGenerationCoordinator>().MapBounds.Contains(l.transform.position)));
             WithoutKillDrops();
             var banner = (GameObject)Start.Fields.Get(house.HouseFeedback, "lootBanner");
             Assert.True(banner.activeSelf);

@@ -34,6 +34,7 @@ namespace Game.Tests
         public void TheSpawnerNeverHasMoreZombiesAliveThanItsCapAndAWonWaveClearsThem()
         {
             WaveTests.StartWave();
+            Assert.All(Object.FindObjectsOfType<WanderingZombie>(), z => Assert.True(Find<MapGeneration.MapGenerationCoordinator>().MapBounds.Contains(z.transform.position)));
             var spawner = Object.FindObjectsOfType<ProgressBasedZombieSpawner>().Single(s => s.name.Contains("Normal"));
             var zombies = spawner.SpawnZombies(100).ToArray();
             Assert.NotEmpty(zombies);
