@@ -88,9 +88,11 @@ namespace Start
                 })
                 .Set("possibleSpawnPositions", new List<Transform>
                 {
-                    RunPoint("Generator Spot", null, new Vector3(8f, -4f, 0f)),
-                    RunPoint("Gas Tank Spot", null, new Vector3(-8f, -4f, 0f)),
-                    RunPoint("Med Station Spot", null, new Vector3(8f, 4f, 0f))
+                    // In the top left tile, which every map has (the smallest are one tile wide
+                    // or high), below its house lots and clear of every tile's buildings and points.
+                    RunPoint("Generator Spot", null, new Vector3(8.5f, -5.5f, 0f)),
+                    RunPoint("Gas Tank Spot", null, new Vector3(1.5f, -5.5f, 0f)),
+                    RunPoint("Med Station Spot", null, new Vector3(5.5f, -6.5f, 0f))
                 });
             var airdrops = new GameObject("Airdrop Target").AddComponent<AirdropTarget>();
             airdrops.Set("SpawnPoints", new[] { RunPoint("Airdrop Spot", airdrops.transform, new Vector3(-3f, 18f, 0f)), RunPoint("Airdrop Spot", airdrops.transform, new Vector3(3f, 18f, 0f)) });

@@ -231,6 +231,8 @@ namespace Game.Tests
             energy.UseTokens(10);
             GameBalance.Instance.PartsBalance.AddAmount(parts - GameBalance.Instance.PartsBalance.Amount);
             var generator = (EventBasedActivatable)Find<ActivatableSpawner>().ActivatableWithId("generator");
+            var map = Find<MapGeneration.MapGenerationCoordinator>();
+            Assert.All(Find<ActivatableSpawner>().Activatables.Cast<Component>(), a => Assert.True(map.MapBounds.Contains(a.transform.position) && a.transform.IsReachableFrom(map.SurvivorSpawnPoint.position)));
 
             Start.Scenes.ClickOnMap(generator.transform.position);
             Assert.Equal(activates ? 0f : parts, GameBalance.Instance.PartsBalance.Amount);
