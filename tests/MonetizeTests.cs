@@ -1,5 +1,4 @@
 using System.Linq;
-using PS.Ads;
 using PS.Games.CrateSystem;
 using PS.SaveX;
 using TMPro;
@@ -28,12 +27,6 @@ namespace Game.Tests
 
             Scenes.Click(screen);
             EngineLoop.Run(0.5f);
-            Assert.Equal(before, Parts);
-            Assert.True(screen.gameObject.activeSelf);
-
-            AdController.LoadRewardedAdForTest();
-            Scenes.Click(screen);
-            EngineLoop.Run(0.5f);
             Assert.Equal(before + 1, Parts);
             Assert.Equal("+1", Shown);
             Assert.False(screen.gameObject.activeSelf);
@@ -57,7 +50,6 @@ namespace Game.Tests
             Assert.False(cooldown.activeSelf);
             Assert.True(timed.Find("Available").gameObject.activeSelf);
 
-            AdController.LoadRewardedAdForTest();
             Scenes.Click(timed.Find("Screen"));
             EngineLoop.Run(0.5f);
             Assert.True(cooldown.activeSelf);

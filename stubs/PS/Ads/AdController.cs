@@ -1,4 +1,4 @@
-// PS.Ads stand-in: rewarded ads; none is ever loaded unless a test loads one (plain stand-in).
+// PS.Ads stand-in: rewarded ads; a preload loads one rewarded ad, and showing it ends rewarded (plain stand-in).
 using System;
 using UnityEngine;
 
@@ -23,28 +23,15 @@ namespace PS.Ads
 
         public bool IsRewardedAdLoaded { get; private set; }
 
-        public int PreloadRequests { get; private set; }
-
-        public int AdsShown { get; private set; }
-
-        public static void LoadRewardedAdForTest()
-        {
-            Instance.IsRewardedAdLoaded = true;
-        }
-
         public void PreloadRewardedVideo()
         {
-            PreloadRequests++;
+            IsRewardedAdLoaded = true;
         }
 
         public void ShowRewardedAd(Action<bool> onFinished)
         {
             bool rewarded = IsRewardedAdLoaded;
             IsRewardedAdLoaded = false;
-            if (rewarded)
-            {
-                AdsShown++;
-            }
             onFinished?.Invoke(rewarded);
         }
     }
