@@ -214,13 +214,21 @@ namespace Start
         }
 
         // The teacher who talks through the hints: its poses, speech bubbles, the hole it points
-        // through and the click prompt.
+        // through and the click prompt, saved closed (faded out). The hole and its fill are the
+        // overlay over the whole screen around the hint, drawn above the base's panels, which takes
+        // the pointer's clicks.
         private static TeacherBubble TutorialTeacher(RectTransform canvas, PanelTweenSetting tween)
         {
             var root = UI("Teacher Bubble", canvas, new Vector2(400f, 400f));
-            root.gameObject.AddComponent<CanvasGroup>();
+            root.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
+            var layer = root.gameObject.AddComponent<Canvas>();
+            layer.overrideSorting = true;
+            layer.sortingOrder = 10;
+            var hole = UI("Hole", root, new Vector2(4000f, 4000f));
+            hole.gameObject.AddComponent<Image>();
+            var holeFill = UI("Hole Fill", root, new Vector2(4000f, 4000f));
+            holeFill.gameObject.AddComponent<Image>();
             var teacher = UI("Teacher", root, new Vector2(200f, 200f));
-            var hole = UI("Hole", root, new Vector2(300f, 300f));
             var prompt = UI("Click Prompt", root, new Vector2(60f, 60f)).gameObject.AddComponent<CanvasGroup>();
             return root.gameObject.AddComponent<TeacherBubble>()
                 .Set("tweenSetting", tween)
@@ -237,7 +245,7 @@ namespace Start
                 .Set("centerEyes", UI("Center Eyes", teacher, Vector2.one).gameObject)
                 .Set("sideEyes", UI("Side Eyes", teacher, Vector2.one).gameObject)
                 .Set("hole", hole.gameObject)
-                .Set("holeFill", UI("Hole Fill", root, new Vector2(300f, 300f)).gameObject)
+                .Set("holeFill", holeFill.gameObject)
                 .Set("holeTransform", hole)
                 .Set("clickPrompt", prompt);
         }

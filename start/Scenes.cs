@@ -202,8 +202,10 @@ namespace Start
         }
 
         // A pointer click on a UI object as the EventSystem sends it: the pointer enters, presses,
-        // releases and clicks; an inactive or non-interactable button refuses it, and the pointer
-        // passes through what lies under a canvas group that doesn't block raycasts.
+        // releases and clicks; an inactive or non-interactable button refuses it, the pointer
+        // passes through what lies under a canvas group that doesn't block raycasts, and a
+        // raycast-target graphic of a canvas sorted above the object's, over its centre, takes it
+        // while it shows (the player clicks what the screen shows: not what is faded out to nothing).
         public static void Click(GameObject target)
         {
             Hold(target, 0f);
@@ -212,16 +214,21 @@ namespace Start
         // A press held for some seconds of the loop before its release and click.
         public static void Hold(GameObject target, float seconds)
         {
-            for (var t = target != null ? target.transform : null; t != null; t = t.parent)
+            if (target == null || !BlocksRaycasts(target.transform))
             {
-                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
-                if (groups.Any(g => !g.blocksRaycasts))
+                return;
+            }
+            var corners = new Vector3[4];
+            var point = target.transform.position;
+            var order = SortingOrder(target.transform);
+            foreach (var graphic in target.transform.root.GetComponentsInChildren<Graphic>())
+            {
+                graphic.rectTransform.GetWorldCorners(corners);
+                if (graphic.enabled && graphic.raycastTarget && SortingOrder(graphic.transform) > order && BlocksRaycasts(graphic.transform) && graphic.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f)
+                    && point.x >= corners[0].x && point.x <= corners[2].x && point.y >= corners[0].y && point.y <= corners[2].y)
                 {
-                    return;
-                }
-                if (groups.Any(g => g.ignoreParentGroups))
-                {
-                    break;
+                    order = SortingOrder(graphic.transform);
+                    target = graphic.gameObject;
                 }
             }
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerEnter = target };
@@ -238,6 +245,31 @@ namespace Start
         public static void Click(Component target)
         {
             Click(target.gameObject);
+        }
+
+        private static bool BlocksRaycasts(Transform transform)
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
+                if (groups.Any(g => !g.blocksRaycasts))
+                {
+                    return false;
+                }
+                if (groups.Any(g => g.ignoreParentGroups))
+                {
+                    break;
+                }
+            }
+            return true;
+        }
+
+        // The sorting order a UI object is drawn at: its nearest canvas that overrides the
+        // sorting, else its root canvas.
+        private static int SortingOrder(Transform transform)
+        {
+            var canvas = transform.GetComponentsInParent<Canvas>().FirstOrDefault(c => c.overrideSorting || c.transform.parent == null);
+            return canvas == null ? 0 : canvas.sortingOrder;
         }
 
         public static RectTransform UI(string name, Transform parent, Vector2 size)

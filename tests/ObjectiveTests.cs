@@ -16,6 +16,7 @@ namespace Game.Tests
         {
             Load("Main Menu");
             Start.Scenes.ClickNewRun();
+            TutorialTests.Hints(15f);
             var game = RAGameManager.FindInstance();
             Assert.Equal(2, MissionTests.OpenMissionCards().Length);
             Start.Scenes.ClickMission(0);

@@ -108,6 +108,11 @@ namespace Game.Tests
             var tree = Find<MetaTreePanel>();
             EngineLoop.RunUntil(() => tree.IsExpanded, 5f);
             EngineLoop.Run(0.5f);
+            // After the tutorial the tree's first opening brings the teacher's hints over it.
+            if (Find<TeacherBubble>().IsExpanded)
+            {
+                TutorialTests.Hints(2f);
+            }
             return tree;
         }
 

@@ -25,6 +25,14 @@ namespace Game.Tests
             Hint("tutorials/walkthrough_base1_day_counter");
             Hint("tutorials/walkthrough_base1_threat_counter");
             EngineLoop.RunUntil(() => Says("tutorials/walkthrough_base1_food_bar"), 10f);
+            // The teacher's overlay takes the click on the start button while the hints run.
+            Start.Scenes.Click(Object.FindObjectOfType<StartButton>().GetActiveButton());
+            Assert.Equal(GUIState.Base, GUIStateManager.Instance.CurrentState);
+            Hint("tutorials/walkthrough_base1_food_bar");
+            Hint("tutorials/walkthrough_base1_survivor_traits");
+            Hint("tutorials/walkthrough_base1_survivor_traits2");
+            Hint("tutorials/walkthrough_base1_start_mission");
+            EngineLoop.Run(1f);
 
             Start.Scenes.ClickStartWave();
             var game = RAGameManager.FindInstance();
@@ -154,6 +162,7 @@ namespace Game.Tests
             Assert.Single(entries[0].GetComponentsInChildren<GifPlayer>());
 
             Start.Scenes.ClickNewRun();
+            Hints(15f);
             var button = GameObject.Find("Base Items Tutorial");
             var bubble = Find<TutorialInfoBubble>();
             Start.Scenes.Click(button);
@@ -190,8 +199,8 @@ namespace Game.Tests
         }
 
         // What the player does with the teacher's hints for a while: clicks each away, the one
-        // still being said at the end too.
-        private static void Hints(float seconds)
+        // still being said at the end too, and lets the teacher's overlay fade.
+        internal static void Hints(float seconds)
         {
             var end = Time.unscaledTime + seconds;
             while (Time.unscaledTime < end || (!string.IsNullOrEmpty(Said()) && Time.unscaledTime < end + 10f))
@@ -205,6 +214,7 @@ namespace Game.Tests
                     EngineLoop.Step(EngineLoop.FrameTime);
                 }
             }
+            EngineLoop.Run(0.5f);
         }
 
         // A loot click on the day's house, and its search to the end.
