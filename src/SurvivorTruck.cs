@@ -164,6 +164,10 @@ public class SurvivorTruck : MonoBehaviour
         {
             survivor.transform.position = transform.position + (Vector3)UnityEngine.Random.insideUnitCircle;
             survivor.Show();
+            if (!IsOnMap)
+            {
+                survivor.Stay();
+            }
             OnCharacterShown?.Invoke(survivor);
         }
     }

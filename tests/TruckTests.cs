@@ -37,6 +37,8 @@ namespace Game.Tests
             Assert.Equal(entry + Vector3.up * truck.MapMoveDistance, truck.transform.position);
             Assert.All(squad, s => Assert.True(s.IsVisible && Vector2.Distance(s.transform.position, truck.transform.position) <= 1f));
 
+            // Out for a while, the squad is on its way somewhere on the map as it gets in.
+            EngineLoop.Run(66f);
             WaveTests.ReturnByTruck();
             Assert.Equal(squad.Length, aboardAtWin);
             Assert.Equal(GUIState.Base, states[states.Count - 1]);
@@ -44,8 +46,9 @@ namespace Game.Tests
             Assert.False(truck.IsOnMap);
             Assert.All(squad, s => Assert.True(s.IsVisible && Vector2.Distance(s.transform.position, parking) <= 1f));
             Assert.True(Find<StartButton>().transform.Find("Content").gameObject.activeSelf);
-            EngineLoop.Run(2f);
+            EngineLoop.Run(15f);
             Assert.NotEqual(openGate.position, gate.position);
+            Assert.All(squad, s => Assert.True(Vector2.Distance(s.transform.position, parking) <= 1f));
             Assert.Empty(EngineLoop.Errors);
         }
 
