@@ -300,7 +300,18 @@ namespace Start
             var recycler = ItemLogic<FoodRecycler>(root, "recycler").Set("chanceToRecycle", 30).Set("foodAmount", 2).Set("itemRef", BaseItem("recycler")).Set("feedbackShowTime", 1.5f).Set("feedbackDelay", 1f);
             recycler.gameObject.SetActive(false);
             recycler.gameObject.AddComponent<OnEnableFeedbackForEquipEffect>().Set("equipableHolder", BaseItem("recycler"));
-            ItemEffects(root.gameObject, "recycler", () => recycler.gameObject.SetActive(true), () => recycler.gameObject.SetActive(false), () => recycler.IncreaseFoodPayout(2), () => recycler.IncreaseFoodPayout(-2));
+            // Its object is made when the recycler goes into a slot and destroyed when it leaves; the
+            // upgrade reaches the kept original and the one made.
+            FoodRecycler made = null;
+            UnityAction<int> payout = amount =>
+            {
+                recycler.IncreaseFoodPayout(amount);
+                if (made != null)
+                {
+                    made.IncreaseFoodPayout(amount);
+                }
+            };
+            ItemEffects(root.gameObject, "recycler", () => (made = Object.Instantiate(recycler, root)).gameObject.SetActive(true), () => Object.Destroy(made.gameObject), () => payout(2), () => payout(-2));
             RunPoint("Food Recycled Pivot", null, new Vector3(2f, 24f, 0f)).gameObject.AddComponent<FoodRecycledFeedbackPivot>();
 
             ItemLogic<FunnelSystem>(root, "funnel").Set("funnelItems", new[] { BaseItem("funnel") });

@@ -57,7 +57,7 @@ namespace Game.Tests
 
         // An item's logic in the base acts while the item is in a slot: each kill raises every
         // survivor's damage for a while with the domino, the burger's survivors grow tougher when
-        // the wave is won; taken out, both stop.
+        // the wave is won; taken out, both stop, and the food recycler taken out adds no food.
         [Fact]
         public void AnItemsLogicActsOnlyWhileTheItemIsInASlot()
         {
@@ -65,6 +65,10 @@ namespace Game.Tests
             EngineLoop.Run(0.5f);
             UiKitTests.Found(Start.Scenes.BaseItem("domino"));
             UiKitTests.Found(Start.Scenes.BaseItem("burger"));
+            // The recycler, sure to pay while in a slot, is put in and taken out again before the wave.
+            UiKitTests.Found(Start.Scenes.BaseItem("recycler"));
+            Start.Fields.Set(Find<FoodRecycler>(), "chanceToRecycle", 100);
+            Pick(0, "recycler");
             Pick(0, "domino");
             GameBalance.Instance.PartsBalance.AddAmount(40f);
             Start.Scenes.Click(Slots().SpawnedItems[1].MyButton);
@@ -74,6 +78,7 @@ namespace Game.Tests
             Pick(1, "burger");
             var squad = SurvivorManager.Instance.AliveSurvivorsInTeam;
             var health = squad.Select(s => s.Character.Stats.MaxHealth).ToArray();
+            var food = GameBalance.Instance.FoodBalance.Amount;
 
             LootingTests.WithoutKillDrops();
             Start.Scenes.ClickStartWave();
@@ -89,6 +94,7 @@ namespace Game.Tests
             Assert.Equal(health.Select(h => h + 5), squad.Select(s => s.Character.Stats.MaxHealth));
             Pick(0, null);
             Pick(1, null);
+            Assert.Equal(food - squad.Length, GameBalance.Instance.FoodBalance.Amount);
             Assert.Empty(feedbacks.BarFeedbacks);
             Assert.All(squad, s => Assert.Equal(0, s.GetComponent<IncreaseMaxHealthOnWaveWon>().HealthToIncrease));
             Assert.Empty(EngineLoop.Errors);
