@@ -343,12 +343,15 @@ namespace Start
             var house = LootHousePrefab(root.transform).gameObject;
             house.SetActive(false);
             var boards = new[] { "Board 1", "Board 2" }.Select(n => MapPiece(n, door.transform, Vector2.zero, typeof(SpriteRenderer), typeof(Evrivik.PerspectiveSortOrder))).ToArray();
-            root.AddComponent<SecretLootable>()
+            var secret = root.AddComponent<SecretLootable>()
                 .Set("neededHits", boards.Length)
                 .Set("doorBoards", door)
                 .Set("blockingboards", boards)
                 .Set("impactSound", MapSound("Board Hit"))
-                .Set("lootableHouse", house);
+                .Set("secretFound", MapSound("Secret Found"))
+                .Set("lootableHouse", house)
+                .Set("onCompletelyDamaged", new UnityEngine.Events.UnityEvent());
+            UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(secret.onCompletelyDamaged, house.SetActive, true);
             return root;
         }
 

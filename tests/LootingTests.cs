@@ -27,6 +27,14 @@ namespace Game.Tests
             Assert.Equal(parts, SurvivorManager.Instance.AliveSurvivorsInTeam.SelectMany(s => s.GetComponent<LootSack>().LootInventory).Sum(l => l.GetComponent<ScrapItem>().CurrencyAmount.Parts));
             Assert.Equal(owned + weapons, inventory.EquipablesInInventory.Count());
 
+            // Shots break the boards of the map's boarded-up house and open the house behind them.
+            var secret = Object.FindObjectOfType<SecretLootable>();
+            var shooter = SurvivorManager.Instance.AliveSurvivorsInTeam[0];
+            CombatTests.HoldStill(shooter);
+            shooter.GetComponent<Pathfinding.AIPathDD>().Teleport(secret.Position + Vector3.down * 3f);
+            EngineLoop.RunUntil(() => { shooter.Character.Stats.WeaponItemSlot.ExecuteRangedAttack(shooter.Character, secret.Position, 1f, 1f); return secret.IsCompletelyDamaged; }, 10f);
+            Assert.True(secret.transform.parent.GetComponentInChildren<LootableHouse>().gameObject.activeInHierarchy);
+
             WaveTests.ReturnByTruck();
             EngineLoop.Run(3f);
             Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
