@@ -35,7 +35,7 @@ public class ActivatablesActivator : MonoBehaviour
             return;
 
         ICost cost = c.GetComponent<ICost>();
-        if (cost != null)
+        if (cost != null && !(activatable is EventBasedActivatable { ReadyToActivate: false }))
         {
             var amountToReduce = cost.Cost;
             // Only parts are checked, yet ReduceAmount also subtracts food and tools.
@@ -45,7 +45,8 @@ public class ActivatablesActivator : MonoBehaviour
                 return;
             }
 
-            // The cost is charged before Activate runs.
+            // The cost is charged before the Activate that works it; a click that only arms an
+            // EventBasedActivatable (not yet ReadyToActivate) is charged nothing.
             var reducedAmount = GameBalance.Instance.ReduceAmount(amountToReduce);
 
             // Only parts spending is reported to analytics.

@@ -48,15 +48,18 @@ namespace Game.Tests
             EngineLoop.Run(3f);
             var tank = (EventBasedActivatable)Object.FindObjectOfType<ActivatableSpawner>().ActivatableWithId("gas_tank");
             GameBalance.Instance.PartsBalance.AddAmount(20f);
+            var parts = GameBalance.Instance.PartsBalance.Amount;
             var zombies = KillObserver.Instance.AllStupidEnemies.Where(z => !z.IsCompletelyDamaged);
             Assert.NotEmpty(zombies);
 
-            // The first click shows the tank's cost, the second works it.
+            // The first click shows the tank's cost, the second works it and pays it once.
             Start.Scenes.ClickOnMap(tank.transform.position);
             EngineLoop.Run(1f);
             Assert.All(zombies, z => Assert.Equal(1f, z.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor)));
+            Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
             Start.Scenes.ClickOnMap(tank.transform.position);
             EngineLoop.Run(1f);
+            Assert.Equal(parts - 5f, GameBalance.Instance.PartsBalance.Amount);
             Assert.All(zombies, z => Assert.Equal(0f, z.BuffAccounting.ReadBuffProduct(BuffType.SpeedFactor)));
             Assert.All(zombies, z => Assert.Equal(0.5f, z.BuffAccounting.ReadBuffSum(BuffType.VulnerabilitySum)));
 
