@@ -7,7 +7,7 @@ public class RewardWorldspaceLoot : AbstractCurrencyLoot
 
     [SerializeField]private Image iconImage;
 
-    private void OnEnable()
+    protected override void onEnable()
     {
         // The icon comes from the definition's arguments. After looting, the icon comes from the
         // provided reward instead.

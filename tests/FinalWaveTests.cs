@@ -161,18 +161,21 @@ namespace Game.Tests
             RoomTests.Build(RoomTests.OpenRoomCards(1), "rocket_workshop");
             var rocket = Start.Scenes.ProjectAsset<RocketManager>("Rocket");
             Assert.True(rocket.IsBuilding);
-            // A rocket-part mission: the part lies in the map's scrapyard.
-            var partCard = MissionTests.OpenMissionCards().First(c => ((MapMission)c.Mission).PickedModifierEvent == rocket.RocketPartEvent);
-            Start.Scenes.Click(partCard.MyButton);
-            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning && Squad().All(s => s.IsVisible), 30f);
-            var scrapyard = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "Rocket Part"));
-            Start.Scenes.ClickLoot(scrapyard.transform.position);
-            EngineLoop.RunUntil(() => rocket.RocketStage == 1, 60f);
-            Start.Scenes.ClickBackToTruck();
-            Start.Scenes.DismissThreatBubble();
-            EngineLoop.RunUntil(() => Find<SurvivorTruck>().IsInBase && !Find<SurvivorTruck>().IsDriving, 60f);
-            EngineLoop.Run(3f);
-            Assert.Equal(1, Find<RocketWorkshop>().CurrentDaysPassed);
+            // Two rocket-part missions: each part lies in its map's scrapyard.
+            for (var stage = 1; stage <= 2; stage++)
+            {
+                var partCard = MissionTests.OpenMissionCards().First(c => ((MapMission)c.Mission).PickedModifierEvent == rocket.RocketPartEvent);
+                Start.Scenes.Click(partCard.MyButton);
+                EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning && Squad().All(s => s.IsVisible), 30f);
+                var scrapyard = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "Rocket Part"));
+                Start.Scenes.ClickLoot(scrapyard.transform.position);
+                EngineLoop.RunUntil(() => rocket.RocketStage == stage, 60f);
+                Start.Scenes.ClickBackToTruck();
+                Start.Scenes.DismissThreatBubble();
+                EngineLoop.RunUntil(() => Find<SurvivorTruck>().IsInBase && !Find<SurvivorTruck>().IsDriving, 60f);
+                EngineLoop.Run(3f);
+                Assert.Equal(stage, Find<RocketWorkshop>().CurrentDaysPassed);
+            }
             rocket.RocketStage = rocket.NeededStage;
             bool? won = null;
             game.GameFinished += w => won = w;
