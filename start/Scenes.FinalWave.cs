@@ -33,6 +33,11 @@ namespace Start
             var pressRoom = FactoryRoom("Press Room", zombies, true, room => FactoryMachine<FactoryMachineShutdown>(room, new Vector3(7f, 5f, 0f), null)
                 .Set("machines", new[] { FactoryChain(room) })
                 .Set("containedPrefabs", new[] { key }));
+            // The boss its machine brings drops the boss key too, so that the last boss killed leaves it.
+            var bossKey = FactoryBossKey();
+            RunPoint("Boss Key Drop", pressRoom.SubTiles[0].tilePrefab.transform, Vector3.zero).gameObject.AddComponent<ZombieDropOnDeathManager>()
+                .Set("prefab", bossKey).Set("dropChance", 1f).Set("probabilityString", "factory_boss_key")
+                .Set("excludeNames", new[] { walker.LeveledPrefabs[0].name, "crate_zombie", "nuke_zombie" });
             var standardRooms = new AbstractFactoryEventRoom[]
             {
                 FactoryEvent<LootAllLotables>("loot_machines", machineHall, key, FactoryObjective<PickUpTheKeyObjective>("factory_key"),
@@ -47,7 +52,7 @@ namespace Start
                     cars, FactoryLootObjective<VendingMachineDefiner>("factory_vending", 1))
                     .Set("initialZombieAmount", 2).Set("sightRange", 6)
             };
-            var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), FactoryBossKey(), FactoryObjective<PickUpTheKeyObjective>("factory_key"))
+            var finalRoom = FactoryEvent<KillSpecificZombie>("foreman", FactoryRoom("Loading Bay", zombies, true, null), bossKey, FactoryObjective<PickUpTheKeyObjective>("factory_key"))
                 .Set("enemy", walker.LeveledPrefabs[0].gameObject).Set("initialZombieAmount", 2).Set("sightRange", 6);
             var entrance = FactoryEvent<NothingFactoryEvent>("entrance", FactoryRoom("Entrance", zombies, false, room =>
                 RunPoint("Escape Point", room.transform, new Vector3(5f, 1f, 0f)).gameObject.AddComponent<FactoryEscapePoint>()), key);

@@ -208,12 +208,13 @@ namespace Game.Tests
         }
 
         // What the player does for a room's key: sends the squad to work every machine and
-        // console, and the squad's shots kill every zombie, until the key is picked up.
+        // console, and the squad's shots kill every zombie (a boss, tougher, only from the second
+        // go, so a boss may outlive its room), until the key is picked up.
         private static void EarnKey(FactoryRoom room)
         {
             for (int tries = 0; tries < 5 && !FinalWaveController.Instance.HasADoorKey; tries++)
             {
-                foreach (var zombie in GameObjectSingleton<KillObserver>.Instance.AllStupidEnemies)
+                foreach (var zombie in GameObjectSingleton<KillObserver>.Instance.AllStupidEnemies.Where(z => tries > 0 || z.GetComponent<Boss>() == null))
                 {
                     zombie.DealDamage(new Damage { damage = 10000f });
                 }
