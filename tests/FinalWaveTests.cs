@@ -161,18 +161,21 @@ namespace Game.Tests
             RoomTests.Build(RoomTests.OpenRoomCards(1), "rocket_workshop");
             var rocket = Start.Scenes.ProjectAsset<RocketManager>("Rocket");
             Assert.True(rocket.IsBuilding);
-            // A rocket-part mission: the part lies in the map's scrapyard.
-            var partCard = MissionTests.OpenMissionCards().First(c => ((MapMission)c.Mission).PickedModifierEvent == rocket.RocketPartEvent);
-            Start.Scenes.Click(partCard.MyButton);
-            EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning && Squad().All(s => s.IsVisible), 30f);
-            var scrapyard = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "Rocket Part"));
-            Start.Scenes.ClickLoot(scrapyard.transform.position);
-            EngineLoop.RunUntil(() => rocket.RocketStage == 1, 60f);
-            Start.Scenes.ClickBackToTruck();
-            Start.Scenes.DismissThreatBubble();
-            EngineLoop.RunUntil(() => Find<SurvivorTruck>().IsInBase && !Find<SurvivorTruck>().IsDriving, 60f);
-            EngineLoop.Run(3f);
-            Assert.Equal(1, Find<RocketWorkshop>().CurrentDaysPassed);
+            // Two rocket-part missions: each part lies in its map's scrapyard.
+            for (var stage = 1; stage <= 2; stage++)
+            {
+                var partCard = MissionTests.OpenMissionCards().First(c => ((MapMission)c.Mission).PickedModifierEvent == rocket.RocketPartEvent);
+                Start.Scenes.Click(partCard.MyButton);
+                EngineLoop.RunUntil(() => game.WaveInfo.IsWaveRunning && Squad().All(s => s.IsVisible), 30f);
+                var scrapyard = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "Rocket Part"));
+                Start.Scenes.ClickLoot(scrapyard.transform.position);
+                EngineLoop.RunUntil(() => rocket.RocketStage == stage, 60f);
+                Start.Scenes.ClickBackToTruck();
+                Start.Scenes.DismissThreatBubble();
+                EngineLoop.RunUntil(() => Find<SurvivorTruck>().IsInBase && !Find<SurvivorTruck>().IsDriving, 60f);
+                EngineLoop.Run(3f);
+                Assert.Equal(stage, Find<RocketWorkshop>().CurrentDaysPassed);
+            }
             rocket.RocketStage = rocket.NeededStage;
             bool? won = null;
             game.GameFinished += w => won = w;
@@ -205,12 +208,13 @@ namespace Game.Tests
         }
 
         // What the player does for a room's key: sends the squad to work every machine and
-        // console, and the squad's shots kill every zombie, until the key is picked up.
+        // console, and the squad's shots kill every zombie (a boss, tougher, only from the second
+        // go, so a boss may outlive its room), until the key is picked up.
         private static void EarnKey(FactoryRoom room)
         {
             for (int tries = 0; tries < 5 && !FinalWaveController.Instance.HasADoorKey; tries++)
             {
-                foreach (var zombie in GameObjectSingleton<KillObserver>.Instance.AllStupidEnemies)
+                foreach (var zombie in GameObjectSingleton<KillObserver>.Instance.AllStupidEnemies.Where(z => tries > 0 || z.GetComponent<Boss>() == null))
                 {
                     zombie.DealDamage(new Damage { damage = 10000f });
                 }
