@@ -44,7 +44,6 @@ public abstract class AbstractInventoryPanel : AbstractExpandablePanel
     public List<AbstractSelectableIcon> SpawnedItems => spawnedItems;
 
     protected AbstractSelectableIcon highlightedItem;
-    public AbstractSelectableIcon HighlightedItem => highlightedItem;
 
     public AbstractInfoBubble InfoBubble { get; protected set; }
 
@@ -72,8 +71,6 @@ public abstract class AbstractInventoryPanel : AbstractExpandablePanel
             }
         }
     }
-
-    public event Action<AbstractSelectableIcon> OnItemSelected;
 
     private Tween highlightTween;
 
@@ -124,7 +121,6 @@ public abstract class AbstractInventoryPanel : AbstractExpandablePanel
     public virtual void SelectItem(AbstractSelectableIcon item)
     {
         highlightedItem = item;
-        OnItemSelected?.Invoke(item);
     }
 
     public virtual void DeselectItem()

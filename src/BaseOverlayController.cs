@@ -18,11 +18,8 @@ public class BaseOverlayController : MonoBehaviour
 
     public bool PermanentNight { get; private set; }
 
-    public bool SunIsDown { get; private set; }
-
     public void SunDown(bool instant)
     {
-        SunIsDown = true;
         Fade(nightAlpha, instant);
     }
 
@@ -32,7 +29,6 @@ public class BaseOverlayController : MonoBehaviour
         {
             return;
         }
-        SunIsDown = false;
         Fade(0f, false);
     }
 

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -13,8 +12,6 @@ public class CurrencyLooter : MonoBehaviour
 
     private WorldMouseClicker mouseClicker;
     private RAGameManager gameManager;
-
-    public event Action<AbstractCurrencyLoot> LootClicked;
 
     private void Start()
     {
@@ -77,6 +74,5 @@ public class CurrencyLooter : MonoBehaviour
         }
 
         loot.Loot(null);
-        LootClicked?.Invoke(loot);
     }
 }

@@ -18,8 +18,6 @@ public class FactoryItemCombiner : AbstractFactoryMachine
 
     public FactoryItem OutputItem => outputItem;
 
-    public int ItemsProduced { get; private set; }
-
     public void AddAsItemsNeeded(IEnumerable<FactoryItemType> itemTypes)
     {
         itemsNeeded.AddRange(itemTypes);
@@ -57,7 +55,6 @@ public class FactoryItemCombiner : AbstractFactoryMachine
         {
             collected.Remove(itemType);
         }
-        ItemsProduced++;
         SendItem(outputItem);
     }
 

@@ -13,8 +13,6 @@ public class FactoryMachineShutdown : ProgressLootable, IFactoryHidableMachine
 
     public event Action OnMachineShutdown;
 
-    public bool IsShutDown { get; private set; }
-
     protected override void onStartUnlocking(CharacterBehaviour character)
     {
         if (currentLooter != character)
@@ -25,7 +23,6 @@ public class FactoryMachineShutdown : ProgressLootable, IFactoryHidableMachine
 
     protected override void onFinishedLooting()
     {
-        IsShutDown = true;
         FactoryChainGenerator[] toStop = machines;
         if (toStop == null || toStop.Length == 0)
         {

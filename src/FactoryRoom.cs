@@ -36,10 +36,6 @@ public class FactoryRoom : MonoBehaviour
         }
     }
 
-    public bool LootablesEnabled { get; private set; } = true;
-
-    public bool LightsEnabled { get; private set; } = true;
-
     public void EnableLootables()
     {
         setLootables(true);
@@ -62,7 +58,6 @@ public class FactoryRoom : MonoBehaviour
 
     private void setLootables(bool enabled)
     {
-        LootablesEnabled = enabled;
         foreach (var machine in GetComponentsInChildren<IFactoryHidableMachine>(true))
         {
             foreach (var machineCollider in machine.gameObject.GetComponentsInChildren<Collider2D>(true))
@@ -74,7 +69,6 @@ public class FactoryRoom : MonoBehaviour
 
     private void setLights(bool enabled)
     {
-        LightsEnabled = enabled;
         if (lights == null || lights.Length == 0)
         {
             lights = GetComponentsInChildren<Light2D>(true);

@@ -6,7 +6,6 @@ public static partial class GameAnalyticsHelper
 {
     public sealed class ResourceEvent
     {
-        public GAResourceFlowType FlowType;
         public string Currency;
         public float Amount;
         public string ItemType;
@@ -32,6 +31,6 @@ public static partial class GameAnalyticsHelper
 
     public static void Resource(GAResourceFlowType flowType, string currency, float amount, string itemType, string itemId)
     {
-        Events.Add(new ResourceEvent { FlowType = flowType, Currency = currency, Amount = amount, ItemType = itemType, ItemId = itemId });
+        Events.Add(new ResourceEvent { Currency = currency, Amount = amount, ItemType = itemType, ItemId = itemId });
     }
 }

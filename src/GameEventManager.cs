@@ -13,8 +13,6 @@ public class GameEventManager : GameObjectSingleton<GameEventManager>
 
     protected override bool dontDestroyOnLoad => false;
 
-    public IEnumerable<AbstractGameEvent> PendingEvents => pendingEvents;
-
     public IEnumerable<AbstractGameEvent> RunningEvents => runningEvents;
 
     private void Start()

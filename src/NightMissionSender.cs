@@ -42,13 +42,6 @@ public class NightMissionSender : MonoBehaviour
 
     public event Action<NightMission> SelectedMissionChanged;
 
-    public event Action<NightMission> MissionSent;
-
-    /// <summary>
-    /// Raised when a mission's survivors return, with whether it succeeded.
-    /// </summary>
-    public event Action<NightMission, bool> MissionReturned;
-
     /// <summary>
     /// Living team survivors that are neither away nor assigned to the selected mission.
     /// </summary>
@@ -179,7 +172,6 @@ public class NightMissionSender : MonoBehaviour
         offeredMissions.Remove(mission);
         runningMissions.Add(mission);
         SelectedMission = null;
-        MissionSent?.Invoke(mission);
         SelectedMissionChanged?.Invoke(null);
         OffersChanged?.Invoke();
         return true;
@@ -215,7 +207,6 @@ public class NightMissionSender : MonoBehaviour
         }
 
         runningMissions.Remove(mission);
-        MissionReturned?.Invoke(mission, sucess);
         mission.AssignedCharacters = new List<CharacterBehaviour>();
     }
 

@@ -44,11 +44,6 @@ public class ObjectiveOverViewUI : MonoBehaviour
         setShown(skipButton, enabled);
     }
 
-    public void SetCloseCallback(Action callback)
-    {
-        closeCallback = callback;
-    }
-
     public void ClearCloseCallback()
     {
         closeCallback = null;

@@ -23,8 +23,6 @@ public class RewardDisplayManager : GameObjectSingleton<RewardDisplayManager>
 
     public bool IsShowing { get; private set; }
 
-    public event Action<Reward> RewardShown;
-
     public void StartRewardSequence(RewardBundle bundle, Action onFinished)
     {
         pendingSequences.Enqueue((bundle, onFinished));
@@ -69,8 +67,6 @@ public class RewardDisplayManager : GameObjectSingleton<RewardDisplayManager>
             var arguments = reward.Redeemed ? reward.ProvidedArguments : reward.Arguments;
             amountField.text = "+" + NumberToString.Format(arguments.Amount);
         }
-
-        RewardShown?.Invoke(reward);
     }
 
     private void setVisible(bool visible)

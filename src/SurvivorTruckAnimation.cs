@@ -21,11 +21,8 @@ public class SurvivorTruckAnimation : MonoBehaviour
     [SerializeField]
     private GameObject rightObject;
 
-    public Direction CurrentDirection { get; private set; } = Direction.Right;
-
     public void SetDirection(Direction direction)
     {
-        CurrentDirection = direction;
         SetActive(upObject, direction == Direction.Up);
         SetActive(downObject, direction == Direction.Down);
         SetActive(leftObject, direction == Direction.Left);

@@ -16,11 +16,8 @@ public class SurvivorTruckDispatcher : MonoBehaviour
     private ZoomToBase cam;
 
     public bool IsDispatching { get; private set; }
-    public bool IsReturning { get; private set; }
 
-    public event Action OnStartedDispatching;
     public event Action OnFinishedDispatching;
-    public event Action OnStartedReturning;
     public event Action OnFinishedReturning;
 
     private void Start()
@@ -55,7 +52,6 @@ public class SurvivorTruckDispatcher : MonoBehaviour
     private IEnumerator Dispatch(int waveNumber)
     {
         IsDispatching = true;
-        OnStartedDispatching?.Invoke();
 
         if (truck != null && truck.IsInBase)
         {
@@ -103,8 +99,6 @@ public class SurvivorTruckDispatcher : MonoBehaviour
     /// </summary>
     public void ReturnSurvivors(Action<Action> onReturnBase, Action onEscapeComplete, Action onCompleteShrinking)
     {
-        IsReturning = true;
-        OnStartedReturning?.Invoke();
         onEscapeComplete?.Invoke();
 
         GameObjectSingleton<TransitionManager>.Instance.RegisterActionForLoadingScreen(done =>
@@ -113,7 +107,6 @@ public class SurvivorTruckDispatcher : MonoBehaviour
             cam?.LockToBase();
             Action finish = () =>
             {
-                IsReturning = false;
                 done();
                 OnFinishedReturning?.Invoke();
             };
