@@ -15,8 +15,6 @@ public partial class AstarPath : VersionedMonoBehaviour
     public AstarData data = new AstarData();
     public bool scanOnStartup = true;
     public float maxNearestNodeDistance = 100f;
-    public bool batchGraphUpdates;
-    public float graphUpdateBatchingInterval = 0.2f;
 
     private static readonly List<Path> pathQueue = new List<Path>();
     private static bool started;
@@ -32,8 +30,6 @@ public partial class AstarPath : VersionedMonoBehaviour
     public NavGraph[] graphs => data.graphs;
 
     public bool isScanning => scanDepth > 0;
-
-    public static bool IsAnyGraphUpdateQueued => active != null && active.pendingUpdates.Count > 0;
 
     private static void EnsureStarted()
     {
@@ -135,16 +131,6 @@ public partial class AstarPath : VersionedMonoBehaviour
         pendingUpdates.Add((ob, Time.frameCount));
     }
 
-    public void FlushGraphUpdates()
-    {
-        ApplyGraphUpdates(int.MaxValue);
-    }
-
-    public void FlushWorkItems()
-    {
-        FlushGraphUpdates();
-    }
-
     private void ApplyGraphUpdates(int beforeFrame)
     {
         bool any = false;
@@ -212,16 +198,6 @@ public partial class AstarPath : VersionedMonoBehaviour
         {
             pathQueue.Add(path);
         }
-    }
-
-    public static void BlockUntilCalculated(Path path)
-    {
-        if (path.IsDone())
-        {
-            return;
-        }
-        pathQueue.Remove(path);
-        Process(path);
     }
 
     private static void Process(Path path)

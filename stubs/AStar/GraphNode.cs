@@ -1,5 +1,4 @@
 // A* Pathfinding Project stand-in: GraphNode and GridNode, the nodes of a graph (working replacement).
-using System;
 using UnityEngine;
 
 namespace Pathfinding
@@ -24,15 +23,6 @@ namespace Pathfinding
 
         public NavGraph Graph { get; internal set; }
 
-        public abstract void GetConnections(Action<GraphNode> action);
-
-        public virtual bool ContainsConnection(GraphNode node)
-        {
-            bool found = false;
-            GetConnections(n => found |= n == node);
-            return found;
-        }
-
         public virtual Vector3 RandomPointOnSurface()
         {
             return (Vector3)position;
@@ -41,11 +31,6 @@ namespace Pathfinding
         public virtual Vector3 ClosestPointOnNode(Vector3 p)
         {
             return (Vector3)position;
-        }
-
-        public virtual float SurfaceArea()
-        {
-            return 0f;
         }
     }
 
@@ -59,18 +44,6 @@ namespace Pathfinding
 
         public int NodeInGridIndex => ZCoordinateInGrid * gridGraph.scannedWidth + XCoordinateInGrid;
 
-        public override void GetConnections(Action<GraphNode> action)
-        {
-            if (gridGraph == null || !Walkable)
-            {
-                return;
-            }
-            foreach (var n in gridGraph.Neighbours(this))
-            {
-                action(n);
-            }
-        }
-
         public override Vector3 RandomPointOnSurface()
         {
             float half = gridGraph.scannedNodeSize * 0.5f;
@@ -83,11 +56,6 @@ namespace Pathfinding
             float half = gridGraph.scannedNodeSize * 0.5f;
             var c = (Vector3)position;
             return new Vector3(Mathf.Clamp(p.x, c.x - half, c.x + half), Mathf.Clamp(p.y, c.y - half, c.y + half), c.z);
-        }
-
-        public override float SurfaceArea()
-        {
-            return gridGraph.scannedNodeSize * gridGraph.scannedNodeSize;
         }
     }
 }

@@ -24,16 +24,8 @@ namespace Pathfinding
         public ColliderType type = ColliderType.Capsule;
         public float diameter = 1f;
         public float height = 2f;
-        public float collisionOffset;
         public LayerMask mask;
-        public LayerMask heightMask = -1;
-        public float fromHeight = 100f;
-        public bool thickRaycast;
-        public float thickRaycastDiameter = 1f;
-        public bool unwalkableWhenNoGround = true;
-        public bool use2D = true;
         public bool collisionCheck = true;
-        public bool heightCheck = true;
 
         internal float CheckRadius(float nodeSize)
         {
@@ -71,22 +63,12 @@ namespace Pathfinding
         internal float scannedNodeSize = 1f;
         internal Vector3 scannedCenter;
 
-        public bool is2D { get; set; } = true;
-
-        public int Width => width;
-
-        public int Depth => depth;
-
         public void SetDimensions(int width, int depth, float nodeSize)
         {
             this.width = Mathf.Max(1, width);
             this.depth = Mathf.Max(1, depth);
             this.nodeSize = nodeSize;
             unclampedSize = new Vector2(this.width * nodeSize, this.depth * nodeSize);
-        }
-
-        public void UpdateTransform()
-        {
         }
 
         public GridNode GetNode(int x, int z)

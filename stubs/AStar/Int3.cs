@@ -32,10 +32,6 @@ namespace Pathfinding
 
         public float magnitude => (float)Math.Sqrt((double)x * x + (double)y * y + (double)z * z);
 
-        public long sqrMagnitudeLong => (long)x * x + (long)y * y + (long)z * z;
-
-        public int costMagnitude => (int)Math.Round(magnitude);
-
         public static explicit operator Vector3(Int3 ob)
         {
             return new Vector3(ob.x * PrecisionFactor, ob.y * PrecisionFactor, ob.z * PrecisionFactor);

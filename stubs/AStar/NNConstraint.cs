@@ -10,7 +10,6 @@ namespace Pathfinding
         public int area = -1;
         public bool constrainWalkability = true;
         public bool walkable = true;
-        public bool distanceXZ;
         public bool constrainTags = true;
         public int tags = -1;
         public bool constrainDistance = true;
@@ -80,8 +79,6 @@ namespace Pathfinding
             this.node = node;
             this.position = position;
         }
-
-        public Vector3 clampedPosition => position;
 
         public static explicit operator Vector3(NNInfo ob)
         {

@@ -9,20 +9,11 @@ namespace Pathfinding
     {
         public uint graphIndex;
         public string name;
-        public bool drawGizmos = true;
-        public bool infoScreenOpen;
         public uint initialPenalty;
 
         public AstarPath active => AstarPath.active;
 
         public abstract void GetNodes(Action<GraphNode> action);
-
-        public int CountNodes()
-        {
-            int count = 0;
-            GetNodes(n => count++);
-            return count;
-        }
 
         public virtual NNInfo GetNearest(Vector3 position, NNConstraint constraint = null)
         {
@@ -42,11 +33,6 @@ namespace Pathfinding
                 }
             });
             return best == null ? new NNInfo() : new NNInfo(best, best.ClosestPointOnNode(position));
-        }
-
-        public NNInfo GetNearestForce(Vector3 position, NNConstraint constraint)
-        {
-            return GetNearest(position, constraint);
         }
 
         public void Scan()

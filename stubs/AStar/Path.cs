@@ -1,5 +1,4 @@
 // A* Pathfinding Project stand-in: Path and ABPath, a path request and its result (working replacement).
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,37 +47,6 @@ namespace Pathfinding
             return PipelineState == PathState.Returned;
         }
 
-        public void Claim(object o)
-        {
-        }
-
-        public void Release(object o, bool silent = false)
-        {
-        }
-
-        public void BlockUntilCalculated()
-        {
-            AstarPath.BlockUntilCalculated(this);
-        }
-
-        public IEnumerator WaitForPath()
-        {
-            while (!IsDone())
-            {
-                yield return null;
-            }
-        }
-
-        public float GetTotalLength()
-        {
-            float length = 0f;
-            for (int i = 1; i < vectorPath.Count; i++)
-            {
-                length += Vector3.Distance(vectorPath[i - 1], vectorPath[i]);
-            }
-            return length;
-        }
-
         public void FailWithError(string msg)
         {
             errorLog += msg;
@@ -102,7 +70,6 @@ namespace Pathfinding
         public Vector3 endPoint;
         public GraphNode startNode;
         public GraphNode endNode;
-        public bool calculatePartial;
 
         public static ABPath Construct(Vector3 start, Vector3 end, OnPathDelegate callback = null)
         {

@@ -16,11 +16,6 @@ namespace Pathfinding
         private Path currentPath;
         private OnPathDelegate currentCallback;
 
-        public Path GetCurrentPath()
-        {
-            return currentPath;
-        }
-
         public bool IsDone()
         {
             return currentPath == null || currentPath.IsDone();

@@ -23,11 +23,6 @@ namespace BitStrap
             actions.Remove(action);
         }
 
-        public void UnregisterAll()
-        {
-            actions.Clear();
-        }
-
         public void Call()
         {
             foreach (var action in actions.ToArray())

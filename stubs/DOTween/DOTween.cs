@@ -1,5 +1,4 @@
 // DOTween stand-in: the DOTween static class (settings, To, Sequence, control by target or id) (working replacement).
-using System.Collections.Generic;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -15,12 +14,8 @@ namespace DG.Tweening
     {
         public static readonly string Version = "1.2.765-standin";
         public static bool useSafeMode = true;
-        public static bool showUnityEditorReport;
         public static float timeScale = 1f;
         public static float unscaledTimeScale = 1f;
-        public static bool useSmoothDeltaTime;
-        public static float maxSmoothUnscaledTime = 0.15f;
-        public static bool drawGizmos = true;
         public static bool debugMode;
         public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
         public static UpdateType defaultUpdateType = UpdateType.Normal;
@@ -76,10 +71,6 @@ namespace DG.Tweening
             return new Init_();
         }
 
-        public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity)
-        {
-        }
-
         public static void Clear(bool destroy = false)
         {
             foreach (var t in TweenManager.Live())
@@ -87,15 +78,6 @@ namespace DG.Tweening
                 t.KillNested();
             }
             TweenManager.Active.Clear();
-        }
-
-        public static void ClearCachedTweens()
-        {
-        }
-
-        public static int Validate()
-        {
-            return 0;
         }
 
         public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -148,16 +130,6 @@ namespace DG.Tweening
                 t.endValue = end;
                 t.changeValue = t.endValue - t.startValue;
             };
-            return t;
-        }
-
-        public static TweenerCore<Vector3, Vector3, VectorOptions> ToAxis(DOGetter<Vector3> getter, DOSetter<Vector3> setter, float endValue, float duration, AxisConstraint axisConstraint = AxisConstraint.X)
-        {
-            var end = axisConstraint == AxisConstraint.Y ? new Vector3(0f, endValue, 0f)
-                : axisConstraint == AxisConstraint.Z ? new Vector3(0f, 0f, endValue)
-                : new Vector3(endValue, 0f, 0f);
-            var t = Plugs.Vector3(getter, setter, end, duration);
-            t.plugOptions.axisConstraint = axisConstraint;
             return t;
         }
 
@@ -214,29 +186,9 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            var list = TweenManager.Live();
-            foreach (var t in list)
-            {
-                TweenManager.Kill(t, complete);
-            }
-            return list.Count;
-        }
-
         public static int Complete(object targetOrId, bool withCallbacks = false)
         {
             var list = TweenManager.Find(targetOrId);
-            foreach (var t in list)
-            {
-                t.CompleteNow(withCallbacks);
-            }
-            return list.Count;
-        }
-
-        public static int CompleteAll(bool withCallbacks = false)
-        {
-            var list = TweenManager.Live();
             foreach (var t in list)
             {
                 t.CompleteNow(withCallbacks);
@@ -254,29 +206,9 @@ namespace DG.Tweening
             return list.Count;
         }
 
-        public static int PauseAll()
-        {
-            var list = TweenManager.Live();
-            foreach (var t in list)
-            {
-                t.Pause();
-            }
-            return list.Count;
-        }
-
         public static int Play(object targetOrId)
         {
             var list = TweenManager.Find(targetOrId);
-            foreach (var t in list)
-            {
-                t.Play();
-            }
-            return list.Count;
-        }
-
-        public static int PlayAll()
-        {
-            var list = TweenManager.Live();
             foreach (var t in list)
             {
                 t.Play();
@@ -302,103 +234,6 @@ namespace DG.Tweening
                 t.Restart(includeDelay, changeDelayTo);
             }
             return list.Count;
-        }
-
-        public static int RestartAll(bool includeDelay = true)
-        {
-            var list = TweenManager.Live();
-            foreach (var t in list)
-            {
-                t.Restart(includeDelay);
-            }
-            return list.Count;
-        }
-
-        public static int Rewind(object targetOrId, bool includeDelay = true)
-        {
-            var list = TweenManager.Find(targetOrId);
-            foreach (var t in list)
-            {
-                t.Rewind(includeDelay);
-            }
-            return list.Count;
-        }
-
-        public static int RewindAll(bool includeDelay = true)
-        {
-            var list = TweenManager.Live();
-            foreach (var t in list)
-            {
-                t.Rewind(includeDelay);
-            }
-            return list.Count;
-        }
-
-        public static int Goto(object targetOrId, float to, bool andPlay = false)
-        {
-            var list = TweenManager.Find(targetOrId);
-            foreach (var t in list)
-            {
-                t.Goto(to, andPlay);
-            }
-            return list.Count;
-        }
-
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            foreach (var t in TweenManager.Find(targetOrId))
-            {
-                if (!alsoCheckIfIsPlaying || t.isPlaying)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public static int TotalActiveTweens()
-        {
-            return TweenManager.Live().Count;
-        }
-
-        public static int TotalPlayingTweens()
-        {
-            return TweenManager.Live().FindAll(t => t.isPlaying).Count;
-        }
-
-        public static List<Tween> PlayingTweens(List<Tween> fillableList = null)
-        {
-            return Fill(TweenManager.Live().FindAll(t => t.isPlaying), fillableList);
-        }
-
-        public static List<Tween> PausedTweens(List<Tween> fillableList = null)
-        {
-            return Fill(TweenManager.Live().FindAll(t => !t.isPlaying), fillableList);
-        }
-
-        public static List<Tween> TweensById(object id, bool playingOnly = false, List<Tween> fillableList = null)
-        {
-            return Fill(TweenManager.Live().FindAll(t => Equals(t.id, id) && (!playingOnly || t.isPlaying)), fillableList);
-        }
-
-        public static List<Tween> TweensByTarget(object target, bool playingOnly = false, List<Tween> fillableList = null)
-        {
-            return Fill(TweenManager.Live().FindAll(t => ReferenceEquals(t.target, target) && (!playingOnly || t.isPlaying)), fillableList);
-        }
-
-        private static List<Tween> Fill(List<Tween> found, List<Tween> fillable)
-        {
-            if (found.Count == 0 && fillable == null)
-            {
-                return null;
-            }
-            if (fillable == null)
-            {
-                return found;
-            }
-            fillable.Clear();
-            fillable.AddRange(found);
-            return fillable;
         }
     }
 }

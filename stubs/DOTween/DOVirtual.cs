@@ -1,5 +1,4 @@
 // DOTween stand-in: DOVirtual, virtual tweens and delayed calls on the engine clock (working replacement).
-using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -9,16 +8,6 @@ namespace DG.Tweening
         public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
         {
             float value = from;
-            return DOTween.To(() => value, x =>
-            {
-                value = x;
-                onVirtualUpdate?.Invoke(x);
-            }, to, duration);
-        }
-
-        public static Tweener Int(int from, int to, float duration, TweenCallback<int> onVirtualUpdate)
-        {
-            int value = from;
             return DOTween.To(() => value, x =>
             {
                 value = x;
@@ -54,26 +43,6 @@ namespace DG.Tweening
                 value = x;
                 onVirtualUpdate?.Invoke(x);
             }, to, duration);
-        }
-
-        public static float EasedValue(float from, float to, float lifetimePercentage, Ease easeType)
-        {
-            return from + (to - from) * EaseCurves.Evaluate(easeType, lifetimePercentage, DOTween.defaultEaseOvershootOrAmplitude, DOTween.defaultEasePeriod);
-        }
-
-        public static float EasedValue(float from, float to, float lifetimePercentage, Ease easeType, float overshoot)
-        {
-            return from + (to - from) * EaseCurves.Evaluate(easeType, lifetimePercentage, overshoot, DOTween.defaultEasePeriod);
-        }
-
-        public static float EasedValue(float from, float to, float lifetimePercentage, Ease easeType, float amplitude, float period)
-        {
-            return from + (to - from) * EaseCurves.Evaluate(easeType, lifetimePercentage, amplitude, period);
-        }
-
-        public static Vector3 EasedValue(Vector3 from, Vector3 to, float lifetimePercentage, Ease easeType)
-        {
-            return UnityEngine.Vector3.LerpUnclamped(from, to, EaseCurves.Evaluate(easeType, lifetimePercentage, DOTween.defaultEaseOvershootOrAmplitude, DOTween.defaultEasePeriod));
         }
 
         public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)

@@ -53,7 +53,6 @@ namespace DG.Tweening
     public enum RotateMode
     {
         Fast,
-        FastBeyond360,
         WorldAxisAdd,
         LocalAxisAdd
     }

@@ -26,7 +26,6 @@ namespace DG.Tweening.Plugins.Options
     public struct QuaternionOptions
     {
         public RotateMode rotateMode;
-        public AxisConstraint axisConstraint;
         public Vector3 up;
     }
 
@@ -40,15 +39,6 @@ namespace DG.Tweening.Plugins.Options
     public struct PathOptions
     {
         public PathMode mode;
-        public bool isClosedPath;
-        public AxisConstraint lockPositionAxis;
-        public AxisConstraint lockRotationAxis;
-    }
-
-    public struct Vector3ArrayOptions
-    {
-        public AxisConstraint axisConstraint;
-        public bool snapping;
     }
 }
 

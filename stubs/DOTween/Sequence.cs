@@ -44,24 +44,6 @@ namespace DG.Tweening
             duration = Math.Max(duration, atTime + t.SpanInSequence);
         }
 
-        internal void AddCallback(float atTime, TweenCallback callback)
-        {
-            items.Add(new Item { time = atTime, callback = callback });
-            ordered = null;
-            duration = Math.Max(duration, atTime);
-        }
-
-        internal void Shift(float amount)
-        {
-            foreach (var item in items)
-            {
-                item.time += amount;
-            }
-            lastTweenInsertTime += amount;
-            duration += amount;
-            ordered = null;
-        }
-
         internal override void ApplyLoop(int loopIndex, float local, bool silent)
         {
             float d = duration;

@@ -56,11 +56,6 @@ namespace DG.Tweening
             return Targeted(Axis(DOTween.To(() => target.position, x => target.position = x, new Vector3(0f, endValue, 0f), duration), AxisConstraint.Y, snapping), target);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return Targeted(Axis(DOTween.To(() => target.position, x => target.position = x, new Vector3(0f, 0f, endValue), duration), AxisConstraint.Z, snapping), target);
-        }
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             var t = DOTween.To(() => target.localPosition, x => target.localPosition = x, endValue, duration);
@@ -78,11 +73,6 @@ namespace DG.Tweening
             return Targeted(Axis(DOTween.To(() => target.localPosition, x => target.localPosition = x, new Vector3(0f, endValue, 0f), duration), AxisConstraint.Y, snapping), target);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return Targeted(Axis(DOTween.To(() => target.localPosition, x => target.localPosition = x, new Vector3(0f, 0f, endValue), duration), AxisConstraint.Z, snapping), target);
-        }
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Targeted(DOTween.To(() => target.localScale, x => target.localScale = x, endValue, duration), target);
@@ -93,19 +83,9 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleX(this Transform target, float endValue, float duration)
-        {
-            return Targeted(Axis(DOTween.To(() => target.localScale, x => target.localScale = x, new Vector3(endValue, 0f, 0f), duration), AxisConstraint.X, false), target);
-        }
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleY(this Transform target, float endValue, float duration)
         {
             return Targeted(Axis(DOTween.To(() => target.localScale, x => target.localScale = x, new Vector3(0f, endValue, 0f), duration), AxisConstraint.Y, false), target);
-        }
-
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleZ(this Transform target, float endValue, float duration)
-        {
-            return Targeted(Axis(DOTween.To(() => target.localScale, x => target.localScale = x, new Vector3(0f, 0f, endValue), duration), AxisConstraint.Z, false), target);
         }
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -113,24 +93,9 @@ namespace DG.Tweening
             return Targeted(Plugs.Euler(() => target.rotation, x => target.rotation = x, endValue, duration, mode), target);
         }
 
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            return Targeted(Plugs.Euler(() => target.localRotation, x => target.localRotation = x, endValue, duration, mode), target);
-        }
-
         public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false)
         {
             return Targeted(Plugs.Punch(() => target.localPosition, x => target.localPosition = x, punch, duration, vibrato, elasticity), target);
-        }
-
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
-        {
-            return Targeted(Plugs.Punch(() => target.localScale, x => target.localScale = x, punch, duration, vibrato, elasticity), target);
-        }
-
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
-        {
-            return Targeted(Plugs.Punch(() => target.localEulerAngles, x => target.localRotation = Quaternion.Euler(x), punch, duration, vibrato, elasticity), target);
         }
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
@@ -153,24 +118,9 @@ namespace DG.Tweening
             return Targeted(Plugs.Shake(() => target.localScale, x => target.localScale = x, duration, strength, vibrato, randomness, fadeOut), target);
         }
 
-        public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
-        {
-            return DOShakeRotation(target, duration, new Vector3(strength, strength, strength), vibrato, randomness, fadeOut);
-        }
-
-        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
-        {
-            return Targeted(Plugs.Shake(() => target.localEulerAngles, x => target.localRotation = Quaternion.Euler(x), duration, strength, vibrato, randomness, fadeOut), target);
-        }
-
         public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
         {
             return Jump(target, () => target.position, x => target.position = x, endValue, jumpPower, numJumps, duration, snapping);
-        }
-
-        public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
-        {
-            return Jump(target, () => target.localPosition, x => target.localPosition = x, endValue, jumpPower, numJumps, duration, snapping);
         }
 
         private static Sequence Jump(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping)
@@ -211,11 +161,6 @@ namespace DG.Tweening
             return Targeted(PathTween(() => target.position, x => target.position = x, path, duration, pathType, pathMode, resolution), target);
         }
 
-        public static TweenerCore<Vector3, Path, PathOptions> DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
-        {
-            return Targeted(PathTween(() => target.localPosition, x => target.localPosition = x, path, duration, pathType, pathMode, resolution), target);
-        }
-
         private static TweenerCore<Vector3, Path, PathOptions> PathTween(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3[] waypoints, float duration, PathType pathType, PathMode pathMode, int resolution)
         {
             var path = new Path(pathType, waypoints ?? new Vector3[0], resolution);
@@ -240,74 +185,9 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
-        {
-            Vector3 done = Vector3.zero;
-            return Targeted(DOTween.To(() => done, x =>
-            {
-                target.position += x - done;
-                done = x;
-            }, byValue, duration), target);
-        }
-
-        public static Tweener DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
-        {
-            Vector3 done = Vector3.zero;
-            return Targeted(DOTween.To(() => done, x =>
-            {
-                target.localPosition += x - done;
-                done = x;
-            }, byValue, duration), target);
-        }
-
-        public static Tweener DOBlendableScaleBy(this Transform target, Vector3 byValue, float duration)
-        {
-            Vector3 done = Vector3.zero;
-            return Targeted(DOTween.To(() => done, x =>
-            {
-                target.localScale += x - done;
-                done = x;
-            }, byValue, duration), target);
-        }
-
         public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
-        }
-
-        public static int DOComplete(this Component target, bool withCallbacks = false)
-        {
-            return DOTween.Complete(target, withCallbacks);
-        }
-
-        public static int DOPause(this Component target)
-        {
-            return DOTween.Pause(target);
-        }
-
-        public static int DOPlay(this Component target)
-        {
-            return DOTween.Play(target);
-        }
-
-        public static int DORestart(this Component target, bool includeDelay = true)
-        {
-            return DOTween.Restart(target, includeDelay);
-        }
-
-        public static int DORewind(this Component target, bool includeDelay = true)
-        {
-            return DOTween.Rewind(target, includeDelay);
-        }
-
-        public static int DOTogglePause(this Component target)
-        {
-            return DOTween.TogglePause(target);
-        }
-
-        public static int DOGoto(this Component target, float to, bool andPlay = false)
-        {
-            return DOTween.Goto(target, to, andPlay);
         }
     }
 }

@@ -62,10 +62,5 @@ namespace DG.Tweening
             endValue = Mathf.Clamp01(endValue);
             return Targeted(DOTween.To(() => target.volume, x => target.volume = x, endValue, duration), target);
         }
-
-        public static TweenerCore<float, float, FloatOptions> DOPitch(this AudioSource target, float endValue, float duration)
-        {
-            return Targeted(DOTween.To(() => target.pitch, x => target.pitch = x, endValue, duration), target);
-        }
     }
 }

@@ -56,22 +56,6 @@ namespace DG.Tweening
             return Targeted(t, target);
         }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
-        {
-            var t = DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, new Vector2(endValue, 0f), duration);
-            t.plugOptions.axisConstraint = AxisConstraint.X;
-            t.plugOptions.snapping = snapping;
-            return Targeted(t, target);
-        }
-
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
-        {
-            var t = DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, new Vector2(0f, endValue), duration);
-            t.plugOptions.axisConstraint = AxisConstraint.Y;
-            t.plugOptions.snapping = snapping;
-            return Targeted(t, target);
-        }
-
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
             var t = DOTween.To(() => target.sizeDelta, x => target.sizeDelta = x, endValue, duration);
@@ -87,20 +71,6 @@ namespace DG.Tweening
         public static Tweener DONormalizedPos(this ScrollRect target, Vector2 endValue, float duration, bool snapping = false)
         {
             var t = DOTween.To(() => target.normalizedPosition, x => target.normalizedPosition = x, endValue, duration);
-            t.plugOptions.snapping = snapping;
-            return Targeted(t, target);
-        }
-
-        public static Tweener DOVerticalNormalizedPos(this ScrollRect target, float endValue, float duration, bool snapping = false)
-        {
-            var t = DOTween.To(() => target.verticalNormalizedPosition, x => target.verticalNormalizedPosition = x, endValue, duration);
-            t.plugOptions.snapping = snapping;
-            return Targeted(t, target);
-        }
-
-        public static Tweener DOHorizontalNormalizedPos(this ScrollRect target, float endValue, float duration, bool snapping = false)
-        {
-            var t = DOTween.To(() => target.horizontalNormalizedPosition, x => target.horizontalNormalizedPosition = x, endValue, duration);
             t.plugOptions.snapping = snapping;
             return Targeted(t, target);
         }

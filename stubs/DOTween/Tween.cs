@@ -22,7 +22,6 @@ namespace DG.Tweening
         public TweenCallback onStepComplete;
         public TweenCallback onComplete;
         public TweenCallback onKill;
-        public TweenCallback<int> onWaypointChange;
 
         internal TweenCallback onStart;
         internal bool autoKill;
@@ -50,8 +49,6 @@ namespace DG.Tweening
 
         public bool active { get; internal set; }
 
-        public bool playedOnce => playedOnceFlag;
-
         public float position
         {
             get
@@ -65,21 +62,11 @@ namespace DG.Tweening
             }
         }
 
-        public float fullPosition
-        {
-            get => fullPos;
-            set => GotoFull(value, false);
-        }
-
-        public bool hasLoops => loops < 0 || loops > 1;
-
         internal float TotalDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
         internal float SpanInSequence => delay + (loops < 0 ? duration : duration * loops);
 
         internal bool IsNested => sequenceParent != null;
-
-        internal int CompletedLoopsCount => loops >= 0 ? Math.Min(rawLoop, loops) : rawLoop;
 
         internal virtual void Startup()
         {
@@ -324,29 +311,6 @@ namespace DG.Tweening
                 elapsedDelay = 0f;
             }
             isPlaying = true;
-        }
-
-        internal void RewindNow(bool includeDelay)
-        {
-            if (!active)
-            {
-                return;
-            }
-            if (startupDone)
-            {
-                GotoFull(0f, true);
-                OnLoopRestart(0);
-            }
-            rawLoop = 0;
-            fullPos = 0f;
-            isComplete = false;
-            isPlaying = false;
-            if (includeDelay && delay > 0f)
-            {
-                delayComplete = false;
-                elapsedDelay = 0f;
-            }
-            Fire(onRewind);
         }
 
         internal virtual void KillNested()

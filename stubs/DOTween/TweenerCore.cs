@@ -72,57 +72,5 @@ namespace DG.Tweening.Core
             }
             setter(eval(start, changeValue, Ease01(n)));
         }
-
-        public TweenerCore<T1, T2, TPlugOptions> ChangeEndValue(T2 newEndValue, float newDuration = -1f, bool snapStartValue = false)
-        {
-            if (snapStartValue || !startupDone)
-            {
-                if (startupDone)
-                {
-                    startValue = toT2(getter());
-                }
-            }
-            endValue = newEndValue;
-            if (newDuration > 0f)
-            {
-                duration = newDuration;
-            }
-            if (startupDone)
-            {
-                changeValue = sub(endValue, startValue);
-            }
-            return this;
-        }
-
-        public TweenerCore<T1, T2, TPlugOptions> ChangeStartValue(T2 newStartValue, float newDuration = -1f)
-        {
-            startValue = newStartValue;
-            hasManualStart = true;
-            if (newDuration > 0f)
-            {
-                duration = newDuration;
-            }
-            if (startupDone)
-            {
-                changeValue = sub(endValue, startValue);
-            }
-            return this;
-        }
-
-        public TweenerCore<T1, T2, TPlugOptions> ChangeValues(T2 newStartValue, T2 newEndValue, float newDuration = -1f)
-        {
-            startValue = newStartValue;
-            endValue = newEndValue;
-            hasManualStart = true;
-            if (newDuration > 0f)
-            {
-                duration = newDuration;
-            }
-            if (startupDone)
-            {
-                changeValue = sub(endValue, startValue);
-            }
-            return this;
-        }
     }
 }

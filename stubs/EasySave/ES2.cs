@@ -13,26 +13,6 @@ public static partial class ES2
 public static partial class ES2TypeManager
 {
     public static Dictionary<Type, ES2Type> types = new Dictionary<Type, ES2Type>();
-
-    public static ES2Type GetES2Type(Type type)
-    {
-        if (types == null)
-        {
-            return null;
-        }
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            if (types.TryGetValue(t, out ES2Type found))
-            {
-                return found;
-            }
-        }
-        if (type.IsEnum && types.TryGetValue(typeof(Enum), out ES2Type enumType))
-        {
-            return enumType;
-        }
-        return null;
-    }
 }
 
 public abstract partial class ES2Type
@@ -88,11 +68,6 @@ public partial class ES2Writer
     public string ToJson()
     {
         return values.ToJsonString();
-    }
-
-    public ES2Reader CreateReader()
-    {
-        return new ES2Reader(ToJson());
     }
 }
 

@@ -142,11 +142,6 @@ public partial class ES3File
         entries.Clear();
     }
 
-    public string[] GetKeys()
-    {
-        return entries.Select(p => p.Key).ToArray();
-    }
-
     public int Size()
     {
         return entries.Count;
@@ -155,41 +150,5 @@ public partial class ES3File
     public string LoadRawString()
     {
         return entries.ToJsonString(new JsonSerializerOptions { WriteIndented = true });
-    }
-
-    public byte[] LoadRawBytes()
-    {
-        return settings.encoding.GetBytes(LoadRawString());
-    }
-
-    public void SaveRaw(string text)
-    {
-        ReadText(text);
-    }
-
-    public void SaveRaw(byte[] bytes)
-    {
-        ReadText(settings.encoding.GetString(bytes));
-    }
-
-    public void Sync()
-    {
-        if (settings.location == ES3.Location.InternalMS)
-        {
-            return;
-        }
-        string file = settings.FullPath;
-        string directory = Path.GetDirectoryName(file);
-        if (!string.IsNullOrEmpty(directory))
-        {
-            Directory.CreateDirectory(directory);
-        }
-        File.WriteAllText(file, LoadRawString(), settings.encoding);
-    }
-
-    public void Sync(string filePath)
-    {
-        settings = new ES3Settings(filePath, settings);
-        Sync();
     }
 }

@@ -22,8 +22,6 @@ namespace I2.Loc
             { "Chinese (Traditional)", "zh-TW" }, { "Arabic", "ar" }, { "Hebrew", "he" }
         };
 
-        private static readonly string[] rightToLeftCodes = { "ar", "he", "fa", "ur" };
-
         private static List<string> languages;
         private static Dictionary<string, string[]> terms;
         private static string currentLanguage;
@@ -95,8 +93,6 @@ namespace I2.Loc
             }
         }
 
-        public static bool IsRight2Left => rightToLeftCodes.Contains(CurrentLanguageCode.Split('-')[0]);
-
         public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true,
             bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
         {
@@ -122,24 +118,6 @@ namespace I2.Loc
             }
             Translation = text ?? "";
             return true;
-        }
-
-        public static List<string> GetTermsList(string Category = null)
-        {
-            EnsureLoaded();
-            return terms.Keys.Where(k => Category == null || k.StartsWith(Category + "/", StringComparison.Ordinal)).ToList();
-        }
-
-        public static List<string> GetAllLanguages(bool SkipDisabled = true)
-        {
-            EnsureLoaded();
-            return languages.ToList();
-        }
-
-        public static List<string> GetAllLanguagesCode(bool allowRegions = true, bool SkipDisabled = true)
-        {
-            EnsureLoaded();
-            return languages.Select(GetLanguageCode).Select(c => allowRegions ? c : c.Split('-')[0]).Distinct().ToList();
         }
 
         public static string GetLanguageCode(string LanguageName)

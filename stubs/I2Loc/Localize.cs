@@ -8,8 +8,6 @@ namespace I2.Loc
     {
         public string mTerm = string.Empty;
 
-        public string mTermSecondary = string.Empty;
-
         public string Term
         {
             get
@@ -19,18 +17,6 @@ namespace I2.Loc
             set
             {
                 SetTerm(value);
-            }
-        }
-
-        public string SecondaryTerm
-        {
-            get
-            {
-                return mTermSecondary;
-            }
-            set
-            {
-                mTermSecondary = value;
             }
         }
 
@@ -51,15 +37,6 @@ namespace I2.Loc
                 mTerm = primary;
             }
             OnLocalize(true);
-        }
-
-        public void SetTerm(string primary, string secondary)
-        {
-            if (!string.IsNullOrEmpty(secondary))
-            {
-                mTermSecondary = secondary;
-            }
-            SetTerm(primary);
         }
 
         // A missing term leaves the text as it is.

@@ -47,8 +47,6 @@ namespace MEC
 
     public partial class Timing
     {
-        public const float WaitForOneFrame = float.NegativeInfinity;
-
         public static float SlowUpdateRate = 1f / 7f;
 
         private sealed class Routine
@@ -72,10 +70,6 @@ namespace MEC
 
         public static float LocalTime => SegmentTime(currentSegment ?? Segment.Update);
 
-        public static float DeltaTime => SegmentDelta(currentSegment ?? Segment.Update);
-
-        public static Segment CurrentSegment => currentSegment ?? Segment.Invalid;
-
         private static float SegmentTime(Segment segment)
         {
             switch (segment)
@@ -87,20 +81,6 @@ namespace MEC
                     return Time.fixedTime;
                 default:
                     return Time.time;
-            }
-        }
-
-        private static float SegmentDelta(Segment segment)
-        {
-            switch (segment)
-            {
-                case Segment.RealtimeUpdate:
-                case Segment.SlowUpdate:
-                    return Time.unscaledDeltaTime;
-                case Segment.FixedUpdate:
-                    return Time.fixedDeltaTime;
-                default:
-                    return Time.deltaTime;
             }
         }
 
@@ -151,20 +131,6 @@ namespace MEC
                 waitTime = 0f;
             }
             return LocalTime + waitTime;
-        }
-
-        public static float WaitUntilDone(CoroutineHandle otherCoroutine)
-        {
-            if (current != null && IsRunning(otherCoroutine))
-            {
-                current.WaitingFor = otherCoroutine;
-            }
-            return float.NaN;
-        }
-
-        public static float WaitUntilDone(IEnumerator<float> newCoroutine)
-        {
-            return WaitUntilDone(RunCoroutine(newCoroutine, current?.Segment ?? Segment.Update));
         }
 
         public static bool IsRunning(CoroutineHandle handle)

@@ -85,10 +85,6 @@ namespace Sirenix.OdinInspector
         public string DefaultMessage { get; set; }
 
         public InfoMessageType MessageType { get; set; }
-
-        public bool IncludeChildren { get; set; }
-
-        public bool ContinuousValidationCheck { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]

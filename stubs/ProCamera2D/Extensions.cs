@@ -26,8 +26,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public bool IsShaking { get; private set; }
 
-        public string ConstantShakePreset { get; private set; }
-
         private void Awake()
         {
             instance = this;
@@ -47,21 +45,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public void ShakeOnce(float duration = 0.5f, Vector2 strength = default, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default, float smoothness = 0.1f, bool ignoreTimeScale = false)
         {
             Shake("ShakeOnce");
-        }
-
-        public void StopShaking()
-        {
-            IsShaking = false;
-        }
-
-        public void ConstantShake(string presetName)
-        {
-            ConstantShakePreset = presetName;
-        }
-
-        public void StopConstantShaking(float duration = 0.3f)
-        {
-            ConstantShakePreset = null;
         }
     }
 

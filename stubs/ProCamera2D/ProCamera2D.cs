@@ -139,19 +139,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             return target;
         }
 
-        public void AddCameraTargets(IList<Transform> targetsTransforms, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f, Vector2 targetOffset = default)
-        {
-            foreach (var t in targetsTransforms)
-            {
-                AddCameraTarget(t, targetInfluenceH, targetInfluenceV, duration, targetOffset);
-            }
-        }
-
-        public CameraTarget GetCameraTarget(Transform targetTransform)
-        {
-            return CameraTargets.Find(t => t.TargetTransform == targetTransform);
-        }
-
         public void RemoveCameraTarget(Transform targetTransform, float duration = 0f)
         {
             foreach (var target in CameraTargets.FindAll(t => t.TargetTransform == targetTransform))
@@ -179,19 +166,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             {
                 CameraTargets.Remove(target);
             }
-        }
-
-        public void CenterOnTargets()
-        {
-            MoveCameraInstantlyToPosition(TargetsAverage(out _));
-        }
-
-        public void MoveCameraInstantlyToPosition(Vector2 cameraPos)
-        {
-            velocity = Vector2.zero;
-            CameraTargetPosition = cameraPos;
-            var p = transform.position;
-            transform.position = new Vector3(cameraPos.x, cameraPos.y, p.z);
         }
 
         public void UpdateScreenSize(float newSize, float duration = 0f, EaseType easeType = EaseType.EaseInOut)

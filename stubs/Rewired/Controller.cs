@@ -52,19 +52,9 @@ namespace Rewired
             return buttons.Up("#" + index);
         }
 
-        public bool GetAnyButton()
-        {
-            return buttons.AnyHeld();
-        }
-
         public bool GetAnyButtonDown()
         {
             return buttons.AnyDown();
-        }
-
-        public bool GetAnyButtonUp()
-        {
-            return buttons.AnyUp();
         }
 
         // Host/test side: presses or releases one of this controller's buttons and makes it the last active controller.
@@ -85,8 +75,6 @@ namespace Rewired
         public Joystick(int id, string name, string hardwareName = null) : base(id, ControllerType.Joystick, name, hardwareName)
         {
         }
-
-        public System.Guid deviceInstanceGuid { get; } = System.Guid.NewGuid();
     }
 
     public partial class Keyboard : Controller
@@ -103,8 +91,6 @@ namespace Rewired
         }
 
         public Vector2 screenPosition { get; set; }
-
-        public Vector2 screenPositionDelta { get; set; }
     }
 
     public partial class ControllerAssignmentChangedEventArgs : System.EventArgs

@@ -50,45 +50,11 @@ namespace Rewired
             return states.TryGetValue(key, out State s) && s.up;
         }
 
-        public bool NegativeDown(string key)
-        {
-            return states.TryGetValue(key, out State s) && s.negativeDown;
-        }
-
-        public bool NegativeUp(string key)
-        {
-            return states.TryGetValue(key, out State s) && s.negativeUp;
-        }
-
-        public bool AnyHeld()
-        {
-            foreach (State s in states.Values)
-            {
-                if (s.value != 0f)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public bool AnyDown()
         {
             foreach (State s in states.Values)
             {
                 if (s.down || s.negativeDown)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public bool AnyUp()
-        {
-            foreach (State s in states.Values)
-            {
-                if (s.up || s.negativeUp)
                 {
                     return true;
                 }

@@ -40,53 +40,24 @@ namespace Rewired
 
         public bool GetButtonUp(string actionName) => isPlaying && actions.Up(ActionIds.Key(actionName));
 
-        public bool GetNegativeButton(int actionId) => isPlaying && actions.Value(ActionIds.Key(actionId)) < 0f;
-
-        public bool GetNegativeButton(string actionName) => isPlaying && actions.Value(ActionIds.Key(actionName)) < 0f;
-
-        public bool GetNegativeButtonDown(int actionId) => isPlaying && actions.NegativeDown(ActionIds.Key(actionId));
-
-        public bool GetNegativeButtonDown(string actionName) => isPlaying && actions.NegativeDown(ActionIds.Key(actionName));
-
-        public bool GetNegativeButtonUp(int actionId) => isPlaying && actions.NegativeUp(ActionIds.Key(actionId));
-
-        public bool GetNegativeButtonUp(string actionName) => isPlaying && actions.NegativeUp(ActionIds.Key(actionName));
-
         public float GetAxis(int actionId) => isPlaying ? actions.Value(ActionIds.Key(actionId)) : 0f;
 
         public float GetAxis(string actionName) => isPlaying ? actions.Value(ActionIds.Key(actionName)) : 0f;
-
-        public float GetAxisRaw(int actionId) => GetAxis(actionId);
-
-        public float GetAxisRaw(string actionName) => GetAxis(actionName);
 
         public Vector2 GetAxis2D(int xAction, int yAction) => new Vector2(GetAxis(xAction), GetAxis(yAction));
 
         public Vector2 GetAxis2D(string xAction, string yAction) => new Vector2(GetAxis(xAction), GetAxis(yAction));
 
-        public bool GetAnyButton() => isPlaying && actions.AnyHeld();
-
         public bool GetAnyButtonDown() => isPlaying && actions.AnyDown();
-
-        public bool GetAnyButtonUp() => isPlaying && actions.AnyUp();
 
         // Host/test side. A given source controller becomes the last active controller.
         public void SetButton(string actionName, bool pressed, Controller source = null) => SetAxis(actionName, pressed ? 1f : 0f, source);
 
         public void SetButton(int actionId, bool pressed, Controller source = null) => SetAxis(actionId, pressed ? 1f : 0f, source);
 
-        public void SetNegativeButton(string actionName, bool pressed, Controller source = null) => SetAxis(actionName, pressed ? -1f : 0f, source);
-
-        public void SetNegativeButton(int actionId, bool pressed, Controller source = null) => SetAxis(actionId, pressed ? -1f : 0f, source);
-
         public void SetAxis(string actionName, float value, Controller source = null) => Set(ActionIds.Key(actionName), value, source);
 
         public void SetAxis(int actionId, float value, Controller source = null) => Set(ActionIds.Key(actionId), value, source);
-
-        public void ReleaseAll()
-        {
-            actions.Clear();
-        }
 
         private void Set(string key, float value, Controller source)
         {
@@ -124,12 +95,6 @@ namespace Rewired
             public Keyboard Keyboard => hasKeyboard ? ReInput.controllers.Keyboard : null;
 
             public Mouse Mouse => hasMouse ? ReInput.controllers.Mouse : null;
-
-            public IList<Joystick> Joysticks => assigned.OfType<Joystick>().ToList();
-
-            public int joystickCount => assigned.OfType<Joystick>().Count();
-
-            public int controllerCount => Controllers.Count();
 
             public IEnumerable<Controller> Controllers
             {
@@ -185,14 +150,6 @@ namespace Rewired
                 }
                 ControllerRemovedEvent?.Invoke(new ControllerAssignmentChangedEventArgs(player, controller, false));
                 return true;
-            }
-
-            public void ClearAllControllers()
-            {
-                foreach (Controller c in assigned.ToList())
-                {
-                    RemoveController(c);
-                }
             }
 
             // Host/test side: the device the player used last.

@@ -26,10 +26,6 @@ namespace Rewired
 
         public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
 
-        public static event Action<ControllerStatusChangedEventArgs> ControllerPreDisconnectEvent;
-
-        public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
-
         private static void EndFrame()
         {
             foreach (Player player in players.AllPlayers)
@@ -66,13 +62,7 @@ namespace Rewired
 
             public Player SystemPlayer { get; }
 
-            public int playerCount => list.Count;
-
-            public IList<Player> Players => list.ToList();
-
             public IList<Player> AllPlayers => list.Concat(new[] { SystemPlayer }).ToList();
-
-            public Player GetSystemPlayer() => SystemPlayer;
 
             // A player id past the ones made so far adds players up to it.
             public Player GetPlayer(int playerId)
@@ -112,30 +102,9 @@ namespace Rewired
 
             public Mouse Mouse { get; } = new Mouse();
 
-            public IList<Joystick> Joysticks => joysticks.ToList();
-
-            public int joystickCount => joysticks.Count;
-
-            public int controllerCount => joysticks.Count + 2;
-
             public IEnumerable<Controller> Controllers => new Controller[] { Keyboard, Mouse }.Concat(joysticks).ToList();
 
             public Controller GetLastActiveController() => lastActive;
-
-            public Joystick GetJoystick(int joystickId) => joysticks.FirstOrDefault(j => j.id == joystickId);
-
-            public Controller GetController(ControllerType type, int controllerId)
-            {
-                switch (type)
-                {
-                    case ControllerType.Keyboard:
-                        return Keyboard;
-                    case ControllerType.Mouse:
-                        return Mouse;
-                    default:
-                        return GetJoystick(controllerId);
-                }
-            }
 
             // Host/test side: plugs in a joystick, which goes to player 0 like Rewired's auto-assignment.
             public Joystick AddJoystick(string name, string hardwareName = null)
@@ -145,27 +114,6 @@ namespace Rewired
                 ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(joystick));
                 players.GetPlayer(0).controllers.AddController(joystick, true);
                 return joystick;
-            }
-
-            public void RemoveJoystick(Joystick joystick)
-            {
-                if (!joysticks.Contains(joystick))
-                {
-                    return;
-                }
-                var args = new ControllerStatusChangedEventArgs(joystick);
-                ControllerPreDisconnectEvent?.Invoke(args);
-                foreach (Player player in players.AllPlayers)
-                {
-                    player.controllers.RemoveController(joystick);
-                }
-                joysticks.Remove(joystick);
-                joystick.isConnected = false;
-                if (lastActive == joystick)
-                {
-                    lastActive = null;
-                }
-                ControllerDisconnectedEvent?.Invoke(args);
             }
 
             public void SetLastActiveController(Controller controller)
@@ -200,8 +148,6 @@ namespace Rewired
             internal MappingHelper()
             {
             }
-
-            public int GetActionId(string actionName) => ActionIds.Id(actionName);
         }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -111,38 +110,6 @@ namespace Servers
                 messages.Add(new ChatMessage { User = user, Channel = ch, Text = text });
             }
             Broadcast(ch, null, Prefix(user) + " PRIVMSG " + ch + " :" + text);
-        }
-
-        // Sends PING to every client; they answer with PONG (seen in ReceivedLines).
-        public void Ping()
-        {
-            foreach (var client in Snapshot())
-            {
-                Send(client, "PING :" + ServerName);
-            }
-        }
-
-        public int MembersOf(string channel)
-        {
-            string ch = Channel(channel);
-            lock (sync)
-            {
-                return clients.Count(c => c.Channels.Contains(ch));
-            }
-        }
-
-        public bool WaitForMembers(string channel, int count, int timeoutMilliseconds)
-        {
-            var deadline = DateTime.UtcNow.AddMilliseconds(timeoutMilliseconds);
-            while (MembersOf(channel) < count)
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    return false;
-                }
-                Thread.Sleep(5);
-            }
-            return true;
         }
 
         private void AcceptLoop(TcpListener running)

@@ -33,8 +33,6 @@ namespace Servers
 
         public Func<DateTime> UtcNow { get; set; } = () => DateTime.UtcNow;
 
-        public int Requests => Volatile.Read(ref requests);
-
         public bool IsRunning => listener != null;
 
         public static int SeedFor(DateTime utcDate)

@@ -13,7 +13,5 @@ namespace TMPro
     public partial class TMP_FontAsset : TMP_Asset
     {
         public List<TMP_FontAsset> fallbackFontAssetTable = new List<TMP_FontAsset>();
-
-        public Font sourceFontFile { get; set; }
     }
 }

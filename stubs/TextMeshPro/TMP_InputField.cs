@@ -9,20 +9,6 @@ namespace TMPro
 {
     public partial class TMP_InputField : Selectable, ISubmitHandler
     {
-        public enum ContentType
-        {
-            Standard,
-            Autocorrected,
-            IntegerNumber,
-            DecimalNumber,
-            Alphanumeric,
-            Name,
-            EmailAddress,
-            Password,
-            Pin,
-            Custom
-        }
-
         [Serializable]
         public partial class OnChangeEvent : UnityEvent<string>
         {
@@ -40,9 +26,7 @@ namespace TMPro
 
         [SerializeField] protected TMP_Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] protected ContentType m_ContentType = ContentType.Standard;
         [SerializeField] protected int m_CharacterLimit;
-        [SerializeField] protected bool m_ReadOnly;
         [SerializeField] protected string m_Text = string.Empty;
 
         [NonSerialized] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -61,11 +45,6 @@ namespace TMPro
         {
             get => m_Text;
             set => SetText(value, true);
-        }
-
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
         }
 
         private void SetText(string value, bool sendCallback)
@@ -90,66 +69,16 @@ namespace TMPro
             }
         }
 
-        public TMP_Text textComponent
-        {
-            get => m_TextComponent;
-            set => m_TextComponent = value;
-        }
-
         public Graphic placeholder
         {
             get => m_Placeholder;
             set => m_Placeholder = value;
         }
 
-        public ContentType contentType
-        {
-            get => m_ContentType;
-            set => m_ContentType = value;
-        }
-
-        public int characterLimit
-        {
-            get => m_CharacterLimit;
-            set => m_CharacterLimit = value;
-        }
-
-        public bool readOnly
-        {
-            get => m_ReadOnly;
-            set => m_ReadOnly = value;
-        }
-
-        public bool isFocused => focused;
-
         public OnChangeEvent onValueChanged
         {
             get => m_OnValueChanged;
             set => m_OnValueChanged = value;
-        }
-
-        public SubmitEvent onEndEdit
-        {
-            get => m_OnEndEdit;
-            set => m_OnEndEdit = value;
-        }
-
-        public SubmitEvent onSubmit
-        {
-            get => m_OnSubmit;
-            set => m_OnSubmit = value;
-        }
-
-        public SelectionEvent onSelect
-        {
-            get => m_OnSelect;
-            set => m_OnSelect = value;
-        }
-
-        public SelectionEvent onDeselect
-        {
-            get => m_OnDeselect;
-            set => m_OnDeselect = value;
         }
 
         public void ActivateInputField()

@@ -12,23 +12,10 @@ namespace TMPro
     {
         [SerializeField] protected string m_text = string.Empty;
         [SerializeField] protected TMP_FontAsset m_fontAsset;
-        [SerializeField] protected Material m_sharedMaterial;
         [SerializeField] protected float m_fontSize = 36f;
-        [SerializeField] protected float m_fontSizeMin = 18f;
-        [SerializeField] protected float m_fontSizeMax = 72f;
-        [SerializeField] protected bool m_enableAutoSizing;
         [SerializeField] protected float m_lineSpacing;
-        [SerializeField] protected float m_characterSpacing;
-        [SerializeField] protected float m_wordSpacing;
-        [SerializeField] protected float m_paragraphSpacing;
         [SerializeField] protected Vector4 m_margin;
         [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
-        [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
-        [SerializeField] protected bool m_enableWordWrapping = true;
-        [SerializeField] protected TextOverflowModes m_overflowMode = TextOverflowModes.Overflow;
-        [SerializeField] protected bool m_isRichText = true;
-        [SerializeField] protected int m_maxVisibleCharacters = 99999;
-        [SerializeField] protected bool m_isRightToLeft;
 
         protected TMP_Text()
         {
@@ -61,64 +48,16 @@ namespace TMPro
             set => m_fontAsset = value;
         }
 
-        public virtual Material fontSharedMaterial
-        {
-            get => m_sharedMaterial != null ? m_sharedMaterial : (m_fontAsset != null ? m_fontAsset.material : null);
-            set => m_sharedMaterial = value;
-        }
-
-        public virtual Material fontMaterial
-        {
-            get => fontSharedMaterial;
-            set => m_sharedMaterial = value;
-        }
-
         public float fontSize
         {
             get => m_fontSize;
             set => m_fontSize = value;
         }
 
-        public float fontSizeMin
-        {
-            get => m_fontSizeMin;
-            set => m_fontSizeMin = value;
-        }
-
-        public float fontSizeMax
-        {
-            get => m_fontSizeMax;
-            set => m_fontSizeMax = value;
-        }
-
-        public bool enableAutoSizing
-        {
-            get => m_enableAutoSizing;
-            set => m_enableAutoSizing = value;
-        }
-
         public float lineSpacing
         {
             get => m_lineSpacing;
             set => m_lineSpacing = value;
-        }
-
-        public float characterSpacing
-        {
-            get => m_characterSpacing;
-            set => m_characterSpacing = value;
-        }
-
-        public float wordSpacing
-        {
-            get => m_wordSpacing;
-            set => m_wordSpacing = value;
-        }
-
-        public float paragraphSpacing
-        {
-            get => m_paragraphSpacing;
-            set => m_paragraphSpacing = value;
         }
 
         public virtual Vector4 margin
@@ -132,44 +71,6 @@ namespace TMPro
             get => m_textAlignment;
             set => m_textAlignment = value;
         }
-
-        public FontStyles fontStyle
-        {
-            get => m_fontStyle;
-            set => m_fontStyle = value;
-        }
-
-        public bool enableWordWrapping
-        {
-            get => m_enableWordWrapping;
-            set => m_enableWordWrapping = value;
-        }
-
-        public TextOverflowModes overflowMode
-        {
-            get => m_overflowMode;
-            set => m_overflowMode = value;
-        }
-
-        public bool richText
-        {
-            get => m_isRichText;
-            set => m_isRichText = value;
-        }
-
-        public int maxVisibleCharacters
-        {
-            get => m_maxVisibleCharacters;
-            set => m_maxVisibleCharacters = value;
-        }
-
-        public bool isRightToLeftText
-        {
-            get => m_isRightToLeft;
-            set => m_isRightToLeft = value;
-        }
-
-        public bool isTextOverflowing => false;
 
         public void SetText(string sourceText)
         {
@@ -219,19 +120,6 @@ namespace TMPro
                 int decimals = m.Groups[2].Success ? int.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) : 0;
                 return value.ToString("F" + decimals, CultureInfo.InvariantCulture);
             });
-        }
-
-        public string GetParsedText()
-        {
-            return m_isRichText ? Regex.Replace(m_text, "<[^>]*>", string.Empty) : m_text;
-        }
-
-        public virtual void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false)
-        {
-        }
-
-        public virtual void UpdateMeshPadding()
-        {
         }
     }
 

@@ -39,9 +39,6 @@ public partial class TwitchIRC : MonoBehaviour
     private volatile TcpClient client;
     private StreamWriter writer;
     private bool started;
-    private volatile bool connected;
-
-    public bool IsConnected => connected;
 
     private void Start()
     {
@@ -160,7 +157,6 @@ public partial class TwitchIRC : MonoBehaviour
                     writer.WriteLine(pending);
                 }
                 pendingLines.Clear();
-                connected = true;
             }
             string line;
             while (client == tcp && (line = reader.ReadLine()) != null)
@@ -190,7 +186,6 @@ public partial class TwitchIRC : MonoBehaviour
                 {
                     client = null;
                     writer = null;
-                    connected = false;
                 }
             }
             tcp.Close();
@@ -205,7 +200,6 @@ public partial class TwitchIRC : MonoBehaviour
             tcp = client;
             client = null;
             writer = null;
-            connected = false;
         }
         tcp?.Close();
     }

@@ -56,8 +56,6 @@ namespace PS.Social
 
         public IReadOnlyList<IScore> ReportedScores => reportedScores;
 
-        public IEnumerable<string> UnlockedAchievements => unlockedAchievements.Keys;
-
         public void AddUser(string id, string userName)
         {
             users[id] = new SocialUserProfile(id, userName);

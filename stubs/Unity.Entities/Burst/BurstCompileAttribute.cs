@@ -10,10 +10,6 @@ namespace Unity.Burst
         {
         }
 
-        public bool CompileSynchronously { get; set; }
-
         public bool Debug { get; set; }
-
-        public bool DisableSafetyChecks { get; set; }
     }
 }

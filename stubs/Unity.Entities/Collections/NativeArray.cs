@@ -89,18 +89,6 @@ namespace Unity.Collections
             return (T[])buffer.Clone();
         }
 
-        public void CopyFrom(T[] array)
-        {
-            Check();
-            Array.Copy(array, buffer, buffer.Length);
-        }
-
-        public void CopyTo(T[] array)
-        {
-            Check();
-            Array.Copy(buffer, array, buffer.Length);
-        }
-
         public IEnumerator<T> GetEnumerator()
         {
             Check();
@@ -127,11 +115,6 @@ namespace Unity.Collections
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)]
     public sealed class ReadOnlyAttribute : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)]
-    public sealed class WriteOnlyAttribute : Attribute
     {
     }
 }

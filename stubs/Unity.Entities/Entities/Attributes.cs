@@ -44,9 +44,4 @@ namespace Unity.Entities
     public sealed class DisableAutoCreationAttribute : Attribute
     {
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AlwaysUpdateSystemAttribute : Attribute
-    {
-    }
 }

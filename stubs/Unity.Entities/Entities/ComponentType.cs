@@ -32,10 +32,6 @@ namespace Unity.Entities
 
         public static ComponentType ReadOnly(Type type) => new ComponentType(type, AccessMode.ReadOnly);
 
-        public static ComponentType Exclude<T>() => new ComponentType(typeof(T), AccessMode.Exclude);
-
-        public static ComponentType Exclude(Type type) => new ComponentType(type, AccessMode.Exclude);
-
         public static implicit operator ComponentType(Type type) => new ComponentType(type);
 
         public bool Equals(ComponentType other) => type == other.type && AccessModeType == other.AccessModeType;

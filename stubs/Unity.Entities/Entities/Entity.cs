@@ -28,12 +28,4 @@ namespace Unity.Entities
     public interface IComponentData
     {
     }
-
-    public interface ISharedComponentData
-    {
-    }
-
-    public interface ISystemStateComponentData : IComponentData
-    {
-    }
 }

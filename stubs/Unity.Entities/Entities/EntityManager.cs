@@ -1,7 +1,5 @@
 // Unity.Entities stand-in: EntityManager over the world's in-memory entity store (working replacement).
 using System;
-using System.Collections.Generic;
-using Unity.Collections;
 
 namespace Unity.Entities
 {
@@ -124,24 +122,9 @@ namespace Unity.Entities
             Store.SetValue(entity, type, componentData);
         }
 
-        public void SetComponentObject(Entity entity, ComponentType componentType, object componentObject)
-        {
-            Store.SetValue(entity, componentType.GetManagedType(), componentObject);
-        }
-
         public T GetComponentObject<T>(Entity entity)
         {
             return (T)Store.GetValue(entity, typeof(T));
-        }
-
-        public NativeArray<Entity> GetAllEntities(Allocator allocator = Allocator.Temp)
-        {
-            return new NativeArray<Entity>(new List<Entity>(Store.All()).ToArray(), allocator);
-        }
-
-        public EntityQuery CreateEntityQuery(params ComponentType[] requiredComponents)
-        {
-            return new EntityQuery(world, requiredComponents);
         }
 
         public bool Equals(EntityManager other) => world == other.world;

@@ -49,19 +49,6 @@ namespace Unity.Entities
             return world.Store.MatchingList(all.Concat(extra).Distinct().ToList(), none);
         }
 
-        public bool IsEmptyIgnoreFilter => CalculateEntityCount() == 0;
-
-        public bool IsEmpty => IsEmptyIgnoreFilter;
-
-        public int CalculateEntityCount() => Entities().Count;
-
-        public int CalculateLength() => CalculateEntityCount();
-
-        public bool Matches(Entity entity)
-        {
-            return world != null && world.IsCreated && world.Store.Exists(entity) && Entities().Contains(entity);
-        }
-
         public int GetCombinedComponentOrderVersion()
         {
             if (world == null || !world.IsCreated)

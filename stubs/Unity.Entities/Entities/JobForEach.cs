@@ -42,16 +42,6 @@ namespace Unity.Entities
             return default;
         }
 
-        public static JobHandle ScheduleSingle<T>(this T jobData, ComponentSystemBase system, JobHandle dependsOn = default) where T : struct, IBaseJobForEach
-        {
-            return Schedule(jobData, system, dependsOn);
-        }
-
-        public static JobHandle ScheduleSingle<T>(this T jobData, EntityQuery query, JobHandle dependsOn = default) where T : struct, IBaseJobForEach
-        {
-            return Schedule(jobData, query, dependsOn);
-        }
-
         public static void Run<T>(this T jobData, ComponentSystemBase system) where T : struct, IBaseJobForEach
         {
             Execute(jobData, system.World, null);

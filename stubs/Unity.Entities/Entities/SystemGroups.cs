@@ -12,21 +12,11 @@ namespace Unity.Entities
         private readonly List<ComponentSystemBase> systems = new List<ComponentSystemBase>();
         private bool sortNeeded;
 
-        public IReadOnlyList<ComponentSystemBase> Systems => systems;
-
         public void AddSystemToUpdateList(ComponentSystemBase system)
         {
             if (system != null && system != this && !systems.Contains(system))
             {
                 systems.Add(system);
-                sortNeeded = true;
-            }
-        }
-
-        public void RemoveSystemFromUpdateList(ComponentSystemBase system)
-        {
-            if (systems.Remove(system))
-            {
                 sortNeeded = true;
             }
         }
@@ -47,8 +37,6 @@ namespace Unity.Entities
             systems.AddRange(Ordered(middle));
             systems.AddRange(Ordered(last));
         }
-
-        public void SortSystemUpdateList() => SortSystems();
 
         private static List<ComponentSystemBase> Ordered(List<ComponentSystemBase> list)
         {

@@ -16,8 +16,6 @@ namespace Unity.Entities
 
         public bool Enabled { get; set; } = true;
 
-        public EntityQuery[] EntityQueries => queries.ToArray();
-
         internal void Create(World world)
         {
             World = world;

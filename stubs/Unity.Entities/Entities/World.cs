@@ -31,11 +31,6 @@ namespace Unity.Entities
 
         public IEnumerable<ComponentSystemBase> Systems => systems;
 
-        public T CreateSystem<T>() where T : ComponentSystemBase, new()
-        {
-            return (T)CreateSystem(typeof(T));
-        }
-
         public ComponentSystemBase CreateSystem(Type type)
         {
             var system = (ComponentSystemBase)Activator.CreateInstance(type, true);
@@ -62,18 +57,6 @@ namespace Unity.Entities
         public ComponentSystemBase GetExistingSystem(Type type)
         {
             return systems.FirstOrDefault(s => s.GetType() == type);
-        }
-
-        public void DestroySystem(ComponentSystemBase system)
-        {
-            if (systems.Remove(system))
-            {
-                foreach (var group in systems.OfType<ComponentSystemGroup>())
-                {
-                    group.RemoveSystemFromUpdateList(system);
-                }
-                system.Destroy();
-            }
         }
 
         public void Update()

@@ -24,18 +24,6 @@ namespace Unity.Mathematics
 
         public static float2 zero => default;
 
-        public float2 xy
-        {
-            get => new float2(x, y);
-            set
-            {
-                x = value.x;
-                y = value.y;
-            }
-        }
-
-        public float2 yx => new float2(y, x);
-
         public float this[int index]
         {
             get

@@ -34,24 +34,6 @@ namespace Unity.Mathematics
 
         public static float3 zero => default;
 
-        public float2 xy
-        {
-            get => new float2(x, y);
-            set
-            {
-                x = value.x;
-                y = value.y;
-            }
-        }
-
-        public float2 xz => new float2(x, z);
-
-        public float3 xyz
-        {
-            get => this;
-            set => this = value;
-        }
-
         public float this[int index]
         {
             get

@@ -38,8 +38,6 @@ namespace Unity.Mathematics
 
         public static float4 zero => default;
 
-        public float2 xy => new float2(x, y);
-
         public float3 xyz
         {
             get => new float3(x, y, z);

@@ -7,17 +7,12 @@ namespace Unity.Mathematics
     public static partial class math
     {
         public const float PI = 3.14159265358979323846f;
-        public const float EPSILON = 1.1920929e-7f;
-        public const float INFINITY = float.PositiveInfinity;
 
         public static float2 float2(float x, float y) => new float2(x, y);
         public static float2 float2(float v) => new float2(v);
         public static float3 float3(float x, float y, float z) => new float3(x, y, z);
         public static float3 float3(float2 xy, float z) => new float3(xy, z);
         public static float3 float3(float v) => new float3(v);
-        public static float4 float4(float x, float y, float z, float w) => new float4(x, y, z, w);
-        public static float4 float4(float3 xyz, float w) => new float4(xyz, w);
-        public static float4 float4(float v) => new float4(v);
         public static quaternion quaternion(float x, float y, float z, float w) => new quaternion(x, y, z, w);
         public static quaternion quaternion(float4 value) => new quaternion(value);
 
@@ -33,55 +28,29 @@ namespace Unity.Mathematics
         public static float3 max(float3 a, float3 b) => new float3(max(a.x, b.x), max(a.y, b.y), max(a.z, b.z));
         public static float4 max(float4 a, float4 b) => new float4(max(a.x, b.x), max(a.y, b.y), max(a.z, b.z), max(a.w, b.w));
 
-        public static int abs(int x) => Math.Abs(x);
         public static float abs(float x) => Math.Abs(x);
-        public static float2 abs(float2 x) => new float2(abs(x.x), abs(x.y));
-        public static float3 abs(float3 x) => new float3(abs(x.x), abs(x.y), abs(x.z));
 
         public static int clamp(int x, int a, int b) => max(a, min(b, x));
         public static float clamp(float x, float a, float b) => max(a, min(b, x));
         public static float2 clamp(float2 x, float2 a, float2 b) => max(a, min(b, x));
         public static float3 clamp(float3 x, float3 a, float3 b) => max(a, min(b, x));
 
-        public static float saturate(float x) => clamp(x, 0f, 1f);
-        public static float2 saturate(float2 x) => clamp(x, 0f, 1f);
-        public static float3 saturate(float3 x) => clamp(x, 0f, 1f);
-
         public static float lerp(float x, float y, float s) => x + s * (y - x);
         public static float2 lerp(float2 x, float2 y, float s) => x + s * (y - x);
         public static float3 lerp(float3 x, float3 y, float s) => x + s * (y - x);
         public static float4 lerp(float4 x, float4 y, float s) => x + s * (y - x);
 
-        public static float unlerp(float a, float b, float x) => (x - a) / (b - a);
-        public static float remap(float a, float b, float c, float d, float x) => lerp(c, d, unlerp(a, b, x));
-
         public static float sqrt(float x) => (float)Math.Sqrt(x);
         public static float rsqrt(float x) => 1f / sqrt(x);
-        public static float sin(float x) => (float)Math.Sin(x);
-        public static float cos(float x) => (float)Math.Cos(x);
-        public static float tan(float x) => (float)Math.Tan(x);
-        public static float asin(float x) => (float)Math.Asin(x);
-        public static float acos(float x) => (float)Math.Acos(x);
-        public static float atan(float x) => (float)Math.Atan(x);
-        public static float atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float pow(float x, float y) => (float)Math.Pow(x, y);
         public static float exp(float x) => (float)Math.Exp(x);
-        public static float log(float x) => (float)Math.Log(x);
-        public static float floor(float x) => (float)Math.Floor(x);
-        public static float ceil(float x) => (float)Math.Ceiling(x);
-        public static float round(float x) => (float)Math.Round(x, MidpointRounding.ToEven);
-        public static float frac(float x) => x - floor(x);
         public static float sign(float x) => x > 0f ? 1f : x < 0f ? -1f : 0f;
         public static float radians(float x) => x * (PI / 180f);
         public static float degrees(float x) => x * (180f / PI);
-        public static float2 floor(float2 x) => new float2(floor(x.x), floor(x.y));
-        public static float3 floor(float3 x) => new float3(floor(x.x), floor(x.y), floor(x.z));
 
         public static float dot(float2 a, float2 b) => a.x * b.x + a.y * b.y;
         public static float dot(float3 a, float3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static float dot(float4 a, float4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        public static float3 cross(float3 a, float3 b) => new float3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
         public static float lengthsq(float2 x) => dot(x, x);
         public static float lengthsq(float3 x) => dot(x, x);
@@ -102,49 +71,11 @@ namespace Unity.Mathematics
         public static float distance(float3 x, float3 y) => length(y - x);
         public static float distance(float4 x, float4 y) => length(y - x);
 
-        public static float2 normalize(float2 x) => x * rsqrt(dot(x, x));
         public static float3 normalize(float3 x) => x * rsqrt(dot(x, x));
         public static float4 normalize(float4 x) => x * rsqrt(dot(x, x));
-        public static quaternion normalize(quaternion q) => new quaternion(normalize(q.value));
-
-        public static float2 normalizesafe(float2 x, float2 defaultValue = default)
-        {
-            float len = dot(x, x);
-            return len > 1e-36f ? x * rsqrt(len) : defaultValue;
-        }
-
-        public static float3 normalizesafe(float3 x, float3 defaultValue = default)
-        {
-            float len = dot(x, x);
-            return len > 1e-36f ? x * rsqrt(len) : defaultValue;
-        }
 
         public static float4 mul(float4x4 a, float4 b) => a.c0 * b.x + a.c1 * b.y + a.c2 * b.z + a.c3 * b.w;
 
-        public static float4x4 mul(float4x4 a, float4x4 b) => new float4x4(mul(a, b.c0), mul(a, b.c1), mul(a, b.c2), mul(a, b.c3));
-
-        public static quaternion mul(quaternion a, quaternion b)
-        {
-            float4 p = a.value;
-            float4 q = b.value;
-            return new quaternion(
-                p.w * q.x + p.x * q.w + p.y * q.z - p.z * q.y,
-                p.w * q.y + p.y * q.w + p.z * q.x - p.x * q.z,
-                p.w * q.z + p.z * q.w + p.x * q.y - p.y * q.x,
-                p.w * q.w - p.x * q.x - p.y * q.y - p.z * q.z);
-        }
-
-        public static float3 mul(quaternion q, float3 v) => rotate(q, v);
-
-        public static float3 rotate(quaternion q, float3 v)
-        {
-            float3 u = q.value.xyz;
-            float3 t = 2f * cross(u, v);
-            return v + q.value.w * t + cross(u, t);
-        }
-
         public static float3 transform(float4x4 a, float3 b) => mul(a, new float4(b, 1f)).xyz;
-
-        public static float3 rotate(float4x4 a, float3 b) => mul(a, new float4(b, 0f)).xyz;
     }
 }

@@ -59,15 +59,6 @@ namespace Unity.Mathematics
 
         public static quaternion Euler(float x, float y, float z) => Euler(new float3(x, y, z));
 
-        public static quaternion AxisAngle(float3 axis, float angle)
-        {
-            float s = (float)Math.Sin(angle * 0.5f);
-            float c = (float)Math.Cos(angle * 0.5f);
-            return new quaternion(new float4(axis * s, c));
-        }
-
-        public static quaternion RotateZ(float angle) => AxisAngle(new float3(0f, 0f, 1f), angle);
-
         public static implicit operator quaternion(Quaternion q) => new quaternion(q.x, q.y, q.z, q.w);
 
         public static implicit operator Quaternion(quaternion q) => new Quaternion(q.value.x, q.value.y, q.value.z, q.value.w);

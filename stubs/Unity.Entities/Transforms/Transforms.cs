@@ -17,8 +17,6 @@ namespace Unity.Transforms
         public float3 Forward => Value.c2.xyz;
 
         public float3 Position => Value.c3.xyz;
-
-        public quaternion Rotation => new quaternion(Value);
     }
 
     [Serializable]
