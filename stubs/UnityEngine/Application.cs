@@ -4,23 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17,
-        PS4 = 25,
-        XboxOne = 27,
-        tvOS = 31,
-        Switch = 32
-    }
-
     public enum NetworkReachability
     {
         NotReachable,
@@ -44,27 +27,11 @@ namespace UnityEngine
 
         public static bool isEditor => false;
 
-        public static bool isFocused => true;
-
-        public static bool isMobilePlatform => false;
-
-        public static bool isConsolePlatform => false;
-
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static string version { get; set; } = "1.0";
-
-        public static string productName { get; set; } = "Game";
-
-        public static string companyName { get; set; } = "";
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static event Action quitting;
 
@@ -87,10 +54,6 @@ namespace UnityEngine
 
         public static string dataPath => AppContext.BaseDirectory;
 
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-
-        public static string temporaryCachePath => Path.GetTempPath();
-
         public static void SetDataPath(string path)
         {
             dataDir = path;
@@ -107,11 +70,6 @@ namespace UnityEngine
         public static void Quit(int exitCode)
         {
             Quit();
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log($"OpenURL: {url}");
         }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public static partial class Debug
     {
-        public static bool isDebugBuild => true;
-
         public static event Action<string> Logged;
 
         private static void Write(string kind, object message)
@@ -26,24 +24,9 @@ namespace UnityEngine
             Write(null, message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(null, string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Write("Warning", message);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning", message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write("Warning", string.Format(format, args));
         }
 
         public static void LogError(object message)
@@ -56,20 +39,10 @@ namespace UnityEngine
             Write("Error", message);
         }
 
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write("Error", string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             EngineLoop.Errors.Add(exception);
             Write("Exception", exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
 
         public static void Assert(bool condition)
@@ -86,26 +59,6 @@ namespace UnityEngine
             {
                 Write("Assertion failed", message);
             }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f)
-        {
-        }
-
-        public static void Break()
-        {
         }
     }
 }

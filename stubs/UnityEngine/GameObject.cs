@@ -310,19 +310,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var c in ComponentsInChildren(typeof(MonoBehaviour), false).ToList())
-            {
-                Lifecycle.CallMessage((MonoBehaviour)c, methodName, parameter);
-            }
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -332,21 +319,6 @@ namespace UnityEngine
                 return root?.transform.Find(parts[1])?.gameObject;
             }
             return AllLive.FirstOrDefault(g => g.IsLive && g.name == name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return AllLive.FirstOrDefault(g => g.IsLive && g.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return AllLive.Where(g => g.IsLive && g.tag == tag).ToArray();
         }
 
         internal override void DestroyNow()
@@ -380,15 +352,5 @@ namespace UnityEngine
     {
         RequireReceiver = 0,
         DontRequireReceiver = 1
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
     }
 }

@@ -50,9 +50,5 @@ namespace UnityEngine
             isDestroyed = true;
             Live.Remove(this);
         }
-
-        public void SetDirty()
-        {
-        }
     }
 }

@@ -14,33 +14,21 @@ namespace UnityEngine
 
         public static float realtimeSinceStartup => unscaledTime;
 
-        public static double realtimeSinceStartupAsDouble => unscaledTime;
-
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-
         internal static float levelLoadTime;
 
         public static float deltaTime => EngineLoop.InFixedStep ? fixedDeltaTime : scaledDelta;
 
         public static float unscaledDeltaTime => unscaledDelta;
 
-        public static float smoothDeltaTime => scaledDelta;
-
         public static float fixedTime { get; private set; }
 
-        public static float fixedUnscaledTime => fixedTime;
-
         public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
 
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
 
         public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; private set; }
-
-        public static bool inFixedTimeStep => EngineLoop.InFixedStep;
 
         internal static void BeginFrame(float dt)
         {

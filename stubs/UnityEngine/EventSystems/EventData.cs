@@ -1,5 +1,4 @@
 // Unity engine stand-in: the event data passed to UI handlers (plain stand-in: the host or a test fills it in).
-using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
@@ -67,65 +66,19 @@ namespace UnityEngine.EventSystems
             Middle = 2
         }
 
-        public enum FramePressState
-        {
-            Pressed,
-            Released,
-            PressedAndReleased,
-            NotChanged
-        }
-
-        public List<GameObject> hovered = new List<GameObject>();
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
         public GameObject pointerEnter { get; set; }
 
-        public GameObject lastPress { get; set; }
-
-        public GameObject rawPointerPress { get; set; }
-
         public GameObject pointerPress { get; set; }
-
-        public GameObject pointerDrag { get; set; }
-
-        public bool eligibleForClick { get; set; }
-
-        public int pointerId { get; set; } = -1;
 
         public Vector2 position { get; set; }
 
         public Vector2 delta { get; set; }
 
-        public Vector2 pressPosition { get; set; }
-
-        public float clickTime { get; set; }
-
-        public int clickCount { get; set; }
-
-        public Vector2 scrollDelta { get; set; }
-
-        public bool useDragThreshold { get; set; }
-
-        public bool dragging { get; set; }
-
         public InputButton button { get; set; }
-
-        public Camera enterEventCamera => null;
-
-        public Camera pressEventCamera => null;
-
-        public bool IsPointerMoving()
-        {
-            return delta.sqrMagnitude > 0f;
-        }
-
-        public bool IsScrolling()
-        {
-            return scrollDelta.sqrMagnitude > 0f;
-        }
     }
 
     public partial class AxisEventData : BaseEventData

@@ -9,8 +9,6 @@ namespace UnityEngine.EventSystems
         private static readonly List<EventSystem> systems = new List<EventSystem>();
 
         [SerializeField] private GameObject m_FirstSelected;
-        [SerializeField] private bool m_sendNavigationEvents = true;
-        [SerializeField] private int m_DragThreshold = 10;
 
         [NonSerialized] private GameObject m_CurrentSelected;
         [NonSerialized] private bool m_SelectionGuard;
@@ -42,49 +40,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents
-        {
-            get
-            {
-                return m_sendNavigationEvents;
-            }
-            set
-            {
-                m_sendNavigationEvents = value;
-            }
-        }
-
-        public int pixelDragThreshold
-        {
-            get
-            {
-                return m_DragThreshold;
-            }
-            set
-            {
-                m_DragThreshold = value;
-            }
-        }
-
-        public GameObject firstSelectedGameObject
-        {
-            get
-            {
-                return m_FirstSelected;
-            }
-            set
-            {
-                m_FirstSelected = value;
-            }
-        }
-
         public GameObject currentSelectedGameObject => m_CurrentSelected;
 
-        public GameObject lastSelectedGameObject => null;
-
         public bool alreadySelecting => m_SelectionGuard;
-
-        public bool isFocused => true;
 
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -129,18 +87,6 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId)
         {
             return IsPointerOverGameObject();
-        }
-
-        public GameObject HostPointerOver
-        {
-            get
-            {
-                return pointerOver;
-            }
-            set
-            {
-                pointerOver = value;
-            }
         }
 
         protected override void OnEnable()

@@ -32,11 +32,6 @@ namespace UnityEngine.EventSystems
             return isActiveAndEnabled;
         }
 
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
-
         protected virtual void OnRectTransformDimensionsChange()
         {
         }

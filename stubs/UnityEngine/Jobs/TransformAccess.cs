@@ -45,10 +45,6 @@ namespace UnityEngine.Jobs
             get => target.localScale;
             set => target.localScale = value;
         }
-
-        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(target.position, target.rotation, target.lossyScale);
-
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
     }
 
     public partial struct TransformAccessArray : IDisposable
@@ -97,21 +93,9 @@ namespace UnityEngine.Jobs
             transforms.Add(transform);
         }
 
-        public void RemoveAtSwapBack(int index)
-        {
-            int last = transforms.Count - 1;
-            transforms[index] = transforms[last];
-            transforms.RemoveAt(last);
-        }
-
         public void SetTransforms(Transform[] transforms)
         {
             this.transforms = new List<Transform>(transforms ?? new Transform[0]);
-        }
-
-        public static void Allocate(int capacity, int desiredJobCount, out TransformAccessArray array)
-        {
-            array = new TransformAccessArray(capacity, desiredJobCount);
         }
 
         public void Dispose()

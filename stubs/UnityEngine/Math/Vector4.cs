@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
         public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
-        public static Vector4 positiveInfinity => new Vector4(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-        public static Vector4 negativeInfinity => new Vector4(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
         public void Set(float newX, float newY, float newZ, float newW)
         {
@@ -83,11 +81,6 @@ namespace UnityEngine
 
         public Vector4 normalized => Normalize(this);
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Vector4 Normalize(Vector4 a)
         {
             float mag = Magnitude(a);
@@ -100,10 +93,6 @@ namespace UnityEngine
 
         public static float Magnitude(Vector4 a) => (float)Math.Sqrt(Dot(a, a));
 
-        public static float SqrMagnitude(Vector4 a) => Dot(a, a);
-
-        public float SqrMagnitude() => Dot(this, this);
-
         public void Scale(Vector4 scale)
         {
             x *= scale.x;
@@ -115,8 +104,6 @@ namespace UnityEngine
         public static Vector4 Scale(Vector4 a, Vector4 b) => new Vector4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w);
 
         public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        public static Vector4 Project(Vector4 a, Vector4 b) => b * (Dot(a, b) / Dot(b, b));
 
         public static float Distance(Vector4 a, Vector4 b) => Magnitude(a - b);
 

@@ -1,6 +1,5 @@
 // Unity engine stand-in: AnimationCurve and Keyframe, evaluated with Hermite interpolation between keys (working replacement).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -14,14 +13,6 @@ namespace UnityEngine
         ClampForever = 8
     }
 
-    public enum WeightedMode
-    {
-        None = 0,
-        In = 1,
-        Out = 2,
-        Both = 3
-    }
-
     [Serializable]
     public partial struct Keyframe
     {
@@ -29,9 +20,6 @@ namespace UnityEngine
         [SerializeField] private float m_Value;
         [SerializeField] private float m_InTangent;
         [SerializeField] private float m_OutTangent;
-        [SerializeField] private float m_InWeight;
-        [SerializeField] private float m_OutWeight;
-        [SerializeField] private int m_WeightedMode;
 
         public Keyframe(float time, float value) : this(time, value, 0f, 0f)
         {
@@ -43,15 +31,6 @@ namespace UnityEngine
             m_Value = value;
             m_InTangent = inTangent;
             m_OutTangent = outTangent;
-            m_InWeight = 1f / 3f;
-            m_OutWeight = 1f / 3f;
-            m_WeightedMode = 0;
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent, float inWeight, float outWeight) : this(time, value, inTangent, outTangent)
-        {
-            m_InWeight = inWeight;
-            m_OutWeight = outWeight;
         }
 
         public float time
@@ -76,24 +55,6 @@ namespace UnityEngine
         {
             get => m_OutTangent;
             set => m_OutTangent = value;
-        }
-
-        public float inWeight
-        {
-            get => m_InWeight;
-            set => m_InWeight = value;
-        }
-
-        public float outWeight
-        {
-            get => m_OutWeight;
-            set => m_OutWeight = value;
-        }
-
-        public WeightedMode weightedMode
-        {
-            get => (WeightedMode)m_WeightedMode;
-            set => m_WeightedMode = (int)value;
         }
     }
 
@@ -131,18 +92,6 @@ namespace UnityEngine
 
         public Keyframe this[int index] => m_Curve[index];
 
-        public WrapMode preWrapMode
-        {
-            get => m_PreInfinity;
-            set => m_PreInfinity = value;
-        }
-
-        public WrapMode postWrapMode
-        {
-            get => m_PostInfinity;
-            set => m_PostInfinity = value;
-        }
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             if (Mathf.Approximately(timeStart, timeEnd))
@@ -160,73 +109,6 @@ namespace UnityEngine
                 return new AnimationCurve(new Keyframe(timeStart, valueStart));
             }
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return Linear(timeStart, value, timeEnd, value);
-        }
-
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index >= 0)
-            {
-                SmoothTangents(index, 0f);
-            }
-            return index;
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            foreach (var k in m_Curve)
-            {
-                if (Mathf.Approximately(k.time, key.time))
-                {
-                    return -1;
-                }
-            }
-            var list = new List<Keyframe>(m_Curve) { key };
-            list.Sort((a, b) => a.time.CompareTo(b.time));
-            m_Curve = list.ToArray();
-            return list.IndexOf(key);
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            var list = new List<Keyframe>(m_Curve);
-            list.RemoveAt(index);
-            m_Curve = list.ToArray();
-            int result = AddKey(key);
-            return result >= 0 ? result : index;
-        }
-
-        public void RemoveKey(int index)
-        {
-            var list = new List<Keyframe>(m_Curve);
-            list.RemoveAt(index);
-            m_Curve = list.ToArray();
-        }
-
-        public void ClearKeys()
-        {
-            m_Curve = new Keyframe[0];
-        }
-
-        public void SmoothTangents(int index, float weight)
-        {
-            if (index < 0 || index >= m_Curve.Length || m_Curve.Length < 2)
-            {
-                return;
-            }
-            var k = m_Curve[index];
-            var prev = m_Curve[Math.Max(0, index - 1)];
-            var next = m_Curve[Math.Min(m_Curve.Length - 1, index + 1)];
-            float dt = next.time - prev.time;
-            float tangent = dt > 0f ? (next.value - prev.value) / dt : 0f;
-            k.inTangent = tangent;
-            k.outTangent = tangent;
-            m_Curve[index] = k;
         }
 
         private static float Wrap(float t, float start, float end, WrapMode mode)

@@ -39,8 +39,6 @@ namespace UnityEngine
         public float defaultFloat { get; set; }
 
         public int defaultInt { get; set; }
-
-        public bool defaultBool { get; set; }
     }
 
     public partial struct AnimatorStateInfo
@@ -53,34 +51,13 @@ namespace UnityEngine
         internal bool looping;
         internal int tag;
 
-        public int fullPathHash => fullPath;
-
-        public int shortNameHash => shortName;
-
-        public int nameHash => fullPath;
-
         public float normalizedTime => normalized;
 
         public float length => stateLength;
 
         public float speed => stateSpeed;
 
-        public float speedMultiplier => 1f;
-
-        public int tagHash => tag;
-
         public bool loop => looping;
-
-        public bool IsName(string name)
-        {
-            int hash = Animator.StringToHash(name);
-            return hash == fullPath || hash == shortName;
-        }
-
-        public bool IsTag(string tag)
-        {
-            return Animator.StringToHash(tag) == this.tag;
-        }
     }
 
     public partial struct AnimatorClipInfo
@@ -101,7 +78,6 @@ namespace UnityEngine
         private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         private readonly HashSet<int> triggers = new HashSet<int>();
         private readonly Dictionary<int, string> names = new Dictionary<int, string>();
-        private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 
         public readonly List<string> firedTriggers = new List<string>();
 
@@ -111,8 +87,6 @@ namespace UnityEngine
         [SerializeField] private float animatorSpeed = 1f;
         [SerializeField] private AnimatorUpdateMode animatorUpdateMode;
         [SerializeField] private AnimatorCullingMode animatorCullingMode;
-        [SerializeField] private bool animatorApplyRootMotion;
-        [SerializeField] private bool keepStateOnDisable;
         private int currentState;
         private float stateStartTime;
         private float stateNormalizedOffset;
@@ -169,10 +143,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isInitialized => controller != null && gameObject != null && gameObject.activeInHierarchy;
-
-        public bool hasBoundPlayables => controller != null;
-
         public float speed
         {
             get
@@ -209,36 +179,6 @@ namespace UnityEngine
             }
         }
 
-        public bool applyRootMotion
-        {
-            get
-            {
-                return animatorApplyRootMotion;
-            }
-            set
-            {
-                animatorApplyRootMotion = value;
-            }
-        }
-
-        public bool keepAnimatorControllerStateOnDisable
-        {
-            get
-            {
-                return keepStateOnDisable;
-            }
-            set
-            {
-                keepStateOnDisable = value;
-            }
-        }
-
-        public int layerCount => 1;
-
-        public AnimatorControllerParameter[] parameters => controller != null ? controller.parameters.ToArray() : new AnimatorControllerParameter[0];
-
-        public int parameterCount => parameters.Length;
-
         public void SetTrigger(string name)
         {
             SetTrigger(Hash(name));
@@ -261,16 +201,6 @@ namespace UnityEngine
             triggers.Remove(id);
         }
 
-        public bool GetTrigger(string name)
-        {
-            return triggers.Contains(StringToHash(name));
-        }
-
-        public bool GetTrigger(int id)
-        {
-            return triggers.Contains(id);
-        }
-
         public void SetBool(string name, bool value)
         {
             SetBool(Hash(name), value);
@@ -280,21 +210,6 @@ namespace UnityEngine
         {
             bools[id] = value;
             RaiseClipEvents(id, value);
-        }
-
-        public bool GetBool(string name)
-        {
-            return GetBool(StringToHash(name));
-        }
-
-        public bool GetBool(int id)
-        {
-            if (bools.TryGetValue(id, out var v))
-            {
-                return v;
-            }
-            var p = DefaultParameter(id);
-            return p != null && p.defaultBool;
         }
 
         public void SetFloat(string name, float value)
@@ -361,16 +276,6 @@ namespace UnityEngine
             return controller?.parameters.FirstOrDefault(p => p.nameHash == id);
         }
 
-        public bool IsParameterControlledByCurve(string name)
-        {
-            return false;
-        }
-
-        public bool IsParameterControlledByCurve(int id)
-        {
-            return false;
-        }
-
         public void Play(string stateName)
         {
             Play(stateName, -1, float.NegativeInfinity);
@@ -405,41 +310,6 @@ namespace UnityEngine
             clipEventTime = float.NaN;
         }
 
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0f)
-        {
-            Play(stateName, layer, 0f);
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration)
-        {
-            Play(stateName);
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer)
-        {
-            Play(stateName, layer);
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
-        }
-
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration)
-        {
-            Play(stateHashName);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration)
-        {
-            Play(stateName);
-        }
-
-        public bool HasState(int layerIndex, int stateID)
-        {
-            return true;
-        }
-
         public string currentStateName => currentState == 0 ? null : NameOf(currentState);
 
         private float CurrentTime => animatorUpdateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
@@ -470,50 +340,10 @@ namespace UnityEngine
             };
         }
 
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
-        {
-            return default;
-        }
-
-        public bool IsInTransition(int layerIndex)
-        {
-            return false;
-        }
-
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             var clip = CurrentClip();
             return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clipValue = clip, weightValue = 1f } };
-        }
-
-        public int GetCurrentAnimatorClipInfoCount(int layerIndex)
-        {
-            return GetCurrentAnimatorClipInfo(layerIndex).Length;
-        }
-
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex)
-        {
-            return new AnimatorClipInfo[0];
-        }
-
-        public float GetLayerWeight(int layerIndex)
-        {
-            return layerWeights.TryGetValue(layerIndex, out var w) ? w : (layerIndex == 0 ? 1f : 0f);
-        }
-
-        public void SetLayerWeight(int layerIndex, float weight)
-        {
-            layerWeights[layerIndex] = weight;
-        }
-
-        public int GetLayerIndex(string layerName)
-        {
-            return layerName == "Base Layer" ? 0 : -1;
-        }
-
-        public string GetLayerName(int layerIndex)
-        {
-            return layerIndex == 0 ? "Base Layer" : null;
         }
 
         public void Rebind()
@@ -533,14 +363,6 @@ namespace UnityEngine
         public void Update(float deltaTime)
         {
             stateStartTime -= deltaTime;
-        }
-
-        public void StopPlayback()
-        {
-        }
-
-        public void StartPlayback()
-        {
         }
     }
 
@@ -595,18 +417,6 @@ namespace UnityEngine
             }
         }
 
-        public WrapMode wrapMode
-        {
-            get
-            {
-                return clipWrapMode;
-            }
-            set
-            {
-                clipWrapMode = value;
-            }
-        }
-
         public bool isLooping
         {
             get
@@ -618,9 +428,5 @@ namespace UnityEngine
                 clipLooping = value;
             }
         }
-
-        public bool legacy { get; set; }
-
-        public bool empty => false;
     }
 }

@@ -11,13 +11,6 @@ namespace UnityEngine
         Custom = 2
     }
 
-    public enum AudioVelocityUpdateMode
-    {
-        Auto = 0,
-        Fixed = 1,
-        Dynamic = 2
-    }
-
     public partial class AudioSource : Behaviour
     {
         private static readonly List<AudioSource> playing = new List<AudioSource>();
@@ -31,19 +24,13 @@ namespace UnityEngine
         [SerializeField] private float sourceVolume = 1f;
         [SerializeField] private float sourcePitch = 1f;
         [SerializeField] private bool sourceLoop;
-        [SerializeField] private bool sourceMute;
         [SerializeField] private bool sourcePlayOnAwake = true;
         [SerializeField] private float sourceSpatialBlend;
         [SerializeField] private AudioRolloffMode sourceRolloffMode = AudioRolloffMode.Logarithmic;
         [SerializeField] private float sourceMinDistance = 1f;
         [SerializeField] private float sourceMaxDistance = 500f;
         [SerializeField] private int sourcePriority = 128;
-        [SerializeField] private float sourcePanStereo;
-        [SerializeField] private float sourceDopplerLevel = 1f;
         [SerializeField] private float sourceSpread;
-        [SerializeField] private bool sourceIgnoreListenerPause;
-        [SerializeField] private bool sourceIgnoreListenerVolume;
-        [SerializeField] private bool sourceBypassEffects;
         private bool isPlayingValue;
         private bool isPaused;
         private float playTime;
@@ -99,18 +86,6 @@ namespace UnityEngine
             set
             {
                 sourceLoop = value;
-            }
-        }
-
-        public bool mute
-        {
-            get
-            {
-                return sourceMute;
-            }
-            set
-            {
-                sourceMute = value;
             }
         }
 
@@ -186,30 +161,6 @@ namespace UnityEngine
             }
         }
 
-        public float panStereo
-        {
-            get
-            {
-                return sourcePanStereo;
-            }
-            set
-            {
-                sourcePanStereo = value;
-            }
-        }
-
-        public float dopplerLevel
-        {
-            get
-            {
-                return sourceDopplerLevel;
-            }
-            set
-            {
-                sourceDopplerLevel = value;
-            }
-        }
-
         public float spread
         {
             get
@@ -219,42 +170,6 @@ namespace UnityEngine
             set
             {
                 sourceSpread = value;
-            }
-        }
-
-        public bool ignoreListenerPause
-        {
-            get
-            {
-                return sourceIgnoreListenerPause;
-            }
-            set
-            {
-                sourceIgnoreListenerPause = value;
-            }
-        }
-
-        public bool ignoreListenerVolume
-        {
-            get
-            {
-                return sourceIgnoreListenerVolume;
-            }
-            set
-            {
-                sourceIgnoreListenerVolume = value;
-            }
-        }
-
-        public bool bypassEffects
-        {
-            get
-            {
-                return sourceBypassEffects;
-            }
-            set
-            {
-                sourceBypassEffects = value;
             }
         }
 
@@ -269,18 +184,6 @@ namespace UnityEngine
             set
             {
                 playTime = Math.Max(0f, value);
-            }
-        }
-
-        public int timeSamples
-        {
-            get
-            {
-                return sourceClip != null ? (int)(playTime * sourceClip.frequency) : 0;
-            }
-            set
-            {
-                playTime = sourceClip != null && sourceClip.frequency > 0 ? value / (float)sourceClip.frequency : 0f;
             }
         }
 
@@ -358,16 +261,6 @@ namespace UnityEngine
             Play();
         }
 
-        public void PlayDelayed(float delay)
-        {
-            Play();
-        }
-
-        public void PlayScheduled(double time)
-        {
-            Play();
-        }
-
         public void PlayOneShot(AudioClip clip)
         {
             PlayOneShot(clip, 1f);
@@ -381,19 +274,6 @@ namespace UnityEngine
             }
             oneShotCount++;
             Record(clip);
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-            PlayClipAtPoint(clip, position, 1f);
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
-            if (clip != null)
-            {
-                AllPlayed.Add(clip);
-            }
         }
 
         public void Stop()
@@ -416,17 +296,5 @@ namespace UnityEngine
                 isPaused = true;
             }
         }
-
-        public void UnPause()
-        {
-            isPaused = false;
-        }
-    }
-
-    public partial class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-
-        public static bool pause { get; set; }
     }
 }

@@ -5,15 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public partial class Camera : Behaviour
     {
         private static readonly List<Camera> created = new List<Camera>();
@@ -21,11 +12,7 @@ namespace UnityEngine
         [SerializeField] private float cameraOrthographicSize = 5f;
         [SerializeField] private float cameraFieldOfView = 60f;
         [SerializeField] private float cameraAspect = -1f;
-        [SerializeField] private float cameraNear = 0.3f;
         [SerializeField] private float cameraFar = 1000f;
-        [SerializeField] private Color cameraBackground = new Color(0.19f, 0.3f, 0.47f, 0f);
-        [SerializeField] private CameraClearFlags cameraClearFlags = CameraClearFlags.SolidColor;
-        [SerializeField] private int cameraCullingMask = -1;
         [SerializeField] private float cameraDepth;
         [SerializeField] private RenderTexture cameraTargetTexture;
         [SerializeField] private Rect cameraRect = new Rect(0f, 0f, 1f, 1f);
@@ -68,33 +55,6 @@ namespace UnityEngine
 
         public static Camera current => main;
 
-        public static Camera[] allCameras => LiveCameras().ToArray();
-
-        public static int allCamerasCount => LiveCameras().Count;
-
-        public static int GetAllCameras(Camera[] cameras)
-        {
-            var live = LiveCameras();
-            int n = Math.Min(cameras.Length, live.Count);
-            for (int i = 0; i < n; i++)
-            {
-                cameras[i] = live[i];
-            }
-            return n;
-        }
-
-        public bool orthographic
-        {
-            get
-            {
-                return cameraOrthographic;
-            }
-            set
-            {
-                cameraOrthographic = value;
-            }
-        }
-
         public float orthographicSize
         {
             get
@@ -104,18 +64,6 @@ namespace UnityEngine
             set
             {
                 cameraOrthographicSize = value;
-            }
-        }
-
-        public float fieldOfView
-        {
-            get
-            {
-                return cameraFieldOfView;
-            }
-            set
-            {
-                cameraFieldOfView = value;
             }
         }
 
@@ -135,71 +83,6 @@ namespace UnityEngine
             }
         }
 
-        public void ResetAspect()
-        {
-            cameraAspect = -1f;
-        }
-
-        public float nearClipPlane
-        {
-            get
-            {
-                return cameraNear;
-            }
-            set
-            {
-                cameraNear = value;
-            }
-        }
-
-        public float farClipPlane
-        {
-            get
-            {
-                return cameraFar;
-            }
-            set
-            {
-                cameraFar = value;
-            }
-        }
-
-        public Color backgroundColor
-        {
-            get
-            {
-                return cameraBackground;
-            }
-            set
-            {
-                cameraBackground = value;
-            }
-        }
-
-        public CameraClearFlags clearFlags
-        {
-            get
-            {
-                return cameraClearFlags;
-            }
-            set
-            {
-                cameraClearFlags = value;
-            }
-        }
-
-        public int cullingMask
-        {
-            get
-            {
-                return cameraCullingMask;
-            }
-            set
-            {
-                cameraCullingMask = value;
-            }
-        }
-
         public float depth
         {
             get
@@ -209,18 +92,6 @@ namespace UnityEngine
             set
             {
                 cameraDepth = value;
-            }
-        }
-
-        public RenderTexture targetTexture
-        {
-            get
-            {
-                return cameraTargetTexture;
-            }
-            set
-            {
-                cameraTargetTexture = value;
             }
         }
 
@@ -255,10 +126,6 @@ namespace UnityEngine
         public int pixelWidth => (int)Math.Round(cameraRect.width * TargetWidth);
 
         public int pixelHeight => (int)Math.Round(cameraRect.height * TargetHeight);
-
-        public int scaledPixelWidth => pixelWidth;
-
-        public int scaledPixelHeight => pixelHeight;
 
         private Vector3 Position => transform != null ? transform.position : Vector3.zero;
 
@@ -318,10 +185,6 @@ namespace UnityEngine
             float half = HalfHeightAt(cameraFar);
             var center = Position;
             return new Bounds(new Vector3(center.x, center.y, center.z + cameraFar * 0.5f), new Vector3(2f * half * aspect, 2f * half, float.MaxValue / 4f));
-        }
-
-        public void Render()
-        {
         }
     }
 }

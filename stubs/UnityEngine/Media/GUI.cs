@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public GUIStyleState normal { get; set; } = new GUIStyleState();
 
-        public GUIStyleState hover { get; set; } = new GUIStyleState();
-
         public GUIStyleState active { get; set; } = new GUIStyleState();
     }
 

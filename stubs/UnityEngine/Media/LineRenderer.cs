@@ -9,14 +9,6 @@ namespace UnityEngine
         TransformZ = 1
     }
 
-    public enum LineTextureMode
-    {
-        Stretch = 0,
-        Tile = 1,
-        DistributePerSegment = 2,
-        RepeatPerSegment = 3
-    }
-
     public partial class LineRenderer : Renderer
     {
         [SerializeField] private Vector3[] linePositions = new Vector3[0];
@@ -24,13 +16,8 @@ namespace UnityEngine
         [SerializeField] private bool lineLoop;
         [SerializeField] private Color lineStartColor = Color.white;
         [SerializeField] private Color lineEndColor = Color.white;
-        [SerializeField] private float lineStartWidth = 1f;
         [SerializeField] private float lineEndWidth = 1f;
-        [SerializeField] private float lineWidthMultiplier = 1f;
         [SerializeField] private LineAlignment lineAlignment;
-        [SerializeField] private LineTextureMode lineTextureMode;
-        [SerializeField] private int lineCornerVertices;
-        [SerializeField] private int lineCapVertices;
 
         public int positionCount
         {
@@ -49,36 +36,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position)
         {
             linePositions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return linePositions[index];
-        }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            positionCount = Math.Max(positionCount, positions.Length);
-            Array.Copy(positions, linePositions, positions.Length);
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, linePositions.Length);
-            Array.Copy(linePositions, positions, n);
-            return n;
-        }
-
-        public bool useWorldSpace
-        {
-            get
-            {
-                return lineUseWorldSpace;
-            }
-            set
-            {
-                lineUseWorldSpace = value;
-            }
         }
 
         public bool loop
@@ -117,18 +74,6 @@ namespace UnityEngine
             }
         }
 
-        public float startWidth
-        {
-            get
-            {
-                return lineStartWidth;
-            }
-            set
-            {
-                lineStartWidth = value;
-            }
-        }
-
         public float endWidth
         {
             get
@@ -141,18 +86,6 @@ namespace UnityEngine
             }
         }
 
-        public float widthMultiplier
-        {
-            get
-            {
-                return lineWidthMultiplier;
-            }
-            set
-            {
-                lineWidthMultiplier = value;
-            }
-        }
-
         public LineAlignment alignment
         {
             get
@@ -162,42 +95,6 @@ namespace UnityEngine
             set
             {
                 lineAlignment = value;
-            }
-        }
-
-        public LineTextureMode textureMode
-        {
-            get
-            {
-                return lineTextureMode;
-            }
-            set
-            {
-                lineTextureMode = value;
-            }
-        }
-
-        public int numCornerVertices
-        {
-            get
-            {
-                return lineCornerVertices;
-            }
-            set
-            {
-                lineCornerVertices = value;
-            }
-        }
-
-        public int numCapVertices
-        {
-            get
-            {
-                return lineCapVertices;
-            }
-            set
-            {
-                lineCapVertices = value;
             }
         }
 

@@ -1,13 +1,11 @@
 // Unity engine stand-in: Material, a shader and a table of property values that are kept and read back; nothing is drawn (plain stand-in).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
     public partial class Material : Object
     {
         private static readonly int ColorId = Shader.PropertyToID("_Color");
-        private static readonly int MainTexId = Shader.PropertyToID("_MainTex");
         private Dictionary<int, object> properties = new Dictionary<int, object>();
         private HashSet<string> keywords = new HashSet<string>();
         [SerializeField] private Shader materialShader;
@@ -49,18 +47,6 @@ namespace UnityEngine
             }
         }
 
-        public int renderQueue
-        {
-            get
-            {
-                return materialRenderQueue >= 0 ? materialRenderQueue : (materialShader != null ? materialShader.renderQueue : 2000);
-            }
-            set
-            {
-                materialRenderQueue = value;
-            }
-        }
-
         public Color color
         {
             get
@@ -73,67 +59,9 @@ namespace UnityEngine
             }
         }
 
-        public Texture mainTexture
-        {
-            get
-            {
-                return GetTexture(MainTexId);
-            }
-            set
-            {
-                SetTexture(MainTexId, value);
-            }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get
-            {
-                return GetTextureOffset(MainTexId);
-            }
-            set
-            {
-                SetTextureOffset(MainTexId, value);
-            }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get
-            {
-                return GetTextureScale(MainTexId);
-            }
-            set
-            {
-                SetTextureScale(MainTexId, value);
-            }
-        }
-
-        public string[] shaderKeywords
-        {
-            get
-            {
-                return keywords.ToArray();
-            }
-            set
-            {
-                keywords = new HashSet<string>(value ?? new string[0]);
-            }
-        }
-
         private T Get<T>(int id, T fallback)
         {
             return properties.TryGetValue(id, out var v) && v is T t ? t : fallback;
-        }
-
-        public bool HasProperty(string name)
-        {
-            return HasProperty(Shader.PropertyToID(name));
-        }
-
-        public bool HasProperty(int nameID)
-        {
-            return materialShader != null || properties.ContainsKey(nameID);
         }
 
         public void SetFloat(string name, float value)
@@ -180,11 +108,6 @@ namespace UnityEngine
             return (int)GetFloat(nameID);
         }
 
-        public void SetColor(string name, Color value)
-        {
-            SetColor(Shader.PropertyToID(name), value);
-        }
-
         public void SetColor(int nameID, Color value)
         {
             properties[nameID] = value;
@@ -204,16 +127,6 @@ namespace UnityEngine
             return Get(nameID, nameID == ColorId ? Color.white : Color.clear);
         }
 
-        public void SetVector(string name, Vector4 value)
-        {
-            SetVector(Shader.PropertyToID(name), value);
-        }
-
-        public void SetVector(int nameID, Vector4 value)
-        {
-            properties[nameID] = value;
-        }
-
         public Vector4 GetVector(string name)
         {
             return GetVector(Shader.PropertyToID(name));
@@ -226,90 +139,6 @@ namespace UnityEngine
                 return c;
             }
             return Get(nameID, Vector4.zero);
-        }
-
-        public void SetTexture(string name, Texture value)
-        {
-            SetTexture(Shader.PropertyToID(name), value);
-        }
-
-        public void SetTexture(int nameID, Texture value)
-        {
-            properties[nameID] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            return GetTexture(Shader.PropertyToID(name));
-        }
-
-        public Texture GetTexture(int nameID)
-        {
-            return Get<Texture>(nameID, null);
-        }
-
-        public void SetTextureOffset(string name, Vector2 value)
-        {
-            SetTextureOffset(Shader.PropertyToID(name), value);
-        }
-
-        public void SetTextureOffset(int nameID, Vector2 value)
-        {
-            properties[Shader.PropertyToID(Shader.PropertyName(nameID) + "_ST.offset")] = value;
-        }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            return GetTextureOffset(Shader.PropertyToID(name));
-        }
-
-        public Vector2 GetTextureOffset(int nameID)
-        {
-            return Get(Shader.PropertyToID(Shader.PropertyName(nameID) + "_ST.offset"), Vector2.zero);
-        }
-
-        public void SetTextureScale(string name, Vector2 value)
-        {
-            SetTextureScale(Shader.PropertyToID(name), value);
-        }
-
-        public void SetTextureScale(int nameID, Vector2 value)
-        {
-            properties[Shader.PropertyToID(Shader.PropertyName(nameID) + "_ST.scale")] = value;
-        }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            return GetTextureScale(Shader.PropertyToID(name));
-        }
-
-        public Vector2 GetTextureScale(int nameID)
-        {
-            return Get(Shader.PropertyToID(Shader.PropertyName(nameID) + "_ST.scale"), Vector2.one);
-        }
-
-        public void EnableKeyword(string keyword)
-        {
-            keywords.Add(keyword);
-        }
-
-        public void DisableKeyword(string keyword)
-        {
-            keywords.Remove(keyword);
-        }
-
-        public bool IsKeywordEnabled(string keyword)
-        {
-            return keywords.Contains(keyword);
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            if (mat != null)
-            {
-                properties = new Dictionary<int, object>(mat.properties);
-                keywords = new HashSet<string>(mat.keywords);
-            }
         }
     }
 }

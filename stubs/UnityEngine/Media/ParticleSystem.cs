@@ -42,36 +42,6 @@ namespace UnityEngine
         Callback = 3
     }
 
-    public enum ParticleSystemShapeType
-    {
-        Sphere = 0,
-        Hemisphere = 2,
-        Cone = 4,
-        Box = 5,
-        Mesh = 6,
-        ConeVolume = 7,
-        Circle = 10,
-        SingleSidedEdge = 12,
-        MeshRenderer = 13,
-        SkinnedMeshRenderer = 14,
-        BoxShell = 15,
-        BoxEdge = 16,
-        Donut = 17,
-        Rectangle = 18,
-        Sprite = 19,
-        SpriteRenderer = 20
-    }
-
-    public enum ParticleSystemRenderMode
-    {
-        Billboard = 0,
-        Stretch = 1,
-        HorizontalBillboard = 2,
-        VerticalBillboard = 3,
-        Mesh = 4,
-        None = 5
-    }
-
     public partial class ParticleSystem : Component
     {
         private static readonly List<ParticleSystem> active = new List<ParticleSystem>();
@@ -80,11 +50,8 @@ namespace UnityEngine
         private readonly List<float> particles = new List<float>();
         [SerializeField] private MainData mainData = MainData.Default;
         [SerializeField] private EmissionData emissionData = EmissionData.Default;
-        [SerializeField] private ShapeData shapeData = ShapeData.Default;
         [SerializeField] private VelocityData velocityData = VelocityData.Default;
         [SerializeField] private TextureSheetData textureSheetData = TextureSheetData.Default;
-        [SerializeField] private ColorOverLifetimeData colorData = ColorOverLifetimeData.Default;
-        [SerializeField] private SizeOverLifetimeData sizeData = SizeOverLifetimeData.Default;
         private bool playing;
         private bool paused;
         private bool emitting;
@@ -100,25 +67,13 @@ namespace UnityEngine
 
         public EmissionModule emission => new EmissionModule(this);
 
-        public ShapeModule shape => new ShapeModule(this);
-
         public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule(this);
 
         public TextureSheetAnimationModule textureSheetAnimation => new TextureSheetAnimationModule(this);
 
-        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
-
-        public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(this);
-
         public bool isPlaying => playing && !paused;
 
-        public bool isPaused => paused;
-
-        public bool isEmitting => playing && emitting && !paused;
-
         public bool isStopped => !playing && !paused && particles.Count == 0;
-
-        public int particleCount => particles.Count;
 
         public float time
         {
@@ -131,8 +86,6 @@ namespace UnityEngine
                 playTime = Math.Max(0f, value);
             }
         }
-
-        public float totalTime => playTime;
 
         private IEnumerable<ParticleSystem> Family(bool withChildren)
         {
@@ -382,31 +335,6 @@ namespace UnityEngine
             }
         }
 
-        public void Simulate(float t)
-        {
-            Simulate(t, true, true);
-        }
-
-        public void Simulate(float t, bool withChildren)
-        {
-            Simulate(t, withChildren, true);
-        }
-
-        public void Simulate(float t, bool withChildren, bool restart)
-        {
-            foreach (var ps in Family(withChildren))
-            {
-                if (restart)
-                {
-                    ps.particles.Clear();
-                    ps.playing = false;
-                    ps.PlaySelf();
-                }
-                ps.Advance(t);
-                ps.paused = true;
-            }
-        }
-
         [Serializable]
         public partial struct MinMaxCurve
         {
@@ -460,37 +388,7 @@ namespace UnityEngine
                 set => m_ConstantMax = value;
             }
 
-            public float constantMin
-            {
-                get => m_ConstantMin;
-                set => m_ConstantMin = value;
-            }
-
-            public float constantMax
-            {
-                get => m_ConstantMax;
-                set => m_ConstantMax = value;
-            }
-
-            public float curveMultiplier
-            {
-                get => m_CurveMultiplier;
-                set => m_CurveMultiplier = value;
-            }
-
             public AnimationCurve curve
-            {
-                get => m_CurveMax;
-                set => m_CurveMax = value;
-            }
-
-            public AnimationCurve curveMin
-            {
-                get => m_CurveMin;
-                set => m_CurveMin = value;
-            }
-
-            public AnimationCurve curveMax
             {
                 get => m_CurveMax;
                 set => m_CurveMax = value;
@@ -573,36 +471,6 @@ namespace UnityEngine
                 set => m_ColorMax = value;
             }
 
-            public Color colorMin
-            {
-                get => m_ColorMin;
-                set => m_ColorMin = value;
-            }
-
-            public Color colorMax
-            {
-                get => m_ColorMax;
-                set => m_ColorMax = value;
-            }
-
-            public Gradient gradient
-            {
-                get => m_GradientMax;
-                set => m_GradientMax = value;
-            }
-
-            public Gradient gradientMin
-            {
-                get => m_GradientMin;
-                set => m_GradientMin = value;
-            }
-
-            public Gradient gradientMax
-            {
-                get => m_GradientMax;
-                set => m_GradientMax = value;
-            }
-
             public Color Evaluate(float time)
             {
                 return Evaluate(time, 1f);
@@ -643,7 +511,6 @@ namespace UnityEngine
             [SerializeField] private float m_Time;
             [SerializeField] private MinMaxCurve m_Count;
             [SerializeField] private int m_RepetitionCount;
-            [SerializeField] private float m_RepetitionInterval;
             [SerializeField] private float m_Probability;
 
             public Burst(float time, short count) : this(time, new MinMaxCurve(count))
@@ -657,7 +524,6 @@ namespace UnityEngine
             public Burst(float time, short minCount, short maxCount, int cycleCount, float repeatInterval) : this(time, new MinMaxCurve(minCount, maxCount))
             {
                 m_RepetitionCount = cycleCount;
-                m_RepetitionInterval = repeatInterval;
             }
 
             public Burst(float time, MinMaxCurve count)
@@ -665,14 +531,12 @@ namespace UnityEngine
                 m_Time = time;
                 m_Count = count;
                 m_RepetitionCount = 1;
-                m_RepetitionInterval = 0.01f;
                 m_Probability = 1f;
             }
 
             public Burst(float time, MinMaxCurve count, int cycleCount, float repeatInterval) : this(time, count)
             {
                 m_RepetitionCount = cycleCount;
-                m_RepetitionInterval = repeatInterval;
             }
 
             public float time
@@ -687,28 +551,10 @@ namespace UnityEngine
                 set => m_Count = value;
             }
 
-            public short minCount
-            {
-                get => (short)m_Count.constantMin;
-                set => m_Count.constantMin = value;
-            }
-
-            public short maxCount
-            {
-                get => (short)m_Count.constantMax;
-                set => m_Count.constantMax = value;
-            }
-
             public int cycleCount
             {
                 get => m_RepetitionCount;
                 set => m_RepetitionCount = value;
-            }
-
-            public float repeatInterval
-            {
-                get => m_RepetitionInterval;
-                set => m_RepetitionInterval = value;
             }
 
             public float probability
@@ -723,7 +569,6 @@ namespace UnityEngine
         {
             public float duration;
             public bool loop;
-            public bool prewarm;
             public MinMaxCurve startDelay;
             public MinMaxCurve startLifetime;
             public float startLifetimeMultiplier;
@@ -738,7 +583,6 @@ namespace UnityEngine
             public bool useUnscaledTime;
             public bool playOnAwake;
             public int maxParticles;
-            public ParticleSystemSimulationSpace simulationSpace;
             public ParticleSystemStopAction stopAction;
 
             public static MainData Default => new MainData
@@ -774,21 +618,6 @@ namespace UnityEngine
         }
 
         [Serializable]
-        private struct ShapeData
-        {
-            public bool enabled;
-            public ParticleSystemShapeType shapeType;
-            public float radius;
-            public float angle;
-            public float arc;
-            public Vector3 position;
-            public Vector3 rotation;
-            public Vector3 scale;
-
-            public static ShapeData Default => new ShapeData { enabled = true, shapeType = ParticleSystemShapeType.Cone, radius = 1f, angle = 25f, arc = 360f, scale = Vector3.one };
-        }
-
-        [Serializable]
         private struct VelocityData
         {
             public bool enabled;
@@ -814,25 +643,6 @@ namespace UnityEngine
             public static TextureSheetData Default => new TextureSheetData { numTilesX = 1, numTilesY = 1, cycleCount = 1, frameOverTime = 0f, startFrame = 0f };
         }
 
-        [Serializable]
-        private struct ColorOverLifetimeData
-        {
-            public bool enabled;
-            public MinMaxGradient color;
-
-            public static ColorOverLifetimeData Default => new ColorOverLifetimeData { color = Color.white };
-        }
-
-        [Serializable]
-        private struct SizeOverLifetimeData
-        {
-            public bool enabled;
-            public MinMaxCurve size;
-            public float sizeMultiplier;
-
-            public static SizeOverLifetimeData Default => new SizeOverLifetimeData { size = 1f, sizeMultiplier = 1f };
-        }
-
         public partial struct MainModule
         {
             private readonly ParticleSystem system;
@@ -854,12 +664,6 @@ namespace UnityEngine
                 set => system.mainData.loop = value;
             }
 
-            public bool prewarm
-            {
-                get => system.mainData.prewarm;
-                set => system.mainData.prewarm = value;
-            }
-
             public MinMaxCurve startDelay
             {
                 get => system.mainData.startDelay;
@@ -872,40 +676,10 @@ namespace UnityEngine
                 set => system.mainData.startLifetime = value;
             }
 
-            public float startLifetimeMultiplier
-            {
-                get => system.mainData.startLifetimeMultiplier;
-                set => system.mainData.startLifetimeMultiplier = value;
-            }
-
-            public MinMaxCurve startSpeed
-            {
-                get => system.mainData.startSpeed;
-                set => system.mainData.startSpeed = value;
-            }
-
-            public float startSpeedMultiplier
-            {
-                get => system.mainData.startSpeedMultiplier;
-                set => system.mainData.startSpeedMultiplier = value;
-            }
-
-            public MinMaxCurve startSize
-            {
-                get => system.mainData.startSize;
-                set => system.mainData.startSize = value;
-            }
-
             public float startSizeMultiplier
             {
                 get => system.mainData.startSizeMultiplier;
                 set => system.mainData.startSizeMultiplier = value;
-            }
-
-            public MinMaxCurve startRotation
-            {
-                get => system.mainData.startRotation;
-                set => system.mainData.startRotation = value;
             }
 
             public MinMaxGradient startColor
@@ -914,46 +688,10 @@ namespace UnityEngine
                 set => system.mainData.startColor = value;
             }
 
-            public MinMaxCurve gravityModifier
-            {
-                get => system.mainData.gravityModifier;
-                set => system.mainData.gravityModifier = value;
-            }
-
-            public float simulationSpeed
-            {
-                get => system.mainData.simulationSpeed;
-                set => system.mainData.simulationSpeed = value;
-            }
-
-            public bool useUnscaledTime
-            {
-                get => system.mainData.useUnscaledTime;
-                set => system.mainData.useUnscaledTime = value;
-            }
-
             public bool playOnAwake
             {
                 get => system.mainData.playOnAwake;
                 set => system.mainData.playOnAwake = value;
-            }
-
-            public int maxParticles
-            {
-                get => system.mainData.maxParticles;
-                set => system.mainData.maxParticles = value;
-            }
-
-            public ParticleSystemSimulationSpace simulationSpace
-            {
-                get => system.mainData.simulationSpace;
-                set => system.mainData.simulationSpace = value;
-            }
-
-            public ParticleSystemStopAction stopAction
-            {
-                get => system.mainData.stopAction;
-                set => system.mainData.stopAction = value;
             }
         }
 
@@ -972,24 +710,6 @@ namespace UnityEngine
                 set => system.emissionData.enabled = value;
             }
 
-            public MinMaxCurve rateOverTime
-            {
-                get => system.emissionData.rateOverTime;
-                set => system.emissionData.rateOverTime = value;
-            }
-
-            public float rateOverTimeMultiplier
-            {
-                get => system.emissionData.rateOverTimeMultiplier;
-                set => system.emissionData.rateOverTimeMultiplier = value;
-            }
-
-            public MinMaxCurve rateOverDistance
-            {
-                get => system.emissionData.rateOverDistance;
-                set => system.emissionData.rateOverDistance = value;
-            }
-
             public int burstCount
             {
                 get => system.emissionData.bursts?.Length ?? 0;
@@ -1004,27 +724,6 @@ namespace UnityEngine
                 }
             }
 
-            public void SetBursts(Burst[] bursts)
-            {
-                var copy = bursts != null ? (Burst[])bursts.Clone() : new Burst[0];
-                Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-                system.emissionData.bursts = copy;
-            }
-
-            public void SetBursts(Burst[] bursts, int size)
-            {
-                var copy = new Burst[Math.Min(size, bursts.Length)];
-                Array.Copy(bursts, copy, copy.Length);
-                SetBursts(copy);
-            }
-
-            public int GetBursts(Burst[] bursts)
-            {
-                int n = Math.Min(bursts.Length, burstCount);
-                Array.Copy(system.emissionData.bursts, bursts, n);
-                return n;
-            }
-
             public void SetBurst(int index, Burst burst)
             {
                 if (index >= burstCount)
@@ -1034,69 +733,6 @@ namespace UnityEngine
                 var copy = (Burst[])system.emissionData.bursts.Clone();
                 copy[index] = burst;
                 system.emissionData.bursts = copy;
-            }
-
-            public Burst GetBurst(int index)
-            {
-                return system.emissionData.bursts[index];
-            }
-        }
-
-        public partial struct ShapeModule
-        {
-            private readonly ParticleSystem system;
-
-            internal ShapeModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
-            public bool enabled
-            {
-                get => system.shapeData.enabled;
-                set => system.shapeData.enabled = value;
-            }
-
-            public ParticleSystemShapeType shapeType
-            {
-                get => system.shapeData.shapeType;
-                set => system.shapeData.shapeType = value;
-            }
-
-            public float radius
-            {
-                get => system.shapeData.radius;
-                set => system.shapeData.radius = value;
-            }
-
-            public float angle
-            {
-                get => system.shapeData.angle;
-                set => system.shapeData.angle = value;
-            }
-
-            public float arc
-            {
-                get => system.shapeData.arc;
-                set => system.shapeData.arc = value;
-            }
-
-            public Vector3 position
-            {
-                get => system.shapeData.position;
-                set => system.shapeData.position = value;
-            }
-
-            public Vector3 rotation
-            {
-                get => system.shapeData.rotation;
-                set => system.shapeData.rotation = value;
-            }
-
-            public Vector3 scale
-            {
-                get => system.shapeData.scale;
-                set => system.shapeData.scale = value;
             }
         }
 
@@ -1139,12 +775,6 @@ namespace UnityEngine
                 set => system.velocityData.speedModifier = value;
             }
 
-            public float speedModifierMultiplier
-            {
-                get => system.velocityData.speedModifier.constant;
-                set => system.velocityData.speedModifier.constant = value;
-            }
-
             public ParticleSystemSimulationSpace space
             {
                 get => system.velocityData.space;
@@ -1167,128 +797,15 @@ namespace UnityEngine
                 set => system.textureSheetData.enabled = value;
             }
 
-            public int numTilesX
-            {
-                get => system.textureSheetData.numTilesX;
-                set => system.textureSheetData.numTilesX = value;
-            }
-
-            public int numTilesY
-            {
-                get => system.textureSheetData.numTilesY;
-                set => system.textureSheetData.numTilesY = value;
-            }
-
             public int cycleCount
             {
                 get => system.textureSheetData.cycleCount;
                 set => system.textureSheetData.cycleCount = value;
-            }
-
-            public MinMaxCurve frameOverTime
-            {
-                get => system.textureSheetData.frameOverTime;
-                set => system.textureSheetData.frameOverTime = value;
-            }
-
-            public MinMaxCurve startFrame
-            {
-                get => system.textureSheetData.startFrame;
-                set => system.textureSheetData.startFrame = value;
-            }
-        }
-
-        public partial struct ColorOverLifetimeModule
-        {
-            private readonly ParticleSystem system;
-
-            internal ColorOverLifetimeModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
-            public bool enabled
-            {
-                get => system.colorData.enabled;
-                set => system.colorData.enabled = value;
-            }
-
-            public MinMaxGradient color
-            {
-                get => system.colorData.color;
-                set => system.colorData.color = value;
-            }
-        }
-
-        public partial struct SizeOverLifetimeModule
-        {
-            private readonly ParticleSystem system;
-
-            internal SizeOverLifetimeModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
-            public bool enabled
-            {
-                get => system.sizeData.enabled;
-                set => system.sizeData.enabled = value;
-            }
-
-            public MinMaxCurve size
-            {
-                get => system.sizeData.size;
-                set => system.sizeData.size = value;
-            }
-
-            public float sizeMultiplier
-            {
-                get => system.sizeData.sizeMultiplier;
-                set => system.sizeData.sizeMultiplier = value;
             }
         }
     }
 
     public partial class ParticleSystemRenderer : Renderer
     {
-        [SerializeField] private ParticleSystemRenderMode particleRenderMode;
-        [SerializeField] private float particleSortingFudge;
-        [SerializeField] private Mesh particleMesh;
-
-        public ParticleSystemRenderMode renderMode
-        {
-            get
-            {
-                return particleRenderMode;
-            }
-            set
-            {
-                particleRenderMode = value;
-            }
-        }
-
-        public float sortingFudge
-        {
-            get
-            {
-                return particleSortingFudge;
-            }
-            set
-            {
-                particleSortingFudge = value;
-            }
-        }
-
-        public Mesh mesh
-        {
-            get
-            {
-                return particleMesh;
-            }
-            set
-            {
-                particleMesh = value;
-            }
-        }
     }
 }

@@ -72,24 +72,6 @@ namespace UnityEngine.Playables
             set => directorPlayOnAwake = value;
         }
 
-        public DirectorWrapMode extrapolationMode
-        {
-            get => wrapMode;
-            set => wrapMode = value;
-        }
-
-        public DirectorUpdateMode timeUpdateMode
-        {
-            get => directorUpdateMode;
-            set => directorUpdateMode = value;
-        }
-
-        public double initialTime
-        {
-            get => directorInitialTime;
-            set => directorInitialTime = value;
-        }
-
         public double time
         {
             get => directorTime;
@@ -207,15 +189,6 @@ namespace UnityEngine.Playables
             paused?.Invoke(this);
         }
 
-        public void Resume()
-        {
-            if (graphValid && playState == PlayState.Paused)
-            {
-                playState = PlayState.Playing;
-                played?.Invoke(this);
-            }
-        }
-
         public void Stop()
         {
             bool wasValid = graphValid;
@@ -231,11 +204,6 @@ namespace UnityEngine.Playables
 
         public void Evaluate()
         {
-        }
-
-        public void RebuildGraph()
-        {
-            graphValid = true;
         }
     }
 }

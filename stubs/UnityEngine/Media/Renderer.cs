@@ -11,8 +11,6 @@ namespace UnityEngine
         [SerializeField] private bool materialsInstanced;
         [SerializeField] private int rendererSortingOrder;
         [SerializeField] private int rendererSortingLayerId;
-        [SerializeField] private int priorityValue;
-        [SerializeField] private uint rendererLayerMask = 1;
 
         public bool enabled
         {
@@ -52,8 +50,6 @@ namespace UnityEngine
         }
 
         internal virtual Bounds LocalBoundsInternal => new Bounds(Vector3.zero, Vector3.zero);
-
-        public Bounds localBounds => LocalBoundsInternal;
 
         public Bounds bounds
         {
@@ -110,23 +106,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get
-            {
-                if (rendererMaterials.Length == 0 && DefaultMaterial != null)
-                {
-                    return new[] { DefaultMaterial };
-                }
-                return (Material[])rendererMaterials.Clone();
-            }
-            set
-            {
-                rendererMaterials = value != null ? (Material[])value.Clone() : new Material[0];
-                materialsInstanced = false;
-            }
-        }
-
         public Material material
         {
             get
@@ -137,20 +116,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                materialsInstanced = true;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                InstanceMaterials();
-                return (Material[])rendererMaterials.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
                 materialsInstanced = true;
             }
         }
@@ -176,12 +141,6 @@ namespace UnityEngine
             }
             rendererMaterials = copies;
             materialsInstanced = true;
-        }
-
-        public void GetSharedMaterials(List<Material> m)
-        {
-            m.Clear();
-            m.AddRange(sharedMaterials);
         }
 
         public int sortingOrder
@@ -219,30 +178,6 @@ namespace UnityEngine
                 rendererSortingLayerId = SortingLayer.NameToID(value);
             }
         }
-
-        public int rendererPriority
-        {
-            get
-            {
-                return priorityValue;
-            }
-            set
-            {
-                priorityValue = value;
-            }
-        }
-
-        public uint renderingLayerMask
-        {
-            get
-            {
-                return rendererLayerMask;
-            }
-            set
-            {
-                rendererLayerMask = value;
-            }
-        }
     }
 
     public partial struct SortingLayer
@@ -254,19 +189,6 @@ namespace UnityEngine
         public string name => IDToName(id);
 
         public int value => GetLayerValueFromID(id);
-
-        public static SortingLayer[] layers
-        {
-            get
-            {
-                var result = new SortingLayer[names.Count];
-                for (int i = 0; i < names.Count; i++)
-                {
-                    result[i] = new SortingLayer { id = i };
-                }
-                return result;
-            }
-        }
 
         public static int NameToID(string name)
         {
@@ -291,11 +213,6 @@ namespace UnityEngine
         public static int GetLayerValueFromID(int id)
         {
             return id;
-        }
-
-        public static int GetLayerValueFromName(string name)
-        {
-            return NameToID(name);
         }
     }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, int> propertyIds = new Dictionary<string, int>();
         private static readonly Dictionary<int, string> propertyNames = new Dictionary<int, string>();
         private static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-        private static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
-        private static readonly HashSet<string> globalKeywords = new HashSet<string>();
 
         public static int PropertyToID(string name)
         {
@@ -21,11 +19,6 @@ namespace UnityEngine
                 propertyNames[id] = name;
             }
             return id;
-        }
-
-        internal static string PropertyName(int id)
-        {
-            return propertyNames.TryGetValue(id, out var n) ? n : id.ToString();
         }
 
         public static Shader Find(string name)
@@ -40,70 +33,6 @@ namespace UnityEngine
                 shaders[name] = shader;
             }
             return shader;
-        }
-
-        public bool isSupported => true;
-
-        public int renderQueue { get; set; } = 2000;
-
-        public static void SetGlobalFloat(string name, float value)
-        {
-            globals[PropertyToID(name)] = value;
-        }
-
-        public static void SetGlobalFloat(int nameID, float value)
-        {
-            globals[nameID] = value;
-        }
-
-        public static float GetGlobalFloat(string name)
-        {
-            return globals.TryGetValue(PropertyToID(name), out var v) && v is float f ? f : 0f;
-        }
-
-        public static float GetGlobalFloat(int nameID)
-        {
-            return globals.TryGetValue(nameID, out var v) && v is float f ? f : 0f;
-        }
-
-        public static void SetGlobalColor(string name, Color value)
-        {
-            globals[PropertyToID(name)] = value;
-        }
-
-        public static void SetGlobalColor(int nameID, Color value)
-        {
-            globals[nameID] = value;
-        }
-
-        public static Color GetGlobalColor(string name)
-        {
-            return globals.TryGetValue(PropertyToID(name), out var v) && v is Color c ? c : Color.clear;
-        }
-
-        public static void SetGlobalVector(string name, Vector4 value)
-        {
-            globals[PropertyToID(name)] = value;
-        }
-
-        public static void SetGlobalVector(int nameID, Vector4 value)
-        {
-            globals[nameID] = value;
-        }
-
-        public static void EnableKeyword(string keyword)
-        {
-            globalKeywords.Add(keyword);
-        }
-
-        public static void DisableKeyword(string keyword)
-        {
-            globalKeywords.Remove(keyword);
-        }
-
-        public static bool IsKeywordEnabled(string keyword)
-        {
-            return globalKeywords.Contains(keyword);
         }
     }
 }

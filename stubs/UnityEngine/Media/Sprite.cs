@@ -1,4 +1,4 @@
-// Unity engine stand-in: Sprite, a rectangle of a texture with its pivot and pixels per unit; nothing is drawn (plain stand-in).
+// Unity engine stand-in: Sprite, a rectangle with its pivot and pixels per unit; nothing is drawn (plain stand-in).
 namespace UnityEngine
 {
     public enum SpriteMeshType
@@ -7,15 +7,8 @@ namespace UnityEngine
         Tight = 1
     }
 
-    public enum SpritePackingMode
-    {
-        Tight = 0,
-        Rectangle = 1
-    }
-
     public partial class Sprite : Object
     {
-        [SerializeField] private Texture2D spriteTexture;
         [SerializeField] private Rect spriteRect = new Rect(0f, 0f, 100f, 100f);
         [SerializeField] private Vector2 spritePivot = new Vector2(50f, 50f);
         [SerializeField] private float spritePixelsPerUnit = 100f;
@@ -25,21 +18,11 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D texture => spriteTexture;
-
         public Rect rect => spriteRect;
-
-        public Rect textureRect => spriteRect;
-
-        public Vector2 textureRectOffset => Vector2.zero;
 
         public Vector2 pivot => spritePivot;
 
-        public float pixelsPerUnit => spritePixelsPerUnit;
-
         public Vector4 border => spriteBorder;
-
-        public bool packed => false;
 
         public Bounds bounds
         {
@@ -75,7 +58,6 @@ namespace UnityEngine
         {
             return new Sprite
             {
-                spriteTexture = texture,
                 spriteRect = rect,
                 spritePivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 spritePixelsPerUnit = pixelsPerUnit > 0f ? pixelsPerUnit : 100f,

@@ -8,25 +8,6 @@ namespace UnityEngine
         Tiled = 2
     }
 
-    public enum SpriteTileMode
-    {
-        Continuous = 0,
-        Adaptive = 1
-    }
-
-    public enum SpriteMaskInteraction
-    {
-        None = 0,
-        VisibleInsideMask = 1,
-        VisibleOutsideMask = 2
-    }
-
-    public enum SpriteSortPoint
-    {
-        Center = 0,
-        Pivot = 1
-    }
-
     public partial class SpriteRenderer : Renderer
     {
         private static Material spritesDefault;
@@ -36,9 +17,6 @@ namespace UnityEngine
         [SerializeField] private bool rendererFlipY;
         [SerializeField] private SpriteDrawMode rendererDrawMode;
         [SerializeField] private Vector2 rendererSize = Vector2.one;
-        [SerializeField] private SpriteTileMode rendererTileMode;
-        [SerializeField] private SpriteMaskInteraction rendererMaskInteraction;
-        [SerializeField] private SpriteSortPoint rendererSortPoint;
 
         internal override Material DefaultMaterial => spritesDefault ?? (spritesDefault = new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" });
 
@@ -83,30 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public bool flipY
-        {
-            get
-            {
-                return rendererFlipY;
-            }
-            set
-            {
-                rendererFlipY = value;
-            }
-        }
-
-        public SpriteDrawMode drawMode
-        {
-            get
-            {
-                return rendererDrawMode;
-            }
-            set
-            {
-                rendererDrawMode = value;
-            }
-        }
-
         public Vector2 size
         {
             get
@@ -116,42 +70,6 @@ namespace UnityEngine
             set
             {
                 rendererSize = value;
-            }
-        }
-
-        public SpriteTileMode tileMode
-        {
-            get
-            {
-                return rendererTileMode;
-            }
-            set
-            {
-                rendererTileMode = value;
-            }
-        }
-
-        public SpriteMaskInteraction maskInteraction
-        {
-            get
-            {
-                return rendererMaskInteraction;
-            }
-            set
-            {
-                rendererMaskInteraction = value;
-            }
-        }
-
-        public SpriteSortPoint spriteSortPoint
-        {
-            get
-            {
-                return rendererSortPoint;
-            }
-            set
-            {
-                rendererSortPoint = value;
             }
         }
 

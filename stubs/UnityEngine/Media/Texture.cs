@@ -8,14 +8,6 @@ namespace UnityEngine
         Trilinear = 2
     }
 
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
-    }
-
     public enum TextureFormat
     {
         Alpha8 = 1,
@@ -42,8 +34,6 @@ namespace UnityEngine
         [SerializeField] private int textureWidth;
         [SerializeField] private int textureHeight;
         [SerializeField] private FilterMode textureFilterMode = FilterMode.Bilinear;
-        [SerializeField] private TextureWrapMode textureWrapMode = TextureWrapMode.Repeat;
-        [SerializeField] private int textureAnisoLevel = 1;
 
         public virtual int width
         {
@@ -80,31 +70,5 @@ namespace UnityEngine
                 textureFilterMode = value;
             }
         }
-
-        public TextureWrapMode wrapMode
-        {
-            get
-            {
-                return textureWrapMode;
-            }
-            set
-            {
-                textureWrapMode = value;
-            }
-        }
-
-        public int anisoLevel
-        {
-            get
-            {
-                return textureAnisoLevel;
-            }
-            set
-            {
-                textureAnisoLevel = value;
-            }
-        }
-
-        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
     }
 }

@@ -7,14 +7,9 @@ namespace UnityEngine
     {
         private readonly List<Vector3> points = new List<Vector3>();
         [SerializeField] private float trailTime = 5f;
-        [SerializeField] private bool trailEmitting = true;
-        [SerializeField] private bool trailAutodestruct;
-        [SerializeField] private float trailMinVertexDistance = 0.1f;
         [SerializeField] private Color trailStartColor = Color.white;
         [SerializeField] private Color trailEndColor = Color.white;
-        [SerializeField] private float trailStartWidth = 1f;
         [SerializeField] private float trailEndWidth = 1f;
-        [SerializeField] private float trailWidthMultiplier = 1f;
 
         public int clearCount { get; private set; }
 
@@ -27,42 +22,6 @@ namespace UnityEngine
             set
             {
                 trailTime = value;
-            }
-        }
-
-        public bool emitting
-        {
-            get
-            {
-                return trailEmitting;
-            }
-            set
-            {
-                trailEmitting = value;
-            }
-        }
-
-        public bool autodestruct
-        {
-            get
-            {
-                return trailAutodestruct;
-            }
-            set
-            {
-                trailAutodestruct = value;
-            }
-        }
-
-        public float minVertexDistance
-        {
-            get
-            {
-                return trailMinVertexDistance;
-            }
-            set
-            {
-                trailMinVertexDistance = value;
             }
         }
 
@@ -90,18 +49,6 @@ namespace UnityEngine
             }
         }
 
-        public float startWidth
-        {
-            get
-            {
-                return trailStartWidth;
-            }
-            set
-            {
-                trailStartWidth = value;
-            }
-        }
-
         public float endWidth
         {
             get
@@ -114,29 +61,7 @@ namespace UnityEngine
             }
         }
 
-        public float widthMultiplier
-        {
-            get
-            {
-                return trailWidthMultiplier;
-            }
-            set
-            {
-                trailWidthMultiplier = value;
-            }
-        }
-
         public int positionCount => points.Count;
-
-        public Vector3 GetPosition(int index)
-        {
-            return points[index];
-        }
-
-        public void AddPosition(Vector3 position)
-        {
-            points.Add(position);
-        }
 
         public void Clear()
         {

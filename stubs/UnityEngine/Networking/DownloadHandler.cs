@@ -49,10 +49,6 @@ namespace UnityEngine.Networking
 
     public partial class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www)
-        {
-            return www.downloadHandler?.text;
-        }
     }
 
     public partial class UploadHandler : IDisposable
@@ -67,14 +63,6 @@ namespace UnityEngine.Networking
 
         public virtual void Dispose()
         {
-        }
-    }
-
-    public partial class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            payload = data;
         }
     }
 }

@@ -1,10 +1,8 @@
 // Unity engine stand-in: UnityWebRequest, a real HTTP request made with HttpClient and finished on the engine loop (working replacement).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -22,18 +20,12 @@ namespace UnityEngine.Networking
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
 
         private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
         private static readonly List<UnityWebRequest> pending = new List<UnityWebRequest>();
         private static bool tickerAdded;
 
         private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private Task<Outcome> task;
         private CancellationTokenSource cancel;
         private UnityWebRequestAsyncOperation operation;
@@ -46,7 +38,6 @@ namespace UnityEngine.Networking
             public byte[] Body;
             public string Error;
             public Result Result;
-            public Dictionary<string, string> Headers;
         }
 
         public UnityWebRequest() : this(null, kHttpVerbGET)
@@ -75,39 +66,17 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
 
-        public Uri uri
-        {
-            get
-            {
-                return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u : null;
-            }
-            set
-            {
-                url = value?.ToString();
-            }
-        }
-
         public string method { get; set; }
 
         public int timeout { get; set; }
-
-        public int redirectLimit { get; set; } = 32;
-
-        public bool chunkedTransfer { get; set; }
-
-        public bool useHttpContinue { get; set; } = true;
 
         public DownloadHandler downloadHandler { get; set; }
 
         public UploadHandler uploadHandler { get; set; }
 
-        public CertificateHandler certificateHandler { get; set; }
-
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
 
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
-
-        public bool disposeCertificateHandlerOnDispose { get; set; } = true;
 
         public long responseCode { get; private set; }
 
@@ -119,8 +88,6 @@ namespace UnityEngine.Networking
 
         public bool isHttpError => result == Result.ProtocolError;
 
-        public bool isModifiable => !sent;
-
         public bool isDone
         {
             get
@@ -130,36 +97,9 @@ namespace UnityEngine.Networking
             }
         }
 
-        public float downloadProgress => isDone ? 1f : (sent ? 0.5f : -1f);
-
-        public float uploadProgress => sent ? (isDone ? 1f : 0.5f) : -1f;
-
-        public ulong downloadedBytes => (ulong)(downloadHandler?.data?.Length ?? 0);
-
-        public ulong uploadedBytes => sent ? (ulong)(uploadHandler?.data?.Length ?? 0) : 0UL;
-
-        public void SetRequestHeader(string name, string value)
-        {
-            if (string.IsNullOrEmpty(name))
-            {
-                throw new ArgumentException("Cannot set a Request Header with a null or empty name");
-            }
-            requestHeaders[name] = value;
-        }
-
         public string GetRequestHeader(string name)
         {
             return requestHeaders.TryGetValue(name, out var v) ? v : null;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            return responseHeaders.TryGetValue(name, out var v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return result == Result.InProgress ? null : new Dictionary<string, string>(responseHeaders);
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -230,7 +170,7 @@ namespace UnityEngine.Networking
         {
             if (message == null)
             {
-                return new Outcome { Result = Result.ConnectionError, Error = "Cannot resolve destination host", Headers = new Dictionary<string, string>() };
+                return new Outcome { Result = Result.ConnectionError, Error = "Cannot resolve destination host" };
             }
             try
             {
@@ -238,13 +178,8 @@ namespace UnityEngine.Networking
                 using (var response = await client.SendAsync(message, HttpCompletionOption.ResponseContentRead, token).ConfigureAwait(false))
                 {
                     var body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
-                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    foreach (var h in response.Headers.Concat(response.Content.Headers))
-                    {
-                        headers[h.Key] = string.Join(", ", h.Value);
-                    }
                     int code = (int)response.StatusCode;
-                    var outcome = new Outcome { Code = code, Body = body, Headers = headers, Result = Result.Success };
+                    var outcome = new Outcome { Code = code, Body = body, Result = Result.Success };
                     if (code >= 400)
                     {
                         outcome.Result = Result.ProtocolError;
@@ -255,11 +190,11 @@ namespace UnityEngine.Networking
             }
             catch (OperationCanceledException)
             {
-                return new Outcome { Result = Result.ConnectionError, Error = "Request timeout", Headers = new Dictionary<string, string>() };
+                return new Outcome { Result = Result.ConnectionError, Error = "Request timeout" };
             }
             catch (HttpRequestException e)
             {
-                return new Outcome { Result = Result.ConnectionError, Error = "Cannot connect to destination host: " + e.Message, Headers = new Dictionary<string, string>() };
+                return new Outcome { Result = Result.ConnectionError, Error = "Cannot connect to destination host: " + e.Message };
             }
         }
 
@@ -280,9 +215,8 @@ namespace UnityEngine.Networking
             pending.Remove(this);
             Outcome outcome = task.Status == TaskStatus.RanToCompletion
                 ? task.Result
-                : new Outcome { Result = Result.ConnectionError, Error = task.Exception?.GetBaseException().Message ?? "Request aborted", Headers = new Dictionary<string, string>() };
+                : new Outcome { Result = Result.ConnectionError, Error = task.Exception?.GetBaseException().Message ?? "Request aborted" };
             responseCode = outcome.Code;
-            responseHeaders = outcome.Headers;
             error = outcome.Error;
             if (outcome.Body != null && downloadHandler != null)
             {
@@ -291,18 +225,6 @@ namespace UnityEngine.Networking
             downloadHandler?.Complete();
             result = outcome.Result;
             operation?.Finish();
-        }
-
-        public void Abort()
-        {
-            if (sent && result == Result.InProgress)
-            {
-                cancel?.Cancel();
-                pending.Remove(this);
-                result = Result.ConnectionError;
-                error = "Request aborted";
-                operation?.Finish();
-            }
         }
 
         public void Dispose()
@@ -337,68 +259,6 @@ namespace UnityEngine.Networking
         {
             return Get(uri.ToString());
         }
-
-        public static UnityWebRequest Delete(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbDELETE);
-        }
-
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData) { contentType = "application/octet-stream" });
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-        }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var bytes = Encoding.UTF8.GetBytes(EscapeURL(postData ?? ""));
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(bytes) { contentType = "application/x-www-form-urlencoded" });
-        }
-
-        public static UnityWebRequest Post(string uri, string postData, string contentType)
-        {
-            var bytes = Encoding.UTF8.GetBytes(postData ?? "");
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(bytes) { contentType = contentType });
-        }
-
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            var request = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data));
-            foreach (var header in formData.headers)
-            {
-                request.SetRequestHeader(header.Key, header.Value);
-            }
-            return request;
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var form = new WWWForm();
-            foreach (var pair in formFields)
-            {
-                form.AddField(pair.Key, pair.Value);
-            }
-            return Post(uri, form);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+");
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return s == null ? null : Uri.UnescapeDataString(s.Replace("+", " "));
-        }
     }
 
     public partial class UnityWebRequestAsyncOperation : AsyncOperation
@@ -411,17 +271,5 @@ namespace UnityEngine.Networking
         public UnityWebRequest webRequest { get; }
 
         public override float progress => webRequest.isDone ? 1f : 0.5f;
-    }
-
-    public partial class CertificateHandler : IDisposable
-    {
-        protected virtual bool ValidateCertificate(byte[] certificateData)
-        {
-            return true;
-        }
-
-        public void Dispose()
-        {
-        }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 m_Size = Vector2.one;
         [SerializeField] private float m_EdgeRadius;
-        [SerializeField] private bool m_AutoTiling;
 
         public Vector2 size
         {
@@ -17,12 +16,6 @@ namespace UnityEngine
         {
             get => m_EdgeRadius;
             set => m_EdgeRadius = Mathf.Max(0f, value);
-        }
-
-        public bool autoTiling
-        {
-            get => m_AutoTiling;
-            set => m_AutoTiling = value;
         }
 
         internal override ShapeKey ParamKey()

@@ -9,7 +9,6 @@ namespace UnityEngine
         [SerializeField] private bool m_IsTrigger;
         [SerializeField] private Vector2 m_Offset;
         [SerializeField] private PhysicsMaterial2D m_Material;
-        [SerializeField] private float m_Density = 1f;
         [NonSerialized] private Shape2D cachedShape;
         [NonSerialized] private ShapeKey cachedKey;
 
@@ -35,18 +34,6 @@ namespace UnityEngine
             get => m_Material;
             set => m_Material = value;
         }
-
-        public float density
-        {
-            get => m_Density;
-            set => m_Density = value;
-        }
-
-        public float friction => m_Material != null ? m_Material.friction : 0.4f;
-
-        public float bounciness => m_Material != null ? m_Material.bounciness : 0f;
-
-        public int shapeCount => IsEmptyShape() ? 0 : 1;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -127,11 +114,6 @@ namespace UnityEngine
             return s;
         }
 
-        private bool IsEmptyShape()
-        {
-            return gameObject == null || WorldShape().IsEmpty;
-        }
-
         internal Vector2 WorldPoint(Vector2 local)
         {
             var p = transform.TransformPoint(new Vector3(local.x, local.y, 0f));
@@ -144,44 +126,9 @@ namespace UnityEngine
             return Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
         }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            return WorldShape().ContainsPoint(point);
-        }
-
-        public Vector2 ClosestPoint(Vector2 position)
-        {
-            return WorldShape().ClosestPoint(position);
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            return PhysicsWorld2D.IsTouching(this, collider);
-        }
-
-        public bool IsTouchingLayers()
-        {
-            return IsTouchingLayers(Physics2D.AllLayers);
-        }
-
-        public bool IsTouchingLayers(int layerMask)
-        {
-            return PhysicsWorld2D.IsTouchingLayers(this, layerMask);
-        }
-
         public ColliderDistance2D Distance(Collider2D collider)
         {
             return Physics2D.Distance(this, collider);
-        }
-
-        public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results)
-        {
-            return Physics2D.OverlapCollider(this, contactFilter, results);
-        }
-
-        public int OverlapCollider(ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            return Physics2D.OverlapCollider(this, contactFilter, results);
         }
 
         public int Raycast(Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity)

@@ -35,6 +35,5 @@ namespace UnityEngine
 
     public partial class MeshCollider : Collider
     {
-        public bool convex { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 // Unity engine stand-in: Collision2D and ContactPoint2D, passed with the OnCollision*2D messages (working replacement).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,19 +10,11 @@ namespace UnityEngine
 
         public float separation { get; internal set; }
 
-        public float normalImpulse { get; internal set; }
-
-        public float tangentImpulse { get; internal set; }
-
         public Vector2 relativeVelocity { get; internal set; }
 
         public Collider2D collider { get; internal set; }
 
         public Collider2D otherCollider { get; internal set; }
-
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-
-        public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
 
         public bool enabled => true;
     }
@@ -49,30 +40,6 @@ namespace UnityEngine
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 
         public ContactPoint2D[] contacts => (ContactPoint2D[])contactList.Clone();
-
-        public int contactCount => contactList.Length;
-
-        public ContactPoint2D GetContact(int index)
-        {
-            return contactList[index];
-        }
-
-        public int GetContacts(ContactPoint2D[] contacts)
-        {
-            int n = Mathf.Min(contacts.Length, contactList.Length);
-            for (int i = 0; i < n; i++)
-            {
-                contacts[i] = contactList[i];
-            }
-            return n;
-        }
-
-        public int GetContacts(List<ContactPoint2D> contacts)
-        {
-            contacts.Clear();
-            contacts.AddRange(contactList);
-            return contactList.Length;
-        }
     }
 
     public partial struct ColliderDistance2D
@@ -84,8 +51,6 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
 
         public float distance { get; set; }
-
-        public bool isOverlapped => distance < 0f;
 
         public bool isValid { get; set; }
     }

@@ -17,8 +17,6 @@ namespace UnityEngine
         public float minNormalAngle;
         public float maxNormalAngle;
 
-        public bool isFiltering => !useTriggers || useLayerMask || useDepth || useNormalAngle;
-
         public ContactFilter2D NoFilter()
         {
             useTriggers = true;
@@ -41,33 +39,11 @@ namespace UnityEngine
             useLayerMask = true;
         }
 
-        public void ClearLayerMask()
-        {
-            useLayerMask = false;
-        }
-
         public void SetDepth(float minDepth, float maxDepth)
         {
             this.minDepth = minDepth;
             this.maxDepth = maxDepth;
             useDepth = true;
-        }
-
-        public void ClearDepth()
-        {
-            useDepth = false;
-        }
-
-        public void SetNormalAngle(float minNormalAngle, float maxNormalAngle)
-        {
-            this.minNormalAngle = minNormalAngle;
-            this.maxNormalAngle = maxNormalAngle;
-            useNormalAngle = true;
-        }
-
-        public void ClearNormalAngle()
-        {
-            useNormalAngle = false;
         }
 
         public bool IsFilteringTrigger(Collider2D collider)
@@ -105,12 +81,6 @@ namespace UnityEngine
             float hi = maxNormalAngle;
             bool inside = lo <= hi ? angle >= lo && angle <= hi : angle >= lo || angle <= hi;
             return useOutsideNormalAngle ? inside : !inside;
-        }
-
-        public bool IsFilteringNormalAngle(float angle)
-        {
-            var rad = angle * Mathf.Deg2Rad;
-            return IsFilteringNormalAngle(new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)));
         }
 
         internal bool Accepts(Collider2D collider)

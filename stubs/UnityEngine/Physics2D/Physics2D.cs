@@ -22,13 +22,7 @@ namespace UnityEngine
 
         public static bool callbacksOnDisable { get; set; } = true;
 
-        public static bool autoSyncTransforms { get; set; }
-
         public static bool autoSimulation { get; set; } = true;
-
-        public static int velocityIterations { get; set; } = 8;
-
-        public static int positionIterations { get; set; } = 3;
 
         internal static void ResetSettings()
         {
@@ -39,16 +33,6 @@ namespace UnityEngine
             autoSimulation = true;
         }
 
-        public static void SyncTransforms()
-        {
-        }
-
-        public static bool Simulate(float step)
-        {
-            PhysicsWorld2D.Simulate(step);
-            return true;
-        }
-
         // Collision settings
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
@@ -56,50 +40,9 @@ namespace UnityEngine
             PhysicsWorld2D.IgnoreCollision(collider1, collider2, ignore);
         }
 
-        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2)
-        {
-            return PhysicsWorld2D.GetIgnoreCollision(collider1, collider2);
-        }
-
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             PhysicsWorld2D.IgnoreLayerCollision(layer1, layer2, ignore);
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return PhysicsWorld2D.GetIgnoreLayerCollision(layer1, layer2);
-        }
-
-        public static void SetLayerCollisionMask(int layer, int layerMask)
-        {
-            for (int i = 0; i < 32; i++)
-            {
-                IgnoreLayerCollision(layer, i, (layerMask & (1 << i)) == 0);
-            }
-        }
-
-        public static int GetLayerCollisionMask(int layer)
-        {
-            int mask = 0;
-            for (int i = 0; i < 32; i++)
-            {
-                if (!GetIgnoreLayerCollision(layer, i))
-                {
-                    mask |= 1 << i;
-                }
-            }
-            return mask;
-        }
-
-        public static bool IsTouching(Collider2D collider1, Collider2D collider2)
-        {
-            return PhysicsWorld2D.IsTouching(collider1, collider2);
-        }
-
-        public static bool IsTouchingLayers(Collider2D collider, int layerMask = AllLayers)
-        {
-            return PhysicsWorld2D.IsTouchingLayers(collider, layerMask);
         }
 
         public static ColliderDistance2D Distance(Collider2D colliderA, Collider2D colliderB)
@@ -162,24 +105,6 @@ namespace UnityEngine
             return Shape2D.Circle(point, 0f);
         }
 
-        private static Shape2D AreaProbe(Vector2 pointA, Vector2 pointB)
-        {
-            var min = Vector2.Min(pointA, pointB);
-            var max = Vector2.Max(pointA, pointB);
-            return Shape2D.Box((min + max) * 0.5f, max - min, 0f);
-        }
-
-        private static Shape2D CapsuleProbe(Vector2 point, Vector2 size, CapsuleDirection2D direction, float angle)
-        {
-            bool vertical = direction == CapsuleDirection2D.Vertical;
-            float r = (vertical ? size.x : size.y) * 0.5f;
-            float h = Mathf.Max(0f, (vertical ? size.y : size.x) * 0.5f - r);
-            var axis = vertical ? new Vector2(0f, h) : new Vector2(h, 0f);
-            float rad = angle * Mathf.Deg2Rad;
-            axis = new Vector2(axis.x * Mathf.Cos(rad) - axis.y * Mathf.Sin(rad), axis.x * Mathf.Sin(rad) + axis.y * Mathf.Cos(rad));
-            return Shape2D.Segment(point - axis, point + axis, r);
-        }
-
         internal static int CopyColliders(List<Collider2D> found, Collider2D[] results)
         {
             int n = Math.Min(found.Count, results.Length);
@@ -207,26 +132,6 @@ namespace UnityEngine
             return First(Overlap(PointProbe(point), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
         }
 
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Overlap(PointProbe(point), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
-        }
-
-        public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CopyColliders(Overlap(PointProbe(point), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)), results);
-        }
-
-        public static int OverlapPoint(Vector2 point, ContactFilter2D contactFilter, Collider2D[] results)
-        {
-            return CopyColliders(Overlap(PointProbe(point), contactFilter), results);
-        }
-
-        public static int OverlapPoint(Vector2 point, ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            return CopyColliders(Overlap(PointProbe(point), contactFilter), results);
-        }
-
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return First(Overlap(Shape2D.Circle(point, radius), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
@@ -252,74 +157,9 @@ namespace UnityEngine
             return CopyColliders(Overlap(Shape2D.Circle(point, radius), contactFilter), results);
         }
 
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return First(Overlap(Shape2D.Box(point, size, angle), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
-        }
-
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return Overlap(Shape2D.Box(point, size, angle), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
-        }
-
-        public static int OverlapBoxNonAlloc(Vector2 point, Vector2 size, float angle, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CopyColliders(Overlap(Shape2D.Box(point, size, angle), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)), results);
-        }
-
-        public static int OverlapBox(Vector2 point, Vector2 size, float angle, ContactFilter2D contactFilter, Collider2D[] results)
-        {
-            return CopyColliders(Overlap(Shape2D.Box(point, size, angle), contactFilter), results);
-        }
-
-        public static int OverlapBox(Vector2 point, Vector2 size, float angle, ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            return CopyColliders(Overlap(Shape2D.Box(point, size, angle), contactFilter), results);
-        }
-
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return First(Overlap(AreaProbe(pointA, pointB), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
-        }
-
-        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Overlap(AreaProbe(pointA, pointB), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
-        }
-
-        public static int OverlapAreaNonAlloc(Vector2 pointA, Vector2 pointB, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CopyColliders(Overlap(AreaProbe(pointA, pointB), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)), results);
-        }
-
-        public static int OverlapArea(Vector2 pointA, Vector2 pointB, ContactFilter2D contactFilter, Collider2D[] results)
-        {
-            return CopyColliders(Overlap(AreaProbe(pointA, pointB), contactFilter), results);
-        }
-
-        public static int OverlapArea(Vector2 pointA, Vector2 pointB, ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            return CopyColliders(Overlap(AreaProbe(pointA, pointB), contactFilter), results);
-        }
-
-        public static Collider2D OverlapCapsule(Vector2 point, Vector2 size, CapsuleDirection2D direction, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return First(Overlap(CapsuleProbe(point, size, direction, angle), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
-        }
-
-        public static Collider2D[] OverlapCapsuleAll(Vector2 point, Vector2 size, CapsuleDirection2D direction, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Overlap(CapsuleProbe(point, size, direction, angle), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
-        }
-
-        public static int OverlapCollider(Collider2D collider, ContactFilter2D contactFilter, Collider2D[] results)
-        {
-            return CopyColliders(Overlap(collider.WorldShape(), contactFilter, collider), results);
-        }
-
-        public static int OverlapCollider(Collider2D collider, ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            return CopyColliders(Overlap(collider.WorldShape(), contactFilter, collider), results);
         }
 
         // Casts
@@ -406,16 +246,6 @@ namespace UnityEngine
             return First(Cast(origin, 0f, direction, distance, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Cast(origin, 0f, direction, distance, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
-        }
-
-        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CopyHits(Cast(origin, 0f, direction, distance, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)), results);
-        }
-
         public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
             return CopyHits(Cast(origin, 0f, direction, distance, contactFilter), results);
@@ -436,11 +266,6 @@ namespace UnityEngine
             return Cast(origin, radius, direction, distance, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
         }
 
-        public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CopyHits(Cast(origin, radius, direction, distance, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)), results);
-        }
-
         public static int CircleCast(Vector2 origin, float radius, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
             return CopyHits(Cast(origin, radius, direction, distance, contactFilter), results);
@@ -449,26 +274,6 @@ namespace UnityEngine
         public static int CircleCast(Vector2 origin, float radius, Vector2 direction, ContactFilter2D contactFilter, List<RaycastHit2D> results, float distance = float.PositiveInfinity)
         {
             return CopyHits(Cast(origin, radius, direction, distance, contactFilter), results);
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return First(Cast(start, 0f, end - start, (end - start).magnitude, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
-        }
-
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Cast(start, 0f, end - start, (end - start).magnitude, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)).ToArray();
-        }
-
-        public static int LinecastNonAlloc(Vector2 start, Vector2 end, RaycastHit2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CopyHits(Cast(start, 0f, end - start, (end - start).magnitude, ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)), results);
-        }
-
-        public static int Linecast(Vector2 start, Vector2 end, ContactFilter2D contactFilter, List<RaycastHit2D> results)
-        {
-            return CopyHits(Cast(start, 0f, end - start, (end - start).magnitude, contactFilter), results);
         }
     }
 }

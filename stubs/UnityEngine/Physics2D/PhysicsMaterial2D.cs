@@ -11,9 +11,5 @@ namespace UnityEngine
         {
             this.name = name;
         }
-
-        public float friction { get; set; } = 0.4f;
-
-        public float bounciness { get; set; }
     }
 }

@@ -97,11 +97,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool GetIgnoreCollision(Collider2D a, Collider2D b)
-        {
-            return !ReferenceEquals(a, null) && !ReferenceEquals(b, null) && ignoredPairs.Contains(Key(a, b));
-        }
-
         internal static void IgnoreLayerCollision(int l1, int l2, bool ignore)
         {
             if (l1 < 0 || l1 > 31 || l2 < 0 || l2 > 31)
@@ -127,63 +122,6 @@ namespace UnityEngine
                 return false;
             }
             return (ignoredLayers[l1] & (1u << l2)) != 0;
-        }
-
-        internal static bool IsTouching(Collider2D a, Collider2D b)
-        {
-            if (a == null || b == null)
-            {
-                return false;
-            }
-            return contacts.ContainsKey(Key(a, b));
-        }
-
-        internal static bool IsTouchingLayers(Collider2D a, int layerMask)
-        {
-            foreach (var c in contacts.Values)
-            {
-                var other = c.A == a ? c.B : c.B == a ? c.A : null;
-                if (other != null && !other.isDestroyed && (layerMask & (1 << other.gameObject.layer)) != 0)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        internal static bool IsTouchingBody(Rigidbody2D body, Collider2D other)
-        {
-            foreach (var c in contacts.Values)
-            {
-                if ((c.B == other && c.A.attachedRigidbody == body) || (c.A == other && c.B.attachedRigidbody == body))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        internal static bool IsTouchingBodyLayers(Rigidbody2D body, int layerMask)
-        {
-            foreach (var c in contacts.Values)
-            {
-                if (c.A.isDestroyed || c.B.isDestroyed)
-                {
-                    continue;
-                }
-                if ((c.A.attachedRigidbody == body && (layerMask & (1 << c.B.gameObject.layer)) != 0) ||
-                    (c.B.attachedRigidbody == body && (layerMask & (1 << c.A.gameObject.layer)) != 0))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        internal static void Simulate(float dt)
-        {
-            EnsureStarted();
-            Run(dt);
         }
 
         private static void Step()

@@ -28,21 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetTotalPointCount()
-        {
-            int n = 0;
-            foreach (var p in m_Paths)
-            {
-                n += p.Length;
-            }
-            return n;
-        }
-
-        public Vector2[] GetPath(int index)
-        {
-            return (Vector2[])m_Paths[index].Clone();
-        }
-
         public void SetPath(int index, Vector2[] points)
         {
             var paths = (Vector2[][])m_Paths.Clone();
@@ -56,17 +41,6 @@ namespace UnityEngine
             }
             paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
             m_Paths = paths;
-        }
-
-        public void CreatePrimitive(int sides, Vector2 scale, Vector2 offset)
-        {
-            var pts = new Vector2[Mathf.Max(3, sides)];
-            for (int i = 0; i < pts.Length; i++)
-            {
-                float a = Mathf.PI * 2f * i / pts.Length + Mathf.PI * 0.5f;
-                pts[i] = offset + new Vector2(Mathf.Cos(a) * scale.x * 0.5f, Mathf.Sin(a) * scale.y * 0.5f);
-            }
-            m_Paths = new[] { pts };
         }
 
         internal override ShapeKey ParamKey()

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public Collider2D collider { get; internal set; }
 
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-
         public Transform transform
         {
             get

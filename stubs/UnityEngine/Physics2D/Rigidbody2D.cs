@@ -10,12 +10,6 @@ namespace UnityEngine
         Static = 2
     }
 
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1
-    }
-
     [Flags]
     public enum RigidbodyConstraints2D
     {
@@ -25,26 +19,6 @@ namespace UnityEngine
         FreezeRotation = 4,
         FreezePosition = 3,
         FreezeAll = 7
-    }
-
-    public enum RigidbodyInterpolation2D
-    {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2
-    }
-
-    public enum CollisionDetectionMode2D
-    {
-        Discrete = 0,
-        Continuous = 1
-    }
-
-    public enum RigidbodySleepMode2D
-    {
-        NeverSleep = 0,
-        StartAwake = 1,
-        StartAsleep = 2
     }
 
     public partial class Rigidbody2D : Component
@@ -57,9 +31,6 @@ namespace UnityEngine
         [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private RigidbodyConstraints2D m_Constraints;
         [SerializeField] private bool m_UseFullKinematicContacts;
-        [SerializeField] private RigidbodyInterpolation2D m_Interpolate;
-        [SerializeField] private CollisionDetectionMode2D m_CollisionDetection;
-        [SerializeField] private RigidbodySleepMode2D m_SleepingMode = RigidbodySleepMode2D.StartAwake;
         [SerializeField] private PhysicsMaterial2D m_Material;
         private Vector2 velocityValue;
         private float angularVelocityValue;
@@ -120,90 +91,10 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 linearVelocity
-        {
-            get => velocity;
-            set => velocity = value;
-        }
-
-        public float angularVelocity
-        {
-            get => angularVelocityValue;
-            set
-            {
-                if (m_BodyType == RigidbodyType2D.Static)
-                {
-                    return;
-                }
-                angularVelocityValue = value;
-                sleeping = false;
-            }
-        }
-
-        public float mass
-        {
-            get => m_Mass;
-            set => m_Mass = Mathf.Max(0.0001f, value);
-        }
-
-        public float drag
-        {
-            get => m_LinearDrag;
-            set => m_LinearDrag = Mathf.Max(0f, value);
-        }
-
-        public float linearDamping
-        {
-            get => drag;
-            set => drag = value;
-        }
-
-        public float angularDrag
-        {
-            get => m_AngularDrag;
-            set => m_AngularDrag = Mathf.Max(0f, value);
-        }
-
-        public float angularDamping
-        {
-            get => angularDrag;
-            set => angularDrag = value;
-        }
-
-        public float gravityScale
-        {
-            get => m_GravityScale;
-            set => m_GravityScale = value;
-        }
-
         public RigidbodyConstraints2D constraints
         {
             get => m_Constraints;
             set => m_Constraints = value;
-        }
-
-        public bool freezeRotation
-        {
-            get => (m_Constraints & RigidbodyConstraints2D.FreezeRotation) != 0;
-            set => m_Constraints = value ? m_Constraints | RigidbodyConstraints2D.FreezeRotation : m_Constraints & ~RigidbodyConstraints2D.FreezeRotation;
-        }
-
-        public RigidbodyInterpolation2D interpolation
-        {
-            get => m_Interpolate;
-            set => m_Interpolate = value;
-        }
-
-        public CollisionDetectionMode2D collisionDetectionMode
-        {
-            get => m_CollisionDetection;
-            set => m_CollisionDetection = value;
-        }
-
-        public RigidbodySleepMode2D sleepMode
-        {
-            get => m_SleepingMode;
-            set => m_SleepingMode = value;
         }
 
         public PhysicsMaterial2D sharedMaterial
@@ -236,122 +127,9 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 centerOfMass => Vector2.zero;
-
-        public Vector2 worldCenterOfMass => position;
-
-        public void MovePosition(Vector2 target)
-        {
-            movePositionTarget = target;
-            sleeping = false;
-        }
-
-        public void MoveRotation(float angle)
-        {
-            moveRotationTarget = angle;
-            sleeping = false;
-        }
-
-        public void MoveRotation(Quaternion angle)
-        {
-            MoveRotation(angle.eulerAngles.z);
-        }
-
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (m_BodyType != RigidbodyType2D.Dynamic)
-            {
-                return;
-            }
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocityValue += force / m_Mass;
-            }
-            else
-            {
-                pendingForce += force;
-            }
-            sleeping = false;
-        }
-
-        public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode = ForceMode2D.Force)
-        {
-            var f = transform.TransformDirection(new Vector3(relativeForce.x, relativeForce.y, 0f));
-            AddForce(new Vector2(f.x, f.y), mode);
-        }
-
-        public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
-        {
-            AddForce(force, mode);
-        }
-
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (m_BodyType != RigidbodyType2D.Dynamic)
-            {
-                return;
-            }
-            if (mode == ForceMode2D.Impulse)
-            {
-                angularVelocityValue += torque / m_Mass * Mathf.Rad2Deg;
-            }
-            else
-            {
-                pendingTorque += torque;
-            }
-            sleeping = false;
-        }
-
-        public Vector2 GetPointVelocity(Vector2 point)
-        {
-            return velocityValue;
-        }
-
-        public bool IsSleeping()
-        {
-            return sleeping;
-        }
-
-        public bool IsAwake()
-        {
-            return !sleeping;
-        }
-
         public void Sleep()
         {
             sleeping = true;
-        }
-
-        public void WakeUp()
-        {
-            sleeping = false;
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            return PhysicsWorld2D.IsTouchingBody(this, collider);
-        }
-
-        public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers)
-        {
-            return PhysicsWorld2D.IsTouchingBodyLayers(this, layerMask);
-        }
-
-        public int GetAttachedColliders(Collider2D[] results)
-        {
-            int n = 0;
-            foreach (var c in gameObject.GetComponentsInChildren<Collider2D>(true))
-            {
-                if (n >= results.Length)
-                {
-                    break;
-                }
-                if (c.attachedRigidbody == this)
-                {
-                    results[n++] = c;
-                }
-            }
-            return n;
         }
 
         internal bool IsLiveBody => !isDestroyed && m_Simulated && gameObject != null && gameObject.IsLive;

@@ -212,19 +212,6 @@ namespace UnityEngine
             return result;
         }
 
-        internal bool ContainsPoint(Vector2 p)
-        {
-            if (p.x < Min.x || p.x > Max.x || p.y < Min.y || p.y > Max.y)
-            {
-                return false;
-            }
-            if (InsideLoops(p))
-            {
-                return true;
-            }
-            return (ClosestCorePoint(p) - p).sqrMagnitude <= Radius * Radius;
-        }
-
         internal bool OverlapsCircle(Vector2 c, float r)
         {
             if (c.x + r < Min.x || c.x - r > Max.x || c.y + r < Min.y || c.y - r > Max.y || IsEmpty)
@@ -237,18 +224,6 @@ namespace UnityEngine
             }
             float reach = r + Radius;
             return (ClosestCorePoint(c) - c).sqrMagnitude <= reach * reach;
-        }
-
-        internal Vector2 ClosestPoint(Vector2 p)
-        {
-            if (ContainsPoint(p))
-            {
-                return p;
-            }
-            var q = ClosestCorePoint(p);
-            var d = p - q;
-            float len = d.magnitude;
-            return len < 1e-9f ? q : q + d / len * Radius;
         }
 
         private IEnumerable<Vector2> Vertices()

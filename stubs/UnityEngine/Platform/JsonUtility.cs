@@ -73,19 +73,6 @@ namespace UnityEngine
             return Overwrite(json, target);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null)
-            {
-                throw new ArgumentNullException(nameof(objectToOverwrite));
-            }
-            if (string.IsNullOrWhiteSpace(json))
-            {
-                return;
-            }
-            Overwrite(json, objectToOverwrite);
-        }
-
         private static object Overwrite(string json, object target)
         {
             try

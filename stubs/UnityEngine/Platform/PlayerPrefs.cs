@@ -8,13 +8,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error)
-        {
-        }
-    }
-
     public static partial class PlayerPrefs
     {
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();

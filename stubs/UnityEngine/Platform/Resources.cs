@@ -1,4 +1,4 @@
-// Unity engine stand-in: Resources, with no asset folders (Load gives null, LoadAll nothing) and FindObjectsOfTypeAll over the objects in memory (plain stand-in).
+// Unity engine stand-in: Resources, with no asset folders (Load gives null) and FindObjectsOfTypeAll over the objects in memory (plain stand-in).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,39 +20,6 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             return null;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return new T[0];
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return new Object[0];
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            return new Object[0];
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            var request = new ResourceRequest();
-            request.Finish();
-            return request;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
         }
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
@@ -89,10 +56,5 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-    }
-
-    public partial class ResourceRequest : AsyncOperation
-    {
-        public Object asset => null;
     }
 }

@@ -16,27 +16,15 @@ namespace UnityEngine.SceneManagement
     {
         internal int handleValue;
 
-        public int handle => handleValue;
-
         public string name => SceneManager.NameOf(handleValue);
 
         public string path => name;
-
-        public int buildIndex => SceneManager.BuildIndexOf(name);
 
         public bool isLoaded => SceneManager.IsLoaded(handleValue);
 
         public bool IsValid()
         {
             return handleValue != 0;
-        }
-
-        public int rootCount => GetRootGameObjects().Length;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handleValue;
-            return GameObject.AllLive.Where(g => g.transform.parent == null && g.InScene && (g.dontDestroyOnLoad ? -1 : g.sceneHandle) == h).ToArray();
         }
 
         public static bool operator ==(Scene a, Scene b)
@@ -76,10 +64,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene> sceneUnloaded;
 
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount => loaded.Count;
-
         internal static string NameOf(int handle)
         {
             if (handle == -1)
@@ -94,11 +78,6 @@ namespace UnityEngine.SceneManagement
             return handle == -1 || loaded.ContainsKey(handle);
         }
 
-        internal static int BuildIndexOf(string name)
-        {
-            return BuildOrder.IndexOf(name);
-        }
-
         internal static Scene SceneFromHandle(int handle)
         {
             return new Scene { handleValue = handle };
@@ -109,27 +88,10 @@ namespace UnityEngine.SceneManagement
             return SceneFromHandle(ActiveSceneHandle);
         }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!loaded.ContainsKey(scene.handle))
-            {
-                return false;
-            }
-            var old = GetActiveScene();
-            ActiveSceneHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-
         public static Scene GetSceneByName(string name)
         {
             var entry = loaded.FirstOrDefault(l => l.Value == name);
             return SceneFromHandle(entry.Value == null ? 0 : entry.Key);
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return SceneFromHandle(loaded.Keys.ElementAt(index));
         }
 
         public static void LoadScene(string sceneName)
@@ -168,29 +130,6 @@ namespace UnityEngine.SceneManagement
         {
             var op = new AsyncOperation();
             pending.Add((sceneName, mode, op));
-            return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var scene = GetSceneByName(sceneName);
-            var op = new AsyncOperation();
-            if (scene.IsValid())
-            {
-                Unload(scene.handle);
-            }
-            op.Finish();
-            return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            var op = new AsyncOperation();
-            if (scene.IsValid())
-            {
-                Unload(scene.handle);
-            }
-            op.Finish();
             return op;
         }
 
@@ -283,7 +222,6 @@ namespace UnityEngine.SceneManagement
         {
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
             loaded.Clear();
             pending.Clear();
             ActiveSceneHandle = 0;

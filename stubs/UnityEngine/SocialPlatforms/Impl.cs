@@ -51,21 +51,6 @@ namespace UnityEngine.SocialPlatforms.Impl
             m_ID = id;
         }
 
-        public void SetIsFriend(bool value)
-        {
-            m_IsFriend = value;
-        }
-
-        public void SetState(UserState state)
-        {
-            m_State = state;
-        }
-
-        public void SetImage(Texture2D image)
-        {
-            m_Image = image;
-        }
-
         public override string ToString()
         {
             return $"{id} - {userName} - {isFriend} - {state}";
@@ -105,19 +90,9 @@ namespace UnityEngine.SocialPlatforms.Impl
 
         public bool underage => m_Underage;
 
-        public void SetFriends(IUserProfile[] friends)
-        {
-            m_Friends = friends ?? new IUserProfile[0];
-        }
-
         public void SetAuthenticated(bool value)
         {
             m_Authenticated = value;
-        }
-
-        public void SetUnderage(bool value)
-        {
-            m_Underage = value;
         }
     }
 
@@ -150,11 +125,6 @@ namespace UnityEngine.SocialPlatforms.Impl
             m_LastReportedDate = lastReportedDate;
         }
 
-        internal void SetPlatform(ISocialPlatform value)
-        {
-            platform = value;
-        }
-
         public void ReportProgress(Action<bool> callback)
         {
             (platform ?? Social.Active).ReportProgress(id, percentCompleted, callback);
@@ -181,11 +151,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
         public DateTime lastReportedDate => m_LastReportedDate;
 
-        public void SetCompleted(bool value)
-        {
-            m_Completed = value;
-        }
-
         public void SetHidden(bool value)
         {
             m_Hidden = value;
@@ -200,41 +165,6 @@ namespace UnityEngine.SocialPlatforms.Impl
         {
             return $"{id} - {percentCompleted} - {completed} - {hidden} - {lastReportedDate}";
         }
-    }
-
-    public partial class AchievementDescription : IAchievementDescription
-    {
-        private readonly string m_Title;
-        private readonly Texture2D m_Image;
-        private readonly string m_AchievedDescription;
-        private readonly string m_UnachievedDescription;
-        private readonly bool m_Hidden;
-        private readonly int m_Points;
-
-        public AchievementDescription(string id, string title, Texture2D image, string achievedDescription, string unachievedDescription, bool hidden, int points)
-        {
-            this.id = id;
-            m_Title = title;
-            m_Image = image;
-            m_AchievedDescription = achievedDescription;
-            m_UnachievedDescription = unachievedDescription;
-            m_Hidden = hidden;
-            m_Points = points;
-        }
-
-        public string id { get; set; }
-
-        public string title => m_Title;
-
-        public Texture2D image => m_Image;
-
-        public string achievedDescription => m_AchievedDescription;
-
-        public string unachievedDescription => m_UnachievedDescription;
-
-        public bool hidden => m_Hidden;
-
-        public int points => m_Points;
     }
 
     public partial class Score : IScore
@@ -279,21 +209,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
         public int rank => m_Rank;
 
-        public void SetDate(DateTime date)
-        {
-            m_Date = date;
-        }
-
-        public void SetFormattedValue(string value)
-        {
-            m_FormattedValue = value;
-        }
-
-        public void SetUserID(string userID)
-        {
-            m_UserID = userID;
-        }
-
         public void SetRank(int rank)
         {
             m_Rank = rank;
@@ -320,11 +235,6 @@ namespace UnityEngine.SocialPlatforms.Impl
             range = new Range(1, 10);
             userScope = UserScope.Global;
             timeScope = TimeScope.AllTime;
-        }
-
-        internal void SetPlatform(ISocialPlatform value)
-        {
-            platform = value;
         }
 
         internal string[] UserFilter => m_UserIDs;
@@ -370,16 +280,6 @@ namespace UnityEngine.SocialPlatforms.Impl
         public void SetScores(IScore[] scores)
         {
             m_Scores = scores ?? new IScore[0];
-        }
-
-        public void SetTitle(string title)
-        {
-            m_Title = title;
-        }
-
-        public string[] GetUserFilter()
-        {
-            return m_UserIDs;
         }
 
         public override string ToString()

@@ -11,7 +11,6 @@ namespace UnityEngine.SocialPlatforms
         private readonly LocalUser user = new LocalUser();
         private readonly Dictionary<string, List<Score>> boards = new Dictionary<string, List<Score>>();
         private readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
-        private readonly List<AchievementDescription> descriptions = new List<AchievementDescription>();
         private readonly Dictionary<string, UserProfile> users = new Dictionary<string, UserProfile>();
 
         public Local()
@@ -25,20 +24,10 @@ namespace UnityEngine.SocialPlatforms
 
         public ILocalUser localUser => user;
 
-        public int achievementsUIShown { get; private set; }
-
-        public int leaderboardUIShown { get; private set; }
-
         public void AddUser(string id, string userName)
         {
             var profile = new UserProfile(userName, id, false);
             users[id] = profile;
-        }
-
-        public void AddAchievementDescription(AchievementDescription description)
-        {
-            descriptions.RemoveAll(d => d.id == description.id);
-            descriptions.Add(description);
         }
 
         public IScore[] Scores(string board)
@@ -88,21 +77,9 @@ namespace UnityEngine.SocialPlatforms
             callback?.Invoke(true);
         }
 
-        public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
-        {
-            callback?.Invoke(descriptions.Cast<IAchievementDescription>().ToArray());
-        }
-
         public void LoadAchievements(Action<IAchievement[]> callback)
         {
             callback?.Invoke(achievements.Values.Cast<IAchievement>().ToArray());
-        }
-
-        public IAchievement CreateAchievement()
-        {
-            var a = new Achievement();
-            a.SetPlatform(this);
-            return a;
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
@@ -130,37 +107,9 @@ namespace UnityEngine.SocialPlatforms
             callback?.Invoke(true);
         }
 
-        public void AddScore(string board, string userID, long score)
-        {
-            if (!boards.TryGetValue(board, out var list))
-            {
-                list = new List<Score>();
-                boards[board] = list;
-            }
-            list.RemoveAll(s => s.userID == userID);
-            list.Add(new Score(board, score, userID, DateTime.UtcNow, score.ToString(), 0));
-        }
-
         public void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
             callback?.Invoke(Scores(leaderboardID));
-        }
-
-        public ILeaderboard CreateLeaderboard()
-        {
-            var board = new Leaderboard();
-            board.SetPlatform(this);
-            return board;
-        }
-
-        public void ShowAchievementsUI()
-        {
-            achievementsUIShown++;
-        }
-
-        public void ShowLeaderboardUI()
-        {
-            leaderboardUIShown++;
         }
 
         public void Authenticate(ILocalUser user, Action<bool> callback)

@@ -80,23 +80,6 @@ namespace UnityEngine.SocialPlatforms
         DateTime lastReportedDate { get; }
     }
 
-    public interface IAchievementDescription
-    {
-        string id { get; set; }
-
-        string title { get; }
-
-        Texture2D image { get; }
-
-        string achievedDescription { get; }
-
-        string unachievedDescription { get; }
-
-        bool hidden { get; }
-
-        int points { get; }
-    }
-
     public interface IScore
     {
         void ReportScore(Action<bool> callback);
@@ -147,21 +130,11 @@ namespace UnityEngine.SocialPlatforms
 
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
 
-        void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
-
         void LoadAchievements(Action<IAchievement[]> callback);
-
-        IAchievement CreateAchievement();
 
         void ReportScore(long score, string board, Action<bool> callback);
 
         void LoadScores(string leaderboardID, Action<IScore[]> callback);
-
-        ILeaderboard CreateLeaderboard();
-
-        void ShowAchievementsUI();
-
-        void ShowLeaderboardUI();
 
         void Authenticate(ILocalUser user, Action<bool> callback);
 
@@ -212,11 +185,6 @@ namespace UnityEngine
             Active.ReportProgress(achievementID, progress, callback);
         }
 
-        public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
-        {
-            Active.LoadAchievementDescriptions(callback);
-        }
-
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
             Active.LoadAchievements(callback);
@@ -230,26 +198,6 @@ namespace UnityEngine
         public static void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
             Active.LoadScores(leaderboardID, callback);
-        }
-
-        public static ILeaderboard CreateLeaderboard()
-        {
-            return Active.CreateLeaderboard();
-        }
-
-        public static IAchievement CreateAchievement()
-        {
-            return Active.CreateAchievement();
-        }
-
-        public static void ShowAchievementsUI()
-        {
-            Active.ShowAchievementsUI();
-        }
-
-        public static void ShowLeaderboardUI()
-        {
-            Active.ShowLeaderboardUI();
         }
     }
 }

@@ -49,10 +49,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Material materialForRendering => material;
-
-        public virtual Texture mainTexture => null;
-
         public CanvasRenderer canvasRenderer
         {
             get
@@ -115,23 +111,7 @@ namespace UnityEngine.UI
 
     public abstract partial class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
         protected MaskableGraphic()
-        {
-        }
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set => m_Maskable = value;
-        }
-
-        public virtual void RecalculateClipping()
-        {
-        }
-
-        public virtual void RecalculateMasking()
         {
         }
     }

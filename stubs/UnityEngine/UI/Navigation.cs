@@ -17,7 +17,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private Mode m_Mode;
-        [SerializeField] private bool m_WrapAround;
         [SerializeField] private Selectable m_SelectOnUp;
         [SerializeField] private Selectable m_SelectOnDown;
         [SerializeField] private Selectable m_SelectOnLeft;
@@ -27,12 +26,6 @@ namespace UnityEngine.UI
         {
             get => m_Mode;
             set => m_Mode = value;
-        }
-
-        public bool wrapAround
-        {
-            get => m_WrapAround;
-            set => m_WrapAround = value;
         }
 
         public Selectable selectOnUp

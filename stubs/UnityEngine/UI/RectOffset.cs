@@ -60,8 +60,6 @@ namespace UnityEngine
             set => m_Bottom = value;
         }
 
-        public int horizontal => m_Left + m_Right;
-
         public int vertical => m_Top + m_Bottom;
     }
 }

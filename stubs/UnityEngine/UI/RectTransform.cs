@@ -11,14 +11,6 @@ namespace UnityEngine
             Vertical = 1
         }
 
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         private Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
         private Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
         private Vector2 sizeDeltaValue = new Vector2(100f, 100f);
@@ -70,20 +62,6 @@ namespace UnityEngine
             {
                 var r = AnchorReference;
                 localPosition = new Vector3(r.x + value.x, r.y + value.y, localPosition.z);
-            }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get
-            {
-                var a = anchoredPosition;
-                return new Vector3(a.x, a.y, localPosition.z);
-            }
-            set
-            {
-                var r = AnchorReference;
-                localPosition = new Vector3(r.x + value.x, r.y + value.y, value.z);
             }
         }
 
@@ -252,39 +230,6 @@ namespace UnityEngine
                 sd.y = size - parentSize * span;
             }
             sizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchorValue = end ? 1f : 0f;
-            var a = anchoredPosition;
-            var min = anchorMinValue;
-            var max = anchorMaxValue;
-            var sd = sizeDeltaValue;
-            if (axis == 0)
-            {
-                min.x = anchorValue;
-                max.x = anchorValue;
-                sd.x = size;
-                a.x = end ? -inset - size * (1f - pivotValue.x) : inset + size * pivotValue.x;
-            }
-            else
-            {
-                min.y = anchorValue;
-                max.y = anchorValue;
-                sd.y = size;
-                a.y = end ? -inset - size * (1f - pivotValue.y) : inset + size * pivotValue.y;
-            }
-            anchorMinValue = min;
-            anchorMaxValue = max;
-            sizeDelta = sd;
-            anchoredPosition = a;
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
     }
 }

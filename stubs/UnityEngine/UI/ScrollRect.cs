@@ -7,20 +7,6 @@ namespace UnityEngine.UI
 {
     public partial class ScrollRect : UIBehaviour
     {
-        public enum MovementType
-        {
-            Unrestricted,
-            Elastic,
-            Clamped
-        }
-
-        public enum ScrollbarVisibility
-        {
-            Permanent,
-            AutoHide,
-            AutoHideAndExpandViewport
-        }
-
         [Serializable]
         public partial class ScrollRectEvent : UnityEvent<Vector2>
         {
@@ -28,13 +14,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] private float m_Elasticity = 0.1f;
-        [SerializeField] private bool m_Inertia = true;
-        [SerializeField] private float m_DecelerationRate = 0.135f;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
         [NonSerialized] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         [NonSerialized] private Vector2 m_Velocity;
@@ -56,46 +36,10 @@ namespace UnityEngine.UI
             set => m_Viewport = value;
         }
 
-        public bool horizontal
-        {
-            get => m_Horizontal;
-            set => m_Horizontal = value;
-        }
-
         public bool vertical
         {
             get => m_Vertical;
             set => m_Vertical = value;
-        }
-
-        public MovementType movementType
-        {
-            get => m_MovementType;
-            set => m_MovementType = value;
-        }
-
-        public float elasticity
-        {
-            get => m_Elasticity;
-            set => m_Elasticity = value;
-        }
-
-        public bool inertia
-        {
-            get => m_Inertia;
-            set => m_Inertia = value;
-        }
-
-        public float decelerationRate
-        {
-            get => m_DecelerationRate;
-            set => m_DecelerationRate = value;
-        }
-
-        public float scrollSensitivity
-        {
-            get => m_ScrollSensitivity;
-            set => m_ScrollSensitivity = value;
         }
 
         public ScrollRectEvent onValueChanged
@@ -132,11 +76,6 @@ namespace UnityEngine.UI
         {
             get => GetNormalizedPosition(1);
             set => SetNormalizedPosition(value, 1);
-        }
-
-        public void StopMovement()
-        {
-            m_Velocity = Vector2.zero;
         }
 
         private bool ContentBounds(out Rect contentRect, out Rect view)

@@ -45,17 +45,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public static Selectable[] allSelectablesArray => all.ToArray();
-
-        public static int allSelectableCount => all.Count;
-
-        public static int AllSelectablesNoAlloc(Selectable[] selectables)
-        {
-            int count = Mathf.Min(selectables.Length, all.Count);
-            all.CopyTo(0, selectables, 0, count);
-            return count;
-        }
-
         public Navigation navigation
         {
             get => m_Navigation;
@@ -74,16 +63,6 @@ namespace UnityEngine.UI
             set
             {
                 m_Colors = value;
-                OnSetProperty();
-            }
-        }
-
-        public Graphic targetGraphic
-        {
-            get => m_TargetGraphic;
-            set
-            {
-                m_TargetGraphic = value;
                 OnSetProperty();
             }
         }

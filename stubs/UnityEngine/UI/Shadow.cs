@@ -16,7 +16,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
         [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] private bool m_UseGraphicAlpha = true;
 
         protected Shadow()
         {
@@ -32,12 +31,6 @@ namespace UnityEngine.UI
         {
             get => m_EffectDistance;
             set => m_EffectDistance = value;
-        }
-
-        public bool useGraphicAlpha
-        {
-            get => m_UseGraphicAlpha;
-            set => m_UseGraphicAlpha = value;
         }
     }
 

@@ -7,8 +7,6 @@ namespace UnityEngine.UI
         [SerializeField] private Font m_Font;
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] private bool m_RichText = true;
-        [SerializeField] private bool m_ResizeTextForBestFit;
         [SerializeField] private float m_LineSpacing = 1f;
 
         protected Text()
@@ -41,18 +39,6 @@ namespace UnityEngine.UI
         {
             get => m_Alignment;
             set => m_Alignment = value;
-        }
-
-        public bool supportRichText
-        {
-            get => m_RichText;
-            set => m_RichText = value;
-        }
-
-        public bool resizeTextForBestFit
-        {
-            get => m_ResizeTextForBestFit;
-            set => m_ResizeTextForBestFit = value;
         }
 
         public float lineSpacing
