@@ -89,6 +89,18 @@ namespace UnityEngine.EventSystems
             return IsPointerOverGameObject();
         }
 
+        public GameObject HostPointerOver
+        {
+            get
+            {
+                return pointerOver;
+            }
+            set
+            {
+                pointerOver = value;
+            }
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();
