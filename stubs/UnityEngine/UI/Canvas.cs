@@ -6,10 +6,17 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public partial class Canvas : Behaviour
     {
+        [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private int m_SortingOrder;
         [SerializeField] private int m_SortingLayerID;
         [SerializeField] private string m_SortingLayerName = "Default";
         [SerializeField] private float m_ScaleFactor = 1f;
+
+        public bool overrideSorting
+        {
+            get => m_OverrideSorting;
+            set => m_OverrideSorting = value;
+        }
 
         public int sortingOrder
         {
