@@ -263,7 +263,7 @@ namespace ES3Types
                     {
                         continue;
                     }
-                    bool marked = field.IsDefined(typeof(SerializeField), false) || field.IsDefined(typeof(SerializeReference), false);
+                    bool marked = field.IsDefined(typeof(SerializeField), false);
                     if (!field.IsPublic && !marked)
                     {
                         continue;

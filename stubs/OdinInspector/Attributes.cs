@@ -1,4 +1,4 @@
-// Odin Inspector stand-in: the inspector attributes the game uses; they only carry their arguments (plain stand-in).
+// Odin Inspector stand-in: the inspector attributes the game uses; they take their arguments and keep none (plain stand-in).
 using System;
 
 namespace Sirenix.OdinInspector
@@ -11,14 +11,6 @@ namespace Sirenix.OdinInspector
         Error
     }
 
-    public enum ButtonSizes
-    {
-        Small = 0,
-        Medium = 22,
-        Large = 31,
-        Gigantic = 62
-    }
-
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
     public class ButtonAttribute : Attribute
     {
@@ -28,23 +20,7 @@ namespace Sirenix.OdinInspector
 
         public ButtonAttribute(string name)
         {
-            Name = name;
         }
-
-        public ButtonAttribute(ButtonSizes size)
-        {
-            ButtonHeight = (int)size;
-        }
-
-        public ButtonAttribute(string name, ButtonSizes buttonSize)
-        {
-            Name = name;
-            ButtonHeight = (int)buttonSize;
-        }
-
-        public string Name { get; set; }
-
-        public int ButtonHeight { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
@@ -52,22 +28,7 @@ namespace Sirenix.OdinInspector
     {
         public ShowIfAttribute(string condition, bool animate = true)
         {
-            Condition = condition;
-            Animate = animate;
         }
-
-        public ShowIfAttribute(string condition, object optionalValue, bool animate = true)
-        {
-            Condition = condition;
-            Value = optionalValue;
-            Animate = animate;
-        }
-
-        public string Condition { get; set; }
-
-        public object Value { get; set; }
-
-        public bool Animate { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
@@ -75,28 +36,12 @@ namespace Sirenix.OdinInspector
     {
         public ValidateInputAttribute(string condition, string defaultMessage = null, InfoMessageType messageType = InfoMessageType.Error)
         {
-            Condition = condition;
-            DefaultMessage = defaultMessage;
-            MessageType = messageType;
         }
-
-        public string Condition { get; set; }
-
-        public string DefaultMessage { get; set; }
-
-        public InfoMessageType MessageType { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public sealed class ReadOnlyAttribute : Attribute
     {
-    }
-
-    public enum ObjectFieldAlignment
-    {
-        Left,
-        Center,
-        Right
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
@@ -105,20 +50,5 @@ namespace Sirenix.OdinInspector
         public PreviewFieldAttribute()
         {
         }
-
-        public PreviewFieldAttribute(float height)
-        {
-            Height = height;
-        }
-
-        public PreviewFieldAttribute(float height, ObjectFieldAlignment alignment)
-        {
-            Height = height;
-            Alignment = alignment;
-        }
-
-        public float Height { get; set; }
-
-        public ObjectFieldAlignment Alignment { get; set; }
     }
 }

@@ -132,7 +132,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true) || IsStubState(t))
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || IsStubState(t))
                     {
                         list.Add(f);
                     }

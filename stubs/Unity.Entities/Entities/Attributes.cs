@@ -12,10 +12,6 @@ namespace Unity.Entities
         }
 
         public Type GroupType { get; }
-
-        public bool OrderFirst { get; set; }
-
-        public bool OrderLast { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -29,19 +25,4 @@ namespace Unity.Entities
         public Type SystemType { get; }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class UpdateBeforeAttribute : Attribute
-    {
-        public UpdateBeforeAttribute(Type systemType)
-        {
-            SystemType = systemType;
-        }
-
-        public Type SystemType { get; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
-    public sealed class DisableAutoCreationAttribute : Attribute
-    {
-    }
 }

@@ -41,10 +41,6 @@ namespace Unity.Entities
                 {
                     continue;
                 }
-                if (assembly.GetCustomAttribute<DisableAutoCreationAttribute>() != null)
-                {
-                    continue;
-                }
                 Type[] types;
                 try
                 {
@@ -57,7 +53,6 @@ namespace Unity.Entities
                 foreach (var type in types)
                 {
                     if (typeof(ComponentSystemBase).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters
-                        && type.GetCustomAttribute<DisableAutoCreationAttribute>() == null
                         && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     {
                         result.Add(type);

@@ -24,18 +24,13 @@ namespace Unity.Entities
         public virtual void SortSystems()
         {
             sortNeeded = false;
-            var first = new List<ComponentSystemBase>();
             var middle = new List<ComponentSystemBase>();
-            var last = new List<ComponentSystemBase>();
             foreach (var s in systems.OrderBy(s => s.GetType().FullName, StringComparer.Ordinal))
             {
-                var attr = s.GetType().GetCustomAttributes<UpdateInGroupAttribute>().FirstOrDefault(a => a.GroupType == GetType());
-                (attr != null && attr.OrderFirst ? first : attr != null && attr.OrderLast ? last : middle).Add(s);
+                middle.Add(s);
             }
             systems.Clear();
-            systems.AddRange(Ordered(first));
             systems.AddRange(Ordered(middle));
-            systems.AddRange(Ordered(last));
         }
 
         private static List<ComponentSystemBase> Ordered(List<ComponentSystemBase> list)
@@ -48,13 +43,6 @@ namespace Unity.Entities
                     foreach (var other in list.Where(o => o.GetType() == a.SystemType))
                     {
                         after[s].Add(other);
-                    }
-                }
-                foreach (var b in s.GetType().GetCustomAttributes<UpdateBeforeAttribute>())
-                {
-                    foreach (var other in list.Where(o => o.GetType() == b.SystemType))
-                    {
-                        after[other].Add(s);
                     }
                 }
             }

@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
 
         [NonSerialized] private GameObject m_CurrentSelected;
         [NonSerialized] private bool m_SelectionGuard;
-        [NonSerialized] private GameObject pointerOver;
 
         static EventSystem()
         {
@@ -81,24 +80,12 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject()
         {
-            return pointerOver != null && pointerOver.activeInHierarchy;
+            return false;
         }
 
         public bool IsPointerOverGameObject(int pointerId)
         {
             return IsPointerOverGameObject();
-        }
-
-        public GameObject HostPointerOver
-        {
-            get
-            {
-                return pointerOver;
-            }
-            set
-            {
-                pointerOver = value;
-            }
         }
 
         protected override void OnEnable()

@@ -12,34 +12,10 @@ namespace UnityEngine
         TwoConstants = 3
     }
 
-    public enum ParticleSystemGradientMode
-    {
-        Color = 0,
-        Gradient = 1,
-        TwoColors = 2,
-        TwoGradients = 3,
-        RandomColor = 4
-    }
-
-    public enum ParticleSystemSimulationSpace
-    {
-        Local = 0,
-        World = 1,
-        Custom = 2
-    }
-
     public enum ParticleSystemStopBehavior
     {
         StopEmittingAndClear = 0,
         StopEmitting = 1
-    }
-
-    public enum ParticleSystemStopAction
-    {
-        None = 0,
-        Disable = 1,
-        Destroy = 2,
-        Callback = 3
     }
 
     public partial class ParticleSystem : Component
@@ -58,8 +34,6 @@ namespace UnityEngine
         private float playTime;
         private float emitAccumulator;
         private int nextBurst;
-
-        public int emitCount { get; private set; }
 
         public int playCount { get; private set; }
 
@@ -125,7 +99,7 @@ namespace UnityEngine
                 }
                 if (!ps.paused)
                 {
-                    float dt = (ps.mainData.useUnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * ps.mainData.simulationSpeed;
+                    float dt = Time.deltaTime;
                     ps.Advance(dt);
                 }
                 if (!ps.playing && ps.particles.Count == 0)
@@ -154,7 +128,7 @@ namespace UnityEngine
             {
                 if (emissionData.enabled)
                 {
-                    emitAccumulator += emissionData.rateOverTime.Evaluate(0f) * emissionData.rateOverTimeMultiplier * dt;
+                    emitAccumulator += emissionData.rateOverTime.Evaluate(0f) * dt;
                     int n = (int)emitAccumulator;
                     emitAccumulator -= n;
                     AddParticles(n);
@@ -180,18 +154,6 @@ namespace UnityEngine
             if (!emitting && particles.Count == 0)
             {
                 playing = false;
-                if (mainData.stopAction == ParticleSystemStopAction.Disable && gameObject != null)
-                {
-                    gameObject.SetActive(false);
-                }
-                else if (mainData.stopAction == ParticleSystemStopAction.Destroy && gameObject != null)
-                {
-                    Destroy(gameObject);
-                }
-                else if (mainData.stopAction == ParticleSystemStopAction.Callback && gameObject != null)
-                {
-                    gameObject.SendMessage("OnParticleSystemStopped", null, SendMessageOptions.DontRequireReceiver);
-                }
             }
         }
 
@@ -208,7 +170,7 @@ namespace UnityEngine
         private void AddParticles(int count)
         {
             int room = Math.Max(0, mainData.maxParticles - particles.Count);
-            float life = mainData.startLifetime.Evaluate(0f, 1f) * Math.Max(0f, mainData.startLifetimeMultiplier);
+            float life = mainData.startLifetime.Evaluate(0f, 1f);
             for (int i = 0; i < Math.Min(count, room); i++)
             {
                 particles.Add(life);
@@ -327,7 +289,6 @@ namespace UnityEngine
         public void Emit(int count)
         {
             EnsureTicker();
-            emitCount += count;
             AddParticles(count);
             if (!active.Contains(this))
             {
@@ -423,95 +384,10 @@ namespace UnityEngine
         }
 
         [Serializable]
-        public partial struct MinMaxGradient
-        {
-            [SerializeField] private ParticleSystemGradientMode m_Mode;
-            [SerializeField] private Gradient m_GradientMin;
-            [SerializeField] private Gradient m_GradientMax;
-            [SerializeField] private Color m_ColorMin;
-            [SerializeField] private Color m_ColorMax;
-
-            public MinMaxGradient(Color color)
-            {
-                m_Mode = ParticleSystemGradientMode.Color;
-                m_GradientMin = null;
-                m_GradientMax = null;
-                m_ColorMin = color;
-                m_ColorMax = color;
-            }
-
-            public MinMaxGradient(Color min, Color max) : this(max)
-            {
-                m_Mode = ParticleSystemGradientMode.TwoColors;
-                m_ColorMin = min;
-            }
-
-            public MinMaxGradient(Gradient gradient) : this(Color.white)
-            {
-                m_Mode = ParticleSystemGradientMode.Gradient;
-                m_GradientMax = gradient;
-            }
-
-            public MinMaxGradient(Gradient min, Gradient max) : this(Color.white)
-            {
-                m_Mode = ParticleSystemGradientMode.TwoGradients;
-                m_GradientMin = min;
-                m_GradientMax = max;
-            }
-
-            public ParticleSystemGradientMode mode
-            {
-                get => m_Mode;
-                set => m_Mode = value;
-            }
-
-            public Color color
-            {
-                get => m_ColorMax;
-                set => m_ColorMax = value;
-            }
-
-            public Color Evaluate(float time)
-            {
-                return Evaluate(time, 1f);
-            }
-
-            public Color Evaluate(float time, float lerpFactor)
-            {
-                switch (m_Mode)
-                {
-                    case ParticleSystemGradientMode.Color:
-                        return m_ColorMax;
-                    case ParticleSystemGradientMode.TwoColors:
-                        return Color.Lerp(m_ColorMin, m_ColorMax, lerpFactor);
-                    case ParticleSystemGradientMode.Gradient:
-                    case ParticleSystemGradientMode.RandomColor:
-                        return m_GradientMax != null ? m_GradientMax.Evaluate(time) : Color.white;
-                    default:
-                        var a = m_GradientMin != null ? m_GradientMin.Evaluate(time) : Color.white;
-                        var b = m_GradientMax != null ? m_GradientMax.Evaluate(time) : Color.white;
-                        return Color.Lerp(a, b, lerpFactor);
-                }
-            }
-
-            public static implicit operator MinMaxGradient(Color color)
-            {
-                return new MinMaxGradient(color);
-            }
-
-            public static implicit operator MinMaxGradient(Gradient gradient)
-            {
-                return new MinMaxGradient(gradient);
-            }
-        }
-
-        [Serializable]
         public partial struct Burst
         {
             [SerializeField] private float m_Time;
             [SerializeField] private MinMaxCurve m_Count;
-            [SerializeField] private int m_RepetitionCount;
-            [SerializeField] private float m_Probability;
 
             public Burst(float time, short count) : this(time, new MinMaxCurve(count))
             {
@@ -523,20 +399,16 @@ namespace UnityEngine
 
             public Burst(float time, short minCount, short maxCount, int cycleCount, float repeatInterval) : this(time, new MinMaxCurve(minCount, maxCount))
             {
-                m_RepetitionCount = cycleCount;
             }
 
             public Burst(float time, MinMaxCurve count)
             {
                 m_Time = time;
                 m_Count = count;
-                m_RepetitionCount = 1;
-                m_Probability = 1f;
             }
 
             public Burst(float time, MinMaxCurve count, int cycleCount, float repeatInterval) : this(time, count)
             {
-                m_RepetitionCount = cycleCount;
             }
 
             public float time
@@ -550,18 +422,6 @@ namespace UnityEngine
                 get => m_Count;
                 set => m_Count = value;
             }
-
-            public int cycleCount
-            {
-                get => m_RepetitionCount;
-                set => m_RepetitionCount = value;
-            }
-
-            public float probability
-            {
-                get => m_Probability;
-                set => m_Probability = value;
-            }
         }
 
         [Serializable]
@@ -569,38 +429,16 @@ namespace UnityEngine
         {
             public float duration;
             public bool loop;
-            public MinMaxCurve startDelay;
             public MinMaxCurve startLifetime;
-            public float startLifetimeMultiplier;
-            public MinMaxCurve startSpeed;
-            public float startSpeedMultiplier;
-            public MinMaxCurve startSize;
             public float startSizeMultiplier;
-            public MinMaxCurve startRotation;
-            public MinMaxGradient startColor;
-            public MinMaxCurve gravityModifier;
-            public float simulationSpeed;
-            public bool useUnscaledTime;
-            public bool playOnAwake;
             public int maxParticles;
-            public ParticleSystemStopAction stopAction;
 
             public static MainData Default => new MainData
             {
                 duration = 5f,
                 loop = true,
-                startDelay = 0f,
                 startLifetime = 5f,
-                startLifetimeMultiplier = 1f,
-                startSpeed = 5f,
-                startSpeedMultiplier = 1f,
-                startSize = 1f,
                 startSizeMultiplier = 1f,
-                startRotation = 0f,
-                startColor = Color.white,
-                gravityModifier = 0f,
-                simulationSpeed = 1f,
-                playOnAwake = true,
                 maxParticles = 1000
             };
         }
@@ -610,37 +448,26 @@ namespace UnityEngine
         {
             public bool enabled;
             public MinMaxCurve rateOverTime;
-            public float rateOverTimeMultiplier;
-            public MinMaxCurve rateOverDistance;
             public Burst[] bursts;
 
-            public static EmissionData Default => new EmissionData { enabled = true, rateOverTime = 10f, rateOverTimeMultiplier = 1f, rateOverDistance = 0f, bursts = new Burst[0] };
+            public static EmissionData Default => new EmissionData { enabled = true, rateOverTime = 10f, bursts = new Burst[0] };
         }
 
         [Serializable]
         private struct VelocityData
         {
-            public bool enabled;
-            public MinMaxCurve x;
-            public MinMaxCurve y;
-            public MinMaxCurve z;
             public MinMaxCurve speedModifier;
-            public ParticleSystemSimulationSpace space;
 
-            public static VelocityData Default => new VelocityData { x = 0f, y = 0f, z = 0f, speedModifier = 1f };
+            public static VelocityData Default => new VelocityData { speedModifier = 1f };
         }
 
         [Serializable]
         private struct TextureSheetData
         {
             public bool enabled;
-            public int numTilesX;
-            public int numTilesY;
             public int cycleCount;
-            public MinMaxCurve frameOverTime;
-            public MinMaxCurve startFrame;
 
-            public static TextureSheetData Default => new TextureSheetData { numTilesX = 1, numTilesY = 1, cycleCount = 1, frameOverTime = 0f, startFrame = 0f };
+            public static TextureSheetData Default => new TextureSheetData { cycleCount = 1 };
         }
 
         public partial struct MainModule
@@ -650,24 +477,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system)
             {
                 this.system = system;
-            }
-
-            public float duration
-            {
-                get => system.mainData.duration;
-                set => system.mainData.duration = value;
-            }
-
-            public bool loop
-            {
-                get => system.mainData.loop;
-                set => system.mainData.loop = value;
-            }
-
-            public MinMaxCurve startDelay
-            {
-                get => system.mainData.startDelay;
-                set => system.mainData.startDelay = value;
             }
 
             public MinMaxCurve startLifetime
@@ -680,18 +489,6 @@ namespace UnityEngine
             {
                 get => system.mainData.startSizeMultiplier;
                 set => system.mainData.startSizeMultiplier = value;
-            }
-
-            public MinMaxGradient startColor
-            {
-                get => system.mainData.startColor;
-                set => system.mainData.startColor = value;
-            }
-
-            public bool playOnAwake
-            {
-                get => system.mainData.playOnAwake;
-                set => system.mainData.playOnAwake = value;
             }
         }
 
@@ -745,40 +542,10 @@ namespace UnityEngine
                 this.system = system;
             }
 
-            public bool enabled
-            {
-                get => system.velocityData.enabled;
-                set => system.velocityData.enabled = value;
-            }
-
-            public MinMaxCurve x
-            {
-                get => system.velocityData.x;
-                set => system.velocityData.x = value;
-            }
-
-            public MinMaxCurve y
-            {
-                get => system.velocityData.y;
-                set => system.velocityData.y = value;
-            }
-
-            public MinMaxCurve z
-            {
-                get => system.velocityData.z;
-                set => system.velocityData.z = value;
-            }
-
             public MinMaxCurve speedModifier
             {
                 get => system.velocityData.speedModifier;
                 set => system.velocityData.speedModifier = value;
-            }
-
-            public ParticleSystemSimulationSpace space
-            {
-                get => system.velocityData.space;
-                set => system.velocityData.space = value;
             }
         }
 

@@ -177,7 +177,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (!engineStruct && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) && !f.IsDefined(typeof(SerializeReference), true))
+                    if (!engineStruct && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
                     {
                         continue;
                     }
