@@ -14,7 +14,6 @@ namespace Pathfinding
         {
             var graph = (NavGraph)Activator.CreateInstance(type);
             var list = graphs.ToList();
-            graph.graphIndex = (uint)list.Count;
             list.Add(graph);
             graphs = list.ToArray();
             return graph;

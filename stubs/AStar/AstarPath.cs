@@ -167,7 +167,7 @@ public partial class AstarPath : VersionedMonoBehaviour
         for (int i = 0; i < data.graphs.Length; i++)
         {
             var graph = data.graphs[i];
-            if (graph == null || (constraint != null && !constraint.SuitableGraph(i, graph)))
+            if (graph == null)
             {
                 continue;
             }
@@ -203,9 +203,7 @@ public partial class AstarPath : VersionedMonoBehaviour
     private static void Process(Path path)
     {
         path.PipelineState = PathState.Processing;
-        var start = DateTime.UtcNow;
         path.Calculate();
-        path.duration = (float)(DateTime.UtcNow - start).TotalMilliseconds;
         path.Return();
     }
 

@@ -11,14 +11,6 @@ namespace Pathfinding
 
         public uint Area { get; set; }
 
-        public uint Tag { get; set; }
-
-        public uint Penalty { get; set; }
-
-        public uint GraphIndex { get; internal set; }
-
-        public int NodeIndex { get; internal set; }
-
         public bool Destroyed { get; internal set; }
 
         public NavGraph Graph { get; internal set; }

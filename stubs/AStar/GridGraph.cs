@@ -5,44 +5,13 @@ using UnityEngine;
 
 namespace Pathfinding
 {
-    public enum NumNeighbours
-    {
-        Four,
-        Eight,
-        Six
-    }
-
-    public enum ColliderType
-    {
-        Sphere,
-        Capsule,
-        Ray
-    }
-
     public partial class GraphCollision
     {
-        public ColliderType type = ColliderType.Capsule;
-        public float diameter = 1f;
-        public float height = 2f;
         public LayerMask mask;
-        public bool collisionCheck = true;
 
         internal float CheckRadius(float nodeSize)
         {
-            return type == ColliderType.Ray ? 0f : diameter * nodeSize * 0.5f;
-        }
-
-        public bool Check(Vector3 position)
-        {
-            if (!collisionCheck)
-            {
-                return true;
-            }
-            if (type == ColliderType.Ray)
-            {
-                return Physics2D.OverlapPoint(position, mask) == null;
-            }
-            return Physics2D.OverlapCircle(position, diameter * 0.5f, mask) == null;
+            return nodeSize * 0.5f;
         }
     }
 
@@ -52,9 +21,6 @@ namespace Pathfinding
         public int depth = 10;
         public float nodeSize = 1f;
         public Vector3 center;
-        public Vector2 unclampedSize = new Vector2(10f, 10f);
-        public NumNeighbours neighbours = NumNeighbours.Eight;
-        public bool cutCorners = true;
         public GraphCollision collision = new GraphCollision();
         public GridNode[] nodes;
 
@@ -68,7 +34,6 @@ namespace Pathfinding
             this.width = Mathf.Max(1, width);
             this.depth = Mathf.Max(1, depth);
             this.nodeSize = nodeSize;
-            unclampedSize = new Vector2(this.width * nodeSize, this.depth * nodeSize);
         }
 
         public GridNode GetNode(int x, int z)
@@ -113,13 +78,10 @@ namespace Pathfinding
                     {
                         gridGraph = this,
                         Graph = this,
-                        GraphIndex = graphIndex,
-                        NodeIndex = z * w + x,
                         XCoordinateInGrid = x,
                         ZCoordinateInGrid = z,
                         position = (Int3)NodeCenter(c, w, d, ns, x, z),
-                        Walkable = true,
-                        Penalty = initialPenalty
+                        Walkable = true
                     };
                 }
             }
@@ -140,7 +102,7 @@ namespace Pathfinding
 
         private void CheckWalkability(GridNode[] arr, int w, int d, float ns, Vector3 c, int x0, int z0, int x1, int z1)
         {
-            if (!collision.collisionCheck || x1 < x0 || z1 < z0)
+            if (x1 < x0 || z1 < z0)
             {
                 return;
             }
@@ -206,23 +168,19 @@ namespace Pathfinding
             {
                 yield return GetNode(x - 1, z);
             }
-            if (neighbours == NumNeighbours.Four)
-            {
-                yield break;
-            }
-            if (Open(x + 1, z + 1) && (cutCorners ? up || right : up && right))
+            if (Open(x + 1, z + 1) && (up || right))
             {
                 yield return GetNode(x + 1, z + 1);
             }
-            if (Open(x + 1, z - 1) && (cutCorners ? down || right : down && right))
+            if (Open(x + 1, z - 1) && (down || right))
             {
                 yield return GetNode(x + 1, z - 1);
             }
-            if (Open(x - 1, z - 1) && (cutCorners ? down || left : down && left))
+            if (Open(x - 1, z - 1) && (down || left))
             {
                 yield return GetNode(x - 1, z - 1);
             }
-            if (Open(x - 1, z + 1) && (cutCorners ? up || left : up && left))
+            if (Open(x - 1, z + 1) && (up || left))
             {
                 yield return GetNode(x - 1, z + 1);
             }
@@ -296,29 +254,11 @@ namespace Pathfinding
                     {
                         var n = nodes[z * w + x];
                         n.Walkable = true;
-                        if (o.resetPenaltyOnPhysics)
-                        {
-                            n.Penalty = initialPenalty;
-                        }
                     }
                 }
                 CheckWalkability(nodes, w, d, ns, c, x0, z0, x1, z1);
             }
-            int ax0 = Math.Max(0, (int)Math.Ceiling((min.x - originX) / ns - 0.5f));
-            int ax1 = Math.Min(w - 1, (int)Math.Floor((max.x - originX) / ns - 0.5f));
-            int az0 = Math.Max(0, (int)Math.Ceiling((min.y - originY) / ns - 0.5f));
-            int az1 = Math.Min(d - 1, (int)Math.Floor((max.y - originY) / ns - 0.5f));
-            for (int z = az0; z <= az1; z++)
-            {
-                for (int x = ax0; x <= ax1; x++)
-                {
-                    o.Apply(nodes[z * w + x]);
-                }
-            }
-            if (o.requiresFloodFill)
-            {
-                FloodFill();
-            }
+            FloodFill();
         }
 
         public override NNInfo GetNearest(Vector3 position, NNConstraint constraint = null)
@@ -381,9 +321,8 @@ namespace Pathfinding
             return new NNInfo(best, best.ClosestPointOnNode(position));
         }
 
-        internal List<GraphNode> FindPath(GridNode start, GridNode end, int enabledTags, out int searched)
+        internal List<GraphNode> FindPath(GridNode start, GridNode end)
         {
-            searched = 0;
             var result = new List<GraphNode>();
             if (start == null || end == null || !start.Walkable || !end.Walkable || start.Area != end.Area)
             {
@@ -416,7 +355,6 @@ namespace Pathfinding
                     continue;
                 }
                 closed[current] = true;
-                searched++;
                 if (current == endIndex)
                 {
                     break;
@@ -424,17 +362,13 @@ namespace Pathfinding
                 var node = nodes[current];
                 foreach (var next in Neighbours(node))
                 {
-                    if (((enabledTags >> (int)next.Tag) & 1) == 0)
-                    {
-                        continue;
-                    }
                     int ni = next.NodeInGridIndex;
                     if (closed[ni])
                     {
                         continue;
                     }
                     bool diagonal = next.XCoordinateInGrid != node.XCoordinateInGrid && next.ZCoordinateInGrid != node.ZCoordinateInGrid;
-                    float step = (diagonal ? 1.41421356f : 1f) + next.Penalty * 0.001f;
+                    float step = diagonal ? 1.41421356f : 1f;
                     float cost = g[current] + step;
                     if (cost < g[ni])
                     {

@@ -5,13 +5,9 @@ namespace Pathfinding
 {
     public partial class NNConstraint
     {
-        public int graphMask = -1;
         public bool constrainArea;
         public int area = -1;
         public bool constrainWalkability = true;
-        public bool walkable = true;
-        public bool constrainTags = true;
-        public int tags = -1;
         public bool constrainDistance = true;
 
         public static NNConstraint Default => new NNConstraint();
@@ -20,15 +16,8 @@ namespace Pathfinding
         {
             constrainWalkability = false,
             constrainArea = false,
-            constrainTags = false,
-            constrainDistance = false,
-            graphMask = -1
+            constrainDistance = false
         };
-
-        public virtual bool SuitableGraph(int graphIndex, NavGraph graph)
-        {
-            return graphIndex < 0 || graphIndex > 31 || ((graphMask >> graphIndex) & 1) != 0;
-        }
 
         public virtual bool Suitable(GraphNode node)
         {
@@ -36,15 +25,11 @@ namespace Pathfinding
             {
                 return false;
             }
-            if (constrainWalkability && node.Walkable != walkable)
+            if (constrainWalkability && !node.Walkable)
             {
                 return false;
             }
             if (constrainArea && area >= 0 && node.Area != area)
-            {
-                return false;
-            }
-            if (constrainTags && ((tags >> (int)node.Tag) & 1) == 0)
             {
                 return false;
             }

@@ -7,9 +7,7 @@ namespace Pathfinding
 {
     public abstract partial class NavGraph
     {
-        public uint graphIndex;
         public string name;
-        public uint initialPenalty;
 
         public AstarPath active => AstarPath.active;
 

@@ -29,18 +29,12 @@ namespace Pathfinding
         public List<GraphNode> path = new List<GraphNode>();
         public List<Vector3> vectorPath = new List<Vector3>();
         public NNConstraint nnConstraint = PathNNConstraint.Default;
-        public int enabledTags = -1;
-        public int[] tagPenalties;
-        public float duration;
-        public int searchedNodes;
 
         public PathCompleteState CompleteState { get; protected set; }
 
         public PathState PipelineState { get; internal set; }
 
         public bool error => CompleteState == PathCompleteState.Error;
-
-        public string errorLog { get; private set; } = "";
 
         public bool IsDone()
         {
@@ -49,7 +43,6 @@ namespace Pathfinding
 
         public void FailWithError(string msg)
         {
-            errorLog += msg;
             CompleteState = PathCompleteState.Error;
         }
 
@@ -67,7 +60,6 @@ namespace Pathfinding
         public Vector3 originalStartPoint;
         public Vector3 originalEndPoint;
         public Vector3 startPoint;
-        public Vector3 endPoint;
         public GraphNode startNode;
         public GraphNode endNode;
 
@@ -78,7 +70,6 @@ namespace Pathfinding
                 originalStartPoint = start,
                 originalEndPoint = end,
                 startPoint = start,
-                endPoint = end,
                 callback = callback
             };
         }
@@ -96,7 +87,6 @@ namespace Pathfinding
                 return;
             }
             var startConstraint = NNConstraint.Default;
-            startConstraint.tags = enabledTags;
             var startInfo = astar.GetNearest(originalStartPoint, startConstraint);
             startNode = startInfo.node;
             if (startNode == null)
@@ -117,15 +107,13 @@ namespace Pathfinding
                 return;
             }
             startPoint = startInfo.position;
-            endPoint = endInfo.position;
             var grid = startNode.Graph as GridGraph;
             if (grid == null || endNode.Graph != grid)
             {
                 FailWithError("Start and end nodes are not on the same grid graph. ");
                 return;
             }
-            var nodes = grid.FindPath(startNode as GridNode, endNode as GridNode, enabledTags, out int searched);
-            searchedNodes = searched;
+            var nodes = grid.FindPath(startNode as GridNode, endNode as GridNode);
             if (nodes == null)
             {
                 FailWithError("Path could not be found. ");

@@ -5,14 +5,6 @@ namespace Pathfinding
 {
     public partial class Seeker : VersionedMonoBehaviour
     {
-        public OnPathDelegate pathCallback;
-        public OnPathDelegate preProcessPath;
-        public OnPathDelegate postProcessPath;
-        public int traversableTags = -1;
-        public int[] tagPenalties = new int[32];
-        public bool exactStartPoint = true;
-        public bool exactEndPoint = true;
-
         private Path currentPath;
         private OnPathDelegate currentCallback;
 
@@ -47,10 +39,7 @@ namespace Pathfinding
             }
             currentPath = p;
             currentCallback = callback;
-            p.enabledTags = traversableTags;
-            p.tagPenalties = tagPenalties;
             p.callback += OnPathComplete;
-            preProcessPath?.Invoke(p);
             AstarPath.StartPath(p);
             return p;
         }
@@ -63,11 +52,11 @@ namespace Pathfinding
             }
             if (!p.error && p is ABPath ab && p.vectorPath.Count > 0)
             {
-                if (exactStartPoint && ab.startNode != null)
+                if (ab.startNode != null)
                 {
                     p.vectorPath[0] = ab.startNode.ClosestPointOnNode(ab.originalStartPoint);
                 }
-                if (exactEndPoint && ab.endNode != null)
+                if (ab.endNode != null)
                 {
                     var end = ab.endNode.ClosestPointOnNode(ab.originalEndPoint);
                     if (p.vectorPath.Count == 1)
@@ -80,9 +69,7 @@ namespace Pathfinding
                     }
                 }
             }
-            postProcessPath?.Invoke(p);
             currentCallback?.Invoke(p);
-            pathCallback?.Invoke(p);
         }
 
         protected virtual void OnDestroy()

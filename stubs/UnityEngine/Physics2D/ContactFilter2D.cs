@@ -3,19 +3,12 @@ namespace UnityEngine
 {
     public partial struct ContactFilter2D
     {
-        public const float NormalAngleUpperLimit = 359.9999f;
-
         public bool useTriggers;
         public bool useLayerMask;
         public bool useDepth;
-        public bool useOutsideDepth;
-        public bool useNormalAngle;
-        public bool useOutsideNormalAngle;
         public LayerMask layerMask;
         public float minDepth;
         public float maxDepth;
-        public float minNormalAngle;
-        public float maxNormalAngle;
 
         public ContactFilter2D NoFilter()
         {
@@ -23,13 +16,8 @@ namespace UnityEngine
             useLayerMask = false;
             layerMask = Physics2D.AllLayers;
             useDepth = false;
-            useOutsideDepth = false;
             minDepth = float.NegativeInfinity;
             maxDepth = float.PositiveInfinity;
-            useNormalAngle = false;
-            useOutsideNormalAngle = false;
-            minNormalAngle = 0f;
-            maxNormalAngle = NormalAngleUpperLimit;
             return this;
         }
 
@@ -66,21 +54,7 @@ namespace UnityEngine
             float hi = Mathf.Max(minDepth, maxDepth);
             float z = obj.transform.position.z;
             bool inside = z >= lo && z <= hi;
-            return useOutsideDepth ? inside : !inside;
-        }
-
-        public bool IsFilteringNormalAngle(Vector2 normal)
-        {
-            if (!useNormalAngle)
-            {
-                return false;
-            }
-            float angle = Mathf.Atan2(normal.y, normal.x) * Mathf.Rad2Deg;
-            angle = (angle % 360f + 360f) % 360f;
-            float lo = minNormalAngle;
-            float hi = maxNormalAngle;
-            bool inside = lo <= hi ? angle >= lo && angle <= hi : angle >= lo || angle <= hi;
-            return useOutsideNormalAngle ? inside : !inside;
+            return !inside;
         }
 
         internal bool Accepts(Collider2D collider)

@@ -201,10 +201,6 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (filter.IsFilteringNormalAngle(normal))
-                {
-                    continue;
-                }
                 hits.Add(new RaycastHit2D
                 {
                     collider = c,
