@@ -32,10 +32,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public abstract partial class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -112,11 +108,7 @@ namespace UnityEngine
 
         public bool isDone => Finished;
 
-        public virtual float progress => Finished ? 1f : (allowSceneActivation ? 0f : 0.9f);
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
+        public virtual float progress => Finished ? 1f : 0f;
 
         public event Action<AsyncOperation> completed
         {
@@ -171,8 +163,6 @@ namespace UnityEngine
         {
             switch (c.Waiting)
             {
-                case WaitForEndOfFrame _:
-                    return endOfFrame;
                 case WaitForSeconds _:
                     return !endOfFrame && Time.time >= c.ResumeAt;
                 case Coroutine other:

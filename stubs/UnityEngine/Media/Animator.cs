@@ -20,44 +20,14 @@ namespace UnityEngine
         CullCompletely = 2
     }
 
-    public enum AnimatorControllerParameterType
-    {
-        Float = 1,
-        Int = 3,
-        Bool = 4,
-        Trigger = 9
-    }
-
-    public partial class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-
-        public int nameHash => Animator.StringToHash(name);
-
-        public AnimatorControllerParameterType type { get; set; }
-
-        public float defaultFloat { get; set; }
-
-        public int defaultInt { get; set; }
-    }
-
     public partial struct AnimatorStateInfo
     {
-        internal int fullPath;
-        internal int shortName;
         internal float normalized;
         internal float stateLength;
-        internal float stateSpeed;
-        internal bool looping;
-        internal int tag;
 
         public float normalizedTime => normalized;
 
         public float length => stateLength;
-
-        public float speed => stateSpeed;
-
-        public bool loop => looping;
     }
 
     public partial struct AnimatorClipInfo
@@ -79,10 +49,6 @@ namespace UnityEngine
         private readonly HashSet<int> triggers = new HashSet<int>();
         private readonly Dictionary<int, string> names = new Dictionary<int, string>();
 
-        public readonly List<string> firedTriggers = new List<string>();
-
-        public readonly List<string> playedStates = new List<string>();
-
         [SerializeField] private RuntimeAnimatorController controller;
         [SerializeField] private float animatorSpeed = 1f;
         [SerializeField] private AnimatorUpdateMode animatorUpdateMode;
@@ -90,8 +56,6 @@ namespace UnityEngine
         private int currentState;
         private float stateStartTime;
         private float stateNormalizedOffset;
-
-        public int rebindCount { get; private set; }
 
         private static uint[] BuildTable()
         {
@@ -187,7 +151,6 @@ namespace UnityEngine
         public void SetTrigger(int id)
         {
             triggers.Add(id);
-            firedTriggers.Add(NameOf(id));
             RaiseClipEvents(id, true);
         }
 
@@ -243,7 +206,7 @@ namespace UnityEngine
             {
                 return v;
             }
-            return DefaultParameter(id)?.defaultFloat ?? 0f;
+            return 0f;
         }
 
         public void SetInteger(string name, int value)
@@ -268,12 +231,7 @@ namespace UnityEngine
             {
                 return v;
             }
-            return DefaultParameter(id)?.defaultInt ?? 0;
-        }
-
-        private AnimatorControllerParameter DefaultParameter(int id)
-        {
-            return controller?.parameters.FirstOrDefault(p => p.nameHash == id);
+            return 0;
         }
 
         public void Play(string stateName)
@@ -306,7 +264,6 @@ namespace UnityEngine
             currentState = stateNameHash;
             stateStartTime = CurrentTime;
             stateNormalizedOffset = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
-            playedStates.Add(NameOf(stateNameHash));
             clipEventTime = float.NaN;
         }
 
@@ -331,11 +288,7 @@ namespace UnityEngine
             float length = clip != null && clip.length > 0f ? clip.length : 1f;
             return new AnimatorStateInfo
             {
-                fullPath = currentState,
-                shortName = currentState,
                 stateLength = length,
-                stateSpeed = animatorSpeed,
-                looping = clip != null && clip.isLooping,
                 normalized = stateNormalizedOffset + (CurrentTime - stateStartTime) * animatorSpeed / length
             };
         }
@@ -348,7 +301,6 @@ namespace UnityEngine
 
         public void Rebind()
         {
-            rebindCount++;
             floats.Clear();
             ints.Clear();
             bools.Clear();
@@ -369,7 +321,6 @@ namespace UnityEngine
     public partial class RuntimeAnimatorController : Object
     {
         [SerializeField] private AnimationClip[] clips = new AnimationClip[0];
-        [SerializeField] private List<AnimatorControllerParameter> controllerParameters = new List<AnimatorControllerParameter>();
 
         public AnimationClip[] animationClips
         {
@@ -382,8 +333,6 @@ namespace UnityEngine
                 clips = value ?? new AnimationClip[0];
             }
         }
-
-        public List<AnimatorControllerParameter> parameters => controllerParameters;
     }
 
     public partial class AnimationClip : Object

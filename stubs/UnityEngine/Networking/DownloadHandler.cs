@@ -8,8 +8,6 @@ namespace UnityEngine.Networking
     {
         private byte[] received;
 
-        public bool isDone { get; private set; }
-
         public string error { get; protected set; }
 
         public byte[] data => received ?? GetData();
@@ -34,7 +32,6 @@ namespace UnityEngine.Networking
 
         internal void Complete()
         {
-            isDone = true;
             CompleteContent();
         }
 

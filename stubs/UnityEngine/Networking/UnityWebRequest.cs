@@ -25,7 +25,6 @@ namespace UnityEngine.Networking
         private static readonly List<UnityWebRequest> pending = new List<UnityWebRequest>();
         private static bool tickerAdded;
 
-        private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private Task<Outcome> task;
         private CancellationTokenSource cancel;
         private UnityWebRequestAsyncOperation operation;
@@ -34,7 +33,6 @@ namespace UnityEngine.Networking
 
         private sealed class Outcome
         {
-            public long Code;
             public byte[] Body;
             public string Error;
             public Result Result;
@@ -68,17 +66,9 @@ namespace UnityEngine.Networking
 
         public string method { get; set; }
 
-        public int timeout { get; set; }
-
         public DownloadHandler downloadHandler { get; set; }
 
         public UploadHandler uploadHandler { get; set; }
-
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
-
-        public long responseCode { get; private set; }
 
         public string error { get; private set; }
 
@@ -97,11 +87,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public string GetRequestHeader(string name)
-        {
-            return requestHeaders.TryGetValue(name, out var v) ? v : null;
-        }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (disposed)
@@ -115,10 +100,6 @@ namespace UnityEngine.Networking
             sent = true;
             operation = new UnityWebRequestAsyncOperation(this);
             cancel = new CancellationTokenSource();
-            if (timeout > 0)
-            {
-                cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
-            }
             task = Run(BuildMessage(), cancel.Token);
             if (!tickerAdded)
             {
@@ -145,23 +126,12 @@ namespace UnityEngine.Networking
             if (body != null)
             {
                 var content = new ByteArrayContent(body);
-                string contentType = GetRequestHeader("Content-Type") ?? uploadHandler.contentType;
+                string contentType = uploadHandler.contentType;
                 if (!string.IsNullOrEmpty(contentType))
                 {
                     content.Headers.TryAddWithoutValidation("Content-Type", contentType);
                 }
                 message.Content = content;
-            }
-            foreach (var pair in requestHeaders)
-            {
-                if (string.Equals(pair.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
-                {
-                    continue;
-                }
-                if (!message.Headers.TryAddWithoutValidation(pair.Key, pair.Value) && message.Content != null)
-                {
-                    message.Content.Headers.TryAddWithoutValidation(pair.Key, pair.Value);
-                }
             }
             return message;
         }
@@ -179,7 +149,7 @@ namespace UnityEngine.Networking
                 {
                     var body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
                     int code = (int)response.StatusCode;
-                    var outcome = new Outcome { Code = code, Body = body, Result = Result.Success };
+                    var outcome = new Outcome { Body = body, Result = Result.Success };
                     if (code >= 400)
                     {
                         outcome.Result = Result.ProtocolError;
@@ -216,7 +186,6 @@ namespace UnityEngine.Networking
             Outcome outcome = task.Status == TaskStatus.RanToCompletion
                 ? task.Result
                 : new Outcome { Result = Result.ConnectionError, Error = task.Exception?.GetBaseException().Message ?? "Request aborted" };
-            responseCode = outcome.Code;
             error = outcome.Error;
             if (outcome.Body != null && downloadHandler != null)
             {
@@ -239,14 +208,8 @@ namespace UnityEngine.Networking
                 cancel?.Cancel();
                 pending.Remove(this);
             }
-            if (disposeDownloadHandlerOnDispose)
-            {
-                downloadHandler?.Dispose();
-            }
-            if (disposeUploadHandlerOnDispose)
-            {
-                uploadHandler?.Dispose();
-            }
+            downloadHandler?.Dispose();
+            uploadHandler?.Dispose();
             cancel?.Dispose();
         }
 

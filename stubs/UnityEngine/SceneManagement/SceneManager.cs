@@ -137,10 +137,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToList())
             {
-                if (p.op != null && !p.op.allowSceneActivation)
-                {
-                    continue;
-                }
                 pending.Remove(p);
                 Load(p.name, p.mode);
                 p.op?.Finish();
