@@ -31,7 +31,6 @@ namespace DG.Tweening.Plugins.Options
 
     public struct StringOptions
     {
-        public bool richTextEnabled;
         public ScrambleMode scrambleMode;
         public char[] scrambledChars;
     }

@@ -192,7 +192,6 @@ namespace DG.Tweening.Core
             t = Create<string, string, StringOptions>(getter, setter, endValue ?? "", duration,
                 v => v ?? "", (a, b) => a + b, (a, b) => b, (a, k) => a,
                 (s, c, e) => TextAt(s, t.endValue, e, t.plugOptions));
-            t.plugOptions.richTextEnabled = richText;
             t.plugOptions.scrambleMode = mode;
             t.plugOptions.scrambledChars = scrambleChars?.ToCharArray();
             return t;

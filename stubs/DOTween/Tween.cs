@@ -10,14 +10,10 @@ namespace DG.Tweening
         internal const float Epsilon = 0.0001f;
 
         public float timeScale = 1f;
-        public bool isBackwards;
         public object id;
         public string stringId;
         public int intId = -999;
         public object target;
-        public TweenCallback onPlay;
-        public TweenCallback onPause;
-        public TweenCallback onRewind;
         public TweenCallback onUpdate;
         public TweenCallback onStepComplete;
         public TweenCallback onComplete;
@@ -127,17 +123,12 @@ namespace DG.Tweening
                 Fire(onUpdate);
                 return;
             }
-            GotoFull(isBackwards ? fullPos - dt : fullPos + dt, false);
+            GotoFull(fullPos + dt, false);
             if (active && loops < 0 && duration > 0f && fullPos > duration * 2000f)
             {
                 int even = (int)(fullPos / (2f * duration)) * 2;
                 fullPos -= even * duration;
                 rawLoop -= even;
-            }
-            if (active && isBackwards && fullPos <= 0f && isPlaying)
-            {
-                isPlaying = false;
-                Fire(onRewind);
             }
         }
 
@@ -152,7 +143,6 @@ namespace DG.Tweening
             {
                 playedOnceFlag = true;
                 Fire(onStart);
-                Fire(onPlay);
             }
         }
 
@@ -253,7 +243,7 @@ namespace DG.Tweening
                     {
                         Fire(onComplete);
                     }
-                    if (active && autoKill && !IsNested && !isBackwards)
+                    if (active && autoKill && !IsNested)
                     {
                         TweenManager.Kill(this, false);
                     }
@@ -296,7 +286,6 @@ namespace DG.Tweening
             {
                 return;
             }
-            isBackwards = false;
             if (startupDone)
             {
                 GotoFull(0f, true);

@@ -29,20 +29,15 @@ namespace DG.Tweening
             if (t != null && t.active && !t.IsNested && t.isPlaying)
             {
                 t.isPlaying = false;
-                Tween.Fire(t.onPause);
             }
             return t;
         }
 
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null && t.active && !t.IsNested && !t.isPlaying && !(t.isComplete && !t.isBackwards))
+            if (t != null && t.active && !t.IsNested && !t.isPlaying && !t.isComplete)
             {
                 t.isPlaying = true;
-                if (t.playedOnceFlag)
-                {
-                    Tween.Fire(t.onPlay);
-                }
             }
             return t;
         }
