@@ -134,7 +134,6 @@ namespace UnityEngine
         public int Raycast(Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
             var filter = new ContactFilter2D().NoFilter();
-            filter.useTriggers = Physics2D.queriesHitTriggers;
             return Raycast(direction, filter, results, distance);
         }
 

@@ -8,13 +8,7 @@ namespace UnityEngine
 
         public Vector2 normal { get; internal set; }
 
-        public float separation { get; internal set; }
-
-        public Vector2 relativeVelocity { get; internal set; }
-
         public Collider2D collider { get; internal set; }
-
-        public Collider2D otherCollider { get; internal set; }
 
         public bool enabled => true;
     }
@@ -25,13 +19,7 @@ namespace UnityEngine
 
         public Collider2D collider { get; internal set; }
 
-        public Collider2D otherCollider { get; internal set; }
-
         public Rigidbody2D rigidbody { get; internal set; }
-
-        public Rigidbody2D otherRigidbody { get; internal set; }
-
-        public Vector2 relativeVelocity { get; internal set; }
 
         public bool enabled { get; internal set; } = true;
 
@@ -44,10 +32,6 @@ namespace UnityEngine
 
     public partial struct ColliderDistance2D
     {
-        public Vector2 pointA { get; set; }
-
-        public Vector2 pointB { get; set; }
-
         public Vector2 normal { get; internal set; }
 
         public float distance { get; set; }

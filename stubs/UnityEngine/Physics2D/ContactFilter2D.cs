@@ -65,7 +65,6 @@ namespace UnityEngine
         internal static ContactFilter2D Legacy(int layerMask, float minDepth, float maxDepth)
         {
             var f = new ContactFilter2D().NoFilter();
-            f.useTriggers = Physics2D.queriesHitTriggers;
             f.SetLayerMask(layerMask);
             if (!float.IsNegativeInfinity(minDepth) || !float.IsPositiveInfinity(maxDepth))
             {

@@ -16,21 +16,10 @@ namespace UnityEngine
 
         public static Vector2 gravity { get; set; } = DefaultGravity;
 
-        public static bool queriesHitTriggers { get; set; } = true;
-
-        public static bool queriesStartInColliders { get; set; } = true;
-
-        public static bool callbacksOnDisable { get; set; } = true;
-
-        public static bool autoSimulation { get; set; } = true;
 
         internal static void ResetSettings()
         {
             gravity = DefaultGravity;
-            queriesHitTriggers = true;
-            queriesStartInColliders = true;
-            callbacksOnDisable = true;
-            autoSimulation = true;
         }
 
         // Collision settings
@@ -64,16 +53,12 @@ namespace UnityEngine
             {
                 var n = (onB - onA) / d;
                 result.normal = n;
-                result.pointA = onA + n * a.Radius;
-                result.pointB = onB - n * b.Radius;
                 result.distance = d - a.Radius - b.Radius;
             }
             else
             {
                 Shape2D.Contact(a, b, out var point, out var normal, out float penetration);
                 result.normal = -normal;
-                result.pointA = point;
-                result.pointB = point;
                 result.distance = -penetration;
             }
             return result;
@@ -194,10 +179,6 @@ namespace UnityEngine
                 }
                 float t = s.Cast(origin, u, radius, maxDistance, out var point, out var normal);
                 if (float.IsInfinity(t))
-                {
-                    continue;
-                }
-                if (t == 0f && !queriesStartInColliders)
                 {
                     continue;
                 }

@@ -126,10 +126,6 @@ namespace UnityEngine
 
         private static void Step()
         {
-            if (!Physics2D.autoSimulation)
-            {
-                return;
-            }
             Run(Time.fixedDeltaTime);
         }
 
@@ -369,25 +365,17 @@ namespace UnityEngine
             {
                 return;
             }
-            var selfBody = self.isDestroyed ? null : self.attachedRigidbody;
             var otherBody = other.isDestroyed ? null : other.attachedRigidbody;
-            var relative = (otherBody != null ? otherBody.velocity : Vector2.zero) - (selfBody != null ? selfBody.velocity : Vector2.zero);
             var contact = new ContactPoint2D
             {
                 point = point,
                 normal = normal,
-                separation = -penetration,
-                relativeVelocity = relative,
-                collider = other,
-                otherCollider = self
+                collider = other
             };
             var collision = new Collision2D
             {
                 collider = other,
-                otherCollider = self,
                 rigidbody = otherBody,
-                otherRigidbody = selfBody,
-                relativeVelocity = relative,
                 contactList = new[] { contact }
             };
             foreach (var go in receivers)
