@@ -8,7 +8,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     {
         private static ProCamera2DShake instance;
 
-        public readonly List<string> ShakesPlayed = new List<string>();
 
         public static ProCamera2DShake Instance
         {
@@ -24,8 +23,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public static bool Exists => Instance != null;
 
-        public bool IsShaking { get; private set; }
-
         private void Awake()
         {
             instance = this;
@@ -33,8 +30,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void Shake(string presetName)
         {
-            ShakesPlayed.Add(presetName);
-            IsShaking = true;
         }
 
         public void Shake(int presetIndex)

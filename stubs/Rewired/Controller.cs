@@ -33,8 +33,6 @@ namespace Rewired
 
         public string tag { get; set; } = "";
 
-        public bool isConnected { get; internal set; } = true;
-
         public bool enabled { get; set; } = true;
 
         public bool GetButton(int index)
@@ -107,24 +105,5 @@ namespace Rewired
         public Controller controller { get; }
 
         public bool state { get; }
-    }
-
-    public partial class ControllerStatusChangedEventArgs : System.EventArgs
-    {
-        public ControllerStatusChangedEventArgs(Controller controller)
-        {
-            this.controller = controller;
-            name = controller.name;
-            controllerId = controller.id;
-            controllerType = controller.type;
-        }
-
-        public Controller controller { get; }
-
-        public string name { get; }
-
-        public int controllerId { get; }
-
-        public ControllerType controllerType { get; }
     }
 }

@@ -14,15 +14,12 @@ namespace Rewired
         {
             this.id = id;
             this.name = name;
-            descriptiveName = name;
             controllers = new ControllerHelper(this);
         }
 
         public int id { get; }
 
         public string name { get; set; }
-
-        public string descriptiveName { get; set; }
 
         public bool isPlaying { get; set; } = true;
 
@@ -86,8 +83,6 @@ namespace Rewired
 
             public event Action<ControllerAssignmentChangedEventArgs> ControllerAddedEvent;
 
-            public event Action<ControllerAssignmentChangedEventArgs> ControllerRemovedEvent;
-
             public bool hasKeyboard { get; set; } = true;
 
             public bool hasMouse { get; set; } = true;
@@ -148,7 +143,6 @@ namespace Rewired
                 {
                     lastActive = null;
                 }
-                ControllerRemovedEvent?.Invoke(new ControllerAssignmentChangedEventArgs(player, controller, false));
                 return true;
             }
 

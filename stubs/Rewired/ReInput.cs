@@ -24,8 +24,6 @@ namespace Rewired
 
         public static MappingHelper mapping { get; } = new MappingHelper();
 
-        public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
-
         private static void EndFrame()
         {
             foreach (Player player in players.AllPlayers)
@@ -111,7 +109,6 @@ namespace Rewired
             {
                 var joystick = new Joystick(nextJoystickId++, name, hardwareName);
                 joysticks.Add(joystick);
-                ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(joystick));
                 players.GetPlayer(0).controllers.AddController(joystick, true);
                 return joystick;
             }
@@ -130,10 +127,6 @@ namespace Rewired
 
             internal void ResetState()
             {
-                foreach (Joystick joystick in joysticks)
-                {
-                    joystick.isConnected = false;
-                }
                 joysticks.Clear();
                 nextJoystickId = 0;
                 lastActive = null;

@@ -5,13 +5,10 @@ namespace UnityEngine
 {
     public static partial class Debug
     {
-        public static event Action<string> Logged;
-
         private static void Write(string kind, object message)
         {
             string text = kind == null ? $"{message}" : $"{kind}: {message}";
             Console.WriteLine(text);
-            Logged?.Invoke(text);
         }
 
         public static void Log(object message)

@@ -24,8 +24,6 @@ namespace UnityEngine
         {
         }
 
-        public bool hasChanged { get; set; }
-
         internal virtual void CopyFrom(Transform other)
         {
             localPositionValue = other.localPositionValue;
@@ -54,7 +52,6 @@ namespace UnityEngine
             set
             {
                 localPositionValue = value;
-                hasChanged = true;
             }
         }
 
@@ -67,7 +64,6 @@ namespace UnityEngine
             set
             {
                 localRotationValue = value;
-                hasChanged = true;
             }
         }
 
@@ -80,7 +76,6 @@ namespace UnityEngine
             set
             {
                 localScaleValue = value;
-                hasChanged = true;
             }
         }
 

@@ -29,8 +29,6 @@ namespace PS.Social
 
         public string LastShownLeaderboard { get; private set; }
 
-        public int AchievementsShown { get; private set; }
-
         public string MapAchievement(string achievementId)
         {
             return achievementId != null && AchievementIdMap.TryGetValue(achievementId, out var mapped) ? mapped : achievementId;
@@ -43,7 +41,6 @@ namespace PS.Social
 
         public void ShowAchievements()
         {
-            AchievementsShown++;
         }
 
         public void ShowLeaderboard(string leaderboardId)

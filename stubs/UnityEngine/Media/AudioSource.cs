@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public static readonly List<AudioClip> AllPlayed = new List<AudioClip>();
 
-        public readonly List<AudioClip> played = new List<AudioClip>();
 
         [SerializeField] private AudioClip sourceClip;
         [SerializeField] private float sourceVolume = 1f;
@@ -234,7 +233,6 @@ namespace UnityEngine
         private void Record(AudioClip c)
         {
             lastPlayed = c;
-            played.Add(c);
             AllPlayed.Add(c);
         }
 

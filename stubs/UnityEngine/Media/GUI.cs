@@ -47,10 +47,6 @@ namespace UnityEngine
 
     public static partial class GUI
     {
-        public static string lastLabel { get; private set; }
-
-        public static Rect lastLabelRect { get; private set; }
-
         public static Color color { get; set; } = Color.white;
 
         public static bool enabled { get; set; } = true;
@@ -59,8 +55,6 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text)
         {
-            lastLabel = text;
-            lastLabelRect = position;
         }
 
         public static void Label(Rect position, string text, GUIStyle style)

@@ -1,4 +1,4 @@
-// Unity engine stand-in: UnityEngine.Playables PlayableDirector, whose time runs on the engine clock and raises played/paused/stopped; nothing is animated (plain stand-in).
+// Unity engine stand-in: UnityEngine.Playables PlayableDirector, whose time runs on the engine clock and raises stopped; nothing is animated (plain stand-in).
 using System;
 using System.Collections.Generic;
 
@@ -50,12 +50,6 @@ namespace UnityEngine.Playables
         private double directorTime;
         private PlayState playState = PlayState.Paused;
         private bool graphValid;
-
-        [field: NonSerialized]
-        public event Action<PlayableDirector> played;
-
-        [field: NonSerialized]
-        public event Action<PlayableDirector> paused;
 
         [field: NonSerialized]
         public event Action<PlayableDirector> stopped;
@@ -149,7 +143,6 @@ namespace UnityEngine.Playables
             {
                 running.Add(this);
             }
-            played?.Invoke(this);
         }
 
         public void Play(PlayableAsset playableAsset)
@@ -186,7 +179,6 @@ namespace UnityEngine.Playables
                 return;
             }
             playState = PlayState.Paused;
-            paused?.Invoke(this);
         }
 
         public void Stop()

@@ -74,21 +74,16 @@ namespace UnityEngine
 
     public static partial class Graphics
     {
-        public static int BlitCount { get; private set; }
-
         public static void Blit(Texture source, RenderTexture dest)
         {
-            BlitCount++;
         }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
-            BlitCount++;
         }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
         {
-            BlitCount++;
         }
     }
 }

@@ -14,18 +14,12 @@ namespace UnityEngine
             this.width = Math.Max(0, width);
             this.height = Math.Max(0, height);
             format = textureFormat;
-            mipmapCount = mipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(width, height)), 2)) : 1;
         }
 
         public TextureFormat format { get; private set; }
 
-        public int mipmapCount { get; private set; }
-
-        public int appliedCount { get; private set; }
-
         public void Apply()
         {
-            appliedCount++;
         }
 
         public void Apply(bool updateMipmaps)

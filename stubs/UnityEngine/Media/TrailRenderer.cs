@@ -11,8 +11,6 @@ namespace UnityEngine
         [SerializeField] private Color trailEndColor = Color.white;
         [SerializeField] private float trailEndWidth = 1f;
 
-        public int clearCount { get; private set; }
-
         public float time
         {
             get
@@ -66,7 +64,6 @@ namespace UnityEngine
         public void Clear()
         {
             points.Clear();
-            clearCount++;
         }
     }
 }

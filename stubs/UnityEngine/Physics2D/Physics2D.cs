@@ -156,7 +156,7 @@ namespace UnityEngine
             {
                 foreach (var c in Overlap(Shape2D.Circle(origin, radius), filter))
                 {
-                    hits.Add(new RaycastHit2D { collider = c, point = origin, centroid = origin, normal = Vector2.zero, distance = 0f, fraction = 0f });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin, normal = Vector2.zero, distance = 0f });
                 }
                 return hits;
             }
@@ -187,9 +187,7 @@ namespace UnityEngine
                     collider = c,
                     point = point,
                     normal = normal,
-                    centroid = origin + u * t,
-                    distance = t,
-                    fraction = maxDistance > 0f ? t / maxDistance : 0f
+                    distance = t
                 });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

@@ -3,15 +3,11 @@ namespace UnityEngine
 {
     public partial struct RaycastHit2D
     {
-        public Vector2 centroid { get; set; }
-
         public Vector2 point { get; set; }
 
         public Vector2 normal { get; set; }
 
         public float distance { get; set; }
-
-        public float fraction { get; set; }
 
         public Collider2D collider { get; internal set; }
 

@@ -22,8 +22,6 @@ namespace UnityEngine
             {
                 visible = true;
                 lockState = CursorLockMode.None;
-                texture = null;
-                hotspot = Vector2.zero;
                 mode = CursorMode.Auto;
             };
         }
@@ -32,16 +30,10 @@ namespace UnityEngine
 
         public static CursorLockMode lockState { get; set; }
 
-        public static Texture2D texture { get; private set; }
-
-        public static Vector2 hotspot { get; private set; }
-
         public static CursorMode mode { get; private set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
-            Cursor.texture = texture;
-            Cursor.hotspot = hotspot;
             mode = cursorMode;
         }
     }

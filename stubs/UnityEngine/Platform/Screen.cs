@@ -1,15 +1,8 @@
-// Unity engine stand-in: Screen, a 1920x1080 display whose size and mode the host sets (plain stand-in).
+// Unity engine stand-in: Screen, a 1920x1080 display whose size the host sets (plain stand-in).
 using System;
 
 namespace UnityEngine
 {
-    public enum FullScreenMode
-    {
-        ExclusiveFullScreen = 0,
-        FullScreenWindow = 1,
-        MaximizedWindow = 2,
-    }
-
     public static partial class Screen
     {
         private static int screenWidth = 1920;
@@ -24,8 +17,6 @@ namespace UnityEngine
         {
             screenWidth = 1920;
             screenHeight = 1080;
-            fullScreen = true;
-            fullScreenMode = FullScreenMode.FullScreenWindow;
         }
 
         public static int width
@@ -51,9 +42,5 @@ namespace UnityEngine
                 screenHeight = Math.Max(1, value);
             }
         }
-
-        public static bool fullScreen { get; set; } = true;
-
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
     }
 }

@@ -62,8 +62,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
         internal static string NameOf(int handle)
         {
             if (handle == -1)
@@ -153,9 +151,7 @@ namespace UnityEngine.SceneManagement
                     go.DestroyNow();
                 }
             }
-            var scene = SceneFromHandle(handle);
             loaded.Remove(handle);
-            sceneUnloaded?.Invoke(scene);
         }
 
         private static void Load(string sceneName, LoadSceneMode mode)
@@ -217,7 +213,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             sceneLoaded = null;
-            sceneUnloaded = null;
             loaded.Clear();
             pending.Clear();
             ActiveSceneHandle = 0;

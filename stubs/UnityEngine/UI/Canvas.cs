@@ -42,11 +42,8 @@ namespace UnityEngine
             set => m_ScaleFactor = value;
         }
 
-        public static event Action willRenderCanvases;
-
         public static void ForceUpdateCanvases()
         {
-            willRenderCanvases?.Invoke();
         }
     }
 }

@@ -119,7 +119,6 @@ namespace UnityEngine
             {
                 var kept = AnchoredDescendants();
                 sizeDeltaValue = value;
-                hasChanged = true;
                 Reanchor(kept);
             }
         }
