@@ -16,21 +16,10 @@ namespace UnityEngine
 
         public static Vector2 gravity { get; set; } = DefaultGravity;
 
-        public static bool queriesHitTriggers { get; set; } = true;
-
-        public static bool queriesStartInColliders { get; set; } = true;
-
-        public static bool callbacksOnDisable { get; set; } = true;
-
-        public static bool autoSimulation { get; set; } = true;
 
         internal static void ResetSettings()
         {
             gravity = DefaultGravity;
-            queriesHitTriggers = true;
-            queriesStartInColliders = true;
-            callbacksOnDisable = true;
-            autoSimulation = true;
         }
 
         // Collision settings
@@ -64,16 +53,12 @@ namespace UnityEngine
             {
                 var n = (onB - onA) / d;
                 result.normal = n;
-                result.pointA = onA + n * a.Radius;
-                result.pointB = onB - n * b.Radius;
                 result.distance = d - a.Radius - b.Radius;
             }
             else
             {
                 Shape2D.Contact(a, b, out var point, out var normal, out float penetration);
                 result.normal = -normal;
-                result.pointA = point;
-                result.pointB = point;
                 result.distance = -penetration;
             }
             return result;
@@ -171,7 +156,7 @@ namespace UnityEngine
             {
                 foreach (var c in Overlap(Shape2D.Circle(origin, radius), filter))
                 {
-                    hits.Add(new RaycastHit2D { collider = c, point = origin, centroid = origin, normal = Vector2.zero, distance = 0f, fraction = 0f });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin, normal = Vector2.zero, distance = 0f });
                 }
                 return hits;
             }
@@ -197,22 +182,12 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (t == 0f && !queriesStartInColliders)
-                {
-                    continue;
-                }
-                if (filter.IsFilteringNormalAngle(normal))
-                {
-                    continue;
-                }
                 hits.Add(new RaycastHit2D
                 {
                     collider = c,
                     point = point,
                     normal = normal,
-                    centroid = origin + u * t,
-                    distance = t,
-                    fraction = maxDistance > 0f ? t / maxDistance : 0f
+                    distance = t
                 });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

@@ -62,8 +62,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
         internal static string NameOf(int handle)
         {
             if (handle == -1)
@@ -137,10 +135,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToList())
             {
-                if (p.op != null && !p.op.allowSceneActivation)
-                {
-                    continue;
-                }
                 pending.Remove(p);
                 Load(p.name, p.mode);
                 p.op?.Finish();
@@ -157,9 +151,7 @@ namespace UnityEngine.SceneManagement
                     go.DestroyNow();
                 }
             }
-            var scene = SceneFromHandle(handle);
             loaded.Remove(handle);
-            sceneUnloaded?.Invoke(scene);
         }
 
         private static void Load(string sceneName, LoadSceneMode mode)
@@ -221,7 +213,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             sceneLoaded = null;
-            sceneUnloaded = null;
             loaded.Clear();
             pending.Clear();
             ActiveSceneHandle = 0;
