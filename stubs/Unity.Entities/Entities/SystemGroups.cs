@@ -53,7 +53,7 @@ namespace Unity.Entities
                 var next = remaining.FirstOrDefault(s => after[s].All(result.Contains));
                 if (next == null)
                 {
-                    Debug.LogWarning("Found a cycle in UpdateBefore/UpdateAfter attributes: " + string.Join(", ", remaining.Select(r => r.GetType().Name)));
+                    Debug.LogWarning("Found a cycle in UpdateAfter attributes: " + string.Join(", ", remaining.Select(r => r.GetType().Name)));
                     next = remaining[0];
                 }
                 result.Add(next);

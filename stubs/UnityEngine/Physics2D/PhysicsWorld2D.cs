@@ -314,8 +314,8 @@ namespace UnityEngine
             }
             else
             {
-                SendCollision(c.A, c.B, c.Point, c.Normal, c.Penetration, "OnCollision" + phase);
-                SendCollision(c.B, c.A, c.Point, -c.Normal, c.Penetration, "OnCollision" + phase);
+                SendCollision(c.A, c.B, c.Point, c.Normal, "OnCollision" + phase);
+                SendCollision(c.B, c.A, c.Point, -c.Normal, "OnCollision" + phase);
             }
         }
 
@@ -358,7 +358,7 @@ namespace UnityEngine
             }
         }
 
-        private static void SendCollision(Collider2D self, Collider2D other, Vector2 point, Vector2 normal, float penetration, string message)
+        private static void SendCollision(Collider2D self, Collider2D other, Vector2 point, Vector2 normal, string message)
         {
             var receivers = Receivers(self).ToList();
             if (receivers.Count == 0)
