@@ -206,7 +206,9 @@ namespace Game.Tests
             while (Time.unscaledTime < end || (!string.IsNullOrEmpty(Said()) && Time.unscaledTime < end + 10f))
             {
                 EngineLoop.Run(0.3f);
-                if (Said() != null)
+                // Clicked once the teacher has said it to its end, as a player who reads it.
+                var bubble = Object.FindObjectsOfType<TeacherSpeechBubble>().FirstOrDefault(b => b.IsExpanded);
+                if (bubble != null && !(bool)Start.Fields.Get(bubble, "talking"))
                 {
                     Input.SetMouseButton(0, true);
                     EngineLoop.Step(EngineLoop.FrameTime);
