@@ -8,13 +8,7 @@ public partial class AstarPath : VersionedMonoBehaviour
 {
     public static AstarPath active;
 
-    public static event Action<AstarPath> OnPostScan;
-
-    public static event Action<AstarPath> OnGraphsUpdated;
-
     public AstarData data = new AstarData();
-    public bool scanOnStartup = true;
-    public float maxNearestNodeDistance = 100f;
 
     private static readonly List<Path> pathQueue = new List<Path>();
     private static bool started;
@@ -55,7 +49,7 @@ public partial class AstarPath : VersionedMonoBehaviour
 
     private void Start()
     {
-        if (scanOnStartup && !scannedOnce && !isScanning)
+        if (!scannedOnce && !isScanning)
         {
             Scan();
         }
@@ -107,7 +101,6 @@ public partial class AstarPath : VersionedMonoBehaviour
                 }
             }
             scannedOnce = true;
-            OnPostScan?.Invoke(this);
             yield return new Progress(1f, "Done");
         }
         finally
@@ -133,7 +126,6 @@ public partial class AstarPath : VersionedMonoBehaviour
 
     private void ApplyGraphUpdates(int beforeFrame)
     {
-        bool any = false;
         for (int i = 0; i < pendingUpdates.Count;)
         {
             var pending = pendingUpdates[i];
@@ -147,11 +139,6 @@ public partial class AstarPath : VersionedMonoBehaviour
             {
                 graph?.UpdateArea(pending.update);
             }
-            any = true;
-        }
-        if (any)
-        {
-            OnGraphsUpdated?.Invoke(this);
         }
     }
 

@@ -6,7 +6,6 @@ namespace Pathfinding
     public partial class GraphUpdateObject
     {
         public Bounds bounds;
-        public bool updatePhysics = true;
 
         public GraphUpdateObject()
         {

@@ -241,23 +241,20 @@ namespace Pathfinding
             float originY = c.y - d * ns * 0.5f;
             var min = o.bounds.min;
             var max = o.bounds.max;
-            if (o.updatePhysics)
+            float margin = collision.CheckRadius(ns) + ns * 0.5f;
+            int x0 = Math.Max(0, (int)Math.Ceiling((min.x - margin - originX) / ns - 0.5f));
+            int x1 = Math.Min(w - 1, (int)Math.Floor((max.x + margin - originX) / ns - 0.5f));
+            int z0 = Math.Max(0, (int)Math.Ceiling((min.y - margin - originY) / ns - 0.5f));
+            int z1 = Math.Min(d - 1, (int)Math.Floor((max.y + margin - originY) / ns - 0.5f));
+            for (int z = z0; z <= z1; z++)
             {
-                float margin = collision.CheckRadius(ns) + ns * 0.5f;
-                int x0 = Math.Max(0, (int)Math.Ceiling((min.x - margin - originX) / ns - 0.5f));
-                int x1 = Math.Min(w - 1, (int)Math.Floor((max.x + margin - originX) / ns - 0.5f));
-                int z0 = Math.Max(0, (int)Math.Ceiling((min.y - margin - originY) / ns - 0.5f));
-                int z1 = Math.Min(d - 1, (int)Math.Floor((max.y + margin - originY) / ns - 0.5f));
-                for (int z = z0; z <= z1; z++)
+                for (int x = x0; x <= x1; x++)
                 {
-                    for (int x = x0; x <= x1; x++)
-                    {
-                        var n = nodes[z * w + x];
-                        n.Walkable = true;
-                    }
+                    var n = nodes[z * w + x];
+                    n.Walkable = true;
                 }
-                CheckWalkability(nodes, w, d, ns, c, x0, z0, x1, z1);
             }
+            CheckWalkability(nodes, w, d, ns, c, x0, z0, x1, z1);
             FloodFill();
         }
 
@@ -274,7 +271,7 @@ namespace Pathfinding
             int ix = Mathf.Clamp((int)Math.Floor((position.x - (c.x - w * ns * 0.5f)) / ns), 0, w - 1);
             int iz = Mathf.Clamp((int)Math.Floor((position.y - (c.y - d * ns * 0.5f)) / ns), 0, d - 1);
             float maxDistance = constraint != null && constraint.constrainDistance
-                ? (AstarPath.active != null ? AstarPath.active.maxNearestNodeDistance : 100f)
+                ? 100f
                 : float.PositiveInfinity;
             GridNode best = null;
             float bestDist = float.PositiveInfinity;

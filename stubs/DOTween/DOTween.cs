@@ -7,7 +7,6 @@ namespace DG.Tweening
 {
     public interface IDOTweenInit
     {
-        IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity);
     }
 
     public partial class DOTween
@@ -15,17 +14,8 @@ namespace DG.Tweening
         public static readonly string Version = "1.2.765-standin";
         public static bool useSafeMode = true;
         public static float timeScale = 1f;
-        public static float unscaledTimeScale = 1f;
         public static bool debugMode;
         public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
-        public static UpdateType defaultUpdateType = UpdateType.Normal;
-        public static bool defaultTimeScaleIndependent;
-        public static bool defaultAutoKill = true;
-        public static LoopType defaultLoopType = LoopType.Restart;
-        public static bool defaultRecyclable;
-        public static Ease defaultEaseType = Ease.OutQuad;
-        public static float defaultEaseOvershootOrAmplitude = 1.70158f;
-        public static float defaultEasePeriod;
 
         static DOTween()
         {
@@ -34,32 +24,15 @@ namespace DG.Tweening
 
         private sealed class Init_ : IDOTweenInit
         {
-            public IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity)
-            {
-                return this;
-            }
         }
 
         internal static void ResetDefaults()
         {
             timeScale = 1f;
-            unscaledTimeScale = 1f;
-            defaultUpdateType = UpdateType.Normal;
-            defaultTimeScaleIndependent = false;
-            defaultAutoKill = true;
-            defaultLoopType = LoopType.Restart;
-            defaultRecyclable = false;
-            defaultEaseType = Ease.OutQuad;
-            defaultEaseOvershootOrAmplitude = 1.70158f;
-            defaultEasePeriod = 0f;
         }
 
         public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
-            if (recycleAllByDefault.HasValue)
-            {
-                defaultRecyclable = recycleAllByDefault.Value;
-            }
             if (useSafeMode.HasValue)
             {
                 DOTween.useSafeMode = useSafeMode.Value;

@@ -22,7 +22,7 @@ namespace DG.Tweening.Core
             switch (ease)
             {
                 case Ease.Unset:
-                    return DOTween.defaultEaseType == Ease.Unset ? OutQuad(t) : Evaluate(DOTween.defaultEaseType, t, overshootOrAmplitude, period);
+                    return Evaluate(Ease.OutQuad, t, overshootOrAmplitude, period);
                 case Ease.Linear:
                 case Ease.INTERNAL_Custom:
                     return t;

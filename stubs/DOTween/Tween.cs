@@ -23,7 +23,6 @@ namespace DG.Tweening
         internal bool autoKill;
         internal bool isIndependentUpdate;
         internal UpdateType updateType;
-        internal bool isRecyclable;
         internal bool isRelative;
         internal float delay;
         internal bool delayComplete = true;

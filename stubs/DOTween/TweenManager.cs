@@ -23,14 +23,13 @@ namespace DG.Tweening.Core
 
         internal static void ApplyDefaults(Tween t, bool isSequence)
         {
-            t.autoKill = DOTween.defaultAutoKill;
-            t.loopType = DOTween.defaultLoopType;
-            t.isIndependentUpdate = DOTween.defaultTimeScaleIndependent;
-            t.updateType = DOTween.defaultUpdateType;
-            t.isRecyclable = DOTween.defaultRecyclable;
-            t.easeType = isSequence ? Ease.Linear : DOTween.defaultEaseType;
-            t.easeOvershootOrAmplitude = DOTween.defaultEaseOvershootOrAmplitude;
-            t.easePeriod = DOTween.defaultEasePeriod;
+            t.autoKill = true;
+            t.loopType = LoopType.Restart;
+            t.isIndependentUpdate = false;
+            t.updateType = UpdateType.Normal;
+            t.easeType = isSequence ? Ease.Linear : Ease.OutQuad;
+            t.easeOvershootOrAmplitude = 1.70158f;
+            t.easePeriod = 0f;
         }
 
         internal static void EnsureHooked()
@@ -145,7 +144,7 @@ namespace DG.Tweening.Core
                     continue;
                 }
                 float dt = t.isIndependentUpdate
-                    ? Time.unscaledDeltaTime * DOTween.unscaledTimeScale
+                    ? Time.unscaledDeltaTime
                     : Time.deltaTime * DOTween.timeScale;
                 try
                 {

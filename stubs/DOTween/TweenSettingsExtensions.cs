@@ -108,7 +108,7 @@ namespace DG.Tweening
 
         public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween
         {
-            return SetUpdate(t, updateType, DOTween.defaultTimeScaleIndependent);
+            return SetUpdate(t, updateType, false);
         }
 
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate) where T : Tween

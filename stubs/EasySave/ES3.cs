@@ -10,24 +10,6 @@ public static partial class ES3
         Cache
     }
 
-    public enum Directory
-    {
-        PersistentDataPath,
-        DataPath
-    }
-
-    public enum EncryptionType
-    {
-        None,
-        AES
-    }
-
-    public enum CompressionType
-    {
-        None,
-        Gzip
-    }
-
     public enum Format
     {
         JSON

@@ -9,15 +9,7 @@ public partial class ES3Settings
 
     public ES3.Location location = ES3.Location.File;
 
-    public ES3.Directory directory = ES3.Directory.PersistentDataPath;
-
     public string path = DefaultPath;
-
-    public ES3.EncryptionType encryptionType = ES3.EncryptionType.None;
-
-    public string encryptionPassword = "";
-
-    public ES3.CompressionType compressionType = ES3.CompressionType.None;
 
     public ES3.Format format = ES3.Format.JSON;
 
@@ -37,10 +29,6 @@ public partial class ES3Settings
         if (settings != null)
         {
             location = settings.location;
-            directory = settings.directory;
-            encryptionType = settings.encryptionType;
-            encryptionPassword = settings.encryptionPassword;
-            compressionType = settings.compressionType;
             format = settings.format;
             encoding = settings.encoding;
         }
@@ -56,8 +44,7 @@ public partial class ES3Settings
             {
                 return p;
             }
-            string root = directory == ES3.Directory.DataPath ? Application.dataPath : Application.persistentDataPath;
-            return Path.Combine(root, p);
+            return Path.Combine(Application.persistentDataPath, p);
         }
     }
 }

@@ -12,7 +12,6 @@ namespace Rewired
             public bool down;
             public bool up;
             public bool negativeDown;
-            public bool negativeUp;
             public int stamp;
         }
 
@@ -31,7 +30,6 @@ namespace Rewired
             s.down |= value > 0f && !wasPositive;
             s.up |= value <= 0f && wasPositive;
             s.negativeDown |= value < 0f && !wasNegative;
-            s.negativeUp |= value >= 0f && wasNegative;
             s.stamp = EngineLoop.InFrame ? Time.frameCount : -1;
         }
 
@@ -72,7 +70,6 @@ namespace Rewired
                     s.down = false;
                     s.up = false;
                     s.negativeDown = false;
-                    s.negativeUp = false;
                 }
             }
         }

@@ -83,27 +83,17 @@ namespace Rewired
 
             public event Action<ControllerAssignmentChangedEventArgs> ControllerAddedEvent;
 
-            public bool hasKeyboard { get; set; } = true;
+            public Keyboard Keyboard => ReInput.controllers.Keyboard;
 
-            public bool hasMouse { get; set; } = true;
-
-            public Keyboard Keyboard => hasKeyboard ? ReInput.controllers.Keyboard : null;
-
-            public Mouse Mouse => hasMouse ? ReInput.controllers.Mouse : null;
+            public Mouse Mouse => ReInput.controllers.Mouse;
 
             public IEnumerable<Controller> Controllers
             {
                 get
                 {
                     var all = new List<Controller>();
-                    if (hasKeyboard)
-                    {
-                        all.Add(ReInput.controllers.Keyboard);
-                    }
-                    if (hasMouse)
-                    {
-                        all.Add(ReInput.controllers.Mouse);
-                    }
+                    all.Add(ReInput.controllers.Keyboard);
+                    all.Add(ReInput.controllers.Mouse);
                     all.AddRange(assigned);
                     return all;
                 }
@@ -157,8 +147,6 @@ namespace Rewired
             {
                 assigned.Clear();
                 lastActive = null;
-                hasKeyboard = true;
-                hasMouse = true;
             }
         }
     }

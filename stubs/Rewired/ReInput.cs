@@ -22,8 +22,6 @@ namespace Rewired
 
         public static ControllerHelper controllers { get; } = new ControllerHelper();
 
-        public static MappingHelper mapping { get; } = new MappingHelper();
-
         private static void EndFrame()
         {
             foreach (Player player in players.AllPlayers)
@@ -133,13 +131,6 @@ namespace Rewired
                 Keyboard.buttons.Clear();
                 Mouse.buttons.Clear();
                 Mouse.screenPosition = Vector2.zero;
-            }
-        }
-
-        public sealed partial class MappingHelper
-        {
-            internal MappingHelper()
-            {
             }
         }
     }

@@ -52,8 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => AppContext.BaseDirectory;
-
         public static void SetDataPath(string path)
         {
             dataDir = path;

@@ -306,23 +306,6 @@ namespace UnityEngine
             return Normalize(new Quaternion((float)qx, (float)qy, (float)qz, (float)qw));
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            Quaternion r;
-            float it = 1f - t;
-            if (Dot(a, b) < 0f)
-            {
-                r = new Quaternion(a.x * it - b.x * t, a.y * it - b.y * t, a.z * it - b.z * t, a.w * it - b.w * t);
-            }
-            else
-            {
-                r = new Quaternion(a.x * it + b.x * t, a.y * it + b.y * t, a.z * it + b.z * t, a.w * it + b.w * t);
-            }
-            return Normalize(r);
-        }
-
         public override bool Equals(object other) => other is Quaternion q && Equals(q);
 
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;

@@ -57,20 +57,5 @@ namespace UnityEngine
                 return new Vector2(radius * Mathf.Cos(theta), radius * Mathf.Sin(theta));
             }
         }
-
-        public static Quaternion rotation => rotationUniform;
-
-        public static Quaternion rotationUniform
-        {
-            get
-            {
-                float u1 = value;
-                float u2 = Range(0f, Mathf.PI * 2f);
-                float u3 = Range(0f, Mathf.PI * 2f);
-                float s1 = Mathf.Sqrt(1f - u1);
-                float s2 = Mathf.Sqrt(u1);
-                return Quaternion.Normalize(new Quaternion(s1 * Mathf.Sin(u2), s1 * Mathf.Cos(u2), s2 * Mathf.Sin(u3), s2 * Mathf.Cos(u3)));
-            }
-        }
     }
 }

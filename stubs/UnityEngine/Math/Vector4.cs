@@ -79,20 +79,6 @@ namespace UnityEngine
 
         public float sqrMagnitude => Dot(this, this);
 
-        public Vector4 normalized => Normalize(this);
-
-        public static Vector4 Normalize(Vector4 a)
-        {
-            float mag = Magnitude(a);
-            if (mag > kEpsilon)
-            {
-                return a / mag;
-            }
-            return zero;
-        }
-
-        public static float Magnitude(Vector4 a) => (float)Math.Sqrt(Dot(a, a));
-
         public void Scale(Vector4 scale)
         {
             x *= scale.x;
@@ -105,8 +91,6 @@ namespace UnityEngine
 
         public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        public static float Distance(Vector4 a, Vector4 b) => Magnitude(a - b);
-
         public static Vector4 Min(Vector4 lhs, Vector4 rhs)
         {
             return new Vector4(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z), Mathf.Min(lhs.w, rhs.w));
@@ -115,13 +99,6 @@ namespace UnityEngine
         public static Vector4 Max(Vector4 lhs, Vector4 rhs)
         {
             return new Vector4(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y), Mathf.Max(lhs.z, rhs.z), Mathf.Max(lhs.w, rhs.w));
-        }
-
-        public static Vector4 Lerp(Vector4 a, Vector4 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t)
-        {
-            return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
         }
 
         public static Vector4 MoveTowards(Vector4 current, Vector4 target, float maxDistanceDelta)

@@ -85,11 +85,6 @@ namespace UnityEngine
             return found;
         }
 
-        private static Shape2D PointProbe(Vector2 point)
-        {
-            return Shape2D.Circle(point, 0f);
-        }
-
         internal static int CopyColliders(List<Collider2D> found, Collider2D[] results)
         {
             int n = Math.Min(found.Count, results.Length);
@@ -110,11 +105,6 @@ namespace UnityEngine
         private static Collider2D First(List<Collider2D> found)
         {
             return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return First(Overlap(PointProbe(point), ContactFilter2D.Legacy(layerMask, minDepth, maxDepth)));
         }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
