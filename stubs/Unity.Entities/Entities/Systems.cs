@@ -14,8 +14,6 @@ namespace Unity.Entities
 
         public EntityManager EntityManager => World.EntityManager;
 
-        public bool Enabled { get; set; } = true;
-
         internal void Create(World world)
         {
             World = world;
@@ -50,7 +48,7 @@ namespace Unity.Entities
 
         internal bool BeforeUpdate()
         {
-            if (!Enabled || World == null || !World.IsCreated)
+            if (World == null || !World.IsCreated)
             {
                 if (running)
                 {

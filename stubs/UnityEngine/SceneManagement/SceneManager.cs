@@ -54,8 +54,6 @@ namespace UnityEngine.SceneManagement
         private static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
         private static int nextHandle = 1;
 
-        public static readonly List<string> BuildOrder = new List<string>();
-
         internal static int ActiveSceneHandle { get; private set; }
 
         internal static bool Loading { get; private set; }
@@ -97,11 +95,6 @@ namespace UnityEngine.SceneManagement
             LoadScene(sceneName, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(BuildOrder[sceneBuildIndex], LoadSceneMode.Single);
-        }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (EngineLoop.InFrame)
@@ -117,11 +110,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return LoadSceneAsync(BuildOrder[sceneBuildIndex], LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
