@@ -1,6 +1,5 @@
 // PS.Social stand-in: the game-facing access to leaderboards and achievements, over SocialPlatformFactory.Instance (plain stand-in).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Range = UnityEngine.SocialPlatforms.Range;
@@ -24,14 +23,11 @@ namespace PS.Social
             }
         }
 
-        // Platform ids of the game's achievement ids; an id not listed maps to itself.
-        public Dictionary<string, string> AchievementIdMap { get; } = new Dictionary<string, string>();
-
         public string LastShownLeaderboard { get; private set; }
 
         public string MapAchievement(string achievementId)
         {
-            return achievementId != null && AchievementIdMap.TryGetValue(achievementId, out var mapped) ? mapped : achievementId;
+            return achievementId;
         }
 
         public void UnlockAchievement(string achievementId)

@@ -1,5 +1,4 @@
 // PS.Social stand-in: a leaderboard query answered from the in-memory social platform (plain stand-in).
-using System;
 using UnityEngine.SocialPlatforms;
 using Range = UnityEngine.SocialPlatforms.Range;
 
@@ -7,10 +6,6 @@ namespace PS.Social
 {
     public partial class SocialLeaderboard : ILeaderboard
     {
-        private string[] userFilter;
-
-        public bool loading { get; private set; }
-
         public string id { get; set; }
 
         public UserScope userScope { get; set; } = UserScope.Global;
@@ -21,23 +16,6 @@ namespace PS.Social
 
         public IScore localUserScore { get; set; }
 
-        public uint maxRange { get; set; }
-
         public IScore[] scores { get; set; } = new IScore[0];
-
-        public string title { get; set; }
-
-        public void SetUserFilter(string[] userIDs)
-        {
-            userFilter = userIDs;
-        }
-
-        public void LoadScores(Action<bool> callback)
-        {
-            loading = true;
-            SocialPlatformFactory.Instance.Fill(this, userFilter);
-            loading = false;
-            callback?.Invoke(true);
-        }
     }
 }

@@ -18,7 +18,6 @@ namespace PS.Social
         private readonly Dictionary<string, Dictionary<string, SocialScore>> bestScores = new Dictionary<string, Dictionary<string, SocialScore>>();
         private readonly List<SocialScore> reportedScores = new List<SocialScore>();
         private readonly Dictionary<string, DateTime> unlockedAchievements = new Dictionary<string, DateTime>();
-        private readonly List<string> achievementDefinitions = new List<string>();
 
         static SocialPlatformFactory()
         {
@@ -91,29 +90,18 @@ namespace PS.Social
 
         public void LoadScores(string board, UserScope userScope, TimeScope timeScope, Range range, Action<bool, ILeaderboard> callback)
         {
-            var leaderboard = new SocialLeaderboard { id = board, userScope = userScope, timeScope = timeScope, range = range, title = board };
-            Fill(leaderboard, null);
+            var leaderboard = new SocialLeaderboard { id = board, userScope = userScope, timeScope = timeScope, range = range };
+            Fill(leaderboard);
             callback?.Invoke(true, leaderboard);
         }
 
-        public void LoadScores(string board, Action<IScore[]> callback)
-        {
-            var leaderboard = new SocialLeaderboard { id = board, range = new Range(1, int.MaxValue) };
-            Fill(leaderboard, null);
-            callback?.Invoke(leaderboard.scores);
-        }
-
-        internal void Fill(SocialLeaderboard leaderboard, string[] userFilter)
+        internal void Fill(SocialLeaderboard leaderboard)
         {
             IEnumerable<SocialScore> entries = bestScores.TryGetValue(leaderboard.id ?? "", out var perUser) ? perUser.Values : Enumerable.Empty<SocialScore>();
             if (leaderboard.userScope == UserScope.FriendsOnly)
             {
                 var friendIds = new HashSet<string>(localUser.friends.Select(f => f.id)) { localUser.id };
                 entries = entries.Where(e => friendIds.Contains(e.userID));
-            }
-            if (userFilter != null)
-            {
-                entries = entries.Where(e => userFilter.Contains(e.userID));
             }
             DateTime now = DateTime.UtcNow;
             if (leaderboard.timeScope == TimeScope.Today)
@@ -131,7 +119,6 @@ namespace PS.Social
             int count = Math.Max(0, leaderboard.range.count);
             leaderboard.scores = ranked.Skip(from - 1).Take(count).Cast<IScore>().ToArray();
             leaderboard.localUserScore = ranked.FirstOrDefault(e => e.userID == localUser.id);
-            leaderboard.maxRange = (uint)ranked.Length;
         }
 
         public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback)
@@ -153,20 +140,6 @@ namespace PS.Social
         public bool IsAchievementUnlocked(string achievementId)
         {
             return unlockedAchievements.ContainsKey(achievementId);
-        }
-
-        public void SetAchievements(string[] achievementIds)
-        {
-            achievementDefinitions.Clear();
-            achievementDefinitions.AddRange(achievementIds);
-        }
-
-        public void LoadAchievements(Action<IAchievement[]> callback)
-        {
-            var ids = achievementDefinitions.Union(unlockedAchievements.Keys);
-            var achievements = ids.Select(id => (IAchievement)new SocialAchievement(id, unlockedAchievements.ContainsKey(id),
-                unlockedAchievements.TryGetValue(id, out var date) ? date : default(DateTime))).ToArray();
-            callback?.Invoke(achievements);
         }
     }
 }

@@ -26,10 +26,5 @@ namespace PS.Social
         public string userID { get; set; }
 
         public int rank { get; set; }
-
-        public void ReportScore(Action<bool> callback)
-        {
-            SocialPlatformFactory.Instance.ReportScore(value, leaderboardID, callback);
-        }
     }
 }

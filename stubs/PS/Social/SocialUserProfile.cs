@@ -1,5 +1,4 @@
 // PS.Social stand-in: a user known to the in-memory social platform (plain stand-in).
-using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace PS.Social
@@ -15,11 +14,5 @@ namespace PS.Social
         public string userName { get; set; }
 
         public string id { get; set; }
-
-        public bool isFriend { get; set; }
-
-        public UserState state { get; set; } = UserState.Online;
-
-        public Texture2D image { get; set; }
     }
 }
