@@ -11,24 +11,7 @@ namespace UnityEngine.EventSystems
         None
     }
 
-    public abstract partial class AbstractEventData
-    {
-        protected bool m_Used;
-
-        public virtual bool used => m_Used;
-
-        public virtual void Reset()
-        {
-            m_Used = false;
-        }
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
-    }
-
-    public partial class BaseEventData : AbstractEventData
+    public partial class BaseEventData
     {
         private readonly EventSystem m_EventSystem;
 

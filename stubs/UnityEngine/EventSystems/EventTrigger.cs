@@ -12,21 +12,11 @@ namespace UnityEngine.EventSystems
         PointerDown = 2,
         PointerUp = 3,
         PointerClick = 4,
-        Drag = 5,
-        Drop = 6,
-        Scroll = 7,
-        UpdateSelected = 8,
         Select = 9,
-        Deselect = 10,
-        Move = 11,
-        InitializePotentialDrag = 12,
-        BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        Deselect = 10
     }
 
-    public partial class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IInitializePotentialDragHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, IScrollHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, IMoveHandler, ISubmitHandler, ICancelHandler
+    public partial class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler
     {
         [Serializable]
         public partial class TriggerEvent : UnityEvent<BaseEventData>
@@ -79,16 +69,6 @@ namespace UnityEngine.EventSystems
             Execute(EventTriggerType.PointerExit, eventData);
         }
 
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drag, eventData);
-        }
-
-        public virtual void OnDrop(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drop, eventData);
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             Execute(EventTriggerType.PointerDown, eventData);
@@ -112,46 +92,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnDeselect(BaseEventData eventData)
         {
             Execute(EventTriggerType.Deselect, eventData);
-        }
-
-        public virtual void OnScroll(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Scroll, eventData);
-        }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            Execute(EventTriggerType.Move, eventData);
-        }
-
-        public virtual void OnUpdateSelected(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.UpdateSelected, eventData);
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.InitializePotentialDrag, eventData);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.BeginDrag, eventData);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.EndDrag, eventData);
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.Submit, eventData);
-        }
-
-        public virtual void OnCancel(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.Cancel, eventData);
         }
     }
 }
