@@ -27,7 +27,6 @@ namespace TMPro
             set
             {
                 m_text = value ?? string.Empty;
-                SetVerticesDirty();
             }
         }
 

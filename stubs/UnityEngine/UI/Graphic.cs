@@ -23,7 +23,6 @@ namespace UnityEngine.UI
                 if (m_Color != value)
                 {
                     m_Color = value;
-                    SetVerticesDirty();
                 }
             }
         }
@@ -44,7 +43,6 @@ namespace UnityEngine.UI
                 if (m_Material != value)
                 {
                     m_Material = value;
-                    SetMaterialDirty();
                 }
             }
         }
@@ -67,25 +65,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
 
         public int depth => -1;
-
-        public virtual void SetAllDirty()
-        {
-            SetLayoutDirty();
-            SetVerticesDirty();
-            SetMaterialDirty();
-        }
-
-        public virtual void SetLayoutDirty()
-        {
-        }
-
-        public virtual void SetVerticesDirty()
-        {
-        }
-
-        public virtual void SetMaterialDirty()
-        {
-        }
 
         public virtual void SetNativeSize()
         {

@@ -28,7 +28,6 @@ namespace UnityEngine.UI
                 if (!ReferenceEquals(m_Sprite, value))
                 {
                     m_Sprite = value;
-                    SetAllDirty();
                 }
             }
         }

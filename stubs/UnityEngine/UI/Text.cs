@@ -19,7 +19,6 @@ namespace UnityEngine.UI
             set
             {
                 m_Text = value ?? string.Empty;
-                SetVerticesDirty();
             }
         }
 

@@ -7,18 +7,11 @@ namespace UnityEngine.UI
 {
     public partial class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition
-        {
-            None,
-            Fade
-        }
-
         [Serializable]
         public partial class ToggleEvent : UnityEvent<bool>
         {
         }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -86,7 +79,7 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            PlayEffect(toggleTransition == ToggleTransition.None);
+            PlayEffect(false);
             if (sendCallback)
             {
                 onValueChanged.Invoke(m_IsOn);
