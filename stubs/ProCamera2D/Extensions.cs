@@ -45,14 +45,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
     public partial class ProCamera2DNumericBoundaries : MonoBehaviour
     {
-        public bool UseNumericBoundaries = true;
-        public bool UseTopBoundary;
         public float TopBoundary = 10f;
-        public bool UseBottomBoundary;
         public float BottomBoundary = -10f;
-        public bool UseLeftBoundary;
         public float LeftBoundary = -10f;
-        public bool UseRightBoundary;
         public float RightBoundary = 10f;
     }
 }

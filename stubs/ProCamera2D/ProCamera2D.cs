@@ -200,8 +200,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             var current = (Vector2)transform.position;
             float x = Follow(current.x, CameraTargetPosition.x, ref velocity.x, HorizontalFollowSmoothness, deltaTime);
             float y = Follow(current.y, CameraTargetPosition.y, ref velocity.y, VerticalFollowSmoothness, deltaTime);
-            var limited = ApplyBoundaries(new Vector2(x, y));
-            transform.position = new Vector3(limited.x, limited.y, transform.position.z);
+            transform.position = new Vector3(x, y, transform.position.z);
         }
 
         private static float Follow(float current, float target, ref float speed, float smoothness, float deltaTime)
@@ -235,33 +234,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             any = sumH > 0f || sumV > 0f;
             var here = (Vector2)transform.position;
             return new Vector2(sumH > 0f ? x / sumH : here.x, sumV > 0f ? y / sumV : here.y);
-        }
-
-        private Vector2 ApplyBoundaries(Vector2 position)
-        {
-            var boundaries = GetComponent<ProCamera2DNumericBoundaries>();
-            if (boundaries == null || !boundaries.enabled || !boundaries.UseNumericBoundaries)
-            {
-                return position;
-            }
-            var half = ScreenSizeInWorldCoordinates * 0.5f;
-            if (boundaries.UseLeftBoundary && position.x - half.x < boundaries.LeftBoundary)
-            {
-                position.x = boundaries.LeftBoundary + half.x;
-            }
-            if (boundaries.UseRightBoundary && position.x + half.x > boundaries.RightBoundary)
-            {
-                position.x = boundaries.RightBoundary - half.x;
-            }
-            if (boundaries.UseBottomBoundary && position.y - half.y < boundaries.BottomBoundary)
-            {
-                position.y = boundaries.BottomBoundary + half.y;
-            }
-            if (boundaries.UseTopBoundary && position.y + half.y > boundaries.TopBoundary)
-            {
-                position.y = boundaries.TopBoundary - half.y;
-            }
-            return position;
         }
 
         private void UpdateFades(float deltaTime)
