@@ -6,7 +6,7 @@ public class HighscoreButton : MonoBehaviour
 {
     public void ShowLeaderboard()
     {
-        // Opens the platform leaderboard with this fixed identifier.
-        SocialAccess.Instance.ShowLeaderboard("games.zaltavik.deadlydays.lead");
+        // Opens the platform leaderboard the scores are reported to.
+        SocialAccess.Instance.ShowLeaderboard(LeaderboardManager.leaderboardId);
     }
 }

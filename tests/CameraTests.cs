@@ -60,6 +60,9 @@ namespace Game.Tests
 
             EngineLoop.RunUntil(() => !truck.IsDriving, 10f);
             Assert.True(panAndZoom.AllowPan && panAndZoom.AllowZoom);
+            Input.SetMouseScrollDelta(Vector2.up);
+            EngineLoop.Step(EngineLoop.FrameTime);
+            Assert.True(camera.orthographicSize < 10f);
             EngineLoop.Run(0.5f);
             Assert.True(Target.position.x > entry.x + 4f);
 

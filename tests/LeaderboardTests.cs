@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "1) Player", "1) Player" }, Rows("Win Streak Leaderboard"));
 
             Start.Scenes.Click(GameObject.Find("Highscores"));
-            Assert.Equal("games.zaltavik.deadlydays.lead", SocialAccess.Instance.LastShownLeaderboard);
+            Assert.Equal(LeaderboardManager.leaderboardId, SocialAccess.Instance.LastShownLeaderboard);
         }
 
         [Fact]

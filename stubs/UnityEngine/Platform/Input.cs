@@ -1,4 +1,4 @@
-// Unity engine stand-in: Input, a device whose keys, buttons, axes and pointer the host or a test sets; "Down"/"Up" states last one frame (plain stand-in).
+// Unity engine stand-in: Input, a device whose keys, buttons, axes, wheel and pointer the host or a test sets; "Down"/"Up" states last one frame (plain stand-in).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -85,6 +85,11 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position)
         {
             pointer = position;
+        }
+
+        public static void SetMouseScrollDelta(Vector2 delta)
+        {
+            scroll = delta;
         }
 
         public static void SetAxis(string axisName, float value)
