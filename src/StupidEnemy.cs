@@ -13,6 +13,7 @@ public class StupidEnemy : StupidUnit, IEnemy, IDamageDealer
     [SerializeField] private LayerMask targetLayers;
 
     private int initialLevel;
+    private bool switchedOffAlone;
 
     private static readonly List<Collider2D> overlapCache = new List<Collider2D>();
 
@@ -57,19 +58,25 @@ public class StupidEnemy : StupidUnit, IEnemy, IDamageDealer
 
     /// <summary>
     /// Every spawn, including reuse from the pool, starts at the prefab's level with full health;
-    /// spawners raise the level afterwards.
+    /// spawners raise the level afterwards. The component switched back on alone (as after a jump)
+    /// keeps its level and health.
     /// </summary>
     protected override void onEnable()
     {
-        level = initialLevel;
-        MaxHealth = 0;
-        RefreshStats();
-        CurrentHealth = MaxHealth;
+        if (!switchedOffAlone)
+        {
+            level = initialLevel;
+            MaxHealth = 0;
+            RefreshStats();
+            CurrentHealth = MaxHealth;
+        }
+        switchedOffAlone = false;
         CharacterTargetRegistry.Instance.Add(this);
     }
 
     protected override void onDisable()
     {
+        switchedOffAlone = gameObject.activeInHierarchy;
         CharacterTargetRegistry.Instance.Remove(this);
     }
 

@@ -108,7 +108,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheFrankensteinShedsALimbThatShieldsItUntilKilledAndTheBurgerBossCallsWalkersAsItLosesHealth()
+        public void TheFrankensteinShedsALimbThatShieldsItUntilKilledTheBurgerBossCallsWalkersAsItLosesHealthAndALeaperKeepsItsWoundsThroughItsJumps()
         {
             var (survivor, boss) = CombatTests.ZombieBeside(Start.Scenes.Zombie("frankenstein"), 8f);
             foreach (var held in SurvivorManager.Instance.AliveSurvivorsInTeam)
@@ -137,6 +137,15 @@ namespace Game.Tests
             EngineLoop.Run(0.2f);
             var total = burger.GetComponent<SpawnZombiesUntilDestruction>().ProgressiveNumberOfEnemies;
             Assert.Equal(total / 2, called.OfType<StupidEnemy>().Count(z => Vector2.Distance(z.Position, burger.Position) < 2f));
+
+            var leaper = SquadTests.Zombie(Start.Scenes.Zombie("leaper"), survivor.Position + new Vector3(6f, 0f, 0f), 3);
+            leaper.DealDamage(new Damage { damage = 100f });
+            var wounded = leaper.CurrentHealth;
+            var jumped = false;
+            EngineLoop.RunUntil(() => (jumped |= !leaper.enabled) && leaper.enabled, 15f);
+            Assert.True(jumped);
+            Assert.Equal(3, leaper.Level);
+            Assert.InRange(leaper.CurrentHealth, 1f, wounded);
             Assert.Empty(EngineLoop.Errors);
         }
 
