@@ -13,8 +13,9 @@ namespace Start
         // perks (a lightning storm on random zombies, a berserk rage until the wave is won, a teleport
         // of the squad to the clicked point or back to the truck, an infection that spreads heals
         // from the weakest survivor clicked, unstable medicine for the weakest, a heal drone at each wave start from then on, a
-        // companion dog that comes along on every trip, a guard dog at the clicked point); the
-        // survivor prefab's perks that base items switch on; and the bar and world feedback of items.
+        // companion dog that comes along on every trip, a guard dog at the clicked point), each
+        // upgrade changing its usable or what it spawns while equipped; the survivor prefab's perks
+        // that base items switch on; and the bar and world feedback of items.
         static partial void GameLeveling(GameObject camera, RectTransform canvas)
         {
             var enemies = (LayerMask)(1 << CombatLayer("EnemyUnit"));
@@ -25,22 +26,28 @@ namespace Start
             var lightning = storm.gameObject.AddComponent<ChainLightning>().Set("damage", 30).Set("numberOfLightnings", 5)
                 .Set("lightningStrike", LevelingLightning(enemies, false)).Set("effect", EngineLoop.NewPrefab("Storm", typeof(SpriteRenderer)));
             LevelingEvent(storm).AddListener(at => lightning.LaunchLightningStorm());
+            PowerUpgrade(storm, "lightning_storm", () => lightning.NumberOfLightnings = 8, () => lightning.NumberOfLightnings = 5);
 
+            var rage = (GameObject)Fields.Get(Perk<BerserkerMode>(LevelingBerserk), "prefab");
             var berserk = LevelingPower("berserk", powers, 15).gameObject.AddComponent<GiveAllCharactersPrefab>()
-                .Set("prefab", (GameObject)Fields.Get(Perk<BerserkerMode>(LevelingBerserk), "prefab"))
-                .Set("postProcessSpawnedPrefab", new GOUnityEvent());
+                .Set("prefab", rage).Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(berserk).AddListener(at => berserk.GiveAllCharactersMyPrefab());
+            LevelingUpgrade(berserk, "berserk", () => rage.GetComponent<BerserkerMode>().BuffAdd = 1f, () => rage.GetComponent<BerserkerMode>().BuffAdd = 0.5f);
 
             var teleporter = SquadTeleporter();
+            var jump = SquadTeleporter().GetComponent<CharacterTeleporter>();
             var teleport = LevelingPower("teleport", powers, 10).gameObject.AddComponent<GiveAllCharactersPrefab>()
-                .Set("prefab", teleporter).Set("postProcessSpawnedPrefab", new GOUnityEvent());
+                .Set("prefab", jump.gameObject).Set("postProcessSpawnedPrefab", new GOUnityEvent());
             LevelingEvent(teleport).AddListener(teleport.GiveCharactersTargetedPrefab);
+            LevelingUpgrade(teleport, "teleport", () => jump.SetTeleportDelay(0.5f), () => jump.SetTeleportDelay(1f));
 
             var toTruck = new GOUnityEvent();
             RunOnLoaded(() => toTruck.AddListener(Object.FindObjectOfType<SetTargetToTruck>().SetTargetWhereTruckIs));
+            var ride = SquadTeleporter().GetComponent<CharacterTeleporter>();
             var truckTeleport = LevelingPower("truck_teleport", powers, 5).gameObject.AddComponent<GiveAllCharactersPrefab>()
-                .Set("prefab", SquadTeleporter()).Set("postProcessSpawnedPrefab", toTruck);
+                .Set("prefab", ride.gameObject).Set("postProcessSpawnedPrefab", toTruck);
             LevelingEvent(truckTeleport).AddListener(at => truckTeleport.GiveAllCharactersMyPrefab());
+            LevelingUpgrade(truckTeleport, "truck_teleport", () => ride.SetTeleportDelay(0.5f), () => ride.SetTeleportDelay(1f));
 
             var infection = EngineLoop.NewPrefab("Infection", typeof(Infection));
             var sign = SquadPart("Sign", infection.transform).gameObject.AddComponent<SpriteRenderer>();
@@ -49,25 +56,34 @@ namespace Start
                 .Set("effectLayerMask", survivors).Set("effectInterval", 2f).Set("effectRadius", 2f);
             var infecter = LevelingPower("infection", powers, 10).gameObject.AddComponent<HealInfecter>().Set("infectionPrefab", infection);
             LevelingEvent(infecter).AddListener(infecter.GiveInfection);
+            LevelingUpgrade(infecter, "infection", () => infection.GetComponent<Infection>().IsUpgraded = true, () => infection.GetComponent<Infection>().IsUpgraded = false);
 
             var medicine = LevelingPower("unstable_medicine", powers, 5);
-            var giver = medicine.gameObject.AddComponent<GiveOneCharacterMyPrefab>().Set("prefab", LevelingMedicine());
+            var dose = LevelingMedicine().GetComponent<UnstableMedicine>();
+            var giver = medicine.gameObject.AddComponent<GiveOneCharacterMyPrefab>().Set("prefab", dose.gameObject);
             medicine.Set("positionValidatorProvider", giver);
             LevelingEvent(medicine).AddListener(giver.GivePrefabAtPosition);
+            PowerUpgrade(medicine, "unstable_medicine", () => dose.IsUpgraded = true, () => dose.IsUpgraded = false);
 
             var drone = EngineLoop.NewPrefab("Heal Drone", typeof(SpriteRenderer), typeof(AudioSource), typeof(EntityBuffs), typeof(DroneMovement), typeof(HealDrone));
             drone.GetComponent<HealDrone>().Set("healIntervall", 2f).Set("healRange", 4f).Set("audioSource", drone.GetComponent<AudioSource>()).Set("bulletPrefab", CombatHealingBullet())
                 .Set("bulletspeed", 8f).Set("healAmount", 5).Set("targetSearchLayer", survivors).Set("shootSound", Sound("Heal Shot"));
             var deployer = LevelingPower("heal_drone", powers, 20).gameObject.AddComponent<DroneDeployer>().Set("dronePrefab", drone);
             LevelingEvent(deployer).AddListener(at => deployer.IsActive = true);
+            var healer = drone.GetComponent<HealDrone>();
+            LevelingUpgrade(deployer, "heal_drone", () => (healer.HealAmount, healer.AttackInvervall) = (10, 1f), () => (healer.HealAmount, healer.AttackInvervall) = (5, 2f));
 
+            var dog = LevelingPet("Companion Dog", false);
+            var strongDog = LevelingPet("Strong Companion Dog", false, 2f);
             var companion = LevelingPower("companion", powers, 20).gameObject.AddComponent<CompagnonPetSpawner>()
-                .Set("petPrefab", LevelingPet("Companion Dog", false)).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
+                .Set("petPrefab", dog).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
             LevelingEvent(companion).AddListener(at => companion.IsActive = true);
+            LevelingUpgrade(companion, "companion", () => companion.Set("petPrefab", strongDog), () => companion.Set("petPrefab", dog));
 
             var guard = LevelingPower("guard_dog", powers, 10).gameObject.AddComponent<AtPositionSpawner>()
                 .Set("prefab", LevelingPet("Guard Dog", true)).Set("postProcessInstance", new GOUnityEvent());
             LevelingEvent(guard).AddListener(guard.SpawnAtPosition);
+            LevelingUpgrade(guard, "guard_dog", () => guard.Amount = 2, () => guard.Amount = 1);
 
             RunOnLoaded(() =>
             {
@@ -113,6 +129,11 @@ namespace Start
             return PowerEvent(usable.GetComponent<ClickerUsable>());
         }
 
+        private static void LevelingUpgrade(Component usable, string id, UnityAction equipped, UnityAction unequipped)
+        {
+            PowerUpgrade(usable.GetComponent<ClickerUsable>(), id, equipped, unequipped);
+        }
+
         // A perk on the survivor prefab, off until its base item is in a slot: the item's equip
         // effect switches it on and off, as the prefab's persistent calls do.
         private static void LevelingItemPerk(GameObject survivor, string item, Behaviour perk)
@@ -143,13 +164,14 @@ namespace Start
             perk.enabled = false;
         }
 
-        // A dog that fights zombies; a guard dog leaves after a while or a number of bites.
-        private static GameObject LevelingPet(string name, bool mortal)
+        // A dog that fights zombies; a guard dog leaves after a while or a number of bites; the
+        // companion's upgrade swaps in a dog of twice the bite and health.
+        private static GameObject LevelingPet(string name, bool mortal, float strength = 1f)
         {
             var pet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs), typeof(Animator), typeof(PlayerPetUnit));
             pet.layer = SquadLayer();
             pet.GetComponent<CircleCollider2D>().radius = 0.3f;
-            pet.GetComponent<PlayerPetUnit>().Set("_meleeRange", 0.8f).Set("_damagePerAttack", 5f).Set("_movementSpeed", 3f).Set("_attacksPerSecond", 1f).Set("maxHealth", 60f);
+            pet.GetComponent<PlayerPetUnit>().Set("_meleeRange", 0.8f).Set("_damagePerAttack", 5f * strength).Set("_movementSpeed", 3f).Set("_attacksPerSecond", 1f).Set("maxHealth", 60f * strength);
             pet.AddComponent<AnimatorBasedAttackAnimation>().Set("triggerName", "attack").Set("attackSound", Sound("Bite")).Set("resetDelay", 0.5f);
             if (mortal)
             {

@@ -217,6 +217,13 @@ namespace Game.Tests
             Assert.Equal(12, usable.RequiredAmountOfTokens);
             slot.Equip(null);
             Assert.Equal(20, usable.RequiredAmountOfTokens);
+
+            // A perk power's upgrade too: two guard dogs instead of one.
+            var guard = Start.Scenes.Power("guard_dog");
+            var spawner = SpecialPowerSlotProxy.SearchUsableForPower(guard).GetComponent<AtPositionSpawner>();
+            slot.Equip(guard);
+            guard.IsUpgraded = true;
+            Assert.Equal(2, spawner.Amount);
             Assert.Empty(EngineLoop.Errors);
         }
 
