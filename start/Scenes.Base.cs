@@ -230,6 +230,12 @@ namespace Start
             }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", id == "medkit" ? null : BaseItem(id + "_upgrade"))).Concat(LevelingItems()).ToArray()));
         }
 
+        // The items the copycat may copy whole: those with an upgrade, which Copycat+ equips too.
+        private static BaseItemList CopyableBaseItems()
+        {
+            return ProjectAsset<BaseItemList>("Copyable Base Items", l => l.Set("objects", BaseItems().Objects<BaseItemDefinition>().Where(i => i.Upgrade != null).ToArray<ScriptableObject>()));
+        }
+
         // The base items' effects: the sandbags lower the damage every survivor takes and the burger
         // raises their health after a won wave (effects on the survivor prefab, which the run
         // builds); the other items' logic stands in the base, each switched by its item and upgrade.
@@ -278,7 +284,7 @@ namespace Start
                 .Set("calcUpgradeDescription", BaseItemDescription("calculator_upgrade", ScriptableObject.CreateInstance<CalculatorDescriptionProvider>().Set("statsDescriptionWrapper", "base_items/calculator_speed")));
             ItemEffects(calculator.gameObject, "calculator", calculator.ActivateCalculator, calculator.DeactivateCalculator, calculator.ActivateCalcUpgrade, calculator.DeactivateCalcUpgrade);
 
-            var copycat = ItemLogic<CopycatItemLogic>(root, "copycat").Set("playerInventory", BaseItemInventory()).Set("possibleEquipables", BaseItems()).Set("copyCatItem", BaseItem("copycat"));
+            var copycat = ItemLogic<CopycatItemLogic>(root, "copycat").Set("playerInventory", BaseItemInventory()).Set("possibleEquipables", CopyableBaseItems()).Set("copyCatItem", BaseItem("copycat"));
             foreach (var id in new[] { "copycat", "copycat_upgrade" })
             {
                 BaseItemDescription(id, ScriptableObject.CreateInstance<CopycatDescriptionProvider>().Set("copiedDescriptionWrapper", "base_items/copied").Set("copiedDescriptionColor", Color.yellow));

@@ -105,6 +105,27 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
+        // Copycat+ copies the day's item with its upgrade, and the next day's once the truck is home.
+        [Fact]
+        public void TheUpgradedCopycatEquipsTheDaysItemWithItsUpgradeOnEachDay()
+        {
+            Load("Game");
+            EngineLoop.Run(0.5f);
+            UiKitTests.Found(Start.Scenes.BaseItem("copycat"));
+            Start.Scenes.BaseItem("copycat").IsUpgraded = true;
+            Pick(0, "copycat");
+            var copycat = Find<CopycatItemLogic>();
+            var first = copycat.ChosenItem;
+            Assert.True(first.IsEquipped && first.Upgrade.IsEquipped);
+
+            Start.Scenes.ClickStartWave();
+            EngineLoop.RunUntil(() => RAGameManager.FindInstance().WaveInfo.IsWaveRunning, 30f);
+            WaveTests.ReturnByTruck();
+            Assert.NotSame(first, copycat.ChosenItem);
+            Assert.True(copycat.ChosenItem.IsEquipped && copycat.ChosenItem.Upgrade.IsEquipped);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         // Picks the item with the given id, or the empty cell for null, for the given slot.
         internal static void Pick(int slot, string item)
         {
