@@ -226,7 +226,7 @@ namespace Start
         {
             return ProjectAsset<BaseItemList>("Base Items", l => l.Set("objects", new[]
             {
-                "medkit", "sandbags", "generator", "burger", "calculator", "copycat", "domino", "recycler", "funnel", "scissors", "lucky_coin"
+                "medkit", "sandbags", "burger", "calculator", "copycat", "domino", "recycler", "funnel", "scissors", "lucky_coin"
             }.Select(id => (ScriptableObject)BaseItem(id).Set("upgrade", id == "medkit" ? null : BaseItem(id + "_upgrade"))).Concat(LevelingItems()).ToArray()));
         }
 
