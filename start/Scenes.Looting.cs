@@ -242,16 +242,19 @@ namespace Start
             car.gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
         }
 
+        // The shine over a lot, which the house spawner may fill with a lootable house; cleaned up
+        // as the wave begins where the lot holds no house with loot (by the tile map, which holds
+        // the tiles).
+        public static void LootShine(Transform lot)
+        {
+            new GameObject("Loot Shine", typeof(SpriteRenderer), typeof(LootShine)).transform.SetParent(lot, false);
+        }
+
         // What a house block holds besides its houses: a tree whose fruit a survivor shakes down
         // (more on a rare map), leaving a stump, and a treasure that only a survivor whose skill
-        // reached its top level finds; the shine over each house with loot, cleaned up as the wave
-        // begins where a house holds none (by the tile map, which holds the tiles).
+        // reached its top level finds.
         public static void LootTileLootables(Transform tile)
         {
-            foreach (var house in tile.GetComponentsInChildren<CompositePrefab>())
-            {
-                new GameObject("Loot Shine", typeof(SpriteRenderer), typeof(LootShine)).transform.SetParent(house.transform, false);
-            }
             var pickups = LootPickups();
             var tree = Lootable<LootableTree>("Lootable Tree", 2f, new Vector2(1f, 1f), tile);
             tree.transform.localPosition = new Vector3(5f, 5f, 0f);

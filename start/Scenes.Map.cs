@@ -74,7 +74,7 @@ namespace Start
                 var name = directions.Length == 0 ? "House Block" : (directions.Length == 1 ? "Dead End " : "Road ") + string.Join(" ", directions);
                 var tile = MapTile(name, obstacles, directions);
                 MapHouse(tile.transform, new Vector2(2f, 8f), obstacles, nightLight, true);
-                MapHouse(tile.transform, new Vector2(8f, 8f), obstacles, nightLight, false);
+                MapHouse(tile.transform, new Vector2(8f, 8f), obstacles, nightLight, true);
                 MapPoint<HazardSpawnPoint>("Hazard Spawn", tile.transform, new Vector2(2f, 2f)).Set("possiblehazardPrefabs", new[] { hazard });
                 MapPoint<CrateSpawnPoint>("Crate Spawn", tile.transform, new Vector2(8f, 2f));
                 MapPoint<BillBoardSpawnPoint>("Billboard Spawn", tile.transform, new Vector2(8f, 3.5f)).gameObject.AddComponent<DestroyOutsideOfPlayableArea>();
@@ -141,8 +141,8 @@ namespace Start
             return root;
         }
 
-        // A house on a corner lot: its walls, door, banner and window, and the site the house
-        // spawner may turn into a lootable house; on a survivor lot the survivor who may wait
+        // A house on a corner lot: its walls, door, banner, window and loot shine, and the site the
+        // house spawner may turn into a lootable house; on a survivor lot the survivor who may wait
         // inside, with the zombies lurking around the house then.
         private static Transform MapHouse(Transform tile, Vector2 position, int obstacles, GameObject nightLight, bool survivorLot)
         {
@@ -154,6 +154,7 @@ namespace Start
             banner.GetComponent<LootableHouseFeedback>()
                 .Set("lootBanner", MapPiece("Loot Banner", banner.transform, Vector2.zero, typeof(SpriteRenderer)))
                 .Set("helpBanner", MapPiece("Help Banner", banner.transform, Vector2.zero, typeof(SpriteRenderer)));
+            LootShine(house);
             if (!survivorLot)
             {
                 return house;

@@ -95,6 +95,7 @@ namespace Game.Tests
             var houses = UnityEngine.Object.FindObjectsOfType<LootableHouse>().Where(h => h.GetComponentInParent<DestroyIfNotFrontFacing>() != null).ToArray();
             Assert.InRange(houses.Length, 1, 5);
             Assert.All(houses, h => Assert.NotEmpty(h.ContainedPrefabs));
+            Assert.All(houses, h => Assert.NotNull(h.GetComponentInParent<CompositePrefab>().GetComponentInChildren<LootShine>()));
             var waiting = UnityEngine.Object.FindObjectsOfType<SurvivorHouseLootRepresentation>()
                 .Single(s => ((GameObject)Fields.Get(s, "characterContainer")).activeSelf);
             var house = houses.Single(h => h.GetComponentInParent<CompositePrefab>() == waiting.GetComponentInParent<CompositePrefab>());
