@@ -26,7 +26,7 @@ namespace Start
             var lightning = storm.gameObject.AddComponent<ChainLightning>().Set("damage", 30).Set("numberOfLightnings", 5)
                 .Set("lightningStrike", LevelingLightning(enemies, false)).Set("effect", EngineLoop.NewPrefab("Storm", typeof(SpriteRenderer)));
             LevelingEvent(storm).AddListener(at => lightning.LaunchLightningStorm());
-            PowerUpgrade(storm, "lightning_storm", () => lightning.NumberOfLightnings = 8, () => lightning.NumberOfLightnings = 5);
+            LevelingUpgrade(storm, "lightning_storm", () => lightning.NumberOfLightnings = 8, () => lightning.NumberOfLightnings = 5);
 
             var rage = (GameObject)Fields.Get(Perk<BerserkerMode>(LevelingBerserk), "prefab");
             var berserk = LevelingPower("berserk", powers, 15).gameObject.AddComponent<GiveAllCharactersPrefab>()
@@ -63,7 +63,7 @@ namespace Start
             var giver = medicine.gameObject.AddComponent<GiveOneCharacterMyPrefab>().Set("prefab", dose.gameObject);
             medicine.Set("positionValidatorProvider", giver);
             LevelingEvent(medicine).AddListener(giver.GivePrefabAtPosition);
-            PowerUpgrade(medicine, "unstable_medicine", () => dose.IsUpgraded = true, () => dose.IsUpgraded = false);
+            LevelingUpgrade(medicine, "unstable_medicine", () => dose.IsUpgraded = true, () => dose.IsUpgraded = false);
 
             var drone = EngineLoop.NewPrefab("Heal Drone", typeof(SpriteRenderer), typeof(AudioSource), typeof(EntityBuffs), typeof(DroneMovement), typeof(HealDrone));
             drone.GetComponent<HealDrone>().Set("healIntervall", 2f).Set("healRange", 4f).Set("audioSource", drone.GetComponent<AudioSource>()).Set("bulletPrefab", CombatHealingBullet())
