@@ -78,7 +78,7 @@ namespace Start
             var companion = LevelingPower("companion", powers, 20).gameObject.AddComponent<CompagnonPetSpawner>()
                 .Set("petPrefab", dog).Set("spawnSound", Sound("Bark")).Set("despawnSound", Sound("Whine"));
             LevelingEvent(companion).AddListener(at => companion.IsActive = true);
-            LevelingUpgrade(companion, "companion", () => companion.Set("petPrefab", strongDog), () => companion.Set("petPrefab", dog));
+            LevelingUpgrade(companion, "companion", () => LevelingPetSwap(companion, strongDog), () => LevelingPetSwap(companion, dog));
 
             var guard = LevelingPower("guard_dog", powers, 10).gameObject.AddComponent<AtPositionSpawner>()
                 .Set("prefab", LevelingPet("Guard Dog", true)).Set("postProcessInstance", new GOUnityEvent());
@@ -166,6 +166,17 @@ namespace Start
 
         // A dog that fights zombies; a guard dog leaves after a while or a number of bites; the
         // companion's upgrade swaps in a dog of twice the bite and health.
+        // The companion's dog from now on: a dog already out goes and one of the new prefab comes.
+        private static void LevelingPetSwap(CompagnonPetSpawner companion, GameObject pet)
+        {
+            companion.Set("petPrefab", pet);
+            if (companion.IsActive)
+            {
+                companion.IsActive = false;
+                companion.IsActive = true;
+            }
+        }
+
         private static GameObject LevelingPet(string name, bool mortal, float strength = 1f)
         {
             var pet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs), typeof(Animator), typeof(PlayerPetUnit));

@@ -224,6 +224,17 @@ namespace Game.Tests
             slot.Equip(guard);
             guard.IsUpgraded = true;
             Assert.Equal(2, spawner.Amount);
+
+            // The companion's upgrade reaches the dog that is already out: twice the bite.
+            slot.Equip(Start.Scenes.Power("companion"));
+            StartWaveFromBase();
+            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
+            Start.Scenes.ClickOnMap(Find<SurvivorTruck>().transform.position + Vector3.down * 3f);
+            EngineLoop.Run(0.5f);
+            Assert.Equal(5f, Start.Fields.Get(Find<PlayerPetUnit>(), "_damagePerAttack"));
+            Start.Scenes.Power("companion").IsUpgraded = true;
+            EngineLoop.Run(0.5f);
+            Assert.Equal(10f, Start.Fields.Get(Find<PlayerPetUnit>(), "_damagePerAttack"));
             Assert.Empty(EngineLoop.Errors);
         }
 
