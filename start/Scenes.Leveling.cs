@@ -164,8 +164,6 @@ namespace Start
             perk.enabled = false;
         }
 
-        // A dog that fights zombies; a guard dog leaves after a while or a number of bites; the
-        // companion's upgrade swaps in a dog of twice the bite and health.
         // The companion's dog from now on: a dog already out goes and one of the new prefab comes.
         private static void LevelingPetSwap(CompagnonPetSpawner companion, GameObject pet)
         {
@@ -177,6 +175,8 @@ namespace Start
             }
         }
 
+        // A dog that fights zombies; a guard dog leaves after a while or a number of bites; the
+        // companion's upgrade swaps in a dog of twice the bite and health.
         private static GameObject LevelingPet(string name, bool mortal, float strength = 1f)
         {
             var pet = EngineLoop.NewPrefab(name, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Seeker), typeof(AIPathDD), typeof(EntityBuffs), typeof(Animator), typeof(PlayerPetUnit));

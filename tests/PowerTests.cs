@@ -227,9 +227,8 @@ namespace Game.Tests
 
             // The companion's upgrade reaches the dog that is already out: twice the bite.
             slot.Equip(Start.Scenes.Power("companion"));
-            StartWaveFromBase();
-            Start.Scenes.Click(Slots().SpawnedItems[0].MyButton);
-            Start.Scenes.ClickOnMap(Find<SurvivorTruck>().transform.position + Vector3.down * 3f);
+            Start.Scenes.ClickStartWave();
+            Start.Scenes.UsePowerOnMap();
             EngineLoop.Run(0.5f);
             Assert.Equal(5f, Start.Fields.Get(Find<PlayerPetUnit>(), "_damagePerAttack"));
             Start.Scenes.Power("companion").IsUpgraded = true;
