@@ -86,10 +86,9 @@ public abstract class AbstractBullet : MonoBehaviour {
 
     protected void clearTrail() {
         myTrailTransform = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(trailPrefab);
-        myTrailTransform.position = myTransform.position;
-        // Checked after the position has already been assigned, so a null instance from the pool
-        // throws before reaching this check.
+        // Checked before the position is assigned, since the pool may return no instance.
         if (myTrailTransform != null) {
+            myTrailTransform.position = myTransform.position;
             if (myTrailTransform.TryGetComponent<TrailRenderer>(out var trail)) {
                 trail.Clear();
             }
@@ -167,9 +166,8 @@ public abstract class AbstractBullet : MonoBehaviour {
             filter.SetLayerMask(mask);
             filter.useTriggers = false;
 
-            // The cast length equals the speed value, which is one second of travel, not a single
-            // step.
-            int hits = Physics2D.Raycast(myTransform.position, delta, filter, tmpRaycastList, currentVelocity);
+            // The cast length equals the distance covered in a single physics step.
+            int hits = Physics2D.Raycast(myTransform.position, delta, filter, tmpRaycastList, currentVelocity * Time.fixedDeltaTime);
             
             for (var index = 0; index < hits; index++) {
                 hitAction?.Invoke(tmpRaycastList[index].collider);
