@@ -27,6 +27,9 @@ public class ActivatableCostDisplay : MonoBehaviour {
     }
 
     void OnDestroy() {
+        if (gameManager != null) {
+            gameManager.WaveStarted -= UpdateCost;
+        }
         // If Start never found an activatable, there is nothing to unsubscribe.
         if (activatable == null) {
             return;
