@@ -121,11 +121,12 @@ namespace Assets.Scripts.Daily
                 this.weaponInventory.AddToInventory(wp, true);
             }
             
-            // The repaired count is reapplied to the first weapons in OrderedWeapons order rather
-            // than to the replaced ones, and this list includes weapons of the ignored rarity.
+            // The repaired count is reapplied to the first replaced weapons in OrderedWeapons order;
+            // weapons of the ignored rarity are skipped.
             var weps = InventoryWeapon.OrderedWeapons(this.weaponInventory.EquipablesInInventory.OfType<InventoryWeapon>()).ToArray();
+            var replacedWeps = weps.Where(w => w.BuildInformation.WeaponType.Rarity != ignoredRarity).ToArray();
             for (int i = 0; i < repairedWeaponCount; i++)
-                weps[i].Repair(true);
+                replacedWeps[i].Repair(true);
 
             // Survivors who had a weapon get one from the same ordered list; this assumes at least
             // as many weapons as such survivors.
