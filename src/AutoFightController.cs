@@ -118,6 +118,7 @@ public class AutoFightController : MonoBehaviour
         // before farther ones are seen.
         float range = Mathf.Min(2f, weaponRange);
         IEnemy foundEnemy = null;
+        float previousRange;
 
         do
         {
@@ -146,10 +147,11 @@ public class AutoFightController : MonoBehaviour
                 return foundEnemy;
             }
 
-            // The loop stops once the doubled radius reaches weaponRange, so the last ring can
-            // fall short of the full range. With range 5: radii 2 and 4 are tried, and 8 ends it.
-            range *= 2f;
-        } while (range < weaponRange);
+            // The doubled radius is capped at weaponRange, so the last ring covers the full
+            // range. With range 5: radii 2, 4 and 5 are tried.
+            previousRange = range;
+            range = Mathf.Min(range * 2f, weaponRange);
+        } while (range > previousRange);
 
         return null;
     }

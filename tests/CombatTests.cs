@@ -128,6 +128,24 @@ namespace Game.Tests
             Assert.All(hits.Zip(swings), pair => Assert.InRange(pair.First - pair.Second, 0f, 0.2f));
         }
 
+        [Fact]
+        public void ASurvivorHeldInPlaceFacesAZombieNearTheEdgeOfItsWeaponsRange()
+        {
+            var (survivor, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 0f);
+            foreach (var held in SurvivorManager.Instance.AliveSurvivorsInTeam.Skip(1))
+            {
+                HoldStill(held);
+            }
+            survivor.AutonomousLocks.Add(survivor);
+            survivor.ForceTarget(null);
+            var range = survivor.Character.Stats.WeaponItemSlot.Range;
+            zombie.transform.position = survivor.Position + new Vector3(range - 0.1f, 0f, 0f);
+
+            EngineLoop.Run(0.2f);
+            Assert.Equal(zombie, survivor.GetComponent<AutoFightController>().CurrentlyFacedEnemy);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
         // The survivor stops, goes after nothing and fires at nothing by itself, as if the player held it.
         internal static void HoldStill(CharacterBehaviour survivor)
         {
