@@ -285,7 +285,6 @@ public class BackToTruckButton : MonoBehaviour
 		if (Pressable && gameObject.activeInHierarchy)
 		{
 			backToTruckManager.ButtonWasPressed();
-			GameObjectSingleton<BackToTruckManager>.Instance.TriggerReturn();
 		}
 	}
 

@@ -118,6 +118,8 @@ namespace Game.Tests
             Assert.True(group.interactable);
             var won = 0;
             RAGameManager.FindInstance().WaveWon += w => won++;
+            var recalls = 0;
+            Find<BackToTruckManager>().OnCompleted += () => recalls++;
             Start.Scenes.Click(button);
             EngineLoop.Run(1f);
             Assert.True(Find<BackToBaseHoldInfoBubble>().IsExpanded);
@@ -126,6 +128,7 @@ namespace Game.Tests
             Assert.Equal(0, won);
             EngineLoop.Run(2f);
             Assert.Equal(1, won);
+            Assert.Equal(1, recalls);
         }
     }
 }
