@@ -77,7 +77,7 @@ public class Bullet : AbstractBullet, IShootable, IDamageTypable {
             }
 
             // Extra fire damage is dealt only within normal range, before falloff starts.
-            if (damageFallOffFactor == 0 && WeaponBuffAccounting.HasBuff(Buff.BonusDmgMulti)) {
+            if (damageFallOffFactor == 0 && WeaponBuffAccounting.ReadBuffSum(Buff.BonusDmgMulti) > 0f) {
                 dealFireDamage(target);
             }
 
