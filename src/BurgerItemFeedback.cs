@@ -67,9 +67,11 @@ public class BurgerItemFeedback : MonoBehaviour
         cachedSurvivors.Remove(survivorA);
         var healthItem = survivorA.GetComponent<IncreaseMaxHealthOnWaveWon>();
         if (healthItem == null) {
+            ShowRandomFeedback();
             return;
         }
         if (healthItem.HealthToIncrease <= 0) {
+            ShowRandomFeedback();
             return;
         }
             
