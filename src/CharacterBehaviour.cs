@@ -65,7 +65,7 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
             var newTarget = value;
             _currentTarget = newTarget;
 
-            if (previousTarget != null && previousTarget != newTarget) HandlerForTarget(previousTarget).Quit(previousTarget);
+            if (previousTarget != null && previousTarget != newTarget) HandlerForTarget(previousTarget)?.Quit(previousTarget);
 
             currentTargetGO = (newTarget as MonoBehaviour)?.gameObject;
 
@@ -310,7 +310,7 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
         }
 
         // With no candidates this stores the floor or float.MinValue and the result is null, which
-        // clears the current target.
+        // clears the current target unless a floor is set.
         currentTargetPriority = bestPriority;
 
         return bestTarget;
@@ -491,7 +491,8 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
         // runs.
         if (currentFrame == lastReEvaluationFrame) return;
 
-        CurrentTarget = mostImportantTarget(radius);
+        var bestTarget = mostImportantTarget(radius);
+        if (bestTarget != null || filterPriorityBelow == -1) CurrentTarget = bestTarget;
 
 
         lastReEvaluationFrame = currentFrame;
@@ -524,11 +525,11 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
 
         // The claim moves only when the limited target changes, so each character holds at most
         // one claim at a time.
-        if (limitedTarget != null && limitedTarget != lastTargetLimit)
+        if (limitedTarget != lastTargetLimit)
         {
             lastTargetLimit?.Claimers.Remove(this);
 
-            limitedTarget.Claimers.Add(this);
+            limitedTarget?.Claimers.Add(this);
         }
 
         lastTargetLimit = limitedTarget;
@@ -539,6 +540,7 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
         // The claim is released before the target is cleared so the slot frees up for other
         // characters.
         lastTargetLimit?.Claimers.Remove(this);
+        lastTargetLimit = null;
         CurrentTarget = null;
         currentTargetGO = null;
     }
