@@ -162,10 +162,14 @@ public class CharacterPortrait : AbstractSlotIcon
 
     private void OnNewLeaderAssigned(CharacterBehaviour leader)
     {
-        // isLeader is only ever set to true here; a portrait that loses leadership keeps the flag.
+        // isLeader follows whether this portrait's character is the newly assigned leader.
         if (leader == CharacterReference)
         {
             isLeader = true;
+        }
+        else
+        {
+            isLeader = false;
         }
     }
 
