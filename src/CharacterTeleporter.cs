@@ -83,7 +83,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
             DOTween.To(() => t._Fade, x => t._Fade = x, 1f, teleportDelay);
         }
 
-        DOVirtual.DelayedCall(teleportDelay, performTeleport);
+        cleanUpTween = DOVirtual.DelayedCall(teleportDelay, performTeleport);
     }
 
     private void performTeleport()
@@ -110,7 +110,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
             pathfinder.Teleport(teleportTarget, true);
             foreach (var te in teleportEffects)
             {
-                te._Fade = 0f;
+                te._Fade = 1f;
                 DOTween.To(() => te._Fade, x => te._Fade = x, 0f, t);
             }
 
@@ -133,7 +133,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
 
     private void OnDestroy()
     {
-        // Kills the pending clean-up so it does not run on a destroyed object.
+        // Kills the pending teleport or clean-up so it does not run on a destroyed object.
         cleanUpTween?.Kill();
     }
 
