@@ -172,7 +172,10 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 		{
 			// The raw seed from the server is expanded locally into the full day, so every client
 			// derives the same content from one seed.
-			CurrentDailyModeInformation = ((d != null) ? ModeInformationForDay(d.seed, d.started, d.version) : null);
+			if (!(Active && CurrentDailyModeInformation != null))
+			{
+				CurrentDailyModeInformation = ((d != null) ? ModeInformationForDay(d.seed, d.started, d.version) : null);
+			}
 			if (d != null)
 			{
 				connectionTimeout.CancelTimeoutRoutine();
