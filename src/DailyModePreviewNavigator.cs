@@ -126,6 +126,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
         {
             Button button = myNavigatables[i].MyButton;
             Navigation nav = button.navigation;
+            nav.mode = Navigation.Mode.Explicit;
             if (currentContainer.vertical)
             {
                 // In a vertical list the last icon moves down into the next container's first
@@ -135,7 +136,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
                     Button nextVerticalButton = myNavigatables[(i) + 1].MyButton;
                     nav.selectOnDown = nextVerticalButton;
                 }
-                else if (nextContainer != null)
+                else if (nextContainer != null && nextNavigatables.Length > 0)
                 {
                     Button nextButton = nextNavigatables[0].MyButton;
                     nav.selectOnDown = nextButton;
