@@ -20,6 +20,9 @@ public class DamageReturn : MonoBehaviour
 
     private ItemFeedbackManager itemFeedbackManager;
 
+    // Set while a reflected hit is being dealt, so that a reflected hit is not reflected again.
+    private static bool isReturningDamage;
+
     void OnEnable()
     {
         myCharacter = GetComponent<CharacterBehaviour>();
@@ -48,8 +51,21 @@ public class DamageReturn : MonoBehaviour
         itemFeedbackManager.PlaceWorldFeedbackOnPivot(itemRef.Icon, feedbackShowTime, (damagable as MonoBehaviour).transform, false);
 
         // The reflected damage is scaled by the factor; a factor of 0.5 turns 10 damage into 5.
+        if (isReturningDamage)
+        {
+            return;
+        }
+
         var returnDamage = damage;
         returnDamage.damage *= returnFactor;
-        (damage.dealer as IDamagable)?.DealDamage(returnDamage);
+        isReturningDamage = true;
+        try
+        {
+            (damage.dealer as IDamagable)?.DealDamage(returnDamage);
+        }
+        finally
+        {
+            isReturningDamage = false;
+        }
     }
 }
