@@ -426,7 +426,7 @@ public class DayTrackingPersistency : ScriptableObject, ISubPersistencyModule
 				dynamicDefinitions[i] = items.FirstOrDefault(item => item.GUID == lookupIds[i]);
 			}
 
-			AddItemsForDay(kv.Key, dynamicDefinitions);
+			AddItemsForDay(kv.Key, dynamicDefinitions.Where(definition => definition != null).ToArray());
 		}
 	}
 
