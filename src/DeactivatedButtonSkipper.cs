@@ -67,7 +67,7 @@ public class DeactivatedButtonSkipper : MonoBehaviour
             if (found != null)
             {
                 var skipper = found.GetComponent<DeactivatedButtonSkipper>();
-                if (skipper != null)
+                if (skipper != null && skipper != this && !chain.Contains(skipper))
                 {
                     chain.Add(skipper);
                     originSelectable = found;
