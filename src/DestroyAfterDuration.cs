@@ -41,6 +41,12 @@ public class DestroyAfterDuration : MonoBehaviour
             DestroyAfterSeconds(Duration);
     }
 
+    private void OnDisable()
+    {
+        // Unity stops coroutines when the object is disabled, so the handle is no longer valid.
+        destroyingRoutine = null;
+    }
+
     public void DestroyAfterSeconds(float timeToDestroy)
     {
         destroyingRoutine = StartCoroutine(delayedDestroy(timeToDestroy));
