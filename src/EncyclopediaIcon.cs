@@ -162,8 +162,9 @@ public class EncyclopediaIcon : AbstractSelectableIcon
             LegendaryBorder.SetActive(true);
 	        LegendaryBackground.SetActive(true);
 
-            // Removing the handler first would keep repeated SetEntry calls from subscribing the
+            // Removing the handler first keeps repeated SetEntry calls from subscribing the
             // same handler twice.
+            skinPersistency.OnStartSkinSet -= OnStartSkinSet;
             skinPersistency.OnStartSkinSet += OnStartSkinSet;
             OnStartSkinSet(skinPersistency.StartSkinId);
         }
