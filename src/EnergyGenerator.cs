@@ -46,6 +46,9 @@ public class EnergyGenerator : MonoBehaviour
 
     private void OnTokensWereUsed()
     {
+        if (energyTweener == null || !energyTweener.IsActive())
+            return;
+
         StopProvidingEnergy(0);
         StartProvidingEnergy(0);
     }
