@@ -57,10 +57,11 @@ public class FactoryChainGenerator : MonoBehaviour
     {
         // find initial central point for ending production line
         List<FactoryCentralPoint> validConnections = centralPoints.Where(t => t.connections.Count > 0).ToList();
-        // This index is into the filtered list but is later compared against indices in
-        // centralPoints; the two match only when every point has connections.
+        // This index starts in the filtered list and is then mapped to the matching index in
+        // centralPoints, which is what the later comparisons use.
         int selectedPointIndex = UnityEngine.Random.Range(0, validConnections.Count);
         FactoryCentralPoint initialPoint = validConnections[selectedPointIndex];
+        selectedPointIndex = centralPoints.FindIndex(t => t.transform == initialPoint.transform);
         
         // set end
         FactoryConnection initialConnection = initialPoint.connections[UnityEngine.Random.Range(0, initialPoint.connections.Count)];
