@@ -164,6 +164,7 @@ public class FoodResourceEffect : MonoBehaviour
 
     private void OnArrivedAtBase()
     {
+        CalculateSurvivors();
         DOVirtual.DelayedCall(1f, PerformFoodDistribution, false);
     }
 
