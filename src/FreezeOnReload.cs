@@ -46,8 +46,8 @@ public class FreezeOnReload : IWeaponMod
 
         for (var i = 0; i < numberOfColliders; ++i)
         {
-            if (!allocedCollider2D[i].TryGetComponent(out StupidEnemy enemy)) return;
-            if (!enemy.TryGetComponent(out EntityBuffs enemybuff)) return;
+            if (!allocedCollider2D[i].TryGetComponent(out StupidEnemy enemy)) continue;
+            if (!enemy.TryGetComponent(out EntityBuffs enemybuff)) continue;
 
             enemybuff.BuffAccounting.AddBuff(this, (int) BuffType.Speed, 0);
 
