@@ -198,7 +198,7 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
     {
         // Temporary amounts are moved into the queues before anything is spawned, so this round's
         // earnings are included.
-        if (gameBalance.TemporaryBalance.Parts != 0 || gameBalance.TemporaryBalance.Food != 0)
+        if (gameBalance.TemporaryBalance.Parts != 0 || gameBalance.TemporaryBalance.Food != 0 || gameBalance.TemporaryBalance.Tools != 0)
         {
             ClaimTemporaryBalance();
         }
