@@ -80,6 +80,7 @@ public class GameTimeDisplay : MonoBehaviour
         waveTime.color = daytimeColor;
         // Refreshes right away whenever the wave time is set again, not only on the one-second
         // tick.
+        gameManager.OnNewWaveTimeSet -= RefreshTimeVisual;
         gameManager.OnNewWaveTimeSet += RefreshTimeVisual;
         StartCoroutine(DayTimerUpdate());
     }
