@@ -191,7 +191,7 @@ public class GameplayControllerCharacterSelector : MonoBehaviour
         if (active)
         {
             // Releasing the button, or the teacher bubble opening, ends selection mode.
-            if (inputInformation.GetButtonUp(buttonKey) || teacherBubble.IsExpanded)
+            if (inputInformation.GetButtonUp(buttonKey) || (teacherBubble != null && teacherBubble.IsExpanded))
             {
                 DeselectCharacter();
                 CancelSelectableMode();
