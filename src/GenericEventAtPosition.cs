@@ -17,6 +17,7 @@ public class GenericEventAtPosition : MonoBehaviour
         if (isActive)
         {
             eventOnMousePosition.Invoke(position);
+            TriggeredEventAtPosition?.Invoke(position);
         }
     }
 }
