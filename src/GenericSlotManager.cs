@@ -24,7 +24,7 @@ public abstract class GenericSlotManager<TSlotType, TContentType> : ScriptableOb
     /// Assumes the unlocked slots form a prefix, so the count is also the index of the next locked
     /// slot.
     /// </summary>
-    public TSlotType NextLockedSlot => UnlockedSlotCount < NumSlots ? Slots[UnlockedSlotCount] : default;
+    public TSlotType NextLockedSlot => UnlockedSlotCount < Slots.Length ? Slots[UnlockedSlotCount] : default;
 
     public event Action<TSlotType> OnSlotUnlocked;
 
