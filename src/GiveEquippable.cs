@@ -99,6 +99,8 @@ public class GiveEquippable : GenericEventMission, ILockableMission
                 {
                     // Items already in the inventory are excluded so that each pick is a new item.
                     var selection = item.possibleItemList.Objects<BaseItemDefinition>().Except(item.inventory.EquipablesInInventory).ToArray();
+                    if (selection.Length == 0)
+                        continue;
                     var select = selection[randomGenerator.Next(0, selection.Length)] as BaseItemDefinition;
                     
                     item.inventory.AddToInventory(select);
@@ -107,6 +109,8 @@ public class GiveEquippable : GenericEventMission, ILockableMission
                 else if (allPoosibleitems[0] is SpecialPowerDefinition)
                 {
                     var selection = item.possibleItemList.Objects<SpecialPowerDefinition>().Except(item.inventory.EquipablesInInventory).ToArray();
+                    if (selection.Length == 0)
+                        continue;
                     var select = selection[randomGenerator.Next(0, selection.Length)] as SpecialPowerDefinition;
 
                     item.inventory.AddToInventory(select);
