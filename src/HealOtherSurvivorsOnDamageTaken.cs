@@ -108,10 +108,13 @@ public class HealOtherSurvivorsOnDamageTaken : MonoBehaviour
         {
             return;
         }
-        // Heals every tracked survivor, including those at full health, yet splits by the
-        // missing-health count only.
+        // Heals only the survivors counted as missing health, matching the split above.
         foreach (var survivor in otherSurvivors)
         {
+            if (survivor.RemainingLifePercentage > .99f)
+            {
+                continue;
+            }
             survivor.Character.Stats.Heal(flooredHealing);
             storedHealing -= flooredHealing;
         }
