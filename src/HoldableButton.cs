@@ -31,6 +31,7 @@ public class HoldableButton : MonoBehaviour
         downEntry.eventID = EventTriggerType.PointerDown;
         downEntry.callback.AddListener((d) =>
         {
+            if (!myButton.IsInteractable()) return;
             myButton.onClick.Invoke();
             startAutoClick();
         });
