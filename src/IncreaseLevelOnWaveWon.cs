@@ -95,7 +95,7 @@ public class IncreaseLevelOnWaveWon : MonoBehaviour
         characters = GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam;
         // Survivors at level 19 are skipped for highest and lowest picks; levelling all includes
         // them.
-        var sorted = characters.OrderBy(t => t.Character.Stats.Level).Where(t => t.Character.Stats.Level != 19);
+        var sorted = characters.OrderBy(t => t.Character.Stats.Level).Where(t => t.Character.Stats.Level != 19).ToArray();
 
         // Options stack: with all and highest set, the highest eligible survivor gains two levels.
         if (levelAll)
