@@ -37,6 +37,7 @@ public class InitialRunSpecializationItemProvider : MonoBehaviour
 		var rng = new RandomNumberGeneration.Random(runSpec.CurrentLevel);
 		var equipables = new[] {initialPower};
 		BaseItemDefinition[] baseItems = { };
+		var itemsAlreadyAdded = false;
 
 		if (GameObjectSingleton<DailyModeController>.Instance.Active) {
 			equipables = GameObjectSingleton<DailyModeController>.Instance.CurrentDailyModeInformation.Powers;
@@ -79,6 +80,7 @@ public class InitialRunSpecializationItemProvider : MonoBehaviour
 				}
 
 				baseItems = runSpec.Initials.OfType<BaseItemDefinition>().ToArray();
+				itemsAlreadyAdded = true;
 			}
 		}
 
@@ -86,7 +88,9 @@ public class InitialRunSpecializationItemProvider : MonoBehaviour
 		// unequipped.
 		for (var i = 0; i < baseItems.Length; i++) {
 			var baseItem = baseItems[i];
-			itemInventory.AddToInventory(baseItem);
+			if (!itemsAlreadyAdded) {
+				itemInventory.AddToInventory(baseItem);
+			}
 			if (itemSlotManager.Slots.Length > i) {
 				var baseItemSlot = itemSlotManager.Slots[i];
 				baseItemSlot.Unlock();
