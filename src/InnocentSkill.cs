@@ -7,6 +7,7 @@ public class InnocentSkill : MonoBehaviour
 {
     private CharacterBehaviour myChar;
     private ZombieThreatManager threatManager;
+    private bool wasCompletelyDamaged;
 
     /// <summary>
     /// Integer division: levels 0-4 give 1, 5-9 give 2, and 50 or more reach the cap of 11.
@@ -22,10 +23,11 @@ public class InnocentSkill : MonoBehaviour
 
     private void DeadCheck(IDamagable arg1, Damage arg2)
     {
-        // Runs on every hit taken while fully damaged, not only on the hit that killed.
-        if (myChar.IsCompletelyDamaged)
+        // Runs only on the hit that made the character fully damaged.
+        if (myChar.IsCompletelyDamaged && !wasCompletelyDamaged)
         {
             threatManager.ZombieThreatLevel -= ThreatDecrease;
         }
+        wasCompletelyDamaged = myChar.IsCompletelyDamaged;
     }
 }
