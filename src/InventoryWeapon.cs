@@ -84,8 +84,14 @@ public class InventoryWeapon : IEquipable, IMerchantSellable
     {
         // Clearing the cache makes the next access rebuild the weapon from the repaired build
         // data.
+        WeaponInstance previousInstance = this._inspectionInstance;
         this._inspectionInstance = null;
         BuildInformation.IsRepaired = true;
+        if (previousInstance != null && CharacterAssignedTo != null)
+        {
+            previousInstance.Dequip();
+            InspectionInstance.Equip(CharacterAssignedTo);
+        }
         WeaponRepaired?.Invoke(this, systemRepair);
     }
 	
@@ -139,8 +145,8 @@ public class InventoryWeapon : IEquipable, IMerchantSellable
 		if(character==null){
 			return;
 		}
-        CharacterAssignedTo = character;
         CharacterID = character.Character.GUID;
+        CharacterAssignedTo = character;
         // A fresh instance is built for each equip so no state carries over from an earlier owner.
         _inspectionInstance = null;
         InspectionInstance.Equip(character);
@@ -154,11 +160,11 @@ public class InventoryWeapon : IEquipable, IMerchantSellable
         {
             CharacterAssignedTo.Character.Stats.WeaponItemSlot = null;
         }
+        CharacterID = string.Empty;
         CharacterAssignedTo = null;
         // The cached instance is dequipped; if the cache was cleared since Assign, a new
         // unequipped instance is built and dequipped.
         InspectionInstance.Dequip();
-        CharacterID = string.Empty;
     }
 
     public Sprite Icon
