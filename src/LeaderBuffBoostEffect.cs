@@ -15,7 +15,6 @@ public class LeaderBuffBoostEffect : AbstractCharacterBoostEffect
     public override string Description => 
         string.Format(Loca.Get(description), buffs.Select(t => (t.amount * 100).ToString()).ToArray());
 
-    [SerializeField]
     public override void ActivateBoostForCharacter(CharacterBehaviour character)
     {
         var  buffAccounting = character.BuffAccounting;
