@@ -38,7 +38,6 @@ public class LeaderMaxHPModifier : AbstractCharacterBoostEffect {
         buffAccounting.RemoveBuff(this, (int)Buff.MaximumHealth);
 
         int newMax = stats.MaxHealth;
-        oldMissing = newMax < oldMax ? newMax - stats.CurrentHealth : oldMissing;
 
         // Removal mirrors activation: max 120, health 100 back to max 100 and health 80.
         stats.SetCurrentHealth(newMax - oldMissing);
