@@ -158,7 +158,7 @@ public class LeaderboardManager : MonoBehaviour
             // A streak of zero is never reported.
             if (winStreakScore > 0)
             {
-                SocialAccess.Instance.ReportScore(winStreakScore, winStreakLeaderboard, callback);
+                SocialAccess.Instance.ReportScore(winStreakScore, winStreakLeaderboard, null);
             }
         };
         if (isChallengeMode)
