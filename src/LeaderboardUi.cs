@@ -222,6 +222,7 @@ public class LeaderboardUi : MonoBehaviour
 
             SocialPlatformFactory.Instance.LoadUsers(wantedUserIds, (userProfiles) =>
             {
+                if (lastAcceptableResultSemaphore != mySemaphore) return;
                 if (target == null || target.Equals(null)) return;
 
                 clearTarget();
