@@ -28,8 +28,8 @@ public class LoopingPositionTween : MonoBehaviour
 
     void OnDisable()
     {
-        // The pending delayed call is not tracked, so it can still restart the animation after a
-        // disable.
+        // The pending delayed call is held in movementTween too, so killing it stops any restart
+        // after a disable.
         movementTween?.Kill();
         movementTween = null;
     }
@@ -48,7 +48,7 @@ public class LoopingPositionTween : MonoBehaviour
             .OnComplete(() =>
             {
                 // The true argument makes the wait use unscaled time.
-                DOVirtual.DelayedCall(tweendelay, () =>
+                movementTween = DOVirtual.DelayedCall(tweendelay, () =>
                 {
                     DoAnimation();
                 }
