@@ -53,8 +53,8 @@ public class LootCrateSpawner : AbstractTruckDistanceBasedSpawner {
 
 
         for (var i = 0; i < count; i++) {
-            findPossibleSpawnPoints();
-            // Spawn points are searched again each pass so points used in earlier passes are gone.
+            if (i == 0) findPossibleSpawnPoints();
+            // Spawn points are searched once per wave; points used in earlier passes are dropped from the list.
             if (spawnPoints.Length == 0) return;
             CrateSpawnPoint selectedSpawn = null;
 
