@@ -12,7 +12,7 @@ public class LootLevelProgression : ScriptableObject {
 	public LootLevelWeightForProgression GetWeightedLootLevels(float progression) {
 		var lootLevels = weightsForProgression.Where(t => t.forProgression == progression).ToArray().FirstOrDefault();
 		if(lootLevels.Equals(new LootLevelWeightForProgression()))
-			return weightsForProgression.OrderByDescending(t => t.forProgression - progression).FirstOrDefault();
+			return weightsForProgression.OrderBy(t => t.forProgression > progression).ThenByDescending(t => t.forProgression).FirstOrDefault();
 		return lootLevels;
 
 	}
