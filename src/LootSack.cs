@@ -109,6 +109,8 @@ public class LootSack : MonoBehaviour {
 
         // Every item is returned to the pool, not dropped, then the list is emptied.
         foreach (GameObject item in lootInventory) {
+            if (item == null)
+                continue;
             GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(item.transform);
         }
         lootInventory.Clear();
