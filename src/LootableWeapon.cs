@@ -114,9 +114,9 @@ public class LootableWeapon : AbstractCurrencyLoot, ISurvivorLootBlock
             t.sprite = ContainedWeaponType.WeaponInformation.WeaponIcon;
         }
 
-        if (specialLoot != null)
+        if (specialLoot != null && ContainedWeaponType.Rarity != null)
         {
-            // Assumes the contained type has a rarity whenever a highlight component exists.
+            // Only a contained type with a rarity gets a highlight.
             specialLoot.ShowSpecialLootHightlight(ContainedWeaponType.Rarity.Color);
         }
     }
