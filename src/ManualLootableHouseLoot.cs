@@ -99,13 +99,13 @@ public class ManualLootableHouseLoot : MonoBehaviour
 		}
 
 		int d = lootAmount - containedPrefabs.Count;
-		// Only specs with maxSpawns >= minSpawns are drawn; when none is left the loop ends below
+		// Only specs with maxSpawns above zero are drawn; when none is left the loop ends below
 		// lootAmount. Since specs are the serialized arrays, the reduced counts remain on them.
-		while (d > 0 && specs.Any(s => s.maxSpawns >= s.minSpawns))
+		while (d > 0 && specs.Any(s => s.maxSpawns > 0))
 		{
 			int index = lootSpecRandoGenerator.Next(0, specs.Length);
 			LootSpec spec = specs[index];
-			if (spec.maxSpawns >= spec.minSpawns)
+			if (spec.maxSpawns > 0)
 			{
 				containedPrefabs.Add(spec.prefab);
 				spec.maxSpawns--;
