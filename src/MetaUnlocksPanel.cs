@@ -133,8 +133,11 @@ public sealed class MetaUnlocksPanel : AbstractFadingInventoryPanel
 
 	public override void PopulateWithItems()
 	{
-		RunSpecializationSelection runManager = GameObjectSingleton<RunSpecializationSelection>.Instance;
-		runSpecialization = runManager.CurrentRunSpecialization;
+		if (this.runSpecialization == null)
+		{
+			RunSpecializationSelection runManager = GameObjectSingleton<RunSpecializationSelection>.Instance;
+			runSpecialization = runManager.CurrentRunSpecialization;
+		}
 
 		// Starting with 2 as we count the bonus items too
 		int index = 2;
