@@ -14,9 +14,8 @@ public class MoveBoundsSystem : JobComponentSystem
             .ForEach((ref RendererBounds bounds, in LocalToWorld localToWorld) =>
             {
                 var camPos = localToWorld.Position;
-                // Extents are halved on every update, so repeated frames keep shrinking them: 4
-                // becomes 2, then 1.
-                bounds.Bounds = new Bounds2D(new Unity.Mathematics.float2(camPos.x, camPos.y), bounds.Bounds.extents / 2);
+                // Extents are kept as they are; only the centre follows the entity.
+                bounds.Bounds = new Bounds2D(new Unity.Mathematics.float2(camPos.x, camPos.y), bounds.Bounds.size);
             })
             .Schedule(inputDeps);
     }
