@@ -14,10 +14,11 @@ public class OnEnableFeedbackForEquipEffect : MonoBehaviour
     private IEquipable equipable;
 
     /// <summary>
-    /// equipable is passed as it stands; nothing here assigns it from equipableHolder.
+    /// equipable is taken from equipableHolder and passed on.
     /// </summary>
     private void OnEnable() 
     {
+        equipable = equipableHolder as IEquipable;
         BaseEquipUsageNotificationsFactory.Instance.NotifyUse(equipable);
     }
 }
