@@ -101,6 +101,11 @@ public class OrbitalLaser : MonoBehaviour
         {
             // Unsubscribing keeps a dead laser from reacting to a former target's death.
             currentTarget.HasDied -= FindNewTarget;
+            OrbitalLaserTarget marker = currentTarget.GetComponent<OrbitalLaserTarget>();
+            if (marker != null)
+            {
+                Destroy(marker);
+            }
         }
 
         // Clearing the old targets lets a reused instance pick those enemies again.
