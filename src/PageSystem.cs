@@ -55,7 +55,9 @@ public class PageSystem : MonoBehaviour
         foreach (var item in pageNumbers) {
             item.deactivate();
         }
-        pageNumbers[Page - 1].activate();
+        if (Page <= pageNumbers.Count) {
+            pageNumbers[Page - 1].activate();
+        }
 
         foreach (var item in contentItems) {
             item.SetActive(false);
