@@ -92,9 +92,10 @@ public class PixelExplosion : MonoBehaviour
                         UnityEngine.Random.Range(
                             0, this.possibleColors.Length)];
                 transforms[i] = instanceTransform;
-                // Scale multiplies the current local scale, so a reused instance keeps any scale
+                // Scale multiplies the prefab's local scale, so a reused instance drops any scale
                 // already applied to it.
-                instanceTransform.localScale *= UnityEngine.Random.Range(this.minPixelScale, this.maxPixelScale);
+                instanceTransform.localScale = this.pixelPrefab.transform.localScale *
+                                               UnityEngine.Random.Range(this.minPixelScale, this.maxPixelScale);
             }
         }
 
