@@ -228,6 +228,8 @@ public class PopupWeaponDisplay : MonoBehaviour
                 foreach (var mod in mods) // Then add the actual mods
                 {
                     var factory = mod.ModFactory;
+                    if (factory == null)
+                        continue;
 
                     if (factory != null)
                     {
