@@ -50,6 +50,7 @@ public class PreWarmPool : MonoBehaviour
     {
         var setsLoaded = 0;
         var setsNeeded = prePoolSets.Length;
+        if (setsNeeded == 0) doneCallback?.Invoke();
 
         foreach (var prePoolSet in prePoolSets)
             preWarm(prePoolSet, () =>
