@@ -282,6 +282,9 @@ public abstract class ProgressLootable : AbstractCurrencyLoot, ISurvivorLootBloc
 	}
 
 	protected void assignLooter(CharacterBehaviour looter) {
+		if(currentLooter != null) {
+			currentLooter.ReceivedDamage -= OnCurrentLooterDamaged;
+		}
 		currentLooter = looter;
 		// The lock stays on the survivor until unassignCharacter removes it.
 		looter.AutonomousLocks.Add(this);
@@ -301,6 +304,7 @@ public abstract class ProgressLootable : AbstractCurrencyLoot, ISurvivorLootBloc
 
 		if(currentLooter != null) {
 			currentLooter.ReceivedDamage -= OnCurrentLooterDamaged;
+			currentLooter = null;
 		}
 		
 		// The target is cleared only if the character is still aiming at this lootable, so a
