@@ -41,6 +41,7 @@ public class SlowGas : MonoBehaviour
         {
             buff.RemoveBuff(this, 1);
         }
+        modifiedBuffs.Clear();
 
         gasAnimator.SetBool("Gas", false);
         freezeActive = false;
