@@ -130,7 +130,7 @@ public class SpecialPowerInfoBubble : AbstractInfoBubble
 				descriptionField.text = cachedSpecialPower.Description.ToUpper();
 
 				UpgradeTitleField.text = cachedSpecialPower.IsUpgraded ? Loca.Get(upgraded_heading).ToUpper() : Loca.Get(upgrade_heading).ToUpper();
-				UpgradeDescriptionField.text = cachedSpecialPower.Upgrade.Description.ToUpper();
+				UpgradeDescriptionField.text = cachedSpecialPower.Upgrade != null ? cachedSpecialPower.Upgrade.Description.ToUpper() : "";
 
 				UpgradeTitleField.color = cachedSpecialPower.IsUpgraded ? upgradedUpgradeColor : standardUpgradeColor;
 				UpgradeDescriptionField.color =  cachedSpecialPower.IsUpgraded ? upgradedUpgradeColor : standardUpgradeColor;
