@@ -37,11 +37,11 @@ public class SpecialPowerSlotManager : GameObjectSingleton<SpecialPowerSlotManag
     }
 
     /// <summary>
-    /// These read _slots directly and need Slots or Awake to have filled it first.
+    /// These read through Slots, which searches the scene again when the cache is empty.
     /// </summary>
-    public int NumSlots => _slots.Length;
-    public int UnlockedSlotCount => _slots.Count(s => s.IsUnlocked);
-    public PowerSlot NextLockedSlot => _slots.FirstOrDefault(s => !s.IsUnlocked);
+    public int NumSlots => Slots.Length;
+    public int UnlockedSlotCount => Slots.Count(s => s.IsUnlocked);
+    public PowerSlot NextLockedSlot => Slots.FirstOrDefault(s => !s.IsUnlocked);
 
     private void Awake() {
         resolveSlots();
