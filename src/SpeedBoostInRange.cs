@@ -28,7 +28,7 @@ public class SpeedBoostInRange : MonoBehaviour
     void Update()
     {
         var target = myEnemy.currentTarget;
-        if (target == null || target.Equals(null))
+        if (buffAccounting == null || target == null || target.Equals(null))
             return;
         
         var mode = Vector2.Distance(myEnemy.Position, target.Position) < sprintInRange;
