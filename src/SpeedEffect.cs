@@ -41,6 +41,7 @@ public class SpeedEffect : MonoBehaviour
             t.SetPositionAndRotation(trans.position, trans.rotation);
         });
         spriteP.sprite = sprite.sprite;
+        spriteP.color = new Color(spriteP.color.r, spriteP.color.g, spriteP.color.b, sprite.color.a);
         spriteP.DOFade(0, 0.75f).OnComplete(() => { GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(spriteP.transform); });
         lastTime = Time.time;
     }
