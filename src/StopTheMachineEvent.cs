@@ -49,6 +49,6 @@ public class StopTheMachineEvent : AbstractZombieFactoryEvent
     
     void MachineShutdown()
     {
-        SpawnBoss();
+        spawnDelayTween = DOVirtual.DelayedCall(bossSpawnDelay, SpawnBoss);
     }
 }
