@@ -43,6 +43,7 @@ public class SurvivorHealthBar : MonoBehaviour
         }
         else
         {
+            HealthBarDisplaySetting.OnModeUpdated -= OnModeUpdated;
             HealthBarDisplaySetting.OnModeUpdated += OnModeUpdated;
             OnModeUpdated(HealthBarDisplaySetting.currentMode);
         }
