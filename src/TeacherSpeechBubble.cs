@@ -82,6 +82,7 @@ public class TeacherSpeechBubble : AbstractInfoBubble
     protected override void OnClose()
     {
         StopTalking();
+        cachedCallback = null;
         if (currentAudioSource != null)
         {
             currentAudioSource.Stop();
