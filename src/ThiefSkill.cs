@@ -53,7 +53,9 @@ public class ThiefSkill : MonoBehaviour
         foreach (var look in lootablesForWave)
         {
             originalRepeatableFlags.Add(look, look.Repeatable);
-            // These handlers are added again every wave on any house that still exists.
+            // These handlers are removed first so a house that still exists holds them only once.
+            look.Looted -= checkThiefSkill;
+            look.HouseLeft -= OnHouseLeft;
             look.Looted += checkThiefSkill;
             look.HouseLeft += OnHouseLeft;
         }
