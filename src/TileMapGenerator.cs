@@ -783,7 +783,7 @@ public class TileMapGenerator : MonoBehaviour
             timesRolledBack++;
         }
         
-        for (var rollback = 0; rollback < rollbackCount; rollback++)
+        for (var rollback = 0; rollback < rollbackCount && TileHistory.Count > tilesProtectedFromReseed; rollback++)
         {
             var currentTile = TileHistory[TileHistory.Count - 1];
 
