@@ -8,6 +8,10 @@ public class UsablesToggleGroup : MonoBehaviour
 	public ToggleGroup GetToggleGroup()
 	{
 		// Falls back to the ToggleGroup on this object and caches it on first call.
-		return myToggleGroup ?? (myToggleGroup = GetComponent<ToggleGroup>());
+		if (myToggleGroup == null)
+		{
+			myToggleGroup = GetComponent<ToggleGroup>();
+		}
+		return myToggleGroup;
 	}
 }
