@@ -166,7 +166,7 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
 
 
 
-            return WeaponType.WeaponInformation.BaseStats.AttacksPerSeconds * (1 + BuffAccounting.ReadBuffSum(BuffIdentifier.WeaponBonusAttackSpeed) + buffFromCharacter) * (RAGameManager.FindInstance().IsNight() ? (1 + BuffAccounting.ReadBuffSum(BuffIdentifier.NightTimeBonusWeaponDamage)) : 1);
+            return WeaponType.WeaponInformation.BaseStats.AttacksPerSeconds * (1 + BuffAccounting.ReadBuffSum(BuffIdentifier.WeaponBonusAttackSpeed) + buffFromCharacter);
 
         }
     }
