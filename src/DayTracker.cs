@@ -77,10 +77,9 @@ public class DayTracker : MonoBehaviour
 		if(currentTrackedMission != null)
 		{
 			saveCachedDay();
-			// Results are filed one day back, so the mission selected on wave 3 has its gains
-			// stored under day 2 while its mission goes under the wave that was current at
-			// selection.
-			var adjustedDay = CurrentDay - 1;
+			// Results are filed under the day the mission was selected on, the same day as its
+			// mission.
+			var adjustedDay = currentTrackedDay;
 
 			//Save base items
 			var baseItemsAddedOnRun = itemInventory.EquipablesInInventory
