@@ -32,7 +32,10 @@ public class HealingBullet : AbstractBullet
 
         clearTrail();
         trailNeedsRefreshing = false;
-        myTrailTransform.position = myTransform.position;
+        if (myTrailTransform != null)
+        {
+            myTrailTransform.position = myTransform.position;
+        }
 
         // After 0.2 seconds, ignoring time scale, the bullet is placed on the target.
         DOVirtual.DelayedCall(0.2f, moveToTarget, true);
