@@ -407,7 +407,7 @@ public class DayTrackingPersistency : ScriptableObject, ISubPersistencyModule
 					specialPowers.FirstOrDefault(item => item.Id == ids[i]);
 			}
 
-			AddPowerForDay(kv.Key, specialPowerDefinitions);
+			AddPowerForDay(kv.Key, specialPowerDefinitions.Where(definition => definition != null).ToArray());
 		}
 	}
 
