@@ -68,7 +68,7 @@ public class DiceDescriptionProvider : AbstractDescriptionProvider
         }
         else
         {
-            var powerDescription = "(" + power.Name + ") " + (isForUpgrade ? power.Upgrade.Description : power.Description);
+            var powerDescription = "(" + power.Name + ") " + (isForUpgrade ? power.Upgrade?.Description : power.Description);
             itemDescriptionString = string.Format(Loca.Get(copiedDescriptionWrapper), powerDescription);
         }
 
