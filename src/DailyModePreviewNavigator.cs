@@ -146,7 +146,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
                     Button previousVerticalButton = myNavigatables[(i) - 1].MyButton;
                     nav.selectOnUp = previousVerticalButton;
                 }
-                else if (previousContainer != null)
+                else if (previousContainer != null && previousNavigatables.Length > 0)
                 {
                     Button previousButton = null;
                     if (previousContainer.vertical)
@@ -163,7 +163,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
             }
             else
             {
-                if (nextContainer != null)
+                if (nextContainer != null && nextNavigatables.Length > 0)
                 {
                     Button nextButton = null;
                     if (nextContainer.vertical)
@@ -178,7 +178,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
                     }
                     nav.selectOnDown = nextButton;
                 }
-                if (previousContainer != null)
+                if (previousContainer != null && previousNavigatables.Length > 0)
                 {
                     Button previousButton = null;
                     if (previousContainer.vertical)
