@@ -126,6 +126,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
         {
             Button button = myNavigatables[i].MyButton;
             Navigation nav = button.navigation;
+            nav.mode = Navigation.Mode.Explicit;
             if (currentContainer.vertical)
             {
                 // In a vertical list the last icon moves down into the next container's first
@@ -135,7 +136,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
                     Button nextVerticalButton = myNavigatables[(i) + 1].MyButton;
                     nav.selectOnDown = nextVerticalButton;
                 }
-                else if (nextContainer != null)
+                else if (nextContainer != null && nextNavigatables.Length > 0)
                 {
                     Button nextButton = nextNavigatables[0].MyButton;
                     nav.selectOnDown = nextButton;
@@ -145,7 +146,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
                     Button previousVerticalButton = myNavigatables[(i) - 1].MyButton;
                     nav.selectOnUp = previousVerticalButton;
                 }
-                else if (previousContainer != null)
+                else if (previousContainer != null && previousNavigatables.Length > 0)
                 {
                     Button previousButton = null;
                     if (previousContainer.vertical)
@@ -162,7 +163,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
             }
             else
             {
-                if (nextContainer != null)
+                if (nextContainer != null && nextNavigatables.Length > 0)
                 {
                     Button nextButton = null;
                     if (nextContainer.vertical)
@@ -177,7 +178,7 @@ public class DailyModePreviewNavigator : MonoBehaviour
                     }
                     nav.selectOnDown = nextButton;
                 }
-                if (previousContainer != null)
+                if (previousContainer != null && previousNavigatables.Length > 0)
                 {
                     Button previousButton = null;
                     if (previousContainer.vertical)
