@@ -116,7 +116,7 @@ public class BillBoardSpawner : MonoBehaviour
         {
             // Casts a short ray upward from just above the point and drops it if it hits part of a
             // prefab containing a lootable house.
-            RaycastHit2D hit = Physics2D.Raycast(spawnPoints[i].transform.position + Vector3.up * rayOffset, Vector3.up, 0.5f, rayCheckMask);
+            RaycastHit2D hit = Physics2D.Raycast(spawnPoints[i].transform.position + Vector3.up * rayOffset, Vector3.up, rayLength, rayCheckMask);
             if (hit)
             {
                 CompositePrefab composite = hit.collider.GetComponentInParent<CompositePrefab>();

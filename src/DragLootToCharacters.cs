@@ -95,7 +95,7 @@ public class DragLootToCharacters : MonoBehaviour
         // The step grows as the loot closes in. At 60 fps, 2 × (0.0167 × 15) = 0.5 per frame,
         // giving 0.05 at distance 10 and 0.5 at distance 1. The clamp stops it overshooting the
         // target.
-        float pullDistance = 2f * (Time.deltaTime * pullRange)/distanceToTarget;
+        float pullDistance = pullSpeed * (Time.deltaTime * pullRange)/distanceToTarget;
         pullDistance = Unity.Mathematics.math.clamp(pullDistance, 0, distanceToTarget);
 
 

@@ -81,7 +81,7 @@ public class FindSurvivorMission : GenericEventMission, ILockableMission
     {
         character.IsRunning = true;
         // The sprint buff is keyed to this mission so StopSprinting removes exactly this one.
-        character.BuffAccounting.AddBuff(this, 1, 1.5f);
+        character.BuffAccounting.AddBuff(this, (int)BuffType.MovementSpeed, 1.5f);
         WaitToBeInBase(character);
     }
 
@@ -104,7 +104,7 @@ public class FindSurvivorMission : GenericEventMission, ILockableMission
 
     private void StopSprinting(CharacterBehaviour character)
     {
-        character.BuffAccounting.RemoveBuff(this, 1);
+        character.BuffAccounting.RemoveBuff(this, (int)BuffType.MovementSpeed);
         character.IsRunning = false;
     }
 }

@@ -24,7 +24,7 @@ public class FreezeBomb : Explodable
             }
 
             var ba = eb.BuffAccounting;
-            ba.AddBuff(this, 1, 0);
+            ba.AddBuff(this, (int)BuffType.MovementSpeed, 0);
             Destroy(Instantiate(freezeEffect, eb.transform), duration);
             freezedEnemies.Add(ba);
         }
@@ -43,7 +43,7 @@ public class FreezeBomb : Explodable
         // destroyed.
         foreach (var buff in freezedEnemies)
         {
-            buff.RemoveBuff(this, 1);
+            buff.RemoveBuff(this, (int)BuffType.MovementSpeed);
         }
 
         Destroy(gameObject);

@@ -78,10 +78,10 @@ public class ReviveAfterKillsMod : IWeaponMod
         {
             return;
         }
-        // Restores full health, then applies buff 8, which is keyed by this mod until the next
-        // hit.
+        // Restores full health, then applies the Invincible buff, which is keyed by this mod until
+        // the next hit.
         character.Character.Stats.SetCurrentHealth(character.Character.Stats.MaxHealth);
-        character.BuffAccounting.AddBuff(this, 8, 1f);
+        character.BuffAccounting.AddBuff(this, BuffType.Invincible, 1f);
         revived = true;
         Object.Instantiate(prefabTospawn, character.transform.position, Quaternion.identity);
 
@@ -92,7 +92,7 @@ public class ReviveAfterKillsMod : IWeaponMod
     private void RemoveBuff(IDamagable arg1, Damage arg2)
     {
         var character = arg1 as CharacterBehaviour;
-        character.BuffAccounting.RemoveBuff(this, 8);
+        character.BuffAccounting.RemoveBuff(this, BuffType.Invincible);
         // Unsubscribes itself so the buff removal runs once per revive.
         character.ReceivedDamage -= RemoveBuff;
     }

@@ -39,7 +39,7 @@ public class SlowGas : MonoBehaviour
     {
         foreach (var buff in modifiedBuffs)
         {
-            buff.RemoveBuff(this, 1);
+            buff.RemoveBuff(this, BuffType.SpeedFactor);
         }
         modifiedBuffs.Clear();
 
@@ -57,7 +57,7 @@ public class SlowGas : MonoBehaviour
             {
                 // The buff is added every second to each enemy with EntityBuffs. Enemies that
                 // spawn later are covered on the next tick.
-                buffs.BuffAccounting.AddBuff(this, 1, default);
+                buffs.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, default);
                 // The effect is parented to the enemy and removed after freezeDuration.
                 Destroy(Instantiate(freezeEffect, buffs.transform),freezeDuration);
                 modifiedBuffs.Add(buffs.BuffAccounting);

@@ -18,7 +18,7 @@ public class SpeedBoost : MonoBehaviour
 
     private void activateSpeedBoost()
     {
-        character.BuffAccounting.AddBuff(this, 1, speedIncrease);
+        character.BuffAccounting.AddBuff(this, (int) BuffType.SpeedFactor, speedIncrease);
     }
 
     /// <summary>
@@ -26,7 +26,7 @@ public class SpeedBoost : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        character.BuffAccounting.RemoveBuff(this, 1);
+        character.BuffAccounting.RemoveBuff(this, (int) BuffType.SpeedFactor);
 
     }
 }

@@ -34,8 +34,8 @@ public class StopOnDamage : MonoBehaviour
             // The buff lasts for effectDuration. After that there is a further
             // cantBeAffectedDuration before another hit can stop the character, which makes 0.5 s
             // in total.
-            myChar.BuffAccounting.AddBuff(this, 1, 0f);
-            DOVirtual.DelayedCall(effectDuration, () => { myChar.BuffAccounting.RemoveBuff(this, 1); });
+            myChar.BuffAccounting.AddBuff(this, (int) BuffType.SpeedFactor, 0f);
+            DOVirtual.DelayedCall(effectDuration, () => { myChar.BuffAccounting.RemoveBuff(this, (int) BuffType.SpeedFactor); });
             DOVirtual.DelayedCall(effectDuration + cantBeAffectedDuration, () => { canBeAffected = true; });
         }
     }
