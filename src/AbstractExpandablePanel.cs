@@ -34,29 +34,28 @@ public abstract class AbstractExpandablePanel : MonoBehaviour
 
     public void SetPanelExpanded(bool expanded, bool instant = false, Action onCompleteAnimation = null)
     {
-        bool expand = expanded; Action callback = onCompleteAnimation;
         // Previous state is kept so sounds play only on a real change.
         var lastExpandState = isExpanded;
-        isExpanded = expand;
-        Ease ease = expand ? tweenSetting.ExpandingEase : tweenSetting.ShrinkingEase;
-        float duration = expand ? tweenSetting.ExpandingDuration : tweenSetting.ShrinkingDuration;
+        isExpanded = expanded;
+        Ease ease = expanded ? tweenSetting.ExpandingEase : tweenSetting.ShrinkingEase;
+        float duration = expanded ? tweenSetting.ExpandingDuration : tweenSetting.ShrinkingDuration;
         if (instant)
         {
             // Instant changes play no sound.
             duration = 0;
         }
-        else if(expand && !lastExpandState)
+        else if(expanded && !lastExpandState)
         {
             if(openSound != null)
                 GameObjectSingleton<SoundSpawner>.Instance.PlaySound(openSound);
         }
-        else if(!expand && lastExpandState && closeSound != null)
+        else if(!expanded && lastExpandState && closeSound != null)
         {
             GameObjectSingleton<SoundSpawner>.Instance.PlaySound(closeSound);
         }
 
         
-        AnimatePanel(expand, ease, duration, callback);
+        AnimatePanel(expanded, ease, duration, onCompleteAnimation);
     }
 
     protected virtual GameObject ActivatableObject {

@@ -29,10 +29,9 @@ public abstract class AbstractHalfCircleBar : MonoBehaviour {
     }
 
     protected virtual void UpdatePosition() {
-        float extraX = minXPos;
         // This works out to base minus minXPos times percentage. With minXPos 40, 25% sits 10 left
         // of base and 100% sits 40 left.
-        position.x = basePosition.x - minXPos + (extraX * Mathf.Abs(1f - percentage));
+        position.x = basePosition.x - minXPos + (minXPos * Mathf.Abs(1f - percentage));
         // Kills the running move so a new value starts from the current spot. SetUpdate(true)
         // keeps it moving while the time scale is zero.
         myRect.DOKill();

@@ -54,12 +54,10 @@ public abstract class AbstractVotingEvent : MonoBehaviour
 		{
 			// Ties go to the choice voted first, since OrderByDescending is stable. Throws when
 			// there are no votes.
-			var mostVotedOption = votes.GroupBy(t => t.ChoiceString)
+			return votes.GroupBy(t => t.ChoiceString)
 				                           .OrderByDescending(o => o.Count())
 				                           .Select(g => g.Key)
 				                           .First();
-			
-			return mostVotedOption;
 		}
 	}
 	

@@ -84,12 +84,12 @@ public abstract class AbstractWeaponstatBar : MonoBehaviour
 
 	private void NullCheckWeapon(InventoryWeapon weapon)
 	{
-		IWeaponStats weapon2 = null;
+		IWeaponStats weaponStats = null;
 		if (weapon != null && weapon.InspectionInstance != null)
 		{
-			weapon2 = weapon.InspectionInstance;
+			weaponStats = weapon.InspectionInstance;
 		}
-		NullCheckWeaponStats(weapon2);
+		NullCheckWeaponStats(weaponStats);
 		// An unrepaired weapon hides the bar even after its stats were applied.
 		if (weapon != null && !weapon.IsRepaired)
 		{
@@ -138,14 +138,14 @@ public abstract class AbstractWeaponstatBar : MonoBehaviour
 	/// </summary>
 	private float ValueAsPercentage(float value)
 	{
-		float num = Mathf.Clamp01((value - minValue) / (maxValue - minValue));
+		float normalizedValue = Mathf.Clamp01((value - minValue) / (maxValue - minValue));
 		if (invertFill)
 		{
-			num = Mathf.Abs(1f - num);
+			normalizedValue = Mathf.Abs(1f - normalizedValue);
 		}
 		// The result is kept between minPercentage and maxPercentage so a zero stat still shows a
 		// sliver.
-		return Mathf.Clamp(curve.Evaluate(num) * (1f - minPercentage) + minPercentage, minPercentage, maxPercentage);
+		return Mathf.Clamp(curve.Evaluate(normalizedValue) * (1f - minPercentage) + minPercentage, minPercentage, maxPercentage);
 	}
 
 	private void ApplyBarScale(Transform bar, float value)
@@ -153,9 +153,9 @@ public abstract class AbstractWeaponstatBar : MonoBehaviour
 		// Null bars are skipped, so every bar reference is optional.
 		if (!(bar == null))
 		{
-			Vector3 one = Vector3.one;
-			one.x *= value;
-			bar.localScale = one;
+			Vector3 scale = Vector3.one;
+			scale.x *= value;
+			bar.localScale = scale;
 		}
 	}
 
@@ -164,11 +164,11 @@ public abstract class AbstractWeaponstatBar : MonoBehaviour
 	/// </summary>
 	public void SetComparison(float comparisonValue)
 	{
-		float num = ValueAsPercentage(comparisonValue);
+		float comparisonPercentage = ValueAsPercentage(comparisonValue);
 		// A better comparison value shows the decrease bar out to it and leaves the fill as it is.
-		if (percentage < num)
+		if (percentage < comparisonPercentage)
 		{
-			ApplyBarScale(decreaseBar, num);
+			ApplyBarScale(decreaseBar, comparisonPercentage);
 			return;
 		}
 		ApplyBarScale(increaseBar, percentage);
@@ -180,7 +180,7 @@ public abstract class AbstractWeaponstatBar : MonoBehaviour
 		}
 		else
 		{
-			ApplyBarScale(barFill, num);
+			ApplyBarScale(barFill, comparisonPercentage);
 		}
 	}
 }

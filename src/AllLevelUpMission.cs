@@ -55,9 +55,9 @@ public class AllLevelUpMission : GenericEventMission, ILockableMission
             return;
         }
         CharacterRank characterRank = allCharacters[0];
-        CharacterBehaviour componentInParent = characterRank.GetComponentInParent<CharacterBehaviour>();
+        CharacterBehaviour character = characterRank.GetComponentInParent<CharacterBehaviour>();
         allCharacters.RemoveAt(0);
-        if (CharacterRank.CanCharacterBeUpgraded(componentInParent))
+        if (CharacterRank.CanCharacterBeUpgraded(character))
         {
             for (int i = 0; i < levelAmount; i++)
             {

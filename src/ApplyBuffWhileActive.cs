@@ -71,18 +71,18 @@ public class ApplyBuffWhileActive : PulsingAreaOfEffect<EntityBuffs>
         }
     }
 
-    private bool checkCombineProxy(out object obj)
+    private bool checkCombineProxy(out object proxy)
     {
         if (string.IsNullOrEmpty(combineTag))
         {
-            obj = null;
+            proxy = null;
             return false;
         }
 
-        if (!combineProxies.TryGetValue(combineTag, out obj))
+        if (!combineProxies.TryGetValue(combineTag, out proxy))
         {
-            obj = new object();
-            combineProxies.Add(combineTag, obj);
+            proxy = new object();
+            combineProxies.Add(combineTag, proxy);
         }
 
         return true;

@@ -21,7 +21,7 @@ public class ApplyDamageWhileActive : PulsingAreaOfEffect<IDamagable>, IDamageDe
         // s interval deals 25 per tick.
         var damage = new Damage {damage = damagePerSecond * EffectInterval, dealer = this, damageType = damageType};
 
-        foreach (var cTmp in targets)
-            cTmp.DealDamage(damage);
+        foreach (var target in targets)
+            target.DealDamage(damage);
     }
 }

@@ -24,8 +24,7 @@ public class ApplyPoisonWhileActive : PulsingAreaOfEffect<CharacterBehaviour>
 
     protected override void tick()
     {
-        var ts = targetsInArea();
-        foreach (var t in ts)
+        foreach (var t in targetsInArea())
             t.DealDamage(myDamage);
     }
 }

@@ -210,7 +210,7 @@ public class AttackExecuter : MonoBehaviour {
         // with a crit ×2 and a +25% buff gives 25.
         float calculatedDamage = Mathf.Ceil(calculateCritDamage(baseDamage, out var didCrit) * damageMultiplier);
 
-        var dmg = new Damage {
+        return new Damage {
             damage = calculatedDamage,
             damageType = myCharacter.Stats.WeaponItemSlot.WeaponType.WeaponInformation.BaseStats.DamageType,
             isCrit = didCrit,
@@ -218,7 +218,5 @@ public class AttackExecuter : MonoBehaviour {
             origin = myCharacterBehaviour.Position,
             critMulti = myCharacter.Stats.CritMultiplier
         };
-
-        return dmg;
     }
 }

@@ -14,7 +14,6 @@ public class AttackRadiusStartBar : AbstractWeaponstatBar
 		// Shown only for weapons whose BulletSpeed is zero.
 		bool active = weapon.BulletSpeed != 0f;
 		base.gameObject.SetActive(!active);
-		float value = GetValue(weapon);
-		SetValue(value);
+		SetValue(GetValue(weapon));
 	}
 }

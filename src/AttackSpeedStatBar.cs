@@ -10,7 +10,6 @@ public class AttackSpeedStatBar : AbstractWeaponstatBar
 
 	protected override void ApplyWeapon(IWeaponStats weapon)
 	{
-		float value = GetValue(weapon);
-		SetValue(value);
+		SetValue(GetValue(weapon));
 	}
 }

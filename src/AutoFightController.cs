@@ -86,8 +86,7 @@ public class AutoFightController : MonoBehaviour
             WeaponInstance weaponItemSlot = this.myCharacter.Character.Stats.WeaponItemSlot;
             if (weaponItemSlot != null)
             {
-                float f = weaponItemSlot.Range;
-                this.CurrentlyFacedEnemy = this.findMostImportantEnemy(f);
+                this.CurrentlyFacedEnemy = this.findMostImportantEnemy(weaponItemSlot.Range);
             }
         }
     }

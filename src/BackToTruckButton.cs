@@ -100,7 +100,7 @@ public class BackToTruckButton : MonoBehaviour
 		}
 	}
 
-	private void OnWaveWon(int obj)
+	private void OnWaveWon(int wave)
 	{
 		HideButton();
 	}
@@ -116,7 +116,7 @@ public class BackToTruckButton : MonoBehaviour
 		SetupButton(0.5f);
 	}
 
-	private void OnWaveStarted(int i)
+	private void OnWaveStarted(int wave)
 	{
 		HideButton();
 

@@ -83,7 +83,7 @@ public class BaseCurrencyRepresentation : MonoBehaviour
   {
     // For example, with maxAmount 100, a balance of 45 and 10 objects, 4.5 rounds to 4 objects
     // shown; balances above maxAmount show all of them.
-    var percentage = (float)balance / maxAmount;
+    var percentage = balance / maxAmount;
 
     var objectsToDisplay = Mathf.RoundToInt(Mathf.Clamp(objects.Length * percentage, 0, objects.Length));
     float duration = instant ? 0f : transitionDuration;

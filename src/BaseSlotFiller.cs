@@ -51,8 +51,7 @@ public class BaseSlotFiller : MonoBehaviour
             
             var item = items[Random.Range(0, items.Count)];
 
-            var baseItem = item as BaseItemDefinition;
-            slot.Equip(baseItem);
+            slot.Equip(item as BaseItemDefinition);
             
             items.Remove(item);
             slots.Remove(slot);

@@ -79,7 +79,7 @@ public class BaseSlotPortrait : AbstractSelectableBaseItem
         updateSlotRepresentation();
     }
 
-    private void OnUnlockStatusChanged(ISlot<BaseItemDefinition> baseItemSlot, bool b)
+    private void OnUnlockStatusChanged(ISlot<BaseItemDefinition> baseItemSlot, bool isUnlocked)
     {
         updateSlotRepresentation();
     }

@@ -111,18 +111,18 @@ public class BaseSlotsPanel : AbstractInventoryPanel
 
 	public override void PopulateWithItems()
 	{
-		var list = baseItemSlotManager.Slots.Where(t => t.IsUnlocked).ToList();
+		var slots = baseItemSlotManager.Slots.Where(t => t.IsUnlocked).ToList();
 		BaseItemSlot nextLockedSlot = baseItemSlotManager.NextLockedSlot;
 		if (nextLockedSlot != null)
 		{
 			// Appended last, so the locked slot always sits at the end of the list.
-			list.Add(nextLockedSlot);
+			slots.Add(nextLockedSlot);
 		}
-		foreach (BaseItemSlot item in list)
+		foreach (BaseItemSlot slot in slots)
 		{
 			var baseSlotPortrait = Instantiate(itemPrefab, Vector3.zero, Quaternion.identity, content) as BaseSlotPortrait;
-			baseSlotPortrait.SetSlot(item);
-			baseSlotPortrait.SetItem(item.EquippedContent);
+			baseSlotPortrait.SetSlot(slot);
+			baseSlotPortrait.SetItem(slot.EquippedContent);
 			spawnedItems.Add(baseSlotPortrait);
 		}
 		SetupUnityNavigation();

@@ -8,17 +8,16 @@ public class BlockChanceStatBar : AbstractWeaponstatBar
 		{
 			// Only CharacterStatMod entries with BlockChanceSum count; each value is scaled by
 			// 100, so 0.1 shows as 10.
-			CharacterStatMod[] array = weaponInstance.Mods.OfType<CharacterStatMod>().ToArray();
-			float num = 0f;
-			CharacterStatMod[] array2 = array;
-			foreach (CharacterStatMod characterStatMod in array2)
+			CharacterStatMod[] statMods = weaponInstance.Mods.OfType<CharacterStatMod>().ToArray();
+			float blockChance = 0f;
+			foreach (CharacterStatMod characterStatMod in statMods)
 			{
 				if (characterStatMod.WeaponBuff == BuffType.BlockChanceSum)
 				{
-					num += characterStatMod.Value * 100f;
+					blockChance += characterStatMod.Value * 100f;
 				}
 			}
-			return num;
+			return blockChance;
 		}
 		// Stats that are not a WeaponInstance show zero.
 		return 0f;
@@ -29,7 +28,6 @@ public class BlockChanceStatBar : AbstractWeaponstatBar
 		// Like the attack radius bar, shown only when BulletSpeed is zero.
 		bool active = weapon.BulletSpeed != 0f;
 		base.gameObject.SetActive(!active);
-		float value = GetValue(weapon);
-		SetValue(value);
+		SetValue(GetValue(weapon));
 	}
 }

@@ -24,11 +24,11 @@ public class BulletTrailMod : IWeaponMod
         weaponInstance.AttackExecuter.BulletFired += ModifyBullet;
     }
 
-    private void ModifyBullet(GameObject obj)
+    private void ModifyBullet(GameObject bullet)
     {
         // The trail is a child of the bullet, so it moves with the bullet and is destroyed with
         // it.
-        Object.Instantiate(prefabTospawn, obj.transform);
+        Object.Instantiate(prefabTospawn, bullet.transform);
     }
 
     public void Detach(WeaponInstance weapon)

@@ -66,10 +66,10 @@ public class BusBreakdownTutorial : AbstractDayTutorial
 
 		// The Reviver is ended and deactivated so no survivor is brought back during this wave;
 		// throws if none is in the scene.
-		Reviver idiot = FindObjectOfType<Reviver>();
-		idiot.ResurectedInWave = true;
-		idiot.EndWave(0);
-		idiot.IsActive = false;
+		Reviver reviver = FindObjectOfType<Reviver>();
+		reviver.ResurectedInWave = true;
+		reviver.EndWave(0);
+		reviver.IsActive = false;
 	}
 
 	private void FirstHint()

@@ -41,11 +41,9 @@ public class BusDirtSpawner : MonoBehaviour
         GameObjectSingleton<GUIStateManager>.Instance.OnStateChange -= InstanceOnOnStateChange;
     }
 
-    private void InstanceOnOnStateChange(GUIState obj) {
+    private void InstanceOnOnStateChange(GUIState state) {
         // Active in every GUI state except Game.
-        bool enable = obj != GUIState.Game;
-        
-        this.enabled = enable;
+        this.enabled = state != GUIState.Game;
     }
 
     // Update is called once per frame

@@ -21,8 +21,8 @@ namespace Assets.Scripts.Daily
             // registered at once, so items added in between are handled too.
             DOVirtual.DelayedCall(0.1f, () =>
             {
-                foreach (var inventoryEquipablesInInventory in this.inventory.EquipablesInInventory)
-                    UpgradeItem(inventoryEquipablesInInventory);
+                foreach (var item in this.inventory.EquipablesInInventory)
+                    UpgradeItem(item);
                 
                 RefreshPanel();
             }, false);
@@ -30,14 +30,14 @@ namespace Assets.Scripts.Daily
             this.inventory.ItemAdded += Upgrade;
         }
 
-        private void Upgrade(IEquipable arg1, bool arg2)
+        private void Upgrade(IEquipable item, bool systemAdd)
         {
-            UpgradeItem(arg1);
+            UpgradeItem(item);
         }
 
-        private static void UpgradeItem(IEquipable arg1)
+        private static void UpgradeItem(IEquipable item)
         {
-            if (arg1 is IEquipUpgradable u)
+            if (item is IEquipUpgradable u)
                 u.IsUpgraded = true;
         }
 

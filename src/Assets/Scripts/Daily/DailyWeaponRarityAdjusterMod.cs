@@ -35,7 +35,7 @@ namespace Assets.Scripts.Daily
                 this.gameManager.WaveWon -= OnWaveWon;
         }
 
-        private void OnWaveWon(int obj)
+        private void OnWaveWon(int wave)
         {
             var weaponsInUse = this.weaponInventory.EquipablesInInventory
                 .Select(t => t as InventoryWeapon).Where(t => t != null && t.IsEquipped && t.CharacterAssignedTo != null).ToArray();
@@ -46,10 +46,10 @@ namespace Assets.Scripts.Daily
                 var information = weapon.BuildInformation;
                 var weaponType = information.WeaponType;
                 
-                var r = weaponType.Rarity;
-                if (!this.validRarities.Contains(r)) continue;
+                var rarity = weaponType.Rarity;
+                if (!this.validRarities.Contains(rarity)) continue;
                 
-                int currentRarityIndex = Array.IndexOf(this.validRarities, r);
+                int currentRarityIndex = Array.IndexOf(this.validRarities, rarity);
                 int newRarityIndex = this.shouldIncrease ? currentRarityIndex + 1 : currentRarityIndex - 1;
                 // Clamped, so weapons already at the end of the list stay unchanged.
                 newRarityIndex = Mathf.Clamp(newRarityIndex, 0, this.validRarities.Length - 1);

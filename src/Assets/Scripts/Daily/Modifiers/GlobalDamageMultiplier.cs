@@ -31,16 +31,16 @@ namespace Assets.Scripts.Daily.Modifiers
                 AddBuffToNewCharacter(s);
         }
 
-        private void AddBuffToEnemy(IDamagable obj)
+        private void AddBuffToEnemy(IDamagable damagable)
         {
             // The null check on se also catches destroyed Unity objects that the type test would
             // let through.
-            if (obj is StupidEnemy se && se != null)
+            if (damagable is StupidEnemy se && se != null)
                 se.BuffAccounting.AddBuff(this, EffectBuffPriorities.Permanent, multiplier);
         }
 
-        private void AddBuffToNewCharacter(CharacterBehaviour obj)
-            => obj.BuffAccounting.AddBuff(this, EffectBuffPriorities.Permanent, multiplier);
+        private void AddBuffToNewCharacter(CharacterBehaviour character)
+            => character.BuffAccounting.AddBuff(this, EffectBuffPriorities.Permanent, multiplier);
 
         public override void DisableModifier()
         {
