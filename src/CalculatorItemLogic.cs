@@ -34,7 +34,7 @@ public class CalculatorItemLogic : MonoBehaviour
     /// Damage is always granted; attack speed and precision are added only while the upgrade is
     /// active.
     /// </summary>
-    private void OnWaveStarted(int obj)
+    private void OnWaveStarted(int waveNumber)
     {
         float calculatedDamageBuff = CalculatedDamageBuff();
         applyBuffToCharacters(BuffType.DamageFactorSum, calculatedDamageBuff);
@@ -53,15 +53,13 @@ public class CalculatorItemLogic : MonoBehaviour
     public float CalculateApsAndPrecisionBuff()
     {
         var steps = calculateSteps();
-        var calculatedBuff = steps * apsAndPrecisionBuffPerStep;
-        return calculatedBuff;
+        return steps * apsAndPrecisionBuffPerStep;
     }
 
     public float CalculatedDamageBuff()
     {
         var steps = calculateSteps();
-        var calculatedDamageBuff = steps * damageBuffPerStep;
-        return calculatedDamageBuff;
+        return steps * damageBuffPerStep;
     }
 
     /// <summary>

@@ -330,15 +330,15 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
 
         if (checkRange == -1)
         {
-            var firstOrDefault = SearchParameterOverrides.OrderByDescending(o => o.Priority).FirstOrDefault();
-            if (firstOrDefault == null || firstOrDefault.Equals(null))
+            var searchOverride = SearchParameterOverrides.OrderByDescending(o => o.Priority).FirstOrDefault();
+            if (searchOverride == null || searchOverride.Equals(null))
             {
                 checkRange = defaultTargetSearchRange;
             }
             else
             {
-                checkRange = firstOrDefault.TargetSearchRadius;
-                searchOrigin = firstOrDefault.TargetSearchPosition;
+                checkRange = searchOverride.TargetSearchRadius;
+                searchOrigin = searchOverride.TargetSearchPosition;
                 // Once set, proxyCheckRange is not reset by any of this code, so later range
                 // checks keep measuring from searchOrigin.
                 proxyCheckRange = true;
@@ -556,13 +556,13 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit, IUn
 
     public void MoveTowards(Vector3 positon, bool forceRepath = false)
     {
-        var sqrMagnitude = (pathfinder.destination - positon);
+        var offset = (pathfinder.destination - positon);
 
         pathfinder.CanMove = true;
 
         // Destinations within 0.1 units of the current one are ignored to avoid needless repaths,
         // though movement is re-enabled first.
-        if (sqrMagnitude.sqrMagnitude <= 0.010000001f) return;
+        if (offset.sqrMagnitude <= 0.010000001f) return;
 
         pathfinder.destination = positon;
 

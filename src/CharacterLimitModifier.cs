@@ -18,9 +18,9 @@ public class CharacterLimitModifier : AbstractNightMissionModifier
     {
         get
         {
-            var t = FindObjectOfType<NightMissionSender>();
+            var sender = FindObjectOfType<NightMissionSender>();
             // Both bounds are inclusive, and a missing sender blocks the start.
-            return t != null && t.SelectedMission.AssignedCharacters.Count <= maxCharacters && t.SelectedMission.AssignedCharacters.Count >= minCharacters;
+            return sender != null && sender.SelectedMission.AssignedCharacters.Count <= maxCharacters && sender.SelectedMission.AssignedCharacters.Count >= minCharacters;
         }
     }
 

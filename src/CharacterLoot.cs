@@ -61,7 +61,7 @@ public class CharacterLoot : MonoBehaviour
         gameBalance.TemporaryBalance = temporaryBalance;
     }
 
-    private void OnBeginPrepareWave(int i)
+    private void OnBeginPrepareWave(int waveNumber)
     {
         // Per-character loot resets when each wave's preparation starts.
         TemporaryCharacterLoot = default;

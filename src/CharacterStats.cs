@@ -90,11 +90,11 @@ public class CharacterStats {
 
     public int MaxHealth {
         get {
-            float tmp = BuffAccounting?.ReadBuffSum(Buff.Health) ?? 0;
+            float healthBuff = BuffAccounting?.ReadBuffSum(Buff.Health) ?? 0;
             // Each combined level adds 5 to max health, and the health buff sum is truncated to
             // int. Base 100 at level 3 with overlevel 1 gives 100 + 20 = 120 before the modifier
             // and buffs.
-            return maxHealth + (level+overlevel) * 5 + maxHealthModifier + (int)tmp;
+            return maxHealth + (level+overlevel) * 5 + maxHealthModifier + (int)healthBuff;
         }
     }
 
@@ -112,10 +112,10 @@ public class CharacterStats {
 
     public int Perception {
         get {
-            float tmp = BuffAccounting?.ReadBuffSum(Buff.Perception) ?? 0;
+            float perceptionBuff = BuffAccounting?.ReadBuffSum(Buff.Perception) ?? 0;
             // The perception buff sum is a fraction on top of the base value. A base of 10 with a
             // buff sum of 0.5 gives 15.
-            return (int)(perception * (1 + tmp));
+            return (int)(perception * (1 + perceptionBuff));
         }
         set {
             if (perception == value) {
@@ -190,10 +190,10 @@ public class CharacterStats {
 
     public int CritMultiplier {
         get {
-            float tmp = BuffAccounting?.ReadBuffSum(Buff.CritMulti) ?? 0;
+            float critBuff = BuffAccounting?.ReadBuffSum(Buff.CritMulti) ?? 0;
             // The buff sum is added to the base multiplier and then truncated. A base of 2 plus a
             // buff sum of 0.9 still yields 2.
-            return (int)(critMultiplier + tmp);
+            return (int)(critMultiplier + critBuff);
         }
         set => critMultiplier = value;
     }
@@ -244,8 +244,8 @@ public class CharacterStats {
             return;
         }
 
-        float tmp = BuffAccounting?.ReadBuffSum(Buff.HealMulti) ?? 0;
-        value *= 1 + tmp;
+        float healBuff = BuffAccounting?.ReadBuffSum(Buff.HealMulti) ?? 0;
+        value *= 1 + healBuff;
         
         float missing = MaxHealth - currentHealth;
         // Healing is capped at the missing health, and OnHealed reports only the amount actually

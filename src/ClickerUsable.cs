@@ -44,11 +44,11 @@ public class ClickerUsable : Usable
 
         currencyLooter = FindObjectOfType<CurrencyLooter>();
 
-        var tok = TokenType as SpecialPowerDefinition;
+        var specialPower = TokenType as SpecialPowerDefinition;
         // An empty meta name falls back to the special power's name.
-        if (usableMeta.name == string.Empty && tok != null)
+        if (usableMeta.name == string.Empty && specialPower != null)
         {
-            usableMeta.name = tok.Name;
+            usableMeta.name = specialPower.Name;
         }
     }
 

@@ -16,8 +16,8 @@ public class ClickerUsableCombiner : MonoBehaviour
         usableToListenTo.UsedAtPosition -= Use;
     }
 
-    private void Use(Vector3 obj)
+    private void Use(Vector3 position)
     {
-        eventAtPosition.TriggerEventAtPosition(obj);
+        eventAtPosition.TriggerEventAtPosition(position);
     }
 }

@@ -9,9 +9,7 @@ public class ClipSizeStatBar : AbstractWeaponstatBar
 	protected override void ApplyWeapon(IWeaponStats weapon)
 	{
 		// Shown only for weapons with a nonzero BulletSpeed.
-		bool active = weapon.BulletSpeed != 0f;
-		base.gameObject.SetActive(active);
-		float value = GetValue(weapon);
-		SetValue(value);
+		base.gameObject.SetActive(weapon.BulletSpeed != 0f);
+		SetValue(GetValue(weapon));
 	}
 }

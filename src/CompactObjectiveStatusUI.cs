@@ -34,7 +34,7 @@ public class CompactObjectiveStatusUI : MonoBehaviour
         }
     }
 
-    private void OnWaveStarted(int i)
+    private void OnWaveStarted(int waveNumber)
     {
         rebuild();
     }
@@ -50,9 +50,9 @@ public class CompactObjectiveStatusUI : MonoBehaviour
         var currentSlots = objectiveSystem.CurrentObjectiveSlots;
         if (currentSlots == null) return;
         
-        foreach (var o in currentSlots)
+        foreach (var slot in currentSlots)
         {
-            setupForSlot(o);
+            setupForSlot(slot);
         }
     }
 

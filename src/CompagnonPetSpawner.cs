@@ -63,7 +63,7 @@ public class CompagnonPetSpawner : MonoBehaviour
 		survivorTruck.OnLeavingMap += OnLeavingMap;
 	}
 
-	private void OnFinalWaveEventStarted(AbstractFactoryEventRoom obj)
+	private void OnFinalWaveEventStarted(AbstractFactoryEventRoom room)
 	{
 		if (IsActive == false)
 			return;

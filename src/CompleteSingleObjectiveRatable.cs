@@ -38,9 +38,9 @@ public class CompleteSingleObjectiveRatable : AbstractRunRatingPoints
     /// The win flag is ignored. Objectives completed at game end are added whether or not the run
     /// was won.
     /// </summary>
-    private void OnGameFinished(bool obj) => AddCurrentlyCompletedObjectives();
+    private void OnGameFinished(bool won) => AddCurrentlyCompletedObjectives();
 
-    private void OnWaveWonBegin(int obj) => AddCurrentlyCompletedObjectives();
+    private void OnWaveWonBegin(int wave) => AddCurrentlyCompletedObjectives();
 
     /// <summary>
     /// Adds the completed objectives of the current set to the stored total on each wave win and at

@@ -29,7 +29,7 @@ public class CompletedAllObjectivesRunRating : AbstractRunRatingPoints
         gameManager.WaveWonBegin += OnWaveWonBegin;
     }
 
-    private void OnWaveWonBegin(int obj)
+    private void OnWaveWonBegin(int wave)
     {
         // All() returns true on an empty list, so a day with no objectives still counts as fully
         // completed.

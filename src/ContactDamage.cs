@@ -4,12 +4,12 @@ public class ContactDamage : MonoBehaviour
 {
     void OnTriggerEnter2D(Collider2D other)
     {
-        var obj = other.GetComponent<DestroyableObject>();
+        var destroyable = other.GetComponent<DestroyableObject>();
 
-        if (obj != null)
+        if (destroyable != null)
         {
             // Every trigger contact deals one point of explosive damage.
-            obj.DealDamage(new Damage() { damage = 1, damageType = DamageType.Explosive });
+            destroyable.DealDamage(new Damage() { damage = 1, damageType = DamageType.Explosive });
         }
     }
 }

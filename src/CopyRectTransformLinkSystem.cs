@@ -46,8 +46,7 @@ public class CopyRectTransformLinkSystem : JobComponentSystem
         var newVersion = this.transformQuery.GetCombinedComponentOrderVersion();
         if (newVersion != version)
         {
-            var group = this.groupQuery;
-            var rectTransforms = group.ToComponentArray<RectTransform>();
+            var rectTransforms = this.groupQuery.ToComponentArray<RectTransform>();
 
             if (!this.transAccess.isCreated)
             {

@@ -47,7 +47,7 @@ public class CrateCountDisplay : MonoBehaviour
         }
     }
 
-    private void OnCrateAdded(LootCrateInstance obj)
+    private void OnCrateAdded(LootCrateInstance lootCrateInstance)
     {
         if (crateManager != null)
         {

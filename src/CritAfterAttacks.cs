@@ -44,7 +44,7 @@ public class CritAfterAttacks : MonoBehaviour
         }
     }
 
-    private void OnSuccessfullAttack(Damage obj)
+    private void OnSuccessfullAttack(Damage damage)
     {
         currentAttacks++;
         // After the needed number of attacks, the next attack is prepared with a full crit chance
@@ -57,14 +57,14 @@ public class CritAfterAttacks : MonoBehaviour
 
     private void PrepareAttack()
     {
-        myChar.BuffAccounting.AddBuff(this, (int)Buff.CRITICAL_HIT_CHANCE, 100);
+        myChar.BuffAccounting.AddBuff(this, Buff.CRITICAL_HIT_CHANCE, 100);
         // The buff lasts for exactly one attack: the next AfterAttack removes it and unhooks both
         // handlers.
         attackExecuter.AfterAttack += RemoveBuffAfterAttack;
     }
-    private void RemoveBuffAfterAttack(Damage obj)
+    private void RemoveBuffAfterAttack(Damage damage)
     {
-        myChar.BuffAccounting.RemoveBuff(this, (int)Buff.CRITICAL_HIT_CHANCE);
+        myChar.BuffAccounting.RemoveBuff(this, Buff.CRITICAL_HIT_CHANCE);
         attackExecuter.BeforeAttack -= PrepareAttack;
         attackExecuter.AfterAttack -= RemoveBuffAfterAttack;
     }

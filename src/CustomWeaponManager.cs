@@ -32,26 +32,26 @@ public class CustomWeaponManager : MonoBehaviour
     {
         // Lookup result is discarded.
         GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CustomWeaponManager>();
-        foreach (var item in slots)
+        foreach (var slot in slots)
         {
             // Any slot build refreshes every slot; handlers are detached in OnDestroy.
-            item.WeaponBuilt += UpdateSlots;
+            slot.WeaponBuilt += UpdateSlots;
         }
     }
 
     private void OnDestroy()
     {
-        foreach (var item in slots)
+        foreach (var slot in slots)
         {
-            item.WeaponBuilt -= UpdateSlots;
+            slot.WeaponBuilt -= UpdateSlots;
         }
     }
 
     public void UpdateSlots()
     {
-        foreach (var item in slots)
+        foreach (var slot in slots)
         {
-            item.Setup();
+            slot.Setup();
         }
     }
 

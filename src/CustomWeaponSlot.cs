@@ -163,7 +163,7 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 		dummyWeapon.Repair(true);
 		// Captured once so every hammer shake restarts from the same resting spot instead of
 		// drifting.
-		weaponStartPosition = ((Component)weaponImage).transform.localPosition;
+		weaponStartPosition = weaponImage.transform.localPosition;
 		checkForExistingWeapon();
 		Setup();
 	}
@@ -183,9 +183,9 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 		inventory.ItemAdded += updateMyWeapon;
 	}
 
-	private void updateMyWeapon(IEquipable arg1, bool arg2)
+	private void updateMyWeapon(IEquipable equipable, bool systemAdd)
 	{
-		InventoryWeapon inventoryWeapon = arg1 as InventoryWeapon;
+		InventoryWeapon inventoryWeapon = equipable as InventoryWeapon;
 		if (inventoryWeapon != null && (UnityEngine.Object)inventoryWeapon.BuildInformation.WeaponType == (UnityEngine.Object)SlotType)
 		{
 			inventoryInstance = inventoryWeapon;
@@ -239,12 +239,12 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 	{
 		if (!CanHaveModAdded)
 		{
-			((Component)slotButton).gameObject.SetActive(false);
+			slotButton.gameObject.SetActive(false);
 		}
-		int num = customWeaponManager.UpgradeCostForInstance(InventoryInstance);
+		int upgradeCost = customWeaponManager.UpgradeCostForInstance(InventoryInstance);
 		slotButtonText.text = Loca.Get("interface/workshop_upgrade_weapon_tier");
-		slotCostContainer.SetActive(num != 0);
-		slotCostText.text = num.ToString();
+		slotCostContainer.SetActive(upgradeCost != 0);
+		slotCostText.text = upgradeCost.ToString();
 		slotButton.onClick.AddListener(UpgradeWeapon);
 	}
 
@@ -253,14 +253,14 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 		levelButton.onClick.RemoveAllListeners();
 		if (inventoryInstance != null)
 		{
-			int num = customWeaponManager.ImprovementCost(InventoryInstance);
-			((Component)levelButton).gameObject.SetActive(true);
-			levelButtonCost.text = num.ToString();
+			int improvementCost = customWeaponManager.ImprovementCost(InventoryInstance);
+			levelButton.gameObject.SetActive(true);
+			levelButtonCost.text = improvementCost.ToString();
 			levelButton.onClick.AddListener(ImproveWeapon);
 		}
 		else
 		{
-			((Component)levelButton).gameObject.SetActive(false);
+			levelButton.gameObject.SetActive(false);
 		}
 	}
 
@@ -310,23 +310,23 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 		}
 		CustomWeaponDefinition customWeaponDefinition = slotType;
 		// Tier 1 is the fallback, so any tier outside 1 to 5 offers the tier-1 pool.
-		WeaponModifierDefinition[] array = customWeaponDefinition.Tier1Modifier;
+		WeaponModifierDefinition[] modifierPool = customWeaponDefinition.Tier1Modifier;
 		switch (InventoryInstance.BuildInformation.Tier)
 		{
 		case 1:
-			array = customWeaponDefinition.Tier1Modifier;
+			modifierPool = customWeaponDefinition.Tier1Modifier;
 			break;
 		case 2:
-			array = customWeaponDefinition.Tier2Modifier;
+			modifierPool = customWeaponDefinition.Tier2Modifier;
 			break;
 		case 3:
-			array = customWeaponDefinition.Tier3Modifier;
+			modifierPool = customWeaponDefinition.Tier3Modifier;
 			break;
 		case 4:
-			array = customWeaponDefinition.Tier4Modifier;
+			modifierPool = customWeaponDefinition.Tier4Modifier;
 			break;
 		case 5:
-			array = customWeaponDefinition.Tier5Modifier;
+			modifierPool = customWeaponDefinition.Tier5Modifier;
 			break;
 		}
 		// The seed depends on the run seed, the tier and the slot's sibling index, so reopening
@@ -335,8 +335,8 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 		int seed = RunStateFactory.Instance.RandomGeneratorForRun.Seed + seedOffset + InventoryInstance.BuildInformation.Tier + base.transform.GetSiblingIndex();
 		RandomNumberGeneration.Random random = new RandomNumberGeneration.Random(seed);
 		// At most three cards are offered, fewer if the tier pool is smaller.
-		int num = Mathf.Min(array.Length, 3);
-		GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<WorkshopModCardsPanel>().ShowModSelection(array.OrderBy((WeaponModifierDefinition _) => random.NextDouble()).Take(num).ToArray()
+		int cardCount = Mathf.Min(modifierPool.Length, 3);
+		GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<WorkshopModCardsPanel>().ShowModSelection(modifierPool.OrderBy((WeaponModifierDefinition _) => random.NextDouble()).Take(cardCount).ToArray()
 			.Select((WeaponModifierDefinition t) => new WeaponModSpec
 			{
 				ModFactory = t.modFactory,
@@ -352,9 +352,9 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 	{
 		GameBalance.Instance.ReduceAmount(cost);
 		InventoryWeapon inventoryInstance = this.inventoryInstance;
-		List<WeaponModSpec> list = new List<WeaponModSpec>(InventoryInstance.BuildInformation.ModSpecifications);
-		list.Add(mod);
-		inventoryInstance.BuildInformation.ModSpecifications = list.ToArray();
+		List<WeaponModSpec> modSpecs = new List<WeaponModSpec>(InventoryInstance.BuildInformation.ModSpecifications);
+		modSpecs.Add(mod);
+		inventoryInstance.BuildInformation.ModSpecifications = modSpecs.ToArray();
 		inventoryInstance.BuildInformation.Tier++;
 		// The current inspected level is written back into the build information before the
 		// rebuild, so a tier upgrade keeps the level.
@@ -402,8 +402,7 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 
 	public void BuildWeapon(bool skipUpgrade = false)
 	{
-		CustomWeaponDefinition customWeaponDefinition = slotType;
-		InventoryInstance = new InventoryWeapon(customWeaponDefinition, 0, 1);
+		InventoryInstance = new InventoryWeapon(slotType, 0, 1);
 		inventory.AddToInventory(InventoryInstance, false);
 		// The unlock always flows straight into the first tier upgrade unless skipUpgrade is set,
 		// so a new weapon picks its first mod at once.
@@ -471,7 +470,7 @@ public class CustomWeaponSlot : AbstractSelectableIcon
 	private void PlayHammerAnimation()
 	{
 		hammerAnimator.SetTrigger(Hammer);
-		Transform transform = ((Component)weaponImage).transform;
+		Transform transform = weaponImage.transform;
 		transform.DOKill();
 		transform.localPosition = weaponStartPosition;
 		// The shake is delayed by 0.33 seconds, presumably to line up with the hammer animation.

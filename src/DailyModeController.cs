@@ -183,9 +183,9 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 		});
 	}
 
-	private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+	private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
-		if (arg0.name == "Main Menu")
+		if (scene.name == "Main Menu")
 		{
 			DisableDailyMode();
 			TryPullInformation();
@@ -194,7 +194,7 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 
 	public DailyModeInformation ModeInformationForDay(int seed, string started, int version)
 	{
-		DailyModeInformation obj = new DailyModeInformation
+		DailyModeInformation information = new DailyModeInformation
 		{
 			seed = seed,
 			started = started,
@@ -209,14 +209,14 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 		// The order matters: modifiers run first because generation modifiers can raise the
 		// _internalGenerationMore counts used by the later steps, and the difficulty step reads
 		// the chosen modifiers.
-		obj.DailyModifiers = modifiersForDay(obj);
-		obj.Items = itemsForDay(obj);
-		obj.Powers = powersForDay(obj);
-		obj.LeaderBuffs = leaderBuffsForDay(obj);
-		obj.StartSkins = skinsForDay(obj);
-		obj.difficulty = difficultyForDay(obj);
+		information.DailyModifiers = modifiersForDay(information);
+		information.Items = itemsForDay(information);
+		information.Powers = powersForDay(information);
+		information.LeaderBuffs = leaderBuffsForDay(information);
+		information.StartSkins = skinsForDay(information);
+		information.difficulty = difficultyForDay(information);
 		DisableDailyMode();
-		return obj;
+		return information;
 	}
 
 	public void DisableDailyMode()
@@ -238,8 +238,7 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 
 	private void SetIgnoreOnFilters(bool ignore)
 	{
-		IIgnorableFilter[] array = signatureFilters.Union(unlockedFilters).OfType<IIgnorableFilter>().ToArray();
-		foreach (IIgnorableFilter ignorableFilter in array)
+		foreach (IIgnorableFilter ignorableFilter in signatureFilters.Union(unlockedFilters).OfType<IIgnorableFilter>().ToArray())
 		{
 			ignorableFilter.IgnoreFilter = ignore;
 		}
@@ -270,35 +269,35 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 				item.DisableModifier();
 			}
 		}
-		int num = 3;
-		HashSet<IDailyModifier> hashSet = new HashSet<IDailyModifier>();
-		HashSet<IDailyModifier> hashSet2 = new HashSet<IDailyModifier>(dailyModifierList.Objects<IDailyModifier>());
+		int baseModCount = 3;
+		HashSet<IDailyModifier> chosenMods = new HashSet<IDailyModifier>();
+		HashSet<IDailyModifier> remainingPossibleMods = new HashSet<IDailyModifier>(dailyModifierList.Objects<IDailyModifier>());
 		// Three base modifiers plus any extra ones requested by earlier modifiers. A modifier that
 		// clashes with those already chosen is removed and the draw is repeated; a null draw means
 		// the pool is empty and generation stops.
-		for (int j = 0; j < num + d._internalGenerationMoreMods; j++)
+		for (int j = 0; j < baseModCount + d._internalGenerationMoreMods; j++)
 		{
 			IDailyModifier dailyModifier;
-			bool flag;
+			bool compatible;
 			do
 			{
 				// Offsets start at 10000 so modifier draws do not share a random stream with items
 				// (0), powers (1000) or skins (2000).
-				dailyModifier = thingForDay(hashSet2, d, 10000 + j);
-				flag = isModCompatibleWithChosenMods(dailyModifier, hashSet);
-				if (!flag)
+				dailyModifier = thingForDay(remainingPossibleMods, d, 10000 + j);
+				compatible = isModCompatibleWithChosenMods(dailyModifier, chosenMods);
+				if (!compatible)
 				{
-					hashSet2.Remove(dailyModifier);
+					remainingPossibleMods.Remove(dailyModifier);
 				}
 			}
-			while (dailyModifier != null && !flag);
+			while (dailyModifier != null && !compatible);
 			if (dailyModifier == null)
 			{
 				break;
 			}
-			addNewMod(d, hashSet, hashSet2, dailyModifier);
+			addNewMod(d, chosenMods, remainingPossibleMods, dailyModifier);
 		}
-		return hashSet.ToArray();
+		return chosenMods.ToArray();
 	}
 
 	private static bool isModCompatibleWithChosenMods(IDailyModifier newMod, HashSet<IDailyModifier> chosenMods)
@@ -325,20 +324,18 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 		}
 		if (newMod.Blacklist != null)
 		{
-			IDailyModifier[] blacklist = newMod.Blacklist;
-			foreach (IDailyModifier item in blacklist)
+			foreach (IDailyModifier blacklisted in newMod.Blacklist)
 			{
-				remainingPossibleMods.Remove(item);
+				remainingPossibleMods.Remove(blacklisted);
 			}
 		}
 		if (newMod.Generates == null)
 		{
 			return;
 		}
-		IDailyModifier[] generates = newMod.Generates;
 		// Generated modifiers are added recursively and skip the count limit, so the final set can
 		// hold more than the loop's target.
-		foreach (IDailyModifier dailyModifier in generates)
+		foreach (IDailyModifier dailyModifier in newMod.Generates)
 		{
 			if (isModCompatibleWithChosenMods(dailyModifier, chosenMods))
 			{
@@ -349,47 +346,48 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 
 	private Difficulty difficultyForDay(DailyModeInformation d)
 	{
-		List<Difficulty> list = difficultyList.Objects<Difficulty>().ToList();
-		int num = d.DailyModifiers.Count((IDailyModifier m) => m.ModType == DailyModType.Negative);
+		List<Difficulty> difficulties = difficultyList.Objects<Difficulty>().ToList();
+		int negativeModCount = d.DailyModifiers.Count((IDailyModifier m) => m.ModType == DailyModType.Negative);
 		// With no negative modifiers "easy" is removed; with any negative modifier "hard" is
-		// removed. The num >= 2 branch is unreachable because num >= 1 catches it first.
-		if (num == 0)
+		// removed. The negativeModCount >= 2 branch is unreachable because negativeModCount >= 1
+		// catches it first.
+		if (negativeModCount == 0)
 		{
-			list.RemoveAll((Difficulty di) => di.DifficultyId == "easy");
+			difficulties.RemoveAll((Difficulty di) => di.DifficultyId == "easy");
 		}
-		else if (num >= 1)
+		else if (negativeModCount >= 1)
 		{
-			list.RemoveAll((Difficulty di) => di.DifficultyId == "hard");
+			difficulties.RemoveAll((Difficulty di) => di.DifficultyId == "hard");
 		}
-		else if (num >= 2)
+		else if (negativeModCount >= 2)
 		{
-			list.RemoveAll((Difficulty di) => di.DifficultyId == "medium");
+			difficulties.RemoveAll((Difficulty di) => di.DifficultyId == "medium");
 		}
 		// Each difficulty is repeated ceil(50 / EnemyDMGMultiplier) times, so gentler difficulties
 		// are more likely. A multiplier of 1 gives 50 copies, and 2 gives 25.
-		IEnumerable<Difficulty> enumerable = from di in list
+		IEnumerable<Difficulty> weightedDifficulties = from di in difficulties
 			from _ in Enumerable.Repeat(di, Mathf.CeilToInt(1f / di.EnemyDMGMultiplier * 50f))
 			select di;
-		return thingForDay(enumerable, d, 0);
+		return thingForDay(weightedDifficulties, d, 0);
 	}
 
 	private BaseItemDefinition[] itemsForDay(DailyModeInformation d)
 	{
-		int num = 1 + d._internalGenerationMoreItems;
-		return thingsForDay<BaseItemDefinition>(itemList, d, 0, num);
+		int itemCount = 1 + d._internalGenerationMoreItems;
+		return thingsForDay<BaseItemDefinition>(itemList, d, 0, itemCount);
 	}
 
 	private SpecialPowerDefinition[] powersForDay(DailyModeInformation d)
 	{
-		int num = 1 + d._internalGenerationMorePowers;
-		return thingsForDay<SpecialPowerDefinition>(powerList, d, 1000, num);
+		int powerCount = 1 + d._internalGenerationMorePowers;
+		return thingsForDay<SpecialPowerDefinition>(powerList, d, 1000, powerCount);
 	}
 
 	private CharacterSkinDefinition[] skinsForDay(DailyModeInformation d)
 	{
-		int num = 2 + d._internalGenerationMoreSurvivors;
+		int skinCount = 2 + d._internalGenerationMoreSurvivors;
 		// Duplicates are allowed, so two starting characters may share a skin.
-		return thingsForDay<CharacterSkinDefinition>(skinList, d, 2000, num, drawDuplicates: true);
+		return thingsForDay<CharacterSkinDefinition>(skinList, d, 2000, skinCount, drawDuplicates: true);
 	}
 
 	private AbstractCharacterBoostEffect[] leaderBuffsForDay(DailyModeInformation d)
@@ -398,17 +396,17 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 		{
 			return null;
 		}
-		List<AbstractCharacterBoostEffect> list = new List<AbstractCharacterBoostEffect>();
+		List<AbstractCharacterBoostEffect> leaderBuffs = new List<AbstractCharacterBoostEffect>();
 		RandomNumberGeneration.Random random = randomGenForRun(d, 2);
 		for (int i = 0; i < 4; i++)
 		{
 			LeaderBuffTier leaderBuffTier = tieredLeaderBoosts[i];
 			// Exactly four tiers are read, and tieredLeaderBoosts must hold at least that many
 			// entries, each with a non-empty list.
-			AbstractCharacterBoostEffect item = leaderBuffTier.availableLeaderBuffs[random.Next(0, leaderBuffTier.availableLeaderBuffs.Length)];
-			list.Add(item);
+			AbstractCharacterBoostEffect leaderBuff = leaderBuffTier.availableLeaderBuffs[random.Next(0, leaderBuffTier.availableLeaderBuffs.Length)];
+			leaderBuffs.Add(leaderBuff);
 		}
-		return list.ToArray();
+		return leaderBuffs.ToArray();
 	}
 
 	private T thingForDay<T>(IScriptableObjectList db, DailyModeInformation d, int offset, IEnumerable<T> except = null) where T : class
@@ -427,35 +425,35 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 			return null;
 		}
 		RandomNumberGeneration.Random random = randomGenForRun(d, offset);
-		T[] array = db.ToArray();
+		T[] candidates = db.ToArray();
 		if (except != null)
 		{
-			array = array.Except(except).ToArray();
+			candidates = candidates.Except(except).ToArray();
 		}
-		int num = array.Length;
-		if (num == 0)
+		int count = candidates.Length;
+		if (count == 0)
 		{
 			return null;
 		}
-		return array[random.Next(0, num)];
+		return candidates[random.Next(0, count)];
 	}
 
-	private T[] thingsForDay<T>(IScriptableObjectList db, DailyModeInformation d, int randomOffset, int num, bool drawDuplicates = false) where T : class
+	private T[] thingsForDay<T>(IScriptableObjectList db, DailyModeInformation d, int randomOffset, int count, bool drawDuplicates = false) where T : class
 	{
-		List<T> list = new List<T>();
-		for (int i = 0; i < num; i++)
+		List<T> picked = new List<T>();
+		for (int i = 0; i < count; i++)
 		{
-			List<T> except = (drawDuplicates ? null : list);
+			List<T> except = (drawDuplicates ? null : picked);
 			// Each pick uses its own offset, randomOffset + i, with the earlier picks excluded, so
 			// results stay deterministic. An exhausted pool stops early with a shorter array.
-			T val = thingForDay(db, d, randomOffset + i, except);
-			if (val == null)
+			T thing = thingForDay(db, d, randomOffset + i, except);
+			if (thing == null)
 			{
 				break;
 			}
-			list.Add(val);
+			picked.Add(thing);
 		}
-		return list.ToArray();
+		return picked.ToArray();
 	}
 
 	private RandomNumberGeneration.Random randomGenForRun(DailyModeInformation d, int offset)
@@ -489,8 +487,7 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 			callback(null);
 			yield break;
 		}
-		string requestStr = dailyInfoProvider;
-		using (UnityWebRequest wr = UnityWebRequest.Get(requestStr))
+		using (UnityWebRequest wr = UnityWebRequest.Get(dailyInfoProvider))
 		{
 			yield return wr.SendWebRequest();
 			if (wr.isNetworkError || wr.isHttpError)
@@ -498,8 +495,7 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
 				callback(null);
 				yield break;
 			}
-			DailyModeInformation obj = JsonUtility.FromJson<DailyModeInformation>(wr.downloadHandler.text);
-			callback(obj);
+			callback(JsonUtility.FromJson<DailyModeInformation>(wr.downloadHandler.text));
 		}
 	}
 }

@@ -108,9 +108,9 @@ public class DailyModeStartButton : MonoBehaviour
 
         // Only the top entry is requested; what decides the outcome is whether localUserScore is
         // set.
-        SocialAccess.Instance.LoadScores(LeaderboardManager.dailyLeaderboard, UserScope.Global, TimeScope.AllTime, new UnityEngine.SocialPlatforms.Range(1, 1), (bool s, ILeaderboard l) =>
+        SocialAccess.Instance.LoadScores(LeaderboardManager.dailyLeaderboard, UserScope.Global, TimeScope.AllTime, new UnityEngine.SocialPlatforms.Range(1, 1), (bool success, ILeaderboard leaderboard) =>
         {
-            if (l == null || l.scores == null)
+            if (leaderboard == null || leaderboard.scores == null)
             {
                 SetButtonActive(false);
                 // A null board or score list is treated as a load failure, and the check retries
@@ -121,23 +121,23 @@ public class DailyModeStartButton : MonoBehaviour
 
             // An empty board means nobody has played today, so this user can't have a score
             // either.
-            if (l.scores.Length == 0)
+            if (leaderboard.scores.Length == 0)
             {
                 NoErrors();
                 return;
             }
 
             // Make sure our user is loaded
-            string id = l.localUserScore == null ? SocialPlatformFactory.Instance.localUser.id : l.localUserScore.userID;
+            string id = leaderboard.localUserScore == null ? SocialPlatformFactory.Instance.localUser.id : leaderboard.localUserScore.userID;
 
             // The local user's id is appended to the ids from the scores so that profile is loaded
             // along with them.
-            string[] userIds = new List<string>(from e in l.scores where e != null select e.userID.ToString()) { id }.ToArray();
+            string[] userIds = new List<string>(from e in leaderboard.scores where e != null select e.userID.ToString()) { id }.ToArray();
             SocialPlatformFactory.Instance.LoadUsers(userIds, (IUserProfile[] userProfiles) =>
             {
                 // The profiles themselves are not used; only the earlier localUserScore result
                 // decides the outcome.
-                bool isScoreAlreadySet = l.localUserScore != null;
+                bool isScoreAlreadySet = leaderboard.localUserScore != null;
                 if (isScoreAlreadySet) { dailyModeController.ScoreSubmissionAllowed = false; }
 
                 if (isScoreAlreadySet)

@@ -160,7 +160,7 @@ public class DayTracker : MonoBehaviour
 	/// Snapshots again at wave start so items gained between missions are not counted as mission
 	/// gains.
 	/// </summary>
-	private void OnBeginPrepareWave(int i)
+	private void OnBeginPrepareWave(int waveNumber)
 	{
 		ResetItemLists();
 	}

@@ -15,9 +15,9 @@ public class DeathGoreEnemySetup : MonoBehaviour {
         // gore preset.
         if (GetComponent<DeathGoreEffect>() == null && enemy.TypeStats != null &&
             enemy.TypeStats.GorePreset != null) {
-            var dge = gameObject.AddComponent<DeathGoreEffect>();
-            dge.SpriteRenderer = GetComponentInChildren<SpriteRenderer>();
-            dge.GorePreset = enemy.TypeStats.GorePreset;
+            var deathGore = gameObject.AddComponent<DeathGoreEffect>();
+            deathGore.SpriteRenderer = GetComponentInChildren<SpriteRenderer>();
+            deathGore.GorePreset = enemy.TypeStats.GorePreset;
         }
     }
 }

@@ -24,9 +24,9 @@ public class DestroyIfTruckNearby : MonoBehaviour
     public void CheckForDestroy(Vector3 truckPosition)
     {
         // Distance in the XY plane; converting to Vector2 drops z.
-        var sqrMagnitude = Vector2.Distance(transform.position, truckPosition);
+        var distance = Vector2.Distance(transform.position, truckPosition);
         // The truck's map move distance is added to the 3 unit range.
-        if (sqrMagnitude < destroyRange + truck.MapMoveDistance)
+        if (distance < destroyRange + truck.MapMoveDistance)
         {
             Destroy(gameObject);
         }

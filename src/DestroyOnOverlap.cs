@@ -22,17 +22,17 @@ public class DestroyOnOverlap : MonoBehaviour
         // raycastingLayer are found.
         Collider2D[] overlappers = Physics2D.OverlapBoxAll(bounds.center,bounds.size, 0, raycastingLayer);
 
-        foreach (var item in overlappers)
+        foreach (var overlapper in overlappers)
         {
-            if (item == myCollider)
+            if (overlapper == myCollider)
                 continue;
 
-            DestroyOnOverlap dOO = item.GetComponent<DestroyOnOverlap>();
+            DestroyOnOverlap overlapDestroyer = overlapper.GetComponent<DestroyOnOverlap>();
 
-            if (dOO != null)
+            if (overlapDestroyer != null)
             {
                 // Destruction is scheduled on the overlapping object, never on this one.
-                dOO.ScheduleDestroy();
+                overlapDestroyer.ScheduleDestroy();
             }
         }
     }

@@ -38,9 +38,9 @@ public class DisableLightDuringDay : MonoBehaviour
         lightManager.LightActivated += EnableLights;
         lightManager.LightDeactivated += DisableLights;
 
-        foreach (Light2D component in lightComponents)
+        foreach (Light2D light in lightComponents)
         {
-            AnimateLightRadius animateLightRadius = component.GetComponent<AnimateLightRadius>();
+            AnimateLightRadius animateLightRadius = light.GetComponent<AnimateLightRadius>();
             if (animateLightRadius != null)
             {
                 lightRadiusAnimators.Add(animateLightRadius);
@@ -60,7 +60,7 @@ public class DisableLightDuringDay : MonoBehaviour
         }
     }
 
-    private void EnableInFactory(AbstractFactoryEventRoom obj)
+    private void EnableInFactory(AbstractFactoryEventRoom room)
     {
         EnableLights();
     }

@@ -29,14 +29,14 @@ public class DisablePauseButtonWhilePanelOpen : MonoBehaviour
 	{
 		pauseManager = GameObjectSingleton<PauseManager>.Instance;
 		
-		var wp = GetComponent<AbstractExpandablePanel>();
+		var expandablePanel = GetComponent<AbstractExpandablePanel>();
 
-		if (wp != null)
+		if (expandablePanel != null)
 		{
-			wp.OnOpenStateChanged += OnOpenStateChanged;
+			expandablePanel.OnOpenStateChanged += OnOpenStateChanged;
 		}
 		
-		OnOpenStateChanged(wp.IsExpanded);
+		OnOpenStateChanged(expandablePanel.IsExpanded);
 	}
 	
 	private void OnDestroy()

@@ -92,7 +92,7 @@ public class DominoItemLogic : MonoBehaviour
         DominoDeactivated?.Invoke();
     }
 
-    private void OnWaveStarted(int obj)
+    private void OnWaveStarted(int waveNumber)
     {
         DominoActivated?.Invoke(useUpgrade);
     }

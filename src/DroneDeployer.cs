@@ -26,7 +26,7 @@ public class DroneDeployer : MonoBehaviour
             manager.WaveStarted -= SpawnDrones;
     }
 
-    private void SpawnDrones(int obj)
+    private void SpawnDrones(int waveNumber)
     {
         if (!IsActive)
         {

@@ -28,8 +28,7 @@ public class DropableItemsList : ScriptableObject {
 
     public GameObject RandomItem() {
         var dropableItems = getDropableItems();
-        var chosenOne = dropableItems[UnityEngine.Random.Range(0, dropableItems.Length)];
-        return chosenOne;
+        return dropableItems[UnityEngine.Random.Range(0, dropableItems.Length)];
     }
 
 
@@ -50,7 +49,6 @@ public class DropableItemsList : ScriptableObject {
 
     public GameObject RandomItem(RandomNumberGeneration.Random random) {
         var dropableItems = getDropableItems();
-        var chosenOne = dropableItems[random.Next(0, dropableItems.Length)];
-        return chosenOne;
+        return dropableItems[random.Next(0, dropableItems.Length)];
     }
 }

@@ -19,11 +19,11 @@ public class DropableRareItem : AbstractCurrencyLoot, ISurvivorLootBlock {
         var rng = RunStateFactory.Instance.RandomItemGenerator;
         // Forced items replace the whole pool, but items already owned are still removed; if none
         // remain nothing is added.
-        IEquipable[] eq = forcedItems.Length != 0 ? forcedItems : baseEquipables.Objects<BaseItemDefinition>();
-        eq = eq.Except(inventory.EquipablesInInventory).ToArray();
-        var length = eq.Length;
+        IEquipable[] candidates = forcedItems.Length != 0 ? forcedItems : baseEquipables.Objects<BaseItemDefinition>();
+        candidates = candidates.Except(inventory.EquipablesInInventory).ToArray();
+        var length = candidates.Length;
         if (length != 0) {
-            IEquipable eqToSpawn = eq[rng.Next(0, length)];
+            IEquipable eqToSpawn = candidates[rng.Next(0, length)];
             inventory.AddToInventory(eqToSpawn, false);
         }
 

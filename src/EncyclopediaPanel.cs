@@ -313,8 +313,8 @@ public class EncyclopediaPanel : AbstractFadingInventoryPanel
         if (achievement != null)
         {
            // FirstOrDefault returns null when no mapping matches, so reading .Object then throws.
-           ScriptableObject obj = achievementUnlockMappingList.Mappings.FirstOrDefault(t=> t.achievement == achievement).Object;
-           if (obj != null) newIcon.SetUnlockable(obj);
+           ScriptableObject unlockable = achievementUnlockMappingList.Mappings.FirstOrDefault(t=> t.achievement == achievement).Object;
+           if (unlockable != null) newIcon.SetUnlockable(unlockable);
         }
         spawnedItems.Add(newIcon);
       }

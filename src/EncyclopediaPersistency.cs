@@ -37,8 +37,8 @@ public class EncyclopediaPersistency : ScriptableObject, ISubPersistencyModule
   public EncyclopediaUnlockState GetUnlockedState(IEncyclopediaEntry entry)
   {
     // A missing Id leaves 0, so entries never stored read as the enum's zero value.
-    UnlockStates.TryGetValue(entry.Id, out var id);
-    return (EncyclopediaUnlockState)id;
+    UnlockStates.TryGetValue(entry.Id, out var storedState);
+    return (EncyclopediaUnlockState)storedState;
   }
 
   public bool IsUnlocked(IEncyclopediaEntry entry)
@@ -51,8 +51,7 @@ public class EncyclopediaPersistency : ScriptableObject, ISubPersistencyModule
     // Removing first lets Add serve as an overwrite; Add alone would throw on an Id that is
     // already stored.
     UnlockStates.Remove(entry.Id);
-    int stateInt = (int)state;
-    UnlockStates.Add(entry.Id, stateInt);
+    UnlockStates.Add(entry.Id, (int)state);
   }
 
   public void SetUnlockState(IEncyclopediaEntry entry, bool unlocked)

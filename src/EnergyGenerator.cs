@@ -70,7 +70,7 @@ public class EnergyGenerator : MonoBehaviour
         manager.WaveWon -= StopProvidingEnergy;
     }
 
-    private void StopProvidingEnergy(int obj)
+    private void StopProvidingEnergy(int waveNum)
     {
         energyTweener?.Kill();
     }

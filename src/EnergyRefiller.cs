@@ -109,16 +109,16 @@ public class EnergyRefiller : MonoBehaviour
         OnUpdatedRefreshCount?.Invoke(currentRefreshesRemaining);
     }
 
-    private void UsableUsed(Usable obj)
+    private void UsableUsed(Usable usable)
     {
         usableIsFinished = false;
     }
 
-    private void UsableFinishedUsing(Usable obj)
+    private void UsableFinishedUsing(Usable usable)
     {
         if (currentRefreshesRemaining > 0)
         {
-            Refill(obj);
+            Refill(usable);
             currentRefreshesRemaining--;
             OnUpdatedRefreshCount?.Invoke(currentRefreshesRemaining);
         }
@@ -126,12 +126,12 @@ public class EnergyRefiller : MonoBehaviour
         usableIsFinished = true;
     }
 
-    private void Refill(Usable obj)
+    private void Refill(Usable usable)
     {
         if (RefillAmountInPercent <= 0)
             return;
-        var amount = obj.RequiredAmountOfTokens;
-        if (obj is TickingAutoUsable tickingAutoUsable)
+        var amount = usable.RequiredAmountOfTokens;
+        if (usable is TickingAutoUsable tickingAutoUsable)
         {
             // Auto usables are refilled as a share of the slot's full capacity, not of one use.
             amount = tickingAutoUsable.MaxCapacityOfAssignedPowerSlot;

@@ -54,7 +54,7 @@ public class EnergyRepresentation : MonoBehaviour
         fill.DOFillAmount(percent, 0.5f);
         if (amountText != null)
         {
-            amountText.text = ((int) availableTokens).ToString();
+            amountText.text = availableTokens.ToString();
         }
     }
 }

@@ -75,7 +75,7 @@ public class EnergyRepresentationWithPrediction : EnergyRepresentation
         
         if (amountText != null)
         {
-            amountText.text = ((int) availableTokens).ToString();
+            amountText.text = availableTokens.ToString();
         }
     }
 }

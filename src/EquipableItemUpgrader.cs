@@ -118,8 +118,8 @@ public class EquipableItemUpgrader : AbstractUpgrader
 			costModifierProvider = FindObjectOfType<UpgradeCostModifierProvider>();
 		}
 		// Checked and charged with the modified cost, the same value shown in the prompt.
-		float num = costModifierProvider.ModifiedUpgradeCost(cachedUpgradable.UpgradeCost);
-		if (balance.PartsBalance.Amount >= num)
+		float upgradeCost = costModifierProvider.ModifiedUpgradeCost(cachedUpgradable.UpgradeCost);
+		if (balance.PartsBalance.Amount >= upgradeCost)
 		{
 			popup.SetText(Loca.Get(upgradeButtonString), cachedUpgradable.Upgrade.Description, false);
 			popup.ShowPrompt(delegate
@@ -127,13 +127,13 @@ public class EquipableItemUpgrader : AbstractUpgrader
 				// Scrap is spent only when the prompt is confirmed, not when it opens.
 				cachedUpgradable.IsUpgraded = true;
 				cachedGuiIcon.Refresh();
-				balance.PartsBalance.AddAmount(-num);
+				balance.PartsBalance.AddAmount(-upgradeCost);
 				GameObjectSingleton<SoundSpawner>.Instance.PlaySound(upgradeSound);
 				if (this.OnItemUpgraded != null)
 				{
 					this.OnItemUpgraded(cachedUpgradable);
 				}
-			}, num);
+			}, upgradeCost);
 		}
 		else
 		{
