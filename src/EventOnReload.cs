@@ -45,15 +45,15 @@ public class EventOnReload : MonoBehaviour
     /// Unhooks the previous weapon first, so only one weapon is ever subscribed. A null weapon
     /// leaves nothing subscribed.
     /// </summary>
-    private void Setup(WeaponInstance obj = null)
+    private void Setup(WeaponInstance weapon = null)
     {
         RemoveOldWeapon();
-        if (obj == null)
+        if (weapon == null)
         {
             return;
         }
 
-        currentWeapon = obj;
+        currentWeapon = weapon;
         currentWeapon.IsReloading += DoEvent;
     }
 

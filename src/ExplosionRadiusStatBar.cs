@@ -13,10 +13,10 @@ public class ExplosionRadiusStatBar : AbstractWeaponstatBar
 			}
 			// Only bullets with a Rocket component have a radius; the buff sum scales it, so 0.2
 			// turns radius 3 into 3.6.
-			Rocket component = bulletPrefab.GetComponent<Rocket>();
-			if (component != null)
+			Rocket rocket = bulletPrefab.GetComponent<Rocket>();
+			if (rocket != null)
 			{
-				return component.ExplosionRadius * (1f + weaponInstance.BuffAccounting.ReadBuffSum(BuffType.ExplosionRadius));
+				return rocket.ExplosionRadius * (1f + weaponInstance.BuffAccounting.ReadBuffSum(BuffType.ExplosionRadius));
 			}
 			return 0f;
 		}

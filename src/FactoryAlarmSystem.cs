@@ -27,8 +27,7 @@ public class FactoryAlarmSystem : MonoBehaviour
         // this object are included.
         if (spawners.Length == 0)
         {
-            var allSpawners = transform.parent.GetComponentsInChildren<ProgressBasedZombieSpawner>();
-            spawners = allSpawners;
+            spawners = transform.parent.GetComponentsInChildren<ProgressBasedZombieSpawner>();
         }
     }
     public void WaitForAlarm(float alarmTime)

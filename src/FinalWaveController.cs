@@ -66,7 +66,7 @@ public class FinalWaveController : GameObjectSingleton<FinalWaveController>
         objectiveSystem = FindObjectOfType<MissionBasedObjectiveSysten>();
     }
 
-    private void OnWaveWon(int obj)
+    private void OnWaveWon(int waveNumber)
     {
         FinalWaveActivated = false;
     }
@@ -88,7 +88,7 @@ public class FinalWaveController : GameObjectSingleton<FinalWaveController>
         }
     }
 
-    private void OnWaveStarted(int obj)
+    private void OnWaveStarted(int waveNumber)
     {
         if (FinalWaveActivated)
         {
@@ -96,7 +96,7 @@ public class FinalWaveController : GameObjectSingleton<FinalWaveController>
         }
     }
 
-    private void OnBeginPrepareWave(int num)
+    private void OnBeginPrepareWave(int waveNumber)
     {
         FinalWaveActivated = false;
         if (ActivateFinalWave)
@@ -318,9 +318,8 @@ public class FinalWaveController : GameObjectSingleton<FinalWaveController>
             truck.RecallSurvivors(true);
             callback.Invoke();
         }
-        Action<Action> loadingScreenAction = new Action<Action>(spawnCharacters);
         // Runs during the loading screen; the callback must be invoked for the transition to
         // continue.
-        transitionManager.RegisterActionForLoadingScreen(loadingScreenAction);
+        transitionManager.RegisterActionForLoadingScreen(spawnCharacters);
     }
 }

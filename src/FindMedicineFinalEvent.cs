@@ -32,15 +32,15 @@ public class FindMedicineFinalEvent : AbstractFinalWaveEvent
         killObserver.DestroyedDamagable += OnDestroyedDamagable;
     }
 
-    private void OnDestroyedDamagable(IDamagable obj, IDamageDealer dealer)
+    private void OnDestroyedDamagable(IDamagable damagable, IDamageDealer dealer)
     {
         // Only enemies that are MonoBehaviours can drop, since the drop needs a world position.
-        if (!(obj is IEnemy))
+        if (!(damagable is IEnemy))
         {
             return;
         }
-        MonoBehaviour objAsMono = obj as MonoBehaviour;
-        if (objAsMono == null)
+        MonoBehaviour damagableAsMono = damagable as MonoBehaviour;
+        if (damagableAsMono == null)
         {
             return;
         }
@@ -52,7 +52,7 @@ public class FindMedicineFinalEvent : AbstractFinalWaveEvent
         }
         GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(medicineDropPrefab.transform, (t) =>
         {
-            SpawnPrefabsInRadius.ExplodeObjectToRandomPosition(t, objAsMono.transform.position, 1f, false);
+            SpawnPrefabsInRadius.ExplodeObjectToRandomPosition(t, damagableAsMono.transform.position, 1f, false);
         }, true);
     }
 

@@ -47,31 +47,31 @@ public class FindSurvivorMission : GenericEventMission, ILockableMission
         System.Action finished = delegate
         {
             SurvivorSpawnEventLocation survivorSpawnEventLocation = Object.FindObjectOfType<SurvivorSpawnEventLocation>();
-            SurvivorSpawnLoot componentInChildren = Object.Instantiate(survivorPrefab, survivorSpawnEventLocation.transform.position, Quaternion.identity).GetComponentInChildren<SurvivorSpawnLoot>();
+            SurvivorSpawnLoot spawnLoot = Object.Instantiate(survivorPrefab, survivorSpawnEventLocation.transform.position, Quaternion.identity).GetComponentInChildren<SurvivorSpawnLoot>();
             // The rest of the flow waits for the spawn event; the event is marked finished later,
             // in WaitToBeInBase.
-            componentInChildren.SpawnedSurvivor += OnSurvivorSpawned;
+            spawnLoot.SpawnedSurvivor += OnSurvivorSpawned;
         };
         DoAfterLoadingScreen(finished);
     }
 
-    private void OnSurvivorSpawned(CharacterBehaviour obj, SurvivorSpawnLoot spawnLoot)
+    private void OnSurvivorSpawned(CharacterBehaviour survivor, SurvivorSpawnLoot spawnLoot)
     {
-        ActivateSprinting(obj);
-        levelUpAfterSpawn(obj, spawnLoot);
+        ActivateSprinting(survivor);
+        levelUpAfterSpawn(survivor, spawnLoot);
         // Opens the gate so the new survivor can run into the base. It closes again on arrival.
         Gate.SetGateOpen(true, false);
     }
 
-    private void levelUpAfterSpawn(CharacterBehaviour obj, SurvivorSpawnLoot spawnLoot)
+    private void levelUpAfterSpawn(CharacterBehaviour survivor, SurvivorSpawnLoot spawnLoot)
     {
         // The 0.1 s delay gives the spawned survivor time to exist before its rank is raised.
         DOVirtual.DelayedCall(0.1f, delegate
         {
-            CharacterRank componentInChildren = obj.GetComponentInChildren<CharacterRank>();
+            CharacterRank rank = survivor.GetComponentInChildren<CharacterRank>();
             for (int i = 0; i < survivorLevel; i++)
             {
-                componentInChildren.IncreaseLevelWithoutEffect();
+                rank.IncreaseLevelWithoutEffect();
             }
             spawnLoot.SpawnedSurvivor -= levelUpAfterSpawn;
         });

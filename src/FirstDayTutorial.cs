@@ -181,8 +181,7 @@ public sealed class FirstDayTutorial : AbstractDayTutorial
 	{
 		Pause();
 
-		SurvivorTruck toTruck = truck;
-		zoom.ZoomToAndLock(toTruck.transform);
+		zoom.ZoomToAndLock(truck.transform);
 		
 		teacherBubble.Show();
 		teacherBubble.TeacherRight();

@@ -25,9 +25,9 @@ public class FoundItemRatingPoints : AbstractRunRatingPoints
 
     public override void StartTracking()
     {
-        foreach (var item in inventoriesToTrack)
+        foreach (var inventory in inventoriesToTrack)
         {
-            item.ItemAdded += OnItemAdded;
+            inventory.ItemAdded += OnItemAdded;
         }
     }
 
@@ -40,9 +40,9 @@ public class FoundItemRatingPoints : AbstractRunRatingPoints
 
     public override void StopTracking()
     {
-        foreach (var item in inventoriesToTrack)
+        foreach (var inventory in inventoriesToTrack)
         {
-            item.ItemAdded -= OnItemAdded;
+            inventory.ItemAdded -= OnItemAdded;
         }
     }
 }

@@ -32,7 +32,7 @@ public class FoundPartsRatingPoints : AbstractRunRatingPoints
     /// Adds the current temporary Parts balance on every wave win, truncated to int, so parts still
     /// held on several wins are counted each time.
     /// </summary>
-    private void OnWaveWonBegin(int i) =>
+    private void OnWaveWonBegin(int waveNumber) =>
         RunRatingStatsFactory.Instance.SaveStat("found_parts", foundParts + (int)GameBalance.Instance.TemporaryBalance.Parts);
 
     public override void StopTracking()

@@ -342,8 +342,7 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
         var result = new List<Transform>();
         for (int i = 0; i < parts; i++)
         {
-            var inst = objectPool.RequestInstance(prefab);
-            result.Add(inst);
+            result.Add(objectPool.RequestInstance(prefab));
         }
         return result.ToArray();
     }

@@ -73,7 +73,7 @@ public class GameTimeDisplay : MonoBehaviour
         }
     }
 
-    private void InstanceOnWaveStarted(Int32 i)
+    private void InstanceOnWaveStarted(Int32 waveNumber)
     {
         // Running timers are stopped first, so only one update coroutine runs at a time.
         StopTimers();
@@ -92,12 +92,12 @@ public class GameTimeDisplay : MonoBehaviour
         StartCoroutine(NightTimerUpdate());
     }
 
-    private void InstanceWaveWon(Int32 i)
+    private void InstanceWaveWon(Int32 waveNumber)
     {
         StopTimers();
     }
 
-    private void InstanceGameFinished(Boolean b)
+    private void InstanceGameFinished(Boolean won)
     {
         StopTimers();
     }

@@ -25,7 +25,7 @@ public class GameWinTrigger : GameObjectSingleton<GameWinTrigger>
         }
     }
 
-    private void OnWaveWonBegin(int obj)
+    private void OnWaveWonBegin(int waveNumber)
     {
         // Captured at WaveWonBegin, before later WaveWon handlers such as FinalWaveController
         // clear FinalWaveActivated.

@@ -75,19 +75,19 @@ public class GameplayControllerCharacterSelector : MonoBehaviour
         gameManager.GameFinished -= GameFinished;
     }
 
-    void WaveStarted(Int32 obj)
+    void WaveStarted(Int32 waveNumber)
     {
         waveRunning = true;
     }
 
-    void WaveWon(Int32 obj)
+    void WaveWon(Int32 waveNumber)
     {
         DeselectCharacter();
         CancelSelectableMode();
         waveRunning = false;
     }
 
-    void GameFinished(Boolean obj)
+    void GameFinished(Boolean won)
     {
         DeselectCharacter();
         CancelSelectableMode();

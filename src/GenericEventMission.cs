@@ -22,20 +22,20 @@ public abstract class GenericEventMission : IUIMission, IMission
     /// </summary>
     protected void DoAfterLoadingScreen(Action finishedCallback, Action loadingCallback = null)
     {
-        BaseOverlayController instance = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<BaseOverlayController>();
-        instance.SunDown(false);
+        BaseOverlayController baseOverlay = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<BaseOverlayController>();
+        baseOverlay.SunDown(false);
         DOVirtual.DelayedCall(1f, delegate
         {
-            TransitionManager instance2 = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<TransitionManager>();
-            instance2.SetLoadingBubble(null, delegate
+            TransitionManager transitionManager = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<TransitionManager>();
+            transitionManager.SetLoadingBubble(null, delegate
             {
-                instance.SunUp();
+                baseOverlay.SunUp();
                 DOVirtual.DelayedCall(1.2f, delegate
                 {
                     finishedCallback();
                 });
             });
-            instance2.RegisterActionForLoadingScreen(delegate (Action callback)
+            transitionManager.RegisterActionForLoadingScreen(delegate (Action callback)
             {
                 loadingCallback?.Invoke();
                 // The callback must always be called, or the loading screen never moves on.

@@ -28,7 +28,7 @@ public class GiftSpawner : MonoBehaviour
         gameManager.WaveStarted -= SpawnGift;
     }
 
-    private void SpawnGift(int obj)
+    private void SpawnGift(int waveNumber)
     {
         // An empty gift list spawns nothing.
         if (possibleGifts.Length == 0)

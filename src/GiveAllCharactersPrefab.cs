@@ -33,7 +33,7 @@ public class GiveAllCharactersPrefab : MonoBehaviour
         }
     }
 
-    private void OnWaveWonBegin(int obj)
+    private void OnWaveWonBegin(int waveNumber)
     {
         StopAllPreviouslySpawnedInstances();
     }

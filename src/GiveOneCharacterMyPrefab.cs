@@ -35,10 +35,9 @@ public class GiveOneCharacterMyPrefab : MonoBehaviour, IPositionValidator
 
     private IEnumerable<CharacterBehaviour> weakestCharacterQuery(Vector3 pos)
     {
-        var characters = Physics2D.CircleCastAll(pos, 2, Vector2.zero)
+        return Physics2D.CircleCastAll(pos, 2, Vector2.zero)
             .Select(h => h.collider)
             .Select(c => c.GetComponent<CharacterBehaviour>())
             .Where(c => c != null);
-        return characters;
     }
 }

@@ -30,7 +30,7 @@ public class GivePartsOnHit : MonoBehaviour
         enemy.ReceivedDamage -= onDamageTaken;
     }
 
-    private void onDamageTaken(IDamagable arg1, Damage arg2)
+    private void onDamageTaken(IDamagable damagable, Damage damage)
     {
         // Cooldown check: with dropTimeout 2 and a drop at 10.0, hits up to 12.0 give nothing.
         if (Time.time - lastDropped <= dropTimeout)

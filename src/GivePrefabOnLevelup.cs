@@ -42,7 +42,7 @@ public class GivePrefabOnLevelup : MonoBehaviour
         }
     }
 
-    private void OnLevelUp(int a)
+    private void OnLevelUp(int level)
     {
         // The currentPrefab check keeps a second copy from spawning until the first is destroyed,
         // since a destroyed child reads as null.

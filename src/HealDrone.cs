@@ -86,12 +86,12 @@ public class HealDrone : MonoBehaviour
         SearchTarget();
     }
 
-    private void DestroyDroneAtEnd(bool obj)
+    private void DestroyDroneAtEnd(bool won)
     {
         DestroyDrone(0);
     }
 
-    private void DestroyDrone(int obj)
+    private void DestroyDrone(int waveNumber)
     {
         Destroy(gameObject);
     }
@@ -181,7 +181,7 @@ public class HealDrone : MonoBehaviour
 
     private void healTarget(CharacterBehaviour currentTarget)
     {
-        Transform obj = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(bulletPrefab.transform, t => { t.SetPositionAndRotation(transform.position, myTransform.rotation); }, true);
+        Transform bulletInstance = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(bulletPrefab.transform, t => { t.SetPositionAndRotation(transform.position, myTransform.rotation); }, true);
 
         Vector2 direction;
         Vector3 myPos = myTransform.position;
@@ -197,10 +197,10 @@ public class HealDrone : MonoBehaviour
             direction = direction
         };
 
-        HealingBullet temp;
-        obj.TryGetComponent(out temp);
+        HealingBullet healingBullet;
+        bulletInstance.TryGetComponent(out healingBullet);
 
-        if (temp is AbstractBullet bullet)
+        if (healingBullet is AbstractBullet bullet)
         {
             if (currentTarget != null)
             {
@@ -212,7 +212,7 @@ public class HealDrone : MonoBehaviour
         Collider2D[] ignoreColliders = new Collider2D[0];
 
         // Max range is 3 times the bullet speed; this bullet counts it down by elapsed time.
-        temp.ShootBullet(ignoreColliders, direction.normalized, bulletspeed, d, 3 * bulletspeed, currentTarget);
+        healingBullet.ShootBullet(ignoreColliders, direction.normalized, bulletspeed, d, 3 * bulletspeed, currentTarget);
 
         playVariableSound(shootSound);
 

@@ -21,7 +21,7 @@ public class HealEveryoneToFullOnLevelUp : MonoBehaviour
         myChar.Character.Stats.OnLevelChanged -= HealEveryone;
     }
 
-    private void HealEveryone(int obj)
+    private void HealEveryone(int level)
     {
         foreach (var character in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
         {

@@ -31,7 +31,7 @@ public class HealOnMissionStart : MonoBehaviour
         }
     }
 
-    private void HeallAll(int obj)
+    private void HeallAll(int waveNumber)
     {
         if (!isActive)
         {

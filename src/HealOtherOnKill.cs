@@ -36,13 +36,13 @@ public class HealOtherOnKill : MonoBehaviour
         }
     }
 
-    private void checkLifeOnKill(IDamagable arg1, IDamageDealer arg2)
+    private void checkLifeOnKill(IDamagable damagable, IDamageDealer dealer)
     {
-        var stupidEnemy = arg1 as StupidEnemy;
+        var stupidEnemy = damagable as StupidEnemy;
         // Only kills credited to this character and only StupidEnemy targets count.
-        if (arg2 == myChar && stupidEnemy != null)
+        if (dealer == myChar && stupidEnemy != null)
         {
-            if (!arg1.IsCompletelyDamaged)
+            if (!damagable.IsCompletelyDamaged)
             {
                 return;
             }
@@ -66,10 +66,10 @@ public class HealOtherOnKill : MonoBehaviour
                 charCache.Add(character);
             }
             // The caster can be picked too if in range; an empty list heals no one.
-            var silbai = charCache.Count;
-            if (silbai > 0)
+            var inRangeCount = charCache.Count;
+            if (inRangeCount > 0)
             {
-                charCache[Random.Range(0, silbai)].Character.Stats.Heal(LifeAmount);
+                charCache[Random.Range(0, inRangeCount)].Character.Stats.Heal(LifeAmount);
             }
         }
     }

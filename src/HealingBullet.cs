@@ -74,9 +74,7 @@ public class HealingBullet : AbstractBullet
             return;
         }
 
-        float dealedDamage = Damage.damage;
-
-        found.Character.Stats.Heal(dealedDamage);
+        found.Character.Stats.Heal(Damage.damage);
         destroy();
     }
 

@@ -45,8 +45,7 @@ public class HoldButton : MonoBehaviour
         foreach (Image image in progressImages)
         {
             // SetUpdate(true) uses unscaled time, so the hold also works while the game is paused.
-            Tween t = image.DOFillAmount(1f, holdTimeNeeded).SetEase(Ease.Linear).SetUpdate(true);
-            tweens.Add(t);
+            tweens.Add(image.DOFillAmount(1f, holdTimeNeeded).SetEase(Ease.Linear).SetUpdate(true));
         }
 
         progressTween = DOVirtual.DelayedCall(holdTimeNeeded, () =>
