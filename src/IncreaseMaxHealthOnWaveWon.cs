@@ -41,6 +41,6 @@ public class IncreaseMaxHealthOnWaveWon : MonoBehaviour
         {
             return;
         }
-        character.Character.Stats.IncreaseMaxHealth((int)healthToIncrease);
+        character.Character.Stats.IncreaseMaxHealth(healthToIncrease);
     }
 }

@@ -20,7 +20,7 @@ public class IncreaseMaxHpPerFood : MonoBehaviour
         DOVirtual.DelayedCall(1, () => FoodChanged(0));
     }
 
-    private void FoodChanged(float a)
+    private void FoodChanged(float amount)
     {
         // Uses the same owner each time, so repeated calls refresh the buff.
         myChar.BuffAccounting.AddBuff(this, Buff_Types.HEALTH, (1 + myChar.Character.Stats.Level) * gameBalance.FoodBalance.Amount);

@@ -26,7 +26,7 @@ public class IncreasedDamagePerApple : MonoBehaviour
         updateDamageBuff(0);
     }
 
-    private void updateDamageBuff(int obj)
+    private void updateDamageBuff(int wave)
     {
         // Skill values are percentages; base 1 and 0.5 per level at level 2 gives 0.02 per food
         // unit.

@@ -26,7 +26,7 @@ public class IncreasedDamagePerDeadSurvivor : MonoBehaviour
     /// At each wave start sets an AllDamage buff of 1 percent per dead character per level of this
     /// character.
     /// </summary>
-    private void updateBuff(int obj)
+    private void updateBuff(int wave)
     {
         Character[] deadSurvivors = RunStateFactory.Instance.Characters
                                                    .Where(t => t.Stats.IsDead).ToArray();

@@ -20,7 +20,7 @@ public class IncreasedWeaponModsMod : AbstractDailyGameModifier
         weaponInventory.ItemAdded += OnItemAdded;
     }
     
-    private void OnItemAdded(IEquipable equip, bool a)
+    private void OnItemAdded(IEquipable equip, bool systemAdd)
     {
         // The short delay runs the bonus roll after the add has finished; the final false means
         // the delay follows Unity's scaled time.

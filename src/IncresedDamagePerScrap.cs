@@ -17,7 +17,7 @@ public class IncresedDamagePerScrap : MonoBehaviour
         gameBalance = GameBalance.Instance;
     }
 
-    private void updateDamageBuff(int obj)
+    private void updateDamageBuff(int wave)
     {
         // Level 1 with 1000 parts gives 0.0005 * 2 * 1000 = 1.0.
         myChar.BuffAccounting.AddBuff(this, Buff_Types.MELEE_DAMAGE, 0.0005f * (1 + myChar.Character.Stats.Level) * gameBalance.PartsBalance.Amount);

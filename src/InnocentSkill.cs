@@ -21,7 +21,7 @@ public class InnocentSkill : MonoBehaviour
         myChar.ReceivedDamage += DeadCheck;
     }
 
-    private void DeadCheck(IDamagable arg1, Damage arg2)
+    private void DeadCheck(IDamagable damagable, Damage damage)
     {
         // Runs only on the hit that made the character fully damaged.
         if (myChar.IsCompletelyDamaged && !wasCompletelyDamaged)

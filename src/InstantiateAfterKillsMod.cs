@@ -70,20 +70,20 @@ public class InstantiateAfterKillsMod : IWeaponMod
         gameManager.WaveStarted += ResetKills;
     }
 
-    private void ResetKills(int obj)
+    private void ResetKills(int wave)
     {
         currentKills = 0;
     }
 
-    private void checkKillAmount(IDamagable arg1, IDamageDealer arg2)
+    private void checkKillAmount(IDamagable damagable, IDamageDealer damageDealer)
     {
         // Ignore kills by anyone else and null targets.
-        if (arg2 != character || arg1 == null)
+        if (damageDealer != character || damagable == null)
         {
             return;
         }
 
-        if (arg1.IsCompletelyDamaged)
+        if (damagable.IsCompletelyDamaged)
         {
             currentKills++;
         }

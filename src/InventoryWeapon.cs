@@ -28,8 +28,7 @@ public class InventoryWeapon : IEquipable, IMerchantSellable
         };
         // Modifiers are rolled once at creation; the other constructor keeps the saved mods
         // unchanged.
-        WeaponModSpec[] weaponModSpec = WeaponBuilder.RollModifiers(BuildInformation.WeaponType);
-        BuildInformation.ModSpecifications = weaponModSpec;
+        BuildInformation.ModSpecifications = WeaponBuilder.RollModifiers(BuildInformation.WeaponType);
     }
 
 

@@ -23,7 +23,7 @@ public class InvincibleAfterBeingHit : MonoBehaviour
         myChar.ReceivedDamage += TriggerShield;
     }
 
-    private void TriggerShield(IDamagable arg1, Damage arg2)
+    private void TriggerShield(IDamagable damagable, Damage damage)
     {
         // activationTime starts at 0, so early hits within the first Cooldown seconds of play do
         // not trigger it.

@@ -40,7 +40,7 @@ public class ItemUpgrader : MonoBehaviour
         chance += add;
     }
 
-    private void OnItemAdded(IEquipable item, bool arg2)
+    private void OnItemAdded(IEquipable item, bool systemAdd)
     {
         //check if this item is a basic item
         var def = item as BaseItemDefinition;

@@ -53,11 +53,11 @@ public class KillSpecificZombie : AbstractFactoryEventRoom
         } 
     }
 
-    void enemyDamaged(IDamagable arg1, Damage arg2)
+    void enemyDamaged(IDamagable damagable, Damage damage)
     {
         // Damage events fire on every hit; only the one that leaves the enemy completely damaged
         // drops the key.
-        if (arg1.IsCompletelyDamaged)
+        if (damagable.IsCompletelyDamaged)
         {
             SpawnKey(mySpawnedEnemy.transform.position);
         }

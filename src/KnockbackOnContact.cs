@@ -36,7 +36,7 @@ public class KnockbackOnContact : MonoBehaviour
             {
                 EnemyPushEffect.PushTransformFromOrigin(enemy.transform, myChar.transform.position, knockbackForce, 0.25f);
             }
-            var k = enemy.KnockbackImmune;
+            var wasKnockbackImmune = enemy.KnockbackImmune;
             // Sets knockback immunity only during DealDamage so the hit adds no push of its own,
             // then restores the earlier value.
             enemy.KnockbackImmune = true;
@@ -47,7 +47,7 @@ public class KnockbackOnContact : MonoBehaviour
                 damageType = DamageType.Unblockable,
                 dealer = myChar,
             });
-            enemy.KnockbackImmune = k;
+            enemy.KnockbackImmune = wasKnockbackImmune;
         }
     }
 

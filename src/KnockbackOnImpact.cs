@@ -55,9 +55,9 @@ public class KnockbackOnImpact : IWeaponMod
     public static void DamageAndKnockback(Vector2 origin, float knockbackRadius, float damageRadius, GameObject effectPrefab, ContactFilter2D contactFilter2D, List<Collider2D> overlapCache, Damage damage)
     {
         // The return value is the hit count; only that many entries of the cache are valid.
-        int mask = Physics2D.OverlapCircle(origin, knockbackRadius, contactFilter2D, overlapCache);
+        int hitCount = Physics2D.OverlapCircle(origin, knockbackRadius, contactFilter2D, overlapCache);
         Vector3 origin3D = origin;
-        for (int i = 0; i < mask; i++)
+        for (int i = 0; i < hitCount; i++)
         {
             Collider2D collider2D = overlapCache[i];
             if (collider2D.TryGetComponent<IDamagable>(out IDamagable damagable))

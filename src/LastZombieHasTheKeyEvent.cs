@@ -107,7 +107,6 @@ public class
             return;
         }
         
-        Transform t = mono.transform;
-        SpawnKey(t.position);
+        SpawnKey(mono.transform.position);
     }
 }

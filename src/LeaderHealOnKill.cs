@@ -26,7 +26,7 @@ public class LeaderHealOnKill : AbstractCharacterBoostEffect
         killObserver.DestroyedDamagable += OnDestroyedDamagable;
     }
 
-    private void OnDestroyedDamagable(IDamagable arg1, IDamageDealer dealer)
+    private void OnDestroyedDamagable(IDamagable damagable, IDamageDealer dealer)
     {
         if (currentCharacter != null)
         {

@@ -36,7 +36,7 @@ public class LeaderManager : MonoBehaviour {
         if (survivorManager != null) { survivorManager.FinishedSpawning -= SetupLeader; }
     }
 
-    private void SetupLeader(System.Collections.Generic.IEnumerable<CharacterBehaviour> obj) {
+    private void SetupLeader(System.Collections.Generic.IEnumerable<CharacterBehaviour> survivors) {
         // A survivor already flagged as leader keeps the role; otherwise the highest level alive
         // survivor is chosen.
         CharacterBehaviour leader = allCharacters.FirstOrDefault(t => t.Character.Stats.IsLeader);
@@ -59,7 +59,7 @@ public class LeaderManager : MonoBehaviour {
         }
     }
 
-    private void checkNewLeaderAssignment(IDamagable arg1, Damage arg2) {
+    private void checkNewLeaderAssignment(IDamagable damagable, Damage damage) {
         // Only a completely damaged leader triggers a handover; ordinary hits are ignored.
         if (!CurrentLeader.IsCompletelyDamaged) { return; }
 

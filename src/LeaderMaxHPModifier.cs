@@ -17,7 +17,7 @@ public class LeaderMaxHPModifier : AbstractCharacterBoostEffect {
         int oldMax = stats.MaxHealth;
         float oldMissing = oldMax - stats.CurrentHealth;
         
-        buffAccounting.AddBuff(this, (int)Buff.MaximumHealth, amount);
+        buffAccounting.AddBuff(this, Buff.MaximumHealth, amount);
 
         int newMax = stats.MaxHealth;
         // If the maximum dropped, the missing amount is recomputed against the new maximum.
@@ -35,7 +35,7 @@ public class LeaderMaxHPModifier : AbstractCharacterBoostEffect {
         int oldMax = stats.MaxHealth;
         float oldMissing = oldMax - stats.CurrentHealth;
 
-        buffAccounting.RemoveBuff(this, (int)Buff.MaximumHealth);
+        buffAccounting.RemoveBuff(this, Buff.MaximumHealth);
 
         int newMax = stats.MaxHealth;
 

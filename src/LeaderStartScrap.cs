@@ -23,7 +23,7 @@ public class LeaderStartScrap : AbstractCharacterBoostEffect {
         manager.WaveStarted += GiveStartScrap;
     }
 
-    private void GiveStartScrap(int obj) {
+    private void GiveStartScrap(int wave) {
         // An amount of zero or less adds nothing.
         for (int i = 0; i < amount; i++) {
             GameObject scrap = DDPoolFactory.Instance.Pool.RequestInstance(prefab.transform).gameObject;

@@ -37,9 +37,7 @@ public class LeaderboardManager : MonoBehaviour
 
     private static string dailyLeaderboardGen(string dateString)
     {
-        string result = $"games.zaltavik.deadlydays.daily:{dateString}";
-
-        return result;
+        return $"games.zaltavik.deadlydays.daily:{dateString}";
     }
 
     public static string leaderboardId => $"games.zaltavik.deadlydays.leadReboot";
@@ -66,7 +64,7 @@ public class LeaderboardManager : MonoBehaviour
         SocialPlatformFactory platformFactory = SocialPlatformFactory.Instance;
     }
 
-    private void OnWaveStarted(int obj)
+    private void OnWaveStarted(int wave)
     {
         if (GameObjectSingleton<DailyModeController>.Instance.Active)
         {
@@ -81,7 +79,7 @@ public class LeaderboardManager : MonoBehaviour
         startedPlaying = true;
     }
 
-    private void OnWaveWon(int i)
+    private void OnWaveWon(int wave)
     {
         // Interim submits send cachedHighScore, which is set only at game over, so before that
         // they post the initial value.
@@ -120,7 +118,7 @@ public class LeaderboardManager : MonoBehaviour
 
     public void SubmitHighscore(System.Action<bool> callback = null)
     {
-        int highScore = (int)cachedHighScore;
+        int highScore = cachedHighScore;
         DailyModeController dailyModeController = GameObjectSingleton<DailyModeController>.Instance;
         // Tutorial runs post nothing, yet report success so the callers finish.
         if (GameObjectSingleton<TutorialManager>.Instance.Active)

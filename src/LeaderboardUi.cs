@@ -117,7 +117,7 @@ public class LeaderboardUi : MonoBehaviour
         }
     }
 
-    private void toggleChanged(bool arg0)
+    private void toggleChanged(bool isOn)
     {
         displayScoreForCurrentSelection();
     }
@@ -139,7 +139,7 @@ public class LeaderboardUi : MonoBehaviour
         ShowLoading();
     }
 
-    private void SubmittedHighscore(bool b)
+    private void SubmittedHighscore(bool success)
     {
         displayScoreForCurrentSelection();
     }
@@ -216,9 +216,9 @@ public class LeaderboardUi : MonoBehaviour
 
             // The local user's id is added to the profile request, so their own entry can be named
             // even when they aren't in the top range.
-            var ignore = lTmp.localUserScore == null ? SocialPlatformFactory.Instance.localUser.id : lTmp.localUserScore.userID;
+            var localUserId = lTmp.localUserScore == null ? SocialPlatformFactory.Instance.localUser.id : lTmp.localUserScore.userID;
 
-            var wantedUserIds = new List<string>(from e in lTmp.scores where e != null select e.userID.ToString()){ignore}.ToArray();
+            var wantedUserIds = new List<string>(from e in lTmp.scores where e != null select e.userID.ToString()){localUserId}.ToArray();
 
             SocialPlatformFactory.Instance.LoadUsers(wantedUserIds, (userProfiles) =>
             {

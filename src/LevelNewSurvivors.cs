@@ -25,14 +25,14 @@ public class LevelNewSurvivors : MonoBehaviour
         survivorManager.SurvivorAdded -= equalizeLevel;
     }
 
-    private void equalizeLevel(CharacterBehaviour obj)
+    private void equalizeLevel(CharacterBehaviour survivor)
     {
-        if (obj.Character.Stats.Level < myChar.Character.Stats.Level)
+        if (survivor.Character.Stats.Level < myChar.Character.Stats.Level)
         {
             // Increments one level at a time so each level change is raised separately.
-            while (obj.Character.Stats.Level < myChar.Character.Stats.Level)
+            while (survivor.Character.Stats.Level < myChar.Character.Stats.Level)
             {
-                obj.Character.Stats.Level++;
+                survivor.Character.Stats.Level++;
             }
         }
     }

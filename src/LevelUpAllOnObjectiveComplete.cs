@@ -46,7 +46,7 @@ public class LevelUpAllOnObjectiveComplete : AbstractDayRangeTriggeredRoom
         }
     }
 
-    private void OnWaveStarted(int obj)
+    private void OnWaveStarted(int wave)
     {
         charactersToLevel.Clear();
         // Baseline for this wave; progress is measured as the rise from here, not the objective's

@@ -29,12 +29,12 @@ public class LifeOnKillChance : MonoBehaviour
         }
     }
 
-    private void checkLifeOnKill(IDamagable arg1, IDamageDealer arg2)
+    private void checkLifeOnKill(IDamagable damagable, IDamageDealer damageDealer)
     {
-        var stupidEnemy = arg1 as StupidEnemy;
-        if (arg2 == myChar && stupidEnemy != null)
+        var stupidEnemy = damagable as StupidEnemy;
+        if (damageDealer == myChar && stupidEnemy != null)
         {
-            if (!arg1.IsCompletelyDamaged)
+            if (!damagable.IsCompletelyDamaged)
             {
                 return;
             }

@@ -46,9 +46,9 @@ public class Lifeguard : MonoBehaviour
         s.Character.Stats.HealthChanged += cachedActions[s];
     }
 
-    private void addNewSurvivor(CharacterBehaviour obj)
+    private void addNewSurvivor(CharacterBehaviour survivor)
     {
-        subcribeToCharacter(obj);
+        subcribeToCharacter(survivor);
     }
 
     private void unsubscribeChar(CharacterBehaviour s)
@@ -84,9 +84,9 @@ public class Lifeguard : MonoBehaviour
         Instantiate(healRepresentation, charToRessurect.Position, Quaternion.identity).FollowTransform(charToRessurect.transform);
     }
 
-    private void RemoveBuff(IDamagable arg1, Damage arg2)
+    private void RemoveBuff(IDamagable damagable, Damage damage)
     {
-        var character = arg1 as CharacterBehaviour;
+        var character = damagable as CharacterBehaviour;
         if (character == null)
         {
             return;

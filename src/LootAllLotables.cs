@@ -43,13 +43,13 @@ public class LootAllLotables : AbstractFactoryEventRoom
         amountLootables = 0;
     }
 
-    private void LootableLooted(ProgressLootable obj)
+    private void LootableLooted(ProgressLootable lootable)
     {
         amountLootables++;
         // With no lootables in the tile, no Looted event fires, so no key drops.
         if (amountLootables >= lootables.Length)
         {
-            SpawnKey(obj.transform.position);
+            SpawnKey(lootable.transform.position);
         }
     }
 

@@ -125,9 +125,9 @@ public class LootCrateSpawner : AbstractTruckDistanceBasedSpawner {
     public LootableCrate SpawnRandomCrateAroundPosition(Vector3 around, float radius) {
         var spawn = spawnPoints.FirstOrDefault(s => Vector3.Distance(s.transform.position, around) <= radius);
         if (spawn == null) return null;
-        var obj = SpawnRandomCrateAtPosition(spawn.transform.position);
+        var crate = SpawnRandomCrateAtPosition(spawn.transform.position);
         useSpawnPoint(spawn);
-        return obj;
+        return crate;
     }
     #endregion
 

@@ -31,7 +31,7 @@ public class LootFactoryDoorObjective : AbstractObjectiveDefinition
         startScope(memoryKey);
     }
 
-    private void OnLooted(ProgressLootable obj)
+    private void OnLooted(ProgressLootable lootable)
     {
         if (!Active)
         {

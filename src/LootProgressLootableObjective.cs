@@ -22,7 +22,7 @@ public class LootProgressLootableObjective : AbstractObjectiveDefinition
         startScope(memoryKey);
     }
 
-    private void OnLooted(ProgressLootable obj)
+    private void OnLooted(ProgressLootable lootable)
     {
         if (!Active || Completed)
         {

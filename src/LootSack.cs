@@ -62,20 +62,20 @@ public class LootSack : MonoBehaviour {
         ResetLootSack();
     }
 
-    private void dropLoot(Vector3 pos, GameObject l) {
+    private void dropLoot(Vector3 pos, GameObject loot) {
         // Removed before the null check so destroyed objects also leave the list.
-        lootInventory.Remove(l);
+        lootInventory.Remove(loot);
 
         // The Equals(null) check catches Unity objects that were destroyed but are still
         // referenced.
-        if (l == null || l.Equals(null))
+        if (loot == null || loot.Equals(null))
             return;
         
         // Reactivated before the event and the scatter, so listeners receive an active object.
-        l.SetActive(true);
-        DroppedLoot?.Invoke(l);
+        loot.SetActive(true);
+        DroppedLoot?.Invoke(loot);
         SpawnPrefabsInRadius.ExplodeObjectToRandomPosition
-            (l, pos, 6f, false);
+            (loot, pos, 6f, false);
     }
 
     public void DropRandomLoot() {
@@ -87,9 +87,9 @@ public class LootSack : MonoBehaviour {
 
         // The upper bound is exclusive, so every index is valid.
         int lootindex = UnityEngine.Random.Range(0, inventorySize);
-        GameObject l = lootInventory[lootindex];
+        GameObject loot = lootInventory[lootindex];
 
-        dropLoot(transform.position, l);
+        dropLoot(transform.position, loot);
     }
 
     public void RemoveSpecificLoot(GameObject loot) {
@@ -101,7 +101,7 @@ public class LootSack : MonoBehaviour {
         lootInventory.Remove(loot);
     }
 
-    private void OnBeginPrepareWave(int i) {
+    private void OnBeginPrepareWave(int wave) {
         ResetLootSack();
     }
 

@@ -20,8 +20,8 @@ public class LootablePower : AbstractCurrencyLoot, ISurvivorLootBlock {
         var equipablesInActiveInventory = forcedPower != null ? new IEquipable[] { forcedPower } : queryAvailableEquips().ToArray();
         var count = equipablesInActiveInventory.Length;
         if (count != 0) {
-            var randomIndex = equipablesInActiveInventory[random.Next(0, count)];
-            inventory.AddToInventory(randomIndex, false);
+            var randomPower = equipablesInActiveInventory[random.Next(0, count)];
+            inventory.AddToInventory(randomPower, false);
         } else
             Debug.LogError("WHY NO POWER WAS FOUND? ARE ALL AVAILABLE POWERS IN INVENTORY?");
 

@@ -34,13 +34,13 @@ public class LooterSkill : MonoBehaviour
         }
     }
 
-    private void didLootScrapItem(GameObject obj, GameBalance.GameEconomyAmount gameEconomyAmount)
+    private void didLootScrapItem(GameObject currencyItem, GameBalance.GameEconomyAmount gameEconomyAmount)
     {
         // Items this perk spawned are skipped and forgotten, so one extra never chains into
         // another.
-        if (myGeneratedItems.Contains(obj))
+        if (myGeneratedItems.Contains(currencyItem))
         {
-            myGeneratedItems.Remove(obj);
+            myGeneratedItems.Remove(currencyItem);
             return;
         }
         if (Random.value > SkillChance)

@@ -66,18 +66,18 @@ public class LuckyFind : IWeaponMod
         myCharacter = weapon.Character;
     }
 
-    private void onKill(IDamagable arg1, IDamageDealer arg2)
+    private void onKill(IDamagable damagable, IDamageDealer damageDealer)
     {
         // Random.Range with floats can return 1, so a chance of 1 always succeeds and 0.3 succeeds
         // about 30% of rolls.
-        if (arg2 == myCharacter && Random.Range(0f, 1f) < chance)
+        if (damageDealer == myCharacter && Random.Range(0f, 1f) < chance)
         {
-            feedbackManager.PlaceWorldFeedback(sprite, 1.5f, arg1.Position, null);
+            feedbackManager.PlaceWorldFeedback(sprite, 1.5f, damagable.Position, null);
             // The integer Range excludes its upper bound, so every index is valid; the array must
             // not be empty.
             var prefab = prefabsToSpawn[Random.Range(0, prefabsToSpawn.Length)];
             // Spawns exactly one prefab within a radius of 1 around the victim.
-            SpawnPrefabsInRadius.SpawnPrefabs(arg1.Position, 1, new[] { prefab }, 1f, false);
+            SpawnPrefabsInRadius.SpawnPrefabs(damagable.Position, 1, new[] { prefab }, 1f, false);
         }
     }
 

@@ -16,8 +16,6 @@ public class ManualLootModifier : MonoBehaviour, ILootModifier
     public int ModifyLoot()
     {
         var mission = RAGameManager.FindInstance().MissionManager.SelectedMission as IMapMission;
-        var store = lootamounts.Where(t => t.mapLootNiveu == mission.MapSettings.lootNiveu).FirstOrDefault();
-
-        return store.Amount;
+        return lootamounts.Where(t => t.mapLootNiveu == mission.MapSettings.lootNiveu).FirstOrDefault().Amount;
     }
 }

@@ -98,10 +98,10 @@ public class ManualLootableHouseLoot : MonoBehaviour
 			}
 		}
 
-		int d = lootAmount - containedPrefabs.Count;
+		int remainingLoot = lootAmount - containedPrefabs.Count;
 		// Only specs with maxSpawns above zero are drawn; when none is left the loop ends below
 		// lootAmount. Since specs are the serialized arrays, the reduced counts remain on them.
-		while (d > 0 && specs.Any(s => s.maxSpawns > 0))
+		while (remainingLoot > 0 && specs.Any(s => s.maxSpawns > 0))
 		{
 			int index = lootSpecRandoGenerator.Next(0, specs.Length);
 			LootSpec spec = specs[index];
@@ -110,7 +110,7 @@ public class ManualLootableHouseLoot : MonoBehaviour
 				containedPrefabs.Add(spec.prefab);
 				spec.maxSpawns--;
 				specs[index] = spec;
-				d--;
+				remainingLoot--;
 			}
 		}
 

@@ -161,20 +161,19 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator {
 				break;
 		}
 
-		var afterTransition = new List<int>();
+		var tileAmounts = new List<int>();
 		for (var i = min; i <= max; i++)
 		{
-			afterTransition.Add(i);
+			tileAmounts.Add(i);
 		}
 
-		var transitionOffsetDictionary = calculatePossibleCombinations(afterTransition.ToArray(), mindimension);
+		var combinations = calculatePossibleCombinations(tileAmounts.ToArray(), mindimension);
 		
-		var arrayDictionary = transitionOffsetDictionary[random.Next(0, transitionOffsetDictionary.Length)];
-		var possibleNumbers = arrayDictionary.possibleNumbers;
+		var combination = combinations[random.Next(0, combinations.Length)];
+		var possibleNumbers = combination.possibleNumbers;
 		var x = possibleNumbers[random.Next(0, possibleNumbers.Length)];
-		var result = arrayDictionary.tilesAmount / x;
 
-		return new Vector2Int(x, result);
+		return new Vector2Int(x, combination.tilesAmount / x);
 	}
 	
 	
@@ -185,7 +184,7 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator {
 	/// </summary>
 	private static TileAmountWithNumbers[] calculatePossibleCombinations(int[] possibleTileAmounts, int mindimension)
 	{
-		var dictionary = new List<TileAmountWithNumbers>();
+		var combinations = new List<TileAmountWithNumbers>();
 		foreach (var tileTotal in possibleTileAmounts)
 		{
 			var possibleNumbers = new List<int>();
@@ -199,12 +198,11 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator {
 
 			if (numbersArray.Length > 0)
 			{
-				var value = new TileAmountWithNumbers {tilesAmount = tileTotal, possibleNumbers = numbersArray};
-				dictionary.Add(value);
+				combinations.Add(new TileAmountWithNumbers {tilesAmount = tileTotal, possibleNumbers = numbersArray});
 			}
 		}
 
-		return dictionary.ToArray();
+		return combinations.ToArray();
 	}
 	
 

@@ -165,9 +165,8 @@ public sealed class MetaTreePanel : AbstractFadingInventoryPanel
 		// toggles still sit in the container during this call.
 		this.CleanUpToggles();
 
-		RunSpecialization[] runSpecializations = this.runSpecializationList.Objects<RunSpecialization>();
 		int index = 0;
-		foreach (RunSpecialization spec in runSpecializations)
+		foreach (RunSpecialization spec in this.runSpecializationList.Objects<RunSpecialization>())
 		{
 			MetaTreePathToggle toggle = GameObject.Instantiate(this.togglePrefab,
 				Vector3.zero, Quaternion.identity, this.toggleContainer);

@@ -24,7 +24,7 @@ public class MiniDroneSpawner : MonoBehaviour
         }
     }
 
-    private void SpawnDrone(int obj)
+    private void SpawnDrone(int wave)
     {
         SurvivorTruck truck = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
         GameObject drone = Instantiate(dronePrefab, truck.transform.position, Quaternion.identity);

@@ -120,8 +120,7 @@ public class MissionSelectionManager : ScriptableObject {
 			// A generator is marked used even when its mission is rejected, so retries cannot pick
 			// it again and cannot loop on it; default generators are added back every time.
 			usedMissionGenerators.Add(missionGenerator);
-			var progressForMissionGenerator = progressToFinalWave;
-			var mission = missionGenerator.GenerateMission(random, missionNumber, progressForMissionGenerator,
+			var mission = missionGenerator.GenerateMission(random, missionNumber, progressToFinalWave,
 				missions.ToArray());
 			bool retry = true;
 			if (mission != null
@@ -165,7 +164,7 @@ public class MissionSelectionManager : ScriptableObject {
 
 		}
 
-		bool falsecheck = mapPieceManager.HasEnoughPieces && !usesEvents;
+		bool offerFinalWave = mapPieceManager.HasEnoughPieces && !usesEvents;
 
 		// The rocket mission takes priority over the final wave; both are added on top of the
 		// normal count.
@@ -173,7 +172,7 @@ public class MissionSelectionManager : ScriptableObject {
 			var finalMission = rocketMissionGenerator.GenerateMission(random, missionNumber, progressToFinalWave,
 				missions.ToArray());
 			missions.Add(finalMission);
-		} else if (falsecheck) {
+		} else if (offerFinalWave) {
 			var finalMission = finalMissionGenerator.GenerateMission(random, missionNumber, progressToFinalWave,
 				missions.ToArray());
 			missions.Add(finalMission);

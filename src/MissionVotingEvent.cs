@@ -66,8 +66,7 @@ public class MissionVotingEvent : AbstractVotingEvent
 		// 0 means the leading choice did not parse.
 		if (missionNumber == 0) return;
 		
-		var spawnedItem = missionPanel.SpawnedItems[missionNumber - 1];
-		var missionCard = spawnedItem as MissionCard;
+		var missionCard = missionPanel.SpawnedItems[missionNumber - 1] as MissionCard;
 			
 		
 		missionPanel.HighlightItem(missionCard);

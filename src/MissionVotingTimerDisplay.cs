@@ -40,9 +40,9 @@ public class MissionVotingTimerDisplay : MonoBehaviour
         }
     }
 
-    void StartedVotingEvent(AbstractVotingEvent obj)
+    void StartedVotingEvent(AbstractVotingEvent votingEvent)
     {
-        var mission = obj as MissionVotingEvent;
+        var mission = votingEvent as MissionVotingEvent;
         if(mission == null)
         {
             return;
@@ -59,7 +59,7 @@ public class MissionVotingTimerDisplay : MonoBehaviour
     /// Runs for every voting event, not only mission votes, so the normal text is restored even if
     /// no countdown was started.
     /// </summary>
-    void FinishedVotingEvent(AbstractVotingEvent arg1, bool arg2)
+    void FinishedVotingEvent(AbstractVotingEvent votingEvent, bool success)
     {
         if(coroutine != null)
         {

@@ -37,7 +37,7 @@ public class MultiCharacterBuffModFactory : AbstractWeaponModFactory
 
     private static float[] findAmountInput(WeaponModInput[] input)
     {
-        return input.Select(t => (float)t.value).ToArray();
+        return input.Select(t => t.value).ToArray();
     }
 
     public override bool CanBeUsedMultipleTimes()

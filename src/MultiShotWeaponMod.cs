@@ -57,7 +57,7 @@ public class MultiShotMod : IWeaponMod
         }
     }
 
-    private void onAttack(Damage obj)
+    private void onAttack(Damage damage)
     {
         // Integer division: amount 5 gives 2 pairs (4 extra shots); amount 1 gives none.
         for (int i = 1; i <= amount / 2; i++)
@@ -66,16 +66,16 @@ public class MultiShotMod : IWeaponMod
             // at ±15°.
             var angle = maxAngle / i;
             var rot = Quaternion.AngleAxis(-angle, Vector3.forward);
-            var dir = rot * obj.direction;
+            var dir = rot * damage.direction;
             // The extra shots are launched from the origin offset by one unit along the rotated
             // direction.
-            weaponInstance.AttackExecuter.ExecuteRangedAttack(weaponInstance, obj.origin + dir, weaponInstance.Damage,
+            weaponInstance.AttackExecuter.ExecuteRangedAttack(weaponInstance, damage.origin + dir, weaponInstance.Damage,
                 100, false);
             
             
             rot = Quaternion.AngleAxis(+angle, Vector3.forward);
-            dir = rot * obj.direction;
-            weaponInstance.AttackExecuter.ExecuteRangedAttack(weaponInstance, obj.origin + dir, weaponInstance.Damage,
+            dir = rot * damage.direction;
+            weaponInstance.AttackExecuter.ExecuteRangedAttack(weaponInstance, damage.origin + dir, weaponInstance.Damage,
                 100, false);
         }
     }

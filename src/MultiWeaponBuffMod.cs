@@ -36,7 +36,7 @@ public class MultiWeaponBuffMod : AbstractWeaponModFactory
 
     private static float[] findAmountInput(WeaponModInput[] input)
     {
-        return input.Select(t => (float)t.value).ToArray();
+        return input.Select(t => t.value).ToArray();
     }
 
     public override bool CanBeUsedMultipleTimes()

@@ -36,10 +36,10 @@ public class Murderer : MonoBehaviour
     /// Only hits dealt by this character on a StupidEnemy whose rarity is in targetTypes can
     /// trigger the instant kill.
     /// </summary>
-    private void checkMurderSkill(IDamagable arg1, Damage arg2)
+    private void checkMurderSkill(IDamagable damagable, Damage damage)
     {
-        var stupidEnemy = arg1 as StupidEnemy;
-        if (arg2.dealer != myChar || stupidEnemy == null ||
+        var stupidEnemy = damagable as StupidEnemy;
+        if (damage.dealer != myChar || stupidEnemy == null ||
             !targetTypes.Contains(stupidEnemy.TypeStats.Rarity))
         {
             return;

@@ -27,15 +27,15 @@ public class MuzzleSettingChanger : MonoBehaviour
         }
     }
 
-    void onWeaponChanged(WeaponInstance obj)
+    void onWeaponChanged(WeaponInstance weapon)
     {
         // With no weapon the light is switched off by setting its outer radius to 0.
-        if (obj == null)
+        if (weapon == null)
         {
             light.pointLightOuterRadius = 0;
             return;
         }
-        var data = obj.WeaponType.WeaponInformation;
+        var data = weapon.WeaponType.WeaponInformation;
 
         if (!data.UseMuzzleLight)
         {
