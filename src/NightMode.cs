@@ -79,10 +79,10 @@ public class NightMode : MonoBehaviour
         Transform target = truck.transform;
         cam.ZoomToAndLock(target, () =>
         {
-            TutorialManager singleton = GameObjectSingleton<TutorialManager>.Instance;
+            TutorialManager tutorialManager = GameObjectSingleton<TutorialManager>.Instance;
             // In the bus breakdown tutorial the night stays permanent and the same wave is
             // prepared again instead of returning to base.
-            if (singleton.Active && singleton.currentState == TutorialState.BusBreakdown)
+            if (tutorialManager.Active && tutorialManager.currentState == TutorialState.BusBreakdown)
             {
                 SetPermanentNight();
                 GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<BaseOverlayController>().SetPermanentNight();

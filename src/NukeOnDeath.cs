@@ -43,8 +43,8 @@ public class NukeOnDeath : AbstractDailyGameModifier
         var instance = Instantiate(nukePrefab);
     }
     
-    private void SubscribeToNewChars(CharacterBehaviour obj)
+    private void SubscribeToNewChars(CharacterBehaviour survivor)
     {
-        obj.ReceivedDamage += activateNukeOnDeath;
+        survivor.ReceivedDamage += activateNukeOnDeath;
     }
 }

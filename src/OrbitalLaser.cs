@@ -169,10 +169,10 @@ public class OrbitalLaser : MonoBehaviour
         // Before searching again, drop the subscription and the marker so the dead enemy is
         // released.
         currentTarget.HasDied -= FindNewTarget;
-        OrbitalLaserTarget component = currentTarget.GetComponent<OrbitalLaserTarget>();
-        if (component != null)
+        OrbitalLaserTarget marker = currentTarget.GetComponent<OrbitalLaserTarget>();
+        if (marker != null)
         {
-            Destroy(component);
+            Destroy(marker);
         }
 
         SearchTarget();

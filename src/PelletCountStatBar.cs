@@ -11,12 +11,12 @@ public class PelletCountStatBar : AbstractWeaponstatBar
 			{
 				return 0f;
 			}
-			ShotgunBullet component = bulletPrefab.GetComponent<ShotgunBullet>();
-			if (component != null)
+			ShotgunBullet shotgunBullet = bulletPrefab.GetComponent<ShotgunBullet>();
+			if (shotgunBullet != null)
 			{
 				// Buffed pellets are added to the prefab count and then truncated, so 6 plus 1.5
 				// shows 7.
-				return (int)((float)component.NumberOfBullets + 1f * weaponInstance.BuffAccounting.ReadBuffSum(BuffType.ByPelletCountAdd));
+				return (int)((float)shotgunBullet.NumberOfBullets + 1f * weaponInstance.BuffAccounting.ReadBuffSum(BuffType.ByPelletCountAdd));
 			}
 			return 0f;
 		}

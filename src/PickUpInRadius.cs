@@ -94,8 +94,7 @@ public class PickUpInRadius : MonoBehaviour
 			// Only the first draggable component per collider is considered.
 			var draggableFromList = draggable[0];
 			var survivorBlock = draggableFromList as ISurvivorLootBlock;
-			var loot = survivorBlock;
-			if (survivorBlock == null || !loot.IsBlockedForSurvivors)
+			if (survivorBlock == null || !survivorBlock.IsBlockedForSurvivors)
 				pickups.Add(draggableFromList);
 
 		}

@@ -36,8 +36,8 @@ public class PushbackEffect : MonoBehaviour
     {
         var myPosition = transform.position;
         GameObjectSingleton<SoundSpawner>.Instance.PlaySound(sound, myPosition, 1f);
-        var overlapCircle = Physics2D.OverlapCircle(myPosition, range, contactFilter2D, overlapCache);
-        for (var i = 0; i < overlapCircle; i++)
+        var count = Physics2D.OverlapCircle(myPosition, range, contactFilter2D, overlapCache);
+        for (var i = 0; i < count; i++)
         {
             var col = overlapCache[i];
             if (!col.TryGetComponent<StupidEnemy>(out var sEnemy))

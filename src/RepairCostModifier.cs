@@ -22,9 +22,9 @@ public class RepairCostModifier : AbstractRunModifier
         }
     }
 
-    private void SetupCost(IEquipable arg1, bool arg2)
+    private void SetupCost(IEquipable equipable, bool systemAdd)
     {
-        if(arg1 is InventoryWeapon weapon)
+        if(equipable is InventoryWeapon weapon)
         {
             weapon.RepairCost += extraCost;
         }

@@ -34,9 +34,9 @@ public class RepairMission : GenericEventMission, ILockableMission
         {
             baseOverlay.SunUp();
             // Entries that aren't weapons are skipped by the null-conditional cast.
-            foreach (IEquipable equipablesInInventory in this.weaponInventory.EquipablesInInventory)
+            foreach (IEquipable equipable in this.weaponInventory.EquipablesInInventory)
             {
-                (equipablesInInventory as InventoryWeapon)?.Repair(false);
+                (equipable as InventoryWeapon)?.Repair(false);
             }
             RAGameManager.FindInstance().MarkEventFinished();
         }, true);

@@ -13,9 +13,9 @@ public class ResetTutorial : MonoBehaviour
 
 	public void TryToResetTutorial()
 	{
-		Popup instance = Popup.Instance;
-		instance.SetText(Loca.Get("interface/reset_tutorial"), "", false);
-		instance.ShowPrompt(delegate
+		Popup popup = Popup.Instance;
+		popup.SetText(Loca.Get("interface/reset_tutorial"), "", false);
+		popup.ShowPrompt(delegate
 		{
 			GameObjectSingleton<TutorialManager>.Instance.ResetTutorial();
 		}, 0f);

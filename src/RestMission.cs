@@ -29,14 +29,14 @@ public class RestMission : GenericEventMission
     {
         System.Action finished = delegate
         {
-            foreach (CharacterBehaviour item in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
+            foreach (CharacterBehaviour survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
             {
                 // Heals every alive survivor to full before raising max health. A buff of 0 or
                 // less only heals.
-                item.Character.Stats.Heal(item.Character.Stats.MaxHealth);
+                survivor.Character.Stats.Heal(survivor.Character.Stats.MaxHealth);
                 if (maxHp > 0)
                 {
-                    item.Character.Stats.IncreaseMaxHealth(maxHp);
+                    survivor.Character.Stats.IncreaseMaxHealth(maxHp);
                 }
             }
             RAGameManager.FindInstance().MarkEventFinished();

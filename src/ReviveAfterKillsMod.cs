@@ -89,9 +89,9 @@ public class ReviveAfterKillsMod : IWeaponMod
         character.ReceivedDamage += RemoveBuff;
     }
 
-    private void RemoveBuff(IDamagable arg1, Damage arg2)
+    private void RemoveBuff(IDamagable damagable, Damage damage)
     {
-        var character = arg1 as CharacterBehaviour;
+        var character = damagable as CharacterBehaviour;
         character.BuffAccounting.RemoveBuff(this, BuffType.Invincible);
         // Unsubscribes itself so the buff removal runs once per revive.
         character.ReceivedDamage -= RemoveBuff;
@@ -104,14 +104,14 @@ public class ReviveAfterKillsMod : IWeaponMod
         revived = false;
     }
 
-    private void checkKillAmount(IDamagable arg1, IDamageDealer arg2)
+    private void checkKillAmount(IDamagable damagable, IDamageDealer dealer)
     {
-        if (arg2 != character || arg1 == null)
+        if (dealer != character || damagable == null)
         {
             return;
         }
 
-        if (arg1.IsCompletelyDamaged)
+        if (damagable.IsCompletelyDamaged)
         {
             currentKills++;
         }

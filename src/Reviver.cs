@@ -154,10 +154,10 @@ public class Reviver : MonoBehaviour
         }
     }
 
-    void RemoveBuff(IDamagable arg1, Damage arg2)
+    void RemoveBuff(IDamagable damagable, Damage damage)
     {
-        var cha = arg1 as CharacterBehaviour;
-        cha.BuffAccounting.RemoveBuff(this, BuffType.Invincible);
-        cha.ReceivedDamage -= RemoveBuff;
+        var character = damagable as CharacterBehaviour;
+        character.BuffAccounting.RemoveBuff(this, BuffType.Invincible);
+        character.ReceivedDamage -= RemoveBuff;
     }
 }

@@ -75,14 +75,14 @@ public class RewardForLootingCars : MonoBehaviour
         searchableContainerManager.ItemsDistributed += ListenToContainers;
     }
 
-    private void ListenToContainers(HashSet<SearchableContainer> obj)
+    private void ListenToContainers(HashSet<SearchableContainer> containers)
     {
-        foreach (SearchableContainer container in obj)
+        foreach (SearchableContainer container in containers)
         {
             container.Looted += onContainerLooted;
         }
 
-        currentContainers = obj;
+        currentContainers = containers;
         searchableContainerManager.ItemsDistributed -= ListenToContainers;
     }
 

@@ -39,9 +39,9 @@ public class RoomPersistency : GenericSlotPersistency<RoomSlot, RoomDefinition>
 
     public int LoadRoomKey(string key)
     {
-        int temp;
-        if (dictionary.TryGetValue(key, out temp))
-            return temp;
+        int value;
+        if (dictionary.TryGetValue(key, out value))
+            return value;
         // Unknown keys read as 0, so a stored 0 and a missing key look alike.
         return 0;
     }

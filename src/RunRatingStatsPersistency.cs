@@ -14,13 +14,13 @@ public class RunRatingStatsPersistency : ScriptableObject, ISubPersistencyModule
     public void Save(ES3File es3)
     {
         // The stats are stored as an array of key/value entries, not as the dictionary itself.
-        var descriptions = RunRatingStatsFactory.Instance.Dictionary.Select(s => new RunRatingStatEntry()
+        var entries = RunRatingStatsFactory.Instance.Dictionary.Select(s => new RunRatingStatEntry()
         {
             key = s.Key,
             value = s.Value
         }).ToArray();
 
-        es3.Save(ratingStatsPersistencyKey, descriptions);
+        es3.Save(ratingStatsPersistencyKey, entries);
     }
 
     public void Load(ES3File es3, float loadedVersion, float currentVersion)

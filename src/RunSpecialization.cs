@@ -53,13 +53,13 @@ public class RunSpecialization : ScriptableObject {
             return false;
         }
 
-        int num = Array.IndexOf(unlockables, obj);
+        int index = Array.IndexOf(unlockables, obj);
         // Objects not in the unlockables list count as unavailable here, even initials.
-        if (num == -1) {
+        if (index == -1) {
             return false;
         }
 
-        return CurrentLevel >= num + 2;
+        return CurrentLevel >= index + 2;
     }
 
     public bool HasEverythingUnlocked() {

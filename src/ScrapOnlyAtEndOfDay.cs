@@ -21,10 +21,10 @@ public class ScrapOnlyAtEndOfDay : AbstractDailyGameModifier,
         gameManager.WaveWon += RecieveScrapReward;
     }
 
-    private void RecieveScrapReward(int obj)
+    private void RecieveScrapReward(int waveNumber)
     {
         // Reward scales with the value WaveWon passes; e.g. 4 with base 10 gives 40 scrap.
-        GameBalance.Instance.PartsBalance.AddAmount(obj * baseScrapAmount);
+        GameBalance.Instance.PartsBalance.AddAmount(waveNumber * baseScrapAmount);
     }
 
     public override void DisableModifier()

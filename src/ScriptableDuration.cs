@@ -14,9 +14,8 @@ public class ScriptableDuration:ScriptableObject
         // Ticks are 100ns each, so 10,000,000 ticks equal 1s. With duration 300 and 120s elapsed,
         // 180 remain.
         TimeSpan timeSpan = TimeSpan.FromTicks(NowTicks - startTicks);
-        // The long cast keeps whole duration seconds. Elapsed time stays fractional, and the
-        // result goes negative once the time is past.
-        return (double)((long) DurationInSeconds - timeSpan.TotalSeconds);
+        // Elapsed time stays fractional, and the result goes negative once the time is past.
+        return DurationInSeconds - timeSpan.TotalSeconds;
     }
 
     public static long NowTicks

@@ -279,7 +279,6 @@ public class SecondDayTutorial : AbstractDayTutorial
     /// </summary>
     public void BackToBusHint()
     {
-        var truck = this.truck;
         zoom.ZoomToAndLock(truck.transform);
         teacherBubble.MoveToCenter();
         teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_game2_bus"), () =>

@@ -60,12 +60,12 @@ public class ShootAtRandomZombie : MonoBehaviour
                     continue;
                 }
 
-                var b = Instantiate(bullet, transform.position, Quaternion.identity);
+                var spawnedBullet = Instantiate(bullet, transform.position, Quaternion.identity);
                 var difference = nearest.Position - myPosition;
                 var damage = new Damage() {damage = bulletDamage, damageType = DamageType.Normal, direction = difference, dealer = myCharacter, origin = myPosition};
 
                 // searchRadius is passed as the last argument of ShootBullet.
-                b.ShootBullet(ignoreColliders, difference, speed, damage, searchRadius);
+                spawnedBullet.ShootBullet(ignoreColliders, difference, speed, damage, searchRadius);
             }
         }
     }

@@ -35,19 +35,19 @@ public class ShootLightningWhenHit : MonoBehaviour
         }
     }
 
-    private void OnHit(IDamagable arg1, Damage arg2)
+    private void OnHit(IDamagable damagable, Damage damage)
     {
         // Hits from anything other than a StupidEnemy are ignored; an enemy hit strikes lightning
         // half the time.
-        var value = Random.Range(0f, 1f);
+        var roll = Random.Range(0f, 1f);
 
         // if not damage was dealt by enemy: abort..
-        if (arg2.dealer as StupidEnemy == null)
+        if (damage.dealer as StupidEnemy == null)
         {
             return;
         }
 
-        if (value > Chance)
+        if (roll > Chance)
         {
             return;
         }

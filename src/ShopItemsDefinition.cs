@@ -159,23 +159,23 @@ public class ShopItemsDefinition : ScriptableObject
     {
         // Leaves out powers already owned and ones already in this offer, so one draw has no
         // duplicates. It falls back to a weapon once none are left.
-        IEquipable[] array = powerList.Objects<IEquipable>().Except(powerInventory.EquipablesInInventory).Where(o => !tempItems.Contains(o as ScriptableObject)).ToArray();
-        if (array.Length == 0)
+        IEquipable[] candidates = powerList.Objects<IEquipable>().Except(powerInventory.EquipablesInInventory).Where(o => !tempItems.Contains(o as ScriptableObject)).ToArray();
+        if (candidates.Length == 0)
         {
             return drawWeapon();
         }
-        return array[randomGen.Next(0, array.Length)] as ScriptableObject;
+        return candidates[randomGen.Next(0, candidates.Length)] as ScriptableObject;
     }
 
     private ScriptableObject drawItem()
     {
         // Same rule as powers: no owned items and no repeats within the offer.
-        IEquipable[] array = itemList.Objects<IEquipable>().Except(itemInventory.EquipablesInInventory).Where(o => !tempItems.Contains(o as ScriptableObject)).ToArray();
-        if (array.Length == 0)
+        IEquipable[] candidates = itemList.Objects<IEquipable>().Except(itemInventory.EquipablesInInventory).Where(o => !tempItems.Contains(o as ScriptableObject)).ToArray();
+        if (candidates.Length == 0)
         {
             return drawWeapon();
         }
-        return array[randomGen.Next(0, array.Length)] as ScriptableObject;
+        return candidates[randomGen.Next(0, candidates.Length)] as ScriptableObject;
     }
 
     /// <summary>
@@ -183,16 +183,15 @@ public class ShopItemsDefinition : ScriptableObject
     /// </summary>
     private ScriptableObject drawWeapon()
     {
-        List<WeaponTypeSpecification> list = new List<WeaponTypeSpecification>();
-        AbstractScriptableObjectList[] array = weaponLists;
-        foreach (AbstractScriptableObjectList abstractScriptableObjectList in array)
+        List<WeaponTypeSpecification> weapons = new List<WeaponTypeSpecification>();
+        foreach (AbstractScriptableObjectList weaponList in weaponLists)
         {
-            list.AddRange(abstractScriptableObjectList.Objects<WeaponTypeSpecification>());
+            weapons.AddRange(weaponList.Objects<WeaponTypeSpecification>());
         }
-        if (list.Count == 0)
+        if (weapons.Count == 0)
         {
             return null;
         }
-        return list[randomGen.Next(0, list.Count)];
+        return weapons[randomGen.Next(0, weapons.Count)];
     }
 }

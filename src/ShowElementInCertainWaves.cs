@@ -39,11 +39,11 @@ public class ShowElementInCertainWaves : MonoBehaviour
         gameManager.WaveWonBegin -= OnWaveWonBegin;
     }
 
-    private void OnWaveWonBegin(int i)
+    private void OnWaveWonBegin(int wonWave)
     {
         // The handler receives the wave just won, so the visible range is checked against the next
         // wave.
-        int waveNumer = i + 1;
+        int waveNumer = wonWave + 1;
         if (waveNumer >= minWaveVisible && waveNumer <= maxWaveVisible)
         {
             this.gameObject.SetActive(true);

@@ -23,10 +23,10 @@ public class SightCheck
         filter2D.useTriggers = false;
 
         // The radius is widened by 10% over the given thickness.
-        int res = Physics2D.CircleCast(startPosition, raycastThickness * 1.1f,
+        int hitCount = Physics2D.CircleCast(startPosition, raycastThickness * 1.1f,
             target - startPosition, filter2D, tmpHitList, range);
 
-        for (int i = 0; i < res; i++) {
+        for (int i = 0; i < hitCount; i++) {
 
             var col = tmpHitList[i].collider;
 
