@@ -44,8 +44,7 @@ public class SpecialPowerSelector : MonoBehaviour
 	{
 		if (state == GUIState.Game)
 		{
-			var slots = specialPowerSlotManager.Slots;
-			foreach (var powerSlot in slots)
+			foreach (var powerSlot in specialPowerSlotManager.Slots)
 			{
 				powerSlot.Selected = false;
 			}
@@ -53,8 +52,8 @@ public class SpecialPowerSelector : MonoBehaviour
 			// old value.
 			for (int j = 0; j < specialPowerSlotManager.Slots.Length; j++)
 			{
-				var powerSlot2 = specialPowerSlotManager.Slots[j];
-				if (powerSlot2.IsUnlocked && powerSlot2.MyUsable != null)
+				var slot = specialPowerSlotManager.Slots[j];
+				if (slot.IsUnlocked && slot.MyUsable != null)
 				{
 					currentIndex = j;
 					break;
@@ -64,10 +63,9 @@ public class SpecialPowerSelector : MonoBehaviour
 		}
 		else
 		{
-			var slots2 = specialPowerSlotManager.Slots;
-			foreach (var powerSlot3 in slots2)
+			foreach (var powerSlot in specialPowerSlotManager.Slots)
 			{
-				powerSlot3.Selected = false;
+				powerSlot.Selected = false;
 			}
 		}
 	}
@@ -83,8 +81,7 @@ public class SpecialPowerSelector : MonoBehaviour
 			if (!IsSlotSelectable(specialPowerSlotManager.Slots[currentIndex]))
 			{
 				var powerSlot = specialPowerSlotManager.Slots[currentIndex];
-				var flag = SelectNext(currentIndex);
-				if (flag)
+				if (SelectNext(currentIndex))
 				{
 					// The old slot is deselected only once another slot was found, so one slot
 					// always stays selected.
@@ -181,10 +178,10 @@ public class SpecialPowerSelector : MonoBehaviour
 		}
 		if (inputInformation.GetButtonDown(nextPowerButton))
 		{
-			var powerSlot2 = specialPowerSlotManager.Slots[currentIndex];
+			var powerSlot = specialPowerSlotManager.Slots[currentIndex];
 			if (SelectNext(currentIndex))
 			{
-				powerSlot2.Selected = false;
+				powerSlot.Selected = false;
 			}
 		}
 	}

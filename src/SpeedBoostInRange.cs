@@ -31,15 +31,15 @@ public class SpeedBoostInRange : MonoBehaviour
         if (buffAccounting == null || target == null || target.Equals(null))
             return;
         
-        var mode = Vector2.Distance(myEnemy.Position, target.Position) < sprintInRange;
+        var inRange = Vector2.Distance(myEnemy.Position, target.Position) < sprintInRange;
         
         // didSet makes sure the buff is added or removed only once per crossing, not every frame.
-        if (!didSet & mode)
+        if (!didSet & inRange)
         {
             buffAccounting.AddBuff(this, (int) BuffStatType.MovementSpeed, sprintMultiplier);
             didSet = true;
         }
-        else if(didSet && !mode)
+        else if(didSet && !inRange)
         {
             buffAccounting.RemoveBuff(this, (int) BuffStatType.MovementSpeed);
             didSet = false;

@@ -25,9 +25,9 @@ public class StayAliveLonger : MonoBehaviour
     /// Fires before lethal damage lands: the first time only, health is set to 1 and the character
     /// becomes invincible with doubled speed, damage and range.
     /// </summary>
-    private void onDeath(IDamagable arg1, Damage arg2)
+    private void onDeath(IDamagable damaged, Damage damage)
     {
-        if (myChar.Character.Stats.CurrentHealth <= arg2.damage && !cheatedDeath)
+        if (myChar.Character.Stats.CurrentHealth <= damage.damage && !cheatedDeath)
         {
             myChar.Character.Stats.SetCurrentHealth(1);
             myChar.BuffAccounting.AddBuff(this, BuffType.Invincible, 1);

@@ -22,13 +22,13 @@ public class StopOnDamage : MonoBehaviour
         }
     }
     
-    private void OnDamage(IDamagable arg1, Damage arg2)
+    private void OnDamage(IDamagable damaged, Damage damage)
     {
         // Only a hit with positive damage from a StupidEnemy stops the character, and only when
         // the cooldown has passed.
         if (canBeAffected &&
-            arg2.damage > 0 &&
-            arg2.dealer is StupidEnemy)
+            damage.damage > 0 &&
+            damage.dealer is StupidEnemy)
         {
             canBeAffected = false;
             // The buff lasts for effectDuration. After that there is a further

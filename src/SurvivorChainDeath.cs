@@ -34,10 +34,10 @@ public class SurvivorChainDeath : AbstractDailyGameModifier
         }
     }
 
-    private void killAllSurvivors(IDamagable arg1, Damage arg2)
+    private void killAllSurvivors(IDamagable damaged, Damage damage)
     {
         // Only a death sets off the chain; ordinary hits are ignored.
-        if (!arg1.IsCompletelyDamaged) return;
+        if (!damaged.IsCompletelyDamaged) return;
         foreach (var c in survivorManager.AliveSurvivorsInTeam)
         {
             // 9999 starvation damage is meant to finish anyone; already dead survivors are
@@ -51,8 +51,8 @@ public class SurvivorChainDeath : AbstractDailyGameModifier
         }
     }
     
-    private void SubscribeToNewChars(CharacterBehaviour obj)
+    private void SubscribeToNewChars(CharacterBehaviour survivor)
     {
-        obj.ReceivedDamage += killAllSurvivors;
+        survivor.ReceivedDamage += killAllSurvivors;
     }
 }

@@ -108,14 +108,14 @@ public class SurvivorHouseLootRepresentation : MonoBehaviour
         
     }
 
-    private void HideLight(ProgressLootable obj)
+    private void HideLight(ProgressLootable lootable)
     {
         if (nightLightInstance != null)
             Destroy(nightLightInstance.gameObject);
     }
 
 
-    private void HideSurvivor(ProgressLootable obj)
+    private void HideSurvivor(ProgressLootable lootable)
     {
         RemoveAndCleanup();
     }

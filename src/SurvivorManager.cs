@@ -97,8 +97,7 @@ public class SurvivorManager : GameObjectSingleton<SurvivorManager>
 	    // present.
 	    foreach (var characterBehaviour in AliveSurvivorsInTeam)
 	    {
-		    var charObj = characterBehaviour.gameObject;
-		    positionCharacter(charObj);
+		    positionCharacter(characterBehaviour.gameObject);
 		    // Called again each wave for existing survivors, so a handler can be added more than
 		    // once.
 		    characterBehaviour.ReceivedDamage += OnCharReceivedDamage;

@@ -141,9 +141,9 @@ public class SurvivorUpgrader : AbstractUpgrader
 		var balance = GameBalance.Instance;
 		var upgradeCostForCharacter = GetUpgradeCostForCharacter(cachedCharacter.Character);
 		// A zero cost passes even when the balance is negative.
-		var ifFoodCostIsZero = balance.FoodBalance.Amount >= upgradeCostForCharacter.Food || upgradeCostForCharacter.Food == 0L;
-		var ifPartsCostIsZero = balance.PartsBalance.Amount >= upgradeCostForCharacter.Parts || upgradeCostForCharacter.Parts == 0L;
-		if (ifFoodCostIsZero && ifPartsCostIsZero)
+		var hasEnoughFood = balance.FoodBalance.Amount >= upgradeCostForCharacter.Food || upgradeCostForCharacter.Food == 0L;
+		var hasEnoughParts = balance.PartsBalance.Amount >= upgradeCostForCharacter.Parts || upgradeCostForCharacter.Parts == 0L;
+		if (hasEnoughFood && hasEnoughParts)
 		{
 			// Resources and level change at once; the coroutine only plays the visual effect.
 			balance.FoodBalance.AddAmount(-upgradeCostForCharacter.Food);
@@ -167,8 +167,8 @@ public class SurvivorUpgrader : AbstractUpgrader
 			return;
 		}
 		// Scrap shortage is reported first when both are short.
-		string text = (!ifPartsCostIsZero) ? "interface/insufficient_scrap" : "interface/insufficient_food";
-		popup.SetText(text, "", "", Popup.defaultCloseMessage);
+		string messageKey = (!hasEnoughParts) ? "interface/insufficient_scrap" : "interface/insufficient_food";
+		popup.SetText(messageKey, "", "", Popup.defaultCloseMessage);
 		popup.ShowPrompt();
 	}
 

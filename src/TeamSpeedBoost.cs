@@ -16,12 +16,12 @@ public class TeamSpeedBoost : MonoBehaviour
         updateBuffs(0);
     }
 
-    private void addnewBuff(CharacterBehaviour obj)
+    private void addnewBuff(CharacterBehaviour survivor)
     {
-        buff(obj);
+        buff(survivor);
     }
 
-    private void updateBuffs(int obj)
+    private void updateBuffs(int level)
     {
         foreach (var s in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
         {

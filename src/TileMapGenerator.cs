@@ -332,7 +332,7 @@ public class TileMapGenerator : MonoBehaviour
     {
         Debug.Log("trying to place " + cluster.name + " at origin " + pos.x + "," + pos.y);
         // try and place tiles
-        bool failedPlacement = true;
+        bool canPlace = true;
         // Forced clusters skip every check and are always queued, even over occupied tiles.
         if (!forced)
         {
@@ -343,13 +343,13 @@ public class TileMapGenerator : MonoBehaviour
                 // A sub-tile that falls outside the grid blocks the whole cluster.
                 if (tileAtSubTilePosition == null)
                 {
-                    failedPlacement = false;
+                    canPlace = false;
                     continue;
                 }
                         
                 if (tileAtSubTilePosition.Status == TileStatus.Occupied)
                 {
-                    failedPlacement = false;
+                    canPlace = false;
                     continue;
                 }
                         
@@ -357,12 +357,12 @@ public class TileMapGenerator : MonoBehaviour
                 Debug.Log(tileAtSubTilePosition.pos.x + "," +tileAtSubTilePosition.pos.y + " needs " + reqs.Length );
                 if (!IsLegalPlacement(subTile.tilePrefab, reqs))
                 {
-                    failedPlacement = false;
+                    canPlace = false;
                 }
             }
         }
 
-        if (failedPlacement)
+        if (canPlace)
         {
             Debug.Log("placing");
             foreach (var subTile in cluster.SubTiles)

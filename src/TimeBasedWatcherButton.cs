@@ -28,9 +28,9 @@ public class TimeBasedWatcherButton : AbstractTvWatcherButton
 
     private void setVisibilityOfAdditionalObjects(bool visible)
     {
-        foreach (var obj in additionalObjectsToActivateWhenAvailable)
+        foreach (var additionalObject in additionalObjectsToActivateWhenAvailable)
         {
-            obj.SetActive(visible);
+            additionalObject.SetActive(visible);
         }
     }
     private void Update()

@@ -71,11 +71,11 @@ public class TimeScaleManager : GameObjectSingleton<TimeScaleManager>
 		
 		float newValue = 1.0f;
 		
-		foreach (KeyValuePair<object, float> keyValuePair in requests)
+		foreach (KeyValuePair<object, float> request in requests)
 		{
 			// Using the request as the upper bound keeps the running minimum. For example,
 			// requests of 0.5 and 0.2 give 0.2.
-			newValue = Mathf.Clamp(newValue, 0.0f, keyValuePair.Value);
+			newValue = Mathf.Clamp(newValue, 0.0f, request.Value);
 		}
 		
 		Time.timeScale = startingTimescale * newValue;

@@ -29,14 +29,13 @@ public class TombstoneSpawner : MonoBehaviour
         // attach listeners to newly spawned characters
         foreach (var character in spawnedCharacters)
         {
-            var cTmp = character;
-            var c = cTmp.Character;
+            var c = character.Character;
 
             // Skips characters that are already tracked, so repeated FinishedSpawning calls never
             // stack listeners.
             if (registeredCallbacks.ContainsKey(c))
                 continue;
-            addCallback(cTmp, c);
+            addCallback(character, c);
         }
     }
 
@@ -44,14 +43,14 @@ public class TombstoneSpawner : MonoBehaviour
     {
         spawner.FinishedSpawning -= onGameStart;
 
-        foreach (var cTmp in registeredCallbacks)
-            cTmp.Key.Stats.HealthChanged -= cTmp.Value;
+        foreach (var registration in registeredCallbacks)
+            registration.Key.Stats.HealthChanged -= registration.Value;
     }
 
-    private void addCallback(CharacterBehaviour cTmp, Character character)
+    private void addCallback(CharacterBehaviour characterBehaviour, Character character)
     {
         // This extra wrapper is needed so we can cleanup properly
-        var callback = new System.Action<float, float>((_, __) => { OnStatsOnHealthChanged(cTmp); });
+        var callback = new System.Action<float, float>((_, __) => { OnStatsOnHealthChanged(characterBehaviour); });
         character.Stats.HealthChanged += callback;
         registeredCallbacks.Add(character, callback);
     }

@@ -38,10 +38,9 @@ public class UpgradeMission : GenericEventMission, ILockableMission
         System.Action finished = delegate
         {
             // Every entry is cast to BaseItemDefinition, and all of them are marked upgraded.
-            BaseItemDefinition[] array = Array.ConvertAll(inventory.EquipablesInInventory.ToArray(), (IEquipable item) => (BaseItemDefinition)(object)item);
-            foreach (BaseItemDefinition obj in array)
+            foreach (BaseItemDefinition definition in Array.ConvertAll(inventory.EquipablesInInventory.ToArray(), (IEquipable item) => (BaseItemDefinition)(object)item))
             {
-                obj.IsUpgraded = true;
+                definition.IsUpgraded = true;
             }
             RAGameManager.FindInstance().MarkEventFinished();
         };

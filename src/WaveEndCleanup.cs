@@ -189,9 +189,7 @@ public class WaveEndCleanup
             // listed type are still removed.
             if (except != null)
             {
-                var notEq = IsNotType(loot, except);
-            
-                if (!notEq) return;
+                if (!IsNotType(loot, except)) return;
             }
             // Return everything to the pool!
             GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(m.transform);

@@ -30,9 +30,7 @@ public class WeaponBuilder
 		// forced ones or bonus mods.
 		if (type.NumOfModifiers != 0)
 		{
-			WeaponModSpec[] modSpecifications = RollModifiers(type);
-
-			buildInformation.ModSpecifications = modSpecifications;
+			buildInformation.ModSpecifications = RollModifiers(type);
 		}
 
 		return buildInformation;
@@ -109,13 +107,11 @@ public class WeaponBuilder
 				.ToArray();
 		}
 
-		var weaponInstance = new WeaponInstance
+		return new WeaponInstance
 		{
 			WeaponType = typeSpecs,
 			Mods = mods,
 			Level = buildInformation.Level
 		};
-		
-		return weaponInstance;
 	}
 }

@@ -30,14 +30,14 @@ public class WeaponCollisionDamager : MonoBehaviour
         }
     }
 
-    private void updateCollider(WeaponInstance obj)
+    private void updateCollider(WeaponInstance weapon)
     {
-        if (obj == null) return;
-        myCurrentWeapon = obj;
+        if (weapon == null) return;
+        myCurrentWeapon = weapon;
         Destroy(myCollider);
         // Weapons with a nonzero bullet speed count as ranged. They get no contact collider and
         // stay inactive.
-        if (obj.WeaponType.WeaponInformation.BaseStats.BulletSpeed != 0)
+        if (weapon.WeaponType.WeaponInformation.BaseStats.BulletSpeed != 0)
         {
             alwaysOn = false;
             SetInActive();
@@ -51,7 +51,7 @@ public class WeaponCollisionDamager : MonoBehaviour
         {
             return;
         }
-        if (obj.WeaponType.WeaponInformation.WeaponWorldRepresentationPrefab!=null)
+        if (weapon.WeaponType.WeaponInformation.WeaponWorldRepresentationPrefab!=null)
         {
             // Weapons with a world prefab still need the icon sprite to shape the collider. Alpha
             // 0 hides it.
@@ -67,7 +67,7 @@ public class WeaponCollisionDamager : MonoBehaviour
         // weapon.
         myCollider      = gameObject.AddComponent<PolygonCollider2D>();
         myCollider.isTrigger = true;
-        alwaysOn        = obj.WeaponType.WeaponInformation.DealsAllwaysDamage;
+        alwaysOn        = weapon.WeaponType.WeaponInformation.DealsAllwaysDamage;
         // Always-on weapons start active, and SetInActive will not turn them off.
         isActive        = alwaysOn;
         SetInActive();

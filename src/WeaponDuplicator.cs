@@ -29,7 +29,7 @@ public class WeaponDuplicator : MonoBehaviour
     /// Chance is a percentage: Range(0, 100) yields 0..99, so 100 always duplicates and 0 never
     /// does.
     /// </summary>
-    private void CheckChance(WeaponTypeSpecification obj)
+    private void CheckChance(WeaponTypeSpecification weaponType)
     {
         if (Random.Range(0, 100) < chance)
         {
@@ -37,7 +37,7 @@ public class WeaponDuplicator : MonoBehaviour
             // The copy loses its duplicator right away so it cannot duplicate again in turn.
             DestroyImmediate(newWeapon.GetComponent<WeaponDuplicator>());
             // Forces the original's type onto the copy, which rolled its own type when enabled.
-            newWeapon.GetComponent<LootableWeapon>().ForceType(obj);
+            newWeapon.GetComponent<LootableWeapon>().ForceType(weaponType);
             SpawnPrefabsInRadius.ExplodeObjectToRandomPosition(newWeapon, transform.position, 0.5f, false);
             ItemFeedbackManager itemFeedbackManager = GameObjectSingleton<SingletonLookup>.Instance
                 .InstanceOfType<ItemFeedbackManager>();

@@ -50,18 +50,18 @@ public class WeaponTypeMod : AbstractDailyGameModifier, IDailyGenerationModifier
 
     public override void ActivateModifier()
     {
-        ScriptableObject[] array = null;
+        ScriptableObject[] allowedWeapons = null;
         // A null orRarity means the spec lists its weapons explicitly; otherwise every weapon of
         // that rarity is used, minus its blacklist.
         if (chosenModSpec.orRarity == null)
         {
-            array = (from c in weaponTypeList.Objects<WeaponTypeSpecification>()
+            allowedWeapons = (from c in weaponTypeList.Objects<WeaponTypeSpecification>()
                      where chosenModSpec.availableWeapons.Contains(c.WeaponInformation)
                      select c).ToArray();
         }
         else
         {
-            array = (from c in (from w in weaponTypeList.Objects<WeaponTypeSpecification>()
+            allowedWeapons = (from c in (from w in weaponTypeList.Objects<WeaponTypeSpecification>()
                                 where w.Rarity == chosenModSpec.orRarity
                                 select w).Where((WeaponTypeSpecification w) => !chosenModSpec.blacklistForRarity.Contains(w.WeaponInformation))
                      select c).ToArray();
@@ -70,20 +70,19 @@ public class WeaponTypeMod : AbstractDailyGameModifier, IDailyGenerationModifier
         // The whitelist replaces the weapon pool while this modifier is active, so an empty result
         // leaves nothing allowed through this filter.
         whiteListFilter.active = true;
-        whiteListFilter.whitelist = array;
-        WeaponRarityFilter[] array2 = rarityFilterToIgnore;
+        whiteListFilter.whitelist = allowedWeapons;
         // These rarity filters are switched off so they cannot remove weapons the whitelist
         // allows.
-        foreach (WeaponRarityFilter obj in array2)
+        foreach (WeaponRarityFilter filter in rarityFilterToIgnore)
         {
-            obj.IgnoreFilter = true;
+            filter.IgnoreFilter = true;
         }
 
         if (alsoUseForStartWeapons)
         {
             // Only whitelisted weapons of startingRarity become starting weapons; if none match,
             // the override is an empty array.
-            WeaponTypeSpecification[] ofType = array.OfType<WeaponTypeSpecification>().ToArray().Where(w => w.Rarity == startingRarity).ToArray();
+            WeaponTypeSpecification[] ofType = allowedWeapons.OfType<WeaponTypeSpecification>().ToArray().Where(w => w.Rarity == startingRarity).ToArray();
             InitialSurvivorSpawner inst = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<InitialSurvivorSpawner>();
             inst.OverrideStartingWeapons = ofType;
         }

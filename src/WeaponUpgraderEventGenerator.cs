@@ -94,7 +94,7 @@ public class WeaponUpgradeMission : GenericEventMission
     {
         var weaponInstance = weaponToModify;
         var data = weaponInstance.BuildInformation;
-        var list = new List<WeaponModSpec>(data.ModSpecifications);
+        var modSpecs = new List<WeaponModSpec>(data.ModSpecifications);
 
         WeaponModifierDefinition[] possibleMods;
 
@@ -121,10 +121,10 @@ public class WeaponUpgradeMission : GenericEventMission
                 IsBonusMod = true
             };
 
-            list.Add(spec);
+            modSpecs.Add(spec);
         }
 
-        data.ModSpecifications = list.ToArray();
+        data.ModSpecifications = modSpecs.ToArray();
 
         CharacterBehaviour characterBehaviour = weaponInstance.CharacterAssignedTo;
         // The instance is built from the modified data so the new mods take effect, which means

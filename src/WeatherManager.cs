@@ -63,7 +63,7 @@ public class WeatherManager : MonoBehaviour
     }
 
 
-    void checkWeather(int obj)
+    void checkWeather(int wave)
     {
         mapGen = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<TileMapGenerator>();
 

@@ -7,9 +7,9 @@ public class WinStreakResetWarning : MonoBehaviour
 
 	private void Start()
 	{
-		WinsTracker instance = GameObjectSingleton<WinsTracker>.Instance;
+		WinsTracker winsTracker = GameObjectSingleton<WinsTracker>.Instance;
 		persistency.IsThereRunToContinue();
 		// The warning shows only when there is a streak and a run that can be continued.
-		base.gameObject.SetActive(instance.CurrentWonGamesStreak > 0 && persistency.IsThereRunToContinue());
+		base.gameObject.SetActive(winsTracker.CurrentWonGamesStreak > 0 && persistency.IsThereRunToContinue());
 	}
 }

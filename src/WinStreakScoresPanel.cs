@@ -15,11 +15,10 @@ public class WinStreakScoresPanel : AbstractFadingInventoryPanel
 	public override void OpenPanel()
 	{
 		base.OpenPanel();
-		LeaderboardUi[] componentsInChildren = GetComponentsInChildren<LeaderboardUi>();
-		if (componentsInChildren != null)
+		LeaderboardUi[] leaderboards = GetComponentsInChildren<LeaderboardUi>();
+		if (leaderboards != null)
 		{
-			LeaderboardUi[] array = componentsInChildren;
-			foreach (LeaderboardUi leaderboardUi in array)
+			foreach (LeaderboardUi leaderboardUi in leaderboards)
 			{
 				leaderboardUi.displayScoreForCurrentSelection();
 			}

@@ -35,24 +35,23 @@ public class WorkshopModCardsPanel : AbstractCardChoicePanel
 
     protected override void SetUpCachedCards()
     {
-        int num = 0;
-        WeaponModSpec[] array = mods;
-        foreach (WeaponModSpec weaponModSpec in array)
+        int cardIndex = 0;
+        foreach (WeaponModSpec weaponModSpec in mods)
         {
             WeaponModCard weaponModCard = UnityEngine.Object.Instantiate(itemPrefab, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, content) as WeaponModCard;
             weaponModCard.SetMod(weaponModSpec);
             // Cards come in one after another: card n waits initialCardDelay plus n times
             // delayPerCard.
-            weaponModCard.SetupAnimation(initialCardDelay + delayPerCard * (float)num);
+            weaponModCard.SetupAnimation(initialCardDelay + delayPerCard * (float)cardIndex);
             spawnedItems.Add(weaponModCard);
-            num++;
+            cardIndex++;
         }
     }
 
     public override void SelectItem(AbstractSelectableIcon item)
     {
-        WeaponModCard obj = item as WeaponModCard;
-        cachedCallback?.Invoke(obj.Mod);
+        WeaponModCard card = item as WeaponModCard;
+        cachedCallback?.Invoke(card.Mod);
         cachedCallback = null;
         ClosePanel();
     }

@@ -35,12 +35,11 @@ public class WorkshopRoomCardsPanel : AbstractCardChoicePanel
         int i = 0;
         _ = roomManager.NextRoomTier;
         // Cards are ordered by tool cost, cheapest first.
-        RoomDefinition[] array = rooms.OrderBy((RoomDefinition t) => t.Cost.Cost.Tools).ToArray();
-        foreach (RoomDefinition item in array)
+        foreach (RoomDefinition room in rooms.OrderBy((RoomDefinition t) => t.Cost.Cost.Tools).ToArray())
         {
-            GameBalance.GameEconomyAmount cost = item.Cost.Cost;
+            GameBalance.GameEconomyAmount cost = room.Cost.Cost;
             RoomCard roomCard = UnityEngine.Object.Instantiate(itemPrefab, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, content) as RoomCard;
-            roomCard.SetRoom(item, cost);
+            roomCard.SetRoom(room, cost);
             roomCard.SetupAnimation(initialCardDelay + delayPerCard * (float)i);
             spawnedItems.Add(roomCard);
             i++;
@@ -51,14 +50,14 @@ public class WorkshopRoomCardsPanel : AbstractCardChoicePanel
     {
         RoomCard roomCard = item as RoomCard;
         GameBalance.GameEconomyAmount cost = roomCard.Cost;
-        GameBalance instance = GameBalance.Instance;
+        GameBalance balance = GameBalance.Instance;
         // Tools, funds and food must all cover the cost; otherwise a popup shows and the panel
         // stays open.
-        if (!instance.SufficientTools(cost) || !instance.SufficientFunds(cost) || !instance.SufficientFood(cost))
+        if (!balance.SufficientTools(cost) || !balance.SufficientFunds(cost) || !balance.SufficientFood(cost))
         {
-            Popup instance2 = Popup.Instance;
-            instance2.SetText("interface/insufficient_currency", "", "", Popup.defaultCloseMessage, useLocalization: true);
-            instance2.ShowPrompt();
+            Popup popup = Popup.Instance;
+            popup.SetText("interface/insufficient_currency", "", "", Popup.defaultCloseMessage, useLocalization: true);
+            popup.ShowPrompt();
         }
         else
         {

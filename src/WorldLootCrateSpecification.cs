@@ -79,7 +79,7 @@ public class WorldLootCrateSpecification : ScriptableObject
             IMapMission mission = RAGameManager.FindInstance().MissionManager.SelectedMission as IMapMission;
             // Adds a fifth of the loot level's integer value, truncated, e.g. 12 adds 2. Needs a
             // selected map mission.
-            randomCount = (int)((int) randomCount + ((int)mission.MapSettings.lootNiveu / 5f));
+            randomCount = (int)(randomCount + ((int)mission.MapSettings.lootNiveu / 5f));
         }
         for (int i = 0; i < randomCount; i++)
         {

@@ -17,9 +17,9 @@ public sealed class ZombieLevelIncrease : AbstractRunModifier
         spawnObserver.SpawnedDamagable += modifiyEnemy;
     }
 
-    void modifiyEnemy(IDamagable obj)
+    void modifiyEnemy(IDamagable damagable)
     {
-        var enemy = obj as StupidEnemy;
+        var enemy = damagable as StupidEnemy;
         if(enemy == null)
         {
             return;

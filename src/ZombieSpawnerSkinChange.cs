@@ -31,15 +31,15 @@ public class ZombieSpawnerSkinChange : MonoBehaviour
 
     private void OnSpawnedDamagable(IDamagable damagable)
     {
-        var temp = damagable as StupidEnemy;
+        var enemy = damagable as StupidEnemy;
 
         // Only StupidEnemy instances of the configured zombie type are changed.
-        if (temp == null || temp.TypeStats != zombieType)
+        if (enemy == null || enemy.TypeStats != zombieType)
         {
             return;
         }
 
-        SpriteChanger changer = temp.GetComponent<SpriteChanger>();
+        SpriteChanger changer = enemy.GetComponent<SpriteChanger>();
 
         if (changer == null)
         {
