@@ -312,7 +312,7 @@ public class EncyclopediaPanel : AbstractFadingInventoryPanel
         AchievementData achievement = entry as AchievementData;
         if (achievement != null)
         {
-           // FirstOrDefault returns null when no mapping matches, so reading .Object then throws.
+           // FirstOrDefault gives the default mapping when none matches, whose Object is null.
            ScriptableObject unlockable = achievementUnlockMappingList.Mappings.FirstOrDefault(t=> t.achievement == achievement).Object;
            if (unlockable != null) newIcon.SetUnlockable(unlockable);
         }
