@@ -32,10 +32,6 @@ public class HealingBullet : AbstractBullet
 
         clearTrail();
         trailNeedsRefreshing = false;
-        if (myTrailTransform != null)
-        {
-            myTrailTransform.position = myTransform.position;
-        }
 
         // After 0.2 seconds, ignoring time scale, the bullet is placed on the target.
         DOVirtual.DelayedCall(0.2f, moveToTarget, true);
