@@ -93,7 +93,6 @@ public class FoodResourceEffect : MonoBehaviour
         // a save taken before distribution.
         if(!RunStateFactory.Instance.DistributedFood)
         {
-            CalculateSurvivors();
             OnArrivedAtBase();
         }
         // One-shot: only the first spawn batch can trigger feeding.
