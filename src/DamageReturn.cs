@@ -50,12 +50,12 @@ public class DamageReturn : MonoBehaviour
 
         itemFeedbackManager.PlaceWorldFeedbackOnPivot(itemRef.Icon, feedbackShowTime, (damagable as MonoBehaviour).transform, false);
 
-        // The reflected damage is scaled by the factor; a factor of 0.5 turns 10 damage into 5.
         if (isReturningDamage)
         {
             return;
         }
 
+        // The reflected damage is scaled by the factor; a factor of 0.5 turns 10 damage into 5.
         var returnDamage = damage;
         returnDamage.damage *= returnFactor;
         isReturningDamage = true;

@@ -161,8 +161,7 @@ public class InventoryWeapon : IEquipable, IMerchantSellable
         }
         CharacterID = string.Empty;
         CharacterAssignedTo = null;
-        // The cached instance is dequipped; if the cache was cleared since Assign, a new
-        // unequipped instance is built and dequipped.
+        // The cached instance, the one Assign or Repair equipped, is dequipped.
         InspectionInstance.Dequip();
     }
 
