@@ -2,7 +2,7 @@ using UnityEngine;
 public class StockpileScrapAchievement : AbstractCurrencyStockpileAchievement
 {
     /// <summary>
-    /// Stockpile target is the tool balance.
+    /// Stockpile target is the parts (scrap) balance.
     /// </summary>
-    protected override IBalance TargetBalance => gameBalance.ToolBalance;
+    protected override IBalance TargetBalance => gameBalance.PartsBalance;
 }

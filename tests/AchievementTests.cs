@@ -64,6 +64,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StockpilingScrapUnlocksTheScrapAchievementAndNotTheToolsOne()
+        {
+            Load("Game");
+            EngineLoop.Run(1f);
+
+            var parts = GameBalance.Instance.PartsBalance;
+            parts.AddAmount(50 - parts.Amount);
+            Assert.True(SocialPlatformFactory.Instance.IsAchievementUnlocked("achievements.stockpile_scrap"));
+            Assert.False(SocialPlatformFactory.Instance.IsAchievementUnlocked("achievements.stockpile_tools"));
+        }
+
+        [Fact]
         public void AnAchievementTheSignedInPlatformHoldsIsMarkedSeenInTheEncyclopedia()
         {
             SocialAccess.Instance.UnlockAchievement("achievements.stockpile_food");
