@@ -37,12 +37,12 @@ public class CharacterbuffWithHealthTresholdModFactory : AbstractWeaponModFactor
     }
 
     /// <summary>
-    /// Cast to int as well, so the threshold can only be a whole number.
+    /// Kept as a fraction of max health, so 0.5 means below half health.
     /// </summary>
-    private static int findHealthInput(WeaponModInput[] input)
+    private static float findHealthInput(WeaponModInput[] input)
 
     {
-        return (int)input.First(i => i.name == health).value;
+        return input.First(i => i.name == health).value;
     }
 
     public override bool CanBeUsedMultipleTimes()

@@ -78,6 +78,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LastStandBuffsTheSurvivorsDamageOnlyWhileItsHealthIsBelowTheRolledFraction()
+        {
+            var inventory = WeaponTests.LoadBase();
+            var survivor = SurvivorManager.Instance.AliveSurvivorsInTeam[0];
+            var shotgun = new InventoryWeapon(WeaponTests.Type("Shotgun"), 0, 0);
+            var lastStand = WeaponTests.Mod("Last Stand", 1f);
+            lastStand.ModInputs = new[] { lastStand.ModInputs[0], new WeaponModInput { name = "health", value = 0.5f } };
+            shotgun.BuildInformation.ModSpecifications = new[] { lastStand };
+            shotgun.Repair(false);
+            inventory.AddToInventory(shotgun);
+            Scenes.Click(WeaponTests.OpenInventory(0).SpawnedItems[1].MyButton);
+            EngineLoop.Run(0.5f);
+            var stats = survivor.Character.Stats;
+
+            stats.SetCurrentHealth(stats.MaxHealth * 0.7f);
+            var unbuffed = survivor.BuffAccounting.ReadBuffSum((int)BuffType.DamageFactorSum);
+            stats.SetCurrentHealth(stats.MaxHealth * 0.4f);
+            Assert.Equal(unbuffed + 1f, survivor.BuffAccounting.ReadBuffSum((int)BuffType.DamageFactorSum));
+            stats.SetCurrentHealth(stats.MaxHealth * 0.6f);
+            Assert.Equal(unbuffed, survivor.BuffAccounting.ReadBuffSum((int)BuffType.DamageFactorSum));
+        }
+
+        [Fact]
         public void AFireTrailFollowsEachShotAndAReloadTurretFiresAtEachReload()
         {
             var inventory = WeaponTests.LoadBase();
