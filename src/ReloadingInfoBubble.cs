@@ -80,18 +80,18 @@ public class ReloadingInfoBubble : AbstractInfoBubble
 
     private void OnStartReloading()
     {
+        float reloadTime = currentWeapon.ReloadDuration;
+
+        // Reloads shorter than minimumReloadTime are ignored: the bubble is not expanded for them,
+        // and a pending close still runs.
+        if (reloadTime < minimumReloadTime)
+            return;
+        
         // A new reload cancels any pending close or timer from the previous one so they cannot
         // collapse the new display early.
         finishingTween?.Kill();
         reloadingTween?.Kill();
         minTimeTween?.Kill();
-        
-        float reloadTime = currentWeapon.ReloadDuration;
-
-        // Reloads shorter than minimumReloadTime are ignored, and the bubble is not expanded for
-        // them.
-        if (reloadTime < minimumReloadTime)
-            return;
         
         hasDisplayedForMinDuration = false;
         

@@ -146,6 +146,41 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
+        [Fact]
+        public void TheReloadBubbleClosesAfterALongReloadEvenWhenAShortOneStartsWhileItIsClosing()
+        {
+            var (survivor, zombie) = ZombieBeside(Start.Scenes.Zombie("butcher"), 3f);
+            foreach (var held in SurvivorManager.Instance.AliveSurvivorsInTeam)
+            {
+                HoldStill(held);
+            }
+            WeaponInstance EquipAndFire(string type, params WeaponModSpec[] mods)
+            {
+                var found = new InventoryWeapon(WeaponTests.Type(type), 0, 0);
+                found.BuildInformation.ModSpecifications = mods;
+                found.Repair(true);
+                Start.Scenes.WeaponInventory().AddToInventory(found, true);
+                Start.Scenes.WeaponInventory().EquipablesInInventory.Cast<InventoryWeapon>().Single(w => w != found && w.CharacterAssignedTo == survivor).Detach();
+                found.Assign(survivor);
+                var weapon = survivor.Character.Stats.WeaponItemSlot;
+                EngineLoop.RunUntil(() =>
+                {
+                    weapon.ExecuteRangedAttack(survivor.Character, zombie.Position, 1f, 1f);
+                    return weapon.CurrentAmmoInClip == -1;
+                }, 3f);
+                return weapon;
+            }
+            var bubble = survivor.GetComponentInChildren<ReloadingInfoBubble>(true);
+            var launcher = EquipAndFire("Rocket Launcher");
+            EngineLoop.Run(launcher.ReloadDuration + 0.1f);
+            Assert.True(bubble.IsExpanded);
+
+            // A crossbow with a faster reload than the bubble waits for, fired while it closes.
+            Assert.True(EquipAndFire("Crossbow", WeaponTests.Mod("Reload", 0.2f)).ReloadDuration < 1f);
+            EngineLoop.Run(1f);
+            Assert.False(bubble.IsExpanded);
+        }
+
         // The survivor stops, goes after nothing and fires at nothing by itself, as if the player held it.
         internal static void HoldStill(CharacterBehaviour survivor)
         {
