@@ -80,11 +80,11 @@ public class SecretLootable : MonoBehaviour, IDamagable {
 
 		setupLootableHouse();
 
+		// DealDamage subscribes to lootable on the final hit, with or without a CompositePrefab
+		// parent; only the shines need one.
+		lootableHouse.TryGetComponent(out lootable);
 		composite = GetComponentInParent<CompositePrefab>();
 		if (composite != null) {
-			// lootable is only set when a CompositePrefab parent exists, but DealDamage subscribes
-			// to it on the final hit either way.
-			lootableHouse.TryGetComponent(out lootable);
 			shines = composite.GetComponentsInChildren<LootShine>();
 			foreach(var shine in shines) {
 				shine.dontDestroy = true;
