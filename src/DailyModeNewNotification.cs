@@ -25,14 +25,14 @@ public class DailyModeNewNotification : MonoBehaviour
         dailyPanel = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<DailyModePanel>();
         dailyPanel.OnOpenStateChanged += OnDailyPanelStateChanged;
 
+        // Hidden until information arrives; the handler re-enables it when the day differs.
+        gameObject.SetActive(false);
+
         dailyController = GameObjectSingleton<DailyModeController>.Instance;
         dailyController.DailyInformationReceived += OnDailyInformationReceived;
         // Runs once with whatever information is already cached, since the event may have fired
         // before this Start.
         OnDailyInformationReceived(dailyController.CurrentDailyModeInformation);
-
-        // Hidden until information arrives; the handler re-enables it when the day differs.
-        gameObject.SetActive(false);
     }
 
     private void OnDestroy()
