@@ -50,9 +50,9 @@ public class BusDirtSpawner : MonoBehaviour
     void Update()
     {
         Vector3 position = truckTrans.position;
-        // This is the x delta per frame × deltaTime × 100, not units per second. For example, 0.05
-        // moved with deltaTime 0.02 gives 0.1. The first frame measures from the origin.
-        speed = (position.x - oldPosition.x) * Time.deltaTime * 100f;
+        // The x speed in units per second × 100, the same at any frame rate. For example, 0.05
+        // moved with deltaTime 0.02 gives 250. The first frame measures from the origin.
+        speed = (position.x - oldPosition.x) / Time.deltaTime * 100f;
 
         oldPosition = position;
         // showingDirt makes each fade start once per transition instead of every frame.
