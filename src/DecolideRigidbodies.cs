@@ -42,12 +42,13 @@ public class DecolideRigidbodies : MonoBehaviour
 
         Physics2D.IgnoreCollision(myCollider2D, collisionCollider, true);
         active = true;
-        // Contacts are ignored for 2 s, then restored only if both colliders still exist.
+        // Contacts are ignored for 2 s, then restored only if both colliders still exist; either
+        // way this component decolides again afterwards.
         decolideTween = DOVirtual.DelayedCall(2, () =>
         {
+            active = false;
             if (collisionCollider == null || myCollider2D == null) return;
             Physics2D.IgnoreCollision(myCollider2D, collisionCollider, false);
-            active = false;
         });
         // -1 resets the timer so the next contact starts a fresh wait.
         startedCollision = -1;
