@@ -104,12 +104,7 @@ namespace Game.Tests
             {
                 HoldStill(held);
             }
-            var machete = new InventoryWeapon(Start.Scenes.WeaponTypes().Objects<WeaponTypeSpecification>().Single(w => w.name == "Machete"), 0, 0);
-            machete.BuildInformation.ModSpecifications = new WeaponModSpec[0];
-            machete.Repair(true);
-            Start.Scenes.WeaponInventory().AddToInventory(machete, true);
-            Start.Scenes.WeaponInventory().EquipablesInInventory.Cast<InventoryWeapon>().Single(w => w != machete && w.CharacterAssignedTo == survivor).Detach();
-            machete.Assign(survivor);
+            Equip(survivor, "Machete");
             var swings = new List<float>();
             survivor.GetComponent<AttackExecuter>().AfterAttack += damage => swings.Add(Time.time);
             var hits = new List<float>();
@@ -156,12 +151,7 @@ namespace Game.Tests
             }
             WeaponInstance EquipAndFire(string type, params WeaponModSpec[] mods)
             {
-                var found = new InventoryWeapon(WeaponTests.Type(type), 0, 0);
-                found.BuildInformation.ModSpecifications = mods;
-                found.Repair(true);
-                Start.Scenes.WeaponInventory().AddToInventory(found, true);
-                Start.Scenes.WeaponInventory().EquipablesInInventory.Cast<InventoryWeapon>().Single(w => w != found && w.CharacterAssignedTo == survivor).Detach();
-                found.Assign(survivor);
+                Equip(survivor, type, mods);
                 var weapon = survivor.Character.Stats.WeaponItemSlot;
                 EngineLoop.RunUntil(() =>
                 {
@@ -188,6 +178,17 @@ namespace Game.Tests
             survivor.GetComponent<AutoFightController>().DisableLocks.Add(survivor);
             survivor.ForceTarget(null);
             survivor.Stay();
+        }
+
+        // A new weapon of the type, with the mods, found and handed to the survivor in place of its own.
+        internal static void Equip(CharacterBehaviour survivor, string type, params WeaponModSpec[] mods)
+        {
+            var found = new InventoryWeapon(WeaponTests.Type(type), 0, 0);
+            found.BuildInformation.ModSpecifications = mods;
+            found.Repair(true);
+            Start.Scenes.WeaponInventory().AddToInventory(found, true);
+            Start.Scenes.WeaponInventory().EquipablesInInventory.Cast<InventoryWeapon>().Single(w => w != found && w.CharacterAssignedTo == survivor).Detach();
+            found.Assign(survivor);
         }
 
         // The only zombie on the map, of the type, at the distance to the right of the first
